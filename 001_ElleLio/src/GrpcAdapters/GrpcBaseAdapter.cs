@@ -1,0 +1,145 @@
+using System.Diagnostics;
+using Communication.Exceptions;
+using Google.Protobuf;
+using Grpc.Core;
+using Grpc.Net.Client;
+using ElleLio.GRPC;
+using Communication.Interfaces;
+
+namespace GrpcAdapters;
+
+public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEventArgs>
+    where TLoopEvent : IMessage
+    where TEventArgs : EventArgs
+{
+    /// <summary>
+    /// Evaluated once, in the static constructor, so the frame is whoever first touched this closed
+    /// generic type, not any later caller.
+    /// </summary>
+    private static readonly string _defaultMethodName = new StackTrace().GetFrame(1)?.GetMethod()?.Name ?? "OtherRequest";
+
+    protected static GrpcChannelOptions CommonGrpcChannelOptions => new()
+    {
+        HttpHandler = new SocketsHttpHandler
+        {
+            PooledConnectionIdleTimeout = Timeout.InfiniteTimeSpan,
+            KeepAlivePingDelay = TimeSpan.FromSeconds(60),
+            KeepAlivePingTimeout = TimeSpan.FromSeconds(30),
+            EnableMultipleHttp2Connections = true
+        }
+    };
+
+    public Task StartListening()
+    {
+        if (_isRunning)
+        {
+            // A second call while running returns the same loop task and starts no new stream.
+            return _listeningTask!;
+        }
+        
+        _isRunning = true;
+        _cts = new CancellationTokenSource();
+
+        // The stream and the loop share one token, so StopListening ends both the MoveNext wait
+        // and the call.
+        _listeningTask = RunEventLoop(CreateEventStream(_cts.Token), _cts.Token);
+
+        return _listeningTask;
+    }
+    protected Task<T> SafeClientCall<T>(Func<Task<T>> call)
+    {
+        // Frame 1 is the method that called this overload, so it must be called directly from the
+        // client method whose name should be reported.
+        string methodName = new StackTrace().GetFrame(1)?.GetMethod()?.Name ?? _defaultMethodName;
+        return SafeClientCall(call, methodName);
+    }
+    public void StopListening()
+    {
+        _isRunning = false;
+        var cts = _cts;
+        _cts = null;
+        if (cts is not null)
+        {
+            // Cancellation runs on a pool thread, so StopListening returns before the loop
+            // observes it; the loop task then ends cancelled.
+            Task.Run(async () =>
+            {
+                await cts.CancelAsync();
+            });
+        }
+    }
+    private Task RunEventLoop(
+        AsyncServerStreamingCall<TLoopEvent> stream,
+        CancellationToken cancellationToken)
+    {
+        return Task.Run(async () =>
+        {
+            while (await stream.ResponseStream.MoveNext(cancellationToken))
+            {
+                HandleEvent(stream.ResponseStream.Current);
+            }
+        }, cancellationToken);
+    }
+    protected abstract void HandleEvent(TLoopEvent currentEvent);
+    protected abstract AsyncServerStreamingCall<TLoopEvent> CreateEventStream(CancellationToken token);
+    protected async Task<T> SafeClientCall<T>(Func<Task<T>> call, string methodName)
+    {
+        try
+        {
+            return await call();
+        }
+        catch (RpcException e)
+        {
+            // Cancelled is rethrown untouched so stopping a call is not reported as a failure.
+            if (e.StatusCode is StatusCode.Cancelled)
+            {
+                throw;
+            }
+
+            if (e.StatusCode is StatusCode.FailedPrecondition)
+            {
+                // A FailedPrecondition without this trailer, or with bytes that do not parse,
+                // makes this line throw instead of rethrowing the original RpcException.
+                var details = FailedPreconditionDetails.Parser.ParseFrom(e.Trailers.GetValueBytes(Constants.FailedPreconditionDetails)!);
+
+                switch (details.Type)
+                {
+                    case FailedPreconditionType.UnableToStartOfflineNetworkService:
+                        throw BuildCouldNotStartOfflineEndpointException(e, details);
+                    default:
+                        throw;
+                }
+            }
+
+            throw;
+        }
+    }
+
+    private static OfflineModeServiceCreationException BuildCouldNotStartOfflineEndpointException(Grpc.Core.RpcException exception, FailedPreconditionDetails details)
+    {
+        var unableToStartOfflineNetworkService = details.SpecificDetails
+            .Unpack<CouldNotStartOfflineEndpoint>();
+
+        return new OfflineModeServiceCreationException(
+            unableToStartOfflineNetworkService.PortNumber,
+            unableToStartOfflineNetworkService.HostName,
+            exception.Message, exception);
+    }
+
+    public event EventHandler<TEventArgs> EventReceived;
+
+    protected bool _isRunning;
+    private Task? _listeningTask;
+    private CancellationTokenSource? _cts;
+
+    protected virtual void OnEventReceived(TEventArgs eventArgs)
+    {
+        // Copied to a local so a handler removed on another thread between the check and the call
+        // cannot cause a null invoke.
+        var handler = EventReceived;
+        if (handler is not null)
+        {
+            handler(this, eventArgs);
+        }
+    }
+}

@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace Communication.Dto.Controller;
+
+public partial record ConfigurationDto
+{
+    /// <summary>
+    /// Participates in equality, hashing and deconstruction together with isSelected, in that
+    /// order.
+    /// </summary>
+    private string name;
+    private bool isSelected;
+    /// <summary>
+    /// Static per-type table, separate from the one in each of the other records.
+    /// </summary>
+    private static nint[]? stateTable;
+
+    /// <summary>
+    /// Terminal step: reports equal and sets state to 0, which ends the step sequence.
+    /// </summary>
+    private static bool ReturnTrue(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = true;
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Closes a member list that already holds text. The space before the brace gives "{ ... }"
+    /// spacing.
+    /// </summary>
+    private static string CloseMembers(ref int with, ref int state, ref int validator, ref StringBuilder builder, ref object? text, ConfigurationDto configurationDto)
+    {
+        builder.Append(' ');
+        builder.Append('}');
+        string result = builder.ToString();
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Combines the contract type, name and isSelected with the multiplier -1521134295. Instances
+    /// that are equal by value get the same hash. The contract term stops a derived record with the
+    /// same values from sharing the base type's hash formula.
+    /// </summary>
+    private static int ComputeHashCode(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto)
+    {
+        // A null name hashes through EqualityComparer<string>.Default without throwing.
+        int result = (EqualityComparer<Type>.Default.GetHashCode(configurationDto.EqualityContract) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(configurationDto.name)) * -1521134295 + EqualityComparer<bool>.Default.GetHashCode(configurationDto.isSelected);
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Sets the next step and does not decide the result itself. A matching name gives 0*1+22 = 22,
+    /// a differing name gives 23. The returned bool is a placeholder.
+    /// </summary>
+    private static bool CheckNameEqual(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        int place;
+        if (EqualityComparer<string>.Default.Equals(configurationDto.name, obj02.name))
+        {
+            place = 0;
+        }
+        else
+        {
+            place = 1;
+        }
+
+        // The step numbers 22 and 23 must stay in step with the table that dispatches on "with".
+        int num = place * 1 + 22;
+        with = num;
+        bool result = default(bool);
+        return result;
+    }
+
+    /// <summary>
+    /// Changes the instance in place. Any hash taken before the change no longer matches.
+    /// </summary>
+    private static void SetIsSelected(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, bool value)
+    {
+        configurationDto.isSelected = value;
+        state = 0;
+    }
+
+    /// <summary>
+    /// Same reference gives 1*3+12 = 15, any other pair gives 12. This is the shortcut taken before
+    /// any field comparison.
+    /// </summary>
+    private static bool CheckSameReference(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        int place = ((object?)configurationDto == obj02) ? 1 : 0;
+        int num = place * 3 + 12;
+        with = num;
+        bool result = default(bool);
+        return result;
+    }
+
+    private static string GetName(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto)
+    {
+        string result = configurationDto.name;
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Terminal step for the unequal outcome. It sets state to 0 so that no further step runs.
+    /// </summary>
+    private static bool ReturnFalse(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = false;
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Closes a builder that has no members appended, so no space is written before the brace.
+    /// </summary>
+    private static string CloseBuilder(ref int with, ref int state, ref int validator, ref StringBuilder builder, ref object? text, ConfigurationDto configurationDto)
+    {
+        builder.Append('}');
+        string result = builder.ToString();
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// A non-null left side gives 13 and a null one gives 14. The null case must be branched on
+    /// before any field of the instance is read.
+    /// </summary>
+    private static bool CheckNotNull(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        int place;
+        if ((object?)configurationDto != null)
+        {
+            place = 0;
+        }
+        else
+        {
+            place = 1;
+        }
+
+        int num = place * 1 + 13;
+        with = num;
+        bool result = default(bool);
+        return result;
+    }
+
+    /// <summary>
+    /// Only records of exactly the same runtime type go on to the field checks: 0*2+21 = 21. A
+    /// differing type jumps to 23.
+    /// </summary>
+    private static bool CheckEqualityContract(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        int place;
+        if (configurationDto.EqualityContract == obj02.EqualityContract)
+        {
+            place = 0;
+        }
+        else
+        {
+            place = 1;
+        }
+
+        int num = place * 2 + 21;
+        with = num;
+        bool result = default(bool);
+        return result;
+    }
+
+    /// <summary>
+    /// Second same-reference test with its own targets: 19 for different references, 24 for the
+    /// same one.
+    /// </summary>
+    private static bool CheckSameReferenceAlternate(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        int place = ((object?)configurationDto == obj02) ? 1 : 0;
+        int num = place * 5 + 19;
+        with = num;
+        bool result = default(bool);
+        return result;
+    }
+
+    private static bool GetIsSelected(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto)
+    {
+        bool result = configurationDto.isSelected;
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Goes through the == operator, so null operands are handled there rather than by an instance
+    /// call.
+    /// </summary>
+    private static bool NotEqual(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = !(configurationDto == obj02);
+        state = 0;
+        return result;
+    }
+
+    private static bool EqualsTyped(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = configurationDto.Equals(obj02);
+        state = 0;
+        return result;
+    }
+
+    private static bool ReturnTrueAlternate(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = true;
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Fixed to ConfigurationDto. Derived records are expected to report their own type, which
+    /// keeps them unequal to the base.
+    /// </summary>
+    private static Type GetEqualityContract(ref int with, ref int state, ref int validator)
+    {
+        Type result = typeof(ConfigurationDto);
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Last field in the comparison order, so a mismatch here only shows once the name already
+    /// matched.
+    /// </summary>
+    private static bool IsSelectedEqual(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = EqualityComparer<bool>.Default.Equals(configurationDto.isSelected, obj02.isSelected);
+        state = 0;
+        return result;
+    }
+
+    private static bool ReturnFalseAlternate(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        bool result = false;
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Writes the fields out in declaration order, name first and then isSelected. Positional
+    /// deconstruction relies on this order.
+    /// </summary>
+    private static void DeconstructValues(ref int with, ref int state, ref int validator, ref string name, ConfigurationDto configurationDto, ref bool isSelected)
+    {
+        name = configurationDto.name;
+        isSelected = configurationDto.isSelected;
+        state = 0;
+    }
+
+    /// <summary>
+    /// A null right side gives 1*3+20 = 23, which skips the field checks. A non-null one gives 20.
+    /// </summary>
+    private static bool CheckOtherNotNull(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, ConfigurationDto obj02)
+    {
+        int place;
+        if ((object?)obj02 != null)
+        {
+            place = 0;
+        }
+        else
+        {
+            place = 1;
+        }
+
+        int num = place * 3 + 20;
+        with = num;
+        bool result = default(bool);
+        return result;
+    }
+
+    /// <summary>
+    /// Goes through the copy constructor, so the clone holds the same name reference and isSelected
+    /// value.
+    /// </summary>
+    private static ConfigurationDto CloneRecord(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto)
+    {
+        ConfigurationDto result = new ConfigurationDto(configurationDto);
+        state = 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Anything that is not a ConfigurationDto becomes null, so the typed Equals is what compares
+    /// against null.
+    /// </summary>
+    private static bool EqualsObject(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, object? text)
+    {
+        bool result = configurationDto.Equals(text as ConfigurationDto);
+        state = 0;
+        return result;
+    }
+
+    private static void SetName(ref int with, ref int state, ref int validator, ConfigurationDto configurationDto, string value)
+    {
+        configurationDto.name = value;
+        state = 0;
+    }
+
+    static ConfigurationDto() => SafeTypeNameParserHandleIsLcid();
+}

@@ -1,0 +1,29 @@
+using System;
+
+namespace Communication.Interfaces.AudioCluster;
+
+/// <summary>
+/// Event data for a cluster name change, carrying the new name, a sender address value and the
+/// update time in ms.
+/// </summary>
+public class AudioClusterNameUpdatedReceivedEventArgs : EventArgs
+{
+    private readonly ulong providedLastUpdateTimeStamp;
+    private readonly ushort providedIpAddress;
+    private readonly string providedClusterName;
+
+    /// <summary>
+    /// Timestamp of last update in milliseconds
+    /// </summary>
+    public ulong ProvidedLastUpdateTimeStamp => providedLastUpdateTimeStamp;
+
+    /// <summary>
+    /// IP address
+    /// </summary>
+    public ushort ProvidedIpAddress => providedIpAddress;
+
+    /// <summary>
+    /// Last Updated cluster name
+    /// </summary>
+    public string ProvidedClusterName => providedClusterName;
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Communication.Dto.DynamicMappings;
+
+namespace Communication.Interfaces.DynamicMappings
+{
+    /// <summary>
+    /// Event for dynamic output mappings
+    /// </summary>
+    public class DynamicOutputMappingsReceivedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Fields are readonly, so an instance carries one fixed snapshot of the mappings and their
+        /// update time, exposed only through getters.
+        /// </summary>
+        private readonly IReadOnlyCollection<DynamicMappingsDto> providedMappings;
+        private readonly ulong providedDynamicMappingsLastUpdateTimeStamp;
+
+        /// <summary>
+        /// List of new dynamic mappings
+        /// </summary>
+        public IReadOnlyCollection<DynamicMappingsDto> ProvidedMappings => providedMappings;
+
+        /// <summary>
+        /// Timestamp of last dynamic mappings update in milliseconds
+        /// </summary>
+        public ulong ProvidedDynamicMappingsLastUpdateTimeStamp => providedDynamicMappingsLastUpdateTimeStamp;
+    }
+}

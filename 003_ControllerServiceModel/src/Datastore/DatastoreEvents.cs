@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using ControllerServiceModel.Datastore.Model;
+
+namespace ControllerServiceModel.Datastore
+{
+    /// <summary>
+    /// Counters are keyed by counter type, so each type holds at most one value per notice. The
+    /// dictionary is passed by reference, so the sender and receivers share it.
+    /// </summary>
+    public readonly record struct EntityCountersChangedEventArgs(ulong EntityId, Dictionary<EntityCountersType, ulong> Counters);
+
+    /// <summary>
+    /// Raised when a device's state changes. InterfaceName identifies the network interface the
+    /// update was seen on.
+    /// </summary>
+    public class EntityUpdatedEventArgs : EventArgs
+    {
+        private readonly IAvdeccEntity entity;
+        private readonly string interfaceName;
+
+        public EntityUpdatedEventArgs(IAvdeccEntity entity, string interfaceName)
+        {
+            this.entity = entity;
+            this.interfaceName = interfaceName;
+        }
+
+        public IAvdeccEntity Entity => entity;
+
+        public string InterfaceName => interfaceName;
+    }
+
+    /// <summary>
+    /// Raised when a device leaves. WillReboot tells receivers to expect the same EntityId to
+    /// return.
+    /// </summary>
+    public class EntityOfflineEventArgs : EventArgs
+    {
+        private readonly ulong entityId;
+        private readonly bool willReboot;
+
+        public EntityOfflineEventArgs(ulong entityId, bool willReboot)
+        {
+            this.entityId = entityId;
+            this.willReboot = willReboot;
+        }
+
+        public ulong EntityId => entityId;
+
+        public bool WillReboot => willReboot;
+    }
+
+    /// <summary>
+    /// Reports a controller-level failure. The error code is passed through as-is, and zero is not
+    /// treated specially here.
+    /// </summary>
+    public class AvdeccControllerEventArgs : EventArgs
+    {
+        private readonly AvdeccController avdeccController;
+        private readonly int errorCode;
+
+        public AvdeccControllerEventArgs(AvdeccController avdeccController, int errorCode)
+        {
+            this.avdeccController = avdeccController;
+            this.errorCode = errorCode;
+        }
+
+        public AvdeccController Controller => avdeccController;
+
+        public int ErrorCode => errorCode;
+    }
+}

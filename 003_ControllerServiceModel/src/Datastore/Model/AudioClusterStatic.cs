@@ -1,0 +1,15 @@
+namespace ControllerServiceModel.Datastore.Model;
+
+/// <summary>
+/// Cluster variant that keeps the index warning text already shown.
+/// </summary>
+public class AudioClusterStatic: AudioCluster
+{
+    private string indexWarningShown;
+
+    public string IndexWarningShown
+    {
+        get => indexWarningShown;
+        set => indexWarningShown = value;
+    }
+}

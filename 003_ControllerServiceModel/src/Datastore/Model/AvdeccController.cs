@@ -1,0 +1,25 @@
+namespace ControllerServiceModel.Datastore.Model;
+
+/// <summary>
+/// Entity id is fixed; addresses can be set only at initialization.
+/// </summary>
+public class AvdeccController
+{
+    private readonly ulong entityId;
+    private readonly string ipAddress;
+    private readonly string macAddress;
+
+    public ulong EntityId => entityId;
+
+    public string IpAddress
+    {
+        get => ipAddress;
+        init => ipAddress = value;
+    }
+
+    public string MacAddress
+    {
+        get => macAddress;
+        init => macAddress = value;
+    }
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+
+namespace ControllerServiceModel.Datastore.Model
+{
+    /// <summary>
+    /// Every member is a plain settable reference with no validation, so all start null.
+    /// </summary>
+    public class EntityConfiguration : IEntityConfiguration
+    {
+        private string _localizedStringId;
+        private IClockSource _clockSourceOfThisEntitysTime;
+        private IDeviceSystemId _avdeccId;
+        /// <summary>
+        /// Dictionary is exposed directly; callers share and can mutate the same instance.
+        /// </summary>
+        private Dictionary<ushort, string> _vendorEntityIdToNameMap;
+        private ITalkerConfiguration _talkerCapabilities;
+        private IListenerConfiguration _listenerCapabilities;
+
+        public string LocalizedStringId
+        {
+            get => _localizedStringId;
+            set => _localizedStringId = value;
+        }
+
+        /// <summary>
+        /// Replacing the clock source here does not touch talker or listener capabilities.
+        /// </summary>
+        public IClockSource CurrentClockSource
+        {
+            get => _clockSourceOfThisEntitysTime;
+            set => _clockSourceOfThisEntitysTime = value;
+        }
+
+        public IDeviceSystemId AvdeccId
+        {
+            get => _avdeccId;
+            set => _avdeccId = value;
+        }
+
+        public Dictionary<ushort, string> VendorEntityIdToNameMap
+        {
+            get => _vendorEntityIdToNameMap;
+            set => _vendorEntityIdToNameMap = value;
+        }
+
+        public ITalkerConfiguration TalkerCapabilities
+        {
+            get => _talkerCapabilities;
+            set => _talkerCapabilities = value;
+        }
+
+        public IListenerConfiguration ListenerCapabilities
+        {
+            get => _listenerCapabilities;
+            set => _listenerCapabilities = value;
+        }
+    }
+}

@@ -1,0 +1,126 @@
+namespace ControllerServiceModel.Datastore.Model
+{
+    public class ListenerConfiguration : IListenerConfiguration
+    {
+        public ICollection<IAvdeccConnection> Connections { get; init; }
+
+        public ICollection<ChannelMapping> ChannelMappings { get; init; }
+
+        public Dictionary<ushort, string> GroupNameMap { get; init; }
+
+        public Dictionary<ushort, ulong> DynamicMapping { get; set; }
+
+        public DisconnectChannelsResult DisconnectChannels(
+            IEnumerable<uint> listenerChannels,
+            IAvdeccEntity entity)
+        {
+            var connections = new List<IAvdeccConnection>();
+
+            // Materialized before removal so the collection is not modified while being
+            // enumerated.
+            var mappings = ChannelMappings
+                .Where(m => listenerChannels.Contains((uint)m.ClusterIndex))
+                .ToList();
+
+            var streams = mappings.Select(m => m.StreamIndex).ToHashSet();
+
+            foreach (var mapping in mappings)
+                ChannelMappings.Remove(mapping);
+
+            foreach (var streamIndex in streams)
+            {
+                // A stream is released only when no remaining mapping still uses it; channels
+                // sharing the stream keep it connected.
+                if (ChannelMappings.Any(m => m.StreamIndex == streamIndex))
+                    continue;
+
+                // A stream is looked up either as a primary index or as one of another stream's
+                // redundant indexes; either way the whole redundant set is taken, so releasing one
+                // path also releases its partners.
+                var redundantStreamIndexes = entity.InputStreams.FirstOrDefault(i => i.Index == streamIndex || i.RedundantStreamIndexes.Contains(streamIndex))?.RedundantStreamIndexes ?? new List<ushort>();
+                var streamIndexes = new List<ushort>(1 + redundantStreamIndexes.Count);
+                streamIndexes.Add(streamIndex);
+                streamIndexes.AddRange(redundantStreamIndexes);
+
+                foreach (var index in streamIndexes)
+                {
+                    var connection = MarkToUnbind(entity.EntityId, index);
+                    if (connection != null)
+                        connections.Add(connection);
+                }
+            }
+
+            return new DisconnectChannelsResult(connections, mappings);
+        }
+
+        public IAvdeccConnection? MarkToUnbind(
+             ulong entityId,
+             ushort streamIndex)
+        {
+            var connection = Connections.FirstOrDefault(i => i.ListenerEntityId == entityId && i.ListenerStreamIndex == streamIndex);
+
+            if (connection != null)
+                Connections.Remove(connection);
+
+            // A DISCONNECT placeholder is added even when no connection existed, so every released
+            // stream index ends with exactly one disconnect entry.
+            Connections.Add(new AvdeccConnection(entityId, streamIndex, 0ul, (ushort)0, AvdeccConnectionType.Unknown) { Status = IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT });
+
+            // Returns the removed connection, or null when none matched; callers collect only real
+            // ones.
+            return connection;
+        }
+
+        public void UpdateEntityIds(
+                    IDictionary<ulong, ulong> entityIdMap)
+        {
+            var connections = new List<IAvdeccConnection>();
+
+            foreach (var connection in Connections)
+            {
+                if (!entityIdMap.TryGetValue(connection.TalkerEntityId, out var talkerEntityId))
+                    talkerEntityId = connection.TalkerEntityId;
+
+                // Listener ids must be present in the map or the indexer throws; talker ids fall
+                // back to their current value when unmapped. The rebuilt connections do not carry
+                // over Status.
+                connections.Add(new AvdeccConnection(entityIdMap[connection.ListenerEntityId], connection.ListenerStreamIndex, talkerEntityId, connection.TalkerStreamIndex, connection.ConnectionType));
+            }
+
+            // Rebuilt in a separate list first because Connections cannot be changed while it is
+            // enumerated.
+            Connections.Clear();
+
+            foreach (var connection in connections)
+                Connections.Add(connection);
+        }
+
+        public void ChangeToClusterIndex(
+            ChannelMapping channelMapping)
+        {
+            // Replaces any existing mapping for the same cluster index, keeping at most one per
+            // cluster.
+            RemoveChannelMapping(channelMapping.ClusterIndex);
+            ChannelMappings.Add(channelMapping);
+        }
+
+        public ChannelMapping? RemoveChannelMapping(
+            ushort clusterIndex)
+        {
+            var channelMapping = ChannelMappings.FirstOrDefault(i => i.ClusterIndex == clusterIndex);
+
+            if (channelMapping != null)
+                ChannelMappings.Remove(channelMapping);
+
+            return channelMapping;
+        }
+
+        public void RemoveStreamMappings(
+            ushort streamIndex)
+        {
+            var channelMappings = ChannelMappings.Where(i => i.StreamIndex == streamIndex).ToList();
+
+            channelMappings.ForEach(i => ChannelMappings.Remove(i));
+        }
+    }
+}

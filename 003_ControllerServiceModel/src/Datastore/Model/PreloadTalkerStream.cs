@@ -1,0 +1,64 @@
+namespace ControllerServiceModel.Datastore.Model;
+
+public partial struct PreloadTalkerStream
+{
+    /// <summary>
+    /// A struct holding only values, so copies are fully independent. Editing one does not change
+    /// an entry stored in talkerStreams.
+    /// </summary>
+    private ulong streamId;
+
+    private ushort streamIndex;
+
+    private static nint[] methodHandles;
+
+    /// <summary>
+    /// The ref target is required. Without it the setter would update a temporary copy.
+    /// </summary>
+    private static void SetStreamIndex(
+        ref int context, ref int status,
+        ref int flags, ref PreloadTalkerStream
+        target, ushort value)
+    {
+        target.streamIndex = value;
+        status = 0;
+    }
+
+    private static ulong GetStreamId(
+        ref int context, ref int status,
+        ref int flags, ref PreloadTalkerStream
+        target)
+    {
+        ulong value = target.streamId;
+        // Status is set to 1 here, unlike the setters' 0.
+        status = 1;
+        return value;
+    }
+
+    private static void SetStreamId(
+        ref int context, ref int status,
+        ref int flags, ref PreloadTalkerStream
+        target, ulong value)
+    {
+        target.streamId = value;
+        status = 0;
+    }
+
+    private static ushort GetStreamIndex(
+        ref int context, ref int status,
+        ref int flags, ref PreloadTalkerStream
+        target)
+    {
+        ushort value = target.streamIndex;
+        status = 0;
+        return value;
+    }
+
+    /// <summary>
+    /// Runs once before first use of this type.
+    /// </summary>
+    static PreloadTalkerStream()
+    {
+        FailTerminateCLAIMSECURITYATTRIBUTEINFORMATIONV();
+    }
+}

@@ -1,0 +1,5 @@
+using ControllerServiceModel.Datastore.Model;
+
+namespace ControllerServiceModel.Datastore
+{
+}

@@ -1,0 +1,7 @@
+namespace ControllerServiceModel.MessageCenter
+{
+    public class EntityDiscoveredLog : MessageCenterLogWithEntity
+    {
+        public override bool IsRemembered => false;
+    }
+}

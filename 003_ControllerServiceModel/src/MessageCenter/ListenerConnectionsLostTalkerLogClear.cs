@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ControllerServiceModel.MessageCenter
+{
+    public class ListenerConnectionsLostTalkerLogClear : MessageCenterLogWithEntity
+    {
+        /// <summary>
+        /// Removes every summary of lost connections, whichever entity raised it.
+        /// </summary>
+        public override IEnumerable<MessageCenterLog> FindLogsToClear(List<MessageCenterLog> list)
+        {
+            return list.Where(item => ((item as ListenerConnectionsLostTalkerLog) != null));
+        }
+
+        public override bool IsRemembered => false;
+    }
+}

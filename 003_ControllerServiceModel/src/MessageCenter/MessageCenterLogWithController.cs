@@ -1,0 +1,34 @@
+using ControllerServiceModel.Datastore.Model;
+
+namespace ControllerServiceModel.MessageCenter;
+
+public abstract partial class MessageCenterLogWithController : MessageCenterLog
+{
+	private readonly AvdeccController _controller;
+
+	private readonly int _index;
+
+	private static nint[] _stateTable;
+
+	static MessageCenterLogWithController() => DispatchWrapperPaddingHelpers();
+
+	/// <summary>
+	/// Returns the controller the entry was created for.
+	/// </summary>
+	private static AvdeccController GetControllerStep(ref int nextState, ref int exitState, ref int finallyState, MessageCenterLogWithController log)
+	{
+		AvdeccController controller = log._controller;
+		exitState = 0;
+		return controller;
+	}
+
+	/// <summary>
+	/// Returns the index stored with the entry when it was built.
+	/// </summary>
+	private static int GetIndexStep(ref int nextState, ref int exitState, ref int finallyState, MessageCenterLogWithController log)
+	{
+		int index = log._index;
+		exitState = 0;
+		return index;
+	}
+}

@@ -1,0 +1,11 @@
+namespace ControllerServiceModel.MessageCenter
+{
+    /// <summary>
+    /// Kept listed until a RedundancySameGptpGrandleaderClearedLog removes it; sealed so subclasses
+    /// cannot drop it.
+    /// </summary>
+    public class RedundancySameGptpGrandleaderLog : MessageCenterLogWithEntity
+    {
+        public sealed override bool IsRemembered => true;
+    }
+}

@@ -1,0 +1,33 @@
+namespace ControllerServiceModel.MessageCenter;
+
+/// <summary>
+/// StreamInput could not lock to the specified talker stream.
+/// </summary>
+public partial class StreamInputNotLockedSetLog : MessageCenterLogWithStreamIndex
+{
+	private readonly string _detail;
+
+	private static nint[] _stateTable;
+
+	static StreamInputNotLockedSetLog() => GetObjRefForProxyGetActiveObject();
+
+	/// <summary>
+	/// Returns the free-text detail stored when the entry was built.
+	/// </summary>
+	private static string GetDetailStep(ref int nextState, ref int exitState, ref int finallyState, StreamInputNotLockedSetLog log)
+	{
+		string detail = log._detail;
+		exitState = 1;
+		return detail;
+	}
+
+	/// <summary>
+	/// Returns true: this entry marks a fault being set.
+	/// </summary>
+	private static bool GetFlagStep(ref int nextState, ref int exitState, ref int finallyState)
+	{
+		bool result = true;
+		exitState = 0;
+		return result;
+	}
+}

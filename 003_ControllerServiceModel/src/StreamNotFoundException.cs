@@ -1,0 +1,12 @@
+using System;
+
+namespace ControllerServiceModel
+{
+    /// <summary>
+    /// Thrown when a stream cannot be located; carries no extra data beyond the base exception.
+    /// </summary>
+    [Serializable]
+    public class StreamNotFoundException : Exception
+    {
+    }
+}

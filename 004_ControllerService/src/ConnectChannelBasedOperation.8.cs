@@ -1,0 +1,6 @@
+namespace ControllerService
+{
+	public partial class ConnectChannelBasedOperation
+	{
+	}
+}

@@ -1,0 +1,151 @@
+using ControllerServiceModel;
+using NLog;
+using ControllerServiceModel.Datastore;
+
+namespace ControllerService;
+
+/// <summary>
+/// Keeps the online status in step with whether the chosen interface is enabled and raises events
+/// when it changes.
+/// </summary>
+public class ControllerOnlineStateManager : IControllerOnlineStateManager
+{
+    private static readonly Logger _logger;
+    private readonly IOnlineStatus _onlineStatusObject;
+    private string _interfaceId;
+    private readonly INetworkInterfacesDataStore _networkInterfacesDataStore;
+
+    public ControllerOnlineStateManager(IOnlineStatus onlineStatus, string networkInterfaceId, INetworkInterfacesDataStore networkInterfacesDataStore)
+    {
+        _onlineStatusObject = onlineStatus;
+        _interfaceId = networkInterfaceId;
+        _networkInterfacesDataStore = networkInterfacesDataStore;
+
+        _logger.Debug("ControllerOnlineState manager is setup");
+    }
+
+    static ControllerOnlineStateManager()
+    {
+        _logger = LogManager.GetCurrentClassLogger();
+    }
+
+    #region Events
+
+    public event EventHandler<string>? Online;
+
+    public event EventHandler<bool>? Changed;
+
+    #endregion
+
+    #region Properties
+
+    public bool IsOnline => _onlineStatusObject.IsOnline;
+
+    public string InterfaceId => _interfaceId;
+
+    #endregion
+
+    /// <summary>
+    /// Changing the interface always drops the current online state, so the caller must call
+    /// GetOnlineStatus or SetOnline to come back online.
+    /// </summary>
+    public void setInterfaceId(string interfaceId)
+    {
+        if (_interfaceId == interfaceId)
+        {
+            return;
+        }
+
+        _interfaceId = interfaceId;
+
+        if (IsOnline)
+        {
+            SetOffline();
+        }
+
+        // Changed can fire twice here, once from SetOffline and again with the same value.
+        HandleChange();
+    }
+
+    public void GetOnlineStatus()
+    {
+        // With no interface chosen, the current state is left as is.
+        if (_interfaceId is null)
+        {
+            return;
+        }
+
+        // An interface that is missing from the store counts as disabled.
+        var isOnline = _networkInterfacesDataStore.GetInterface(_interfaceId)?.Enabled ?? false;
+
+        if (IsOnline && !isOnline)
+        {
+            SetOffline();  //We were online but went offline
+            return;
+        }
+
+        if (!IsOnline && isOnline)
+        {
+            SetOnline(); //We were offline, but now we are online
+        }
+    }
+
+    public void SetOffline()
+    {
+        if (!IsOnline)
+        {
+            return;
+        }
+
+        _onlineStatusObject.SetOffline();
+        NotifyOnlineStatusChanged();
+    }
+
+    public void SetOnline()
+    {
+        var wasOnline = _onlineStatusObject.IsOnline;
+
+        if (!wasOnline)
+        {
+            _onlineStatusObject.SetOnline(_interfaceId);
+        }
+
+        // The state is compared after the call, because SetOnline on the status object may still
+        // leave it offline.
+        if (wasOnline != IsOnline)
+        {
+            NotifyOnlineStatusChanged();
+        }
+    }
+
+    private void NotifyOnlineStatusChanged()
+    {
+        if (Changed is null)
+        {
+            return;
+        }
+
+        Changed(this, IsOnline);
+    }
+
+    private void NotifyOnline()
+    {
+        if (Online is null)
+        {
+            return;
+        }
+
+        Online(this, _interfaceId);
+    }
+
+    private void HandleChange()
+    {
+        NotifyOnlineStatusChanged();
+
+        // Online fires only from HandleChange, not from SetOnline.
+        if (IsOnline)
+        {
+            NotifyOnline();
+        }
+    }
+}

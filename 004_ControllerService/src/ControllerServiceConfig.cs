@@ -1,0 +1,18 @@
+using ControllerServiceModel;
+using ControllerServiceModel.Datastore;
+using ControllerServiceModel.Datastore.Model.NetworkInterface;
+
+namespace ControllerService
+{
+	/// <summary>
+	/// Positional record: equality compares the three providers plus the init-only properties.
+	/// </summary>
+	public record ControllerServiceConfig(INetworkInterfacesProvider NetworkInterfacesProvider, IAvdeccEntitiesControllerFactory ControllerFactory, ISettingsManager SettingsManager)
+	{
+		public bool TestOffline { get; init; }
+		/// <summary>
+		/// Left null unless set in an initializer.
+		/// </summary>
+		public InterfaceType[] IPProtocols { get; init; }
+	}
+}

@@ -1,0 +1,13 @@
+namespace ViewModels.ChannelBasedRouting;
+
+/// <summary>
+/// None means no connection kind applies.
+/// </summary>
+public enum ChannelBasedRoutingConnectionType
+{
+   None,
+   ChannelToChannel,
+   StreamToStream,
+   TalkerMapping,
+   ListenerMapping
+}

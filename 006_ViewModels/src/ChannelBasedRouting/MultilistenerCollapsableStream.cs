@@ -1,0 +1,88 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Communication.Enums;
+using Model.StreamInfo;
+using ViewModels.CommonObservables;
+using ViewModels.Controls;
+using ViewModels.Controls.Factories;
+using ViewModels.Messaging;
+
+namespace ViewModels.ChannelBasedRouting
+{
+    public partial class MultilistenerCollapsableStream : MultideviceCollapsableStream, IDisposable
+    {
+        private MultitalkerCollapsableStream? _connectedStream;
+        private readonly IReadOnlyList<ObservableInputStream> _streams;
+        private readonly StreamsConnectionStatusViewModel _connectionStatusVM;
+
+        public IReadOnlyList<ObservableInputStream> Streams => _streams;
+
+        public StreamsConnectionStatusViewModel ConnectionStatusVM => _connectionStatusVM;
+
+        /// <summary>
+        /// Streams[0] must match first; with several devices the index must also be the first
+        /// stream's own index, so a redundant index only counts when a single stream exists.
+        /// </summary>
+        public bool IsIndexOrRedundantIndex(int index)
+        {
+            if (!Streams[0].IsIndexOrRedundantIndex(index))
+                return false;
+            if (Streams.Count == 1 || Streams[0].Index == index)
+                return true;
+            return false;
+        }
+
+        public void UpdateConnection(MapChannelConnection? connection)
+        {
+            // Only a shared connection whose talker is a multitalker stream links this stream;
+            // anything else, including null, clears the link.
+            if (connection != null && connection.IsShared && connection.TalkerItem is MultitalkerCollapsableStream talker)
+            {
+                SetConnectedStream(talker);
+                return;
+            }
+            SetConnectedStream(null);
+        }
+
+        private void SetConnectedStream(MultitalkerCollapsableStream? stream)
+        {
+            // Reassigning the same talker returns early, so the handler is never subscribed twice
+            // and labels are not recopied.
+            if (_connectedStream == stream)
+                return;
+
+            // Unsubscribe from the old talker before replacing it, or its name changes would keep
+            // rewriting these labels.
+            if (_connectedStream != null)
+                _connectedStream.MappedClustersNameChanged -= ConnectedStream_MappedClustersNameChanged;
+
+            _connectedStream = stream;
+
+            if (_connectedStream != null)
+                _connectedStream.MappedClustersNameChanged += ConnectedStream_MappedClustersNameChanged;
+
+            // Runs on every change, including clearing, so labels never keep the previous sender's
+            // names.
+            CopyClusterLabels();
+        }
+
+        private void CopyClusterLabels()
+        {
+            for (int i = 0; i < _childItems.Count; i++)
+            {
+                var channel = _childItems[i] as MultideviceStreamChannel;
+                // A channel with no mapped name, or no connected talker, gets an empty label;
+                // every child item is assumed to be a MultideviceStreamChannel.
+                channel!.Label = _connectedStream?.MappedChannelNames.GetValueOrDefault(i, string.Empty) ?? string.Empty;
+            }
+        }
+
+        public void Dispose()
+        {
+            ConnectionStatusVM.Dispose();
+            SetConnectedStream(null);
+            foreach (var stream in Streams)
+                stream.PropertyChanged -= Stream_PropertyChanged;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using Model.Command;
+using Model.Controller;
+
+namespace ViewModels.CommonObservables
+{
+}

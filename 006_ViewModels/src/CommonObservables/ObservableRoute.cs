@@ -1,0 +1,5 @@
+using Model.Controller;
+
+namespace ViewModels.CommonObservables
+{
+}

@@ -1,0 +1,5 @@
+using Model.Command;
+
+namespace ViewModels.CommonObservables
+{
+}

@@ -1,0 +1,6 @@
+using Model.Command;
+
+
+namespace ViewModels.CommonObservables
+{
+}

@@ -1,0 +1,9 @@
+namespace ViewModels.DialogsAndWindows.Interfaces;
+
+/// <summary>
+/// View model for the dialog warning about different clock domains.
+/// </summary>
+public interface IDifferentClockDomainsDialogViewModel
+{
+   bool IsDontShowAgainChecked { get; set; }
+}

@@ -1,0 +1,13 @@
+using Model;
+using Model.Controller;
+using ViewModels.CommonData;
+using ViewModels.Logging.Interfaces;
+using ViewModels.Services.DataBaseFunctions.Interfaces;
+using ViewModels.Settings;
+
+namespace ViewModels.DialogsAndWindows {
+    /// <summary>
+    /// Adds no members; it differs from Person only by type.
+    /// </summary>
+    public class NonMilanPerson : Person { }
+}

@@ -1,0 +1,41 @@
+using CommunityToolkit.Mvvm.Input;
+using Communication.NLog.Extensions;
+using ViewModels.DialogsAndWindows.Interfaces;
+
+namespace ViewModels.DialogsAndWindows;
+
+public partial class UnsavedChangesConfirmationDialogViewModel : NavigliDialogViewModel, IUnsavedChangesConfirmationDialogViewModel
+{
+    public static string TAG= "UnsavedChangesConfirmationDialogViewModel";
+    /// <summary>
+    /// This enum is separate from the online-mode dialog's enum, which adds COPY. Callers must
+    /// check results against this type.
+    /// </summary>
+    public enum DialogResult
+    {
+        CANCEL,
+        SAVE,
+        DISCARD
+    }
+    
+    [RelayCommand]
+    private void SaveFile()
+    {
+        CloseDialog(DialogResult.SAVE);
+    }
+
+    [RelayCommand]
+    private void Discard()
+    {
+        CloseDialog(DialogResult.DISCARD);
+    }
+
+    /// <summary>
+    /// Generates CancelCommand, which closes the dialog with CANCEL.
+    /// </summary>
+    [RelayCommand]
+    private void Cancel()
+    {
+        CloseDialog(DialogResult.CANCEL);
+    }
+}

@@ -1,0 +1,10 @@
+namespace ViewModels;
+
+/// <summary>
+/// Says whether the children were replaced outright or altered.
+/// </summary>
+public enum ExpandableChildrenChangedEventType
+{
+   Replaced,
+   Alter
+}

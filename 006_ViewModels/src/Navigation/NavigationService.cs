@@ -1,0 +1,99 @@
+using System.Runtime.InteropServices;
+using Communication.Interfaces.MessageCenter;
+using Model.Analytics;
+using ViewModels.Services.Interfaces;
+
+namespace ViewModels.Navigation;
+
+public class NavigationService : INavigationService
+{
+    private readonly IAppViewModeService _viewModeService;
+    private readonly IAnalyticsService _analyticsService;
+
+    /// <summary>
+    /// Holds null until the first SwitchToTab, so SelectedTab and the first OldTab can be null.
+    /// </summary>
+    private IAppTab _selectedTab = null!;
+
+    public NavigationService(IAppViewModeService viewModeService, IAnalyticsService analyticsService)
+    {
+        _viewModeService = viewModeService;
+        _analyticsService = analyticsService;
+    }
+
+    public event EventHandler<NavigationRequestedEventArgs>? NavigationRequested;
+    public event EventHandler<TabChangedEventArgs>? TabChanged;
+
+    public void Navigate(NavigationRequest request)
+    {
+        // An explicit place wins outright; otherwise the abstract place must be set, or the
+        // null-forgiving Value access throws.
+        var targetPlace = request.TargetPlaceExplicit ?? ApplicationPlaceUtils.Resolve(request.TargetPlaceAbstract!.Value, GetViewMode(request));
+        var eventArgs = new NavigationRequestedEventArgs(request, targetPlace);
+        
+        // Analytics is reported before subscribers handle the navigation, so it is recorded even
+        // if a handler throws.
+        ReportAnalytics(request, eventArgs);
+        
+        NavigationRequested?.Invoke(this, eventArgs);
+    }
+
+    private AppViewMode GetViewMode(NavigationRequest request)
+    {
+        var viewMode = _viewModeService.AppViewMode;
+        // User-initiated requests follow the app's current view mode; only programmatic requests
+        // take the mode from the origin place.
+        if (request.OriginInfo.UserInteraction)
+        {
+            return viewMode;
+        }
+
+        // The range patterns rely on the enum order: every place declared between Matrix and
+        // MatrixPositions counts as Matrix, and likewise for Channels.
+        return request.OriginPlace switch
+        {
+            >= ApplicationPlace.Matrix and <= ApplicationPlace.MatrixPositions => AppViewMode.Matrix,
+            >= ApplicationPlace.Channels and <= ApplicationPlace.ChannelsPositions => AppViewMode.Channels,
+            _ => _viewModeService.AppViewMode
+        };
+    }
+
+    private void ReportAnalytics(NavigationRequest request, NavigationRequestedEventArgs args)
+    {
+        if (!request.OriginInfo.UserInteraction)
+        {
+            return;
+        }
+
+        // Message center navigation is reported separately and never as a general navigation, even
+        // when no message type is present.
+        if (request.OriginPlace == ApplicationPlace.MessageCenter)
+        {
+            if (request.OriginMessageCenterMessageType != null)
+            {
+                _analyticsService.ReportMessageCenterNavigation(request.OriginMessageCenterMessageType.Value);
+            }
+            return;
+        }
+
+        string? talkerChannel = null;
+        if (request.TargetTalkerChannel != null)
+        {
+            talkerChannel = request.TargetTalkerChannel.Value.ToString();
+        }
+
+        var origin = request.OriginPlace.ToAnalytics();
+        var destination = args.TargetPlace.ToAnalytics();
+        
+        _analyticsService.ReportNavigation(origin, destination, talkerChannel);
+    }
+
+    public void SwitchToTab(IAppTab appTab)
+    {
+        var previousSelectedTab = _selectedTab;
+        _selectedTab = appTab;
+        TabChanged?.Invoke(this, new TabChangedEventArgs(appTab, previousSelectedTab));
+    }
+
+    public IAppTab SelectedTab => _selectedTab;
+}

@@ -1,0 +1,38 @@
+using JetBrains.Annotations;
+using Model.Network.Diagram;
+
+namespace ViewModels.Network.Diagram;
+
+public partial class DiagramBandwidthBox : DiagramItem
+{
+    private readonly DiagramDevice _downstreamDevice;
+    private readonly object _label;
+    private readonly DiagramDevice _upstreamDevice;
+
+    public DiagramBandwidthBox(DiagramDevice downstreamDevice, DiagramDevice upstreamDevice, object label)
+    {
+        _downstreamDevice = downstreamDevice;
+        _upstreamDevice = upstreamDevice;
+        _label = label;
+    }
+
+    public DiagramDevice DownstreamDevice => _downstreamDevice;
+
+    public DiagramDevice UpstreamDevice => _upstreamDevice;
+
+    public object Label => _label;
+
+    /// <summary>
+    /// Bandwidth from CorrespondingSwitch back to UpstreamDevice, the reverse of BandwidthInfo; the
+    /// box shows both directions, so the argument order of GetBandwidthTo matters.
+    /// </summary>
+    [UsedImplicitly]
+    private IBandwidthInfo InverseBandwidthInfo => CorrespondingSwitch.GetBandwidthTo(UpstreamDevice);
+
+    /// <summary>
+    /// Marked as used implicitly, so it is found by name rather than called in code; renaming it
+    /// breaks that lookup.
+    /// </summary>
+    [UsedImplicitly]
+    private IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(CorrespondingSwitch);
+}

@@ -1,0 +1,30 @@
+using JetBrains.Annotations;
+using Model.Network.Diagram;
+
+namespace ViewModels.Network.Diagram;
+
+public class DiagramCableBox : DiagramItem
+{
+    /// <summary>
+    ///   The constant used to round off the distances in the meter area.
+    /// </summary>
+    private static readonly double _meterRoundingFactor = 5d;
+
+    /// <summary>
+    ///   The constant used to round off the distances in the feet area.
+    /// </summary>
+    private static readonly double _feetRoundingFactor = 15d;
+
+    private readonly int _lengthFeet;
+    private readonly int _lengthMillimeter;
+
+    /// <summary>
+    /// Private but marked as used implicitly, so it is read by name; the lengths are whole
+    /// millimetres and whole feet, not rounded values.
+    /// </summary>
+    [UsedImplicitly]
+    private int LengthMillimeter => _lengthMillimeter;
+
+    [UsedImplicitly]
+    private int LengthFeet => _lengthFeet;
+}

@@ -1,0 +1,28 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using System;
+using ViewModels.Diagnostics;
+
+namespace ViewModels.Network
+{
+    public partial class NetworkStatusViewModel : ObservableObject, INetworkStatusViewModel
+    {
+        /// <summary>
+        /// Raised with no payload, so subscribers must infer the new state themselves.
+        /// </summary>
+        public event EventHandler? VisibilityChanged;
+
+        private readonly INetworkErrorsViewModel _networkErrorsVM;
+        private readonly INetworkDiagramViewModel _networkDiagramVM;
+
+        public INetworkErrorsViewModel NetworkErrorsVM => _networkErrorsVM;
+        public INetworkDiagramViewModel NetworkDiagramVM => _networkDiagramVM;
+
+        private void OnVisibilityChanged()
+        {
+            // The null check lets this run safely with no subscribers. Handlers get this instance
+            // as sender and no payload.
+            VisibilityChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace ViewModels.Network
+{
+    /// <summary>
+    /// Carries one requested zoom-and-pan state for the diagram.
+    /// </summary>
+    public class RequestedZoomAndPanSettingsEventArgs : EventArgs
+    {
+        private readonly ZoomAndPanSettings _settings;
+
+        public ZoomAndPanSettings Settings
+        {
+            get { return _settings; }
+        }
+    }
+}

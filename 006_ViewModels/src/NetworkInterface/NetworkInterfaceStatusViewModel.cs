@@ -1,0 +1,180 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Model.Controller;
+using Model.NetworkInterfaces;
+using System;
+using System.Threading.Tasks;
+using ViewModels.DialogsAndWindows;
+using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+
+namespace ViewModels.NetworkInterface
+{
+    /// <summary>
+    /// ViewModel für den <see cref="T:System.Net.NetworkInformation.NetworkInterface" />-Status
+    /// </summary>
+    public partial class NetworkInterfaceStatusViewModel : ObservableObject, INetworkInterfaceStatusViewModel
+    {
+        /// <summary>
+        /// Gibt an, ob Vorschau-Features angezeigt werden oder nicht
+        /// </summary>
+        [ObservableProperty]
+        private bool _showPreviewFeatures;
+        /// <summary>
+        /// Wird aufgerufen, wenn eine Interface-Einstellungs geändert wird und sendet die Änderungen an das Gerät im UDP-Server
+        /// </summary>
+        public event EventHandler<InterfaceChangedEventArgs> InterfaceChangeWasRequested;
+        /// <summary>
+        /// Gibt an, ob die primäre Schnittstelle online ist
+        /// </summary>
+        [ObservableProperty]
+        private bool _isPrimaryInterfaceOnline;
+        /// <summary>
+        /// Gibt an, ob die sekundäre Schnittstelle online ist
+        /// </summary>
+        [ObservableProperty]
+        private bool _isSecondaryInterfaceOnline;
+        /// <summary>
+        /// Gibt die primäre Schnittstelle im Observable-Format zurück
+        /// </summary>
+        [ObservableProperty]
+        private ObservableNetworkInterface _primaryInterface;
+        /// <summary>
+        /// Gibt die sekundäre Schnittstelle im Observable-Format zurück
+        /// </summary>
+        [ObservableProperty]
+        private ObservableNetworkInterface _secondaryInterface;
+        /// <summary>
+        /// Gibt die Anzahl ohne redundaten Wächter zurück
+        /// </summary>
+        [ObservableProperty]
+        private int _devicesCountWithoutRedundantControl;
+        private readonly IFilteredDevicesService _filteredDevicesService;
+        private readonly IMainAppStateService _mainAppStateService;
+        private readonly IGenericDialogService<InterfaceSelectionDialogViewModel> _interfaceSelectionDialogService;
+        private readonly IGenericDialogService<IMissingRedundantControlDialogViewModel> _redundantInfoDialogService;
+
+        /// <summary>
+        /// CTOR. Initialisiert eine neue Instanz der <see cref="T:ViewModels.NetworkInterface.NetworkInterfaceStatusViewModel" />-Klasse.
+        /// </summary>
+        /// <param name="settingsService">Service für die Einstellungen des Programmes</param>
+        /// <param name="filterDevicesService">Gefiltertes Geräte-Service</param>
+        /// <param name="mainAppStateService">Status-Service des Main-UAP</param>
+        /// <param name="interfaceSelectionDialogService">Service für den Schnittstellenauswahl-Dialog</param>
+        /// <param name="redundantInfoDialogService">Redundante Gerät nicht gefunden-Dialog Service</param>
+        public NetworkInterfaceStatusViewModel(IAppSettingsService settingsService, IFilteredDevicesService filterDevicesService, IMainAppStateService mainAppStateService, IGenericDialogService<InterfaceSelectionDialogViewModel> interfaceSelectionDialogService, IGenericDialogService<IMissingRedundantControlDialogViewModel> redundantInfoDialogService)
+        {
+            // The flag is read once up front because the subscription below only fires on later
+            // changes.
+            ShowPreviewFeatures = settingsService.ShowPreviewFeatures;
+            // Every settings change, whatever property it concerns, re-reads the preview flag; the
+            // setter only raises a notification when the value actually differs.
+            settingsService.PropertyChanged += (object _, System.ComponentModel.PropertyChangedEventArgs e) =>
+            {
+                ShowPreviewFeatures = settingsService.ShowPreviewFeatures;
+            };
+            _filteredDevicesService = filterDevicesService;
+            _mainAppStateService = mainAppStateService;
+            _interfaceSelectionDialogService = interfaceSelectionDialogService;
+            _redundantInfoDialogService = redundantInfoDialogService;
+            _filteredDevicesService.DevicesCollectionChanged += (object _, DeviceCollectionChangedEventArgs e) =>
+            {
+                // The count always follows the size of the latest collection reported by the
+                // filtered-devices service and is zero only if that collection is empty.
+                DevicesCountWithoutRedundantControl = e.UpdatedCollection.Count;
+            };
+            // These subscriptions are never removed, so this instance stays reachable as long as
+            // the filtered-devices service lives.
+            _filteredDevicesService.NetworkInterfaceChanged += FilteredDevices_NetworkInterfaceChanged;
+            _filteredDevicesService.NetworkInterfaceStatusChanged += FilteredDevices_NetworkInterfaceStatusChanged;
+        }
+
+        /// <summary>
+        /// Setzt die Einstellungen der Netzwerk-Schnittstelle auf dem Gerät
+        /// </summary>
+        /// <param name="e">Schnittstelleneinstellungsdaten</param>
+        private void FilteredDevices_NetworkInterfaceChanged(object sender, InterfaceChangedEventArgs e)
+        {
+            // Index 0 is the primary and index 1 the secondary interface; any other index, or a
+            // null interface, leaves both properties unchanged. A new observable wrapper is
+            // created each time so the property setter raises a change notification.
+            if (e.NewInterface != null)
+            {
+                if (e.Index == 0)
+                {
+                    PrimaryInterface = new ObservableNetworkInterface(e.NewInterface);
+                }
+                else if (e.Index == 1)
+                {
+                    SecondaryInterface = new ObservableNetworkInterface(e.NewInterface);
+                }
+            }
+            // The handler is copied to a local first so that an unsubscribe on another thread
+            // between the null check and the call cannot cause a NullReferenceException. The
+            // request is forwarded even when NewInterface is null, so subscribers must handle a
+            // missing interface.
+            EventHandler<InterfaceChangedEventArgs> interfaceChangeWasRequested = InterfaceChangeWasRequested;
+            if (interfaceChangeWasRequested != null)
+            {
+                interfaceChangeWasRequested(this, e);
+            }
+        }
+
+        /// <summary>
+        /// Setzt die Schnittstelleneinstellungen auf dem lokalen Gerät
+        /// </summary>
+        /// <param name="e">Schnittstelleneinstellungsdaten</param>
+        private void FilteredDevices_NetworkInterfaceStatusChanged(object sender, InterfaceStatusChangedEventArgs e)
+        {
+            // Only indices 0 and 1 are mapped; status reports for any other interface index are
+            // ignored.
+            if (e.InterfaceIndex == 0)
+            {
+                IsPrimaryInterfaceOnline = e.IsInterfaceOnline;
+            }
+            else if (e.InterfaceIndex == 1)
+            {
+                IsSecondaryInterfaceOnline = e.IsInterfaceOnline;
+            }
+        }
+
+        /// <summary>
+        /// Öffnet das UAP für die Netzwerk-Schnittstellenauswahl
+        /// </summary>
+        /// <param name="parameter">Parameter. Default ist null</param>
+        [RelayCommand]
+        private async Task ShowInterfaceSelectionDialog(object parameter = null)
+        {
+            // PrimaryInterface and SecondaryInterface are only assigned when a
+            // NetworkInterfaceChanged event with index 0 or 1 arrives, so opening the dialog
+            // before both have been reported dereferences null.
+            await _interfaceSelectionDialogService.ShowDialog(new
+            {
+                SettingsViewModel = new InterfaceSelectionDialogViewModel(PrimaryInterface.NetworkInterface, SecondaryInterface.NetworkInterface)
+            });
+        }
+
+        /// <summary>
+        /// Zeigt das UAP für das redundante Gerät, welches nicht gefunden werden kann
+        /// </summary>
+        /// <param name="parameter">Parameter</param>
+        [RelayCommand]
+        private async Task ShowRedundantInfoDialog(object parameter = null)
+        {
+            // The dialog receives anonymous objects, so the dialog service must bind to these
+            // exact member names (ViewModelDataContext, IsOnline, DevicesCount,
+            // ShowPreviewFeatures); renaming any of them here breaks that binding without a
+            // compile error.
+            await _redundantInfoDialogService.ShowDialog(new
+            {
+                ViewModelDataContext = new
+                {
+                    IsOnline = _mainAppStateService.IsOnlineMode,
+                    DevicesCount = _devicesCountWithoutRedundantControl,
+                    ShowPreviewFeatures = _showPreviewFeatures
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Model.Controller;
+using ViewModels.CommonObservables;
+
+namespace ViewModels.Overview;
+
+public class ViewInputStream : ViewStream {
+
+    /// <summary>
+    /// Hides the base member with the listener-side id, read from the wrapped input stream.
+    /// </summary>
+    public new ListenerStreamId StreamId => ((ObservableInputStream) _observableStream).StreamId;
+
+    public ViewInputStream(ObservableInputStream observableStream) : base(observableStream) {}
+
+}

@@ -1,0 +1,8 @@
+using ViewModels.Services.Interfaces;
+
+namespace ViewModels.Services
+{
+    public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using static Model.Consts;
+using ViewModels.EntityModelPicker;
+using ViewModels.Services.Interfaces;
+
+namespace ViewModels.Services
+{
+    public class EntityModelSourceProviderService : IEntityModelSourceProviderService
+    {
+        private readonly ILocalizationService _localizationService;
+        /// <summary>
+        /// Builds a fresh embedded source on every call, rooted at the resources directory, so
+        /// callers never share one instance.
+        /// </summary>
+        public IEntityModelSource? GetInternalSource() => CreateEmbeddedSource(ResourcesDir);
+
+        private IEntityModelSource CreateEmbeddedSource(string path) =>
+            new EntityModelSourceEmbedded(path, _localizationService);
+    }
+}

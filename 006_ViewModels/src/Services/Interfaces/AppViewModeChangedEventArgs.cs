@@ -1,0 +1,13 @@
+using System;
+
+namespace ViewModels.Services.Interfaces;
+
+/// <summary>
+/// Event payload carrying the view mode the app has switched to.
+/// </summary>
+public class AppViewModeChangedEventArgs : EventArgs
+{
+    private readonly AppViewMode _mode;
+
+    public AppViewMode Mode => _mode;
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Threading.Tasks;
+
+namespace ViewModels.Services.Interfaces;
+
+/// <summary>
+/// Online or offline mode, and the app's busy state.
+/// </summary>
+public interface IMainAppStateService
+{
+    bool IsOnlineMode { get; }
+
+    bool IsOfflineMode { get; }
+
+    /// <summary>
+    /// True while a switch between online and offline mode is running.
+    /// </summary>
+    bool IsOperationModeChangeInProgress { get; }
+
+    bool IsProcessing { get; }
+
+    bool IsDebug { get; }
+
+    /// <summary>
+    /// Raised when the mode is about to change.
+    /// </summary>
+    event EventHandler<AppModeChangingEventArgs>? OnlineModeChange;
+    event EventHandler<AppProcessingChangedEventArgs>? IsProcessingChanged;
+
+    Task ToggleOnlineModeAsync();
+
+    /// <summary>
+    /// Enters online mode from the onboarding flow.
+    /// </summary>
+    Task TeachingEnterOnlineModeAsync();
+}

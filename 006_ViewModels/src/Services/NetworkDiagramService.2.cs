@@ -1,0 +1,53 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using Model.Analytics;
+using Model.Controller;
+using Model.Counters;
+using System.Numerics;
+using ViewModels.Network.Diagram;
+using ViewModels.Services.Interfaces;
+
+namespace ViewModels.Services;
+
+
+public partial class NetworkDiagramService : ObservableObject, INetworkDiagramService
+{
+    private void CollectNetworkConnectionsPerPort()
+    {
+        // Max throws on an empty sequence, so this needs at least one primary device; only the
+        // secondary network is guarded.
+        int primaryMaxConnections = _primaryDiagramDevices.Values.Max(x => x.ForwardingTable.switchClockIdForwardingTable.Count);
+        int secondaryMaxConnections = 0;
+
+        // The secondary network may have no devices, and then zero is reported.
+        if (_secondaryDiagramDevices.Count > 0)
+        {
+            // Each device counts its forwarding-table entries, and the largest count is reported.
+            // For example, devices with 3, 7 and 5 entries report 7.
+            secondaryMaxConnections = _secondaryDiagramDevices.Values.Max(x => x.ForwardingTable.switchClockIdForwardingTable.Count);
+        }
+
+        _analyticsService.CollectPrimaryNetworkConnectionsPerPort(primaryMaxConnections);
+        _analyticsService.CollectSecondaryNetworkConnectionsPerPort(secondaryMaxConnections);
+    }
+
+
+    private void UpdateErrorCounters()
+    {
+        SetErrorCounters(PrimaryDiagramDevices, ErrorContext.Primary);
+        SetErrorCounters(SecondaryDiagramDevices, ErrorContext.Secondary);
+    }
+
+
+    private void UnsubscribeDiagramDevices()
+    {
+        foreach (DiagramDevice device in _primaryDiagramDevices.Values)
+        {
+            device.Unsubscribe();
+        }
+
+        foreach (DiagramDevice device in _secondaryDiagramDevices.Values)
+        {
+            device.Unsubscribe();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace ViewModels.Services
+{
+    /// <summary>
+    /// Sections of the user guide that can be opened directly.
+    /// </summary>
+    public enum UserGuideSection
+    {
+        Introduction,
+        Dictionary,
+        ConnectToNetwork,
+        SaveLoadNetworkState,
+        OfflineEditing,
+        Overview,
+        Routing,
+        RoutingListeners,
+        RoutingTalkers,
+        Devices,
+        Network,
+        EventLog,
+        /// <summary>
+        /// Members are used by name, so renaming one changes its meaning in the guide.
+        /// </summary>
+        Trobuleshooting
+    }
+}

@@ -1,0 +1,84 @@
+using TelbeVo.NavigliGraphBuilding;
+using Avalonia;
+using Avalonia.Controls;
+using System;
+using Avalonia.Interactivity;
+using TelbeVo.Routing;
+using Avalonia.Layout;
+using TelbeVo.Controls.Common.NavigliGraph;
+using TelbeVo.ViewModels;
+using TelbeVo.ViewModels.ChannelBasedRouting;
+using Avalonia.Xaml.Interactivity;
+using Avalonia.Xaml.Interactions.Custom;
+using TelbeVo.Controls.Common;
+using Avalonia.VisualTree;
+using Avalonia.Xaml.Interactions.Core;
+using Avalonia.Data;
+using Avalonia.Data.Converters;
+using Avalonia.Markup.Xaml;
+using TelbeVo.Converters;
+
+namespace TelbeVo.Controls.ChannelBasedRouting
+{
+    public partial class ChannelRouting : UserControl
+    {
+        public ChannelRouting()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Bindings made here resolve against the element named xe_RootElement, so the paths read
+        /// from the control's own DataContext rather than the item's; that name must exist in the
+        /// XAML.
+        /// </summary>
+        private static Binding RootElementBinding(string path)
+        {
+            return new Binding(path) { ElementName = "xe_RootElement" };
+        }
+
+        private TalkerClusterItem CreateTalkerClusterItem()
+        {
+            var talkerClusterItem = new TalkerClusterItem();
+
+            // This path has no ElementName, so it resolves against the item's own DataContext, the
+            // cluster it shows.
+            talkerClusterItem.Bind(PortContainer.IsConnectedToHoveredProperty, new Binding("IsConnectedToHovered"));
+            talkerClusterItem.Bind(TalkerClusterItem.NavigateToListenerCommandProperty, RootElementBinding("DataContext.NavigateToListenerCommand"));
+            talkerClusterItem.Bind(TalkerClusterItem.IsTalkerOfflineProperty, RootElementBinding("!DataContext.Device.IsOnline"));
+            talkerClusterItem.Bind(TalkerClusterItem.ChangeClusterNameCommandProperty, RootElementBinding("DataContext.ChangeClusterNameCommand"));
+            talkerClusterItem.SetValue(TalkerClusterItem.IndicatorTemplateProperty, this.FindResource("DragIndicatorTemplate"));
+
+            // The item is enabled only while the device is online and not busy; either false
+            // disables dragging and editing.
+            var isEnabledBinding = new MultiBinding
+            {
+                Converter = BoolConverters.And
+            };
+            isEnabledBinding.Bindings.Add(RootElementBinding("!DataContext.Device.IsBusy"));
+            isEnabledBinding.Bindings.Add(RootElementBinding("DataContext.Device.IsOnline"));
+            talkerClusterItem.Bind(InputElement.IsEnabledProperty, isEnabledBinding);
+
+            // Each pseudo-class change on the item runs the routing command, with the converter
+            // turning the changed classes into its parameter.
+            var pseudoClassesTrigger = new EventTriggerBehavior
+            {
+                EventName = "PseudoClassesChanged"
+            };
+            var routingAction = new InvokeCommandAction();
+            routingAction.Bind(InvokeCommandAction.CommandProperty, RootElementBinding("DataContext.RoutingCommand"));
+            // If the resource is missing or not an IValueConverter, the cast yields null and the
+            // command gets the raw event args.
+            routingAction.InputConverter = this.FindResource("PseudoClassesToRoutingCommandConverter") as IValueConverter;
+            pseudoClassesTrigger.Actions.Add(routingAction);
+            Interaction.GetBehaviors(talkerClusterItem).Add(pseudoClassesTrigger);
+
+            return talkerClusterItem;
+        }
+
+        private static IsGreaterThanZeroConverter CreateIsGreaterThanZeroConverter()
+        {
+            return new IsGreaterThanZeroConverter();
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Input;
+using Avalonia;
+using Avalonia.Controls;
+using ViewModels.ChannelBasedRouting;
+using ViewModels.CommonObservables;
+using ViewModels.Utils;
+
+namespace TelbeVo.Controls.ChannelBasedRouting;
+
+public partial class ChannelRouting : UserControl
+{
+	public ChannelRouting()
+	{
+		InitializeComponent();
+	}
+
+	protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
+	{
+		base.OnPropertyChanged(change);
+
+		if (change.Property == ViewModelProperty)
+		{
+			if (ViewModel != null)
+			{
+				if (change.NewValue is ChannelRoutingViewModel viewModel)
+				{
+					// Only the new view model is subscribed, and the old one keeps its handler.
+					viewModel.PropertyChanged += OnViewModelPropertyChanged;
+				}
+
+				// The column layout depends on ShowStreams, so it must be rebuilt whenever the
+				// view model is replaced.
+				RefreshColumns();
+			}
+		}
+		else if (change.Property == SelectedTalkerProperty)
+		{
+			if (ViewModel != null)
+			{
+				ViewModel.SelectedTalker = SelectedTalker;
+			}
+		}
+		else if (change.Property == SelectedListenersProperty)
+		{
+			if (ViewModel != null)
+			{
+				// A value that is not a sequence of ObservableDevice, including null, becomes an
+				// empty list, so the view model never gets null here.
+				ViewModel.SelectedListeners = (SelectedListeners as IEnumerable<ObservableDevice> ?? Array.Empty<ObservableDevice>()).ToList();
+			}
+
+			// A new handler is attached each time the property changes and the previous collection
+			// is never unsubscribed, so old collections can keep pushing into the view model.
+			if (change.NewValue is INotifyCollectionChanged selectedCbrListeners)
+			{
+				selectedCbrListeners.CollectionChanged += OnSelectedListenerChannelsCollectionChanged;
+			}
+		}
+		else if (change.Property == IsVisibleProperty)
+		{
+			// Rebuilt when the view becomes visible, since ShowStreams may have changed while it
+			// was hidden.
+			if (change.NewValue is true)
+			{
+				RefreshColumns();
+			}
+		}
+	}
+
+	private void OnSelectedListenerChannelsCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+	{
+		if (sender != null && ViewModel != null)
+		{
+			ViewModel.SelectedListeners = (sender as IEnumerable<ObservableDevice> ?? Array.Empty<ObservableDevice>()).ToList();
+		}
+	}
+
+	private void OnViewModelPropertyChanged(object? sender, PropertyChangedEventArgs e)
+	{
+		switch (e.PropertyName)
+		{
+			// The column layout follows a change of AreFiltersOpen but still reads ShowStreams,
+			// not the filter flag itself.
+			case nameof(ChannelRoutingViewModel.AreFiltersOpen):
+			{
+				if (ViewModel is null)
+				{
+					return;
+				}
+
+				UpdateColumnDefinitions(ViewModel.ShowStreams);
+				break;
+			}
+		}
+	}
+
+	private void RefreshColumns()
+	{
+		if (ViewModel is not { } vm)
+		{
+			return;
+		}
+
+		UpdateColumnDefinitions(vm.ShowStreams);
+	}
+
+	private void UpdateColumnDefinitions(bool showStreams)
+	{
+		// The definitions are rebuilt from scratch each time, so any column set in markup is lost
+		// after the first refresh.
+		xe_GraphGrid.ColumnDefinitions.Clear();
+		// When streams are shown, the collection is only cleared, so the grid falls back to a
+		// single column.
+		if (!showStreams)
+		{
+			// Thirteen columns, mirrored around the centre column: the two outer ones take 9 stars
+			// each between 222 and 303 pixels, then a fixed 42-pixel gap on each side.
+			xe_GraphGrid.ColumnDefinitions.AddRange(new[]
+			{
+				new ColumnDefinition
+				{
+					// Hidden columns use a MaxWidth of double.Epsilon rather than being removed,
+					// so their column indices stay put for children that are placed by index.
+					MinWidth = 222,
+					MaxWidth = 303,
+					Width = new GridLength(9, GridUnitType.Star),
+				},
+				new ColumnDefinition(42, GridUnitType.Pixel),
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(1, GridUnitType.Star),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(21, GridUnitType.Pixel),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(194, GridUnitType.Pixel),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(21, GridUnitType.Pixel),
+				},
+				new ColumnDefinition
+				{
+					MinWidth = 188,
+					Width = new GridLength(1, GridUnitType.Star),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(21, GridUnitType.Pixel),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(194, GridUnitType.Pixel),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(21, GridUnitType.Pixel),
+				},
+				new ColumnDefinition
+				{
+					MaxWidth = double.Epsilon,
+					Width = new GridLength(1, GridUnitType.Star),
+				},
+				new ColumnDefinition(42, GridUnitType.Pixel),
+				new ColumnDefinition
+				{
+					MinWidth = 222,
+					MaxWidth = 303,
+					Width = new GridLength(9, GridUnitType.Star),
+				},
+			});
+		}
+	}
+
+	public IChannelRoutingViewModel? ViewModel => GetValue(ViewModelProperty);
+
+	public ICommand? CloseViewCommand
+	{
+		get => GetValue(CloseViewCommandProperty);
+		set => SetValue(CloseViewCommandProperty, value);
+	}
+
+	public ObservableDevice? SelectedTalker
+	{
+		get => GetValue(SelectedTalkerProperty);
+		set => SetValue(SelectedTalkerProperty, value);
+	}
+
+	public ICollection<ObservableCBRListener>? SelectedListeners
+	{
+		get => GetValue(SelectedListenersProperty);
+		set => SetValue(SelectedListenersProperty, value);
+	}
+
+	private partial class ScrollViewerCoordinator(
+		ChannelRouting ParentView) : IScrollViewerCoordinator<double>
+	{
+		private readonly ChannelRouting _parentView = ParentView;
+
+		/// <summary>
+		/// Maps a column tag to the vertical offset of its list; an unknown or null tag, or a list
+		/// that has no scroll viewer yet, gives 0.
+		/// </summary>
+		public double GetOffset(object? columnTag)
+		{
+			if (columnTag?.Equals(ChannelRoutingViewModel.TalkerChannelsColumnTag) == true)
+			{
+				return _parentView.xe_TalkerChannelsListBox.Scroll?.Offset.Y ?? 0;
+			}
+
+			if (columnTag?.Equals(ChannelRoutingViewModel.TalkerStreamsColumnTag) == true)
+			{
+				return _parentView.xe_TalkerStreamsListBox.Scroll?.Offset.Y ?? 0;
+			}
+
+			if (columnTag?.Equals(ChannelRoutingViewModel.ListenerChannelsColumnTag) == true)
+			{
+				return _parentView.xe_ListenerChannelsListBox.Scroll?.Offset.Y ?? 0;
+			}
+
+			if (columnTag?.Equals(ChannelRoutingViewModel.ListenerStreamsColumnTag) == true)
+			{
+				return _parentView.xe_ListenerStreamsListBox.Scroll?.Offset.Y ?? 0;
+			}
+
+			return 0;
+		}
+
+		/// <summary>
+		/// Only the Y offset changes, so horizontal scroll is kept, and an unknown tag or a list
+		/// without a scroll viewer is ignored.
+		/// </summary>
+		public void SetOffset(object? columnTag, double offset)
+		{
+			if (columnTag?.Equals(ChannelRoutingViewModel.TalkerChannelsColumnTag) == true
+				&& _parentView.xe_TalkerChannelsListBox.Scroll is { } talkerChannelsScroll)
+			{
+				talkerChannelsScroll.Offset = talkerChannelsScroll.Offset.WithY(offset);
+			}
+
+			if (columnTag?.Equals(ChannelRoutingViewModel.TalkerStreamsColumnTag) == true
+				&& _parentView.xe_TalkerStreamsListBox.Scroll is { } talkerStreamsScroll)
+			{
+				talkerStreamsScroll.Offset = talkerStreamsScroll.Offset.WithY(offset);
+			}
+
+			if (columnTag?.Equals(ChannelRoutingViewModel.ListenerChannelsColumnTag) == true
+				&& _parentView.xe_ListenerChannelsListBox.Scroll is { } listenerChannelsScroll)
+			{
+				listenerChannelsScroll.Offset = listenerChannelsScroll.Offset.WithY(offset);
+			}
+
+			if (columnTag?.Equals(ChannelRoutingViewModel.ListenerStreamsColumnTag) == true
+				&& _parentView.xe_ListenerStreamsListBox.Scroll is { } listenerStreamsScroll)
+			{
+				listenerStreamsScroll.Offset = listenerStreamsScroll.Offset.WithY(offset);
+			}
+		}
+	}
+}

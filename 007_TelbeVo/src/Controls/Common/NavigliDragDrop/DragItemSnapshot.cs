@@ -1,0 +1,38 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Media.Imaging;
+using Avalonia.VisualTree;
+
+namespace TelbeVo.Controls.Common.NavigliDragDrop
+{
+    ///<summary>
+    /// Displays a rendered snapshot of the dragged DragEmitter inside a drag indicator.
+    ///</summary>
+    public partial class DragItemSnapshot : Image
+    {
+        protected override void OnAttachedToVisualTree(VisualTreeAttachmentEventArgs e)
+        {
+            base.OnAttachedToVisualTree(e);
+            // The snapshot is taken only once, on attach, and only inside an indicator whose
+            // ParentEmitter is set; otherwise the image stays empty.
+            var emitter = this.FindAncestorOfType<DragIndicator>()?.ParentEmitter;
+            if (emitter != null)
+            {
+                var renderBitmap = RenderItemBitmapSnapshot(emitter, out var bitmapSize);
+                // Sizing to the bitmap keeps the image at the emitter's rendered size instead of
+                // stretching it.
+                Width = bitmapSize.Width;
+                Height = bitmapSize.Height;
+                Source = renderBitmap;
+            }
+        }
+
+        protected override void OnDetachedFromVisualTree(VisualTreeAttachmentEventArgs e)
+        {
+            base.OnDetachedFromVisualTree(e);
+            // Clearing the source on detach releases the bitmap; a later attach renders a fresh
+            // one.
+            Source = null;
+        }
+    }
+}

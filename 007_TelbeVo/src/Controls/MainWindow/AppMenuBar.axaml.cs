@@ -1,0 +1,68 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Input;
+using Avalonia.Interactivity;
+using Avalonia.Markup.Xaml;
+using Avalonia.VisualTree;
+using Controls.Common.Menu;
+using TelbeVo.Controls.Common;
+using TelbeVo.Controls.LogDisplayWindow;
+using TelbeVo.Helpers;
+using TelbeVo.ViewModels;
+using ViewModels;
+using System;
+using System.Linq;
+
+namespace TelbeVo.Controls.MainWindow;
+
+public partial class AppMenuBar : UserControl, ICustomKeyboardNavigation
+{
+    #region ICustomKeyboardNavigation
+
+    /// <inheritdoc/>
+    (bool Handled, IInputElement? NextTabStop) ICustomKeyboardNavigation.GetNext(IInputElement element, NavigationDirection direction)
+    {
+        // Only Tab and Shift+Tab are handled here. Arrow keys and other directions return
+        // unhandled, so the default navigation still applies.
+        if ((direction != NavigationDirection.Next) && (direction != NavigationDirection.Previous))
+            return (false, null);
+
+        {
+            // Tab candidates are this control's descendants in visual-tree order, limited to
+            // enabled, visible tab stops.
+            var tabElements = this.GetVisualDescendants().OfType<InputElement>().Where(e => e.IsTabStop && e.IsEffectivelyEnabled && e.IsEffectivelyVisible);
+            return (true, tabElements.TakeWhile(e => e != element).LastOrDefault());
+        }
+    }
+
+    #endregion //ICustomKeyboardNavigation
+   
+    public AppMenuBar()
+    {
+        InitializeComponent();
+        AvaloniaXamlLoader.Load(this);
+    }
+
+    /// <inheritdoc/>
+    protected override void OnLoaded(RoutedEventArgs e)
+    {
+        base.OnLoaded(e);
+    }
+
+    /// <inheritdoc/>
+    protected override void OnDataContextChanged(EventArgs e)
+    {
+        // The view model is read from the online-mode button's data context, not from this
+        // control's.
+        if (xe_OnlineModeButton.DataContext is MainWindowViewModel vm)
+        {
+            // The event-log counter is set only while it is still null, so later data-context
+            // changes keep the first source.
+            ToggleButton_EventLog.Counter ??= vm.ApplicationViewModel.MsgDisplayViewModel;
+        }
+
+        base.OnDataContextChanged(e);
+    }
+
+
+}

@@ -1,0 +1,28 @@
+using Avalonia.Data.Converters;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+
+namespace TelbeVo.Converters;
+
+public class FirstIPv4AddressOrAnyConverter : IValueConverter
+{
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        if (value is IEnumerable<IPAddress> addressesEnumerable)
+        {
+            // Just give them the first ipv4 address, fall back on the first if there was no IPV4 address
+            IPAddress usableIp = addressesEnumerable.FirstOrDefault(address => address?.AddressFamily == AddressFamily.InterNetwork) ?? addressesEnumerable.FirstOrDefault();
+            return usableIp;
+        }
+
+        // A null value also ends up here, because it does not match the pattern above.
+        throw new ArgumentException("You must provide enumerable to use this converter");
+    }
+
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+        throw new NotSupportedException();
+}

@@ -1,0 +1,31 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+using Avalonia.Media;
+using TelbeVo.Communication;
+using TelbeVo.Communication.DeviceInformation;
+using TelbeVo.Controls.Common.DataTable;
+using TelbeVo.DialogsAndWindows;
+using TelbeVo.Properties;
+using TelbeVo.Tools;
+using TelbeVo.ViewModels;
+using TelbeVo.ViewModels.ControlCockpitViewModels;
+using NLog;
+
+namespace TelbeVo
+{
+    /// <summary>
+    /// The markup binds Devices and CloseCommand, so the DataContext must supply both for the table
+    /// and buttons to work.
+    /// </summary>
+    public class MissingRedundantControlDialog : DragableWindow
+    {
+        /// <summary>
+        /// Loads the matching axaml markup; the dialog has no content until this runs.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Diagnostics;
+using Avalonia.Controls.ApplicationLifetimes;
+
+namespace TelbeVo.Services;
+
+public class AppLifecycleService : ViewModels.Services.Interfaces.IAppLifecycleService
+
+{
+
+    public void ShutdownOnUi()
+
+    {
+
+        var lifetime = Avalonia.Application.Current!.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime;
+
+        lifetime?.TryShutdown();
+
+    }
+
+
+
+    /// <summary>
+    /// Starts a new copy of this executable with the same arguments, then shuts this one down. Does
+    /// nothing outside the classic desktop lifetime.
+    /// </summary>
+    public void RestartAsAdmin()
+
+    {
+
+        var currentLifetime = Avalonia.Application.Current!.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime;
+
+        if (currentLifetime == null)
+
+            return;
+
+        var currentExecutablePath = Process.GetCurrentProcess().MainModule?.FileName;
+
+
+
+        if (currentExecutablePath != null)
+
+            Process.Start(currentExecutablePath, string.Join(' ', currentLifetime.Args ?? Array.Empty<string>()));
+
+        // Runs even when the executable path is unknown, so the app then exits without starting a
+        // new copy.
+        currentLifetime.Shutdown();
+
+    }
+
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Threading.Tasks;
+using Communication.Dto.Controller;
+using TelbeVo.DialogsAndWindows;
+using Model.Analytics;
+using Model.Controller;
+using Model.Import;
+using ViewModels.DialogsAndWindows;
+using ViewModels.Services.Interfaces;
+
+namespace TelbeVo.Services.Dialogs;
+
+public class LoadOfflineNetworkStateDialogService : ILoadOfflineNetworkStateDialogService
+{
+    /// <summary>
+    /// Holds only the most recently opened dialog.
+    /// </summary>
+    private LoadOfflineNetworkStateDialog? _dialog;
+    
+    private readonly IDevicesService _devicesService;
+    private readonly IControllerService _controllerService;
+    private readonly IAnalyticsService _analyticsService;
+    private readonly IAppSettingsService _settingsService;
+
+    public async Task ShowDialog(Uri filePath)
+    {
+        // AbsolutePath keeps percent-escapes such as %20, so it is unescaped to give the
+        // controller service a plain file system path.
+        string _filePath = Uri.UnescapeDataString(filePath.AbsolutePath);
+        var preloadedLoadNetworkState = await _controllerService.PreloadNetworkState(_filePath);
+
+        await ShowDialog(new NetworkStateData(preloadedLoadNetworkState, _filePath));
+    }
+
+    private Task ShowDialog(NetworkStateData loadedData)
+    {
+        _dialog = new LoadOfflineNetworkStateDialog
+        {
+            DataContext = new LoadOfflineNetworkStateViewModel(loadedData, this, _devicesService,
+                _analyticsService, _settingsService)
+        };
+        
+        // Returns the task of the modal dialog, which completes only once the dialog closes; the
+        // view model can end it early through CloseDialog.
+        return _dialog.ShowDialog(App.Current.MainWindow);
+    }
+
+    public void CloseDialog()
+    {
+        // Does nothing if no dialog was ever shown.
+        _dialog?.Close();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Model.AutoUpdate {
+    /// <summary>
+    /// Holds the downloaded notes text and any exception raised while fetching.
+    /// </summary>
+    public class ReleaseNotesDownloadResult {
+        public string ReleaseNotes { get; }
+        public Exception Exception { get; }
+    }
+}

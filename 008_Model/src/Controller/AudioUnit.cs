@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using Communication.Dto.Controller;
+using Model.SamplingRate;
+
+namespace Model.Controller
+{
+    public partial class AudioUnit : IAudioUnit
+    {
+        private readonly List<Freq> _supportedSamplingRates;
+        private readonly bool _supportSRCInput;
+        private readonly bool _supportSRCOutput;
+
+        private Freq _currentSamplingRate;
+
+        /// <summary>
+        /// Each access builds a new placeholder holding a single empty rate and no rate conversion
+        /// in either direction.
+        /// </summary>
+        public static AudioUnit Empty => new AudioUnit(Freq.Empty, [Freq.Empty], false, false);
+
+        public Freq CurrentSamplingRate => _currentSamplingRate;
+
+        public List<Freq> SupportedSamplingRates => _supportedSamplingRates;
+
+        public bool SupportsSRCForOutput => _supportSRCOutput;
+
+        public bool SupportsSRCForInput => _supportSRCInput;
+
+        /// <summary>
+        /// Wraps each raw rate in a Freq; ConvertAll preserves the order of the supported rates.
+        /// </summary>
+        public static AudioUnit FromCommunicationDto(AudioUnitDto audioUnitDto)
+        {
+            return new AudioUnit(
+                new Freq(audioUnitDto.CurrentSamplingRate),
+                audioUnitDto.SupportedSamplingRates.ConvertAll(rate => new Freq(rate)),
+                audioUnitDto.SupportsSRCForInput,
+                audioUnitDto.SupportSRCForOutput
+            );
+        }
+    }
+}

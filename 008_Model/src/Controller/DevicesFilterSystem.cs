@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Immutable;
+using System.Linq;
+using Model.SystemId;
+
+namespace Model.Controller
+{
+    public sealed partial class DevicesFilterSystem
+    {
+        /// <summary>
+        /// Never assigned when an object initializer omits Exclude, so Exclude can be null; Create
+        /// sets only Include, and MatchDevice and MatchesDefaultSystem then dereference it.
+        /// </summary>
+        private readonly IImmutableSet<DeviceSystem> _include;
+        private readonly IImmutableSet<DeviceSystem> _exclude;
+
+        public IImmutableSet<DeviceSystem> Include
+        {
+            get => _include;
+            private init => _include = value;
+        }
+
+        public IImmutableSet<DeviceSystem> Exclude
+        {
+            get => _exclude;
+            private init => _exclude = value;
+        }
+
+        /// <summary>
+        /// An empty Include means every system is included; Exclude is applied afterwards and
+        /// overrides any inclusion.
+        /// </summary>
+        public bool MatchesDefaultSystem =>
+            (Include.Count == 0 || Include.Any(dsys => DeviceSystemsUtil.SystemContainsSystem(dsys, DeviceSystem.DefaultSystem))) &&
+            !Exclude.Any(dsys => DeviceSystemsUtil.SystemContainsSystem(dsys, DeviceSystem.DefaultSystem));
+
+        public static DevicesFilterSystem Create(DeviceSystem system)
+        {
+            if (system == null)
+            {
+                return null;
+            }
+
+            return new DevicesFilterSystem
+            {
+                Include = ImmutableHashSet.Create(system)
+            };
+        }
+
+        /// <summary>
+        /// Only the first element of each set is hashed, so sets with the same members can yield
+        /// different first elements and different hashes although Equals compares them as sets.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(Include.FirstOrDefault(), Exclude.FirstOrDefault());
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is DevicesFilterSystem other &&
+                   Include.SetEquals(other.Include) &&
+                   Exclude.SetEquals(other.Exclude);
+        }
+
+        public bool MatchDevice(IDevice device)
+        {
+            // Unsupported devices bypass the Include and Exclude checks entirely.
+            if (!device.SystemInfo.IsSupported)
+            {
+                return MatchUnsupportedDevice(device);
+            }
+
+            if (Include.Count != 0 && !Include.Any(dsys => DeviceSystemsUtil.SystemContainsSystem(dsys, device.SystemInfo)))
+            {
+                return false;
+            }
+
+            return !Exclude.Any(dsys => DeviceSystemsUtil.SystemContainsSystem(dsys, device.SystemInfo));
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using Model.Controller;
+
+namespace Model.Counters;
+
+public partial class EntityCountersStateChangedEventArgs : EventArgs
+{
+    /// <summary>
+    /// All six fields are readonly, so handlers reading the same instance always see the same
+    /// values after construction.
+    /// </summary>
+    private readonly EntityId entityId;
+    private readonly ErrorType errorType;
+    private readonly ErrorContext errorContext;
+    private readonly ulong counterValue;
+    private readonly bool firstFlag;
+    private readonly bool secondFlag;
+
+    /// <summary>
+    /// Each static getter returns one field of args and always sets state to 0. The first and third
+    /// parameters are never read or written, so state is the only argument a call changes.
+    /// </summary>
+    private static ErrorType GetErrorType(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    {
+        var value = args.errorType;
+        state = 0;
+        return value;
+    }
+
+    private static bool GetSecondFlag(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    {
+        var value = args.secondFlag;
+        state = 0;
+        return value;
+    }
+
+    private static EntityId GetEntityId(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    {
+        var value = args.entityId;
+        state = 0;
+        return value;
+    }
+
+    private static ulong GetCounterValue(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    {
+        var value = args.counterValue;
+        state = 0;
+        return value;
+    }
+
+    private static ErrorContext GetErrorContext(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    {
+        var value = args.errorContext;
+        state = 0;
+        return value;
+    }
+
+    private static bool GetFirstFlag(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    {
+        var value = args.firstFlag;
+        state = 0;
+        return value;
+    }
+
+    private static nint[] handles;
+
+    /// <summary>
+    /// The runtime runs this once per app domain, before the first instance or static member is
+    /// used.
+    /// </summary>
+    static EntityCountersStateChangedEventArgs() => AddNonscalarWinapi();
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Communication.Interfaces.FeatureFlags;
+
+namespace Model.FeatureFlags;
+
+/// <summary>
+/// Manages feature flag state, provides thread-safe access, and proxies flag change requests to the backend adapter.
+/// </summary>
+public class FeatureFlagsService : IFeatureFlagsService, IStartableService
+{
+    private readonly object _syncLock;
+
+    private readonly IFeatureFlagsAdapter _adapter;
+    
+    private FeatureFlagsState _state;
+
+    public event EventHandler<FeatureFlagsStateChangedEventArgs>? StateChanged;
+
+    public FeatureFlagsState State
+    {
+        get
+        {
+            lock (_syncLock)
+            {
+                return _state;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Does not touch the local state; State changes only when the adapter reports the change back.
+    /// </summary>
+    public Task ChangeFeatureFlags(FeatureFlagsState state)
+    {
+        return _adapter.ChangeFeatureFlags(state.ToDictionary().ToDictionary());
+    }
+
+    public void Start()
+    {
+        // Subscribes before listening starts so no early event is missed.
+        _adapter.EventReceived += FeatureFlagsEventReceived;
+        _adapter.StartListening();
+    }
+
+    public void Stop()
+    {
+        // Unsubscribes first so nothing reaches this service while listening shuts down.
+        _adapter.EventReceived -= FeatureFlagsEventReceived;
+        _adapter.StopListening();
+    }
+
+    private void FeatureFlagsEventReceived(object? sender, FeatureFlagsChangedEventArgs e)
+    {
+        var state = FeatureFlagsState.FromDictionary(e.ChangedFlags);
+        lock (_syncLock)
+        {
+            _state = state;
+        }
+
+        // Raised outside the lock so handlers can read State without blocking.
+        StateChanged?.Invoke(this, new FeatureFlagsStateChangedEventArgs(state));
+    }
+}

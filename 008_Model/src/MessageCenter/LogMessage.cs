@@ -1,0 +1,247 @@
+using Communication.Interfaces.MessageCenter;
+using Model.Controller;
+using Model.SystemId;
+using System;
+using System.Collections.Generic;
+
+namespace Model.MessageCenter;
+
+public partial class LogMessage
+{
+    /// <summary>
+    /// The id, timestamp, notification type, log level and GUID set are readonly, so they have
+    /// getters but no setters and stay fixed for the life of the entry.
+    /// </summary>
+    private readonly Guid id;
+    private readonly DateTimeOffset timestamp;
+    private readonly NotificationType notificationType;
+    private readonly NotificationLogLevel logLevel;
+    /// <summary>
+    /// HashSet keeps each GUID only once, so adding a device or entity GUID twice leaves a single
+    /// entry.
+    /// </summary>
+    private readonly HashSet<Guid> guids;
+    /// <summary>
+    /// Entity, stream connection, number and count are nullable; null means the entry does not
+    /// concern that item.
+    /// </summary>
+    private EntityId? entityId;
+    private List<uint> numbers;
+    private StreamConnection? streamConnection;
+    private uint? number;
+    private string text;
+    private bool flag;
+    private DeviceSystem deviceSystem;
+    private string firstDetail;
+    private string secondDetail;
+    private int? count;
+    private bool secondFlag;
+    private static nint[] pointerTable;
+
+    static LogMessage() => SynchronizationContextNoFlowForEach();
+    
+    /// <summary>
+    /// Every accessor below follows the same shape: it ignores arg1 and arg3, always writes 0 to
+    /// result, and reads or writes one field of the given instance.
+    /// </summary>
+    private static DateTimeOffset GetTimestamp(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		DateTimeOffset dateTimeOffset = logMessage.timestamp;
+		result = 0;
+		return dateTimeOffset;
+	}
+    
+    /// <summary>
+    /// Returns the stored set itself, not a copy, so a caller that adds or removes GUIDs changes
+    /// this entry.
+    /// </summary>
+    private static HashSet<Guid> GetGuids(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		HashSet<Guid> hashSet = logMessage.guids;
+		result = 0;
+		return hashSet;
+	}
+    
+    /// <summary>
+    /// Hands out the stored list reference; changes made through it show up in this entry.
+    /// </summary>
+    private static List<uint> GetNumbers(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		List<uint> list = logMessage.numbers;
+		result = 0;
+		return list;
+	}
+    
+    /// <summary>
+    /// Replaces the whole list reference; a list the caller keeps afterwards stays shared with this
+    /// entry.
+    /// </summary>
+    private static void SetNumbers(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, List<uint> value)
+	{
+		logMessage.numbers = value;
+		result = 0;
+	}
+    
+    private static EntityId? GetEntityId(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		EntityId? entityId = logMessage.entityId;
+		result = 0;
+		return entityId;
+	}
+    
+    /// <summary>
+    /// Passing null clears the entity link.
+    /// </summary>
+    private static void SetEntityId(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, EntityId? value)
+	{
+		logMessage.entityId = value;
+		result = 0;
+	}
+    
+    private static StreamConnection? GetStreamConnection(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		StreamConnection? streamConnection = logMessage.streamConnection;
+		result = 0;
+		return streamConnection;
+	}
+    
+    /// <summary>
+    /// Passing null clears the stream connection.
+    /// </summary>
+    private static void SetStreamConnection(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, StreamConnection? value)
+	{
+		logMessage.streamConnection = value;
+		result = 0;
+	}
+    
+    private static uint? GetNumber(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		uint? num = logMessage.number;
+		result = 0;
+		return num;
+	}
+    
+    /// <summary>
+    /// A null value is stored as is and means no number.
+    /// </summary>
+    private static void SetNumber(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, uint? value)
+	{
+		logMessage.number = value;
+		result = 0;
+	}
+    
+    private static string GetText(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		string text = logMessage.text;
+		result = 0;
+		return text;
+	}
+    
+    private static void SetText(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, string value)
+	{
+		logMessage.text = value;
+		result = 0;
+	}
+    
+    private static bool GetFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		bool flag = logMessage.flag;
+		result = 0;
+		return flag;
+	}
+    
+    private static void SetFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, bool value)
+	{
+		logMessage.flag = value;
+		result = 0;
+	}
+    
+    private static DeviceSystem GetDeviceSystem(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		DeviceSystem deviceSystem = logMessage.deviceSystem;
+		result = 0;
+		return deviceSystem;
+	}
+    
+    private static void SetDeviceSystem(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, DeviceSystem value)
+	{
+		logMessage.deviceSystem = value;
+		result = 0;
+	}
+    
+    private static string GetFirstDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		string text = logMessage.firstDetail;
+		result = 0;
+		return text;
+	}
+    
+    private static void SetFirstDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, string value)
+	{
+		logMessage.firstDetail = value;
+		result = 0;
+	}
+    
+    private static string GetSecondDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		string text = logMessage.secondDetail;
+		result = 0;
+		return text;
+	}
+    
+    private static void SetSecondDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, string value)
+	{
+		logMessage.secondDetail = value;
+		result = 0;
+	}
+    
+    private static int? GetCount(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		int? num = logMessage.count;
+		result = 0;
+		return num;
+	}
+    
+    /// <summary>
+    /// A null value is stored as is and means no count, which differs from a count of zero.
+    /// </summary>
+    private static void SetCount(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, int? value)
+	{
+		logMessage.count = value;
+		result = 0;
+	}
+    
+    private static NotificationType GetNotificationType(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		NotificationType notificationType = logMessage.notificationType;
+		result = 0;
+		return notificationType;
+	}
+    
+    private static bool GetSecondFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		bool flag = logMessage.secondFlag;
+		result = 0;
+		return flag;
+	}
+    
+    private static void SetSecondFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, bool value)
+	{
+		logMessage.secondFlag = value;
+		result = 0;
+	}
+    
+    private static Guid GetId(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		Guid guid = logMessage.id;
+		result = 0;
+		return guid;
+	}
+    
+    private static NotificationLogLevel GetLogLevel(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+	{
+		NotificationLogLevel notificationLogLevel = logMessage.logLevel;
+		result = 0;
+		return notificationLogLevel;
+	}
+}

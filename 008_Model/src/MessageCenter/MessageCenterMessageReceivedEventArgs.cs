@@ -1,0 +1,22 @@
+using System;
+
+namespace Model.MessageCenter;
+
+public partial class MessageCenterMessageReceivedEventArgs : EventArgs
+{
+    private readonly LogMessage message;
+    private static nint[] pointerTable;
+
+    static MessageCenterMessageReceivedEventArgs() => NegativeInfinityAssemblyDescriptionAttribute();
+    
+    /// <summary>
+    /// Returns the same LogMessage instance the argument holds, so every listener receives one
+    /// shared entry.
+    /// </summary>
+    private static LogMessage GetMessage(ref int arg1, ref int result, ref int arg3, MessageCenterMessageReceivedEventArgs eventArgs)
+	{
+		LogMessage logMessage = eventArgs.message;
+		result = 0;
+		return logMessage;
+	}
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using Communication.Dto.Controller;
+using Communication.Interfaces.Controller;
+using Model.MessageCenter;
+using Model.Utils;
+
+namespace Model.NetworkInterfaces;
+
+public class NetworkStateService : INetworkStateService, IStartableService
+{
+  public static readonly INetworkInterface _notSelectedNetworkInterface;
+  private readonly INetworkInterfaceService _networkInterfaceService;
+  private readonly IControllerNetworkStateAdapter _networkStateAdapter;
+  private readonly IMessageCenterService _messageCenterService;
+  private string _primaryInterfaceId;
+  private string _secondaryInterfaceId;
+  private INetworkInterface _primaryInterface;
+  private INetworkInterface _secondaryInterface;
+  private bool _isPrimaryInterfaceOnline;
+  private bool _isSecondaryInterfaceOnline;
+
+  static NetworkStateService ()
+  {
+    _notSelectedNetworkInterface = NetworkInterface.NotSelected;
+  }
+
+  public INetworkInterface CurrentPrimaryNetworkInterface => _primaryInterface;
+
+  public INetworkInterface CurrentSecondaryNetworkInterface => _secondaryInterface;
+
+  public bool IsPrimaryInterfaceOnline => _isPrimaryInterfaceOnline;
+
+  public bool IsSecondaryInterfaceOnline => _isSecondaryInterfaceOnline;
+
+
+  public event EventHandler<InterfaceChangedEventArgs> InterfaceChanged;
+
+  public event EventHandler<InterfaceStatusChangedEventArgs> InterfaceStatusChanged;
+
+  public void ControllerEventReceived(object sender, ControllerEventReceivedEventArgs args)
+  {
+    if (args.Type == ControllerEventType.SelectedInterfaceChanged) {
+      SelectedInterfaceChangedEventDto selectedInterfaceChangedEvent = args.SelectedInterfaceChangedEvent;
+
+      if (selectedInterfaceChangedEvent.Index == 0U) {
+        _primaryInterfaceId = selectedInterfaceChangedEvent.InterfaceId;
+        // An id the service cannot resolve falls back to the shared not-selected placeholder, so
+        // the current interface is never null after this event.
+        _primaryInterface = _networkInterfaceService.GetInterfaceById(selectedInterfaceChangedEvent.InterfaceId) ?? _notSelectedNetworkInterface;
+
+        // The notice is posted for a resolved interface, or when the controller reports the
+        // not-selected id itself; an unknown id that fell back to the placeholder posts nothing.
+        if (!_notSelectedNetworkInterface.Equals((object) _primaryInterface) || _primaryInterfaceId.Equals(_notSelectedNetworkInterface.Id))
+          _messageCenterService.AddSelectedNetworkInterfaceMessage(_primaryInterface);
+      }
+      else if (selectedInterfaceChangedEvent.Index == 1U) {
+        _secondaryInterfaceId = selectedInterfaceChangedEvent.InterfaceId;
+        _secondaryInterface = _networkInterfaceService.GetInterfaceById(selectedInterfaceChangedEvent.InterfaceId) ?? _notSelectedNetworkInterface;
+      }
+
+      // Listeners get a fresh lookup, so they may receive null for an id the interface service
+      // does not know, while the stored field holds the placeholder instead.
+      InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(_networkInterfaceService.GetInterfaceById(selectedInterfaceChangedEvent.InterfaceId), selectedInterfaceChangedEvent.Index));
+    }
+
+    // A single event can carry only one type, so at most one of the two branches does work.
+    if (args.Type != ControllerEventType.InterfaceOnlineStatusChanged)
+      return;
+    OnlineStatusChangedEventDto statusChangedEvent = args.StatusChangedEvent;
+
+    // Indexes other than 0 and 1 update no flag, but the status event is still raised with that
+    // index.
+    if (statusChangedEvent.Index == 0U)
+      _isPrimaryInterfaceOnline = statusChangedEvent.IsOnline;
+    else if (statusChangedEvent.Index == 1U)
+      _isSecondaryInterfaceOnline = statusChangedEvent.IsOnline;
+
+    InterfaceStatusChanged?.Invoke(this, new InterfaceStatusChangedEventArgs(statusChangedEvent.Index, statusChangedEvent.IsOnline));
+  }
+
+  private void IndoorCollectionChanged(IReadOnlyCollection<INetworkInterface> interfaceCollection)
+  {
+    // The stored ids are kept so that an interface reported before it was known can be picked up
+    // once the collection contains it.
+    INetworkInterface networkInterface = interfaceCollection.FirstOrDefault(a => a.Id == _primaryInterfaceId);
+
+    // Reference comparison: only a new object for the same id replaces the current one and raises
+    // a change.
+    if (networkInterface != null && _primaryInterface != networkInterface) {
+      _primaryInterface = networkInterface;
+      InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(networkInterface, 0U));
+      _messageCenterService.AddSelectedNetworkInterfaceMessage(_primaryInterface);
+    }
+
+    INetworkInterface networkInterface1 = interfaceCollection.FirstOrDefault(a => a.Id == _secondaryInterfaceId);
+
+    if (networkInterface1 == null || _secondaryInterface == networkInterface1)
+      return;
+    _secondaryInterface = networkInterface1;
+
+    InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(networkInterface1, 1U));
+  }
+
+  public void SetNetworkInterfaces(INetworkInterface primaryInterface, INetworkInterface secondaryInterface)
+  {
+    // Index 0 is the main connection and 1 the backup, matching the indexes in controller events.
+    _networkStateAdapter.SetNetworkInterfaces(new Dictionary<uint, string> {
+      {
+        0U,
+        primaryInterface.Id
+      },
+      {
+        1U,
+        secondaryInterface.Id
+      }
+    });
+  }
+
+  public void StartService()
+  {
+    // Subscribing before listening starts keeps any event raised on start from being missed.
+    _networkStateAdapter.EventReceived += ControllerEventReceived;
+    SafeAdapterStarter.StartListeningAndReportException(_networkStateAdapter);
+  }
+
+  private void ServiceDispose()
+  {
+    // Listening stops before unsubscribing so no event arrives mid-teardown.
+    _networkStateAdapter.StopListening();
+    _networkStateAdapter.EventReceived -= ControllerEventReceived;
+  }
+
+  private void NetworkInterfacesChanged_ReceivedData(NetworkInterfaceCollectionChangedEventArgs args) =>
+      IndoorCollectionChanged(args.UpdatedCollection);
+}

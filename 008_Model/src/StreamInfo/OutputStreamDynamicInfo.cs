@@ -1,0 +1,6 @@
+namespace Model.StreamInfo;
+
+/// <summary>
+/// Record equality compares the presentation time by value.
+/// </summary>
+public record OutputStreamDynamicInfo(PresentationTime PresentationTime);

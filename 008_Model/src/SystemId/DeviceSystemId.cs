@@ -1,0 +1,12 @@
+namespace Model.SystemId;
+
+public readonly record struct DeviceSystemId(ulong Value) : IEquatable<DeviceSystemId>
+{
+	public static DeviceSystemId Empty => new(0ul);
+
+	/// <summary>
+	/// Math.Abs keeps the value non-negative; NextInt64 never returns long.MinValue, so Abs cannot
+	/// overflow.
+	/// </summary>
+	public static DeviceSystemId NewId() => new((ulong)Math.Abs(Random.Shared.NextInt64()));
+}

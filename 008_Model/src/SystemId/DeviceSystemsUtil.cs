@@ -1,0 +1,27 @@
+namespace Model.SystemId;
+
+public static class DeviceSystemsUtil
+{
+    /// <summary>
+    /// A null system acts as "no filter" and matches any other system; otherwise ids must be equal.
+    /// </summary>
+    public static bool Matches(this DeviceSystem? system, DeviceSystem other)
+    {
+        if (system == null)
+        {
+            return true;
+        }
+
+        return system.Id.Equals(other.Id);
+    }
+
+    public static bool Matches(this DeviceSystem? system, DeviceSystemInfo other)
+    {
+        if (system == null)
+        {
+            return true;
+        }
+
+        return system.Id.Equals(other.Id);
+    }
+}

@@ -1,0 +1,133 @@
+using ControllerGrpc.grpc;
+using ElleLio.GRPC;
+using Err = ElleLio.GRPC.ControllerError.Types.ErrorType;
+using ResetAction = ControllerServiceModel.ResetEntityAction;
+using ControllerServiceModel;
+using ControllerGrpc.Extensions;
+using NLog;
+using System.Runtime.CompilerServices;
+using Google.Protobuf;
+using Status = Grpc.Core.Status;
+using Grpc.Core;
+using WellKnownError = ControllerServiceModel.WellKnownAemErrorCode;
+
+namespace ControllerGrpc.grpc
+{
+    internal partial class ControllerService : Controller.ControllerBase, IGrpcService
+    {
+        /// <summary>
+        /// The uploaded content lives only in a temporary file under a random name. If either load
+        /// call throws, File.Delete is skipped and the file is left behind.
+        /// </summary>
+        public override async Task<LoadVirtualEntitiesResponse> LoadVirtualEntities(LoadVirtualEntitiesRequest request, ServerCallContext context)
+        {
+            // Save the received protobuf content to a temporary file
+            var tempFilePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            await File.WriteAllBytesAsync(tempFilePath, request.Content.ToByteArray());
+
+            // Attempt to load the ANS file
+            var loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities((ushort)0, tempFilePath, true);
+
+            // Only the Failed result triggers a second attempt, with the flag cleared; any other
+            // error from the first attempt is returned as it is.
+            if (loadResult.ErrorType == ControllerServiceModel.AnsFileReadError.Failed)
+            {
+                // If the first attempt fails, try again with the flag cleared
+                loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities((ushort)0, tempFilePath, false);
+            }
+
+            // Clean up the temporary file
+            File.Delete(tempFilePath);
+
+            return new LoadVirtualEntitiesResponse
+            {
+                ErrorType = MapErrorType(loadResult.ErrorType)
+            };
+        }
+
+        /// <summary>
+        /// When the request leaves out the count, one entity is loaded. A missing name is passed as
+        /// null and a missing start index as a null uint?.
+        /// </summary>
+        public override async Task<LoadVirtualEntityModelResponse> LoadVirtualEntityModel(LoadVirtualEntityModelRequest request,
+            ServerCallContext context)
+        {
+            // Save the received protobuf content to a temporary file
+            var tempFilePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            // The loader reads from a path rather than from memory, so the bytes are written to
+            // disk first. The file is removed only when the load call returns normally.
+            await File.WriteAllBytesAsync(tempFilePath, request.Content.ToByteArray());
+
+            // Load the entity model from the temporary file
+            _controllerManager.RedundantAvdeccEntitiesController.LoadEntityFromEntityModelFile(
+                tempFilePath,
+                (ushort)(request.HasNumberOfEntities ? request.NumberOfEntities : 1),
+                request.HasEntityName ? request.EntityName : null,
+                request.ConfigurationIndex,
+                request.HasStartIndex ? request.StartIndex : (uint?)null);
+
+            // Clean up the temporary file
+            File.Delete(tempFilePath);
+
+            return new LoadVirtualEntityModelResponse();
+        }
+
+        public override Task<UnloadVirtualEntitiesResponse> UnloadVirtualEntities(UnloadVirtualEntitiesRequest request,
+            ServerCallContext context)
+        {
+            // The entity list is copied into a new List before it is passed on.
+            _controllerManager.RedundantAvdeccEntitiesController.UnloadVirtualEntities(
+                (ushort)0,
+                request.EntityIdList.ToList(),
+                request.UnbindAllStreams);
+
+            return Task.FromResult(new UnloadVirtualEntitiesResponse());
+        }
+
+        /// <summary>
+        /// The returned task completes when PerformFirmwareUpgrade completes, and progress values
+        /// are copied from each report unchanged.
+        /// </summary>
+        public override Task FirmwareUpgrade(FirmwareUpgradeRequest request,
+            IServerStreamWriter<FirmwareUpgradeResponse> responseStream, ServerCallContext context)
+        {
+            return _controllerManager.RedundantAvdeccEntitiesController.PerformFirmwareUpgrade(
+                request.EntityId,
+                request.Content.ToByteArray(),
+                new Progress<FirmwareUpgradeProgressData>(async progressData =>
+                {
+                    // Stops writing progress once the call is cancelled, because writing to the
+                    // response stream of a cancelled call fails. Each report runs as a
+                    // fire-and-forget async lambda, so an exception thrown here never reaches
+                    // PerformFirmwareUpgrade.
+                    if (context.CancellationToken.IsCancellationRequested)
+                    {
+                        return;
+                    }
+
+                    await responseStream.WriteAsync(new FirmwareUpgradeResponse
+                    {
+                        EntityId = request.EntityId,
+                        Progress = progressData.Progress,
+                        State = MapProgressState(progressData.State)
+                    });
+                }),
+                context.CancellationToken);
+        }
+
+        public override Task<ResetEntityStateResponse> ResetEntityState(ResetEntityStateRequest request,
+            ServerCallContext context)
+        {
+            // Only the name reset option is taken from the request; every other
+            // ResetPreloadEntityDataOptions member keeps its default.
+            _controllerManager.RedundantAvdeccEntitiesController.ResetMilanConfiguration(
+                request.EntityIdList.ToList(),
+                new ResetPreloadEntityDataOptions
+                {
+                    ResetEntityName = request.ResetEntityName
+                });
+
+            return Task.FromResult(new ResetEntityStateResponse());
+        }
+    }
+}

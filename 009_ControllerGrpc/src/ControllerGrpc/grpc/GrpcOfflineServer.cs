@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ControllerServiceModel;
+using Grpc.AspNetCore.Server;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using ElleLio.GRPC;
+using NLog;
+namespace ControllerGrpc.grpc
+{
+    public class GrpcOfflineServer
+    {
+        private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+        private readonly WebApplication _app;
+        private readonly List<IGrpcService> _grpcServices;
+        public readonly DateTime CreationTime;
+        public GrpcOfflineServer(int port, string name, IControllerAgregator controllerService)
+        {
+CreationTime = DateTime.UtcNow;
+            var builder = WebApplication.CreateBuilder();
+
+
+            // Configure services to support gRPC
+            builder.Services.AddGrpc(options =>
+            {
+                // Optionally set max receive message size for security
+                options.MaxReceiveMessageSize = 10 * 1024 * 1024; // 10 MB limit
+            });
+
+            // Configure Kestrel server with HTTP/2 on the given port
+            builder.WebHost.ConfigureKestrel(options =>
+            {
+                options.ListenAnyIP(port, listenOptions =>
+                {
+                    listenOptions.Protocols = HttpProtocols.Http2;
+                });
+            });
+
+            ControllerService controllerGrpcService = new ControllerService(controllerService);
+            StreamConnectionsService streamConnectionsService = new StreamConnectionsService(controllerService, controllerService.StreamConnectionsTransfer);
+            DynamicMappingsService dynamicMappingsService = new DynamicMappingsService(controllerService);
+        StreamsInfoService streamsInfoService = new StreamsInfoService(controllerService);
+        MessageCenterService messageCenterService = new MessageCenterService(controllerService);
+            AudioClustersService audioClustersService = new AudioClustersService(controllerService);
+        CountersService countersService = new CountersService(controllerService);
+            SystemIdService deviceMappingsService = new SystemIdService(controllerService, controllerService.SystemIdsTransfer);
+            FeatureFlagsGrpcService featureFlagsGrpcService = new FeatureFlagsGrpcService(controllerService);
+            _grpcServices = new List<IGrpcService> { controllerGrpcService, streamConnectionsService, dynamicMappingsService, streamsInfoService, messageCenterService, audioClustersService, countersService, deviceMappingsService, featureFlagsGrpcService };
+            foreach (var grpcService in _grpcServices)
+            {
+                builder.Services.AddSingleton(grpcService.GetType(), grpcService);
+            }
+
+            _app = builder.Build();
+
+            // Map gRPC services
+            _app.MapGrpcService<ControllerService>();
+            _app.MapGrpcService<StreamConnectionsService>();
+            _app.MapGrpcService<DynamicMappingsService>();
+            _app.MapGrpcService<StreamsInfoService>();
+            _app.MapGrpcService<MessageCenterService>();
+            _app.MapGrpcService<AudioClustersService>();
+            _app.MapGrpcService<CountersService>();
+            _app.MapGrpcService<SystemIdService>();
+            _app.MapGrpcService<FeatureFlagsGrpcService>();
+        }
+
+        public Task RunAsync()
+        {
+            return _app.StartAsync();
+        }
+
+
+        public Task Shutdown()
+        {
+            foreach (var grpcService in _grpcServices)
+            {
+                grpcService.Stop();
+            }
+            return _app.StopAsync();
+        }
+
+        public bool AnyCallbackActive()
+        {
+            return _grpcServices.Exists(it => it.HasAnyObserver());
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using ControllerServiceModel.Datastore.Model;
+using la.avdecc;
+using la.avdecc.entity.model;
+
+namespace DrasaZa
+{
+    public partial class AvbInterface : IAvbInterface, IDebugAvbInterface
+    {
+        private readonly UInt64 ethernetAddress;
+        private List<UInt64>? _asPath;
+        private UInt32 _interfaceType;
+        private readonly Boolean _isNested;
+        private readonly UInt64 ourClockIdentity;
+        private UInt64 _gptpGrandMaster;
+        /// <summary>
+        /// Rebuilds the path from scratch, dropping zero identifiers and consecutive repeats, so
+        /// [5, 5, 0, 7] becomes [5, 7].
+        /// </summary>
+        private static void UpdateAsPath(AvbInterface i, la.avdecc.entity.model.AsPath asPath)
+        {
+            i.AsPath = new List<UInt64>();
+            if (asPath != null)
+            {
+                foreach (var identifier in asPath.sequence)
+                {
+                    var value = identifier.getValue();
+                    // Only the last entry is compared, so a value that recurs after a different
+                    // one is kept, as in [5, 7, 5].
+                    if ((i.AsPath.Count == 0 || i.AsPath[i.AsPath.Count - 1] != value) && value != 0)
+                    {
+                        i.AsPath.Add(identifier.getValue());
+                    }
+                }
+            }
+            // A null, empty or all-zero path falls back to this interface's own clock identity, so
+            // the path is never left empty.
+            if (i.AsPath.Count == 0)
+            {
+                i.AsPath.Add(i.ClockIdentity);
+            }
+        }
+
+        private static void SetAsPath(AvbInterface i, List<ulong> _asPath)
+        {
+            i._asPath = _asPath;
+        }
+
+        private static IAvbInterface CreateCopy(IAvbInterface i)
+        {
+            return new AvbInterface(i);
+        }
+
+        private static UInt32 GetInterfaceType(AvbInterface i)
+        {
+            return i._interfaceType;
+        }
+
+        private static UInt64 GetEthernetAddress(AvbInterface i)
+        {
+            return i.ethernetAddress;
+        }
+
+        private static void SetGptpGrandLeader(AvbInterface i, UInt64 gptpGrandLeader)
+        {
+            i.GPTPGrandLeader = gptpGrandLeader;
+        }
+
+        private static void SetGptpGrandMaster(AvbInterface i, UInt64 gptpGrandMaster)
+        {
+            i._gptpGrandMaster = gptpGrandMaster;
+        }
+
+        private static void SetInterfaceType(AvbInterface i, UInt32 _interfaceType)
+        {
+            i._interfaceType = _interfaceType;
+        }
+
+        private static Boolean GetIsNested(AvbInterface i)
+        {
+            return i._isNested;
+        }
+
+        private static List<UInt64>? GetAsPath(AvbInterface i)
+        {
+            return i._asPath;
+        }
+
+        private static UInt64 GetClockIdentity(AvbInterface i)
+        {
+            return i.ourClockIdentity;
+        }
+
+        private static UInt64 GetGptpGrandMaster(AvbInterface i)
+        {
+            return i._gptpGrandMaster;
+        }
+
+        /// <summary>
+        /// Builds a new list with the grandmaster first, so a list handed out earlier keeps its old
+        /// contents; the grand leader is then set to match that head.
+        /// </summary>
+        private static void PrependGptpGrandMaster(AvbInterface sequence, UInt64 gptpGrandMaster)
+        {
+            sequence.AsPath = [gptpGrandMaster, .. sequence.AsPath];
+            sequence.GPTPGrandLeader = gptpGrandMaster;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using ControllerServiceModel.Datastore.Model;
+
+namespace DrasaZa
+{
+	public partial class AvdeccEntity : IAvdeccEntity, IDebugAvdeccEntity
+	{
+		/// <summary>
+		/// Returns the backing dictionary itself, so edits through it change it.
+		/// </summary>
+		private IDictionary<ushort, IAudioUnit> AudioUnits => kw;
+	}
+}

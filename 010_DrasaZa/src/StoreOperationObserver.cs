@@ -1,0 +1,72 @@
+using la.avdecc.controller;
+using NLog;
+
+namespace DrasaZa;
+
+public class StoreOperationObserver : ControllerObserver
+{
+    private readonly ulong _entityId;
+    private bool _finished;
+
+    public event EventHandler<float>? Progress;
+    public event EventHandler<bool>? Finished;
+
+    public ushort? OperationId { get; set; }
+
+    /// <summary>
+    /// After a completed operation has been seen, going offline no longer reports a failure.
+    /// </summary>
+    public override void EntityOffline(ulong entityId)
+    {
+        if (_finished)
+        {
+            return;
+        }
+
+        LogManager.GetCurrentClassLogger().Info($"0x{entityId:x16}: went offline during store operation");
+        // An offline device is reported as a failed operation, so subscribers get a result even
+        // without a completion callback.
+        Finished?.Invoke(this, false);
+    }
+
+    public override void EntityOnline(ControlledEntity entity)
+    {
+        // Forget about the device
+        ForgetEntity(GetEntityId(entity), null);
+    }
+
+    public override void OperationProgress(ControlledEntity entity, ushort operationId, float percentComplete)
+    {
+        if (_entityId != GetEntityId(entity))
+        {
+            return;
+        }
+
+        // While OperationId is null this comparison is always unequal, so events are ignored until
+        // the operation id is assigned.
+        if (OperationId != operationId)
+        {
+            return;
+        }
+
+        LogManager.GetCurrentClassLogger().Debug($"0x{_entityId:x16}: operation {operationId} at {percentComplete}");
+        Progress?.Invoke(this, percentComplete);
+    }
+
+    public override void OperationCompleted(ControlledEntity entity, ushort operationId, bool failed)
+    {
+        if (_entityId != GetEntityId(entity))
+        {
+            return;
+        }
+
+        if (OperationId != operationId)
+        {
+            return;
+        }
+
+        _finished = true;
+        // The library reports "failed", but subscribers receive true for success.
+        Finished?.Invoke(this, !failed);
+    }
+}
