@@ -58,11 +58,19 @@ internal class AudioClustersService : ElleLio.GRPC.AudioClusters.AudioClustersBa
         AudioClusterDataStore.InputAudioChannelNameChanged += OnInputAudioChannelNameChanged;
     }
 
-    ServerServiceDefinition IGrpcService.GetGrpcService() => ElleLio.GRPC.AudioClusters.BindService(this);
+    public ServerServiceDefinition ServerServiceDefinition => ElleLio.GRPC.AudioClusters.BindService(this);
 
     private IAudioClusterDataStore AudioClusterDataStore => _controllerManager.AudioClusterDataStore;
 
     private bool HasObservers => _inputNamePublisher.NumberOfObservers + _outputNamePublisher.NumberOfObservers > 0;
+
+    public bool HasAnyObserver() => HasObservers;
+
+    public void Stop()
+    {
+        _inputNamePublisher.Stop();
+        _outputNamePublisher.Stop();
+    }
 
     private void OnOutputAudioChannelNameChanged(object? sender, AudioChannelNameChangedEvent e)
     {
@@ -76,7 +84,7 @@ internal class AudioClustersService : ElleLio.GRPC.AudioClusters.AudioClustersBa
         _inputNamePublisher.NotifyObservers(new() { EntityId = e.EntityId, AudioClusterIndex = e.GlobalIndex, Name = e.Name });
     }
 
-    public override Task<SetAudioClusterNameResponse> SetInputAudioClusterName(SetAudioClusterNameRequest request, ServerCallContext context)
+    public override Task<SetAudioClusterNameResponse> SetAudioInputClusterName(SetAudioClusterNameRequest request, ServerCallContext context)
     {
         // HandleRequestSafe wraps the call, so failures from the controller are handled there
         // rather than thrown straight out of this method.
@@ -84,40 +92,43 @@ internal class AudioClustersService : ElleLio.GRPC.AudioClusters.AudioClustersBa
         {
             // The index is cast to 16 bits, so only 0 to 65535 keep their value. For example,
             // 65536 becomes 0. The rename is applied to every entity in the list.
-            _controllerManager.EntitiesController.SetInputAudioClusterName(request.EntityIdList.ToList(), (ushort)request.AudioClusterIndex, request.Name);
+            _controllerManager.RedundantAvdeccEntitiesController.SetInputAudioClusterName(request.EntityIdList.ToList(), (ushort)request.AudioClusterIndex, request.Name);
             return Task.FromResult(new SetAudioClusterNameResponse());
         });
     }
 
-    public override Task<SetAudioClusterNameResponse> SetOutputAudioClusterName(SetAudioClusterNameRequest request, ServerCallContext context)
+    public override Task<SetAudioClusterNameResponse> SetAudioOutputClusterName(SetAudioClusterNameRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
-            _controllerManager.EntitiesController.SetOutputAudioClusterName(request.EntityIdList.ToList(), (ushort)request.AudioClusterIndex, request.Name);
+            _controllerManager.RedundantAvdeccEntitiesController.SetOutputAudioClusterName(request.EntityIdList.ToList(), (ushort)request.AudioClusterIndex, request.Name);
             return Task.FromResult(new SetAudioClusterNameResponse());
         });
     }
 
     /// <summary>
-    /// The call returns once the snapshot has been queued. Later updates go through the publisher.
+    /// The snapshot is queued once the observer is registered; later updates go through the
+    /// publisher, and the call stays open as long as the observer.
     /// </summary>
-    public override async Task SubscribeInputAudioClusterNames(Empty request, IServerStreamWriter<AudioClusterNameUpdated> responseStream, ServerCallContext context)
+    public override async Task ObserveAudioInputClusterNames(AudioClusterNameSubscription request, IServerStreamWriter<AudioClusterNameUpdated> responseStream, ServerCallContext context)
     {
         var observerContext = new ObserverContext<AudioClusterNameUpdated>(responseStream, context);
-        await _inputNamePublisher.AddObserver(observerContext);
+        var observerTask = _inputNamePublisher.AddObserver(observerContext);
 
         // The observer is registered before the current names are read, so a rename that lands
         // while the snapshot is being sent still reaches this client. The same name may then
         // arrive twice.
         PostInitialInputNameEvents(observerContext);
+        await observerTask;
     }
 
-    public override async Task SubscribeOutputAudioClusterNames(Empty request, IServerStreamWriter<AudioClusterNameUpdated> responseStream, ServerCallContext context)
+    public override async Task ObserveAudioOutputClusterNames(AudioClusterNameSubscription request, IServerStreamWriter<AudioClusterNameUpdated> responseStream, ServerCallContext context)
     {
         var observerContext = new ObserverContext<AudioClusterNameUpdated>(responseStream, context);
-        await _outputNamePublisher.AddObserver(observerContext);
+        var observerTask = _outputNamePublisher.AddObserver(observerContext);
 
         PostInitialOutputNameEvents(observerContext);
+        await observerTask;
     }
 
     private void PostInitialInputNameEvents(ObserverContext<AudioClusterNameUpdated> observer)

@@ -5,14 +5,23 @@ using ControllerService;
 
 namespace ControllerGrpc.grpc;
 
-internal class ControllerNetworkStateService(
-    ControllerServiceModel.IRedundantAvdeccEntitiesController controller,
-    Publisher<ControllerEvent> controllerStatePublisher,
-    OfflineServersManager offlineServersManager) : ElleLio.GRPC.ControllerNetworkState.ControllerNetworkStateBase, IGrpcService
+internal class ControllerNetworkStateService : ElleLio.GRPC.ControllerNetworkState.ControllerNetworkStateBase, IGrpcService
 {
-    private readonly ControllerServiceModel.IRedundantAvdeccEntitiesController _controller = controller;
-    private readonly Publisher<ControllerEvent> _controllerStatePublisher = controllerStatePublisher;
-    private readonly OfflineServersManager _offlineServersManager = offlineServersManager;
+    private readonly ControllerServiceModel.IRedundantAvdeccEntitiesController _controller;
+    private readonly Publisher<ControllerEvent> _controllerStatePublisher;
+    private readonly OfflineServersManager _offlineServersManager;
+
+    public ControllerNetworkStateService(
+        ControllerServiceModel.IRedundantAvdeccEntitiesController controller,
+        Publisher<ControllerEvent> controllerStatePublisher,
+        OfflineServersManager offlineServersManager)
+    {
+        _controller = controller;
+        _controllerStatePublisher = controllerStatePublisher;
+        _offlineServersManager = offlineServersManager;
+        _controller.OnlineStatusChanged += OnOnlineStatusChanged;
+        _controller.InterfaceIdChanged += OnInterfaceIdChanged;
+    }
     
     private ControllerEvent CreateOnlineStatusChangedEvent(uint index, bool isOnline)
     {
@@ -39,7 +48,7 @@ internal class ControllerNetworkStateService(
         };
     }
 
-    public override Task<SetInterfacesResponse> SetInterfaces(SetInterfacesRequest request, ServerCallContext context)
+    public override Task<SetInterfacesResponse> SetInterfacesId(SetInterfacesRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -73,7 +82,7 @@ internal class ControllerNetworkStateService(
         });
     }
 
-    public override async Task Observe(Empty request, IServerStreamWriter<ControllerEvent> responseStream, ServerCallContext context)
+    public override async Task ObserveState(ControllerSubscription request, IServerStreamWriter<ControllerEvent> responseStream, ServerCallContext context)
     {
         // The observer context is built before registration so the same instance can be both
         // registered and targeted by the initial per-observer events.
@@ -106,11 +115,13 @@ internal class ControllerNetworkStateService(
     /// </summary>
     private bool RequestOnlineStateChange => _controllerStatePublisher.NumberOfObservers > 0;
 
+    public bool HasAnyObserver() => RequestOnlineStateChange;
+
     private void OnOnlineStatusChanged(object? sender, ControllerOnlineStatusState e) => _controllerStatePublisher.NotifyObservers(CreateOnlineStatusChangedEvent(e.Index, e.IsOnline));
 
     private void OnInterfaceIdChanged(object? sender, ControllerInterfacesIdState e) => _controllerStatePublisher.NotifyObservers(CreateSelectedInterfacesChangedEvent(e.Index, e.InterfaceId));
 
-    public void Dispose()
+    public void Stop()
     {
         _controller.OnlineStatusChanged -= OnOnlineStatusChanged;
         _controller.InterfaceIdChanged -= OnInterfaceIdChanged;
@@ -121,4 +132,6 @@ internal class ControllerNetworkStateService(
     {
         return ControllerNetworkState.BindService(this);
     }
+
+    public ServerServiceDefinition ServerServiceDefinition => GetStub();
 }

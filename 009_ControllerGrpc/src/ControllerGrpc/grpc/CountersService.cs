@@ -161,20 +161,19 @@ public class CountersService : CountersBase, IGrpcService
         };
     }
     
-    public CountersService ()
+    public CountersService (IAvdeccCountersDataStore countersDataStore)
     {
         // The logger is named after the runtime type, so a subclass logs under its own name.
         _logger = LogManager.GetLogger(GetType().Name);
         
-        // Handlers attach to the shared store instance and stay attached until DisableEventSources
-        // runs. Constructing several services attaches several handlers.
-        _countersDataStore = CountersDataStore.Instance;
+        // Handlers attach to the given store and stay attached until DisableEventSources runs.
+        _countersDataStore = countersDataStore;
         _countersDataStore.InputStreamCountersChanged += OnInputStreamCountersChanged;
         _countersDataStore.EntityCountersChanged += OnEntityStreamCountersChanged;
 
     }
     
-    public override Task ObserveInputStreamCounters (Empty request, IServerStreamWriter<InputStreamCountersChangedEvent> responseStream,
+    public override Task ObserveInputStreamCounters (InputStreamCountersSubscription request, IServerStreamWriter<InputStreamCountersChangedEvent> responseStream,
         ServerCallContext context)
     {
         var observer = new ObserverContext<InputStreamCountersChangedEvent>(responseStream, context);
@@ -209,7 +208,7 @@ public class CountersService : CountersBase, IGrpcService
 
     }
 
-    public override Task ObserveEntityCounters (Empty request, IServerStreamWriter<EntityCountersChangedEvent> responseStream,
+    public override Task ObserveEntityCounters (EntityCountersSubscription request, IServerStreamWriter<EntityCountersChangedEvent> responseStream,
         ServerCallContext context)
     {
         var observer = new ObserverContext<EntityCountersChangedEvent>(responseStream, context);
@@ -238,6 +237,12 @@ public class CountersService : CountersBase, IGrpcService
     /// The sum counts observers of both streams.
     /// </summary>
     private bool HasObservers => _inputStreamPublisher.NumberOfObservers + _entityPublisher.NumberOfObservers > 0;
+
+    public bool HasAnyObserver() => HasObservers;
+
+    public ServerServiceDefinition ServerServiceDefinition => GetServiceDefinition();
+
+    public void Stop() => DisableEventSources();
     
     /// <summary>
     /// Collects every kind for which TryToInputStreamCounterKey succeeds with a key other than

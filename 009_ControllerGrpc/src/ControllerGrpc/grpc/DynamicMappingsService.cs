@@ -17,16 +17,27 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
     private readonly Publisher<ElleLio.GRPC.DynamicMappingsChangedEvent> _inputPublisher;
     private readonly Publisher<ElleLio.GRPC.DynamicMappingsChangedEvent> _outputPublisher;
 
+    public DynamicMappingsService(ControllerServiceModel.IControllerAgregator controllerManager)
+    {
+        _controllerManager = controllerManager;
+        _inputPublisher = new Publisher<ElleLio.GRPC.DynamicMappingsChangedEvent>();
+        _outputPublisher = new Publisher<ElleLio.GRPC.DynamicMappingsChangedEvent>();
+        ChannelMappingsDataStore.OutputMappingsChanged += OnOutputMappingsChanged;
+        ChannelMappingsDataStore.InputMappingsChanged += OnInputMappignsChanged;
+    }
+
     public ServerServiceDefinition BindService()
     {
         return DynamicMappings.BindService(this);
     }
 
+    public ServerServiceDefinition ServerServiceDefinition => BindService();
+
     /// <summary>
     /// Unsubscribing from the datastore before stopping the publishers keeps change handlers from
     /// notifying publishers that have already stopped.
     /// </summary>
-    public void Dispose()
+    public void Stop()
     {
         ChannelMappingsDataStore.OutputMappingsChanged -= OnOutputMappingsChanged;
         ChannelMappingsDataStore.InputMappingsChanged -= OnInputMappignsChanged;
@@ -44,7 +55,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         _outputPublisher.NotifyObservers(CreateEvent(e.EntityId, e.Mappings));
     }
 
-    public override async Task RequestInputMappingsEvents(Empty request, IServerStreamWriter<ElleLio.GRPC.DynamicMappingsChangedEvent> responseStream, ServerCallContext context)
+    public override async Task ObserveDynamicInputMappings(DynamicMappingsSubscription request, IServerStreamWriter<ElleLio.GRPC.DynamicMappingsChangedEvent> responseStream, ServerCallContext context)
     {
         var observer = new ObserverContext<ElleLio.GRPC.DynamicMappingsChangedEvent>(responseStream, context);
 
@@ -60,7 +71,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         await observerTask;
     }
 
-    public override async Task RequestOutputMappingsEvents(Empty request, IServerStreamWriter<ElleLio.GRPC.DynamicMappingsChangedEvent> responseStream, ServerCallContext context)
+    public override async Task ObserveDynamicOutputMappings(DynamicMappingsSubscription request, IServerStreamWriter<ElleLio.GRPC.DynamicMappingsChangedEvent> responseStream, ServerCallContext context)
     {
         var observer = new ObserverContext<ElleLio.GRPC.DynamicMappingsChangedEvent>(responseStream, context);
 
@@ -92,7 +103,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         }
     }
 
-    public override Task<ElleLio.GRPC.AddDynamicMappingResponse> AddStreamChannelToEntityInputAudioMappings(ElleLio.GRPC.AddDynamicMappingRequest request, ServerCallContext context)
+    public override Task<ElleLio.GRPC.AddDynamicMappingResponse> AddDynamicInputMapping(ElleLio.GRPC.AddDynamicMappingRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -112,7 +123,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         });
     }
 
-    public override Task<RemoveDynamicMappingResponse> RemoveStreamChannelToEntityInputAudioMappings(RemoveDynamicMappingRequest request, ServerCallContext context)
+    public override Task<RemoveDynamicMappingResponse> RemoveDynamicInputMapping(RemoveDynamicMappingRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -131,7 +142,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         });
     }
 
-    public override Task<AddDynamicMappingsResponse> AddStreamChannelsToEntityInputAudioMappings(AddDynamicMappingsRequest request, ServerCallContext context)
+    public override Task<AddDynamicMappingsResponse> AddDynamicInputMappings(AddDynamicMappingsRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -144,7 +155,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         });
     }
 
-    public override Task<RemoveDynamicMappingsResponse> RemoveStreamChannelsToEntityInputAudioMappings(RemoveDynamicMappingsRequest request, ServerCallContext context)
+    public override Task<RemoveDynamicMappingsResponse> RemoveDynamicInputMappings(RemoveDynamicMappingsRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -155,7 +166,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         });
     }
 
-    public override Task<SetDynamicMappingResponse> SetEntityToStreamOutputAudioMapping(SetDynamicMappingRequest request, ServerCallContext context)
+    public override Task<SetDynamicMappingResponse> SetDynamicOutputMapping(SetDynamicMappingRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -169,7 +180,7 @@ internal class DynamicMappingsService : DynamicMappings.DynamicMappingsBase, IGr
         });
     }
 
-    private bool AnyObservers()
+    public bool HasAnyObserver()
     {
         return _inputPublisher.NumberOfObservers + _outputPublisher.NumberOfObservers > 0;
     }

@@ -11,10 +11,17 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
 {
     private readonly Publisher<ObserveFeatureFlagsEvent> _featureFlagsPublisher;
     private readonly IFeatureFlagsService _featureFlagsService;
+    public FeatureFlagsGrpcService(IFeatureFlagsService featureFlagsService)
+    {
+        _featureFlagsService = featureFlagsService;
+        _featureFlagsPublisher = new Publisher<ObserveFeatureFlagsEvent>();
+        _featureFlagsService.FeatureFlagChanged += FeatureFlagsChanged;
+    }
     public ServerServiceDefinition BindService()
     {
         return ElleLio.GRPC.FeatureFlagsGrpcService.BindService(this);
     }
+    public ServerServiceDefinition ServerServiceDefinition => BindService();
     public override Task<SetFeatureFlagsResponse> SetFeatureFlags(SetFeatureFlagsRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
@@ -42,9 +49,9 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
         _featureFlagsService.FeatureFlagChanged -= FeatureFlagsChanged;
         _featureFlagsPublisher?.Stop();
     }
-    private void FeatureFlagsChanged(object sender, FeatureFlagChangedEventArgs e)
+    private void FeatureFlagsChanged(object? sender, FeatureFlagChangedEventArgs e)
     {
-        _featureFlagsPublisher.NotifyObservers(CreateFlagEvent(e.ChangedFlags));
+        _featureFlagsPublisher.NotifyObservers(CreateFlagEvent(e.FeatureFlags));
     }
     public bool HasAnyObserver() => _featureFlagsPublisher.NumberOfObservers > 0;
     private void PostInitialObserveFeatureFlags(ObserverContext<ObserveFeatureFlagsEvent> observerContext)

@@ -12,13 +12,13 @@ using ElleLio.GRPC;
 using NLog;
 namespace ControllerGrpc.grpc
 {
-    public class GrpcOfflineServer
+    public class GrpcOfflineServer : IAsyncDisposable
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
         private readonly WebApplication _app;
         private readonly List<IGrpcService> _grpcServices;
         public readonly DateTime CreationTime;
-        public GrpcOfflineServer(int port, string name, IControllerAgregator controllerService)
+        public GrpcOfflineServer(string host, int port, IControllerAgregator controllerService)
         {
 CreationTime = DateTime.UtcNow;
             var builder = WebApplication.CreateBuilder();
@@ -31,10 +31,11 @@ CreationTime = DateTime.UtcNow;
                 options.MaxReceiveMessageSize = 10 * 1024 * 1024; // 10 MB limit
             });
 
-            // Configure Kestrel server with HTTP/2 on the given port
+            // Configure Kestrel server with HTTP/2 on the given host and port
+            builder.WebHost.UseUrls($"http://{host}:{port}");
             builder.WebHost.ConfigureKestrel(options =>
             {
-                options.ListenAnyIP(port, listenOptions =>
+                options.ConfigureEndpointDefaults(listenOptions =>
                 {
                     listenOptions.Protocols = HttpProtocols.Http2;
                 });
@@ -69,22 +70,23 @@ CreationTime = DateTime.UtcNow;
             _app.MapGrpcService<FeatureFlagsGrpcService>();
         }
 
-        public Task RunAsync()
+        public void Start()
         {
-            return _app.StartAsync();
+            _app.StartAsync().GetAwaiter().GetResult();
         }
 
 
-        public Task Shutdown()
+        public async ValueTask DisposeAsync()
         {
             foreach (var grpcService in _grpcServices)
             {
                 grpcService.Stop();
             }
-            return _app.StopAsync();
+            await _app.StopAsync();
+            await _app.DisposeAsync();
         }
 
-        public bool AnyCallbackActive()
+        public bool HasAnyObserver()
         {
             return _grpcServices.Exists(it => it.HasAnyObserver());
         }

@@ -15,11 +15,21 @@ internal class NetworkInterfacesService : NetworkInterfaces.NetworkInterfacesBas
     private readonly INetworkInterfacesDataStore _dataStore;
     private readonly Publisher<NetworkInterfacesEvent> _publisher;
 
+    public NetworkInterfacesService(INetworkInterfacesDataStore dataStore)
+    {
+        _dataStore = dataStore;
+        _publisher = new Publisher<NetworkInterfacesEvent>();
+        _dataStore.InterfaceAdded += OnInterfaceAdded;
+        _dataStore.InterfaceRemoved += OnInterfaceRemoved;
+        _dataStore.InterfaceChanged += OnInterfaceChanged;
+    }
 
     public ServerServiceDefinition GetServiceDefinition()
     {
         return NetworkInterfaces.BindService(this);
     }
+
+    public ServerServiceDefinition ServerServiceDefinition => GetServiceDefinition();
 
 
     /// <summary>
@@ -109,7 +119,7 @@ internal class NetworkInterfacesService : NetworkInterfaces.NetworkInterfacesBas
     /// <summary>
     /// True while at least one client stream is subscribed.
     /// </summary>
-    public bool HasObservers()
+    public bool HasAnyObserver()
     {
         return _publisher.NumberOfObservers > 0;
     }
@@ -141,7 +151,7 @@ internal class NetworkInterfacesService : NetworkInterfaces.NetworkInterfacesBas
     /// The observer is registered before the initial events are posted so they land in its buffer;
     /// awaiting the task keeps the stream open until the observer finishes.
     /// </summary>
-    public async Task Subscribe(IServerStreamWriter<NetworkInterfacesEvent> responseStream,
+    public override async Task Observe(NetworkInterfacesSubscription request, IServerStreamWriter<NetworkInterfacesEvent> responseStream,
         ServerCallContext context)
     {
         var observerContext = new ObserverContext<NetworkInterfacesEvent>(responseStream, context);

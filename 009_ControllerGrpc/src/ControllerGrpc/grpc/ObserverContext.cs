@@ -14,6 +14,13 @@ public class ObserverContext<T>
     private readonly ServerCallContext _serverCallContext;
     private readonly BufferBlock<T> _buffer;
 
+    public ObserverContext(IServerStreamWriter<T> stream, ServerCallContext serverCallContext)
+    {
+        _stream = stream;
+        _serverCallContext = serverCallContext;
+        _buffer = new BufferBlock<T>();
+    }
+
     public ServerCallContext ServerCallContext
     {
         get

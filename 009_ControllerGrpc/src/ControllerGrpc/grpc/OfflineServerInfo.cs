@@ -3,15 +3,15 @@ using ControllerServiceModel;
 namespace ControllerGrpc.grpc;
 
 /// <summary>
-/// Immutable pairing of a server address hash with its controller aggregator, used to record an
-/// offline server.
+/// Immutable pairing of a server port with its controller aggregator, used to record an offline
+/// server.
 /// </summary>
 public struct OfflineServerInfo
 {
     private readonly int _addressHash;
     private readonly IControllerAgregator _controllerAgregator;
 
-    public IControllerAgregator ControllerAgregator
+    public IControllerAgregator Controller
     {
         get
         {
@@ -19,7 +19,7 @@ public struct OfflineServerInfo
         }
     }
 
-    public int AddressHash
+    public int Port
     {
         get
         {

@@ -20,24 +20,35 @@ public class OfflineServersManager
     private readonly TimeSpan _gcTimeout;
     private readonly int _startPort;
 
-    public OfflineServerInfo StartExpiredOfflineServer()
+    public OfflineServersManager(string host, IControllerManager controllerManager, int startPort, TimeSpan gcTimeout)
+    {
+        _host = host;
+        _controllerManager = controllerManager;
+        _startPort = startPort;
+        _gcTimeout = gcTimeout;
+        _grpcOfflineServers = new ConcurrentDictionary<ushort, GrpcOfflineServer>();
+        _isRunning = true;
+        _gcTask = StartAsync();
+    }
+
+    public OfflineServerInfo CreateOfflineServer()
     {
         IControllerAgregator controller = _controllerManager.CreateOfflineController();
         // The port is offset by the program id, so with start port 50000 and id 3 the endpoint
         // listens on 50003.
-        int port = controller.GetProgId() + _startPort;
+        int port = controller.GetProgId(0) + _startPort;
         GrpcOfflineServer server = new GrpcOfflineServer(_host, port, controller);
 
         // The server is registered before Start so that a failed start can go through the normal
         // removal path.
-        _grpcOfflineServers.TryAdd(controller.GetProgId(), server);
+        _grpcOfflineServers.TryAdd(controller.GetProgId(0), server);
         try
         {
             server.Start();
         }
         catch (IOException ex)
         {
-            Span<ushort> serversIds = [controller.GetProgId()];
+            Span<ushort> serversIds = [controller.GetProgId(0)];
             // A failed start removes and disposes the entry, so no dead endpoint stays in the map.
             RemoveOfflineServers([.. serversIds]);
             throw new UnableStartOfflineEndpointException(_host, port, ex);
@@ -56,7 +67,7 @@ public class OfflineServersManager
         StopAllAsync().Wait();
     }
 
-    private async Task StopAllAsync()
+    public async Task StopAllAsync()
     {
         _isRunning = false;
         await _gcTask;
@@ -70,6 +81,7 @@ public class OfflineServersManager
             if (_grpcOfflineServers.TryRemove(serverId, out GrpcOfflineServer? server))
             {
                 tasks.Add(server.DisposeAsync().AsTask());
+                _controllerManager.RemoveOfflineController(serverId);
             }
         }
 

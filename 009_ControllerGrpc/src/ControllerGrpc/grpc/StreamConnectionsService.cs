@@ -13,7 +13,7 @@ internal class StreamConnectionsService : StreamConnections.StreamConnectionsBas
         _publisher;
 
 
-    public override async Task Get(Empty request, IServerStreamWriter<Connection> responseStream,
+    public override async Task ObserveAudioStreamConnections(StreamConnectionsSubscription request, IServerStreamWriter<Connection> responseStream,
         ServerCallContext context)
     {
         var observer = new ObserverContext<Connection>(responseStream, context);
@@ -77,7 +77,9 @@ internal class StreamConnectionsService : StreamConnections.StreamConnectionsBas
     /// <summary>
     /// True while at least one Get stream is registered with the publisher.
     /// </summary>
-    public bool ObserversPresent()
+    public ServerServiceDefinition ServerServiceDefinition => BindService();
+
+    public bool HasAnyObserver()
     {
         return _publisher.NumberOfObservers > 0;
     }

@@ -15,6 +15,14 @@ namespace ControllerGrpc.grpc
         private readonly Publisher<ObserveSystemIdsEvent> _systemIdPublisher;
         private readonly ISystemIdController _controller;
 
+        public SystemIdService(ISystemIdController controller)
+        {
+            _controller = controller;
+            _systemIdPublisher = new Publisher<ObserveSystemIdsEvent>();
+            _controller.SystemIDRemoved += SystemRemoved;
+            _controller.SystemIDAdded += SystemAdded;
+        }
+
         public override Task<SetSystemIdForEntitiesResponse> SetSystemIdForEntities(SetSystemIdForEntitiesRequest request, ServerCallContext context)
         {
             return RequestHandlerHelper.HandleRequestSafe(() =>
@@ -61,7 +69,7 @@ namespace ControllerGrpc.grpc
         /// The observer is registered before the snapshot is built, so a system added meanwhile
         /// reaches it through SystemAdded and may also appear in the snapshot.
         /// </summary>
-        public override Task ObserveSystemIds(Empty request, IServerStreamWriter<ObserveSystemIdsEvent> responseStream, ServerCallContext context)
+        public override Task ObserveSystemIds(ObserveSystemIdsRequest request, IServerStreamWriter<ObserveSystemIdsEvent> responseStream, ServerCallContext context)
         {
             var observer = new ObserverContext<ObserveSystemIdsEvent>(responseStream, context);
             // The returned task is the call's lifetime; the stream stays open until the publisher
