@@ -105,7 +105,7 @@ namespace MilanManager
         {
             List<ControllerServiceModel.Datastore.Model.NetworkInterface.InterfaceType> interfaceTypes = new();
             if (args.Contains(ARG_WIFI))
-                interfaceTypes.Add(ControllerServiceModel.Datastore.Model.NetworkInterface.InterfaceType.Wifi);
+                interfaceTypes.Add(ControllerServiceModel.Datastore.Model.NetworkInterface.InterfaceType.WiFi);
             if (args.Contains(ARG_LOOPBACK))
                 interfaceTypes.Add(ControllerServiceModel.Datastore.Model.NetworkInterface.InterfaceType.Loopback);
             return interfaceTypes.ToArray();

@@ -42,14 +42,14 @@ CreationTime = DateTime.UtcNow;
             });
 
             ControllerService controllerGrpcService = new ControllerService(controllerService);
-            StreamConnectionsService streamConnectionsService = new StreamConnectionsService(controllerService, controllerService.StreamConnectionsTransfer);
+            StreamConnectionsService streamConnectionsService = new StreamConnectionsService(controllerService.AvdeccConnectionsDataStore);
             DynamicMappingsService dynamicMappingsService = new DynamicMappingsService(controllerService);
-        StreamsInfoService streamsInfoService = new StreamsInfoService(controllerService);
+        StreamsInfoService streamsInfoService = new StreamsInfoService(controllerService.StreamInfoDataStore, controllerService.RedundantAvdeccEntitiesController);
         MessageCenterService messageCenterService = new MessageCenterService(controllerService);
             AudioClustersService audioClustersService = new AudioClustersService(controllerService);
-        CountersService countersService = new CountersService(controllerService);
-            SystemIdService deviceMappingsService = new SystemIdService(controllerService, controllerService.SystemIdsTransfer);
-            FeatureFlagsGrpcService featureFlagsGrpcService = new FeatureFlagsGrpcService(controllerService);
+        CountersService countersService = new CountersService(controllerService.CountersDataStore);
+            SystemIdService deviceMappingsService = new SystemIdService(controllerService.SystemIdController);
+            FeatureFlagsGrpcService featureFlagsGrpcService = new FeatureFlagsGrpcService(controllerService.FeatureFlagsService);
             _grpcServices = new List<IGrpcService> { controllerGrpcService, streamConnectionsService, dynamicMappingsService, streamsInfoService, messageCenterService, audioClustersService, countersService, deviceMappingsService, featureFlagsGrpcService };
             foreach (var grpcService in _grpcServices)
             {

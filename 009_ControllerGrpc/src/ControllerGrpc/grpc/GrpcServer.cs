@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using _ControllerMessageCenter;
-using Ralvevia.Sentry;
-using ControllerGrpc.devices.usb;
-using ControllerGrpc.grpc.devices.usb;
 using ControllerServiceModel;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -32,14 +28,30 @@ namespace ControllerGrpc.grpc
         private readonly List<IGrpcService> _grpcServices;
         private readonly OfflineServersManager _offlineServersManager;
 
-        public GrpcServer(int port, List<IGrpcService> grpcServices, OfflineServersManager offlineServersManager)
+        public GrpcServer(string address, int port, Context context)
         {
-            _grpcServices = grpcServices;
-            _offlineServersManager = offlineServersManager;
+            // Offline endpoints listen on the ports that follow this one, offset by their program id.
+            _offlineServersManager = new OfflineServersManager(address, context.Manager, port + 1, TimeSpan.FromSeconds(30));
+            IControllerAgregator controller = context.Manager.OnlineController;
+            _grpcServices = new List<IGrpcService>
+            {
+                new NetworkInterfacesService(controller.NetworkInterfacesDataStore),
+                new ControllerNetworkStateService(controller.RedundantAvdeccEntitiesController, new Publisher<ElleLio.GRPC.ControllerEvent>(), _offlineServersManager),
+                new ControllerService(controller),
+                new StreamConnectionsService(controller.AvdeccConnectionsDataStore),
+                new DynamicMappingsService(controller),
+                new StreamsInfoService(controller.StreamInfoDataStore, controller.RedundantAvdeccEntitiesController),
+                new MessageCenterService(controller),
+                new AudioClustersService(controller),
+                new CountersService(controller.CountersDataStore),
+                new SystemIdService(controller.SystemIdController),
+                new FeatureFlagsGrpcService(controller.FeatureFlagsService),
+            };
 
             var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseUrls($"http://{address}:{port}");
             builder.WebHost.ConfigureKestrel(options =>
-                options.ListenAnyIP(port, listenOptions => listenOptions.Protocols = HttpProtocols.Http2));
+                options.ConfigureEndpointDefaults(listenOptions => listenOptions.Protocols = HttpProtocols.Http2));
             // 10485760 bytes is 10 × 1024 × 1024, so the limit is 10 MB; a larger incoming message
             // is rejected by the gRPC layer.
             builder.Services.AddGrpc(options => options.MaxReceiveMessageSize = 10485760);
@@ -74,12 +86,12 @@ namespace ControllerGrpc.grpc
             return _grpcServices.Exists(service => service.HasAnyObserver());
         }
 
-        public Task StartAsync()
+        public Task Start()
         {
             return _app.StartAsync(default);
         }
 
-        public Task StopAsync()
+        public Task Stop()
         {
             // The offline servers and the web host stop at the same time, and the returned task
             // finishes only once both have stopped.

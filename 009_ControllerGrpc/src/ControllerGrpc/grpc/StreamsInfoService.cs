@@ -11,13 +11,19 @@ namespace ControllerGrpc.grpc;
 /// contents to the new client and then keeps the call open to receive live change events through
 /// one publisher per kind of update.
 /// </summary>
-internal class StreamsInfoService(
-    IAvdeccStreamInfoDataStore dataStore,
-    IRedundantAvdeccEntitiesController entitiesController
-    ) : StreamsInfo.StreamsInfoBase, IGrpcService
+internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
 {
-    private readonly IAvdeccStreamInfoDataStore _dataStore = dataStore;
-    private readonly IRedundantAvdeccEntitiesController _entitiesController = entitiesController;
+    private readonly IAvdeccStreamInfoDataStore _dataStore;
+    private readonly IRedundantAvdeccEntitiesController _entitiesController;
+
+    public StreamsInfoService(
+        IAvdeccStreamInfoDataStore dataStore,
+        IRedundantAvdeccEntitiesController entitiesController)
+    {
+        _dataStore = dataStore;
+        _entitiesController = entitiesController;
+        RegisterStreamsUpdatesService();
+    }
 
     /// <summary>
     /// There is one publisher per update kind, so each streaming call only receives the message
@@ -50,6 +56,10 @@ internal class StreamsInfoService(
         _outputStreamSignalingInfoPublisher.NumberOfObservers > 0;
 
     public ServerServiceDefinition BindService() => StreamsInfo.BindService(this);
+
+    public ServerServiceDefinition ServerServiceDefinition => BindService();
+
+    public bool HasAnyObserver() => Active;
 
     private void OnOutputStreamNameChanged(
         object? sender,
@@ -186,8 +196,8 @@ internal class StreamsInfoService(
         _outputStreamSignalingInfoPublisher.NotifyObservers(message);
     } 
 
-    public override Task GetInputStreamNames(
-        GetInputStreamNamesRequest request, 
+    public override Task ObserveInputStreamsName(
+        StreamInfoNameSubscription request, 
         IServerStreamWriter<StreamNameUpdate> responseStream,
         ServerCallContext context)
     {
@@ -217,8 +227,8 @@ internal class StreamsInfoService(
         return writeToStream();
     }
 
-    public override Task GetOutputStreamNames(
-        GetOutputStreamNamesRequest request, 
+    public override Task ObserveOutputStreamsName(
+        StreamInfoNameSubscription request, 
         IServerStreamWriter<StreamNameUpdate> responseStream, 
         ServerCallContext context)
     {
@@ -310,8 +320,8 @@ internal class StreamsInfoService(
         return Task.FromResult(new SetStreamNameResponse());
     }
 
-    public override Task GetInputStreamFormats(
-        GetInputStreamFormatsRequest request, 
+    public override Task ObserveInputStreamsFormat(
+        StreamInfoFormatSubscription request, 
         IServerStreamWriter<StreamFormatUpdate> responseStream, 
         ServerCallContext context)
     {
@@ -333,8 +343,8 @@ internal class StreamsInfoService(
         return writeToStream();
     }
 
-    public override Task GetOutputStreamFormats(
-        GetOutputStreamFormatsRequest request, 
+    public override Task ObserveOutputStreamsFormat(
+        StreamInfoFormatSubscription request, 
         IServerStreamWriter<StreamFormatUpdate> responseStream, 
         ServerCallContext context)
     {
@@ -395,8 +405,8 @@ internal class StreamsInfoService(
         }
     }
 
-    public override Task GetInputStreamDynamicInfos(
-        GetInputStreamDynamicInfosRequest request,
+    public override Task ObserveInputStreamsDynamicInfo(
+        StreamInputDynamicInfoSubscription request,
         IServerStreamWriter<StreamInputDynamicInfoUpdate> responseStream, 
         ServerCallContext context)
     {
@@ -418,8 +428,8 @@ internal class StreamsInfoService(
         return writeToStream();
     }
 
-    public override Task GetOutputStreamDynamicInfos(
-        GetOutputStreamDynamicInfosRequest request, 
+    public override Task ObserveOutputStreamsDynamicInfo(
+        StreamOutputDynamicInfoSubscription request, 
         IServerStreamWriter<StreamOutputDynamicInfoUpdate> responseStream, 
         ServerCallContext context)
     {
@@ -490,7 +500,7 @@ internal class StreamsInfoService(
         }
     }
 
-    public override Task<SetPresentationTimeResponse> SetPresentationTime(
+    public override Task<SetPresentationTimeResponse> SetStreamPresentationTime(
         SetPresentationTimeRequest request, 
         ServerCallContext context)
     {
@@ -505,9 +515,7 @@ internal class StreamsInfoService(
     /// Each call adds the handlers again, so calling it twice without deregistering makes every
     /// change publish twice.
     /// </summary>
-    public override Task<ControllerServiceModel.GRPC.Empty> RegisterStreamsUpdatesService(
-        ControllerServiceModel.GRPC.Empty request, 
-        ServerCallContext context)
+    private void RegisterStreamsUpdatesService()
     {
         ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamNameChanged += OnOutputStreamNameChanged;
         ((IAvdeccStreamInfoProvider)_dataStore).InputStreamNameChanged += OnInputStreamNameChanged;
@@ -516,17 +524,13 @@ internal class StreamsInfoService(
         ((IAvdeccStreamInfoProvider)_dataStore).InputStreamDynamicInfoChanged += OnInputStreamDynamicInfoChanged;
         ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamDynamicInfoChanged += OnOutputStreamDynamicInfoChanged;
         ((IAvdeccStreamInfoProvider)_dataStore).StreamOutputSignalingInfoChanged += OnStreamOutputSignalingInfoChanged;
-
-        return Task.FromResult(new ControllerServiceModel.GRPC.Empty());
     }
 
     /// <summary>
     /// Handlers are removed before the publishers are stopped, so no new events are pushed into a
     /// stopped publisher.
     /// </summary>
-    public override Task<ControllerServiceModel.GRPC.Empty> DeregisterStreamsUpdatesService(
-        ControllerServiceModel.GRPC.Empty request, 
-        ServerCallContext context)
+    public void Stop()
     {
         ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamNameChanged -= OnOutputStreamNameChanged;
         ((IAvdeccStreamInfoProvider)_dataStore).InputStreamNameChanged -= OnInputStreamNameChanged;
@@ -545,8 +549,6 @@ internal class StreamsInfoService(
         _inputStreamDynamicInfoPublisher.Stop();
         _outputStreamDynamicInfoPublisher.Stop();
         _outputStreamSignalingInfoPublisher.Stop();
-
-        return Task.FromResult(new ControllerServiceModel.GRPC.Empty());
     }
 
     private void PostInitialOutputStreamSignalingInfoEvents(ObserverContext<StreamOutputSignalingInfoUpdate> observableResponseStream)
@@ -578,8 +580,8 @@ internal class StreamsInfoService(
         }
     }
 
-    public override Task GetOutputStreamSignaling(
-        GetOutputStreamSignalingRequest request, 
+    public override Task ObserveOutputStreamsSignaling(
+        StreamOutputSignalingSubscription request, 
         IServerStreamWriter<StreamOutputSignalingInfoUpdate> responseStream, 
         ServerCallContext context)
     {
