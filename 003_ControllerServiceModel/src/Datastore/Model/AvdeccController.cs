@@ -9,7 +9,16 @@ public class AvdeccController
     private readonly string ipAddress;
     private readonly string macAddress;
 
+    public AvdeccController(ulong entityId)
+    {
+        this.entityId = entityId;
+    }
+
     public ulong EntityId => entityId;
+
+    public string? Name { get; init; }
+
+    public string? Group { get; init; }
 
     public string IpAddress
     {
