@@ -1,5 +1,4 @@
 using ControllerService.Internal;
-using ControllerService.Utils;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using System.Collections.Concurrent;

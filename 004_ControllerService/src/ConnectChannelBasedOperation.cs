@@ -1,11 +1,8 @@
-using ControllerService.AecpSequences;
-using ControllerService.Attributes;
 using ControllerService.ChannelBased;
 using ControllerService.Internal;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
-using ControllerServiceModel.Properties;
 using System.Collections.Immutable;
 
 //@DependsOn(ControllerService/AecpSequences/InputStreamFormatWithChannelCountSetter.cs)

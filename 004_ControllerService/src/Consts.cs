@@ -1,18 +1,9 @@
 using System.Buffers;
-using ControllerService.CaptureCommands;
-using ControllerService.FilesystemMonitoring;
-using ControllerService.ProcessCommands;
-using ControllerService.QueueBasedProcessing;
-using ControllerService.Settings;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
-using ControllerServiceModel.Utilisation;
 using NLog;
 using Sentry;
-using ControllerService.Event_Handling;
-using ControllerService.Object_Management;
-using ControllerService.FilesystemMonitoring.CaptureMonitor;
 using System.Collections.Concurrent;
 
 

@@ -16,11 +16,11 @@ public class ControllerManager : IControllerManager
     private readonly IFeatureFlagsService _featureFlagsService;
     private readonly object _locker;
 
-    public ControllerManager(IAvdeccEntitiesControllerFactory controllerFactory, IFeatureFlagsService featureFlagsService)
+    public ControllerManager(ControllerServiceConfig config, IFeatureFlagsService featureFlagsService)
     {
         _offlineServices = new SortedList<ushort, IControllerAgregator>();
-        _onlineController = new OnlineControllerService(controllerFactory);
-        _controllerFactory = controllerFactory;
+        _onlineController = new OnlineControllerService(config, featureFlagsService);
+        _controllerFactory = config.ControllerFactory;
         _locker = new object();
         _featureFlagsService = featureFlagsService;
 
@@ -38,6 +38,26 @@ public class ControllerManager : IControllerManager
     public IControllerAgregator GetController(ushort networkInterfaceIndex)
     {
         return _onlineController;
+    }
+
+    public IControllerAgregator OnlineController => _onlineController;
+
+    /// <summary>
+    /// Stops every offline controller, then the online one.
+    /// </summary>
+    public void Stop()
+    {
+        lock (_locker)
+        {
+            foreach (var offlineService in _offlineServices.Values)
+            {
+                offlineService.Stop();
+            }
+            _offlineServices.Clear();
+        }
+
+        _onlineController.Stop();
+        _logger.Info("ControllerManager stopped");
     }
 
     public IControllerAgregator CreateOfflineController()

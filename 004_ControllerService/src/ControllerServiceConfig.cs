@@ -1,6 +1,6 @@
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
-using ControllerServiceModel.Datastore.Model.NetworkInterface;
+using InterfaceType = ControllerServiceModel.Datastore.Model.NetworkInterface.InterfaceType;
 
 namespace ControllerService
 {
@@ -13,6 +13,6 @@ namespace ControllerService
 		/// <summary>
 		/// Left null unless set in an initializer.
 		/// </summary>
-		public InterfaceType[] IPProtocols { get; init; }
+		public InterfaceType[] AdditionalInterfaceTypes { get; init; }
 	}
 }

@@ -7,7 +7,7 @@ public class FeatureFlagsService : IFeatureFlagsService
     /// <summary>
     /// Flags to be enabled by default when debugging the Controller Service
     /// </summary>
-    private static readonly FeatureFlag[] _debugFlags = [FeatureFlag.PerformanceMonitor, FeatureFlag.NewLockscreen, FeatureFlag.NewSettings];
+    private static readonly FeatureFlag[] _debugFlags = Enum.GetValues<FeatureFlag>();
 
     /// <summary>
     /// Flags to be enabled by default when NOT debugging the Controller Service
@@ -18,7 +18,14 @@ public class FeatureFlagsService : IFeatureFlagsService
     private readonly HashSet<FeatureFlag> _supportedFlags;
     private readonly bool _debug;
 
-    public event EventHandler<FeatureFlagChangedEventArgs>? FlagChanged;
+    public event EventHandler<FeatureFlagChangedEventArgs>? FeatureFlagChanged;
+
+    /// <summary>
+    /// Starts with the default flags of a debug or a normal run.
+    /// </summary>
+    public FeatureFlagsService(bool debug) : this(debug, debug ? _debugFlags : _notDebugFlags)
+    {
+    }
 
     public FeatureFlagsService(bool debug, FeatureFlag[] flags)
     {
@@ -34,7 +41,7 @@ public class FeatureFlagsService : IFeatureFlagsService
     /// Returns whether a feature flag is currently enabled.
     /// </summary>
     /// <param name="flag">Which flag to check</param>
-    public bool GetFlag(FeatureFlag flag)
+    public bool CheckIsFeatureSupported(FeatureFlag flag)
     {
         lock (_syncLock)
         {
@@ -45,7 +52,7 @@ public class FeatureFlagsService : IFeatureFlagsService
     /// <summary>
     /// Returns all currently enabled feature flags.
     /// </summary>
-    public FeatureFlag[] GetEnabledFlags()
+    public FeatureFlag[] GetSupportedFeatures()
     {
         lock (_syncLock)
         {
@@ -58,7 +65,7 @@ public class FeatureFlagsService : IFeatureFlagsService
     /// If any value was changed and there is at least one event subscriber, an event will be invoked.
     /// </summary>
     /// <param name="flags">Which flags to change, with their new values</param>
-    public void SetFlags(IDictionary<FeatureFlag, bool> flags)
+    public void UpdateFlags(IDictionary<FeatureFlag, bool> flags)
     {
         Dictionary<FeatureFlag, bool> changes = new();
         lock (_syncLock)
@@ -78,7 +85,7 @@ public class FeatureFlagsService : IFeatureFlagsService
         {
             // The event is raised outside the lock so a handler that calls back into this service
             // cannot deadlock; handlers may therefore see a later state than the one in the event.
-            FlagChanged?.Invoke(this, new FeatureFlagChangedEventArgs(changes));
+            FeatureFlagChanged?.Invoke(this, new FeatureFlagChangedEventArgs(changes));
         }
     }
 
@@ -86,7 +93,7 @@ public class FeatureFlagsService : IFeatureFlagsService
     /// Enables all feature flags.
     /// Invokes events if any value was changed.
     /// </summary>
-    public void EnableAllFlags()
+    public void SetAllFlags()
     {
         Dictionary<FeatureFlag, bool> changes = new();
         lock (_syncLock)
@@ -102,7 +109,7 @@ public class FeatureFlagsService : IFeatureFlagsService
         }
         if (changes.Count > 0)
         {
-            FlagChanged?.Invoke(this, new FeatureFlagChangedEventArgs(changes));
+            FeatureFlagChanged?.Invoke(this, new FeatureFlagChangedEventArgs(changes));
         }
     }
 
@@ -110,7 +117,7 @@ public class FeatureFlagsService : IFeatureFlagsService
     /// Disables all feature flags.
     /// Invokes events if any value was changed.
     /// </summary>
-    public void DisableAllFlags()
+    public void ResetAllFlags()
     {
         Dictionary<FeatureFlag, bool> changes;
         lock (_syncLock)
@@ -122,21 +129,18 @@ public class FeatureFlagsService : IFeatureFlagsService
         }
         if (changes.Count > 0)
         {
-            FlagChanged?.Invoke(this, new FeatureFlagChangedEventArgs(changes));
+            FeatureFlagChanged?.Invoke(this, new FeatureFlagChangedEventArgs(changes));
         }
     }
 
-    private Dictionary<FeatureFlag, bool> State
+    public Dictionary<FeatureFlag, bool> GetFlags()
     {
-        get
+        lock (_syncLock)
         {
-            lock (_syncLock)
-            {
-                // Maps every defined flag to whether it is currently enabled.
-                return Enum.GetValues<FeatureFlag>().ToDictionary(
-                    f => f,
-                    _supportedFlags.Contains);
-            }
+            // Maps every defined flag to whether it is currently enabled.
+            return Enum.GetValues<FeatureFlag>().ToDictionary(
+                f => f,
+                _supportedFlags.Contains);
         }
     }
 }

@@ -29,13 +29,5 @@ namespace ControllerService
             b = 0;
             return res;
         }
-
-        /// <summary>
-        /// Runs once per type, before the first instance or static member of this class is used.
-        /// </summary>
-        static GPTPGrandleaderChangedEventArgs()
-        {
-            BinaryTypeEnumUnmarshal();
-        }
     }
 }

@@ -4,7 +4,6 @@ using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
-using ControllerServiceModel.Utils;
 using NLog;
 using ErrorOccurredEventArgs = ControllerServiceModel.Datastore.ErrorOccurredEventArgs;
 // ReSharper disable UnusedType.Global

@@ -1,8 +1,6 @@
 namespace ControllerService
 {
-    using ControllerServiceNodes;
     using ControllerServiceModel;
-    using ControllerServiceModel.Config;
     using ControllerServiceModel.Datastore;
     using ControllerServiceModel.Datastore.Model;
     using ControllerServiceModel.Exceptions;

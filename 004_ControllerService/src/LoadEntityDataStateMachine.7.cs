@@ -2,7 +2,6 @@ using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
-using Logging;
 using NLog;
 using System;
 using System.Collections.Concurrent;

@@ -4,19 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using ControllerLib;
-using ControllerService.Exceptions;
-using ControllerService.Model;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
-using ControllerServiceModel.Redundancy;
 using NLog;
 using Sentry;
 using Sentry.Protocol;
-using ControllerService.Common;
-using ControllerService.Redundancy;
 
 namespace ControllerService;
 

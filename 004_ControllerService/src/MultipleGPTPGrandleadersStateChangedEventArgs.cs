@@ -27,13 +27,5 @@ namespace ControllerService
             b = 0;
             return res;
         }
-
-        /// <summary>
-        /// Runs once per type, before any instance or static member of this class is used.
-        /// </summary>
-        static MultipleGPTPGrandleadersStateChangedEventArgs()
-        {
-            SetScopeRangeDevPathValue();
-        }
     }
 }

@@ -11,22 +11,32 @@ public class NetworkInterfacesDataStore : INetworkInterfacesDataStore, INetworkI
     private readonly Dictionary<string, NetworkInterface> _interfaces = new Dictionary<string, NetworkInterface>();
 
     private readonly NetworkInterface.InterfaceType[] _allowedTypes = new[] {
-        NetworkInterface.InterfaceType.ETHERNET,
-        NetworkInterface.InterfaceType.WIRELESS80211,
-        NetworkInterface.InterfaceType.WWANPP
+        NetworkInterface.InterfaceType.Ethernet,
     };
 
-    public event EventHandler<NetworkInterface>? InterfaceAdded;
-    public event EventHandler<NetworkInterface>? InterfaceUpdated;
-    public event EventHandler<NetworkInterface>? InterfaceDeleted;
+    /// <summary>
+    /// Ethernet interfaces are always listed; the additional types (from the command line in debug
+    /// runs) are listed beside them.
+    /// </summary>
+    public NetworkInterfacesDataStore(INetworkInterfacesProvider provider, NetworkInterface.InterfaceType[]? additionalInterfaceTypes = null)
+    {
+        provider.InterfaceAdded += (_, networkInterface) => add(networkInterface);
+        provider.InterfaceRemoved += (_, networkInterface) => remove(networkInterface);
+        provider.InterfaceChanged += (_, networkInterface) => update(networkInterface);
+        _allowedTypes = _allowedTypes.Concat(additionalInterfaceTypes ?? []).Distinct().ToArray();
+    }
 
-    public ReadOnlyCollection<NetworkInterface> getInterfaceMap()
+    public event EventHandler<NetworkInterface>? InterfaceAdded;
+    public event EventHandler<NetworkInterface>? InterfaceChanged;
+    public event EventHandler<NetworkInterface>? InterfaceRemoved;
+
+    public ReadOnlyCollection<NetworkInterface> GetInterfaces()
     {
         // Returns a snapshot; later changes to the store do not alter the returned list.
         return _interfaces.Values.ToList().AsReadOnly();
     }
 
-    public NetworkInterface? get(string id)
+    public NetworkInterface? GetInterface(string id)
     {
         // Reads without the lock, unlike the mutating methods.
         _interfaces.TryGetValue(id, out var networkInterface);
@@ -54,9 +64,9 @@ public class NetworkInterfacesDataStore : INetworkInterfacesDataStore, INetworkI
         lock (_interfaces)
         {
             _logger.Debug($"Network interface removed: {networkInterface.Id}");
-            // Removing an unknown Id is a no-op, but InterfaceDeleted is still raised.
+            // Removing an unknown Id is a no-op, but InterfaceRemoved is still raised.
             _interfaces.Remove(networkInterface.Id);
-            InterfaceDeleted?.Invoke(this, networkInterface);
+            InterfaceRemoved?.Invoke(this, networkInterface);
         }
     }
 
@@ -69,7 +79,7 @@ public class NetworkInterfacesDataStore : INetworkInterfacesDataStore, INetworkI
             // through and is left out by add.
             if (!NetworkShouldBeAdded(networkInterface) && _interfaces.Remove(networkInterface.Id, out var removedNetworkInterface))
             {
-                InterfaceDeleted?.Invoke(this, removedNetworkInterface);
+                InterfaceRemoved?.Invoke(this, removedNetworkInterface);
                 return;
             }
         }
@@ -84,7 +94,7 @@ public class NetworkInterfacesDataStore : INetworkInterfacesDataStore, INetworkI
                 storedNetworkInterface.IPAddresses = networkInterface.IPAddresses;
                 storedNetworkInterface.Connected = networkInterface.Connected;
                 storedNetworkInterface.Alias = networkInterface.Alias;
-                InterfaceUpdated?.Invoke(this, storedNetworkInterface);
+                InterfaceChanged?.Invoke(this, storedNetworkInterface);
             }
             else
             {
@@ -103,9 +113,9 @@ public class NetworkInterfacesDataStore : INetworkInterfacesDataStore, INetworkI
             return false;
         }
 
-        // Ethernet adapters are kept even when virtual; only wireless and WWANPP adapters are
+        // Ethernet adapters are kept even when virtual; adapters of the additional types are
         // rejected for being virtual.
-        return networkInterface.Type == NetworkInterface.InterfaceType.ETHERNET
+        return networkInterface.Type == NetworkInterface.InterfaceType.Ethernet
                || !networkInterface.IsVirtual;
     }
 }

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
-using ControllerServiceModel.Datastore.Utils;
 using ControllerServiceModel.Exceptions;
 using NLog;
 using Sentry;

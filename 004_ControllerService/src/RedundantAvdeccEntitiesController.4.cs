@@ -1,9 +1,7 @@
-using ControllerService.WPPRecorder.Provider;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
-using ControllerServiceModel.Telemetry;
 using NLog;
 using Sentry;
 using System;

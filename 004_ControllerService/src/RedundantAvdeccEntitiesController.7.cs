@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
-using ControllerAggregatorServiceModel;
 
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;

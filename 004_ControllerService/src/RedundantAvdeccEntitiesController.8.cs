@@ -1,11 +1,7 @@
-using ControllerService.ControllerModel;
-using ControllerService.Datastore;
-using ControllerService.Datastore.Services;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
-using ControllerServiceModel.Services;
 using NLog;
 using System.Collections.Concurrent;
 

@@ -1,4 +1,3 @@
-using ControllerService.Datastore.Models;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore.Model;
 using System.Collections;

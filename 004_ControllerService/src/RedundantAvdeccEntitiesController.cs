@@ -7,7 +7,6 @@ using NLog;
 using System.Text.Json;
 using ControllerService.Internal;
 using System.Collections.Concurrent;
-using ControllerServiceModel.Datastore.Serialization;
 using System.Diagnostics;
 
 namespace ControllerService

@@ -1,11 +1,6 @@
 using System.Collections.Concurrent;
 using ControllerServiceModel;
-using ControllerServiceModel.AVDECC;
-using ControllerServiceModel.DataModel;
 using ControllerServiceModel.Datastore;
-using ControllerServiceModel.Settings;
-using Core.Common.Utils;
-using Core.ControllerDataAccess;
 using NLog;
 
 namespace ControllerService;

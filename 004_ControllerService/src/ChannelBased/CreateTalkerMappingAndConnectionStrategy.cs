@@ -1,8 +1,5 @@
-using ControllerService.Interfaces;
 using ControllerServiceModel;
-using ControllerServiceModel.Channel;
 using ControllerServiceModel.Datastore.Model;
-using ControllerServiceModel.Messages;
 using System;
 using System.Collections.Generic;
 using System.Linq;

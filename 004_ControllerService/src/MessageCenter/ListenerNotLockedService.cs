@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using ControllerService.Helpers;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
-using Helpers;
 using NLog;
 using ControllerServiceModel.MessageCenter;
 
