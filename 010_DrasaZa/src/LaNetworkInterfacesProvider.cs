@@ -29,7 +29,7 @@ namespace DrasaZa
         /// Raised with a new snapshot of the interface, not a diff; subscribers compare against
         /// earlier state themselves.
         /// </summary>
-        protected void onStateChange(ILaNetworkInterface i) => _networkInterfaceStateChanged?.Invoke(this, CreateNetworkInterface(i));
+        protected override void onStateChange(ILaNetworkInterface i) => _networkInterfaceStateChanged?.Invoke(this, CreateNetworkInterface(i));
 
         private NetworkInterface CreateNetworkInterface(ILaNetworkInterface networkInterface)
         {
@@ -66,7 +66,7 @@ namespace DrasaZa
                     return Interface.AWDL;
 
                 default:
-                    return Interface.Unknown;
+                    return Interface.None;
             }
         }
 
@@ -78,26 +78,26 @@ namespace DrasaZa
             Close();
         }
 
-        public void onAdded(ILaNetworkInterface networkInterface) => _networkInterfaceAdded?.Invoke(this, CreateNetworkInterface(networkInterface));
+        public override void onAdded(ILaNetworkInterface networkInterface) => _networkInterfaceAdded?.Invoke(this, CreateNetworkInterface(networkInterface));
 
-        public void onDeleted(ILaNetworkInterface networkInterface) => _networkInterfaceRemoved?.Invoke(this, CreateNetworkInterface(networkInterface));
+        public override void onDeleted(ILaNetworkInterface networkInterface) => _networkInterfaceRemoved?.Invoke(this, CreateNetworkInterface(networkInterface));
 
         /// <summary>
         /// Explicit implementation: these events are reachable only through the interface type.
         /// </summary>
-        event EventHandler<NetworkInterface> INetworkInterfacesProvider.OnNetworkInterfaceAdded
+        event EventHandler<NetworkInterface> INetworkInterfacesProvider.InterfaceAdded
         {
             add { _networkInterfaceAdded += value; }
             remove { _networkInterfaceAdded -= value; }
         }
 
-        event EventHandler<NetworkInterface> INetworkInterfacesProvider.OnNetworkInterfaceRemoved
+        event EventHandler<NetworkInterface> INetworkInterfacesProvider.InterfaceRemoved
         {
             add { _networkInterfaceRemoved += value; }
             remove { _networkInterfaceRemoved -= value; }
         }
 
-        event EventHandler<NetworkInterface> INetworkInterfacesProvider.OnNetworkInterfaceStateChanged
+        event EventHandler<NetworkInterface> INetworkInterfacesProvider.InterfaceChanged
         {
             add { _networkInterfaceStateChanged += value; }
             remove { _networkInterfaceStateChanged -= value; }
