@@ -2,19 +2,10 @@
 // library that can't be had here. It lists this machine's interfaces through
 // System.Net.NetworkInformation and tells the registered observers when they come, go or change.
 using System.Net.NetworkInformation;
+using MacAddress = la.avdecc.MacAddress;
 using NetNetworkInterface = System.Net.NetworkInformation.NetworkInterface;
 
 namespace la.networkInterface;
-
-/// <summary>A MAC address: its bytes, most significant first.</summary>
-public class MacAddress : List<byte>
-{
-    public MacAddress() { }
-
-    public MacAddress(IEnumerable<byte> bytes) : base(bytes) { }
-
-    public static implicit operator MacAddress(byte[] bytes) => new(bytes);
-}
 
 public class IPAddress
 {
