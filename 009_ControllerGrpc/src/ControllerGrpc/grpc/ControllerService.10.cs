@@ -1,4 +1,3 @@
-using ControllerLib;
 using ControllerServiceModel;
 using Google.Protobuf;
 using Grpc.Core;
@@ -29,8 +28,8 @@ namespace ControllerGrpc.grpc
 
             response.NotAbleToConnect.AddRange(result.NotPossibleToConect.Select(connection => new ElleLio.GRPC.ChannelConnection
             {
-                TalkerClusterIndex = connection.TalkerClusterIndex,
-                ListenerClusterIndex = connection.ListenerClusterIndex
+                TalkerCluster = connection.TalkerClusterIndex,
+                ListenerCluster = connection.ListenerClusterIndex
             }));
 
             return Task.FromResult(response);
@@ -85,8 +84,8 @@ namespace ControllerGrpc.grpc
             return Task.FromResult(new SetListenersStateResponse());
         }
 
-        public override async Task ObserveEntityDiscoveryEvents(
-            Empty request,
+        public override async Task ObserveEntityDiscovery(
+            ControllerSubscription request,
             IServerStreamWriter<EntityDiscoverEvent> responseStream,
             ServerCallContext context)
         {
@@ -101,8 +100,8 @@ namespace ControllerGrpc.grpc
             await addObserverTask;
         }
 
-        public override async Task ObserveCurrentPendingOperationsEvents(
-            Empty request,
+        public override async Task ObservePendingOperations(
+            PendingOperationsSubscription request,
             IServerStreamWriter<PendingOperationStateEvent> responseStream,
             ServerCallContext context)
         {
@@ -116,8 +115,8 @@ namespace ControllerGrpc.grpc
             await addObserverTask;
         }
 
-        public override async Task ObserveRemoteControllersEvents(
-            Empty request,
+        public override async Task ObserveRemoteControllersDiscovery(
+            ControllerSubscription request,
             IServerStreamWriter<RemoteControllerDiscoverEvent> responseStream,
             ServerCallContext context)
         {
@@ -131,11 +130,11 @@ namespace ControllerGrpc.grpc
             await addObserverTask;
         }
 
-        public override Task<GetProgIdResponse> GetProgId(GetProgIdRequest request, ServerCallContext context)
+        public override Task<GetProgIdResponse> GetControllerProgId(GetProgIdRequest request, ServerCallContext context)
         {
             // The index is echoed in the response so the caller can pair each result with its
             // request. The returned string is passed through unchanged.
-            string jsonResult = this._controllerManager.GetProgId(request.Index);
+            string jsonResult = this._controllerManager.GetProgId(request.Index).ToString();
 
             return Task.FromResult(new GetProgIdResponse()
             {

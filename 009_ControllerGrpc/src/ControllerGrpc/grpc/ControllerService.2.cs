@@ -19,85 +19,6 @@ namespace ControllerGrpc.grpc;
 internal partial class ControllerService : ControllerServiceGrpc.ControllerBase, IGrpcService
 {
     /// <summary>
-    /// Builds the response for loading stored entities by id; the work runs inside
-    /// RequestHandlerHelper.HandleRequestSafe, so the returned task is the wrapped one and is not
-    /// awaited here. The ref block fields follow the shared step signature: exitCode 0 marks the
-    /// step as finished.
-    /// </summary>
-    private static Task<LoadVirtualEntitiesResponse> LoadVirtualEntitiesSafe(ref int nextBlock, ref int exitCode, ref int handlerBlock, LoadVirtualEntitiesRequest request, ControllerService target)
-    {
-        // request.Ids is copied to an array before the manager call, so the manager gets a
-        // snapshot of the repeated field rather than the live protobuf collection.
-        Task<LoadVirtualEntitiesResponse> task = RequestHandlerHelper.HandleRequestSafe(async () => target.BuildLoadVirtualEntityResponse(await target._controllerManager.LoadVirtualEntitiesAsync(request.Ids.ToArray())));
-        exitCode = 0;
-        return task;
-    }
-
-    /// <summary>
-    /// Streams remote controller discovery to one client: first one online event per controller
-    /// already connected, then live events until the call is cancelled. Any failure ends the stream
-    /// quietly, because both catch blocks are empty.
-    /// </summary>
-    private static async Task StreamConnectedControllersAsync(ControllerService target, IServerStreamWriter<RemoteControllerDiscoverEvent> responseStream, ServerCallContext context)
-    {
-        try
-        {
-            // Controllers known before the subscription are sent first. A controller that connects
-            // between this query and the subscription further down raises no event on this stream.
-            foreach (AvdeccController controller in await target._controllerManager.GetConnectedControllersAsync())
-            {
-                await responseStream.WriteAsync(new RemoteControllerDiscoverEvent()
-                {
-                    Event = Any.Pack(new RemoteControllerOnlineEvent()
-                    {
-                        EntityId = controller.EntityId,
-                        Details = target.BuildEntityDetails(controller)
-                    }),
-                    Type = RemoteControllerDiscoverEventType.RemoteControllerOnline
-                });
-            }
-
-            // The observer writes each event to this client's stream. A failed write, for example
-            // after the client has gone, is caught so that one dead stream does not throw back
-            // into the discovery source.
-            ObserverContext<RemoteControllerDiscoverEvent> observerContext = new(async @event =>
-            {
-                try
-                {
-                    await responseStream.WriteAsync(@event);
-                }
-                catch
-                {
-                    // Removing a handler with a new lambda only works if the delegate compares
-                    // equal to the one that was added. Each lambda here is a separate instance, so
-                    // whether this detaches anything depends on delegate equality, not on what the
-                    // code shows.
-                    target._controllerManager.ControllerDiscover -= request => target.ProcessNextControllerDiscovery(request);
-                }
-            });
-            // The subscription is made after the initial snapshot has been written, so each client
-            // gets the current list first and then changes.
-            target._controllerManager.ControllerDiscover += (AvdeccController request) => target.ProcessNextControllerDiscovery(request);
-            // The loop polls for cancellation every 500 ms instead of awaiting the token. The
-            // server call therefore stays open, and the handler stays subscribed, for up to half a
-            // second after the client cancels.
-            while (!context.CancellationToken.IsCancellationRequested && !context.Status.StatusCode.Equals(StatusCode.Cancelled))
-            {
-                await Task.Delay(500);
-            }
-            // Runs only when the loop exits normally. If an exception escapes earlier, this line
-            // is skipped.
-            target._controllerManager.ControllerDiscover -= (AvdeccController request) => target.ProcessNextControllerDiscovery(request);
-        }
-        catch (TaskCanceledException)
-        {
-        }
-        catch
-        {
-        }
-    }
-
-    /// <summary>
     /// One step of the output stream loop used when dumping a preview entity. It copies the current
     /// (stream index, output info) pair into the shared ref locals, starts a DumpStreamOutputInfo
     /// with the format and AVB interface index, and opens the enumerator over that output's
@@ -168,40 +89,6 @@ internal partial class ControllerService : ControllerServiceGrpc.ControllerBase,
         leaderState = ElleLio.GRPC.ClockDomainLeaderState.CanBeAleader;
         nextBlock = 189;
         return default;
-    }
-
-    /// <summary>
-    /// Applies network configurations and returns one result per applied configuration. An empty
-    /// request skips the manager call and returns an empty Results list.
-    /// </summary>
-    private static Task<ApplyNetworkConfigurationsResponse> ApplyNetworkConfigurationsSafe(ref int nextBlock, ref int exitCode, ref int handlerBlock, ApplyNetworkConfigurationsRequest request, ControllerService target)
-    {
-        Task<ApplyNetworkConfigurationsResponse> task = RequestHandlerHelper.HandleRequestSafe(async () =>
-        {
-            ApplyNetworkConfigurationsResponse response = new();
-            // Zero configurations is treated as a no-op, so the manager is never called with an
-            // empty array.
-            if (request.Configurations.Count != 0)
-            {
-                var Configurations = request.BuildConfigurations().ToArray();
-                var result = await target._controllerManager.ApplyNetworkConfigurationAsync(Configurations);
-                foreach (var config in result)
-                {
-                    // Result and State are cast numerically from the model enums to the gRPC
-                    // enums. This relies on both enums sharing the same underlying values;
-                    // reordering either one silently changes the meaning on the wire.
-                    response.Results.Add(new NetworkConfigurationResult()
-                    {
-                        Id = config.ConfigurationId,
-                        Result = (ElleLio.GRPC.ApplyConfigurationResult)config.Result,
-                        State = (ElleLio.GRPC.ApplyConfigurationState)config.State
-                    });
-                }
-            }
-            return response;
-        });
-        exitCode = 0;
-        return task;
     }
 
     /// <summary>
@@ -304,16 +191,6 @@ internal partial class ControllerService : ControllerServiceGrpc.ControllerBase,
         return default;
     }
 
-    private static Task<RequestExclusiveAccessResponse> RequestExclusiveAccessSafe(ref int nextBlock, ref int exitCode, ref int handlerBlock, ControllerService target, RequestExclusiveAccessRequest request)
-    {
-        Task<RequestExclusiveAccessResponse> task = RequestHandlerHelper.HandleRequestSafe(async () =>
-        {
-            return await target._controllerManager.RequestExclusiveAccess(request.BuildRequestModel());
-        });
-        exitCode = 0;
-        return task;
-    }
-
     /// <summary>
     /// Dispatches on the numeric AnsFileReadError. Values 0 through 13 go to blocks 283 to 296.
     /// Anything above 13, and negative values, which become large once cast to uint, share block
@@ -324,25 +201,6 @@ internal partial class ControllerService : ControllerServiceGrpc.ControllerBase,
         int value = (int)readError;
         nextBlock = ((uint)value > 13u ? 14 : value) + 283;
         return default;
-    }
-
-    /// <summary>
-    /// Removes channel connections but returns a CreateChannelConnectionsResponse. Each item is
-    /// mapped to ChannelConnectionInfo lazily, so the projection runs when the manager enumerates
-    /// it.
-    /// </summary>
-    private static Task<CreateChannelConnectionsResponse> RemoveChannelConnectionsSafe(ref int nextBlock, ref int exitCode, ref int handlerBlock, ControllerService target, RemoveChannelConnectionsRequest request)
-    {
-        Task<CreateChannelConnectionsResponse> task = RequestHandlerHelper.HandleRequestSafe(async () =>
-        {
-            var connectionInfo = request.ConnectIons.Select(x => new ChannelConnectionInfo(x.TalkerEntityId, x.TalkerClusterOffset, x.ListenerEntityId, x.ListenerClusterOffset));
-            // CancellationToken.None means the removal is not tied to the client call; it keeps
-            // running even if the client cancels.
-            await target._controllerManager.RemoveChannelConnectionsAsync(connectionInfo, CancellationToken.None);
-            return new CreateChannelConnectionsResponse();
-        });
-        exitCode = 0;
-        return task;
     }
 
     private static ElleLio.GRPC.ClockSource SetInternalClockSourceType(ref int nextBlock, ref int exitCode, ref int handlerBlock, ref ElleLio.GRPC.ClockSource protoClockSource, ref StreamClockSource streamClockSource, ref StreamAudioSource audioSource, IClockSource clockSource)

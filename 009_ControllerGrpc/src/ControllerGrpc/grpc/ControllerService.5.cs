@@ -447,46 +447,6 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     }
 
     /// <summary>
-    /// Loads the requested entities and converts each result, including its error values, into the
-    /// gRPC response.
-    /// </summary>
-    private static Task<LoadNetworkEntitiesResponse> setParentWindowHandlePlatform(ref int e, ref int i, ref int k, LoadNetworkEntitiesRequest request, ControllerService _this)
-    {
-        Task<LoadNetworkEntitiesResponse> task = RequestHandlerHelper.HandleRequestSafe(() =>
-        {
-            // Checked inside the safe handler, so a paused service reports its failure through the
-            // handler rather than throwing to the caller.
-            _this.ThrowIfServicePaused();
-            // The lambda parameter i here is the finished load task and is separate from the ref
-            // step counter i.
-            return _this.EntitiesController.LoadEntities(request.EntityIds, request.Filenames).ContinueWith(i => new LoadNetworkEntitiesResponse
-            {
-                Results =
-                {
-                    i.Result.Select(j => new LoadNetworkEntityResponse
-                    {
-                        EntityId = j.EntityId,
-                        Index = j.Index,
-                        Success = j.Success,
-                        ErrorCode = j.ErrorCode,
-                        ErrorValues =
-                        {
-                            j.ErrorValues.Select(l => new EntityLoadErrorValue
-                                {
-                                    Type = (EntityLoadErrorType)l.Type,
-                                    UlValue = MapUlValue(l)
-                                }
-                            )
-                        }
-                    })
-                }
-            });
-        });
-        i = 0;
-        return task;
-    }
-
-    /// <summary>
     /// Disposes the discovered-entities enumerator and sets i to 4 to end the replay.
     /// </summary>
     private static void SecurityControlPrincipalMvidValue(ref int e, ref int i, ref int k, Exception exception, ref IEnumerator<IAvdeccEntity> enumerator, ref IAvdeccEntity avdeccEntity, 

@@ -1,12 +1,9 @@
-using ControllerService = ControllerServiceModel.Controller;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using Entity = ControllerServiceModel.Datastore.Model.IAvdeccEntity;
 using GrpcService = ElleLio.GRPC.Controller;
 using Google.Protobuf.Collections;
 using ElleLio.GRPC;
-using StreamDirection = ControllerServiceModel.Datastore.Model.StreamDirection;
-using Milan1722;
 using Grpc.Core;
 
 namespace ControllerGrpc.grpc
@@ -56,7 +53,7 @@ namespace ControllerGrpc.grpc
                 // entry per entity holding all its stream indices.
                 Dictionary<ulong, List<uint>> listenerStreamRequestsByEntity = new();
 
-                foreach (ListenerStream item in request.Requests)
+                foreach (ListenerStream item in request.ListenersStreams)
                 {
                     // TryAdd only creates the list the first time an entity id appears; later
                     // items for the same entity append to that list. Duplicate indices are kept.
@@ -107,16 +104,16 @@ namespace ControllerGrpc.grpc
         {
             return RequestHandlerHelper.HandleRequestSafe(() =>
             {
-                ControllerServiceModel.ClockSourceFreq clockSourceFreq = ControllerServiceModel.ClockSourceFreq.Undefined;
+                ControllerServiceModel.ClockSourceFreq clockSourceFreq = ControllerServiceModel.ClockSourceFreq.crf48_0;
 
-                // An unset clock frequency is treated the same as an explicit Undefined value.
-                switch (request.HasClockFrequency ? request.ClockFrequency : ElleLio.GRPC.ClockDomainReferenceClock.Undefined)
+                // An unset clock frequency is treated the same as an explicit 48 kHz value.
+                switch (request.HasClockFrequency ? request.ClockFrequency : ElleLio.GRPC.ClockDomainReferenceClock.Crf480KHz)
                 {
-                    // Any enum value without its own case also leaves the frequency at Undefined.
-                    case ElleLio.GRPC.ClockDomainReferenceClock.Undefined:
+                    // Any enum value without its own case also leaves the frequency at 48 kHz.
+                    case ElleLio.GRPC.ClockDomainReferenceClock.Crf480KHz:
                         break;
                     case ElleLio.GRPC.ClockDomainReferenceClock.Crf441KHz:
-                        clockSourceFreq = ControllerServiceModel.ClockSourceFreq.Clock441Khz;
+                        clockSourceFreq = ControllerServiceModel.ClockSourceFreq.crf44_1;
                         break;
                 }
 

@@ -7,37 +7,12 @@ using System.Threading.Tasks;
 using Google.Protobuf;
 using Grpc.Core;
 using ElleLio.GRPC;
-using MilanControllerManager;
-using Avdecc = MilanControllerManager.Avdecc;
 using System.Text.Json;
 
 namespace ControllerGrpc.grpc
 {
     partial class ControllerService: ElleLio.GRPC.Controller.ControllerBase, IGrpcService
     {
-        YieldingManager _controllerManager;
-
-        public ControllerService(YieldingManager controllerManager)
-        {
-            _controllerManager = controllerManager;
-        }
-
-        public override Task<UnbindStreamsResponse> UnbindStreams(UnbindStreamsRequest request, ServerCallContext context)
-        {
-            var streamTargetIndexes = new Dictionary<ulong, List<uint>>();
-            foreach(var listenerStream in request.ListenersStreams)
-            {
-                // Stream indexes are grouped per entity id. A repeated index for the same entity
-                // is kept twice, because the list does not drop duplicates.
-                if (!streamTargetIndexes.ContainsKey(listenerStream.EntityId)) streamTargetIndexes.Add(listenerStream.EntityId, new List<uint>());
-                streamTargetIndexes[listenerStream.EntityId].Add(listenerStream.StreamIndex);
-            }
-            return Task.FromResult(new UnbindStreamsResponse
-            {
-                Result = _controllerManager.WireEntities.ForceUnbindStreams(streamTargetIndexes)
-            });
-        }
-
         public override Task<RequestExclusiveAccessResponse> RequestExclusiveAccess(RequestExclusiveAccessRequest request, Grpc.Core.ServerCallContext context)
         {
             EntitiesController.RequestExclusiveAccess(request.EntityId);
@@ -58,10 +33,10 @@ namespace ControllerGrpc.grpc
             return Task.FromResult(new SetSamplingRateResponse());
         }
 
-        public override Task<SetProgIdResponse> SetProgId(SetProgIdRequest request, Grpc.Core.ServerCallContext context)
+        public override Task<SetProgIdResponse> SetControllerProgId(SetProgIdRequest request, Grpc.Core.ServerCallContext context)
         {
-            // The cast keeps only the low 16 bits, so a ProgId of 65537 arrives as 1.
-            _controllerManager.SetProgId(request.Index, (ushort)request.ProgId);
+            // The program id travels as text and is parsed into a 16-bit number.
+            _controllerManager.SetProgId(request.Index, ushort.Parse(request.ProgId));
             return Task.FromResult(new SetProgIdResponse());
         }
 
@@ -117,49 +92,24 @@ namespace ControllerGrpc.grpc
             }
         }
 
-        public override async Task<LoadVirtualEntitiesResponse> LoadVirtualEntities(LoadVirtualEntitiesRequest request, ServerCallContext _)
-        {
-            var tmpFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            try
-            {
-                await File.WriteAllBytesAsync(tmpFile, request.Content.ToByteArray());
-                var controller = _controllerManager.GetVirtualEntitiesController(request.VirtualEntitiesControllerId);
-                // An unknown controller id is reported inside the response instead of as an
-                // RpcException; the finally block still deletes the temp file.
-                if (controller == null) return new LoadVirtualEntitiesResponse { PreloadResult = new PreloadResult { ExceptionMessage = "Unknown virtual entities controller ID" } };
-                // This reuses the real-network mapping and keeps only its PreloadResult, so both
-                // RPCs report outcomes in the same shape.
-                return new LoadVirtualEntitiesResponse { PreloadResult = CreateResponseFromPreloadResult(controller.PreloadNetworkState(tmpFile)).PreloadResult };
-            }
-            finally
-            {
-                File.Delete(tmpFile);
-            }
-        }
-
-        private static LoadNetworkEntitiesResponse CreateResponseFromPreloadResult(ControllerManager.PreloadNetworkStateResult preloadResult)
+        /// <summary>
+        /// One result per previewed entity; each carries the outcome of reading the file.
+        /// </summary>
+        private static LoadNetworkEntitiesResponse CreateResponseFromPreloadResult(ControllerServiceModel.PreloadEntitiesResult preloadResult)
         {
             var result = new LoadNetworkEntitiesResponse();
-            switch (preloadResult)
+            uint index = 0;
+            foreach (var preview in preloadResult.EntityPreviews)
             {
-                // Success leaves PreloadResult unset, so a client can tell success from failure
-                // only by that field being absent.
-                case ControllerManager.PreloadNetworkStateResult.Success: return result;
-                case ControllerManager.PreloadNetworkStateResult.NetworkBusy:
-                    result.PreloadResult = new PreloadResult { NetworkBusy = true };
-                    return result;
-                case ControllerManager.PreloadNetworkStateResult.EntityIdMismatch:
-                    result.PreloadResult = new PreloadResult { EntityIdMismatch = true };
-                    return result;
-                // This case matches the result subtype that carries an exception, and its message
-                // is passed to the client as text instead of failing the call.
-                case ControllerManager.PreloadNetworkStateResult.PreloadException ex:
-                    result.PreloadResult = new PreloadResult { ExceptionMessage = ex.Message };
-                    return result;
-                // Any result kind not listed above fails the call rather than being reported as
-                // success.
-                default: throw new Exception("Unexpected preload result");
+                result.Results.Add(new LoadNetworkEntityResponse
+                {
+                    EntityId = preview.EntityId,
+                    Index = index++,
+                    Success = preloadResult.Error == ControllerServiceModel.AnsFileReadError.NoError,
+                    ErrorCode = MapErrorType(preloadResult.Error)
+                });
             }
+            return result;
         }
     }
 }

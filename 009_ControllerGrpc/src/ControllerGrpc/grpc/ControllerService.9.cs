@@ -1,15 +1,11 @@
 using ControllerGrpc.grpc;
 using ElleLio.GRPC;
-using Err = ElleLio.GRPC.ControllerError.Types.ErrorType;
-using ResetAction = ControllerServiceModel.ResetEntityAction;
 using ControllerServiceModel;
-using ControllerGrpc.Extensions;
 using NLog;
 using System.Runtime.CompilerServices;
 using Google.Protobuf;
 using Status = Grpc.Core.Status;
 using Grpc.Core;
-using WellKnownError = ControllerServiceModel.WellKnownAemErrorCode;
 
 namespace ControllerGrpc.grpc
 {
@@ -30,7 +26,7 @@ namespace ControllerGrpc.grpc
 
             // Only the Failed result triggers a second attempt, with the flag cleared; any other
             // error from the first attempt is returned as it is.
-            if (loadResult.ErrorType == ControllerServiceModel.AnsFileReadError.Failed)
+            if (loadResult.AnsFileReadError == ControllerServiceModel.AnsFileReadError.Failed)
             {
                 // If the first attempt fails, try again with the flag cleared
                 loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities((ushort)0, tempFilePath, false);
@@ -41,7 +37,7 @@ namespace ControllerGrpc.grpc
 
             return new LoadVirtualEntitiesResponse
             {
-                ErrorType = MapErrorType(loadResult.ErrorType)
+                ErrorType = MapErrorType(loadResult.AnsFileReadError)
             };
         }
 
@@ -88,7 +84,7 @@ namespace ControllerGrpc.grpc
         /// The returned task completes when PerformFirmwareUpgrade completes, and progress values
         /// are copied from each report unchanged.
         /// </summary>
-        public override Task FirmwareUpgrade(FirmwareUpgradeRequest request,
+        public override Task UploadFirmwareUpgrade(FirmwareUpgradeRequest request,
             IServerStreamWriter<FirmwareUpgradeResponse> responseStream, ServerCallContext context)
         {
             return _controllerManager.RedundantAvdeccEntitiesController.PerformFirmwareUpgrade(

@@ -1,5 +1,3 @@
-using ControllerLib.Logging;
-using ControllerLib.Utils;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
@@ -29,51 +27,6 @@ namespace ControllerGrpc.grpc
         private static readonly List<string> _ignoredUpdateProperties = ["Streams", "SamplingRates", "Locale"];
         private readonly Publisher<GrpcDataModel.PendingOperationStateEvent> _pendingOperationStatePublisher;
         private readonly Publisher<GrpcDataModel.RemoteControllerDiscoverEvent> _remoteControllerDiscoverPublisher;
-
-        /// <summary>
-        ///     Updates grpc entity with the latest data about entity's streams.
-        /// </summary>
-        /// <param name="grpcEntity"></param>
-        /// <param name="avbInterfaces"></param>
-        private static void BuildGrpcEntityStreams(
-            GrpcDataModel.Entity grpcEntity,
-            IDictionary<ushort, IAvdeccEntityAvbInterface> avbInterfaces)
-        {
-            // Adds to the existing stream lists without clearing them, so calling this twice on
-            // the same grpc entity duplicates streams. An empty dictionary leaves both lists
-            // unchanged.
-            foreach (var avbInterface in avbInterfaces)
-            {
-                // One state object is built per AVB interface from its stream info, keyed by the
-                // interface's stream address and stream ID.
-                var grpcStreamConnectionState = new GrpcDataModel.StreamConnectionState
-                {
-                    StreamAddress = (ByteString)avbInterface.Value.Address,
-                    StreamId = avbInterface.Value.StreamInfo.StreamId,
-                    State = new GrpcDataModel.SetStreamState()
-                    {
-                        StreamInfoFlags = avbInterface.Value.StreamInfo.StreamInfoFlags,
-                        StreamVlanId = avbInterface.Value.StreamInfo.StreamVlanId,
-                        CurrentFormat = avbInterface.Value.StreamInfo.CurrentFormat,
-                        ConnectionCount = avbInterface.Value.StreamInfo.ConnectionCount,
-                    },
-                };
-
-                // Only Input and Output stream types are placed in the entity; any other type is
-                // dropped, so the interface never appears in either list.
-                switch (avbInterface.Value.StreamInfo.Type)
-                {
-                    case GetStreamInfoResponse.Types.StreamType.Input:
-                        grpcEntity.InputStreams.Add(grpcStreamConnectionState);
-                        break;
-                    case GetStreamInfoResponse.Types.StreamType.Output:
-                        grpcEntity.OutputStreams.Add(grpcStreamConnectionState);
-                        break;
-                    default:
-                        break;
-                }
-            }
-        }
 
         /// <summary>
         ///     Creates discover event announcing that a remote controller is online.

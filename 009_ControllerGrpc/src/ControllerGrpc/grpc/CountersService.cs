@@ -252,7 +252,7 @@ public class CountersService : CountersBase, IGrpcService
     {
         var ignoredStreamInputCountersType = new HashSet<StreamInputCountersType>();
         
-        foreach (var sct in Enum.GetValues<StreamInputCountersType>())
+        foreach (var sct in System.Enum.GetValues<StreamInputCountersType>())
             if (sct.TryToInputStreamCounterKey(out var counterKey, out var _)
                 && counterKey != InputStreamCounterKey.UnknownCounter) ignoredStreamInputCountersType.Add(sct);
         

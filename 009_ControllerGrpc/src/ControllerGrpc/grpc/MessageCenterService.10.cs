@@ -3,13 +3,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks.Dataflow;
-using ControllerGrpc.utils;
-using ControllerServiceModel.Common;
 using ControllerServiceModel.MessageCenter;
 using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using ElleLio.GRPC;
-using MilanController.Grpc.Server.GRPC;
 using NLog;
 using static ElleLio.GRPC.MessageCenter;
 

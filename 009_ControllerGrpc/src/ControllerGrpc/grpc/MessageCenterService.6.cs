@@ -1,4 +1,3 @@
-using ControllerGrpc.Validation;
 using Google.Protobuf;
 using Grpc.Core;
 using ElleLio.GRPC;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
-using Grpc.StatusProto;
 using ElleLio.GRPC;
 using NLog;
 using Sentry;

@@ -125,7 +125,7 @@ internal class StreamConnectionsService : StreamConnections.StreamConnectionsBas
     }
 
     /// <summary>
-    /// Only CrfMedia and Audio have their own codes. Any other device type, including values added
+    /// Only CRF and Audio have their own codes. Any other device type, including values added
     /// later, becomes Unknown rather than failing.
     /// </summary>
     private static ConnectionType MapConnectionType(
@@ -133,16 +133,14 @@ internal class StreamConnectionsService : StreamConnections.StreamConnectionsBas
     {
         return connectionType switch
         {
-            AvdeccConnectionType.CrfMedia => ConnectionType.Crf,
+            AvdeccConnectionType.CRF => ConnectionType.Crf,
             AvdeccConnectionType.Audio => ConnectionType.Audio,
             _ => ConnectionType.Unknown
         };
     }
 
     /// <summary>
-    /// Translates device-side statuses into the service's own codes. Connected and AcmpSuccess are
-    /// both reported as Connected, so clients cannot tell them apart. A few names differ between
-    /// the two enums, for example DestinationAddressAlreadyInUse maps to DestinationAddressInUse.
+    /// Translates device-side statuses into the service's own codes.
     /// Any status not listed becomes UnknownError, so a new device status never throws here.
     /// </summary>
     private static ConnectionStatus MapConnectionStatus(
@@ -150,65 +148,61 @@ internal class StreamConnectionsService : StreamConnections.StreamConnectionsBas
     {
         return status switch
         {
-            IAvdeccConnection.AvdeccConnectionStatus.Connected
-                or IAvdeccConnection.AvdeccConnectionStatus.AcmpSuccess => ConnectionStatus.Connected,
+            IAvdeccConnection.AvdeccConnectionStatus.CONNECTED => ConnectionStatus.Connected,
 
-            IAvdeccConnection.AvdeccConnectionStatus.TalkerAvbInterfaceDown => ConnectionStatus.TalkerAvbInterfaceDown,
-            IAvdeccConnection.AvdeccConnectionStatus.TalkerOffline => ConnectionStatus.TalkerOffline,
-            IAvdeccConnection.AvdeccConnectionStatus.ListenerAvbInterfaceDown => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.TALKER_AVB_INTERFACE_DOWN => ConnectionStatus.TalkerAvbInterfaceDown,
+            IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE => ConnectionStatus.TalkerOffline,
+            IAvdeccConnection.AvdeccConnectionStatus.LISTENER_AVB_INTERFACE_DOWN => ConnectionStatus
                 .ListenerAvbInterfaceDown,
-            IAvdeccConnection.AvdeccConnectionStatus.TalkerAndListenerAvbInterfaceDown => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.TALKER_AND_LISTENER_AVB_INTERFACE_DOWN => ConnectionStatus
                 .TalkerAndListenerAvbInterfaceDown,
-            IAvdeccConnection.AvdeccConnectionStatus.DifferentAvbInterfacesError => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.DIFFERENT_AVB_INTERFACES_ERROR => ConnectionStatus
                 .DifferentAvbInterfacesError,
-            IAvdeccConnection.AvdeccConnectionStatus.NoPacketArrivedToListener => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.NO_PACKET_ARRIVED_TO_LISTENER => ConnectionStatus
                 .NoPacketArrivedToListener,
-            IAvdeccConnection.AvdeccConnectionStatus.PacketsStoppedArrivingToListener => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.PACKETS_STOPPED_ARRIVING_TO_LISTENER => ConnectionStatus
                 .PacketsStoppedArrivingToListener,
-            IAvdeccConnection.AvdeccConnectionStatus.DifferentGrandmastersError => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.DIFFERENT_GRANDMASTERS_ERROR => ConnectionStatus
                 .DifferentGrandmastersError,
-            IAvdeccConnection.AvdeccConnectionStatus.PresentationTimeOverMsrpLatencyError => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.PRESENTATION_TIME_OVER_MSRP_LATENCY_ERROR => ConnectionStatus
                 .PresentationTimeOverMsrpLatencyError,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorInsufficientBandwidth => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_INSUFFICIENT_BANDWIDTH => ConnectionStatus
                 .MsrpErrorInsufficientBandwidth,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorMaxFanInPortsLimitReached => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_MAX_FAN_IN_PORTS_LIMIT_REACHED => ConnectionStatus
                 .MsrpErrorMaxFanInPortsLimitReached,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorStreamIdInUse => ConnectionStatus.MsrpErrorStreamIdInUse,
-            IAvdeccConnection.AvdeccConnectionStatus
-                .MsrpErrorStreamDestinationAddressAlreadyInUse => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_STREAM_ID_IN_USE => ConnectionStatus.MsrpErrorStreamIdInUse,
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_STREAM_DESTINATION_ADDRESS_IN_USE => ConnectionStatus
                 .MsrpErrorStreamDestinationAddressInUse,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorStreamPreemptedByHigherRank => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_STREAM_PREEMPTED_BY_HIGHER_RANK => ConnectionStatus
                 .MsrpErrorStreamPreemptedByHigherRank,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorLatencyHasChanged => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_LATENCY_HAS_CHANGED => ConnectionStatus
                 .MsrpErrorLatencyHasChanged,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorEgressPortIsNotAvbCapable => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_EGRESS_PORT_NOT_AVB_CAPABLE => ConnectionStatus
                 .MsrpErrorEgressPortNotAvbCapable,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorUseDifferentDestinationAddress => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_USE_DIFFERENT_DESTINATION_ADDRESS => ConnectionStatus
                 .MsrpErrorUseDifferentDestinationAddress,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorOutOfMsrpResources => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_OUT_OF_MSRP_RESOURCES => ConnectionStatus
                 .MsrpErrorOutOfMsrpResources,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorOutOfMmrpResources => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_OUT_OF_MMRP_RESOURCES => ConnectionStatus
                 .MsrpErrorOutOfMmrpResources,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorCannotStoreDestinationAddress => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_CANNOT_STORE_DESTINATION_ADDRESS => ConnectionStatus
                 .MsrpErrorCannotStoreDestinationAddress,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorPriorityIsNotAnSrClass => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_PRIORITY_IS_NOT_AN_SR_CLASS => ConnectionStatus
                 .MsrpErrorPriorityIsNotAnSrClass,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorSrClassPriorityMismatch => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_SR_CLASS_PRIORITY_MISMATCH => ConnectionStatus
                 .MsrpErrorSrClassPriorityMismatch,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorEgressPortNotAvbCapable => ConnectionStatus
-                .MsrpErrorMaxFanInPortsLimitReached,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorVlanBlockedOnEgress => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_VLAN_BLOCKED_ON_EGRESS => ConnectionStatus
                 .MsrpErrorVlanBlockedOnEgress,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorVlanTaggingDisabledOnEgress => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_VLAN_TAGGING_DISABLED_ON_EGRESS => ConnectionStatus
                 .MsrpErrorVlanTaggingDisabledOnEgress,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorInsufficientResources => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_INSUFFICIENT_RESOURCES => ConnectionStatus
                 .MsrpErrorInsufficientResources,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorInsufficientTrafficClassBandwidth => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_INSUFFICIENT_TRAFFIC_CLASS_BANDWIDTH => ConnectionStatus
                 .MsrpErrorInsufficientTrafficClassBandwidth,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorFirstValueChangedForStreamId => ConnectionStatus
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_FIRST_VALUE_CHANGED_FOR_STREAM_ID => ConnectionStatus
                 .MsrpErrorFirstValueChangedForStreamId,
-            IAvdeccConnection.AvdeccConnectionStatus.MsrpErrorUnknown => ConnectionStatus.MsrpErrorUnknown,
-            IAvdeccConnection.AvdeccConnectionStatus.AcmpError => ConnectionStatus.AcmpError,
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_UNKNOWN => ConnectionStatus.MsrpErrorUnknown,
+            IAvdeccConnection.AvdeccConnectionStatus.ACMP_ERROR => ConnectionStatus.AcmpError,
             _ => ConnectionStatus.UnknownError
         };
     }

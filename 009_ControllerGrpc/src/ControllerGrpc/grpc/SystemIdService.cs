@@ -85,7 +85,7 @@ namespace ControllerGrpc.grpc
         private void SystemRemoved(object? sender, SystemIdRemovedEventArgs e)
         {
             var observeSystemIdsEvent = new ObserveSystemIdsEvent();
-            var systemID = new SystemID { Identifier = e.Id, Name = e.Name };
+            var systemID = new SystemID { Identifier = e.SystemId, Name = e.SystemName };
             observeSystemIdsEvent.Removed.Add(systemID);
             _systemIdPublisher.NotifyObservers(observeSystemIdsEvent);
         }
@@ -113,7 +113,7 @@ namespace ControllerGrpc.grpc
         private void SystemAdded(object? sender, SystemIdAddedEventArgs e)
         {
             var observeSystemIdsEvent = new ObserveSystemIdsEvent();
-            var systemID = new SystemID { Identifier = e.Id, Name = e.Name };
+            var systemID = new SystemID { Identifier = e.SystemId, Name = e.SystemName };
             observeSystemIdsEvent.Added.Add(systemID);
             _systemIdPublisher.NotifyObservers(observeSystemIdsEvent);
         }
