@@ -63,17 +63,13 @@ namespace ControllerGrpc.grpc
             // 65535 wraps, and two keys that wrap to the same value make ToDictionary throw.
             ListenerStateConfiguration listenerStateConfiguration = new ListenerStateConfiguration
             {
-                StreamConnections = request.StreamConnections.ToDictionary(kvp => (ushort)kvp.Key, kvp => new ControllerServiceModel.TalkerStreamId
-                {
-                    TalkerClusterIndex = kvp.Value.TalkerClusterIndex,
-                    TalkerClusterChannel = kvp.Value.TalkerClusterChannel
-                }),
-                Mappings = request.Mappings.Select(mapping => new ControllerServiceModel.Datastore.Model.RelativeChannelMapping
-                {
-                    ListenerClusterIndex = mapping.ListenerClusterIndex,
-                    SourceChannels = mapping.SourceChannels.ToList(),
-                    TargetChannels = mapping.TargetChannels.ToList()
-                }),
+                StreamConnections = request.StreamConnections.ToDictionary(kvp => (ushort)kvp.Key, kvp => new ControllerServiceModel.TalkerStreamId(
+                    kvp.Value.TalkerEntityId,
+                    (ushort)kvp.Value.TalkerStreamIndex)),
+                Mappings = request.Mappings.Select(mapping => new ControllerServiceModel.Datastore.Model.RelativeChannelMapping(
+                    (ushort)mapping.StreamIndex,
+                    (ushort)mapping.StreamChannel,
+                    (ushort)mapping.ClusterIndex)),
                 NotConnectedStreamFormats = request.NotConnectedStreamFormats.ToDictionary(kvp => (ushort)kvp.Key, kvp => kvp.Value),
             };
 

@@ -166,11 +166,11 @@ internal partial class ControllerService : ControllerServiceGrpc.ControllerBase,
     }
 
     /// <summary>
-    /// Branches on Milan conformance: None goes to block 167 and any other value goes to 168.
+    /// Branches on Milan conformance: NotSupported goes to block 167 and any other value goes to 168.
     /// </summary>
     private static EntityDetails SelectMilanVersionBlock(ref int nextBlock, ref int exitCode, ref int handlerBlock, Exception exception, ref object request, ref EntityDetails details, ref Dictionary<ushort, IAvbInterface>.Enumerator avbInterfaceEnumerator, ref KeyValuePair<ushort, IAvbInterface> avbInterfacePair, ref ushort avbInterfaceKey, ref IAvbInterface avbInterfaceValue, ref ushort avbInterfaceIndex, ref IAvbInterface avbInterface, ref Dictionary<ushort, IConfiguration>.Enumerator configurationEnumerator, ref KeyValuePair<ushort, IConfiguration> configurationPair, ref IConfiguration currentConfiguration, ref ushort configurationIndex, ref IConfiguration configuration, ref Dictionary<ushort, IAudioUnit>.Enumerator audioUnitEnumerator, ref KeyValuePair<ushort, IAudioUnit> audioUnitPair, ref IAudioUnit currentAudioUnit, ref ushort audioUnitIndex, ref IAudioUnit audioUnit, IAvdeccEntity entity, ControllerService target)
     {
-        nextBlock = (entity.Milan == MilanConformance.None ? 0 : 1) + 167;
+        nextBlock = (entity.Milan == MilanConformance.NotSupported ? 0 : 1) + 167;
         return default;
     }
 

@@ -104,7 +104,7 @@ namespace ControllerGrpc.grpc
                     await responseStream.WriteAsync(new FirmwareUpgradeResponse
                     {
                         EntityId = request.EntityId,
-                        Progress = progressData.Progress,
+                        Progress = (uint)progressData.Progress,
                         State = MapProgressState(progressData.State)
                     });
                 }),

@@ -73,10 +73,10 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
         return flag switch
         {
             ElleLio.GRPC.FeatureFlagKind.RedundantController => ControllerServiceModel.FeatureFlag.RedundantController,
-            ElleLio.GRPC.FeatureFlagKind.AemCache => ControllerServiceModel.FeatureFlag.AemCache,
-            ElleLio.GRPC.FeatureFlagKind.Signaling => ControllerServiceModel.FeatureFlag.Signaling,
-            ElleLio.GRPC.FeatureFlagKind.FastEnumeration => ControllerServiceModel.FeatureFlag.FastEnumeration,
-            ElleLio.GRPC.FeatureFlagKind.SystemId => ControllerServiceModel.FeatureFlag.SystemId,
+            ElleLio.GRPC.FeatureFlagKind.AemCache => ControllerServiceModel.FeatureFlag.AemCacheFeature,
+            ElleLio.GRPC.FeatureFlagKind.Signaling => ControllerServiceModel.FeatureFlag.SignalingFeature,
+            ElleLio.GRPC.FeatureFlagKind.FastEnumeration => ControllerServiceModel.FeatureFlag.FastEnumerationFeature,
+            ElleLio.GRPC.FeatureFlagKind.SystemId => ControllerServiceModel.FeatureFlag.SystemIdFeature,
             _ => throw new ArgumentOutOfRangeException(nameof(flag), flag, "Unknown feature flag kind.")
         };
     }
@@ -85,10 +85,10 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
         return flag switch
         {
             ControllerServiceModel.FeatureFlag.RedundantController => ElleLio.GRPC.FeatureFlagKind.RedundantController,
-            ControllerServiceModel.FeatureFlag.AemCache => ElleLio.GRPC.FeatureFlagKind.AemCache,
-            ControllerServiceModel.FeatureFlag.Signaling => ElleLio.GRPC.FeatureFlagKind.Signaling,
-            ControllerServiceModel.FeatureFlag.FastEnumeration => ElleLio.GRPC.FeatureFlagKind.FastEnumeration,
-            ControllerServiceModel.FeatureFlag.SystemId => ElleLio.GRPC.FeatureFlagKind.SystemId,
+            ControllerServiceModel.FeatureFlag.AemCacheFeature => ElleLio.GRPC.FeatureFlagKind.AemCache,
+            ControllerServiceModel.FeatureFlag.SignalingFeature => ElleLio.GRPC.FeatureFlagKind.Signaling,
+            ControllerServiceModel.FeatureFlag.FastEnumerationFeature => ElleLio.GRPC.FeatureFlagKind.FastEnumeration,
+            ControllerServiceModel.FeatureFlag.SystemIdFeature => ElleLio.GRPC.FeatureFlagKind.SystemId,
             _ => throw new ArgumentOutOfRangeException(nameof(flag), flag, "Unknown feature flag.")
         };
     }

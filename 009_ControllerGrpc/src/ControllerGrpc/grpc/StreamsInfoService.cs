@@ -111,14 +111,14 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
             // accumulated latency is compared, so a report whose latency equals the cached value
             // is dropped even if other dynamic info fields changed.
             if (_inputStreamDynamicInfoCache.TryGetValue($"{e.EntityId}:{e.StreamIndex}", out var cachedLatency)
-                && cachedLatency == e.DynamicInfo.AccumulatedLatency)
+                && cachedLatency == e.DynamicInfo.MsrpAccumulatedLatency)
             {
                 return;
             }
 
             // The latency is stored before publishing, so the next identical report for this
             // stream is filtered out.
-            _inputStreamDynamicInfoCache[$"{e.EntityId}:{e.StreamIndex}"] = e.DynamicInfo.AccumulatedLatency;
+            _inputStreamDynamicInfoCache[$"{e.EntityId}:{e.StreamIndex}"] = e.DynamicInfo.MsrpAccumulatedLatency;
         }
 
         // Publishing happens outside the lock, so observers never run while the cache is held.
@@ -146,7 +146,7 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
         {
             EntityId = e.EntityId,
             StreamIndex = e.StreamIndex,
-            MsrpAccumulatedLatency = e.DynamicInfo.PresentationTimeOffset
+            MsrpAccumulatedLatency = e.DynamicInfo.MsrpAccumulatedLatency
         });
 
     private void OnInputStreamMsrpLatencyErrorChanged(
@@ -172,7 +172,7 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
         {
             EntityId = entityId,
             StreamIndex = streamIndex,
-            MsrpAccumulatedLatency = dynamicInfo.AccumulatedLatency,
+            MsrpAccumulatedLatency = dynamicInfo.MsrpAccumulatedLatency,
             IsMsrpOverLatency = hasError
         });
     }
@@ -470,7 +470,7 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
                         {
                             EntityId = entityId,
                             StreamIndex = streamInfoItem.Key,
-                            MsrpAccumulatedLatency = streamInfoItem.Value.AccumulatedLatency,
+                            MsrpAccumulatedLatency = streamInfoItem.Value.MsrpAccumulatedLatency,
                             IsMsrpOverLatency = inputStreamMsrpErrors.TryGetValue(streamInfoItem.Key, out var v) && v
                         }
                     )
@@ -492,7 +492,7 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
                         {
                             EntityId = entityId,
                             StreamIndex = dynamicInfoItem.Key,
-                            MsrpAccumulatedLatency = dynamicInfoItem.Value.PresentationTimeOffset
+                            MsrpAccumulatedLatency = dynamicInfoItem.Value.MsrpAccumulatedLatency
                         }
                     )
                 );
