@@ -30,7 +30,7 @@ namespace la.avdecc.controller
             Redundancy = 1u << 5,
         }
 
-        public class CompatibilityFlags : EnumBitfield<CompatibilityFlag>
+        public class CompatibilityFlags : la.avdecc.controller.CompatibilityFlags
         {
             public CompatibilityFlags() { }
 
@@ -192,6 +192,14 @@ namespace la.avdecc.controller
             foreach (var (index, node) in nodes)
                 map[index] = node;
         }
+    }
+
+    /// <summary>The compatibility of an entity with the standards (IEEE 1722.1, Milan).</summary>
+    public class CompatibilityFlags : EnumBitfield<ControlledEntity.CompatibilityFlag>
+    {
+        public CompatibilityFlags() { }
+
+        public CompatibilityFlags(ulong bits) : base(bits) { }
     }
 
     internal static class ObjectExtensions
