@@ -158,6 +158,8 @@ namespace la.avdecc.controller
 
         public UniqueIdentifier getControllerEID() => _controllerEID;
 
+        public UniqueIdentifier getID() => _controllerEID;
+
         public string getInterfaceID() => _interfaceId;
 
         public ControlledEntityGuard getControlledEntityGuard(UniqueIdentifier entityID)

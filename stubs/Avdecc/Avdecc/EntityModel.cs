@@ -24,6 +24,8 @@ namespace la.avdecc.entity.model
 
         public string toString() => _text;
 
+        public string str() => _text;
+
         public override string ToString() => _text;
 
         public bool empty() => _text.Length == 0;
@@ -53,6 +55,16 @@ namespace la.avdecc.entity.model
         public override int GetHashCode() => _value.GetHashCode();
 
         public override string ToString() => $"0x{_value:X16}";
+    }
+
+    public class InterfaceInformationMap : SortedDictionary<ushort, la.avdecc.entity.Entity.InterfaceInformation>
+    {
+        public new InterfaceInformationMapEnumerator GetEnumerator() => new(base.GetEnumerator());
+
+        public sealed class InterfaceInformationMapEnumerator : WrappedEnumerator<KeyValuePair<ushort, la.avdecc.entity.Entity.InterfaceInformation>>
+        {
+            public InterfaceInformationMapEnumerator(IEnumerator<KeyValuePair<ushort, la.avdecc.entity.Entity.InterfaceInformation>> inner) : base(inner) { }
+        }
     }
 
     public class StreamFormatSet : List<StreamFormat>
@@ -699,14 +711,14 @@ namespace la.avdecc.entity
 
         public Entity() { }
 
-        public Entity(CommonInformation commonInformation, InterfaceInformationMap interfacesInformation)
+        public Entity(CommonInformation commonInformation, model.InterfaceInformationMap interfacesInformation)
         {
             common = commonInformation;
             interfaces = interfacesInformation;
         }
 
         public CommonInformation common { get; set; } = new();
-        public InterfaceInformationMap interfaces { get; set; } = new();
+        public model.InterfaceInformationMap interfaces { get; set; } = new();
 
         public ulong entityID => common.entityID.getValue();
 
@@ -726,22 +738,12 @@ namespace la.avdecc.entity
 
         public ControllerCapabilities getControllerCapabilities() => common.controllerCapabilities;
 
-        public InterfaceInformationMap getInterfacesInformation() => interfaces;
+        public model.InterfaceInformationMap getInterfacesInformation() => interfaces;
 
         public InterfaceInformation getInterfaceInformation(ushort avbInterfaceIndex) =>
             interfaces.TryGetValue(avbInterfaceIndex, out var information) ? information : throw new controller.ControlledEntityException("Invalid AVB interface index");
 
         public uint getAvailableIndex() => interfaces.Values.Select(i => i.availableIndex).DefaultIfEmpty(0u).Max();
-    }
-
-    public class InterfaceInformationMap : SortedDictionary<ushort, Entity.InterfaceInformation>
-    {
-        public new InterfaceInformationMapEnumerator GetEnumerator() => new(base.GetEnumerator());
-
-        public sealed class InterfaceInformationMapEnumerator : model.WrappedEnumerator<KeyValuePair<ushort, Entity.InterfaceInformation>>
-        {
-            public InterfaceInformationMapEnumerator(IEnumerator<KeyValuePair<ushort, Entity.InterfaceInformation>> inner) : base(inner) { }
-        }
     }
 
     /// <summary>Status values of the entity's commands.</summary>

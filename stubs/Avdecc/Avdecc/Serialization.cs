@@ -210,6 +210,14 @@ namespace la.avdecc.controller
         ProcessStatistics = 6,
         ProcessDiagnostics = 7,
         BinaryFormat = 8,
+        OptionMilanInfo = 9,
+        OptionStaticModel = 10,
+        OptionDynamicModel = 11,
+        OptionDynamicInfo = 12,
+        OptionInformation = 13,
+        OptionStatistics = 14,
+        SerializeLocalizedStrings = 15,
+        ExcludeStreamIdentification = 16,
     }
 
     public class Flags
