@@ -1,6 +1,5 @@
 using ControllerService;
 using ControllerServiceModel.Datastore;
-using ControllerServiceModel.Datastore.Milan;
 using ControllerServiceModel.Datastore.Model;
 using System;
 using System.Collections.Generic;

@@ -8,6 +8,30 @@ namespace ControllerServiceModel
     /// </summary>
     public class VirtualControllerInterfaceDelegate : IVirtualControllerInterfaceDelegate
     {
+        public AemCommandStatus SetDeviceName(ulong entityId, string deviceName)
+        {
+            return AemCommandStatus.Success;
+        }
+        public AemCommandStatus SetStreamInputName(ulong entityId, ushort streamIndex, string streamName)
+        {
+            return AemCommandStatus.Success;
+        }
+        public AemCommandStatus SetStreamOutputName(ulong entityId, ushort streamIndex, string streamName)
+        {
+            return AemCommandStatus.Success;
+        }
+        public AemCommandStatus SetAudioClusterName(ulong entityId, ushort audioCluster, string clusterName)
+        {
+            return AemCommandStatus.Success;
+        }
+        public AemCommandStatus LockEntity(ulong entityId)
+        {
+            return AemCommandStatus.Success;
+        }
+        public AemCommandStatus SetConfiguration(ulong entityId, ushort configurationIndex)
+        {
+            return AemCommandStatus.Success;
+        }
         /// <summary>
         /// The name is discarded, so a later OnGetName does not return it.
         /// </summary>

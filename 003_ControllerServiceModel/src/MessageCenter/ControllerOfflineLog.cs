@@ -7,7 +7,7 @@ public partial class ControllerOfflineLog : MessageCenterLogWithController
 {
 	private static nint[] _stateTable;
 
-	static ControllerOfflineLog() => DispatchMessagegetClassName();
+	public override bool IsRemembered => false;
 
 	/// <summary>
 	/// Entries match only on the controller's entity ID. Reached only once the candidate is known

@@ -4,7 +4,7 @@ public partial class ControllerOnlineLog : MessageCenterLogWithController
 {
 	private static nint[] _stateTable;
 
-	static ControllerOnlineLog() => GetModuleResourceManagerCaseInsensitiveResourceStreamLookupSucceeded();
+	public override bool IsRemembered => true;
 
 	/// <summary>
 	/// Returns true: going online is the event that an offline entry later matches against.

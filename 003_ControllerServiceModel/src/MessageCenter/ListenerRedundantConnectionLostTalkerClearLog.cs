@@ -17,7 +17,6 @@ public partial class ListenerRedundantConnectionLostTalkerClearLog : MessageCent
 
 	private static nint[] _stateTable;
 
-	static ListenerRedundantConnectionLostTalkerClearLog() => SECURITYLOGONSESSIONDATAManagedEventRegistrationImpl();
 
 	/// <summary>
 	/// Taken when there is no log list to search: no clear entry can be built, so the result is

@@ -10,7 +10,6 @@ public abstract partial class MessageCenterLogWithController : MessageCenterLog
 
 	private static nint[] _stateTable;
 
-	static MessageCenterLogWithController() => DispatchWrapperPaddingHelpers();
 
 	/// <summary>
 	/// Returns the controller the entry was created for.

@@ -7,7 +7,7 @@ public partial class PacketsStoppedArrivingSetLog : MessageCenterLogWithConnecti
 {
 	private static nint[] _stateTable;
 
-	static PacketsStoppedArrivingSetLog() => ICMSMustFlush();
+	public override bool IsRemembered => false;
 
 	/// <summary>
 	/// Returns false: the value differs from the other fault entries.

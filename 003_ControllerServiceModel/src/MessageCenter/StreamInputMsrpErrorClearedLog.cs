@@ -10,7 +10,6 @@ public partial class StreamInputMsrpErrorClearedLog : MessageCenterLogWithConnec
 {
 	private static nint[] _stateTable;
 
-	static StreamInputMsrpErrorClearedLog() => getResourceScopeThreadAbortException();
 
 	/// <summary>
 	/// The listener stream index passed in is used as given, and the talker details come from the

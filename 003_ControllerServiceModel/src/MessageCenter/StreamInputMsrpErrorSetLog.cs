@@ -7,7 +7,7 @@ public partial class StreamInputMsrpErrorSetLog : MessageCenterLogWithConnection
 {
 	private static nint[] _stateTable;
 
-	static StreamInputMsrpErrorSetLog() => RTDynamicMethodDefaultFilter();
+	public override bool IsRemembered => true;
 
 	/// <summary>
 	/// Returns true: this entry marks a fault being set.

@@ -12,7 +12,7 @@ public partial class StreamInputNotLockedClearedLog : MessageCenterLogWithStream
 
 	private static nint[] _stateTable;
 
-	static StreamInputNotLockedClearedLog() => INVOCATIONFLAGSNONWPFXAPIGetRegisteredWellKnownClientTypes();
+	public override bool IsRemembered => false;
 
 	private static bool MatchStepNoMatch(ref int nextState, ref int exitState, ref int finallyState, ref StreamInputNotLockedSetLog setLog, MessageCenterLog candidate, StreamInputNotLockedClearedLog clearLog)
 	{

@@ -9,7 +9,7 @@ public partial class StreamInputNotLockedSetLog : MessageCenterLogWithStreamInde
 
 	private static nint[] _stateTable;
 
-	static StreamInputNotLockedSetLog() => GetObjRefForProxyGetActiveObject();
+	public override bool IsRemembered => true;
 
 	/// <summary>
 	/// Returns the free-text detail stored when the entry was built.

@@ -14,4 +14,30 @@ public abstract class AudioCluster
     public uint ProtocolVersion => protocolVersion;
 
     public ushort IoMask => ioMask;
+
+    protected AudioCluster()
+    {
+    }
+
+    protected AudioCluster(uint globalIndex, ushort avbIndex, ushort streamPortIndex, string name)
+    {
+        GlobalIndex = globalIndex;
+        AvbIndex = avbIndex;
+        StreamPortIndex = streamPortIndex;
+        Name = name;
+    }
+
+    /// <summary>
+    /// Index over all the clusters of one direction of the entity, across its stream ports.
+    /// </summary>
+    public uint GlobalIndex { get; }
+
+    /// <summary>
+    /// Cluster index as the entity numbers it (AVDECC descriptor index).
+    /// </summary>
+    public ushort AvbIndex { get; }
+
+    public ushort StreamPortIndex { get; }
+
+    public string Name { get; set; } = string.Empty;
 }

@@ -7,6 +7,11 @@ public class AudioClusterDynamic : AudioCluster
 {
     private string colorWarningShown;
 
+    public AudioClusterDynamic(uint globalIndex, ushort avbIndex, ushort streamPortIndex, string name)
+        : base(globalIndex, avbIndex, streamPortIndex, name)
+    {
+    }
+
     public string ColorWarningShown
     {
         get => colorWarningShown;

@@ -10,6 +10,15 @@ public class AudioUnit : IAudioUnit
     private readonly bool dynamicModel;
     private readonly bool sparsePresets;
 
+    public AudioUnit(ushort index, uint currentFrequency, List<uint> sampleRates, bool supportsSamplingRateConverterForOutput, bool supportsSamplingRateConverterForInput)
+    {
+        entityId = index;
+        avbInterfaceIndex = currentFrequency;
+        streamBitmaps = sampleRates;
+        dynamicModel = supportsSamplingRateConverterForOutput;
+        sparsePresets = supportsSamplingRateConverterForInput;
+    }
+
     public ushort EntityId => entityId;
 
     public uint AvbInterfaceIndex
@@ -26,4 +35,18 @@ public class AudioUnit : IAudioUnit
     public bool DynamicModel => dynamicModel;
 
     public bool SparsePresets => sparsePresets;
+
+    public ushort Index => entityId;
+
+    public uint CurrentFrequency
+    {
+        get => avbInterfaceIndex;
+        set => avbInterfaceIndex = value;
+    }
+
+    public List<uint> SampleRates => streamBitmaps;
+
+    public bool SupportsSamplingRateConverterForOutput => dynamicModel;
+
+    public bool SupportsSamplingRateConverterForInput => sparsePresets;
 }

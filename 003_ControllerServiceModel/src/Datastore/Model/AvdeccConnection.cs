@@ -14,6 +14,24 @@ public class AvdeccConnection : IAvdeccConnection
     private uint frameErrors;
     private DateTime lastFrameErrorTimestamp;
 
+    public AvdeccConnection(ulong listenerEntityId, ushort listenerStreamIndex, ulong talkerEntityId, ushort talkerStreamIndex, AvdeccConnectionType connectionType = AvdeccConnectionType.Unknown)
+    {
+        this.listenerEntityId = listenerEntityId;
+        this.listenerStreamIndex = listenerStreamIndex;
+        this.talkerEntityId = talkerEntityId;
+        this.talkerStreamIndex = talkerStreamIndex;
+        this.connectionType = connectionType;
+    }
+
+    /// <summary>
+    /// Copies the endpoints, type and status of another connection.
+    /// </summary>
+    public AvdeccConnection(IAvdeccConnection other)
+        : this(other.ListenerEntityId, other.ListenerStreamIndex, other.TalkerEntityId, other.TalkerStreamIndex, other.ConnectionType)
+    {
+        status = other.Status;
+    }
+
     public ulong TalkerEntityId
     {
         get => talkerEntityId;
@@ -68,6 +86,8 @@ public class AvdeccConnection : IAvdeccConnection
     /// <summary>
     /// Built fresh on each read from the current endpoints, so it follows later setter changes.
     /// </summary>
+    AvdeccConnectionId IAvdeccConnection.Id => ConnectionId;
+
     public AvdeccConnectionId ConnectionId =>
         new AvdeccConnectionId(ListenerEntityId, ListenerStreamIndex, TalkerEntityId, TalkerStreamIndex);
 
@@ -83,7 +103,7 @@ public class AvdeccConnection : IAvdeccConnection
     /// <summary>
     /// Compares only the talker side; any IAvdeccConnection can match, whatever its listener.
     /// </summary>
-    public bool HasSameTalker(object? obj)
+    public bool TalkerStreamEquals(object? obj)
     {
         if (obj is not IAvdeccConnection other)
         {

@@ -7,6 +7,17 @@ public class ChannelMapping : RelativeChannelMapping
 {
     private readonly ushort avbClusterIndex;
 
+    public ChannelMapping(ushort streamIndex, ushort streamChannel, ushort clusterIndex, ushort avbClusterIndex)
+        : base(streamIndex, streamChannel, clusterIndex)
+    {
+        this.avbClusterIndex = avbClusterIndex;
+    }
+
+    public ChannelMapping(RelativeChannelMapping mapping, ushort avbClusterIndex)
+        : this(mapping.StreamIndex, mapping.StreamChannel, mapping.ClusterIndex, avbClusterIndex)
+    {
+    }
+
     public ushort AvbClusterIndex => avbClusterIndex;
 
     /// <summary>

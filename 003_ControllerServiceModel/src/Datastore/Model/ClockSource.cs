@@ -16,5 +16,25 @@ public abstract class ClockSource : IClockSource
 
     public ushort IoIndex => ioIndex;
 
+    protected ClockSource()
+    {
+    }
+
+    protected ClockSource(ushort index, string name)
+    {
+        ioIndex = index;
+        indexWarningShown = name;
+    }
+
+    public string Name => indexWarningShown;
+
+    public ushort Index => ioIndex;
+
+    /// <summary>
+    /// An entity that becomes the clock reference can't follow a stream, so only a source that
+    /// is no stream source is kept.
+    /// </summary>
+    public bool KeepWhenSelectingAsMaster => !IsStreamSource;
+
     public virtual bool IsStreamSource => false;
 }

@@ -18,5 +18,19 @@ namespace ControllerServiceModel.Datastore.Model
         }
 
         public bool IsActive => _isActive;
+
+        public Configuration(string name, bool isSelected)
+        {
+            _localizedDataDescription = name;
+            _isActive = isSelected;
+        }
+
+        public string Name
+        {
+            get => _localizedDataDescription;
+            set => _localizedDataDescription = value;
+        }
+
+        public bool IsSelected => _isActive;
     }
 }

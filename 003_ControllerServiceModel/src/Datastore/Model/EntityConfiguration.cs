@@ -17,7 +17,7 @@ namespace ControllerServiceModel.Datastore.Model
         private ITalkerConfiguration _talkerCapabilities;
         private IListenerConfiguration _listenerCapabilities;
 
-        public string LocalizedStringId
+        public string EntityName
         {
             get => _localizedStringId;
             set => _localizedStringId = value;
@@ -26,31 +26,31 @@ namespace ControllerServiceModel.Datastore.Model
         /// <summary>
         /// Replacing the clock source here does not touch talker or listener capabilities.
         /// </summary>
-        public IClockSource CurrentClockSource
+        public IClockSource ClockSource
         {
             get => _clockSourceOfThisEntitysTime;
             set => _clockSourceOfThisEntitysTime = value;
         }
 
-        public IDeviceSystemId AvdeccId
+        public IDeviceSystemId DeviceSystemId
         {
             get => _avdeccId;
             set => _avdeccId = value;
         }
 
-        public Dictionary<ushort, string> VendorEntityIdToNameMap
+        public Dictionary<ushort, string> ClusterNames
         {
             get => _vendorEntityIdToNameMap;
             set => _vendorEntityIdToNameMap = value;
         }
 
-        public ITalkerConfiguration TalkerCapabilities
+        public ITalkerConfiguration? TalkerConfiguration
         {
             get => _talkerCapabilities;
             set => _talkerCapabilities = value;
         }
 
-        public IListenerConfiguration ListenerCapabilities
+        public IListenerConfiguration? ListenerConfiguration
         {
             get => _listenerCapabilities;
             set => _listenerCapabilities = value;

@@ -11,7 +11,24 @@ namespace ControllerServiceModel.Datastore.Model
 		/// demand + inflight messages might still indicate a possible to a query event
 		/// </summary>
 		CRF,
-		Audio
+		Audio,
+		/// <summary>
+		/// The stream's formats are neither all audio nor all CRF.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Made by the listener itself (fast connect), not by a controller command.
+		/// </summary>
+		Fast,
+		RedundantFastConnect,
+		/// <summary>
+		/// Made by a bind command of this controller.
+		/// </summary>
+		Command,
+		/// <summary>
+		/// Made by channel-based routing.
+		/// </summary>
+		ChannelBased
 	}
 
 	public interface IAvdeccConnection

@@ -6,9 +6,9 @@ namespace ControllerServiceModel.Datastore.Model
 
         public ICollection<ChannelMapping> ChannelMappings { get; init; }
 
-        public Dictionary<ushort, string> GroupNameMap { get; init; }
+        public Dictionary<ushort, string> StreamNames { get; init; }
 
-        public Dictionary<ushort, ulong> DynamicMapping { get; set; }
+        public Dictionary<ushort, ulong> DisconnectedStreamFormats { get; set; }
 
         public DisconnectChannelsResult DisconnectChannels(
             IEnumerable<uint> listenerChannels,
@@ -71,7 +71,7 @@ namespace ControllerServiceModel.Datastore.Model
             return connection;
         }
 
-        public void UpdateEntityIds(
+        public void ReplaceListeners(
                     IDictionary<ulong, ulong> entityIdMap)
         {
             var connections = new List<IAvdeccConnection>();
@@ -95,12 +95,12 @@ namespace ControllerServiceModel.Datastore.Model
                 Connections.Add(connection);
         }
 
-        public void ChangeToClusterIndex(
-            ChannelMapping channelMapping)
+        public void AddChannelMapping(
+            ChannelMapping channelMapping, out ChannelMapping removedMapping)
         {
             // Replaces any existing mapping for the same cluster index, keeping at most one per
             // cluster.
-            RemoveChannelMapping(channelMapping.ClusterIndex);
+            removedMapping = RemoveChannelMapping(channelMapping.ClusterIndex);
             ChannelMappings.Add(channelMapping);
         }
 
@@ -115,7 +115,7 @@ namespace ControllerServiceModel.Datastore.Model
             return channelMapping;
         }
 
-        public void RemoveStreamMappings(
+        public void RemoveAllChannelMappingToStream(
             ushort streamIndex)
         {
             var channelMappings = ChannelMappings.Where(i => i.StreamIndex == streamIndex).ToList();

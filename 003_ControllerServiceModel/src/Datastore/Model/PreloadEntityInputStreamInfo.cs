@@ -83,11 +83,4 @@ public partial struct PreloadEntityInputStreamInfo
         return value;
     }
 
-    /// <summary>
-    /// Runs once before first use of this struct type.
-    /// </summary>
-    static PreloadEntityInputStreamInfo()
-    {
-        IObservableBUILDNUMBER();
-    }
 }

@@ -84,11 +84,4 @@ public partial struct PreloadEntityOutputStreamInfo
         return value;
     }
 
-    /// <summary>
-    /// Runs once per type before first use.
-    /// </summary>
-    static PreloadEntityOutputStreamInfo()
-    {
-        AwaitTaskContinuationgetNeedToRevert();
-    }
 }

@@ -377,11 +377,99 @@ public partial class PreloadEntityPreview : IPreloadEntityPreview
         status = 0;
     }
 
-    /// <summary>
-    /// Runs once per type, before first use. The call below must not touch instance state.
-    /// </summary>
-    static PreloadEntityPreview()
+    public ulong EntityId
     {
-        actionIndexgetPercentPositivePattern();
+        get => entityId;
+        set => entityId = value;
+    }
+
+    public ulong EntityModelId
+    {
+        get => entityModelId;
+        set => entityModelId = value;
+    }
+
+    public string Name
+    {
+        get => entityName;
+        set => entityName = value;
+    }
+
+    public string VendorName
+    {
+        get => groupName;
+        set => groupName = value;
+    }
+
+    public string ModelType
+    {
+        get => firmwareVersion;
+        set => firmwareVersion = value;
+    }
+
+    public ulong MacAddress
+    {
+        get => serialNumber;
+        set => serialNumber = value;
+    }
+
+    public bool IsMilanCompilant
+    {
+        get => isLocked;
+        set => isLocked = value;
+    }
+
+    public ushort CurrentConfigurationIndex
+    {
+        get => currentConfiguration;
+        set => currentConfiguration = value;
+    }
+
+    public uint CurrentSamplingRate
+    {
+        get => availableIndex;
+        set => availableIndex = value;
+    }
+
+    public bool IsRedundant
+    {
+        get => isConnected;
+        set => isConnected = value;
+    }
+
+    public HashSet<ulong> BoundTalkers
+    {
+        get => associatedIds;
+        set => associatedIds = value;
+    }
+
+    public HashSet<ushort> InputClusterIndexes
+    {
+        get => inputIndices;
+        set => inputIndices = value;
+    }
+
+    public HashSet<ushort> OutputClusterIndexes
+    {
+        get => outputIndices;
+        set => outputIndices = value;
+    }
+
+    public Dictionary<ushort, PreloadEntityInputStreamInfo> InputStreamInfos
+    {
+        get => inputStreams;
+        set => inputStreams = value;
+    }
+
+    public Dictionary<ushort, PreloadEntityOutputStreamInfo> OutputStreamInfos
+    {
+        get => outputStreams;
+        set => outputStreams = value;
+    }
+
+    public Dictionary<ushort, PreloadTalkerStream> Connections
+    {
+        get => talkerStreams;
+        set => talkerStreams = value;
     }
 }

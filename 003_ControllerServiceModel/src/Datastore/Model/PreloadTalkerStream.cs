@@ -54,11 +54,4 @@ public partial struct PreloadTalkerStream
         return value;
     }
 
-    /// <summary>
-    /// Runs once before first use of this type.
-    /// </summary>
-    static PreloadTalkerStream()
-    {
-        FailTerminateCLAIMSECURITYATTRIBUTEINFORMATIONV();
-    }
 }

@@ -9,6 +9,13 @@ public class RelativeChannelMapping
     private readonly ushort streamChannel;
     private readonly ushort clusterIndex;
 
+    public RelativeChannelMapping(ushort streamIndex, ushort streamChannel, ushort clusterIndex)
+    {
+        this.streamIndex = streamIndex;
+        this.streamChannel = streamChannel;
+        this.clusterIndex = clusterIndex;
+    }
+
     public ushort StreamIndex => streamIndex;
 
     public ushort StreamChannel => streamChannel;

@@ -8,5 +8,7 @@ namespace ControllerServiceModel.Datastore.Model
         private readonly ushort _connectionCount;
 
         public ushort ConnectionCount => _connectionCount;
+
+        public override bool IsStreamSource => true;
     }
 }

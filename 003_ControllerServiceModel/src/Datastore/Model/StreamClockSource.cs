@@ -8,4 +8,6 @@ public class StreamClockSource : ClockSource
     private readonly ushort streamIndex;
 
     public ushort StreamIndex => streamIndex;
+
+    public override bool IsStreamSource => true;
 }

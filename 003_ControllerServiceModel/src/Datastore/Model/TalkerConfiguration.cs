@@ -11,7 +11,7 @@ namespace ControllerServiceModel.Datastore.Model
 		/// <summary>
 		/// Keyed by ushort index.
 		/// </summary>
-		public Dictionary<ushort, uint> StreamFormats
+		public Dictionary<ushort, uint> PresentationTimes
 		{
 			get => streamFormats;
 			set => streamFormats = value;
@@ -23,7 +23,7 @@ namespace ControllerServiceModel.Datastore.Model
 			set => channelMappings = value;
 		}
 
-		public IDictionary<ushort, string> AudioClusterNames
+		public IDictionary<ushort, string> StreamNames
 		{
 			get => audioClusterNames;
 			set => audioClusterNames = value;
@@ -32,7 +32,7 @@ namespace ControllerServiceModel.Datastore.Model
 		/// <summary>
 		/// Map entries are kept as raw 64-bit values keyed by ushort index.
 		/// </summary>
-		public IDictionary<ushort, ulong> AudioMapEntries
+		public IDictionary<ushort, ulong> StreamFormats
 		{
 			get => audioMapEntries;
 			set => audioMapEntries = value;
