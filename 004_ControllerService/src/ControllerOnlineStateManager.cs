@@ -21,6 +21,12 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
         _interfaceId = networkInterfaceId;
         _networkInterfacesDataStore = networkInterfacesDataStore;
 
+        // The chosen interface being enabled, disabled, added or removed brings the controller
+        // online or offline.
+        _networkInterfacesDataStore.InterfaceAdded += (_, _) => GetOnlineStatus();
+        _networkInterfacesDataStore.InterfaceChanged += (_, _) => GetOnlineStatus();
+        _networkInterfacesDataStore.InterfaceRemoved += (_, _) => GetOnlineStatus();
+
         _logger.Debug("ControllerOnlineState manager is setup");
     }
 
@@ -31,9 +37,9 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
 
     #region Events
 
-    public event EventHandler<string>? Online;
+    public event EventHandler<string>? InterfaceIdChanged;
 
-    public event EventHandler<bool>? Changed;
+    public event EventHandler<bool>? OnlineStatusChanged;
 
     #endregion
 
@@ -41,13 +47,17 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
 
     public bool IsOnline => _onlineStatusObject.IsOnline;
 
-    public string InterfaceId => _interfaceId;
+    public string InterfaceId
+    {
+        get => _interfaceId;
+        set => setInterfaceId(value);
+    }
 
     #endregion
 
     /// <summary>
-    /// Changing the interface always drops the current online state, so the caller must call
-    /// GetOnlineStatus or SetOnline to come back online.
+    /// Changing the interface drops the current online state, then comes back online on the new
+    /// interface when that interface is enabled.
     /// </summary>
     public void setInterfaceId(string interfaceId)
     {
@@ -63,7 +73,10 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
             SetOffline();
         }
 
-        // Changed can fire twice here, once from SetOffline and again with the same value.
+        // Goes online on the new interface when it is enabled.
+        GetOnlineStatus();
+
+        // OnlineStatusChanged can fire twice here, once from SetOffline and again with the same value.
         HandleChange();
     }
 
@@ -120,29 +133,29 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
 
     private void NotifyOnlineStatusChanged()
     {
-        if (Changed is null)
+        if (OnlineStatusChanged is null)
         {
             return;
         }
 
-        Changed(this, IsOnline);
+        OnlineStatusChanged(this, IsOnline);
     }
 
     private void NotifyOnline()
     {
-        if (Online is null)
+        if (InterfaceIdChanged is null)
         {
             return;
         }
 
-        Online(this, _interfaceId);
+        InterfaceIdChanged(this, _interfaceId);
     }
 
     private void HandleChange()
     {
         NotifyOnlineStatusChanged();
 
-        // Online fires only from HandleChange, not from SetOnline.
+        // InterfaceIdChanged fires only from HandleChange, not from SetOnline.
         if (IsOnline)
         {
             NotifyOnline();

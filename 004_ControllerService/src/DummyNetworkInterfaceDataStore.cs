@@ -31,6 +31,28 @@ namespace ControllerService
         /// </summary>
         public virtual ReadOnlyCollection<NetworkInterface> GetNetworkInterfaces() => this._interfaces.Values.ToImmutableList().AsReadOnly();
 
+        public ReadOnlyCollection<NetworkInterface> GetInterfaces() => GetNetworkInterfaces();
+
+        public NetworkInterface? GetInterface(string id) => GetNetworkInterfaceByName(id);
+
+        public event EventHandler<NetworkInterface>? InterfaceAdded
+        {
+            add => NetworkAdapterAdded += value;
+            remove => NetworkAdapterAdded -= value;
+        }
+
+        public event EventHandler<NetworkInterface>? InterfaceRemoved
+        {
+            add => NetworkAdapterRemoved += value;
+            remove => NetworkAdapterRemoved -= value;
+        }
+
+        public event EventHandler<NetworkInterface>? InterfaceChanged
+        {
+            add => NetworkAdapterUpdate += value;
+            remove => NetworkAdapterUpdate -= value;
+        }
+
         public virtual EventHandlerToken RegisterAdapterAddedEvent(EventHandler<NetworkInterface> handler)
         {
             this.NetworkAdapterAdded += handler;

@@ -15,12 +15,12 @@ namespace ControllerService
         /// dictionary, never null. A new dictionary is built on every call, so callers cannot
         /// change the store's state through it.
         /// </summary>
-        Dictionary<ulong, PendingOperationState> IPendingOperationDataStore.GetKeyedStates()
+        public Dictionary<ulong, PendingOperationState> GetPendingOperationStates()
         {
             if (_isPending)
             {
                 Dictionary<ulong, PendingOperationState> states = new Dictionary<ulong, PendingOperationState>();
-                states.Add(0ul, PendingOperationState.IsPending);
+                states.Add(0ul, PendingOperationState.Processing);
                 return states;
             }
             return new Dictionary<ulong, PendingOperationState>();
@@ -29,19 +29,27 @@ namespace ControllerService
         /// This is the same flag as IsOperationPending, mapped to an enum. Only IsPending or
         /// IsUpToDate is ever returned.
         /// </summary>
-        PendingOperationState IPendingOperationDataStore.GetOperationState()
+        public PendingOperationState GetPendingOperationState(ulong id)
         {
             if (_isPending)
             {
-                return PendingOperationState.IsPending;
+                return PendingOperationState.Processing;
             }
-            return PendingOperationState.IsUpToDate;
+            return PendingOperationState.Finished;
         }
-        bool IManualPendigOperationDataStore.IsOperationPending()
+        public bool IsPending
         {
-            return _isPending;
+            get => _isPending;
+            set
+            {
+                if (_isPending == value)
+                    return;
+                _isPending = value;
+                var state = value ? PendingOperationState.Processing : PendingOperationState.Finished;
+                PendingManualEvent?.Invoke(this, new PendingOperationStateChangeEvent(GetPendingOperationStates(), new PendingOperationEvent(0ul, "Simulated", state)));
+            }
         }
-        event System.EventHandler<ControllerServiceModel.Datastore.PendingOperationStateChangeEvent>? IManualPendigOperationDataStore.PendingDataStoreOperationEvent
+        public event System.EventHandler<ControllerServiceModel.Datastore.PendingOperationStateChangeEvent>? PendingOperationStateChanged
         {
             add
             {

@@ -9,11 +9,22 @@ namespace ControllerService;
 
 public class PendingOperationsDataStore : IPendingOperationDataStore
 {
-    private EventHandler<PendingOperationStateChangeEvent> PendingOperationStateChanged;
+    private EventHandler<PendingOperationStateChangeEvent> _pendingOperationStateChanged;
     
     private readonly string _pendingOperationName;
 
     private ConcurrentDictionary<ulong, HashSet<string>> _pendingOperations = new();
+
+    public PendingOperationsDataStore(string pendingOperationName)
+    {
+        _pendingOperationName = pendingOperationName;
+    }
+
+    public event EventHandler<PendingOperationStateChangeEvent> PendingOperationStateChanged
+    {
+        add => SubscribeToStateChange(value);
+        remove => UnsubscribeToStateChange(value);
+    }
     
     /// <summary>
     /// This is a snapshot, and every entity that has an entry is reported as in progress.
@@ -21,7 +32,7 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
     public Dictionary<ulong, PendingOperationState> GetPendingOperationStates()
     {
         return _pendingOperations.ToDictionary(po => po.Key,
-            po => PendingOperationState.InProgress);
+            po => PendingOperationState.Processing);
     }
 
     public void SubscribeToStateChange(EventHandler<PendingOperationStateChangeEvent> action)
@@ -32,9 +43,9 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
         // and the exchange, the combine is redone so that no subscription is lost.
         do
         {
-            oldHandler = PendingOperationStateChanged;
+            oldHandler = _pendingOperationStateChanged;
             newHandler = (EventHandler<PendingOperationStateChangeEvent>)Delegate.Combine(oldHandler, action);
-        } while (Interlocked.CompareExchange(ref PendingOperationStateChanged, newHandler, oldHandler) !=
+        } while (Interlocked.CompareExchange(ref _pendingOperationStateChanged, newHandler, oldHandler) !=
                  oldHandler);
     }
 
@@ -46,17 +57,17 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
         // leaves the list unchanged, and removing the last one leaves it null.
         do
         {
-            oldHandler = PendingOperationStateChanged;
+            oldHandler = _pendingOperationStateChanged;
             newHandler = (EventHandler<PendingOperationStateChangeEvent>)Delegate.Remove(oldHandler, action);
-        } while (Interlocked.CompareExchange(ref PendingOperationStateChanged, newHandler, oldHandler) !=
+        } while (Interlocked.CompareExchange(ref _pendingOperationStateChanged, newHandler, oldHandler) !=
                  oldHandler);
     }
 
     public PendingOperationState GetPendingOperationState(ulong entityId)
     {
         return _pendingOperations.ContainsKey(entityId)
-            ? PendingOperationState.InProgress
-            : PendingOperationState.Complete;
+            ? PendingOperationState.Processing
+            : PendingOperationState.Finished;
     }
 
     public void SetPendingOperationNotCompleted(PendingOperationEvent pendingOperation)
@@ -65,7 +76,7 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
         {
             // An event is raised only when the first name is added for an entity. Adding a name
             // that is already present leaves the count unchanged and raises nothing.
-            case PendingOperationState.InProgress:
+            case PendingOperationState.Processing:
                 if (_pendingOperations.TryGetValue(pendingOperation.EntityId, out var operations) == false)
                     _pendingOperations[pendingOperation.EntityId] = operations = new HashSet<string>();
 
@@ -75,7 +86,7 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
                     OnStateChanged(pendingOperation);
 
                 break;
-            case PendingOperationState.Complete:
+            case PendingOperationState.Finished:
                 // An unknown entity or name is ignored without an event. An event is raised only
                 // when the last outstanding name is removed.
                 if (_pendingOperations.TryGetValue(pendingOperation.EntityId, out operations) == false)
@@ -96,20 +107,20 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
     /// </summary>
     private void OnStateChanged(PendingOperationEvent pendingOperation)
     {
-        if (pendingOperation.State == PendingOperationState.InProgress)
+        if (pendingOperation.State == PendingOperationState.Processing)
         {
-            PendingOperationStateChanged?.Invoke(this,
+            _pendingOperationStateChanged?.Invoke(this,
                 new PendingOperationStateChangeEvent(GetPendingOperationStates(), pendingOperation));
 
             return;
         }
         
-        if (pendingOperation.State == PendingOperationState.Complete)
+        if (pendingOperation.State == PendingOperationState.Finished)
         {
-            PendingOperationStateChanged?.Invoke(this,
+            _pendingOperationStateChanged?.Invoke(this,
                 new PendingOperationStateChangeEvent(GetPendingOperationStates(),
                     new PendingOperationEvent(pendingOperation.EntityId, _pendingOperationName,
-                        PendingOperationState.InProgress)));
+                        PendingOperationState.Processing)));
             return;
         }
     }
@@ -120,9 +131,9 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
         // the entity had no entry.
         _pendingOperations.Remove(pendingOperation.EntityId, out _);
         
-        PendingOperationStateChanged?.Invoke(this,
+        _pendingOperationStateChanged?.Invoke(this,
             new PendingOperationStateChangeEvent(GetPendingOperationStates(),
                 new PendingOperationEvent(pendingOperation.EntityId, _pendingOperationName,
-                    PendingOperationState.Complete)));
+                    PendingOperationState.Finished)));
     }
 }

@@ -303,7 +303,7 @@ namespace ControllerService
                 // which is always reported as InProgress; a key present in both collapses to the
                 // strongest state.
                 var operationStates = _loadEntityDataStateMachine.GetPendingOperationStates()
-                    .Concat(_pendingOperations.Select(op => new KeyValuePair<ulong, ControllerServiceModel.Datastore.PendingOperationState>(op.GetKey(), ControllerServiceModel.Datastore.PendingOperationState.InProgress)))
+                    .Concat(_pendingOperations.Select(op => new KeyValuePair<ulong, ControllerServiceModel.Datastore.PendingOperationState>(op.GetKey(), ControllerServiceModel.Datastore.PendingOperationState.Processing)))
                     .GroupBy(kvp => kvp.Key)
                     .ToDictionary(
                         group => group.Key,
@@ -311,9 +311,9 @@ namespace ControllerService
                         {
                             // Precedence is InProgress over Pending over Error over Success, so an
                             // entity reads as Success only when every entry for it says Success.
-                            if (group.Any(kvp => kvp.Value == ControllerServiceModel.Datastore.PendingOperationState.InProgress))
+                            if (group.Any(kvp => kvp.Value == ControllerServiceModel.Datastore.PendingOperationState.Processing))
                             {
-                                return ControllerServiceModel.Datastore.PendingOperationState.InProgress;
+                                return ControllerServiceModel.Datastore.PendingOperationState.Processing;
                             }
                             if (group.Any(kvp => kvp.Value == ControllerServiceModel.Datastore.PendingOperationState.Pending))
                             {

@@ -17,24 +17,24 @@ namespace ControllerService
         /// <summary>
         /// 서버 OnlineChanged 이벤트
         /// </summary>
-        public event EventHandler<Common.SysMessages.ControllerOnlineStatusState>? ControllerOnlineStatusChanged;
+        public event EventHandler<ControllerOnlineStatusState>? OnlineStatusChanged;
 
        /// <summary>
        /// 붙임 장치 구성 변경 이벤트
        /// </summary>
-       public event EventHandler<Common.SysMessages.ControllerInterfacesIdState>? ControllerInterfaceIdChanged;
+       public event EventHandler<ControllerInterfacesIdState>? InterfaceIdChanged;
 
         /// <summary>
         /// 컨트롤러블 제연설비 전체 
         /// </summary>
-           public int ControllerCount => _controllers.Count;
+           public int InterfacesCount => _controllers.Count;
         
         /// <summary>
         /// 인덱스로 접점표시반 온라인 상태 확인
         /// </summary>
         /// <param name="index">접점표시반 인덱스</param>
         /// <returns>접점표시반 온라인 상태</returns>
-        public bool IsControllerOnline(uint index)
+        public bool IsInterfaceOnline(uint index)
         {
             // A negative cast result, for example from a uint above int.MaxValue, or an index past
             // the end, yields null and reads as offline instead of throwing.
@@ -67,7 +67,7 @@ namespace ControllerService
             if (index == -1)
                 throw new ArgumentOutOfRangeException(nameof(sender));
             
-            ControllerOnlineStatusChanged?.Invoke(this, new Common.SysMessages.ControllerOnlineStatusState
+            OnlineStatusChanged?.Invoke(this, new ControllerOnlineStatusState
             {
                 Index = (uint)index,
                 IsOnline = isOnline
@@ -88,7 +88,7 @@ namespace ControllerService
             if (index == -1)
                 throw new ArgumentOutOfRangeException(nameof(sender));
 
-            ControllerInterfaceIdChanged?.Invoke(this, new Common.SysMessages.ControllerInterfacesIdState
+            InterfaceIdChanged?.Invoke(this, new ControllerInterfacesIdState
             {
                 Index = (uint)index,
                 InterfaceId = interfaceId
@@ -144,7 +144,7 @@ namespace ControllerService
         /// <param name="interfaceIds">접점표시반 인덱스별 Interface Id</param>
         /// <exception cref="ArgumentOutOfRangeException">접점표시반이 존재하지 않는 경우</exception>
         /// <exception cref="ArgumentException">Interface Id가 중복된 경우</exception>
-        public void SetInterfaceIds(Dictionary<uint, string> interfaceIds)
+        public void SetInterfacesId(Dictionary<uint, string> interfaceIds)
         {
             var usedInterfaceIds = new HashSet<string>();
             foreach (var (index, interfaceId) in interfaceIds)

@@ -32,6 +32,8 @@ public class RedundantPendingOperationsDataStore : IPendingOperationDataStore, I
         }
         //Simulation stuff.
         _simulationPendingOperation = new ManualPendingOperationDataStore();
+        _providers.Add(_simulationPendingOperation);
+        Subscribe(_simulationPendingOperation);
     }
 
     public void SetPendingOperation(bool isPending)
@@ -44,6 +46,12 @@ public class RedundantPendingOperationsDataStore : IPendingOperationDataStore, I
     public bool GetPendingOperation()
     {
         return _simulationPendingOperation.IsPending;
+    }
+
+    public bool IsPending
+    {
+        get => GetPendingOperation();
+        set => SetPendingOperation(value);
     }
 
     public void Subscribe(IPendingOperationDataStore provider)
@@ -85,7 +93,7 @@ public class RedundantPendingOperationsDataStore : IPendingOperationDataStore, I
         // sender itself is skipped, so its own new state does not block its event.
         foreach (IPendingOperationDataStore otherProvider in _providers.Where(z => z != sender))
         {
-            if (otherProvider.GetPendingOperationState(e.Change.EntityId) == PendingOperationState.Active)
+            if (otherProvider.GetPendingOperationState(e.Change.EntityId) == PendingOperationState.Processing)
             {
                 currentIntersect = true;
                 break;
@@ -96,9 +104,6 @@ public class RedundantPendingOperationsDataStore : IPendingOperationDataStore, I
         {
             //Another provider is still active, do not update the state.
             _logger.Debug($"Another provider is still active (state : {currentIntersect}). Not updating the state.");
-            // Even when the event is held back, consumers are told data changed so they can
-            // re-read the combined states.
-            ControllerDataAccessProvider.Instance.dataUpdated();
             return;
         }
 
