@@ -793,7 +793,7 @@ namespace ControllerService
 					{
 						AvdeccConnectionStatus.ListenerMisconfigured
 						or AvdeccConnectionStatus.Fastconnecting => arg.Status,
-						AvdeccConnectionStatus.Connected => AvdeccConnectionStatus.Fastconnecting,
+						AvdeccConnectionStatus.CONNECTED => AvdeccConnectionStatus.Fastconnecting,
 						AvdeccConnectionStatus.BadMsrpReservationOnConnection =>
 							AvdeccConnectionStatus.ListenerMisconfigured,
 						_ => AvdeccConnectionStatus.Fastconnecting
@@ -816,7 +816,7 @@ namespace ControllerService
 					{
 						AvdeccConnectionStatus.ListenerMisconfigured
 						or AvdeccConnectionStatus.Fastconnecting => arg.Status,
-						AvdeccConnectionStatus.Connected => AvdeccConnectionStatus.Fastconnecting,
+						AvdeccConnectionStatus.CONNECTED => AvdeccConnectionStatus.Fastconnecting,
 						AvdeccConnectionStatus.BadMsrpReservationOnConnection =>
 							AvdeccConnectionStatus.ListenerMisconfigured,
 						_ => AvdeccConnectionStatus.Fastconnecting
@@ -935,7 +935,7 @@ namespace ControllerService
                             ? (mediaLocked == 1 || mediaLocked == 255) 
                             ? streamInput.ProbingStatus switch
                             {
-                                ProbingStatus.Passive => AvdeccConnectionStatus.Connected,
+                                ProbingStatus.Passive => AvdeccConnectionStatus.CONNECTED,
                                 ProbingStatus.Inactive => AvdeccConnectionStatus.BadMsrpReservationOnConnection,
                                 _ => AvdeccConnectionStatus.NotConnected
                             }
@@ -967,7 +967,7 @@ namespace ControllerService
                         { TalkerStreamId: { } talkerStreamId } and { ListenerStreamId: { } listenerStreamId } when
                             !talkerStreamId.EqualsExact(listenerStreamId) => AvdeccConnectionStatus.ListenerMisconfigured,
                         { IsMediaLocked: false } => AvdeccConnectionStatus.NotConnected,
-                        _ => AvdeccConnectionStatus.Connected
+                        _ => AvdeccConnectionStatus.CONNECTED
                     }
                 };
 			}
@@ -1070,7 +1070,7 @@ namespace ControllerService
                             _ => IAvdeccConnection.AvdeccConnectionStatus.ListenerMisconfigured
                         },
                         (false, true) => IAvdeccConnection.AvdeccConnectionStatus.LatencyErrorOnConnection,
-                _ =>           IAvdeccConnection.AvdeccConnectionStatus.Connected
+                _ =>           IAvdeccConnection.AvdeccConnectionStatus.CONNECTED
                 };
             }
 

@@ -961,7 +961,7 @@ internal partial class AvdeccStreamInfoDataStore : IAvdeccStreamInfoDataStore, I
     /// Stores the output dynamic info, then notifies output dynamic-info listeners.
     /// </summary>
     private static void StoreOutputStreamDynamicInfo(ref int nextState, ref int exitCode, ref int reserved, ref StreamInfo streamInfo, AvdeccStreamInfoDataStore store, StreamOutputDynamicInfoChangedEvent args) {
-        streamInfo.OutputStreamDynamicInfo[args.StreamIndex] = args.DynamicInfo;
+        streamInfo.OutputDynamicInfos[args.StreamIndex] = args.DynamicInfo;
         var handler = store._outputStreamDynamicInfoChanged;
         if ((handler == null)) {
             exitCode = 0;
@@ -1129,7 +1129,7 @@ internal partial class AvdeccStreamInfoDataStore : IAvdeccStreamInfoDataStore, I
     }
 
     private static IDictionary<ushort, StreamInputDynamicInfo> SelectInputStreamDynamicInfo(ref int nextState, ref int exitCode, ref int reserved, ref StreamInfo streamInfo, AvdeccStreamInfoDataStore store, ulong entityId) {
-        ConcurrentDictionary<ushort, StreamInputDynamicInfo> result = streamInfo.InputStreamDynamicInfo;
+        ConcurrentDictionary<ushort, StreamInputDynamicInfo> result = streamInfo.InputDynamicInfos;
         exitCode = 0;
         return result;
     }
@@ -1285,7 +1285,7 @@ internal partial class AvdeccStreamInfoDataStore : IAvdeccStreamInfoDataStore, I
     }
 
     private static IDictionary<ushort, StreamOutputDynamicInfo> SelectOutputStreamDynamicInfo(ref int nextState, ref int exitCode, ref int reserved, ref StreamInfo streamInfo, AvdeccStreamInfoDataStore store, ulong entityId) {
-        ConcurrentDictionary<ushort, StreamOutputDynamicInfo> result = streamInfo.OutputStreamDynamicInfo;
+        ConcurrentDictionary<ushort, StreamOutputDynamicInfo> result = streamInfo.OutputDynamicInfos;
         exitCode = 0;
         return result;
     }
@@ -1294,7 +1294,7 @@ internal partial class AvdeccStreamInfoDataStore : IAvdeccStreamInfoDataStore, I
     /// Stores the input dynamic info, then notifies input dynamic-info listeners.
     /// </summary>
     private static void StoreInputStreamDynamicInfo(ref int nextState, ref int exitCode, ref int reserved, ref StreamInfo streamInfo, AvdeccStreamInfoDataStore store, StreamInputDynamicInfoChangedEvent args) {
-        streamInfo.InputStreamDynamicInfo[args.StreamIndex] = args.DynamicInfo;
+        streamInfo.InputDynamicInfos[args.StreamIndex] = args.DynamicInfo;
         var handler = store._inputStreamDynamicInfoChanged;
         if ((handler == null)) {
             exitCode = 0;

@@ -14,6 +14,19 @@ namespace ControllerService
 
         private static nint[] handles;
 
+        public GPTPGrandleaderChangedEventArgs(ulong entityId, ushort avbInterfaceIndex)
+        {
+            clockIdentity = entityId;
+            portNumber = avbInterfaceIndex;
+        }
+
+        /// <summary>
+        /// The entity that owns the grand leader clock, or the clock identity when no entity has it.
+        /// </summary>
+        public ulong EntityId => clockIdentity;
+
+        public ushort AvbInterfaceIndex => portNumber;
+
         private static ushort GetPortNumber(ref int a, ref int b, ref int c, GPTPGrandleaderChangedEventArgs d)
         {
             ushort res = d.portNumber;

@@ -29,7 +29,7 @@ public class GPTPGrandmasterMonitorService
     private readonly List<AvbInterfaceChangeObject> _receivedUpdates = new List<AvbInterfaceChangeObject>();
     public event EventHandler<GPTPGrandleaderChangedEventArgs>? GPTPGrandleaderChanged;
     public event EventHandler<MultipleGPTPGrandleadersStateChangedEventArgs>? MultipleGPTPGrandleadersStateChanged;
-    public event EventHandler<GPTPGrandleaderQuickChangeEventArgs>? GPTPGrandleaderQuickChange;
+    public event EventHandler<GPTPGrandleaderQuickChangeEventArgs>? GPTPGrandleaderQuicklyChanges;
     
     public void ScheduleRecalculate()
     {
@@ -80,7 +80,7 @@ public class GPTPGrandmasterMonitorService
             {
                 #region Entity State Analysis
                 step = 2;
-                if (entity.UnsolicitedRegisterState != UnsolicitedRegisterState.Unregistered)
+                if (entity.UnsolicitedRegisterState is not (UnsolicitedRegisterState.UnregisteredByController or UnsolicitedRegisterState.UnregisteredByEntity))
                 {
                     step = 3;
                     lastGMPerEntity[entity.EntityId] = new Dictionary<UInt16, UInt64>();
@@ -159,12 +159,12 @@ public class GPTPGrandmasterMonitorService
         // entries ending in A.
         foreach (var (entityId, _) in primaryGMsPerEntity.Where(x => x.Value.Count > 2 && this._lastGMPerEntity[x.Key].GetValueOrDefault((ushort)0, 0UL) == x.Value.Last()))
         {
-            this.GPTPGrandleaderQuickChange?.Invoke(this, new GPTPGrandleaderQuickChangeEventArgs(entityId, 0));
+            this.GPTPGrandleaderQuicklyChanges?.Invoke(this, new GPTPGrandleaderQuickChangeEventArgs(entityId, 0));
         }
 
         foreach (var (entityId, _) in secondaryGMsPerEntity.Where(x => x.Value.Count > 2 && this._lastGMPerEntity[x.Key].GetValueOrDefault((ushort)1, 0UL) == x.Value.Last()))
         {
-            this.GPTPGrandleaderQuickChange?.Invoke(this, new GPTPGrandleaderQuickChangeEventArgs(entityId, 1));
+            this.GPTPGrandleaderQuicklyChanges?.Invoke(this, new GPTPGrandleaderQuickChangeEventArgs(entityId, 1));
         }
     }
 

@@ -29,7 +29,7 @@ public class MasterClockService
     private CancellationTokenSource _cancellationTokenSource = new();
     private Task? _recalculationTask;
 
-    public event EventHandler<MultipleDomainsErrorStateChangedEventArgs>? StateChanged;
+    public event EventHandler<MultipleDomainsErrorStateChangedEventArgs>? MultipleDomainsErrorStateChanged;
 
     /// <summary>
     /// This is a common method to recalculates the current domains instant. May be used for connection attempts by the user.
@@ -289,7 +289,7 @@ public class MasterClockService
 
     private static ulong? GetMasterClockDomainEntityId(IAvdeccEntity device)
     {
-        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.Index == 0);
+        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.ClockDomainIndex == 0);
         if (clockDomain is null)
             return null;
 
@@ -298,7 +298,7 @@ public class MasterClockService
 
     private static bool CanBeAClockSource(IAvdeccEntity device)
     {
-        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.Index == 0);
+        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.ClockDomainIndex == 0);
         var hasInternalClockSource = clockDomain is not null && clockDomain.ClockSources.Any(source => source is InternalClockSource);
         var hasCrfOutputStream = device.OutputStreams.Any(stream => stream.Formats.Any(format => StreamFormatHelper.IsCRFFormat(format)));
         // Both conditions are required: an internal clock source in domain 0 and an output stream
@@ -316,15 +316,15 @@ public class MasterClockService
     private static ClockDomainLeaderState GetState(IAvdeccEntity device, ulong? masterClockDomainEntityId, int domainCount)
     {
         if (!CanBeAClockSource(device))
-            return ClockDomainLeaderState.NotALeader;
+            return ClockDomainLeaderState.CannotBeALeader;
 
         ClockDomainLeaderState state;
-        // Being the master yields Leader only if the system has several domains, otherwise
-        // StandaloneLeader; other capable devices are PotentialLeader.
+        // Being the master yields one of the leaders only if the system has several domains,
+        // otherwise the global leader; other capable devices can be a leader.
         if (device.EntityId == masterClockDomainEntityId)
-            state = domainCount > 1 ? ClockDomainLeaderState.Leader : ClockDomainLeaderState.StandaloneLeader;
+            state = domainCount > 1 ? ClockDomainLeaderState.IsOneOfALeader : ClockDomainLeaderState.IsGlobalLeader;
         else
-            state = ClockDomainLeaderState.PotentialLeader;
+            state = ClockDomainLeaderState.CanBeALeader;
 
         return state;
     }
@@ -337,7 +337,7 @@ public class MasterClockService
             return;
 
         // The system name defaults to an empty string when the system is not registered.
-        StateChanged?.Invoke(this, new MultipleDomainsErrorStateChangedEventArgs(systemId, _systemIdController.Systems.GetValueOrDefault(systemId, string.Empty), error));
+        MultipleDomainsErrorStateChanged?.Invoke(this, new MultipleDomainsErrorStateChangedEventArgs(systemId, _systemIdController.Systems.GetValueOrDefault(systemId, string.Empty), error));
         _errorMultipleDomainsPerSystemId[systemId] = error;
     }
 

@@ -31,7 +31,7 @@ namespace ControllerService
         /// </summary>
         readonly ConcurrentDictionary<AvdeccConnectionId, CancellationTokenSource> _connectionsWithStoppedCountersTimer = new();
 
-        public event EventHandler<MessageCenterLog>? MessageCenterEventHandler;
+        public event EventHandler<MessageCenterLog>? NewLogEntry;
 
         private readonly IAvdeccEntitiesDataStore _entitiesDatastore;
         private readonly IAvdeccConnectionsDataStore _connectionsDatastore;
@@ -91,6 +91,11 @@ namespace ControllerService
             gptpGrandmasterMonitorService.GPTPGrandleaderChanged += OnGPTPGrandleaderChanged;
             gptpGrandmasterMonitorService.MultipleGPTPGrandleadersStateChanged += OnMultipleGPTPGrandleadersStateChanged;
             gptpGrandmasterMonitorService.GPTPGrandleaderQuicklyChanges += OnGPTPGrandleaderQuicklyChanges;
+        }
+
+        void OnNetworkInterfaceAdded(object? sender, NetworkInterface e)
+        {
+            DebugLog($"Network interface added: {e.Id}");
         }
 
         void OnGPTPGrandleaderChanged(object? sender, GPTPGrandleaderChangedEventArgs e)
@@ -164,7 +169,7 @@ namespace ControllerService
                     _connectionsDatastore.GetConnections().Where(_ => _.TalkerEntityId == entityId || _.ListenerEntityId == entityId);
                 var streamingConnections = liveStreamingOutputConnections.Where(_ => _.TalkerEntityId == entityId);
                 bool doesStreamingAudio = streamingConnections.Any(_ => _.ConnectionType == AvdeccConnectionType.Audio);
-                bool doesStreamingCrf = streamingConnections.Any(_ => _.ConnectionType == AvdeccConnectionType.Crf);
+                bool doesStreamingCrf = streamingConnections.Any(_ => _.ConnectionType == AvdeccConnectionType.CRF);
                 var offlineMessage = new EntityOfflineLog(entityId) { WasStreamingAudio = doesStreamingAudio, WasStreamingCRF = doesStreamingCrf };
                 ProcessNotification(offlineMessage);
             }
@@ -215,12 +220,12 @@ namespace ControllerService
         void OnAvdeccConnected(object? sender, IAvdeccConnection context)
         {
             // CRF (clock) connections are not tracked for lost-talker reporting.
-            if (context.ConnectionType == AvdeccConnectionType.Crf)
+            if (context.ConnectionType == AvdeccConnectionType.CRF)
             {
                 return;
             }
 
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.Connected)
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
             {
                 _everConnectedStream.TryAdd(GetEverConnectedKey(context), true);
             }
@@ -228,12 +233,12 @@ namespace ControllerService
 
         void OnAvdeccConnectionStateChange(object? sender, IAvdeccConnection context)
         {
-            if (context.ConnectionType == AvdeccConnectionType.Crf)
+            if (context.ConnectionType == AvdeccConnectionType.CRF)
             {
                 return;
             }
 
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.Connected)
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
             {
                 _everConnectedStream.TryAdd(GetEverConnectedKey(context), true);
                 // On reconnect, lost-talker messages are cleared first, then any pending
@@ -309,7 +314,7 @@ namespace ControllerService
                 // The redundant-pair message is raised only when none of the known partner
                 // connections is in a non-connected state. That also holds when the datastore has
                 // no partner connections.
-                if (!stream.RedundantStreamIndexes.Select(_ => _connectionsDatastore.GetConnection(context.ListenerEntityId, _)).OfType<IAvdeccConnection>().Any(_ => _.Status != IAvdeccConnection.AvdeccConnectionStatus.Connected))
+                if (!stream.RedundantStreamIndexes.Select(_ => _connectionsDatastore.GetConnection(context.ListenerEntityId, _)).OfType<IAvdeccConnection>().Any(_ => _.Status != IAvdeccConnection.AvdeccConnectionStatus.CONNECTED))
                 {
                     ProcessNotification(new ListenerRedundantConnectionLostTalkerSetLog(context, stream));
                 }
@@ -374,12 +379,12 @@ namespace ControllerService
             ProcessNotification(messageCenterLogMessage);
         }
 
-        public void LogDebug(string message)
+        public void DebugLog(string message)
         {
             ProcessNotification(new DebugSystemLog(message));
         }
 
-        public void LogDebug(ulong entityId, string message)
+        public void DebugLog(ulong entityId, string message)
         {
             ProcessNotification(new DebugSystemLog(entityId, message));
         }
@@ -393,7 +398,7 @@ namespace ControllerService
             }
         }
 
-        public void SimulateEntitiesDiscovered(uint count)
+        public void TriggerDummyNotificaitons(uint count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -445,7 +450,7 @@ namespace ControllerService
                     AddToRemembered(0, messageCenterLogMessage);
                 }
             }
-            MessageCenterEventHandler?.Invoke(this, messageCenterLogMessage);
+            NewLogEntry?.Invoke(this, messageCenterLogMessage);
         }
 
         private List<MessageCenterLog> RemoveFromRemembered(ulong entityId, MessageCenterLog messageCenterLogMessage)
@@ -493,7 +498,7 @@ namespace ControllerService
         #endregion NotificationCenterServiceType
 
         #region IMessageCenter conformance
-        public ICollection<MessageCenterLog> GetRememberedLogs()
+        public ICollection<MessageCenterLog> GetExistingErrors()
         {
             var rememberedLogs = new List<MessageCenterLog>();
             foreach (var entityLogs in _rememberedErrors.Values)

@@ -17,10 +17,17 @@ namespace ControllerService
         /// Returns the field named MultipleDomainsErrorStateChanged, read as whether the error is
         /// present.
         /// </summary>
-        public bool HasMultipleDomainsError => MultipleDomainsErrorStateChanged;
+        public MultipleDomainsErrorStateChangedEventArgs(ulong systemId, string systemName, bool hasError)
+        {
+            _setConfigurationDescriptorIndex = systemId;
+            _descriptorName = systemName;
+            MultipleDomainsErrorStateChanged = hasError;
+        }
 
-        public ulong SetConfigurationDescriptorIndex => _setConfigurationDescriptorIndex;
+        public bool HasError => MultipleDomainsErrorStateChanged;
 
-        public string DescriptorName => _descriptorName;
+        public ulong SystemId => _setConfigurationDescriptorIndex;
+
+        public string SystemName => _descriptorName;
     }
 }

@@ -13,6 +13,16 @@ namespace ControllerService
 
         private static nint[] handles;
 
+        public MultipleGPTPGrandleadersStateChangedEventArgs(ushort avbInterfaceIndex, bool hasMultipleGrandleaders)
+        {
+            grandleaderCount = avbInterfaceIndex;
+            isActive = hasMultipleGrandleaders;
+        }
+
+        public ushort AvbInterfaceIndex => grandleaderCount;
+
+        public bool HasMultipleGrandleaders => isActive;
+
         private static bool GetIsActive(ref int a, ref int b, ref int c, MultipleGPTPGrandleadersStateChangedEventArgs d)
         {
             bool res = d.isActive;

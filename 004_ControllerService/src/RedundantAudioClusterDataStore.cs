@@ -15,7 +15,7 @@ internal class RedundantAudioClusterDataStore : IAudioClusterDataStore
     private readonly IAudioClusterDataStore[] _dataStores;
 
 
-    public List<AudioClusterDynamic> GetOutputClusters(ulong entityId)
+    public List<AudioClusterDynamic> GetOutputAudioClusterNames(ulong entityId)
     {
         var result = _outputAudioChannelNames
             .Where(entry => entry.Key.EntityId == entityId)
@@ -24,7 +24,7 @@ internal class RedundantAudioClusterDataStore : IAudioClusterDataStore
         return result;
     }
 
-    public List<AudioClusterDynamic> GetInputClusters(ulong entityId)
+    public List<AudioClusterDynamic> GetInputAudioClusterNames(ulong entityId)
     {
         var result = _inputAudioChannelNames
             .Where(entry => entry.Key.EntityId == entityId)
@@ -37,7 +37,7 @@ internal class RedundantAudioClusterDataStore : IAudioClusterDataStore
     /// Matches on the stored GlobalIndex by scanning every entry of both entities; the nullable
     /// cast makes a miss return null instead of a default pair.
     /// </summary>
-    public AudioClusterDynamic? GetOutputCluster(ulong entityId, uint globalIndex)
+    public AudioClusterDynamic? GetOutputAudioClusterByGlobalIndex(ulong entityId, uint globalIndex)
     {
         return _outputAudioChannelNames
             .Where(entry => entry.Key.EntityId == entityId && entry.Value.GlobalIndex == globalIndex)
@@ -45,7 +45,7 @@ internal class RedundantAudioClusterDataStore : IAudioClusterDataStore
             .FirstOrDefault()?.Value;
     }
 
-    public AudioClusterDynamic? GetInputCluster(ulong entityId, uint globalIndex)
+    public AudioClusterDynamic? GetInputAudioClusterByGlobalIndex(ulong entityId, uint globalIndex)
     {
         return _inputAudioChannelNames
             .Where(entry => entry.Key.EntityId == entityId && entry.Value.GlobalIndex == globalIndex)

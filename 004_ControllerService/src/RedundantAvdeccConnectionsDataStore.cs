@@ -17,17 +17,24 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
     private readonly ConcurrentDictionary<StreamKey, IAvdeccConnection> _listenerConnections = new();
     private bool _disposedValue;
 
-    public RedundantAvdeccConnectionsDataStore(IInternalSingleAvdeccConnectionsDataStore primaryConnectionsDataStore, IInternalSingleAvdeccConnectionsDataStore secondaryConnectionsDataStore)
+    internal RedundantAvdeccConnectionsDataStore(IInternalSingleAvdeccConnectionsDataStore primaryConnectionsDataStore, IInternalSingleAvdeccConnectionsDataStore secondaryConnectionsDataStore)
     {
         this.PrimaryConnectionsDataStore = primaryConnectionsDataStore;
         this.SecondaryConnectionsDataStore = secondaryConnectionsDataStore;
+        foreach (var dataStore in new[] { primaryConnectionsDataStore, secondaryConnectionsDataStore })
+        {
+            dataStore.AvdeccConnected += OnConnectionEstablished;
+            dataStore.AvdeccDisconnected += OnConnectionRemoved;
+            dataStore.AvdeccConnectionUpdated += OnConnectionChanged;
+            dataStore.EntityOffline += OnEntityOffline;
+        }
     }
 
-    public event EventHandler<IAvdeccConnection>? ConnectionEstablished;
+    public event EventHandler<IAvdeccConnection>? AvdeccConnected;
 
-    public event EventHandler<IAvdeccConnection>? ConnectionOffline;
+    public event EventHandler<IAvdeccConnection>? AvdeccDisconnected;
 
-    public event EventHandler<IAvdeccConnection>? ConnectionChanged;
+    public event EventHandler<IAvdeccConnection>? AvdeccConnectionUpdated;
 
     private IInternalSingleAvdeccConnectionsDataStore PrimaryConnectionsDataStore { get; }
 
@@ -54,21 +61,21 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
         if (value != null && value.TalkerStreamEquals(e))
         {
             _listenerConnections[key] = avdeccConnection;
-            this.ConnectionChanged?.Invoke(this, avdeccConnection);
+            this.AvdeccConnectionUpdated?.Invoke(this, avdeccConnection);
             return;
         }
 
         _listenerConnections[key] = avdeccConnection;
-        this.ConnectionEstablished?.Invoke(this, avdeccConnection);
+        this.AvdeccConnected?.Invoke(this, avdeccConnection);
     }
 
     private void OnConnectionRemoved(object? sender, IAvdeccConnection e)
     {
-        // Only a removal that actually took an entry raises ConnectionOffline, so a second removal
+        // Only a removal that actually took an entry raises AvdeccDisconnected, so a second removal
         // for the same listener stream stays silent.
         if (_listenerConnections.TryRemove(new StreamKey(e.ListenerEntityId, e.ListenerStreamIndex), out IAvdeccConnection? _))
         {
-            this.ConnectionOffline?.Invoke(this, e);
+            this.AvdeccDisconnected?.Invoke(this, e);
         }
     }
 
@@ -84,9 +91,9 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
             if (otherDataStore.GetConnection(connection.ListenerEntityId, connection.ListenerStreamIndex) == null)
             {
                 _listenerConnections.Remove(new StreamKey(connection.ListenerEntityId, connection.ListenerStreamIndex), out IAvdeccConnection? _);
-                if (this.ConnectionOffline != null)
+                if (this.AvdeccDisconnected != null)
                 {
-                    this.ConnectionOffline(this, connection);
+                    this.AvdeccDisconnected(this, connection);
                 }
             }
         }
@@ -104,9 +111,9 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
         }
         AvdeccConnection avdeccConnection = new(e);
         this._listenerConnections[key] = avdeccConnection;
-        if (this.ConnectionChanged != null)
+        if (this.AvdeccConnectionUpdated != null)
         {
-            this.ConnectionChanged(this, avdeccConnection);
+            this.AvdeccConnectionUpdated(this, avdeccConnection);
         }
     }
 
@@ -127,7 +134,7 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
     /// <summary>
     /// Returns a new list, so callers may keep or change it without touching the view.
     /// </summary>
-    public ICollection<IAvdeccConnection> GetConnectionsBy(ulong talkerEntityId, ushort streamIndex)
+    public ICollection<IAvdeccConnection> GetTalkersStreamConnections(ulong talkerEntityId, ushort streamIndex)
     {
         return (from connection in this._listenerConnections.Values
                 where connection.TalkerEntityId == talkerEntityId && connection.TalkerStreamIndex == streamIndex
@@ -142,7 +149,7 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
         return value;
     }
 
-    public ICollection<IAvdeccConnection> GetEstablishedConnections()
+    public ICollection<IAvdeccConnection> GetConnections()
     {
         // Returns the dictionary's live value collection rather than a copy like the other queries
         // do.
@@ -206,14 +213,14 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
         }
     }
 
-    public ICollection<IAvdeccConnection> GetConnectionsBy(ulong talkerEntityId)
+    public ICollection<IAvdeccConnection> GetTalkersStreamConnections(ulong talkerEntityId)
     {
         return (from connection in this._listenerConnections.Values
                 where connection.TalkerEntityId == talkerEntityId
                 select connection).ToList();
     }
 
-    public ICollection<IAvdeccConnection> GetEstablishedConnections(ulong listenerEntityId)
+    public ICollection<IAvdeccConnection> GetListenerConnections(ulong listenerEntityId)
     {
         return (from connection in this._listenerConnections.Values
                 where connection.ListenerEntityId == listenerEntityId

@@ -30,6 +30,15 @@ namespace ControllerService
         public event EventHandler<IChannelMappingsDataStore.ChannelMappingsChangedEvent>? OutputMappingsChanged;
         public event EventHandler<EntityOfflineEventArgs>? EntityOffline;
 
+        public RedundantChannelMappingsDataStore(params IChannelMappingsDataStore[] dataStores)
+        {
+            _dataStores = [.. dataStores];
+            _inputChannelMappings = new();
+            _outputChannelMappings = new();
+            foreach (var dataStore in _dataStores)
+                SubscribeController(dataStore);
+        }
+
         public IReadOnlyCollection<ChannelMapping> GetOutputMappingsForEntity(ulong entityId)
         {
             // GetOrAdd stores the empty set, so asking about an unknown entity adds a key that
@@ -42,7 +51,7 @@ namespace ControllerService
             return _inputChannelMappings.GetOrAdd(entityId, static _ => []);
         }
 
-        public IDictionary<ulong, IReadOnlyCollection<ChannelMapping>> GetAllOutputMappings()
+        public IDictionary<ulong, IReadOnlyCollection<ChannelMapping>> GetOutputMappings()
         {
             // The dictionary is a new copy, but its values are the stored sets themselves, not
             // copies.
@@ -50,7 +59,7 @@ namespace ControllerService
                 elementSelector: static kvp => (IReadOnlyCollection<ChannelMapping>)kvp.Value);
         }
 
-        public IDictionary<ulong, IReadOnlyCollection<ChannelMapping>> GetAllInputMappings()
+        public IDictionary<ulong, IReadOnlyCollection<ChannelMapping>> GetInputMappings()
         {
             return _inputChannelMappings.ToDictionary(keySelector: static kvp => kvp.Key,
                 elementSelector: static kvp => (IReadOnlyCollection<ChannelMapping>)kvp.Value);

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace ControllerService
 {
-	partial class RedundantStreamInfoDataStore : ControllerServiceModel.Datastore.IAvdeccStreamInfoDataStore, ControllerServiceModel.Datastore.IAvdeccStreamInfoProvider
+	internal partial class RedundantStreamInfoDataStore : ControllerServiceModel.Datastore.IAvdeccStreamInfoDataStore, ControllerServiceModel.Datastore.IAvdeccStreamInfoProvider
 	{
 		readonly IAvdeccStreamInfoDataStore _primary;
 		readonly IAvdeccStreamInfoDataStore _secondary;
@@ -57,6 +57,30 @@ namespace ControllerService
 			// This returns the live key collection, so it reflects devices added or removed later.
 			return _entitiesStreamInfo.Keys;
 		}
+
+		public IDictionary<ushort, string> GetInputStreamNames(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, string>(info.InputStreamNames) : new Dictionary<ushort, string>();
+
+		public IDictionary<ushort, string> GetOutputStreamNames(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, string>(info.OutputStreamNames) : new Dictionary<ushort, string>();
+
+		public IDictionary<ushort, StreamInputDynamicInfo> GetInputStreamDynamicInfo(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, StreamInputDynamicInfo>(info.InputDynamicInfos) : new Dictionary<ushort, StreamInputDynamicInfo>();
+
+		public IDictionary<ushort, StreamOutputDynamicInfo> GetOutputStreamDynamicInfo(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, StreamOutputDynamicInfo>(info.OutputDynamicInfos) : new Dictionary<ushort, StreamOutputDynamicInfo>();
+
+		public IDictionary<ushort, ulong> GetInputStreamFormats(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, ulong>(info.InputStreamFormat) : new Dictionary<ushort, ulong>();
+
+		public IDictionary<ushort, ulong> GetOutputStreamFormats(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, ulong>(info.OutputStreamFormat) : new Dictionary<ushort, ulong>();
+
+		public IDictionary<ushort, bool> GetInputStreamMSRPErrors(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, bool>(info.HasMSRPError) : new Dictionary<ushort, bool>();
+
+		public IDictionary<ushort, IReadOnlyDictionary<ushort, bool>> GetOutputStreamSignaling(ulong entityId)
+			=> _entitiesStreamInfo.TryGetValue(entityId, out var info) ? new Dictionary<ushort, IReadOnlyDictionary<ushort, bool>>(info.OutputStreamSignalingInfo) : new Dictionary<ushort, IReadOnlyDictionary<ushort, bool>>();
 
 		private void OnEntityOnline(object sender, ulong entityId)
 		{
@@ -138,12 +162,12 @@ namespace ControllerService
 				return;
 			}
 
-			if (arg.DynamicInfo.Equals(info.InputStreamDynamicInfo.GetValueOrDefault(arg.StreamIndex)))
+			if (arg.DynamicInfo.Equals(info.InputDynamicInfos.GetValueOrDefault(arg.StreamIndex)))
 			{
 				return;
 			}
 
-			info.InputStreamDynamicInfo[arg.StreamIndex] = arg.DynamicInfo;
+			info.InputDynamicInfos[arg.StreamIndex] = arg.DynamicInfo;
 			InputStreamDynamicInfoChanged?.Invoke(this, arg);
 		}
 
@@ -154,12 +178,12 @@ namespace ControllerService
 				return;
 			}
 
-			if (arg.DynamicInfo.Equals(info.OutputStreamDynamicInfo.GetValueOrDefault(arg.StreamIndex)))
+			if (arg.DynamicInfo.Equals(info.OutputDynamicInfos.GetValueOrDefault(arg.StreamIndex)))
 			{
 				return;
 			}
 
-			info.OutputStreamDynamicInfo[arg.StreamIndex] = arg.DynamicInfo;
+			info.OutputDynamicInfos[arg.StreamIndex] = arg.DynamicInfo;
 			OutputStreamDynamicInfoChanged?.Invoke(this, arg);
 		}
 

@@ -13,6 +13,6 @@ public class ConnectionDataStoreEntityOfflineEventArgs(ulong entityId, bool forc
     private readonly List<AvdeccConnection> _data = connections;
     public ulong GetEntityId => _entityId;
     public bool GetForced => _forced;
-    public List<AvdeccConnection> GetData => _data;
+    public List<AvdeccConnection> Connections => _data;
 }
 #pragma warning restore 1591, 1734

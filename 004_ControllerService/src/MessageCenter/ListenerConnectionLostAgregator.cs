@@ -61,7 +61,7 @@ namespace ControllerService.MessageCenter {
             }, token);
         }
         public void OnConnectionStatusChanged(IAvdeccConnection connection) {
-            if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.Connected)
+            if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
             {
                 this.SetStreamWasEverConnected(connection);
                 this.RemoveStreamLost(connection.ListenerStreamIndex);
