@@ -22,4 +22,12 @@ namespace ControllerService
 		public static readonly ushort DEFAULT_SECONDARY_PROG_ID = 35373; //0x8A2D;
 		public static readonly uint SUPPORTED_NUMBER_OF_CONTROLLERS = 2;
 	}
+
+	internal static class StaticConstants
+	{
+		/// <summary>
+		/// Folder of the service's own files under the user's local application data.
+		/// </summary>
+		public const string DATA_PATH = "ControllerService";
+	}
 }

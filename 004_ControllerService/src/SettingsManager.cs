@@ -92,7 +92,7 @@ namespace ControllerService
         /// Defaults replace the current settings right away, before the save finishes. Callers
         /// cannot await the save or see whether it failed.
         /// </summary>
-        public async void ResetSettings()
+        public async void ClearSettings()
         {
             _appSettings = new AppSettings();
             await SaveSettings();
