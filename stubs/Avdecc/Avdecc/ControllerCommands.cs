@@ -122,9 +122,31 @@ namespace la.avdecc.controller
             public virtual void onAecpTimeoutCounterChanged(Controller controller, ControlledEntity entity, ulong timeoutCounter) { }
             public virtual void onDiagnosticsChanged(Controller controller, ControlledEntity entity, ControlledEntity.Diagnostics diagnostics) { }
 
+            public virtual void onControllerOffline(Controller controller, ControlledEntity entity) { }
+            public virtual void onExecutionPerformed(Controller controller, ControlledEntity entity) { }
+            public virtual void onGetMilanInfoError(Controller controller, ControlledEntity entity, GetMilanInfoError error) { }
+            public virtual void onMaxTransitTimeChanged(Controller controller, ControlledEntity entity, ushort streamIndex, std.chrono.nanoseconds maxTransitTime) { }
+            public virtual void onAvbInterfaceInfoChanged(Controller controller, ControlledEntity entity, AvbInterfaceClient.AvbInterfaceInfo avbInfo) { }
+            public virtual void onStreamRunningChanged(Controller controller, ControlledEntity entity, EntityDescriptor.StreamIndex streamIndex) { }
+
             // Memory object operations
+            public virtual void onOperationStatus(Controller controller, ControlledEntity entity, UniqueIdentifier operationID, EntityDescriptor.DescriptorType descriptorType, EntityDescriptor.DescriptorIndex descriptorIndex, byte percentComplete) { }
+            /// <summary>An acquire operation ended.</summary>
+            public virtual void onOperationCompleted(Controller controller, ulong entityID, ushort descriptorType, ushort descriptorIndex, byte ownerType, byte operationType, bool success) { }
+            /// <summary>A lock or unlock operation ended.</summary>
+            public virtual void onOperationCompleted(Controller controller, ControlledEntity entity, byte operationType, bool success, byte ownerType, UniqueIdentifier lockingEntityID, byte descriptorType, ushort descriptorIndex) { }
+            /// <summary>The registration for unsolicited notifications ended.</summary>
+            public virtual void onOperationCompleted(Controller controller, ulong entityID, int status) { }
             public virtual void onOperationProgress(Controller controller, ControlledEntity entity, ushort descriptorIndex, ushort operationID, float percentComplete) { }
             public virtual void onOperationCompleted(Controller controller, ControlledEntity entity, ushort descriptorIndex, ushort operationID, bool failed) { }
+        }
+
+        /// <summary>Why the Milan information of an entity could not be read.</summary>
+        public enum GetMilanInfoError
+        {
+            NotSupported = 0,
+            TimedOut = 1,
+            ProtocolError = 2,
         }
 
         /// <summary>An observer whose callbacks all do nothing until overridden.</summary>
@@ -187,7 +209,10 @@ namespace la.avdecc.controller
                 _entities.Clear();
             }
             foreach (var entity in entities)
+            {
+                Notify(o => o.onControllerOffline(this, entity));
                 Notify(o => o.onEntityOffline(this, entity));
+            }
         }
 
         // ---- entities ----
@@ -201,7 +226,7 @@ namespace la.avdecc.controller
                     return false;
             }
             RebuildMediaClockChains();
-            Notify(o => o.onEntityOnline(this, entity));
+            NotifyOnline(entity);
             return true;
         }
 
@@ -236,7 +261,26 @@ namespace la.avdecc.controller
             if (entity == null)
                 return;
             Notify(o => o.onEntityOffline(this, entity));
+            NotifyOnline(entity);
+        }
+
+        /// <summary>An entity came online: its enumeration, registration and interface state follow.</summary>
+        private void NotifyOnline(ControlledEntity entity)
+        {
             Notify(o => o.onEntityOnline(this, entity));
+            Notify(o => o.onOperationCompleted(this, entity.getEntity().getEntityID().getValue(), 0));
+            foreach (var (index, avbInterface) in entity.getCurrentConfigurationNode().avbInterfaces)
+            {
+                var info = new AvbInterfaceClient.AvbInterfaceInfo
+                {
+                    avbInterfaceIndex = index,
+                    gptpGrandmasterID = avbInterface.dynamicModel.gptpGrandmasterID,
+                    gptpDomainNumber = avbInterface.dynamicModel.gptpDomainNumber,
+                    gptpGrandmasterChangedCounter = avbInterface.dynamicModel.counters?.GetValueOrDefault(AvbInterfaceCounterValidFlag.GptpGmChanged) ?? 0,
+                };
+                Notify(o => o.onAvbInterfaceInfoChanged(this, entity, info));
+            }
+            Notify(o => o.onExecutionPerformed(this, entity));
         }
 
         // ---- commands ----
@@ -407,7 +451,10 @@ namespace la.avdecc.controller
 
         public void setStreamOutputPresentationTimeOffset(UniqueIdentifier entityID, ushort streamIndex, uint presentationTimeOffset, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
             Command(entityID, handler, entity =>
-                entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.presentationTimeOffset = presentationTimeOffset);
+            {
+                entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.presentationTimeOffset = presentationTimeOffset;
+                Notify(o => o.onMaxTransitTimeChanged(this, entity, streamIndex, new std.chrono.nanoseconds(presentationTimeOffset)));
+            });
 
         /// <summary>Replaces the dynamic mappings of a stream port input.</summary>
         public void setStreamPortInputAudioMappings(UniqueIdentifier entityID, ushort streamPortIndex, AudioMappingVector mappings, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
@@ -532,6 +579,7 @@ namespace la.avdecc.controller
                 {
                     await Task.Delay(20);
                     Notify(o => o.onOperationProgress(this, entity, descriptorIndex, operationId, percent));
+                    Notify(o => o.onOperationStatus(this, entity, new UniqueIdentifier(operationId), new EntityDescriptor.DescriptorType((ushort)DescriptorType.MemoryObject), new EntityDescriptor.DescriptorIndex(descriptorIndex), (byte)percent));
                 }
                 Notify(o => o.onOperationCompleted(this, entity, descriptorIndex, operationId, false));
                 refreshEntity(entityID);
@@ -576,6 +624,8 @@ namespace la.avdecc.controller
             entity.lockState = lockState;
             entity.lockingController = lockingController;
             Notify(o => o.onLockStateChanged(this, entity, lockState, lockingController));
+            // Operation type 0 is a lock, 1 an unlock (the LOCK_ENTITY flag).
+            Notify(o => o.onOperationCompleted(this, entity, (byte)(lockState == LockState.NotLocked ? 1 : 0), true, 0, lockingController, (byte)DescriptorType.Entity, 0));
         }
 
         private static ControlStatus Validate(ControlledEntity? talker, StreamIdentification talkerStream, ControlledEntity? listener, StreamIdentification listenerStream)
@@ -605,7 +655,10 @@ namespace la.avdecc.controller
             {
                 Notify(o => o.onStreamOutputConnectionsChanged(this, previousTalker, previous.talkerStream.streamIndex, previousOutput.dynamicModel.connections));
                 if (previousOutput.dynamicModel.connections.Count == 0)
+                {
                     Notify(o => o.onStreamOutputStopped(this, previousTalker, previous.talkerStream.streamIndex));
+                    Notify(o => o.onStreamRunningChanged(this, previousTalker, new EntityDescriptor.StreamIndex(previous.talkerStream.streamIndex)));
+                }
             }
 
             var info = talkerStream == null
@@ -619,7 +672,10 @@ namespace la.avdecc.controller
                 && output.dynamicModel.connections.Add(listenerStream))
             {
                 if (output.dynamicModel.connections.Count == 1)
+                {
                     Notify(o => o.onStreamOutputStarted(this, talker, talkerStream.streamIndex));
+                    Notify(o => o.onStreamRunningChanged(this, talker, new EntityDescriptor.StreamIndex(talkerStream.streamIndex)));
+                }
                 Notify(o => o.onStreamOutputConnectionsChanged(this, talker, talkerStream.streamIndex, output.dynamicModel.connections));
             }
             RebuildMediaClockChains();

@@ -741,7 +741,7 @@ namespace la.avdecc.entity
         public model.InterfaceInformationMap getInterfacesInformation() => interfaces;
 
         public InterfaceInformation getInterfaceInformation(ushort avbInterfaceIndex) =>
-            interfaces.TryGetValue(avbInterfaceIndex, out var information) ? information : throw new controller.ControlledEntityException("Invalid AVB interface index");
+            interfaces.TryGetValue(avbInterfaceIndex, out var information) ? information : throw new la.avdecc.controller.ControlledEntityException("Invalid AVB interface index");
 
         public uint getAvailableIndex() => interfaces.Values.Select(i => i.availableIndex).DefaultIfEmpty(0u).Max();
     }
