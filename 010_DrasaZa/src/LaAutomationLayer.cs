@@ -341,7 +341,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 				preview.Name = ansFileInfo.entityName;
 				preview.VendorName = ansFileInfo.vendorName ?? string.Empty;
 				preview.ModelType = ansFileInfo.modelName ?? string.Empty;
-				preview.MacAddress = MacAddressUtil.ToULong(ansFileInfo.macAddress);
+				preview.MacAddress = MacAddressUtil.MacAddressToUInt64(ansFileInfo.macAddress);
 				preview.IsMilanCompilant = ansFileInfo.isMilanCompliant;
 				preview.CurrentConfigurationIndex = ansFileInfo.currentConfigurationIndex;
 				preview.CurrentSamplingRate = ansFileInfo.currentSamplingRate.getValue();

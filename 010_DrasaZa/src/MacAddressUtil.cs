@@ -1,4 +1,6 @@
 #pragma warning disable SA1402
+using la.avdecc;
+
 namespace DrasaZa
 {
 	/// <summary>

@@ -40,7 +40,7 @@ namespace DrasaZa
 		public void RunPendingOperation(ulong entityId, string operationName, Action operation)
 		{
 			// A null operation still raises Started and Finished before the call fails.
-			this.PendingOperationStateChanged?.Invoke(this, new PendingOperationEvent(entityId, operationName, PendingOperationState.Started));
+			this.PendingOperationStateChanged?.Invoke(this, new PendingOperationEvent(entityId, operationName, PendingOperationState.Processing));
 			try
 			{
 				operation();
