@@ -31,6 +31,11 @@ namespace ControllerService
 		}
 		
 		/// <summary>
+		/// Set controller state as online, on the interface id it has
+		/// </summary>
+		void SetOnline();
+
+		/// <summary>
 		/// Set controller state as offline
 		/// </summary>
 		void SetOffline();

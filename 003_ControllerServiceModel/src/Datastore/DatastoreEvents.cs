@@ -11,23 +11,23 @@ namespace ControllerServiceModel.Datastore
     public readonly record struct EntityCountersChangedEventArgs(ulong EntityId, Dictionary<EntityCountersType, ulong> Counters);
 
     /// <summary>
-    /// Raised when a device's state changes. InterfaceName identifies the network interface the
-    /// update was seen on.
+    /// Raised when a device's state changes. PropertyName names what changed (empty: the whole
+    /// entity).
     /// </summary>
     public class EntityUpdatedEventArgs : EventArgs
     {
         private readonly IAvdeccEntity entity;
-        private readonly string interfaceName;
+        private readonly string propertyName;
 
-        public EntityUpdatedEventArgs(IAvdeccEntity entity, string interfaceName)
+        public EntityUpdatedEventArgs(IAvdeccEntity entity, string propertyName)
         {
             this.entity = entity;
-            this.interfaceName = interfaceName;
+            this.propertyName = propertyName;
         }
 
         public IAvdeccEntity Entity => entity;
 
-        public string InterfaceName => interfaceName;
+        public string PropertyName => propertyName;
     }
 
     /// <summary>

@@ -30,6 +30,15 @@ namespace ControllerServiceModel.Datastore
         /// </summary>
         public ConcurrentDictionary<ushort, IReadOnlyDictionary<ushort, bool>> OutputStreamSignalingInfo { get; } = new();
 
+        public ConcurrentDictionary<ushort, ulong> InputStreamFormat { get; } = new();
+
+        public ConcurrentDictionary<ushort, ulong> OutputStreamFormat { get; } = new();
+
+        /// <summary>
+        /// Keyed by input stream index: whether the stream's MSRP registration failed.
+        /// </summary>
+        public ConcurrentDictionary<ushort, bool> HasMSRPError { get; } = new();
+
         public ConcurrentDictionary<ushort, StreamInputDynamicInfo> InputDynamicInfos => streamInputDynamicInfo;
 
         public ConcurrentDictionary<ushort, StreamOutputDynamicInfo> OutputDynamicInfos => streamOutputDynamicInfo;

@@ -7,6 +7,20 @@ public partial class ControllerOfflineLog : MessageCenterLogWithController
 {
 	private static nint[] _stateTable;
 
+	public ControllerOfflineLog(Datastore.Model.AvdeccController controller, int controllersCount)
+		: base(controller, controllersCount)
+	{
+	}
+
+	/// <summary>
+	/// Clears the online entries of the same controller.
+	/// </summary>
+	public override IEnumerable<MessageCenterLog> FindLogsToClear(List<MessageCenterLog> list)
+	{
+		int nextState = 0, exitState = 0, finallyState = 0;
+		return ClearStepFilterLogs(ref nextState, ref exitState, ref finallyState, list, this);
+	}
+
 	public override bool IsRemembered => false;
 
 	/// <summary>
@@ -31,7 +45,7 @@ public partial class ControllerOfflineLog : MessageCenterLogWithController
 	{
 		// Keeps the online entries for the same controller. The filter is lazy and runs over the
 		// live list when enumerated.
-		IEnumerable<MessageCenterLog> matches = System.Linq.Enumerable.Where(logs, offlineLog.gz);
+		IEnumerable<MessageCenterLog> matches = System.Linq.Enumerable.Where(logs, candidate => candidate is ControllerOnlineLog onlineLog && onlineLog.Controller.EntityId == offlineLog.Controller.EntityId);
 		exitState = 0;
 		return matches;
 	}

@@ -4,6 +4,11 @@ public partial class ControllerOnlineLog : MessageCenterLogWithController
 {
 	private static nint[] _stateTable;
 
+	public ControllerOnlineLog(Datastore.Model.AvdeccController controller, int controllersCount)
+		: base(controller, controllersCount)
+	{
+	}
+
 	public override bool IsRemembered => true;
 
 	/// <summary>

@@ -3,21 +3,26 @@ using System;
 namespace ControllerServiceModel.MessageCenter
 {
     /// <summary>
-    /// Marks a device going offline; the two flags record whether redundancy failover or takeover
-    /// was involved.
+    /// Marks a device going offline; the two flags record whether it was streaming audio or CRF as
+    /// a talker.
     /// </summary>
     public class EntityOfflineLog : MessageCenterLogWithEntity
     {
+        public EntityOfflineLog(ulong entityId)
+            : base(entityId)
+        {
+        }
+
         readonly Boolean _redundantEntityFailover;
         readonly Boolean _redundantEntityTakeover;
 
-        public Boolean RedundantEntityFailover
+        public Boolean WasStreamingAudio
         {
             get => _redundantEntityFailover;
             init => _redundantEntityFailover = value;
         }
 
-        public Boolean RedundantEntityTakeover
+        public Boolean WasStreamingCRF
         {
             get => _redundantEntityTakeover;
             init => _redundantEntityTakeover = value;

@@ -6,6 +6,11 @@ namespace ControllerServiceModel.MessageCenter
 {
     public partial class ListenerConnectionLostTalkerClearLog : MessageCenterLogWithConnectionClear<ListenerConnectionLostTalkerSetLog>
     {
+        public ListenerConnectionLostTalkerClearLog(UInt64 listenerEntityId, UInt16 listenerStreamIndex, UInt64 talkerEntityId, UInt16 talkerStreamIndex, UInt16 avbInterfaceIndex)
+            : base(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerStreamIndex, avbInterfaceIndex)
+        {
+        }
+
         /// <summary>
         /// Returns null for a null list or when no lost-connection entry exists for this listener
         /// stream, so a clear is only logged after a loss.

@@ -8,6 +8,11 @@ namespace ControllerServiceModel.MessageCenter
     /// </summary>
     public class ListenerConnectionLostTalkerSetLog : MessageCenterLogWithConnection
     {
+        public ListenerConnectionLostTalkerSetLog(IAvdeccConnection connection, ushort? avbInterfaceIndex)
+            : base(connection, avbInterfaceIndex)
+        {
+        }
+
         public override bool IsRemembered => true;
     }
 }

@@ -14,6 +14,12 @@ namespace ControllerServiceModel.MessageCenter
 
         public ICollection<UInt32> ConnectionCounts => _connectionCounts;
 
+        public ListenerConnectionsLostTalkerLog(ulong entityId, ICollection<UInt32> connectionCounts)
+            : base(entityId)
+        {
+            _connectionCounts = connectionCounts;
+        }
+
         /// <summary>
         /// A new entry clears all earlier ones of this type, for any entity, so only the latest
         /// summary remains.

@@ -5,6 +5,11 @@ namespace ControllerServiceModel.MessageCenter
 {
     public class ListenerConnectionsLostTalkerLogClear : MessageCenterLogWithEntity
     {
+        public ListenerConnectionsLostTalkerLogClear(ulong entityId)
+            : base(entityId)
+        {
+        }
+
         /// <summary>
         /// Removes every summary of lost connections, whichever entity raised it.
         /// </summary>

@@ -17,6 +17,42 @@ public partial class ListenerRedundantConnectionLostTalkerClearLog : MessageCent
 
 	private static nint[] _stateTable;
 
+	public ListenerRedundantConnectionLostTalkerClearLog(ulong listenerEntityId, Datastore.Model.IAvdeccStream listenerStream, ulong talkerEntityId, ushort talkerStreamIndex, ushort avbInterfaceIndex)
+		: base(listenerEntityId, listenerStream.Index, talkerEntityId, talkerStreamIndex, avbInterfaceIndex)
+	{
+		_listenerStream = listenerStream;
+	}
+
+	/// <summary>
+	/// The listener stream and its redundant partners: a lost connection remembered on any of them
+	/// is cleared.
+	/// </summary>
+	private static List<ushort> StreamIndexes(Datastore.Model.IAvdeccStream listenerStream)
+	{
+		var streamIndexes = new List<ushort> { listenerStream.Index };
+		streamIndexes.AddRange(listenerStream.RedundantStreamIndexes);
+		return streamIndexes;
+	}
+
+	/// <summary>
+	/// The clear entry for the first lost redundant connection remembered on the listener stream or
+	/// its partners, or null when there is none (or no list).
+	/// </summary>
+	public static ListenerRedundantConnectionLostTalkerClearLog Init(IEnumerable<MessageCenterLog> list, ulong listenerEntityId, Datastore.Model.IAvdeccStream listenerStream)
+	{
+		if (list == null)
+			return null;
+		var setLog = FindLogsMatchingListener(list, listenerEntityId, StreamIndexes(listenerStream)).FirstOrDefault();
+		if (setLog == null)
+			return null;
+		return new ListenerRedundantConnectionLostTalkerClearLog(listenerEntityId, setLog.ListenerStream, setLog.TalkerEntityId, setLog.TalkerStreamIndex, setLog.AvbInterfaceIndex);
+	}
+
+	public override IEnumerable<MessageCenterLog> FindLogsToClear(List<MessageCenterLog> list)
+	{
+		return FindLogsMatchingListener(list, ListenerEntityId, StreamIndexes(_listenerStream));
+	}
+
 
 	/// <summary>
 	/// Taken when there is no log list to search: no clear entry can be built, so the result is

@@ -9,7 +9,13 @@ namespace ControllerServiceModel.MessageCenter
     {
         readonly IAvdeccStream _stream;
 
-        public IAvdeccStream Stream => _stream;
+        public IAvdeccStream ListenerStream => _stream;
+
+        public ListenerRedundantConnectionLostTalkerSetLog(IAvdeccConnection connection, IAvdeccStream listenerStream)
+            : base(connection, listenerStream.AvbInterfaceIndex)
+        {
+            _stream = listenerStream;
+        }
 
         public override bool IsRemembered => true;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ControllerServiceModel.Datastore.Model;
 
 namespace ControllerServiceModel.MessageCenter
 {
@@ -15,6 +16,24 @@ namespace ControllerServiceModel.MessageCenter
         public string Text => _text;
         public List<string> Context => _context;
         public DateTimeOffset Timestamp => _timestamp;
+
+        protected MessageCenterLog()
+        {
+            _text = string.Empty;
+            _context = new List<string>();
+            _timestamp = DateTimeOffset.Now;
+        }
+
+        /// <summary>
+        /// Identifies the entry, so a later entry can name it in ClearedMessageIds.
+        /// </summary>
+        public Guid MessageId { get; } = Guid.NewGuid();
+
+        /// <summary>
+        /// Ids of the remembered entries that this entry cleared.
+        /// </summary>
+        public List<Guid> ClearedMessageIds { get; } = new();
+
         public abstract bool IsRemembered { get; }
         /// <summary>
         /// Default clears nothing; subclasses override to remove entries they resolve.
@@ -29,12 +48,22 @@ namespace ControllerServiceModel.MessageCenter
     {
         readonly string _text;
         public string Details => _text;
+
+        protected MessageCenterLogWithText(string details)
+        {
+            _text = details;
+        }
     }
 
     public abstract class MessageCenterLogWithEntity : MessageCenterLog
     {
         readonly UInt64  _entityId;
         public UInt64 EntityId => _entityId;
+
+        protected MessageCenterLogWithEntity(UInt64 entityId)
+        {
+            _entityId = entityId;
+        }
     }
 
     /// <summary>
@@ -44,6 +73,12 @@ namespace ControllerServiceModel.MessageCenter
     {
         readonly UInt16 _streamIndex;
         public UInt16 StreamIndex => _streamIndex;
+
+        protected MessageCenterLogWithStreamIndex(UInt64 entityId, UInt16 streamIndex)
+            : base(entityId)
+        {
+            _streamIndex = streamIndex;
+        }
 }
 
     /// <summary>
@@ -61,5 +96,22 @@ namespace ControllerServiceModel.MessageCenter
         public UInt64 ListenerEntityId => _listenerEntityId;
         public UInt16 ListenerStreamIndex => _listenerStreamIndex;
         public UInt16 AvbInterfaceIndex => _AvbInterfaceIndex;
+
+        protected MessageCenterLogWithConnection(UInt64 listenerEntityId, UInt16 listenerStreamIndex, UInt64 talkerEntityId, UInt16 talkerStreamIndex, UInt16 avbInterfaceIndex)
+        {
+            _listenerEntityId = listenerEntityId;
+            _listenerStreamIndex = listenerStreamIndex;
+            _talkerEntityId = talkerEntityId;
+            _talkerStreamIndex = talkerStreamIndex;
+            _AvbInterfaceIndex = avbInterfaceIndex;
+        }
+
+        /// <summary>
+        /// The connection's endpoints; an unknown AVB interface index counts as 0.
+        /// </summary>
+        protected MessageCenterLogWithConnection(IAvdeccConnection connection, UInt16? avbInterfaceIndex)
+            : this(connection.ListenerEntityId, connection.ListenerStreamIndex, connection.TalkerEntityId, connection.TalkerStreamIndex, avbInterfaceIndex ?? 0)
+        {
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace ControllerServiceModel.MessageCenter
     public abstract class MessageCenterLogWithConnectionClear<T> : MessageCenterLogWithConnection
         where T : MessageCenterLogWithConnection
     {
+        protected MessageCenterLogWithConnectionClear(UInt64 listenerEntityId, UInt16 listenerStreamIndex, UInt64 talkerEntityId, UInt16 talkerStreamIndex, UInt16 avbInterfaceIndex)
+            : base(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerStreamIndex, avbInterfaceIndex)
+        {
+        }
+
         public override IEnumerable<MessageCenterLog> FindLogsToClear(List<MessageCenterLog> list)
         {
             return MessageCenterLogWithConnectionClear<T>

@@ -10,6 +10,19 @@ public abstract partial class MessageCenterLogWithController : MessageCenterLog
 
 	private static nint[] _stateTable;
 
+	protected MessageCenterLogWithController(AvdeccController controller, int index)
+	{
+		_controller = controller;
+		_index = index;
+	}
+
+	public AvdeccController Controller => _controller;
+
+	/// <summary>
+	/// The number of controllers when the entry was built.
+	/// </summary>
+	public int Index => _index;
+
 
 	/// <summary>
 	/// Returns the controller the entry was created for.

@@ -7,6 +7,11 @@ public partial class PacketsStoppedArrivingSetLog : MessageCenterLogWithConnecti
 {
 	private static nint[] _stateTable;
 
+	public PacketsStoppedArrivingSetLog(Datastore.Model.IAvdeccConnection connection, ushort? avbInterfaceIndex)
+		: base(connection, avbInterfaceIndex)
+	{
+	}
+
 	public override bool IsRemembered => false;
 
 	/// <summary>

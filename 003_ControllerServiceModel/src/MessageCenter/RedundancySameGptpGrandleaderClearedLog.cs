@@ -5,6 +5,11 @@ namespace ControllerServiceModel.MessageCenter
 {
     public class RedundancySameGptpGrandleaderClearedLog : MessageCenterLogWithEntity
     {
+        public RedundancySameGptpGrandleaderClearedLog(ulong entityId)
+            : base(entityId)
+        {
+        }
+
         /// <summary>
         /// Clears every grandleader fault entry in the list, whatever entity raised it.
         /// </summary>

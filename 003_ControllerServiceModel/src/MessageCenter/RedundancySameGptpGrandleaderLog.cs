@@ -6,6 +6,11 @@ namespace ControllerServiceModel.MessageCenter
     /// </summary>
     public class RedundancySameGptpGrandleaderLog : MessageCenterLogWithEntity
     {
+        public RedundancySameGptpGrandleaderLog(ulong entityId)
+            : base(entityId)
+        {
+        }
+
         public sealed override bool IsRemembered => true;
     }
 }

@@ -10,6 +10,25 @@ public partial class StreamInputMsrpErrorClearedLog : MessageCenterLogWithConnec
 {
 	private static nint[] _stateTable;
 
+	public StreamInputMsrpErrorClearedLog(ulong listenerEntityId, ushort listenerStreamIndex, ulong talkerEntityId, ushort talkerStreamIndex, ushort avbInterfaceIndex)
+		: base(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerStreamIndex, avbInterfaceIndex)
+	{
+	}
+
+	/// <summary>
+	/// The clear entry for the MSRP error remembered on this listener stream, or null when there is
+	/// none (or no list).
+	/// </summary>
+	public static StreamInputMsrpErrorClearedLog Init(System.Collections.Generic.IEnumerable<MessageCenterLog> list, ulong listenerEntityId, ushort listenerStreamIndex)
+	{
+		if (list == null)
+			return null;
+		var setLog = FindLogsMatchingListener(list, listenerEntityId, new System.Collections.Generic.List<ushort> { listenerStreamIndex }).FirstOrDefault();
+		if (setLog == null)
+			return null;
+		return new StreamInputMsrpErrorClearedLog(listenerEntityId, listenerStreamIndex, setLog.TalkerEntityId, setLog.TalkerStreamIndex, setLog.AvbInterfaceIndex);
+	}
+
 
 	/// <summary>
 	/// The listener stream index passed in is used as given, and the talker details come from the

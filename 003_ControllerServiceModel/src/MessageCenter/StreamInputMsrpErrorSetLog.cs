@@ -7,6 +7,11 @@ public partial class StreamInputMsrpErrorSetLog : MessageCenterLogWithConnection
 {
 	private static nint[] _stateTable;
 
+	public StreamInputMsrpErrorSetLog(Datastore.Model.IAvdeccConnection connection, ushort? avbInterfaceIndex)
+		: base(connection, avbInterfaceIndex)
+	{
+	}
+
 	public override bool IsRemembered => true;
 
 	/// <summary>

@@ -12,6 +12,23 @@ public partial class StreamInputNotLockedClearedLog : MessageCenterLogWithStream
 
 	private static nint[] _stateTable;
 
+	public StreamInputNotLockedClearedLog(ulong entityId, ushort streamIndex, string streamKey)
+		: base(entityId, streamIndex)
+	{
+		_detail = streamKey;
+	}
+
+	public string StreamKey => _detail;
+
+	/// <summary>
+	/// Clears the not-locked entries of the same entity and stream key.
+	/// </summary>
+	public override System.Collections.Generic.IEnumerable<MessageCenterLog> FindLogsToClear(System.Collections.Generic.List<MessageCenterLog> list)
+	{
+		int nextState = 0, exitState = 0, finallyState = 0;
+		return ClearStepFilterLogs(ref nextState, ref exitState, ref finallyState, list, this);
+	}
+
 	public override bool IsRemembered => false;
 
 	private static bool MatchStepNoMatch(ref int nextState, ref int exitState, ref int finallyState, ref StreamInputNotLockedSetLog setLog, MessageCenterLog candidate, StreamInputNotLockedClearedLog clearLog)
@@ -84,7 +101,7 @@ public partial class StreamInputNotLockedClearedLog : MessageCenterLogWithStream
 	{
 		// Lazy filter: the predicate runs only when the result is enumerated, so changes to the
 		// list before then are seen.
-		System.Collections.Generic.IEnumerable<MessageCenterLog> matches = System.Linq.Enumerable.Where(logs, clearLog.gw);
+		System.Collections.Generic.IEnumerable<MessageCenterLog> matches = System.Linq.Enumerable.Where(logs, candidate => candidate is StreamInputNotLockedSetLog setLog && setLog.EntityId == clearLog.EntityId && setLog.StreamKey == clearLog.StreamKey);
 		exitState = 0;
 		return matches;
 	}

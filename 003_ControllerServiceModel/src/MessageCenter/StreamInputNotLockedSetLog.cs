@@ -9,6 +9,17 @@ public partial class StreamInputNotLockedSetLog : MessageCenterLogWithStreamInde
 
 	private static nint[] _stateTable;
 
+	public StreamInputNotLockedSetLog(ulong entityId, ushort streamIndex, string streamKey)
+		: base(entityId, streamIndex)
+	{
+		_detail = streamKey;
+	}
+
+	/// <summary>
+	/// Key of the listener stream (entity id and stream index) that could not lock.
+	/// </summary>
+	public string StreamKey => _detail;
+
 	public override bool IsRemembered => true;
 
 	/// <summary>

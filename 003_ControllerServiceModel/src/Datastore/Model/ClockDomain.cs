@@ -1,7 +1,7 @@
 namespace ControllerServiceModel.Datastore.Model;
 
 /// <summary>
-/// The current source id and current source object are set apart; nothing here keeps them in step.
+/// The media clock reference and the selected source are set apart; nothing here keeps them in step.
 /// </summary>
 public class ClockDomain
 {
@@ -10,9 +10,16 @@ public class ClockDomain
     private readonly List<IClockSource> clockSources;
     private IClockSource? currentClockSource;
 
-    public ushort ClockDomainIndex => clockDomainIndex;
+    public ushort Index
+    {
+        get => clockDomainIndex;
+        init => clockDomainIndex = value;
+    }
 
-    public ulong CurrentClockSourceId
+    /// <summary>
+    /// Entity id at the end of the domain's media clock chain.
+    /// </summary>
+    public ulong MediaClockReference
     {
         get => currentClockSourceId;
         set => currentClockSourceId = value;
@@ -27,7 +34,7 @@ public class ClockDomain
         init => clockSources = value;
     }
 
-    public IClockSource? CurrentClockSource
+    public IClockSource? SelectedClockSource
     {
         get => currentClockSource;
         set => currentClockSource = value;

@@ -19,7 +19,7 @@ namespace ControllerServiceModel.Datastore.Model
 		
 		private readonly InterfaceType type;
 		
-		private readonly string alias;
+		private string alias;
 		
 		private string id;
 		
@@ -38,6 +38,15 @@ namespace ControllerServiceModel.Datastore.Model
 			AWDL = 4,
 		}
 		
+		public NetworkInterface(string id, bool isVirtual, string macAddress, InterfaceType type, string description)
+		{
+			this.id = id;
+			this.isVirtual = isVirtual;
+			this.macAddress = macAddress;
+			this.type = type;
+			this.description = description;
+		}
+
 		public string Id
 		{
 			get => id;
@@ -52,7 +61,11 @@ namespace ControllerServiceModel.Datastore.Model
 		
 		public string Description => description;
 		
-		public string Alias => alias;
+		public string Alias
+		{
+			get => alias;
+			set => alias = value;
+		}
 		
 		public bool Enabled
 		{
@@ -73,10 +86,10 @@ namespace ControllerServiceModel.Datastore.Model
 		}
 		
 		/// <summary>
-		/// Strips the colons and parses the rest as hex, so "00:1B:21:0A:0B:0C" gives
-		/// 0x001B210A0B0C. It throws on a null or non-hex address.
+		/// Strips the colons or dashes and parses the rest as hex, so "00:1B:21:0A:0B:0C" and
+		/// "00-1B-21-0A-0B-0C" give 0x001B210A0B0C. It throws on a null or non-hex address.
 		/// </summary>
-		public ulong MACAddress => ulong.Parse(this.macAddress.Replace(":", string.Empty), NumberStyles.HexNumber);
+		public ulong MACAddress => ulong.Parse(this.macAddress.Replace(":", string.Empty).Replace("-", string.Empty), NumberStyles.HexNumber);
 		
 		public override bool Equals(object obj)
 		{
