@@ -1319,6 +1319,162 @@ namespace ControllerServiceModel
         }
 	#endregion
 
+	#region Drivers
+	/// <summary>
+	/// The preview of the entity and the configuration that resets it: no connections, one channel
+	/// per cluster mapped in order, default names, internal clock, presentation time 2 ms, formats
+	/// at the preview's sampling rate. appliedCallback runs once the configuration is applied.
+	/// </summary>
+	public static PreloadedEntityData GetResetPreloadEntityData(IAvdeccEntity entity, ResetPreloadEntityDataOptions options,
+		IAudioClusterDataStore audioClusterDataStore, Action appliedCallback)
+	{
+		int nextState = 0, exitKind = 0, leaveTarget = 0;
+		KeyValuePair<ushort, IConfiguration> selectedConfiguration = default;
+		PreloadEntityPreview preview = null;
+		IEntityConfiguration resetConfiguration = null;
+		return CreateResetPreloadedEntityData(ref nextState, ref exitKind, ref leaveTarget, ref selectedConfiguration, ref preview,
+			ref resetConfiguration, entity, options, audioClusterDataStore, appliedCallback);
+	}
+
+	private static EntityConfiguration GetResetEntityConfiguration(IAvdeccEntity entity, ResetPreloadEntityDataOptions options,
+		uint samplingRate, IAudioClusterDataStore audioClusterDataStore)
+	{
+		int nextState = 0, exitKind = 0, leaveTarget = 0;
+		TalkerConfiguration talkerConfiguration = null;
+		EntityConfiguration configuration = null;
+		System.Runtime.CompilerServices.DefaultInterpolatedStringHandler interpolatedName = default;
+		object boxedValue = null;
+		KeyValuePair<ushort, IAvbInterface> avbInterface = default;
+		// A listener (state 3) gets a listener and, when it is a talker too, a talker part; any
+		// other entity (state 2) only the talker part.
+		CheckEntityIsListener(ref nextState, ref exitKind, ref leaveTarget, ref talkerConfiguration, ref configuration,
+			ref interpolatedName, ref boxedValue, ref avbInterface, entity, samplingRate, audioClusterDataStore, options);
+		if (nextState == 3)
+			CreateListenerTalkerEntityConfiguration(ref nextState, ref exitKind, ref leaveTarget, ref talkerConfiguration, ref configuration,
+				ref interpolatedName, ref boxedValue, ref avbInterface, entity, samplingRate, audioClusterDataStore, options);
+		else
+			CreateTalkerOnlyEntityConfiguration(ref nextState, ref exitKind, ref leaveTarget, ref talkerConfiguration, ref configuration,
+				ref interpolatedName, ref boxedValue, ref avbInterface, entity, samplingRate, audioClusterDataStore, options);
+		// State 4: the entity supports device systems, so it leaves its system.
+		if (nextState == 4)
+			ResetDeviceSystemId(ref nextState, ref exitKind, ref leaveTarget, ref talkerConfiguration, ref configuration,
+				ref interpolatedName, ref boxedValue, ref avbInterface, entity, samplingRate, audioClusterDataStore, options);
+		return ReturnEntityConfiguration(ref nextState, ref exitKind, ref leaveTarget, ref talkerConfiguration, ref configuration,
+			ref interpolatedName, ref boxedValue, ref avbInterface, entity, samplingRate, audioClusterDataStore, options);
+	}
+
+	/// <summary>
+	/// Maps the channels of the audio input streams on AVB interface 0 to the input clusters, one
+	/// cluster a channel, in order, until the clusters run out.
+	/// </summary>
+	private static ListenerConfiguration GetResetListenerConfiguration(IAvdeccEntity entity, uint samplingRate,
+		IAudioClusterDataStore audioClusterDataStore)
+	{
+		int nextState = 0, exitKind = 0, leaveTarget = 0;
+		ListenerClosure closure = null;
+		List<ChannelMapping> channelMappings = null;
+		ushort clusterIndex = 0, entryStreamIndex = 0, streamIndex = 0, channelIndex = 0;
+		bool clustersExhausted = false;
+		Dictionary<ushort, uint>.Enumerator channelEnumerator = default;
+		KeyValuePair<ushort, uint> currentEntry = default;
+		uint entryChannelCount = 0, channelCount = 0;
+		AudioClusterDynamic cluster = null;
+		PrepareListenerStreams(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelMappings, ref clusterIndex,
+			ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount, ref streamIndex,
+			ref channelCount, ref channelIndex, ref cluster, entity, samplingRate, audioClusterDataStore);
+		try
+		{
+			clustersExhausted = clusterIndex >= entity.InputAudioClusters.Count;
+			while (!clustersExhausted && channelEnumerator.MoveNext())
+			{
+				ReadListenerChannelEntry(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelMappings, ref clusterIndex,
+					ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount, ref streamIndex,
+					ref channelCount, ref channelIndex, ref cluster, entity, samplingRate, audioClusterDataStore);
+				for (; channelIndex < channelCount && !clustersExhausted; channelIndex++)
+				{
+					GetListenerAudioCluster(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelMappings, ref clusterIndex,
+						ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount, ref streamIndex,
+						ref channelCount, ref channelIndex, ref cluster, entity, samplingRate, audioClusterDataStore);
+					if (cluster is null)
+						continue;
+					AddListenerChannelMapping(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelMappings, ref clusterIndex,
+						ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount, ref streamIndex,
+						ref channelCount, ref channelIndex, ref cluster, entity, samplingRate, audioClusterDataStore);
+				}
+			}
+		}
+		finally
+		{
+			DisposeListenerChannelEnumerator(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelMappings, ref clusterIndex,
+				ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount, ref streamIndex,
+				ref channelCount, ref channelIndex, ref cluster, entity, samplingRate, audioClusterDataStore);
+		}
+		return CreateListenerConfiguration(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelMappings, ref clusterIndex,
+			ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount, ref streamIndex,
+			ref channelCount, ref channelIndex, ref cluster, entity, samplingRate, audioClusterDataStore);
+	}
+
+	/// <summary>
+	/// Output streams get the format matching the sampling rate; with dynamic output mapping the
+	/// channels of the audio streams on AVB interface 0 are mapped to the output clusters, one
+	/// cluster a channel, in order, until the clusters run out.
+	/// </summary>
+	private static TalkerConfiguration GetResetTalkerConfiguration(IAvdeccEntity entity, uint samplingRate,
+		IAudioClusterDataStore audioClusterDataStore)
+	{
+		int nextState = 0, exitKind = 0, leaveTarget = 0;
+		TalkerClosure closure = null;
+		Dictionary<ushort, uint> channelCounts = null;
+		List<ChannelMapping> channelMappings = null;
+		ushort clusterIndex = 0, entryStreamIndex = 0, streamIndex = 0, channelIndex = 0;
+		bool clustersExhausted = false;
+		Dictionary<ushort, uint>.Enumerator channelEnumerator = default;
+		KeyValuePair<ushort, uint> currentEntry = default;
+		uint entryChannelCount = 0, channelCount = 0;
+		AudioClusterDynamic cluster = null;
+		PrepareTalkerStreams(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+			ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+			ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+		// State 10: dynamic output mapping is supported; otherwise (23) no mapping is made.
+		if (nextState == 10)
+		{
+			StartTalkerChannelEnumeration(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+				ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+				ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+			try
+			{
+				clustersExhausted = clusterIndex >= entity.OutputAudioClusters.Count;
+				while (!clustersExhausted && channelEnumerator.MoveNext())
+				{
+					ReadTalkerChannelEntry(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+						ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+						ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+					for (; channelIndex < channelCount && !clustersExhausted; channelIndex++)
+					{
+						GetTalkerAudioCluster(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+							ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+							ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+						if (cluster is null)
+							continue;
+						AddTalkerChannelMapping(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+							ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+							ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+					}
+				}
+			}
+			finally
+			{
+				DisposeTalkerChannelEnumerator(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+					ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+					ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+			}
+		}
+		return CreateTalkerConfiguration(ref nextState, ref exitKind, ref leaveTarget, null, ref closure, ref channelCounts, ref channelMappings,
+			ref clusterIndex, ref clustersExhausted, ref channelEnumerator, ref currentEntry, ref entryStreamIndex, ref entryChannelCount,
+			ref streamIndex, ref channelCount, ref channelIndex, ref cluster, samplingRate, entity, audioClusterDataStore);
+	}
+	#endregion
+
 	/// <summary>
 	/// Shared state for the talker lambdas. The format dictionary is stored here so the channel
 	/// count lambda reads the same chosen formats.

@@ -11,8 +11,7 @@ namespace ControllerServiceModel;
 public record ResetPreloadEntityDataOptions
 {
     /// <summary>
-    /// If true, also resets the level meter peak data for all level meters. Otherwise the
-    /// level meter peak data is not changed.
+    /// If true, also resets the entity's name. Otherwise the name is not changed.
     /// </summary>
-    public bool ResetLevelPeaks { get; init; } = false;
+    public bool ResetEntityName { get; init; } = false;
 }

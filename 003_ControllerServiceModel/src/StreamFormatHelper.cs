@@ -138,7 +138,7 @@ namespace ControllerServiceModel
             return result;
         }
 
-        public static ulong GetDefaultFormat(uint channelsNo, uint? samplingRate, ICollection<ulong> formats)
+        public static ulong FindStreamFormatMatchingChannels(ICollection<ulong> formats, uint channelsNo, uint? samplingRate)
         {
             if (formats.Any(IsCRFFormat))
             {
@@ -166,7 +166,7 @@ namespace ControllerServiceModel
             return result;
         }
 
-        public static ulong GetFormatForSamplingRate(uint samplingRate, ulong currentFormat, ICollection<ulong> formats)
+        public static ulong FindStreamFormatMatchingSampleRate(ICollection<ulong> formats, uint samplingRate, ulong currentFormat)
         {
             if (formats.Any(IsCRFFormat))
             {

@@ -51,22 +51,22 @@ namespace ControllerServiceModel.Datastore
     }
 
     /// <summary>
-    /// Reports a controller-level failure. The error code is passed through as-is, and zero is not
-    /// treated specially here.
+    /// A remote controller was added or removed; ControllersCount is the number of controllers
+    /// after the change.
     /// </summary>
     public class AvdeccControllerEventArgs : EventArgs
     {
         private readonly AvdeccController avdeccController;
-        private readonly int errorCode;
+        private readonly int controllersCount;
 
-        public AvdeccControllerEventArgs(AvdeccController avdeccController, int errorCode)
+        public AvdeccControllerEventArgs(AvdeccController avdeccController, int controllersCount)
         {
             this.avdeccController = avdeccController;
-            this.errorCode = errorCode;
+            this.controllersCount = controllersCount;
         }
 
         public AvdeccController Controller => avdeccController;
 
-        public int ErrorCode => errorCode;
+        public int ControllersCount => controllersCount;
     }
 }

@@ -17,6 +17,12 @@ namespace ControllerServiceModel.Datastore.Model
         private ITalkerConfiguration _talkerCapabilities;
         private IListenerConfiguration _listenerCapabilities;
 
+        public EntityConfiguration(IListenerConfiguration? listenerConfiguration, ITalkerConfiguration? talkerConfiguration)
+        {
+            _listenerCapabilities = listenerConfiguration;
+            _talkerCapabilities = talkerConfiguration;
+        }
+
         public string EntityName
         {
             get => _localizedStringId;

@@ -12,7 +12,7 @@ namespace ControllerServiceModel.Datastore.Model
 		/// </summary>
 		ICollection<IAvdeccConnection> Connections { get; }
 		ICollection<ChannelMapping> ChannelMappings { get; }
-		Dictionary<ushort, string> StreamNames { get; init; }
+		Dictionary<ushort, string> StreamNames { get; set; }
 
 		/// <summary>
 		/// The initial format set from the device (DUT)

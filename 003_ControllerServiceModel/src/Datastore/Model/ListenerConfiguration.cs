@@ -2,11 +2,17 @@ namespace ControllerServiceModel.Datastore.Model
 {
     public class ListenerConfiguration : IListenerConfiguration
     {
+        public ListenerConfiguration(ICollection<IAvdeccConnection> connections, ICollection<ChannelMapping> channelMappings)
+        {
+            Connections = connections;
+            ChannelMappings = channelMappings;
+        }
+
         public ICollection<IAvdeccConnection> Connections { get; init; }
 
         public ICollection<ChannelMapping> ChannelMappings { get; init; }
 
-        public Dictionary<ushort, string> StreamNames { get; init; }
+        public Dictionary<ushort, string> StreamNames { get; set; }
 
         public Dictionary<ushort, ulong> DisconnectedStreamFormats { get; set; }
 

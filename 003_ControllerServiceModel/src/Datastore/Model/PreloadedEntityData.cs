@@ -10,17 +10,17 @@ namespace ControllerServiceModel.Datastore.Model
 		/// <summary>
 		/// The callback is stored as given and may be null.
 		/// </summary>
-		public PreloadedEntityData(IPreloadEntityPreview preview, IEntityConfiguration configuration, Action callback)
+		public PreloadedEntityData(IPreloadEntityPreview preview, IEntityConfiguration configuration = null, Action callback = null)
 		{
 			Preview = preview;
-			Configuration = configuration;
-			Callback = callback;
+			EntityConfiguration = configuration;
+			EntityConfigurationAppliedCallback = callback;
 		}
 		
 		public IPreloadEntityPreview Preview { get; }
 		
-		public IEntityConfiguration Configuration { get; init; }
+		public IEntityConfiguration EntityConfiguration { get; set; }
 		
-		public Action Callback { get; init; }
+		public Action EntityConfigurationAppliedCallback { get; set; }
 	}
 }
