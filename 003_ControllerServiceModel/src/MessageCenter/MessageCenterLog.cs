@@ -24,6 +24,12 @@ namespace ControllerServiceModel.MessageCenter
             _timestamp = DateTimeOffset.Now;
         }
 
+        protected MessageCenterLog(string text)
+            : this()
+        {
+            _text = text;
+        }
+
         /// <summary>
         /// Identifies the entry, so a later entry can name it in ClearedMessageIds.
         /// </summary>
@@ -50,6 +56,7 @@ namespace ControllerServiceModel.MessageCenter
         public string Details => _text;
 
         protected MessageCenterLogWithText(string details)
+            : base(details)
         {
             _text = details;
         }

@@ -21,7 +21,7 @@ public abstract partial class MessageCenterLogWithController : MessageCenterLog
 	/// <summary>
 	/// The number of controllers when the entry was built.
 	/// </summary>
-	public int Index => _index;
+	public int ControllersCount => _index;
 
 
 	/// <summary>

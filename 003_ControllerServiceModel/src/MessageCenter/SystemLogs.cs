@@ -28,4 +28,12 @@ namespace ControllerServiceModel.MessageCenter
     {
         public override bool IsRemembered => false;
     }
+
+    /// <summary>
+    /// A message about the network interfaces of the controller.
+    /// </summary>
+    public class NetworkInterfaceLog(string text) : MessageCenterLogWithText(text)
+    {
+        public override bool IsRemembered => false;
+    }
 }

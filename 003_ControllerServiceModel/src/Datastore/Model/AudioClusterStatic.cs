@@ -7,6 +7,11 @@ public class AudioClusterStatic: AudioCluster
 {
     private string indexWarningShown;
 
+    public AudioClusterStatic(uint globalIndex, ushort avbIndex, ushort streamPortIndex, string name)
+        : base(globalIndex, avbIndex, streamPortIndex, name)
+    {
+    }
+
     public string IndexWarningShown
     {
         get => indexWarningShown;

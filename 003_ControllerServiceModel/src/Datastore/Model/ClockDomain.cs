@@ -10,6 +10,33 @@ public class ClockDomain
     private readonly List<IClockSource> clockSources;
     private IClockSource? currentClockSource;
 
+    public ClockDomain(ushort clockDomainIndex, IAvdeccEntity device)
+    {
+        this.clockDomainIndex = clockDomainIndex;
+        Device = device;
+    }
+
+    /// <summary>
+    /// The entity the domain belongs to.
+    /// </summary>
+    public IAvdeccEntity Device { get; }
+
+    /// <summary>
+    /// Whether the domain has been marked as the entity's active clock domain.
+    /// </summary>
+    public bool IsItselfActiveClockDomain { get; private set; }
+
+    /// <summary>
+    /// Marks the domain as the entity's active clock domain; true when that changed the mark.
+    /// </summary>
+    public bool SetIsItselfActiveClockDomain()
+    {
+        if (IsItselfActiveClockDomain)
+            return false;
+        IsItselfActiveClockDomain = true;
+        return true;
+    }
+
     public ushort Index
     {
         get => clockDomainIndex;
