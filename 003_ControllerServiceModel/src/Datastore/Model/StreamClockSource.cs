@@ -7,6 +7,12 @@ public class StreamClockSource : ClockSource
 {
     private readonly ushort streamIndex;
 
+    public StreamClockSource(ushort index, string name, ushort streamIndex)
+        : base(index, name)
+    {
+        this.streamIndex = streamIndex;
+    }
+
     public ushort StreamIndex => streamIndex;
 
     public override bool IsStreamSource => true;
