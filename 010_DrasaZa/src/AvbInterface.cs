@@ -14,6 +14,70 @@ namespace DrasaZa
         private readonly Boolean _isNested;
         private readonly UInt64 ourClockIdentity;
         private UInt64 _gptpGrandMaster;
+        private UInt32 _propagationDelay;
+        private Boolean _isLinkUp = true;
+
+        public AvbInterface(UInt64 ethernetAddress, UInt64 clockIdentity, UInt64 gptpGrandMaster, UInt32 interfaceType, Boolean isNested, la.avdecc.entity.model.AsPath? asPath, UInt32 propagationDelay)
+        {
+            this.ethernetAddress = ethernetAddress;
+            ourClockIdentity = clockIdentity;
+            _isNested = isNested;
+            SetInterfaceType(this, interfaceType);
+            SetGptpGrandMaster(this, gptpGrandMaster);
+            SetGptpGrandLeader(this, gptpGrandMaster);
+            UpdateAsPath(this, asPath!);
+            _propagationDelay = propagationDelay;
+        }
+
+        public AvbInterface(IAvbInterface other)
+        {
+            ethernetAddress = other.MacAddress;
+            ourClockIdentity = other.ClockIdentity;
+            GPTPGrandLeader = other.GPTPGrandLeader;
+            _gptpGrandMaster = other.GPTPGrandLeader;
+            _asPath = new List<UInt64>(other.AsPath);
+            _propagationDelay = other.PropagationDeley;
+            if (other is AvbInterface avbInterface)
+            {
+                _interfaceType = GetInterfaceType(avbInterface);
+                _isNested = GetIsNested(avbInterface);
+                _isLinkUp = avbInterface._isLinkUp;
+            }
+        }
+
+        public UInt64 MacAddress => GetEthernetAddress(this);
+
+        public List<UInt64> AsPath
+        {
+            get => GetAsPath(this) ?? new List<UInt64>();
+            set => SetAsPath(this, value);
+        }
+
+        public UInt32 PropagationDeley
+        {
+            get => _propagationDelay;
+            set => _propagationDelay = value;
+        }
+
+        public UInt64 ClockIdentity => GetClockIdentity(this);
+
+        public UInt64 GPTPGrandLeader { get; set; }
+
+        /// <summary>The grand leader seen on the interface differs from the one its path starts with.</summary>
+        public Boolean IncorrectGPTPInformation => GetAsPath(this) is { Count: > 0 } path && path[0] != GPTPGrandLeader && path[0] != ClockIdentity;
+
+        public Boolean IsLinkUp => _isLinkUp;
+
+        /// <summary>Sets the link state; tells whether it changed.</summary>
+        public Boolean SetIsLinkUp(Boolean isLinkUp)
+        {
+            if (_isLinkUp == isLinkUp)
+                return false;
+            _isLinkUp = isLinkUp;
+            return true;
+        }
+
+        public void AppendGM(UInt64 newGM) => PrependGptpGrandMaster(this, newGM);
         /// <summary>
         /// Rebuilds the path from scratch, dropping zero identifiers and consecutive repeats, so
         /// [5, 5, 0, 7] becomes [5, 7].

@@ -10,10 +10,7 @@ using la.avdecc.controller.model;
 using la.avdecc.entity;
 using la.avdecc;
 using ControllerServiceModel.Datastore.Model;
-using ControllerServiceModel.Service.Extensions;
-using ControllerServiceModel.ServiceWorker.Extensions;
 using ControllerServiceModel;
-using LaExtensions;
 
 namespace DrasaZa
 {

@@ -1,6 +1,5 @@
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore.Model;
-using Extensions;
 using la.avdecc;
 using la.avdecc.controller;
 using la.avdecc.controller.model;
@@ -10,7 +9,6 @@ using NLog;
 using System.Collections.Generic;
 using System.Runtime.InteropServices.ComTypes;
 using System.Runtime.InteropServices.JavaScript;
-using static ControllerServiceModel.SentryHelper;
 
 namespace DrasaZa
 {

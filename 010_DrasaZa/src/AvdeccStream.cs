@@ -17,6 +17,29 @@ namespace DrasaZa
         private readonly UInt16 maxTransitTime;
         private readonly String name;
         private Boolean bIdentifyControlAvailable;
+        private readonly UInt16 index;
+
+        public AvdeccStream(UInt16 index, String name, ICollection<UInt64> formats, ICollection<UInt16> redundantStreamIndexes, UInt16 interfaceIndex, Boolean signalingSupported)
+        {
+            this.index = index;
+            this.name = name;
+            this.formats = ExpandFormats(formats);
+            this.listenerStreamSinks = redundantStreamIndexes;
+            this.interfaceIndex = interfaceIndex;
+            this.bIdentifyControlAvailable = signalingSupported;
+        }
+
+        public String DefaultName => GetName(this);
+
+        public UInt16 Index => index;
+
+        public ICollection<UInt16> RedundantStreamIndexes => GetListenerStreamSinks(this);
+
+        public ICollection<UInt64> Formats => GetFormats(this);
+
+        public UInt16 AvbInterfaceIndex => GetInterfaceIndex(this);
+
+        public Boolean SignalingSupported => GetIdentifyControlAvailable(this);
 
 
         /// <summary>

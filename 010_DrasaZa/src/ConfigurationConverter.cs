@@ -245,7 +245,7 @@ namespace DrasaZa
 
             if (EntityConfigurationHandler.systemUniqueInfo != null)
             {
-                entityConfiguration.DeviceSystemId = new DeviceSystemId(true, EntityConfigurationHandler.systemUniqueInfo.first.getValue(), EntityConfigurationHandler.systemUniqueInfo.second.str());
+                entityConfiguration.DeviceSystemId = new ControllerService.Datastore.Model.DeviceSystemId(true, EntityConfigurationHandler.systemUniqueInfo.first.getValue(), EntityConfigurationHandler.systemUniqueInfo.second.str());
             }
 
             foreach (var (clusterNamesKey, clusterNamesValue) in EntityConfigurationHandler.clusterNames)
