@@ -20,6 +20,11 @@ public class AvdeccController
 
     public string? Group { get; init; }
 
+    /// <summary>
+    /// The entities that this remote controller holds (filled by the entities data store).
+    /// </summary>
+    public List<IAvdeccEntity> Entities { get; } = new();
+
     public string IpAddress
     {
         get => ipAddress;
