@@ -21,6 +21,27 @@ public partial struct PreloadEntityInputStreamInfo
     private static nint[] methodHandles;
 
     /// <summary>
+    /// The stream format the entity had when it was saved.
+    /// </summary>
+    public ulong CurrentFormat
+    {
+        get => streamId;
+        set => streamId = value;
+    }
+
+    public HashSet<ushort> RedundantStreamIndexes
+    {
+        get => connectedIndices;
+        set => connectedIndices = value;
+    }
+
+    public ushort AvbInterfaceIndex
+    {
+        get => streamIndex;
+        set => streamIndex = value;
+    }
+
+    /// <summary>
     /// The target is passed by ref so setters write into the caller's storage rather than a
     /// temporary copy. Removing ref would silently drop every write.
     /// </summary>

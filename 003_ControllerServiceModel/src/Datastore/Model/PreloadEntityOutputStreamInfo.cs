@@ -21,6 +21,27 @@ public partial struct PreloadEntityOutputStreamInfo
     private static nint[] methodHandles;
 
     /// <summary>
+    /// The stream format the entity had when it was saved.
+    /// </summary>
+    public ulong CurrentFormat
+    {
+        get => streamId;
+        set => streamId = value;
+    }
+
+    public HashSet<ushort> RedundantStreamIndexes
+    {
+        get => connectedIndices;
+        set => connectedIndices = value;
+    }
+
+    public ushort AvbInterfaceIndex
+    {
+        get => streamIndex;
+        set => streamIndex = value;
+    }
+
+    /// <summary>
     /// The ref target lets the write land in the caller's variable. A by-value parameter would
     /// change only a local copy.
     /// </summary>

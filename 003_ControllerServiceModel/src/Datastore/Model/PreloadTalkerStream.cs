@@ -10,6 +10,21 @@ public partial struct PreloadTalkerStream
 
     private ushort streamIndex;
 
+    /// <summary>
+    /// The talker entity and its stream that a saved listener stream is connected to.
+    /// </summary>
+    public ulong EntityId
+    {
+        get => streamId;
+        set => streamId = value;
+    }
+
+    public ushort StreamIndex
+    {
+        get => streamIndex;
+        set => streamIndex = value;
+    }
+
     private static nint[] methodHandles;
 
     /// <summary>
