@@ -3,11 +3,16 @@ using ControllerServiceModel.Datastore.Model;
 namespace ControllerServiceModel
 {
     /// <summary>
-    /// Fields are never assigned here, so both properties hold defaults unless set elsewhere in the
-    /// class.
+    /// How a load of virtual entities from a file ended, with the file's name.
     /// </summary>
     public class VirtualEntityLoadResult
     {
+        public VirtualEntityLoadResult(AnsFileReadError ansFileReadError, string ansFileName)
+        {
+            _ansFileReadError = ansFileReadError;
+            _ansFileName = ansFileName;
+        }
+
         readonly AnsFileReadError _ansFileReadError;
         readonly string _ansFileName;
         public string AnsFileName

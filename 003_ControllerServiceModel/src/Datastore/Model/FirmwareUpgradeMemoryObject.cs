@@ -1,7 +1,8 @@
 namespace ControllerServiceModel.Datastore.Model
 {
     /// <summary>
-    /// All fields are readonly and never set here, so every value reads zero.
+    /// The MEMORY_OBJECT descriptor that takes a firmware image, where the image starts and how
+    /// long it may be.
     /// </summary>
     public class FirmwareUpgradeMemoryObject
     {
@@ -9,12 +10,19 @@ namespace ControllerServiceModel.Datastore.Model
         private readonly ulong _offsetFromOriginalImageFromWhereDataIsDonwloadOrReadFrom;
         private readonly ulong _lengthOfDataWrittenOrRead;
 
-        public ushort BrandingExtensionId => _brandingExtensionIdForDataDownLoadedOrRead;
+        public FirmwareUpgradeMemoryObject(ushort descriptorIndex, ulong startAddress, ulong length)
+        {
+            _brandingExtensionIdForDataDownLoadedOrRead = descriptorIndex;
+            _offsetFromOriginalImageFromWhereDataIsDonwloadOrReadFrom = startAddress;
+            _lengthOfDataWrittenOrRead = length;
+        }
+
+        public ushort DescriptorIndex => _brandingExtensionIdForDataDownLoadedOrRead;
 
         /// <summary>
-        /// Offset plus Length in ulong can wrap if both are large.
+        /// StartAddress plus Length in ulong can wrap if both are large.
         /// </summary>
-        public ulong Offset => _offsetFromOriginalImageFromWhereDataIsDonwloadOrReadFrom;
+        public ulong StartAddress => _offsetFromOriginalImageFromWhereDataIsDonwloadOrReadFrom;
 
         public ulong Length => _lengthOfDataWrittenOrRead;
     }
