@@ -8,5 +8,13 @@ namespace ControllerServiceModel
     [Serializable]
     public class StreamNotFoundException : Exception
     {
+        public StreamNotFoundException()
+        {
+        }
+
+        public StreamNotFoundException(string message)
+            : base(message)
+        {
+        }
     }
 }
