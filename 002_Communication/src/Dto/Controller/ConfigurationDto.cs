@@ -10,8 +10,14 @@ public partial record ConfigurationDto
     /// Participates in equality, hashing and deconstruction together with isSelected, in that
     /// order.
     /// </summary>
-    private string name;
-    private bool isSelected;
+    public string name { get; set; }
+    public bool isSelected { get; set; }
+
+    public ConfigurationDto(string name, bool isSelected)
+    {
+        this.name = name;
+        this.isSelected = isSelected;
+    }
     /// <summary>
     /// Static per-type table, separate from the one in each of the other records.
     /// </summary>
@@ -304,5 +310,4 @@ public partial record ConfigurationDto
         state = 0;
     }
 
-    static ConfigurationDto() => SafeTypeNameParserHandleIsLcid();
 }

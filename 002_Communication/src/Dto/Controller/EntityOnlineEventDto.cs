@@ -1,5 +1,4 @@
 using System.Collections.Immutable;
-using Communication.Controller;
 
 namespace Communication.Dto.Controller;
 

@@ -12,6 +12,9 @@ public partial record PreloadConnectionDto
 	
 	private uint talkerStreamIndexValue;
 
+	public ulong talkerEntityId { get => talkerEntityIdValue; init => talkerEntityIdValue = value; }
+	public uint talkerStreamIndex { get => talkerStreamIndexValue; init => talkerStreamIndexValue = value; }
+
 	private static nint[] stateTable;
 
 	private static uint GetTalkerStreamIndex(ref int nextState, ref int status, ref int reserved, PreloadConnectionDto dto) { uint value = dto.talkerStreamIndexValue; status = 0; return value; }
@@ -101,5 +104,4 @@ public partial record PreloadConnectionDto
 	private static bool ReturnFalseSecond(ref int nextState, ref int status, ref int reserved, PreloadConnectionDto left, PreloadConnectionDto right) { bool result = false; status = 0; return result; }
 	private static bool ReturnTrueSecond(ref int nextState, ref int status, ref int reserved, PreloadConnectionDto left, PreloadConnectionDto right) { bool result = true; status = 0; return result; }
 
-	static PreloadConnectionDto() => EpsilonWindowsPrincipal();
 }

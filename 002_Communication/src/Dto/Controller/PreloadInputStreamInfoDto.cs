@@ -19,6 +19,10 @@ public partial record PreloadInputStreamInfoDto
 	/// </summary>
 	private System.Collections.Generic.HashSet<uint> redundantIndexesValue;
 
+	public ulong CurrentFormat { get => currentFormatValue; init => currentFormatValue = value; }
+	public uint AvbInterfaceIndex { get => avbInterfaceIndexValue; init => avbInterfaceIndexValue = value; }
+	public System.Collections.Generic.HashSet<uint> RedundantIndexes { get => redundantIndexesValue; init => redundantIndexesValue = value; }
+
 	private static nint[] stateTable;
 
 	/// <summary>
@@ -121,5 +125,4 @@ public partial record PreloadInputStreamInfoDto
 	private static void SetAvbInterfaceIndex(ref int nextState, ref int status, ref int reserved, PreloadInputStreamInfoDto dto, uint value) { dto.avbInterfaceIndexValue = value; status = 0; }
 	private static bool ReturnFalseSecond(ref int nextState, ref int status, ref int reserved, PreloadInputStreamInfoDto left, PreloadInputStreamInfoDto right) { bool result = false; status = 0; return result; }
 
-	static PreloadInputStreamInfoDto() => StaticIndexRangePartitionForIListDidNotExist();
 }

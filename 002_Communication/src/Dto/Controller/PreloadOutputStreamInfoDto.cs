@@ -19,6 +19,10 @@ public partial record PreloadOutputStreamInfoDto
 	/// </summary>
 	private System.Collections.Generic.HashSet<uint> redundantIndexesValue;
 
+	public ulong CurrentFormat { get => currentFormatValue; init => currentFormatValue = value; }
+	public uint AvbInterfaceIndex { get => avbInterfaceIndexValue; init => avbInterfaceIndexValue = value; }
+	public System.Collections.Generic.HashSet<uint> RedundantIndexes { get => redundantIndexesValue; init => redundantIndexesValue = value; }
+
 	private static nint[] stateTable;
 
 	private static PreloadOutputStreamInfoDto CreateCopy(ref int nextState, ref int status, ref int reserved, PreloadOutputStreamInfoDto dto) { PreloadOutputStreamInfoDto copy = new PreloadOutputStreamInfoDto(dto); status = 0; return copy; }
@@ -116,5 +120,4 @@ public partial record PreloadOutputStreamInfoDto
 	private static string AppendClosingBrace(ref int nextState, ref int status, ref int reserved, ref System.Text.StringBuilder builder, ref object context, PreloadOutputStreamInfoDto dto) { builder.Append('}'); string text = builder.ToString(); status = 0; return text; }
 	private static uint GetAvbInterfaceIndex(ref int nextState, ref int status, ref int reserved, PreloadOutputStreamInfoDto dto) { uint value = dto.avbInterfaceIndexValue; status = 0; return value; }
 
-	static PreloadOutputStreamInfoDto() => ProcessorArchitectureINTELGetFieldSigHelper();
 }

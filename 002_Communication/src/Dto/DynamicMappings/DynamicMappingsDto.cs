@@ -13,6 +13,10 @@ public readonly partial record struct DynamicMappingsDto
     private readonly uint streamIndex;
     private readonly uint streamChannel;
     private readonly uint clusterIndex;
+
+    public uint StreamIndex => streamIndex;
+    public uint StreamChannel => streamChannel;
+    public uint ClusterIndex => clusterIndex;
     /// <summary>
     /// Static per-type table for this struct.
     /// </summary>
@@ -22,7 +26,7 @@ public readonly partial record struct DynamicMappingsDto
     /// Every setter goes through this constructor. The struct is readonly, so a change replaces the
     /// whole value.
     /// </summary>
-    private DynamicMappingsDto(uint streamIndex, uint streamChannel, uint clusterIndex)
+    public DynamicMappingsDto(uint streamIndex, uint streamChannel, uint clusterIndex)
     {
         this.streamIndex = streamIndex;
         this.streamChannel = streamChannel;
@@ -245,5 +249,4 @@ public readonly partial record struct DynamicMappingsDto
         return result;
     }
 
-    static DynamicMappingsDto() => OffsetEncoderExceptionFallback();
 }

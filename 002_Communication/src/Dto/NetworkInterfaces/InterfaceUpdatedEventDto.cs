@@ -10,17 +10,28 @@ public partial record InterfaceUpdatedEventDto
     /// The order of these fields is the order used by equality, hashing and deconstruction.
     /// Reordering them changes the hash values.
     /// </summary>
-    private string interfaceId;
-    private string description;
-    private string macAddress;
-    private string alias;
-    private bool isConnected;
-    private bool isEnabled;
+    public string interfaceId { get; set; }
+    public string description { get; set; }
+    public string macAddress { get; set; }
+    public string alias { get; set; }
+    public bool isConnected { get; set; }
+    public bool isEnabled { get; set; }
     /// <summary>
     /// Compared and hashed by list reference, so two different lists with the same addresses are
     /// not equal.
     /// </summary>
-    private List<string>? ipAddresses;
+    public List<string>? ipAddresses { get; set; }
+
+    public InterfaceUpdatedEventDto(string interfaceId, string description, string macAddress, string alias, bool isConnected, bool isEnabled, List<string>? ipAddresses)
+    {
+        this.interfaceId = interfaceId;
+        this.description = description;
+        this.macAddress = macAddress;
+        this.alias = alias;
+        this.isConnected = isConnected;
+        this.isEnabled = isEnabled;
+        this.ipAddresses = ipAddresses;
+    }
     /// <summary>
     /// Static per-type table for this record only.
     /// </summary>
@@ -488,5 +499,4 @@ public partial record InterfaceUpdatedEventDto
         return result;
     }
 
-    static InterfaceUpdatedEventDto() => UnsafeDeserializeMethodResponseCOREDIRECTORYNOTFOUND();
 }

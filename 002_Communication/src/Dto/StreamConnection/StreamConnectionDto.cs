@@ -1,4 +1,3 @@
-using Communication.Dto.Enums;
 namespace Communication.Dto.StreamConnection;
 
 /// <summary>
