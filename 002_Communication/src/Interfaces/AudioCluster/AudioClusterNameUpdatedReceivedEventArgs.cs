@@ -12,6 +12,28 @@ public class AudioClusterNameUpdatedReceivedEventArgs : EventArgs
     private readonly ushort providedIpAddress;
     private readonly string providedClusterName;
 
+    public AudioClusterNameUpdatedReceivedEventArgs(ulong entityId, ushort audioClusterIndex, string name)
+    {
+        EntityId = entityId;
+        AudioClusterIndex = audioClusterIndex;
+        providedClusterName = name;
+    }
+
+    /// <summary>
+    /// Entity whose cluster was renamed
+    /// </summary>
+    public ulong EntityId { get; }
+
+    /// <summary>
+    /// Index of the renamed cluster
+    /// </summary>
+    public ushort AudioClusterIndex { get; }
+
+    /// <summary>
+    /// New cluster name
+    /// </summary>
+    public string Name => providedClusterName;
+
     /// <summary>
     /// Timestamp of last update in milliseconds
     /// </summary>

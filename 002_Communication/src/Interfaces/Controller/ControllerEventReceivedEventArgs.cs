@@ -17,6 +17,27 @@ public class ControllerEventReceivedEventArgs : EventArgs
     private readonly SelectedInterfaceChangedEventDto? providedSelectedInterfaceChanged;
 
     /// <summary>
+    /// Event of an unknown type, with no payload
+    /// </summary>
+    public static ControllerEventReceivedEventArgs Unknown { get; } = new();
+
+    private ControllerEventReceivedEventArgs()
+    {
+    }
+
+    public ControllerEventReceivedEventArgs(OnlineStatusChangedEventDto onlineStatusChanged)
+    {
+        providedControllerEventType = ControllerEventType.OnlineStatusChanged;
+        providedOnlineStatusChanged = onlineStatusChanged;
+    }
+
+    public ControllerEventReceivedEventArgs(SelectedInterfaceChangedEventDto selectedInterfaceChanged)
+    {
+        providedControllerEventType = ControllerEventType.SelectedInterfaceChanged;
+        providedSelectedInterfaceChanged = selectedInterfaceChanged;
+    }
+
+    /// <summary>
     /// Controller event type
     /// </summary>
     public ControllerEventType ProvidedControllerEventType => providedControllerEventType;

@@ -17,6 +17,24 @@ public class EntityDiscoveryEventReceivedEventArgs : EventArgs
     private readonly EntityUpdatedEventDto? providedEntityUpdated;
     private readonly EntityOfflineEventDto? providedEntityOfflineUpdate;
 
+    public EntityDiscoveryEventReceivedEventArgs(EntityOnlineEventDto entityOnline)
+    {
+        providedEntityDiscoveryEventType = EntityDiscoveryEventType.EntityOnline;
+        providedEntityOnlineUpdate = entityOnline;
+    }
+
+    public EntityDiscoveryEventReceivedEventArgs(EntityUpdatedEventDto entityUpdated)
+    {
+        providedEntityDiscoveryEventType = EntityDiscoveryEventType.EntityUpdated;
+        providedEntityUpdated = entityUpdated;
+    }
+
+    public EntityDiscoveryEventReceivedEventArgs(EntityOfflineEventDto entityOffline)
+    {
+        providedEntityDiscoveryEventType = EntityDiscoveryEventType.EntityOffline;
+        providedEntityOfflineUpdate = entityOffline;
+    }
+
     /// <summary>
     /// Discovery event status
     /// </summary>

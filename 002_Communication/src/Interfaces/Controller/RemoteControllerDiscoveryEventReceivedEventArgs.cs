@@ -19,6 +19,28 @@ public class RemoteControllerDiscoveryEventReceivedEventArgs : EventArgs
     private readonly bool providedIsControllerLockedReceived;
     private readonly string providedFirmwareVersion;
 
+    public RemoteControllerDiscoveryEventReceivedEventArgs(ulong id, bool isOnline, string? name)
+    {
+        Id = id;
+        EventType = isOnline ? RemoteControllerDiscoveryEventType.DiscoveredOrUpdated : RemoteControllerDiscoveryEventType.Lost;
+        Name = name;
+    }
+
+    /// <summary>
+    /// Entity id of the remote controller
+    /// </summary>
+    public ulong Id { get; }
+
+    /// <summary>
+    /// Whether the remote controller was discovered or updated, or lost
+    /// </summary>
+    public RemoteControllerDiscoveryEventType EventType { get; }
+
+    /// <summary>
+    /// Name of the remote controller, null when it has none
+    /// </summary>
+    public string? Name { get; }
+
     /// <summary>
     /// Timestamp of event in ms
     /// </summary>

@@ -19,6 +19,17 @@ public class EntityCountersReceivedEventArgs : EventArgs
     /// </summary>
     private readonly ulong providedCountersTimestampUtc;
 
+    public EntityCountersReceivedEventArgs(ulong entityId, Dictionary<EntityCountersType, ulong> counters)
+    {
+        EntityId = entityId;
+        providedCounters = counters;
+    }
+
+    /// <summary>
+    /// Entity of the counters
+    /// </summary>
+    public ulong EntityId { get; }
+
     /// <summary>
     /// List of counters, Key: <see cref="EntityCountersType"/>, Value: <see cref="ulong"/> counter
     /// </summary>

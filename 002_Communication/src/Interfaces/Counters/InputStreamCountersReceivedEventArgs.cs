@@ -20,6 +20,23 @@ public class InputStreamCountersReceivedEventArgs : EventArgs
     /// </summary>
     private readonly ushort providedCountersRefreshRate;
 
+    public InputStreamCountersReceivedEventArgs(ulong entityId, ushort streamIndex, Dictionary<InputStreamCountersType, uint> counters)
+    {
+        EntityId = entityId;
+        StreamIndex = streamIndex;
+        providedCounters = counters;
+    }
+
+    /// <summary>
+    /// Entity of the counters
+    /// </summary>
+    public ulong EntityId { get; }
+
+    /// <summary>
+    /// Input stream of the counters
+    /// </summary>
+    public ushort StreamIndex { get; }
+
     /// <summary>
     /// List of counters, Key: <see cref="InputStreamCountersType"/>, Value: <see cref="uint"/> counter
     /// </summary>

@@ -16,4 +16,15 @@ public class DynamicInputMappingsReceivedEventArgs(IEnumerable<DynamicMappingsDt
     /// </summary>
     public IEnumerable<DynamicMappingsDto> Mappings { get; } = mappings;
     public ulong HashValue { get; } = hashValue;
+
+    public DynamicInputMappingsReceivedEventArgs(ulong targetId, IEnumerable<DynamicMappingsDto> mappings)
+        : this(mappings, default)
+    {
+        TargetId = targetId;
+    }
+
+    /// <summary>
+    /// Entity whose mappings these are
+    /// </summary>
+    public ulong TargetId { get; }
 }

@@ -16,6 +16,17 @@ namespace Communication.Interfaces.DynamicMappings
         private readonly IReadOnlyCollection<DynamicMappingsDto> providedMappings;
         private readonly ulong providedDynamicMappingsLastUpdateTimeStamp;
 
+        public DynamicOutputMappingsReceivedEventArgs(ulong targetId, IReadOnlyCollection<DynamicMappingsDto> mappings)
+        {
+            TargetId = targetId;
+            providedMappings = mappings;
+        }
+
+        /// <summary>
+        /// Entity whose mappings these are
+        /// </summary>
+        public ulong TargetId { get; }
+
         /// <summary>
         /// List of new dynamic mappings
         /// </summary>

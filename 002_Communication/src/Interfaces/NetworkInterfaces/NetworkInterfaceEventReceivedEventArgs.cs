@@ -15,4 +15,31 @@ public class NetworkInterfaceEventReceivedEventArgs : EventArgs
     public InterfaceAddedEventDto? InterfaceAdded { get; private init; }
     public InterfaceUpdatedEventDto? InterfaceUpdated { get; private init; }
     public InterfaceRemovedEventDto? InterfaceRemoved { get; private init; }
+
+    /// <summary>
+    /// Event of an unknown type, with no payload
+    /// </summary>
+    public static NetworkInterfaceEventReceivedEventArgs Unknown { get; } = new();
+
+    private NetworkInterfaceEventReceivedEventArgs()
+    {
+    }
+
+    public NetworkInterfaceEventReceivedEventArgs(InterfaceAddedEventDto interfaceAdded)
+    {
+        EventType = NetworkInterfaceEventType.InterfaceAdded;
+        InterfaceAdded = interfaceAdded;
+    }
+
+    public NetworkInterfaceEventReceivedEventArgs(InterfaceUpdatedEventDto interfaceUpdated)
+    {
+        EventType = NetworkInterfaceEventType.InterfaceUpdated;
+        InterfaceUpdated = interfaceUpdated;
+    }
+
+    public NetworkInterfaceEventReceivedEventArgs(InterfaceRemovedEventDto interfaceRemoved)
+    {
+        EventType = NetworkInterfaceEventType.InterfaceRemoved;
+        InterfaceRemoved = interfaceRemoved;
+    }
 }
