@@ -8,5 +8,6 @@ namespace Communication.Dto.Controller
     public record AudioClusterDto(
         string DefaultName,
         uint ChannelCount,
-        uint AvbDescriptorIndex);
+        uint AvbDescriptorIndex,
+        uint StreamPortIndex);
 }
