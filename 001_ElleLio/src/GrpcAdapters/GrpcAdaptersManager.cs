@@ -14,6 +14,7 @@ using Communication.Interfaces.NetworkInterfaces;
 using Communication.Interfaces.PendingOperations;
 using Communication.Interfaces.StreamConnections;
 using Communication.Interfaces.StreamDynamicInfo;
+using Communication.Interfaces.StreamFormat;
 using Communication.Interfaces.StreamName;
 using Communication.Interfaces.StreamSignaling;
 using Communication.Interfaces.SystemId;
@@ -146,29 +147,40 @@ namespace GrpcAdapters
 
         public void CreateGrpcChannel(string url)
         {
-            // Each call builds a new channel on the shared options. The previous _onlineChannel is
-            // replaced without being disposed here.
-            ChangeGrpcChannel(GrpcChannel.ForAddress(url, _defaultChannelOptions));
+            // Each call builds a new channel on the shared options. The first one is the online
+            // channel and its address the online address; later ones (the offline endpoint) are
+            // handed to the adapters without replacing it.
+            var channel = GrpcChannel.ForAddress(url, _defaultChannelOptions);
+            if (_onlineChannel is null)
+            {
+                _onlineChannel = channel;
+                OnlineAddress = url;
+            }
+
+            ChangeGrpcChannel(channel);
         }
 
         public void RefreshGrpcChannel()
         {
             // Before the first CreateGrpcChannel, _onlineChannel is null, and that null is handed
-            // to every channel-changeable adapter. Afterwards the same channel instance is pushed
-            // to the adapters again; no new connection is opened.
+            // to every channel-changeable adapter. Afterwards the online channel is pushed to the
+            // adapters again; no new connection is opened.
             ChangeGrpcChannel(_onlineChannel!);
         }
 
         /// <summary>
-        /// The field is updated before the adapters are told, so the current channel already points
-        /// at the new one while the loop runs. If an adapter's SetChannel throws, the adapters
-        /// after it in the list keep the previous channel.
+        /// If an adapter's SetChannel throws, the adapters after it in the list keep the previous
+        /// channel.
         /// </summary>
         private void ChangeGrpcChannel(GrpcChannel channel)
         {
-            _onlineChannel = channel;
             _channelChangableAdapters.ForEach(adapter => adapter.SetChannel(channel));
         }
+
+        /// <summary>
+        /// The address given to the first CreateGrpcChannel: the online controller service.
+        /// </summary>
+        public string OnlineAddress { get; private set; } = string.Empty;
 
         /// <summary>
         /// An adapter that does not implement the interface, or a null argument, is skipped quietly

@@ -98,13 +98,13 @@ public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEv
 
             if (e.StatusCode is StatusCode.FailedPrecondition)
             {
-                // A FailedPrecondition without this trailer, or with bytes that do not parse,
-                // makes this line throw instead of rethrowing the original RpcException.
-                var details = FailedPreconditionDetails.Parser.ParseFrom(e.Trailers.GetValueBytes(Constants.FailedPreconditionDetails)!);
+                // The server packs the details into the rich status (grpc-status-details-bin); a
+                // FailedPrecondition without them is rethrown as it came.
+                var details = e.GetRpcStatus()?.GetDetail<FailedPreconditionDetails>();
 
-                switch (details.Type)
+                switch (details?.DetailsType)
                 {
-                    case FailedPreconditionType.UnableToStartOfflineNetworkService:
+                    case FailedPreconditionType.CouldNotStartOfflineEndpoint:
                         throw BuildCouldNotStartOfflineEndpointException(e, details);
                     default:
                         throw;
@@ -127,6 +127,28 @@ public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEv
     }
 
     public event EventHandler<TEventArgs> EventReceived;
+
+    /// <summary>
+    /// The adapter's class name, for error reports.
+    /// </summary>
+    public string Name => GetType().Name;
+
+    /// <summary>
+    /// The HTTP version that the gRPC calls go over.
+    /// </summary>
+    public string ProtocolVersion => System.Net.HttpVersion.Version20.ToString();
+
+    /// <summary>
+    /// Throws while the event loop runs: its stream was opened on the current client, so the client
+    /// must not be replaced until StopListening.
+    /// </summary>
+    protected void AssertNotRunning()
+    {
+        if (_isRunning)
+        {
+            throw new InvalidOperationException($"{Name} is listening; stop it before changing its channel.");
+        }
+    }
 
     protected bool _isRunning;
     private Task? _listeningTask;

@@ -34,7 +34,7 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
         // created from the current client and would keep using the old channel.
         AssertNotRunning();
 
-        // Every later call goes through the new client, including the next ConnectToEventsServer.
+        // Every later call goes through the new client, including the next CreateEventStream.
         // The caller owns the channel, and this method neither disposes nor closes any channel.
         this._client = new Controller(channel);
     }
@@ -43,7 +43,7 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
     /// Opens the stream of entity discovery events from the controller
     /// </summary>
     /// <returns>The streaming call delivering EntityDiscoverEvent messages</returns>
-    protected override AsyncServerStreamingCall<EntityDiscoverEvent> ConnectToEventsServer(CancellationToken cancellationToken)
+    protected override AsyncServerStreamingCall<EntityDiscoverEvent> CreateEventStream(CancellationToken cancellationToken)
     {
         // Deadline and headers are passed as null, so the discovery stream stays open until the
         // server ends it or cancellationToken is cancelled. The empty ControllerSubscription asks
@@ -71,16 +71,16 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
     }
 
     /// <summary>
-    /// Creates the channel connections for the given listeners
+    /// Removes the channel connections of the given clusters of the given listeners
     /// </summary>
     /// <param name="listenerEntityIds">Listener entity id's</param>
     /// <param name="clusterIndexes">Cluster indexes</param>
     /// <returns>Task</returns>
-    public Task CreateChannelConnections(IEnumerable<ulong> listenerEntityIds, IEnumerable<uint> clusterIndexes)
+    public Task RemoveChannelConnections(IEnumerable<ulong> listenerEntityIds, IEnumerable<uint> clusterIndexes)
     {
         // Each public command wraps its async worker in SafeClientCall, typed with the expected
         // response message. Any error handling therefore happens in that wrapper, not here.
-        return this.SafeClientCall<CreateChannelConnectionsResponse>(() => CreateChannelConnectionsAsync(listenerEntityIds, clusterIndexes));
+        return this.SafeClientCall<CreateChannelConnectionsResponse>(() => RemoveChannelConnectionsAsync(listenerEntityIds, clusterIndexes));
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
     /// Converts the clock domains into their DTOs
     /// </summary>
     /// <returns>List of ClockDomainDto</returns>
-    private static List<ClockDomainDto> ToClockDomainDtos(RepeatedField<ClockDomain> clockDomains)
+    internal static List<ClockDomainDto> ToClockDomainDtos(RepeatedField<ClockDomain> clockDomains)
     {
         // ToList copies the protobuf repeated field first, so the returned list does not depend on
         // the message it came from. An empty field gives an empty list.
@@ -185,7 +185,7 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
     /// Converts the streams into their DTOs
     /// </summary>
     /// <returns>List of AvbStreamDto</returns>
-    private static List<AvbStreamDto> ToAvbStreamDtos(RepeatedField<Stream> streams)
+    internal static List<AvbStreamDto> ToAvbStreamDtos(RepeatedField<Stream> streams)
     {
         // Same copy-then-convert pattern as ToClockDomainDtos, giving one AvbStreamDto per stream
         // in the order received.
@@ -196,7 +196,7 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
     /// Converts the configurations into DTOs keyed by configuration index
     /// </summary>
     /// <returns>ImmutableDictionary of ConfigurationDto</returns>
-    private static ImmutableDictionary<ushort, ConfigurationDto> ToConfigurationDtos(MapField<uint, Configuration> configurations)
+    internal static ImmutableDictionary<ushort, ConfigurationDto> ToConfigurationDtos(MapField<uint, Configuration> configurations)
     {
         // The cast to ushort keeps only the low 16 bits of each key, so keys 1 and 65537 would
         // both become 1, and ToDictionary then throws ArgumentException on the duplicate key. Keys

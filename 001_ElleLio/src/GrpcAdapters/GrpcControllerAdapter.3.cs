@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using System.Collections.Immutable;
 using System.Linq;
 using Communication.Dto.Controller;
@@ -13,6 +14,6 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<ElleLio.GRPC.Entity
     /// throw. Supported rates are copied into a new list, and an empty map gives an empty
     /// dictionary.
     /// </summary>
-    private static ImmutableDictionary<ushort, AudioUnitDto> ToAudioUnitDtos(MapField<uint, ElleLio.GRPC.AudioUnit> audioUnits) => 
+    internal static ImmutableDictionary<ushort, AudioUnitDto> ToAudioUnitDtos(MapField<uint, ElleLio.GRPC.AudioUnit> audioUnits) => 
         audioUnits.ToDictionary(e => (ushort)e.Key, val => new AudioUnitDto(val.Value.CurrentSamplingRate, val.Value.SupportedSamplingRates.ToList(), val.Value.SupportsSamplingRateConverterForInput, val.Value.SupportsSamplingRateConverterForOutput)).ToImmutableDictionary();
 }

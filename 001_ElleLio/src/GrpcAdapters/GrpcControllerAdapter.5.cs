@@ -5,9 +5,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Communication.Dto.Controller;
 using Communication.Interfaces.Controller;
-using Utilities;
+using GrpcAdapters.Converters;
 using ElleLio.GRPC;
-using Uri = Communication.Interfaces.Entity.Uri;
 using Google.Protobuf;
 using Grpc.Net.Client;
 
@@ -17,7 +16,7 @@ namespace GrpcAdapters;
 /// Adapter for the remote network controller: each method builds one protobuf request, awaits the
 /// matching RPC on _client and converts the reply into application types.
 /// </summary>
-public class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>, IControllerAdapter
+public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>, IControllerAdapter
 {
     public async Task<byte[]> DumpNetworkEntitiesAsync(bool binary, CancellationToken cancellationToken)
     {
@@ -42,34 +41,33 @@ public class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, Entity
         return res.Entites.Select(x => x.ForApplication()).ToList();
     }
     
-    public async Task<List<ushort>> LoadVirtualEntityModelAsync(byte[] bytes, uint numberOfDevices, uint configurationIndex, uint? startIndex, string name, CancellationToken cancellationToken)
+    private async Task<LoadVirtualEntityModelResponse> LoadVirtualEntityModelAsync(byte[] bytes, uint numberOfDevices, uint configurationIndex, uint? startIndex, string name, CancellationToken cancellationToken = default)
     {
         var request = new LoadVirtualEntityModelRequest{Content = ByteString.CopyFrom(bytes), NumberOfEntities = numberOfDevices, ConfigurationIndex = configurationIndex};
         // Protobuf scalar fields cannot hold null; leaving StartIndex unset sends its default (0
         // for uint), so null and 0 look the same to the server.
         if (startIndex != null)
             request.StartIndex = startIndex.Value;
-        // Assigning null to a protobuf string field throws, hence the guard; an unset Name is sent
-        // as the default empty string.
+        // Assigning null to a protobuf string field throws, hence the guard; an unset EntityName is
+        // sent as the default empty string.
         if (name != null)
-            request.Name = name;
-        var res = await _client.LoadVirtualEntityModelAsync(request);
-        return res.Content.ToList();
+            request.EntityName = name;
+        return await _client.LoadVirtualEntityModelAsync(request, cancellationToken: cancellationToken);
     }
     
-    public async Task ApplyNetworkConfigurationsAsync(Dictionary<ulong, ulong> entityIdToConfiguration, byte[] bytes, CancellationToken cancellationToken)
+    private async Task<ApplyNetworkConfigurationsResponse> ApplyNetworkConfigurationsAsync(byte[] bytes, Dictionary<ulong, ulong> entityIdToConfiguration, CancellationToken cancellationToken = default)
     {
         var request = new ApplyNetworkConfigurationsRequest {Content = ByteString.CopyFrom(bytes)};
         // Protobuf map Add throws on a duplicate key, but Dictionary keys are already unique.
         foreach(var e in entityIdToConfiguration)
             request.EntityIdToConfigurationEntityId.Add(e.Key, e.Value);
-        _ = await _client.ApplyNetworkConfigurationsAsync(request, cancellationToken: cancellationToken);
+        return await _client.ApplyNetworkConfigurationsAsync(request, cancellationToken: cancellationToken);
     }
 
-    public async Task XXUnloadVirtualEntitiesAsync(bool unbindAllStreams, IEnumerable<ulong> entityIdList, CancellationToken cancellationToken = default)
+    private async Task<UnloadVirtualEntitiesResponse> UnloadVirtualEntitiesAsync(bool unbindAllStreams, IEnumerable<ulong> entityIdList, CancellationToken cancellationToken = default)
     {
         var request = new UnloadVirtualEntitiesRequest{UnbindAllStreams = unbindAllStreams};
         request.EntityIdList.AddRange(entityIdList);
-        _ = await _client.UnloadVirtualEntitiesAsync(request);
+        return await _client.UnloadVirtualEntitiesAsync(request);
     }
 }

@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using Communication.Interfaces.Controller;
 using GrpcAdapters.Converters;
 using ElleLio.GRPC;
@@ -14,9 +15,9 @@ namespace GrpcAdapters
         /// Converts each discovery event received from the stream into the client-side event args
         /// through the shared converter.
         /// </summary>
-        protected override EntityDiscoveryEventReceivedEventArgs ConvertToClientModel(EntityDiscoverEvent grpcModel)
+        protected override void HandleEvent(EntityDiscoverEvent grpcModel)
         {
-            return grpcModel.ToDto();
+            OnEventReceived(grpcModel.ToDto());
         }
     }
 }

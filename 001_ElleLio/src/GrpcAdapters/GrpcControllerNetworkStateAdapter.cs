@@ -1,6 +1,7 @@
 using Communication.Interfaces.Controller;
 using Grpc.Core;
 using GrpcAdapters.Converters;
+using Grpc.Net.Client;
 using ElleLio.GRPC;
 using ControllerNetworkStateServiceClient = ElleLio.GRPC.ControllerNetworkState.ControllerNetworkStateClient;
 using OnlineStatusChangedEventDto = Communication.Dto.Controller.OnlineStatusChangedEventDto;
@@ -14,14 +15,24 @@ public class GrpcControllerNetworkStateAdapter :
 {
     private readonly ControllerNetworkStateServiceClient _client;
 
-    protected override AsyncServerStreamingCall<ControllerEvent> Subscribe(CancellationToken cancellationToken)
+    /// <summary>
+    /// The network state and the offline endpoint belong to the online controller service at the
+    /// given address; the offline endpoint serves neither, so this adapter keeps a channel of its
+    /// own.
+    /// </summary>
+    public GrpcControllerNetworkStateAdapter(string address)
+    {
+        _client = new ControllerNetworkStateServiceClient(GrpcChannel.ForAddress(address, CommonGrpcChannelOptions));
+    }
+
+    protected override AsyncServerStreamingCall<ControllerEvent> CreateEventStream(CancellationToken cancellationToken)
     {
         // Subscribes with no extra headers or deadline, so the stream stays open until the token
         // is cancelled.
-        return _client.ObserveState(new ControllerSubscription(), null, null, cancellationToken);
+        return _client.Observe(new ControllerSubscription(), null, null, cancellationToken);
     }
 
-    protected override void OnEventReceived(ControllerEvent? grpcModel)
+    protected override void HandleEvent(ControllerEvent? grpcModel)
     {
         ControllerEventReceivedEventArgs args = ControllerEventReceivedEventArgs.Unknown;
 
@@ -37,7 +48,7 @@ public class GrpcControllerNetworkStateAdapter :
                     onlineStatusChangedEvent.Index,
                     onlineStatusChangedEvent.IsOnline));
                 break;
-            case ControllerEventType.SelectedInterfaceChanged:
+            case ControllerEventType.SelectedInterfacesChanged:
                 var selectedInterfacesChangedEvent = grpcModel.Event.Unpack<SelectedInterfacesChangedEvent>();
                 args = new ControllerEventReceivedEventArgs(new SelectedInterfaceChangedEventDto(
                     selectedInterfacesChangedEvent.Index,
@@ -70,6 +81,6 @@ public class GrpcControllerNetworkStateAdapter :
             request.InterfacesId.Add(kvp.Key, kvp.Value);
         // This call goes straight to the client, outside SafeClientCall, so a failing call
         // surfaces to the caller.
-        await _client.SetInterfacesIdAsync(request);
+        await _client.SetInterfacesAsync(request);
     }
 }

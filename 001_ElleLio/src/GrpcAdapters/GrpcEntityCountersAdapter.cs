@@ -28,7 +28,7 @@ namespace GrpcAdapters
         private CountersClient _client = null!;
 
         /// <inheritdoc />
-        public void ChangeChannel(GrpcChannel channel)
+        public void SetChannel(GrpcChannel channel)
         {
             // Swapping the client while the stream runs would leave the open call on the old
             // channel, so this is refused then.
@@ -37,14 +37,14 @@ namespace GrpcAdapters
         }
 
         /// <inheritdoc />
-        protected override AsyncServerStreamingCall<EntityCountersChangedEvent> EnablingEvents(
+        protected override AsyncServerStreamingCall<EntityCountersChangedEvent> CreateEventStream(
             CancellationToken cancellationToken)
         {
             return this._client.ObserveEntityCounters(new EntityCountersSubscription(), null, null, cancellationToken);
         }
 
         /// <inheritdoc />
-        protected override void ProcessGrpcEvent(EntityCountersChangedEvent grpcEvent)
+        protected override void HandleEvent(EntityCountersChangedEvent grpcEvent)
         {
             this.OnEventReceived(new EntityCountersReceivedEventArgs(grpcEvent.EntityId,
                 this.MapCounters(grpcEvent.CounterValues)));
@@ -74,11 +74,11 @@ namespace GrpcAdapters
             switch (counterKey)
             {
                 case EntityCounterKey.AecpTimeout:
-                    counter |= EntityCountersType.AecpTimeouts;
+                    counter |= EntityCountersType.AecpTimeout;
                     break;
 
                 case EntityCounterKey.AecpRetry:
-                    counter |= EntityCountersType.AecpRetries;
+                    counter |= EntityCountersType.AecpRetry;
                     break;
 
                 default:

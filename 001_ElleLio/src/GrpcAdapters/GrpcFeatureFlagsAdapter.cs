@@ -28,15 +28,25 @@ namespace GrpcAdapters
         /// </summary>
         private readonly FeatureFlagsGrpcService.FeatureFlagsGrpcServiceClient _client;
 
+        /// <summary>
+        /// The flags belong to the controller service at the given address, whichever endpoint the
+        /// other adapters use, so this adapter keeps a channel of its own.
+        /// </summary>
+        public GrpcFeatureFlagsAdapter(string address)
+        {
+            this._client = new FeatureFlagsGrpcService.FeatureFlagsGrpcServiceClient(
+                GrpcChannel.ForAddress(address, CommonGrpcChannelOptions));
+        }
+
         /// <inheritdoc />
-        protected override AsyncServerStreamingCall<ObserveFeatureFlagsEvent> EnablingEvents(
+        protected override AsyncServerStreamingCall<ObserveFeatureFlagsEvent> CreateEventStream(
             CancellationToken cancellationToken)
         {
             return this._client.ObserveFeatureFlags(new ObserveFeatureFlagsRequest(), null, null, cancellationToken);
         }
 
         /// <inheritdoc />
-        protected override void ProcessGrpcEvent(ObserveFeatureFlagsEvent grpcEvent)
+        protected override void HandleEvent(ObserveFeatureFlagsEvent grpcEvent)
         {
             // Duplicate flag kinds in one event make ToDictionary throw, and an unknown kind
             // throws in MapFlag, so the event is not delivered.
@@ -70,11 +80,11 @@ namespace GrpcAdapters
         /// </summary>
         private static FeatureFlagKind MapFlag(FeatureFlag flag) => flag switch
         {
-            FeatureFlag.UseAemCache => FeatureFlagKind.AemCache,
-            FeatureFlag.RedundantControllers => FeatureFlagKind.RedundantController,
-            FeatureFlag.UseZoraSystemId => FeatureFlagKind.SystemId,
-            FeatureFlag.UseFastEnumeration => FeatureFlagKind.FastEnumeration,
-            FeatureFlag.DeclarationSignaling => FeatureFlagKind.Signaling,
+            FeatureFlag.AemCacheFeature => FeatureFlagKind.AemCache,
+            FeatureFlag.RedundantController => FeatureFlagKind.RedundantController,
+            FeatureFlag.SystemIdFeature => FeatureFlagKind.SystemId,
+            FeatureFlag.FastEnumerationFeature => FeatureFlagKind.FastEnumeration,
+            FeatureFlag.SignalingFeature => FeatureFlagKind.Signaling,
             _ => throw new ArgumentOutOfRangeException(nameof(flag), flag, "Unknown feature created.")
         };
 
@@ -83,11 +93,11 @@ namespace GrpcAdapters
         /// </summary>
         private static FeatureFlag MapFlag(FeatureFlagKind kind) => kind switch
         {
-            FeatureFlagKind.AemCache => FeatureFlag.UseAemCache,
-            FeatureFlagKind.RedundantController => FeatureFlag.RedundantControllers,
-            FeatureFlagKind.SystemId => FeatureFlag.UseZoraSystemId,
-            FeatureFlagKind.FastEnumeration => FeatureFlag.UseFastEnumeration,
-            FeatureFlagKind.Signaling => FeatureFlag.DeclarationSignaling,
+            FeatureFlagKind.AemCache => FeatureFlag.AemCacheFeature,
+            FeatureFlagKind.RedundantController => FeatureFlag.RedundantController,
+            FeatureFlagKind.SystemId => FeatureFlag.SystemIdFeature,
+            FeatureFlagKind.FastEnumeration => FeatureFlag.FastEnumerationFeature,
+            FeatureFlagKind.Signaling => FeatureFlag.SignalingFeature,
 
             _ => throw new ArgumentOutOfRangeException(nameof(kind), kind, "A flag was sent that is unknown to this client.")
         };

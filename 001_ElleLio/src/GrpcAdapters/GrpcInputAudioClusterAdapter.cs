@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -17,7 +18,7 @@ namespace GrpcAdapters;
 /// service's name update stream into events.
 /// </summary>
 public class GrpcInputAudioClusterAdapter
-    : GrpcBaseAdapter<AudioClusterNameUpdated, AudioClusterNameUpdatedReceivedEventArgs>, IInputAudioClusterAdapter
+    : GrpcBaseAdapter<AudioClusterNameUpdated, AudioClusterNameUpdatedReceivedEventArgs>, IInputAudioClusterAdapter, IChannelChangableAdapter
 {
     private AudioClusters.AudioClustersClient _client;
         
@@ -37,7 +38,7 @@ public class GrpcInputAudioClusterAdapter
         });
     }
 
-    protected override void SetupClientForChannel(GrpcChannel channel)
+    public void SetChannel(GrpcChannel channel)
     {
         // The client must not be swapped while the stream is running, or the observer would keep a
         // call on the old channel.
@@ -45,13 +46,13 @@ public class GrpcInputAudioClusterAdapter
         _client = new AudioClusters.AudioClustersClient(channel);
     }
 
-    protected override AsyncServerStreamingCall<AudioClusterNameUpdated> ObserveChannelCall(
+    protected override AsyncServerStreamingCall<AudioClusterNameUpdated> CreateEventStream(
         CancellationToken cancellationToken)
     {
         return _client.ObserveAudioInputClusterNames(new AudioClusterNameSubscription(), cancellationToken: cancellationToken);
     }
 
-    protected override void HandleChannelEventFromGrpc(AudioClusterNameUpdated grpcEvent)
+    protected override void HandleEvent(AudioClusterNameUpdated grpcEvent)
     {
         // AudioClusterIndex is narrowed to ushort without a check, so values above 65535 wrap;
         // this matches the ushort taken by SetAudioClusterName.

@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -16,7 +17,7 @@ namespace GrpcAdapters;
 /// on chosen entities and raises an event per change message.
 /// </summary>
 public class GrpcInputMappingsAdapter
-    : GrpcBaseAdapter<DynamicMappingsChangedEvent, DynamicInputMappingsReceivedEventArgs>, IDynamicInputMappingsAdapter
+    : GrpcBaseAdapter<DynamicMappingsChangedEvent, DynamicInputMappingsReceivedEventArgs>, IDynamicInputMappingsAdapter, IChannelChangableAdapter
 {
     private DynamicMappings.DynamicMappingsClient _client;
         
@@ -52,7 +53,7 @@ public class GrpcInputMappingsAdapter
         });
     }
 
-    protected override void SetupClientForChannel(GrpcChannel channel)
+    public void SetChannel(GrpcChannel channel)
     {
         // Replacing the client while observing would leave the running stream bound to the old
         // channel.
@@ -60,13 +61,13 @@ public class GrpcInputMappingsAdapter
         _client = new DynamicMappings.DynamicMappingsClient(channel);
     }
 
-    protected override AsyncServerStreamingCall<DynamicMappingsChangedEvent> ObserveChannelCall(
+    protected override AsyncServerStreamingCall<DynamicMappingsChangedEvent> CreateEventStream(
         CancellationToken cancellationToken)
     {
         return _client.ObserveDynamicInputMappings(new DynamicMappingsSubscription(), cancellationToken: cancellationToken);
     }
 
-    protected override void HandleChannelEventFromGrpc(DynamicMappingsChangedEvent grpcEvent)
+    protected override void HandleEvent(DynamicMappingsChangedEvent grpcEvent)
     {
         // The mappings are copied into a list so handlers keep a stable snapshot that does not
         // depend on the protobuf message.

@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

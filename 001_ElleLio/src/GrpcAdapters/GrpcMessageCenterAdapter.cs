@@ -15,16 +15,16 @@ namespace GrpcAdapters;
 /// Defines a class that implements grpc message center adapter.
 /// </summary>
 public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotification,
-    NotificationReceivedEventArgs>, IMessageCenterAdapter
+    NotificationReceivedEventArgs>, IMessageCenterAdapter, IChannelChangableAdapter
 {
     /// <summary>
-    /// Assigned only in SetupChannel; SetupDebugLogs and GetStreamingClient dereference it, so both
+    /// Assigned only in SetChannel; SetupDebugLogs and CreateEventStream dereference it, so both
     /// require the channel to be set up first.
     /// </summary>
     private MessageCenter.MessageCenterClient _client;
 
     /// <inheritdoc />
-    protected override void SetupChannel(GrpcChannel channel)
+    public void SetChannel(GrpcChannel channel)
     {
         // The client must not be swapped while a stream is running, since the active call belongs
         // to the old channel.
@@ -33,16 +33,15 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
     }
 
     /// <inheritdoc />
-    protected override AsyncServerStreamingCall<MessageCenterNotification> GetStreamingClient(CancellationToken token,
-        DateTime? deadline)
+    protected override AsyncServerStreamingCall<MessageCenterNotification> CreateEventStream(CancellationToken token)
     {
-        // An empty subscription asks for every message; the deadline argument is not passed on, so
-        // the stream ends only on cancellation or server close.
+        // An empty subscription asks for every message; the stream ends only on cancellation or
+        // server close.
         return this._client.ObserveMessages(new MessageCenterSubscription(), cancellationToken: token);
     }
 
     /// <inheritdoc />
-    protected override void HandleMessage(MessageCenterNotification notification)
+    protected override void HandleEvent(MessageCenterNotification notification)
     {
         // Any exception while mapping a notification is swallowed, so one malformed message (bad
         // Guid text, wrong packed parameter type, unknown log level) is dropped without raising an

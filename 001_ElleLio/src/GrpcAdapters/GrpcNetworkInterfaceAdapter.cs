@@ -17,25 +17,32 @@ namespace GrpcAdapters
     {
         private NetworkInterfaces.NetworkInterfacesClient _client;
 
-        protected override Task StartLocal(GrpcChannel grpcChannel)
+        /// <summary>
+        /// The offline endpoint serves no network interfaces, so this adapter keeps a channel of its
+        /// own to the online controller service at the given address.
+        /// </summary>
+        public GrpcNetworkInterfaceAdapter(string address)
+        {
+            SetChannel(GrpcChannel.ForAddress(address, CommonGrpcChannelOptions));
+        }
+
+        private void SetChannel(GrpcChannel grpcChannel)
         {
             // A client is created only while the adapter is stopped, so a running subscription
             // never has its client swapped underneath it.
             AssertNotRunning();
 
             _client = new NetworkInterfaces.NetworkInterfacesClient(grpcChannel);
-
-            return Task.CompletedTask;
         }
 
-        protected override AsyncServerStreamingCall<NetworkInterfacesEvent> SubscribeLocal(CancellationToken hostCancellationToken)
+        protected override AsyncServerStreamingCall<NetworkInterfacesEvent> CreateEventStream(CancellationToken hostCancellationToken)
         {
             // No deadline: the stream stays open until the host token is cancelled.
             return _client.Observe(new NetworkInterfacesSubscription(), deadline: null,
                 cancellationToken: hostCancellationToken);
         }
 
-        protected override void HandleMessageReceived(NetworkInterfacesEvent response)
+        protected override void HandleEvent(NetworkInterfacesEvent response)
         {
             // The payload is a packed Any whose concrete type depends on Type; unpacking with the
             // wrong message type throws, so each case must pair with its matching message.

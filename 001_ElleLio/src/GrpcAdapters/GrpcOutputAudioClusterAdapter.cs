@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using Communication.Interfaces.AudioCluster;
 using ElleLio.GRPC;
 using Grpc.Core;
@@ -14,16 +15,14 @@ namespace GrpcAdapters
     {
         private AudioClustersClient _client;
 
-        protected override Task StartLocal(GrpcChannel grpcChannel)
+        public void SetChannel(GrpcChannel grpcChannel)
         {
             AssertNotRunning();
 
             _client = new AudioClustersClient(grpcChannel);
-
-            return Task.CompletedTask;
         }
 
-        protected override AsyncServerStreamingCall<AudioClusterNameUpdated> SubscribeLocal(CancellationToken hostCancellationToken)
+        protected override AsyncServerStreamingCall<AudioClusterNameUpdated> CreateEventStream(CancellationToken hostCancellationToken)
         {
             return _client.ObserveAudioOutputClusterNames(new AudioClusterNameSubscription(),
                 deadline: null, cancellationToken: hostCancellationToken);
@@ -33,7 +32,7 @@ namespace GrpcAdapters
         /// The wire index is narrowed to ushort; an index above 65535 would wrap, for example 65536
         /// becomes 0.
         /// </summary>
-        protected override void HandleMessageReceived(AudioClusterNameUpdated response)
+        protected override void HandleEvent(AudioClusterNameUpdated response)
         {
             OnEventReceived(new AudioClusterNameUpdatedReceivedEventArgs(
                 response.EntityId, (ushort)response.AudioClusterIndex, response.Name));

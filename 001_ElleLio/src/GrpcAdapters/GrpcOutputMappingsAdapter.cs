@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using Communication.Interfaces.DynamicMappings;
 using ElleLio.GRPC;
 using Grpc.Core;
@@ -16,21 +17,20 @@ namespace GrpcAdapters
     {
         private DynamicMappingsClient _client;
 
-        protected override Task StartLocal(GrpcChannel grpcChannel)
+        public void SetChannel(GrpcChannel grpcChannel)
         {
             AssertNotRunning();
 
             _client = new DynamicMappingsClient(grpcChannel);
-            return Task.CompletedTask;
         }
 
-        protected override AsyncServerStreamingCall<DynamicMappingsChangedEvent> SubscribeLocal(CancellationToken hostCancellationToken)
+        protected override AsyncServerStreamingCall<DynamicMappingsChangedEvent> CreateEventStream(CancellationToken hostCancellationToken)
         {
             return _client.ObserveDynamicOutputMappings(new DynamicMappingsSubscription(),
                 deadline: null, cancellationToken: hostCancellationToken);
         }
 
-        protected override void HandleMessageReceived(DynamicMappingsChangedEvent response)
+        protected override void HandleEvent(DynamicMappingsChangedEvent response)
         {
             // Each mapping becomes a DynamicMappingsDto carrying stream index, stream channel and
             // cluster index, with the order kept; an empty mapping list gives an empty list.

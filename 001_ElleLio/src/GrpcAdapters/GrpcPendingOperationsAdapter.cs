@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using Communication.Interfaces.PendingOperations;
 using ElleLio.GRPC;
 using Grpc.Core;
@@ -16,27 +17,25 @@ namespace GrpcAdapters
     {
         private ControllerClient _client;
 
-        protected override Task StartLocal(GrpcChannel grpcChannel)
+        public void SetChannel(GrpcChannel grpcChannel)
         {
             AssertNotRunning();
 
             _client = new ControllerClient(grpcChannel);
-
-            return Task.CompletedTask;
         }
 
-        protected override AsyncServerStreamingCall<PendingOperationStateEvent> SubscribeLocal(CancellationToken hostCancellationToken)
+        protected override AsyncServerStreamingCall<PendingOperationStateEvent> CreateEventStream(CancellationToken hostCancellationToken)
         {
             return _client.ObservePendingOperations(new PendingOperationsSubscription(), deadline: null,
                 cancellationToken: hostCancellationToken);
         }
 
-        protected override void HandleMessageReceived(PendingOperationStateEvent response)
+        protected override void HandleEvent(PendingOperationStateEvent response)
         {
-            // Only the map's keys are passed on; values are ignored, and an empty map yields an
-            // empty list.
+            // The map holds the entities with operations pending; an empty map means none is
+            // awaited.
             OnEventReceived(new PendingOperationReceivedEventArgs(
-                response.PendingOperationsMap.Select(pair => pair.Key).ToList()));
+                response.PendingOperationsMap.Count > 0));
         }
 
         public Task SimulatePendingOperations(bool isPending)

@@ -1,3 +1,4 @@
+using Communication.Interfaces;
 using Communication.Interfaces.Controller;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
@@ -17,22 +18,20 @@ namespace GrpcAdapters
     {
         private ControllerClient _client;
 
-        protected override Task StartLocal(GrpcChannel grpcChannel)
+        public void SetChannel(GrpcChannel grpcChannel)
         {
             AssertNotRunning();
 
             _client = new ControllerClient(grpcChannel);
-
-            return Task.CompletedTask;
         }
 
-        protected override AsyncServerStreamingCall<RemoteControllerDiscoverEvent> SubscribeLocal(CancellationToken hostCancellationToken)
+        protected override AsyncServerStreamingCall<RemoteControllerDiscoverEvent> CreateEventStream(CancellationToken hostCancellationToken)
         {
             return _client.ObserveRemoteControllersDiscovery(
                 new ControllerSubscription(), deadline: null, cancellationToken: hostCancellationToken);
         }
 
-        protected override void HandleMessageReceived(RemoteControllerDiscoverEvent response)
+        protected override void HandleEvent(RemoteControllerDiscoverEvent response)
         {
             // HasName tells an unset name apart from an empty one; an unset name is passed on as
             // null rather than an empty string.

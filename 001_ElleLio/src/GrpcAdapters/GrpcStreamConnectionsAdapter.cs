@@ -1,8 +1,9 @@
+using Communication.Interfaces;
 using System.Threading;
 using Communication.Interfaces.StreamConnections;
 using Grpc.Core;
 using Grpc.Net.Client;
-using ElleLio.GRPC.StreamConnections;
+using static ElleLio.GRPC.StreamConnections;
 using GrpcConnection = ElleLio.GRPC.Connection;
 using GrpcConnectionType = ElleLio.GRPC.ConnectionType;
 using GrpcConnectionStatus = ElleLio.GRPC.ConnectionStatus;
@@ -15,7 +16,7 @@ namespace GrpcAdapters;
 /// <summary>
 /// Adapter for listening to Connection events.
 /// </summary>
-public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, StreamConnectionReceivedEventArgs>, IStreamConnectionsAdapter
+public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, StreamConnectionReceivedEventArgs>, IStreamConnectionsAdapter, IChannelChangableAdapter
 {
     /// <summary>
     /// Set only by Open; GetStream dereferences it, so Open must run before the stream is started.
@@ -23,7 +24,7 @@ public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, Stre
     private StreamConnectionsClient _client;
 
     /// <inheritdoc />
-    public override void Open(GrpcChannel channel)
+    public void SetChannel(GrpcChannel channel)
     {
         // Replacing the client while a stream is active would leave the running call bound to the
         // old channel, so Open is rejected once the adapter is running.
@@ -33,18 +34,17 @@ public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, Stre
     }
 
     /// <inheritdoc />
-    protected override AsyncServerStreamingCall<GrpcConnection> GetStream( CancellationTokenSource cts )
+    protected override AsyncServerStreamingCall<GrpcConnection> CreateEventStream( CancellationToken token )
     {
         // The subscription message carries no filter, so every audio and clock stream connection
-        // change the service reports arrives on this stream. Cancelling the token source ends the
-        // call.
+        // change the service reports arrives on this stream. Cancelling the token ends the call.
         return _client.ObserveAudioStreamConnections(
-            new StreamConnectionsSubscription(),
-            cancellationToken: cts.Token);
+            new ElleLio.GRPC.StreamConnectionsSubscription(),
+            cancellationToken: token);
     }
 
     /// <inheritdoc />
-    protected override void HandleValue( GrpcConnection value )
+    protected override void HandleEvent( GrpcConnection value )
     {
         // The index fields are narrowed with an unchecked cast, so a value above 65535 wraps
         // instead of throwing. For example, 65536 becomes 0.
@@ -65,88 +65,54 @@ public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, Stre
         return type switch
         {
             GrpcConnectionType.Audio => StreamConnectionTypeDto.Audio,
-            GrpcConnectionType.Crf => StreamConnectionTypeDto.Crf,
+            GrpcConnectionType.Crf => StreamConnectionTypeDto.CRF,
             _ => default
         };
     }
 
     /// <summary>
-    /// This is a one-to-one name mapping, with two exceptions: AcmpError folds into AcmpOther, and
-    /// the two talker failures gain an Avdecc prefix. Any status without an arm, such as one added
-    /// to the service later, becomes Undefined. A new status therefore needs an arm here and a
-    /// matching DTO member, or it is silently reported as Undefined.
+    /// One-to-one name mapping of the service's connection status. Any status without an arm,
+    /// UnknownError or one added to the service later, becomes Unknown.
     /// </summary>
     private static StreamConnectionEventType MapStreamConnectionType(GrpcConnectionStatus status)
     {
         return status switch
         {
             GrpcConnectionStatus.Connected => StreamConnectionEventType.Connected,
+            GrpcConnectionStatus.TalkerOffline => StreamConnectionEventType.TalkerOffline,
+            GrpcConnectionStatus.FormatError => StreamConnectionEventType.FormatError,
+            GrpcConnectionStatus.DifferentAvbInterfacesError => StreamConnectionEventType.DifferentAvbInterfacesError,
+            GrpcConnectionStatus.AvbInterfaceDownError => StreamConnectionEventType.AvbInterfaceDownError,
+            GrpcConnectionStatus.DifferentGrandmastersError => StreamConnectionEventType.DifferentGrandmastersError,
+            GrpcConnectionStatus.TalkerAndListenerAvbInterfaceDown => StreamConnectionEventType.TalkerAndListenerAvbInterfaceDown,
+            GrpcConnectionStatus.TalkerAvbInterfaceDown => StreamConnectionEventType.TalkerAvbInterfaceDown,
+            GrpcConnectionStatus.ListenerAvbInterfaceDown => StreamConnectionEventType.ListenerAvbInterfaceDown,
+            GrpcConnectionStatus.PacketsStoppedArrivingToListener => StreamConnectionEventType.PacketsStoppedArrivingToListener,
+            GrpcConnectionStatus.NoPacketArrivedToListener => StreamConnectionEventType.NoPacketArrivedToListener,
+            GrpcConnectionStatus.PresentationTimeOverMsrpLatencyError => StreamConnectionEventType.PresentationTimeOverMsrpLatencyError,
+            GrpcConnectionStatus.MsrpErrorUnknown => StreamConnectionEventType.MsrpErrorUnknown,
+            GrpcConnectionStatus.MsrpErrorInsufficientBandwidth => StreamConnectionEventType.MsrpErrorInsufficientBandwidth,
+            GrpcConnectionStatus.MsrpErrorInsufficientResources => StreamConnectionEventType.MsrpErrorInsufficientResources,
+            GrpcConnectionStatus.MsrpErrorInsufficientTrafficClassBandwidth => StreamConnectionEventType.MsrpErrorInsufficientTrafficClassBandwidth,
+            GrpcConnectionStatus.MsrpErrorStreamIdInUse => StreamConnectionEventType.MsrpErrorStreamIdInUse,
+            GrpcConnectionStatus.MsrpErrorStreamDestinationAddressInUse => StreamConnectionEventType.MsrpErrorStreamDestinationAddressInUse,
+            GrpcConnectionStatus.MsrpErrorStreamPreemptedByHigherRank => StreamConnectionEventType.MsrpErrormStreamPreemptedByHigherRank,
+            GrpcConnectionStatus.MsrpErrorLatencyHasChanged => StreamConnectionEventType.MsrpErrorLatencyHasChanged,
+            GrpcConnectionStatus.MsrpErrorEgressPortNotAvbCapable => StreamConnectionEventType.MsrpErrorEgressPortNotAvbCapable,
+            GrpcConnectionStatus.MsrpErrorUseDifferentDestinationAddress => StreamConnectionEventType.MsrpErrorUseDifferentDestinationAddress,
+            GrpcConnectionStatus.MsrpErrorOutOfMsrpResources => StreamConnectionEventType.MsrpErrorOutOfMsrpResources,
+            GrpcConnectionStatus.MsrpErrorOutOfMmrpResources => StreamConnectionEventType.MsrpErrorOutOfMmrpResources,
+            GrpcConnectionStatus.MsrpErrorCannotStoreDestinationAddress => StreamConnectionEventType.MsrpErrorCannotStoreDestinationAddress,
+            GrpcConnectionStatus.MsrpErrorPriorityIsNotAnSrClass => StreamConnectionEventType.MsrpErrorPriorityIsNotAnSrClass,
+            GrpcConnectionStatus.MsrpErrorMaxFrameSizeTooLarge => StreamConnectionEventType.MsrpErrorMaxFrameSizeTooLarge,
+            GrpcConnectionStatus.MsrpErrorMaxFanInPortsLimitReached => StreamConnectionEventType.MsrpErrorMaxFanInPortsLimitReached,
+            GrpcConnectionStatus.MsrpErrorFirstValueChangedForStreamId => StreamConnectionEventType.MsrpErrorFirstValueChangedForStreamId,
+            GrpcConnectionStatus.MsrpErrorVlanBlockedOnEgress => StreamConnectionEventType.MsrpErrorVlanBlockedOnEgress,
+            GrpcConnectionStatus.MsrpErrorVlanTaggingDisabledOnEgress => StreamConnectionEventType.MsrpErrorVlanTaggingDisabledOnEgress,
+            GrpcConnectionStatus.MsrpErrorSrClassPriorityMismatch => StreamConnectionEventType.MsrpErrorSrClassPriorityMismatch,
+            GrpcConnectionStatus.AcmpError => StreamConnectionEventType.AcmpError,
             GrpcConnectionStatus.Disconnected => StreamConnectionEventType.Disconnected,
-            GrpcConnectionStatus.DisconnectedRxError => StreamConnectionEventType.DisconnectedRxError,
-            GrpcConnectionStatus.ListenerUnsupported => StreamConnectionEventType.ListenerUnsupported,
-            GrpcConnectionStatus.ControllerUnsupported => StreamConnectionEventType.ControllerUnsupported,
-            GrpcConnectionStatus.LeaveTimeout32 => StreamConnectionEventType.LeaveTimeout32,
-            GrpcConnectionStatus.LeaveTimeout100 => StreamConnectionEventType.LeaveTimeout100,
-            GrpcConnectionStatus.LeaveTimeout1000 => StreamConnectionEventType.LeaveTimeout1000,
-            GrpcConnectionStatus.DestMacFull => StreamConnectionEventType.DestMacFull,
-            GrpcConnectionStatus.ConnectTxError => StreamConnectionEventType.ConnectTxError,
-            GrpcConnectionStatus.FastConnectTimeout => StreamConnectionEventType.FastConnectTimeout,
-            GrpcConnectionStatus.InflightTimeout => StreamConnectionEventType.InflightTimeout,
-            GrpcConnectionStatus.Departing => StreamConnectionEventType.Departing,
-            GrpcConnectionStatus.TalkerExclusive => StreamConnectionEventType.TalkerExclusive,
-            GrpcConnectionStatus.UnknownId => StreamConnectionEventType.UnknownId,
-            GrpcConnectionStatus.StreamIdInUse => StreamConnectionEventType.StreamIdInUse,
-            GrpcConnectionStatus.DestMacInUse => StreamConnectionEventType.DestMacInUse,
-            GrpcConnectionStatus.DifferentStreamId => StreamConnectionEventType.DifferentStreamId,
-            GrpcConnectionStatus.DifferentDestMac => StreamConnectionEventType.DifferentDestMac,
-            GrpcConnectionStatus.TalkerFailedLatency => StreamConnectionEventType.TalkerFailedLatency,
-            GrpcConnectionStatus.TalkerFailedBandwidth => StreamConnectionEventType.TalkerFailedBandwidth,
-            GrpcConnectionStatus.TalkerFailedUnknownId => StreamConnectionEventType.TalkerFailedUnknownId,
-            GrpcConnectionStatus.TalkerFailedStreamIdInUse => StreamConnectionEventType.TalkerFailedStreamIdInUse,
-            GrpcConnectionStatus.TalkerFailedResources => StreamConnectionEventType.TalkerFailedResources,
-            GrpcConnectionStatus.TalkerFailedTagged => StreamConnectionEventType.TalkerFailedTagged,
-            GrpcConnectionStatus.TalkerFailedUntagged => StreamConnectionEventType.TalkerFailedUntagged,
-            GrpcConnectionStatus.FastConnectBridgeTimeout => StreamConnectionEventType.FastConnectBridgeTimeout,
-            GrpcConnectionStatus.FastConnectAddr => StreamConnectionEventType.FastConnectAddr,
-            GrpcConnectionStatus.FastConnectRxError => StreamConnectionEventType.FastConnectRxError,
-            GrpcConnectionStatus.MediaClockMismatch => StreamConnectionEventType.MediaClockMismatch,
-            GrpcConnectionStatus.SendMismatch => StreamConnectionEventType.SendMismatch,
-            GrpcConnectionStatus.RcvMismatch => StreamConnectionEventType.RcvMismatch,
-            GrpcConnectionStatus.ChannelPhaseMismatch => StreamConnectionEventType.ChannelPhaseMismatch,
-            GrpcConnectionStatus.HostUnsupported => StreamConnectionEventType.HostUnsupported,
-            GrpcConnectionStatus.ConnectResponseTimeout => StreamConnectionEventType.ConnectResponseTimeout,
-            GrpcConnectionStatus.BridgeSrpFailure => StreamConnectionEventType.BridgeSrpFailure,
-            GrpcConnectionStatus.AacpTimeout => StreamConnectionEventType.AacpTimeout,
-            GrpcConnectionStatus.AacpBusy => StreamConnectionEventType.AacpBusy,
-            GrpcConnectionStatus.AacpSourceLabel => StreamConnectionEventType.AacpSourceLabel,
-            GrpcConnectionStatus.AacpSourceDest => StreamConnectionEventType.AacpSourceDest,
-            GrpcConnectionStatus.AacpPluginTimeout => StreamConnectionEventType.AacpPluginTimeout,
-            GrpcConnectionStatus.AacpPluginUnsupport => StreamConnectionEventType.AacpPluginUnsupport,
-            GrpcConnectionStatus.AacpPluginFailure => StreamConnectionEventType.AacpPluginFailure,
-            GrpcConnectionStatus.AacpOther => StreamConnectionEventType.AacpOther,
-            GrpcConnectionStatus.AcmpTimeout => StreamConnectionEventType.AcmpTimeout,
-            GrpcConnectionStatus.AcmpTalkerUnknown => StreamConnectionEventType.AcmpTalkerUnknown,
-            GrpcConnectionStatus.AcmpListenerUnknown => StreamConnectionEventType.AcmpListenerUnknown,
-            GrpcConnectionStatus.AcmpSrpFailure => StreamConnectionEventType.AcmpSrpFailure,
-            GrpcConnectionStatus.AcmpBusyChannel => StreamConnectionEventType.AcmpBusyChannel,
-            GrpcConnectionStatus.AcmpOutOfResources => StreamConnectionEventType.AcmpOutOfResources,
-            GrpcConnectionStatus.AcmpUnknownFormat => StreamConnectionEventType.AcmpUnknownFormat,
-            GrpcConnectionStatus.AcmpUnknownState => StreamConnectionEventType.AcmpUnknownState,
-            GrpcConnectionStatus.AcmpStreamIdInUseAddrChanged => StreamConnectionEventType.AcmpStreamIdInUseAddrChanged,
-            GrpcConnectionStatus.AcmpStreamDestAddrInUse => StreamConnectionEventType.AcmpStreamDestAddrInUse,
-            GrpcConnectionStatus.AcmpStreamConnectedRxOnly => StreamConnectionEventType.AcmpStreamConnectedRxOnly,
-            GrpcConnectionStatus.AcmpStreamConnectedToAnother => StreamConnectionEventType.AcmpStreamConnectedToAnother,
-            GrpcConnectionStatus.AcmpStreamConnectedNotAvailable => StreamConnectionEventType
-                .AcmpStreamConnectedNotAvailable,
-            GrpcConnectionStatus.AcmpFastConnectFailed => StreamConnectionEventType.AcmpFastConnectFailed,
-            GrpcConnectionStatus.TalkerExclusiveFailed => StreamConnectionEventType.AvdeccTalkerExclusiveFailed,
-            GrpcConnectionStatus.TalkerRestrictedFailed => StreamConnectionEventType.AvdeccTalkerRestrictedFailed,
-            GrpcConnectionStatus.AcmpNotFactoryDefault => StreamConnectionEventType.AcmpNotFactoryDefault,
-            GrpcConnectionStatus.AcmpAlreadyExist => StreamConnectionEventType.AcmpAlreadyExist,
-            GrpcConnectionStatus.AcmpExceedMaxConnections => StreamConnectionEventType.AcmpExceedMaxConnections,
-            GrpcConnectionStatus.AcmpError => StreamConnectionEventType.AcmpOther,
-            GrpcConnectionStatus.AvdeccError => StreamConnectionEventType.AvdeccError,
-            _ => StreamConnectionEventType.Undefined
+            _ => StreamConnectionEventType.Unknown
         };
     }
 }

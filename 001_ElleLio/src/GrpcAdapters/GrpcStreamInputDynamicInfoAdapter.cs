@@ -1,15 +1,16 @@
+using Communication.Interfaces;
 using System.Threading;
 using Communication.Interfaces.StreamDynamicInfo;
 using Grpc.Core;
 using Grpc.Net.Client;
-using ElleLio.GRPC.StreamsInfo;
+using static ElleLio.GRPC.StreamsInfo;
 
 namespace GrpcAdapters;
 
 /// <summary>
 /// Adapter for listening to input stream dynamic info updates.
 /// </summary>
-public class GrpcStreamInputDynamicInfoAdapter : GrpcBaseAdapter<ElleLio.GRPC.StreamInputDynamicInfoUpdate, InputStreamDynamicInfoUpdateReceivedEventArgs>, IStreamInputDynamicInfoAdapter
+public class GrpcStreamInputDynamicInfoAdapter : GrpcBaseAdapter<ElleLio.GRPC.StreamInputDynamicInfoUpdate, InputStreamDynamicInfoUpdateReceivedEventArgs>, IStreamInputDynamicInfoAdapter, IChannelChangableAdapter
 {
     /// <summary>
     /// Set only by Open; GetStream dereferences it, so Open must run before the stream is started.
@@ -17,7 +18,7 @@ public class GrpcStreamInputDynamicInfoAdapter : GrpcBaseAdapter<ElleLio.GRPC.St
     private StreamsInfoClient _client;
 
     /// <inheritdoc />
-    public override void Open(GrpcChannel channel)
+    public void SetChannel(GrpcChannel channel)
     {
         // Reopening while a stream is active is rejected, so the running call keeps a consistent
         // client.
@@ -27,16 +28,16 @@ public class GrpcStreamInputDynamicInfoAdapter : GrpcBaseAdapter<ElleLio.GRPC.St
     }
 
     /// <inheritdoc />
-    protected override AsyncServerStreamingCall<ElleLio.GRPC.StreamInputDynamicInfoUpdate> GetStream( CancellationTokenSource cts )
+    protected override AsyncServerStreamingCall<ElleLio.GRPC.StreamInputDynamicInfoUpdate> CreateEventStream( CancellationToken token )
     {
         // The subscription carries no filter, so updates for all input streams are received.
         return _client.ObserveInputStreamsDynamicInfo(
             new ElleLio.GRPC.StreamInputDynamicInfoSubscription(),
-            cancellationToken: cts.Token);
+            cancellationToken: token);
     }
 
     /// <inheritdoc />
-    protected override void HandleValue( ElleLio.GRPC.StreamInputDynamicInfoUpdate value )
+    protected override void HandleEvent( ElleLio.GRPC.StreamInputDynamicInfoUpdate value )
     {
         // The stream index is narrowed with an unchecked cast, so values above 65535 wrap. Latency
         // and the over-latency flag are passed through unchanged.

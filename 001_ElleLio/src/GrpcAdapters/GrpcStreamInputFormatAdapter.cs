@@ -1,3 +1,5 @@
+using Grpc.Core;
+using Communication.Interfaces;
 using Communication.Interfaces.StreamFormat;
 using Communication.Interfaces.StreamName;
 using Grpc.Net.Client;
@@ -25,26 +27,24 @@ namespace GrpcAdapters
 
         #region GrpcBaseAdapter abstract
 
-        protected override async Task GrpcLoopImplementation(CancellationToken token)
+        protected override AsyncServerStreamingCall<StreamFormatUpdate> CreateEventStream(CancellationToken token)
         {
             var streamInfo = new StreamInfoFormatSubscription();
 
-            using var streaming = _client.ObserveInputStreamsFormat(streamInfo, cancellationToken : token);
+            return _client.ObserveInputStreamsFormat(streamInfo, cancellationToken : token);
+        }
 
-            // MoveNext returning false means the server ended the stream, which ends this loop
-            // normally.
-            while (!token.IsCancellationRequested && await streaming.ResponseStream.MoveNext()) {
-                var message = streaming.ResponseStream.Current;
-                // StreamIndex is narrowed to ushort, so values above 65535 wrap rather than throw.
-                OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Format));
-            }
+        protected override void HandleEvent(StreamFormatUpdate message)
+        {
+            // StreamIndex is narrowed to ushort, so values above 65535 wrap rather than throw.
+            OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Format));
         }
 
         #endregion
 
         #region Private members
 
-        private GrpcStreamInputFormatAdapter()
+        public GrpcStreamInputFormatAdapter()
         {
     
         }

@@ -1,3 +1,5 @@
+using Grpc.Core;
+using Communication.Interfaces;
 using Communication.Interfaces.StreamName;
 using Grpc.Net.Client;
 using ElleLio.GRPC;
@@ -38,26 +40,24 @@ namespace GrpcAdapters
 
         #region GrpcBaseAdapter abstract
 
-        protected override async Task GrpcLoopImplementation(CancellationToken token)
+        protected override AsyncServerStreamingCall<StreamNameUpdate> CreateEventStream(CancellationToken token)
         {
             var streamInfo = new StreamInfoNameSubscription();
 
-            using var streaming = _client.ObserveInputStreamsName(streamInfo, cancellationToken : token);
+            return _client.ObserveInputStreamsName(streamInfo, cancellationToken : token);
+        }
 
-            // Cancellation is checked before each read, and the token is also passed to the call,
-            // so MoveNext can end with an RpcException instead of false.
-            while (!token.IsCancellationRequested && await streaming.ResponseStream.MoveNext()) {
-                var message = streaming.ResponseStream.Current;
-                // The ushort cast wraps indexes above 65535. For example, 65536 becomes 0.
-                OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Name));
-            }
+        protected override void HandleEvent(StreamNameUpdate message)
+        {
+            // The ushort cast wraps indexes above 65535. For example, 65536 becomes 0.
+            OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Name));
         }
 
         #endregion
 
         #region Private members
 
-        private GrpcStreamInputNameAdapter()
+        public GrpcStreamInputNameAdapter()
         {
     
         }

@@ -1,3 +1,5 @@
+using Grpc.Core;
+using Communication.Interfaces;
 using Communication.Interfaces.StreamDynamicInfo;
 using Grpc.Net.Client;
 using ElleLio.GRPC;
@@ -37,26 +39,25 @@ namespace GrpcAdapters
 
         #region GrpcBaseAdapter abstract
 
-        protected override async Task GrpcLoopImplementation(CancellationToken token)
+        protected override AsyncServerStreamingCall<StreamOutputDynamicInfoUpdate> CreateEventStream(CancellationToken token)
         {
             var streamInfo = new StreamOutputDynamicInfoSubscription();
 
-            using var streaming = _client.ObserveOutputStreamsDynamicInfo(streamInfo, cancellationToken : token);
+            return _client.ObserveOutputStreamsDynamicInfo(streamInfo, cancellationToken : token);
+        }
 
-            // A server-side end of stream makes MoveNext false and returns without error.
-            while (!token.IsCancellationRequested && await streaming.ResponseStream.MoveNext()) {
-                var message = streaming.ResponseStream.Current;
-                // Only MsrpAccumulatedLatency is passed on. Other fields in the update are
-                // dropped. The index wraps above 65535.
-                OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.MsrpAccumulatedLatency));
-            }
+        protected override void HandleEvent(StreamOutputDynamicInfoUpdate message)
+        {
+            // Only MsrpAccumulatedLatency is passed on. Other fields in the update are
+            // dropped. The index wraps above 65535.
+            OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.MsrpAccumulatedLatency));
         }
 
         #endregion
 
         #region Private members
         
-        private GrpcStreamOutputDynamicInfoAdapter()
+        public GrpcStreamOutputDynamicInfoAdapter()
         {
         
         }

@@ -1,3 +1,5 @@
+using Grpc.Core;
+using Communication.Interfaces;
 using Communication.Interfaces.StreamFormat;
 using Communication.Interfaces.StreamName;
 using Grpc.Net.Client;
@@ -25,25 +27,24 @@ namespace GrpcAdapters
 
         #region GrpcBaseAdapter abstract
 
-        protected override async Task GrpcLoopImplementation(CancellationToken token)
+        protected override AsyncServerStreamingCall<StreamFormatUpdate> CreateEventStream(CancellationToken token)
         {
             var streamInfo = new StreamInfoFormatSubscription();
 
-            using var streaming = _client.ObserveOutputStreamsFormat(streamInfo, cancellationToken : token);
+            return _client.ObserveOutputStreamsFormat(streamInfo, cancellationToken : token);
+        }
 
-            // The loop ends either on cancellation or when the server closes the stream.
-            while (!token.IsCancellationRequested && await streaming.ResponseStream.MoveNext()) {
-                var message = streaming.ResponseStream.Current;
-                // The ushort cast wraps indexes above 65535.
-                OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Format));
-            }
+        protected override void HandleEvent(StreamFormatUpdate message)
+        {
+            // The ushort cast wraps indexes above 65535.
+            OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Format));
         }
 
         #endregion
 
         #region Private members
 
-        private GrpcStreamOutputFormatAdapter()
+        public GrpcStreamOutputFormatAdapter()
         {
     
         }

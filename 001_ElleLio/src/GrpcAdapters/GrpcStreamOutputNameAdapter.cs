@@ -1,3 +1,5 @@
+using Grpc.Core;
+using Communication.Interfaces;
 using Communication.Interfaces.StreamName;
 using Grpc.Net.Client;
 using ElleLio.GRPC;
@@ -37,26 +39,24 @@ namespace GrpcAdapters
 
         #region GrpcBaseAdapter abstract
 
-        protected override async Task GrpcLoopImplementation(CancellationToken token)
+        protected override AsyncServerStreamingCall<StreamNameUpdate> CreateEventStream(CancellationToken token)
         {
             var streamInfo = new StreamInfoNameSubscription();
 
-            using var streaming = _client.ObserveOutputStreamsName(streamInfo, cancellationToken : token);
+            return _client.ObserveOutputStreamsName(streamInfo, cancellationToken : token);
+        }
 
-            // MoveNext returns false when the server finishes the stream. Cancellation via the
-            // token may instead surface as an exception.
-            while (!token.IsCancellationRequested && await streaming.ResponseStream.MoveNext()) {
-                var message = streaming.ResponseStream.Current;
-                // Indexes above 65535 wrap when cast to ushort.
-                OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Name));
-            }
+        protected override void HandleEvent(StreamNameUpdate message)
+        {
+            // Indexes above 65535 wrap when cast to ushort.
+            OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.Name));
         }
 
         #endregion
 
         #region Private members
 
-        private GrpcStreamOutputNameAdapter()
+        public GrpcStreamOutputNameAdapter()
         {
     
         }

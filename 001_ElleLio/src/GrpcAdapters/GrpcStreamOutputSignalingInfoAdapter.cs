@@ -1,3 +1,5 @@
+using Grpc.Core;
+using Communication.Interfaces;
 using Communication.Interfaces.StreamSignaling;
 using Grpc.Net.Client;
 using ElleLio.GRPC;
@@ -24,26 +26,26 @@ namespace GrpcAdapters
 
         #region GrpcBaseAdapter abstract
 
-        protected override async Task GrpcLoopImplementation(CancellationToken token)
+        protected override AsyncServerStreamingCall<StreamOutputSignalingInfoUpdate> CreateEventStream(CancellationToken token)
         {
             var streamInfo = new StreamOutputSignalingSubscription();
 
-            using var streaming = _client.ObserveOutputStreamsSignaling(streamInfo, cancellationToken : token);
+            return _client.ObserveOutputStreamsSignaling(streamInfo, cancellationToken : token);
+        }
 
-            while (!token.IsCancellationRequested && await streaming.ResponseStream.MoveNext()) {
-                var message = streaming.ResponseStream.Current;
-                // Keys are cast to ushort. Two keys that differ only above 16 bits collapse to
-                // one, which makes ToDictionary throw ArgumentException and ends the loop. An
-                // empty map yields an empty dictionary.
-                OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.SignalingIndicators.ToDictionary(k => (ushort)k.Key, v => v.Value)));
-            }
+        protected override void HandleEvent(StreamOutputSignalingInfoUpdate message)
+        {
+            // Keys are cast to ushort. Two keys that differ only above 16 bits collapse to
+            // one, which makes ToDictionary throw ArgumentException and ends the loop. An
+            // empty map yields an empty dictionary.
+            OnEventReceived(new(message.EntityId, (ushort)message.StreamIndex, message.SignalingIndicators.ToDictionary(k => (ushort)k.Key, v => v.Value)));
         }
 
         #endregion
 
         #region Private members
         
-        private GrpcStreamOutputSignalingInfoAdapter()
+        public GrpcStreamOutputSignalingInfoAdapter()
         {
         
         }

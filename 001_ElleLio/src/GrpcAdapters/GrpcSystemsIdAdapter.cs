@@ -8,21 +8,18 @@ using System.Collections.Immutable;
 namespace GrpcAdapters;
 
 /// <inheritdoc cref="ISystemsIdAdapter"/>
-public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, AvailableSystemsIdChangedEventArgs>, ISystemsIdAdapter
+public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, AvailableSystemsIdChangedEventArgs>, ISystemsIdAdapter, IChannelChangableAdapter
 {
     private SystemIdService.SystemIdServiceClient? _client = null;
 
     /// <summary>
-    /// The observation call uses the pre-shutdown token, so the stream is cancelled as soon as
-    /// shutdown begins. The token is handed back through the out parameter so the caller can watch
-    /// the same cancellation.
+    /// The observation call ends when the listening is stopped.
     /// </summary>
-    protected override AsyncServerStreamingCall<ObserveSystemIdsEvent> GetSetupInformation(out CancellationToken cancellationToken, CancellationToken preShutdownCancellationToken)
+    protected override AsyncServerStreamingCall<ObserveSystemIdsEvent> CreateEventStream(CancellationToken cancellationToken)
     {
         var client = this._client;
         var request = new ObserveSystemIdsRequest();
 
-        cancellationToken = preShutdownCancellationToken;
         AsyncServerStreamingCall<ObserveSystemIdsEvent> observationCall = client!.ObserveSystemIds(request, null, null, cancellationToken);
 
         return observationCall;
@@ -33,7 +30,7 @@ public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, Avail
     /// this method has already run, because they dereference _client with the null-forgiving
     /// operator.
     /// </summary>
-    protected override void ProcessInformation(GrpcChannel channel)
+    public void SetChannel(GrpcChannel channel)
     {
         this.AssertNotRunning();
         this._client = new SystemIdService.SystemIdServiceClient(channel);
@@ -71,15 +68,13 @@ public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, Avail
         });
     }
 
-    protected override void AddArguments(ObserveSystemIdsEvent eventArgs)
+    protected override void HandleEvent(ObserveSystemIdsEvent eventArgs)
     {
         // Both lists are raised together in a single event. A side the server left empty becomes
         // an empty list, never null.
-        this.OnEventReceived(new AvailableSystemsIdChangedEventArgs()
-        {
-            AddedSystems = eventArgs.Added.Select(systemId => new AvailableSystemIdDto(systemId.Identifier, systemId.Name)).ToImmutableList(),
-            RemovedSystems = eventArgs.Removed.Select(systemId => new AvailableSystemIdDto(systemId.Identifier, systemId.Name)).ToImmutableList()
-        });
+        this.OnEventReceived(new AvailableSystemsIdChangedEventArgs(
+            eventArgs.Removed.Select(systemId => new AvailableSystemIdDto(systemId.Identifier, systemId.Name)).ToImmutableList(),
+            eventArgs.Added.Select(systemId => new AvailableSystemIdDto(systemId.Identifier, systemId.Name)).ToImmutableList()));
     }
 
     public Task<AvailableSystemIdDto> RenameSystemId(ulong id, string name)

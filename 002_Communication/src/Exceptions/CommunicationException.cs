@@ -7,4 +7,12 @@ namespace Communication.Exceptions;
 /// </summary>
 public class CommunicationException : Exception
 {
+    public CommunicationException()
+    {
+    }
+
+    public CommunicationException(string message, Exception innerException)
+        : base(message, innerException)
+    {
+    }
 }

@@ -8,6 +8,23 @@ public class OfflineModeServiceCreationException : CommunicationException
     private readonly int providedStatusCode;
     private readonly string providedStatusDetail;
 
+    public OfflineModeServiceCreationException(int portNumber, string hostName, string message, Exception innerException)
+        : base(message, innerException)
+    {
+        PortNumber = portNumber;
+        HostName = hostName;
+    }
+
+    /// <summary>
+    /// Port on which the offline service could not start
+    /// </summary>
+    public int PortNumber { get; }
+
+    /// <summary>
+    /// Host on which the offline service could not start
+    /// </summary>
+    public string HostName { get; }
+
     /// <summary>
     /// Status code
     /// </summary>

@@ -5,6 +5,14 @@ namespace Communication.Dto.Controller;
 /// <summary>State of Audio Unit.</summary>
 public record AudioUnitDto
 {
+    public AudioUnitDto(uint CurrentSamplingRate, List<uint> SupportedSamplingRates, bool SupportsSRCForInput, bool SupportSRCForOutput)
+    {
+        this.CurrentSamplingRate = CurrentSamplingRate;
+        this.SupportedSamplingRates = SupportedSamplingRates;
+        this.SupportsSRCForInput = SupportsSRCForInput;
+        this.SupportSRCForOutput = SupportSRCForOutput;
+    }
+
     public uint CurrentSamplingRate { get; init; }
     /// <summary>
     /// Null unless set in an initializer; two records with equal rates but distinct lists are not
