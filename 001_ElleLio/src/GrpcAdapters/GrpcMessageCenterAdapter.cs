@@ -48,68 +48,39 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         // event or stopping the stream.
         try
         {
-            // Each notification type selects the parameter message its Parameters field is
-            // unpacked as; Unpack throws when the packed type does not match, which the catch
-            // below absorbs.
-            var args = notification.Type switch
+            // The parameter message packed in Parameters selects how the notification is read;
+            // the notification type keeps its name, except the redundant-connection pair that the
+            // message center aggregates under its own names.
+            var type = notification.Type switch
             {
-                MessageCenterNotificationType.ACL =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.ACL),
-                MessageCenterNotificationType.Adl =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.Adl),
-                MessageCenterNotificationType.BcsCertainty =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.BcsCertainty),
-                MessageCenterNotificationType.Channel =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.Channel),
-                MessageCenterNotificationType.ControllerIdentify =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.ControllerIdentify),
-                MessageCenterNotificationType.Partition =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.Partition),
-                MessageCenterNotificationType.Propagation =>
-                    this.CreateMessageCenterParametersEntity(notification, NotificationType.Propagation),
-                MessageCenterNotificationType.Resource =>
-                    this.CreateMessageCenterEntityWithOptionalId(notification),
-                MessageCenterNotificationType.RunningStreams =>
-                    this.CreateMessageCenterParametersStreams(notification, NotificationType.RunningStreams),
-                MessageCenterNotificationType.BcsSoftware =>
-                    this.CreateMessageCenterParametersAvbInterface(notification, NotificationType.BcsSoftware),
-                MessageCenterNotificationType.BcsHardware =>
-                    this.CreateMessageCenterParametersAvbInterface(notification, NotificationType.BcsHardware),
-                MessageCenterNotificationType.MediaClock =>
-                    this.CreateMessageCenterParametersAvbInterface(notification, NotificationType.MediaClock),
-                MessageCenterNotificationType.MilanMcs =>
-                    this.CreateMessageCenterParametersAvbInterface(notification, NotificationType.MilanMcs),
-                MessageCenterNotificationType.StreamConnect =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.StreamConnect),
-                MessageCenterNotificationType.StreamDisconnect =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.StreamDisconnect),
-                MessageCenterNotificationType.SendStreamData =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.SendStreamData),
-                MessageCenterNotificationType.StreamProperties =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.StreamProperties),
-                MessageCenterNotificationType.StreamData =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.StreamData),
-                MessageCenterNotificationType.DeviceUniqueId =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.DeviceUniqueId),
-                MessageCenterNotificationType.Connection =>
-                    this.CreateMessageCenterParameterConnection(notification, NotificationType.Connection),
-                MessageCenterNotificationType.MasterConfigCode =>
-                    this.CreateMessageCenterParameterText(notification, NotificationType.MasterConfigCode),
-                MessageCenterNotificationType.Identification =>
-                    this.CreateMessageCenterParameterText(notification, NotificationType.Identification),
-                MessageCenterNotificationType.TrComAutonomy =>
-                    this.CreateMessageCenterParametersStream(notification, NotificationType.TrComAutonomy),
-                MessageCenterNotificationType.Stream =>
-                    this.CreateMessageCenterParametersStream(notification, NotificationType.Stream),
-                MessageCenterNotificationType.MilanVersion =>
-                    this.CreateMessageCenterParameterController(notification, NotificationType.MilanVersion),
-                MessageCenterNotificationType.DualNode =>
-                    this.CreateMessageCenterParameterController(notification, NotificationType.DualNode),
-                MessageCenterNotificationType.SystemIdAvailable =>
-                    this.CreateMessageCenterWithSystemIdParameters(notification, NotificationType.SystemIdAvailable),
-                MessageCenterNotificationType.SystemIdMismatch =>
-                    this.CreateMessageCenterWithSystemIdParameters(notification, NotificationType.SystemIdMismatch),
-                MessageCenterNotificationType.DebugSystemLog => this.CreateDebugSystemLog(notification),
+                MessageCenterNotificationType.ListenerRedundantConnectionLostTalkerSet => NotificationType.ListenerTalkerRedundantConnectionError,
+                MessageCenterNotificationType.ListenerRedundantConnectionLostTalkerClear => NotificationType.ListenerTalkerRedundantConnectionRestored,
+                _ => Enum.TryParse(notification.Type.ToString(), out NotificationType sameName) ? sameName : (NotificationType?)null
+            };
+            var parameters = notification.Parameters;
+            var args = type switch
+            {
+                null => null,
+                NotificationType.DebugSystemLog => this.CreateDebugSystemLog(notification),
+                _ when parameters is null => null,
+                _ when parameters.Is(MessageCenterParametersEntity.Descriptor) =>
+                    this.CreateMessageCenterParametersEntity(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersEntityWithText.Descriptor) =>
+                    this.CreateMessageCenterEntityWithOptionalId(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersStreams.Descriptor) =>
+                    this.CreateMessageCenterParametersStreams(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersStream.Descriptor) =>
+                    this.CreateMessageCenterParametersStream(notification, type.Value),
+                _ when parameters.Is(MessageCenterPerametersAvbIndex.Descriptor) =>
+                    this.CreateMessageCenterParametersAvbInterface(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersConnection.Descriptor) =>
+                    this.CreateMessageCenterParameterConnection(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersText.Descriptor) =>
+                    this.CreateMessageCenterParameterText(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersController.Descriptor) =>
+                    this.CreateMessageCenterParameterController(notification, type.Value),
+                _ when parameters.Is(MessageCenterParametersSystemId.Descriptor) =>
+                    this.CreateMessageCenterWithSystemIdParameters(notification, type.Value),
                 _ => null
             };
 
@@ -141,7 +112,7 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
             MessageCenterNotificationLogLevel.Info => NotificationLogLevel.Info,
             MessageCenterNotificationLogLevel.Warning => NotificationLogLevel.Warning,
             MessageCenterNotificationLogLevel.Error => NotificationLogLevel.Error,
-            MessageCenterNotificationLogLevel.Critical => NotificationLogLevel.Critical,
+            MessageCenterNotificationLogLevel.Trace => NotificationLogLevel.Trace,
             _ => throw new ArgumentOutOfRangeException(nameof(logLevel), logLevel, null)
         };
     }
@@ -170,9 +141,9 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            EntityId = parameters.EntityId,
+            MasterKey = parameters.EntityId,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList(),
-            StreamIndexes = [parameters.StreamIndex]
+            StreamIds = [parameters.StreamIndex]
         };
     }
 
@@ -187,8 +158,8 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            EntityId = parameters.EntityId,
-            StreamIndexes = parameters.StreamIndexes.ToList(),
+            MasterKey = parameters.EntityId,
+            StreamIds = parameters.StreamIndexes.ToList(),
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList()
         };
     }
@@ -204,7 +175,7 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            EntityId = parameters.UniqueIdentifier,
+            MasterKey = parameters.UniqueIdentifier,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList(),
             AvbInterfaceIndex = parameters.AvbInterfaceIndex
         };
@@ -217,7 +188,7 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            EntityId = parameters.EntityId,
+            MasterKey = parameters.EntityId,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList(),
         };
     }
@@ -235,13 +206,13 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            EntityId = parameters.ListenerEntityId,
-            Connection = new StreamConnectionDto(
+            MasterKey = parameters.ListenerEntityId,
+            StreamConnection = new StreamConnectionDto(
                 parameters.ListenerEntityId,
                 (ushort)parameters.ListenerStreamIndex,
                 parameters.TalkerEntityId,
                 (ushort)parameters.TalkerStreamIndex,
-                StreamConnectionTypeDto.AVB),
+                StreamConnectionTypeDto.Unknown),
             AvbInterfaceIndex = parameters.ListenerAvbIndex,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList(),
         };
@@ -272,7 +243,7 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            EntityId = parameters.EntityId,
+            MasterKey = parameters.EntityId,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList(),
             ControllerName = parameters.Name,
             ControllerGroup = parameters.Group,
@@ -289,7 +260,7 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
             notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            Text = content.Text,
+            Message = content.Text,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList(),
         };
     }
@@ -298,14 +269,14 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
     /// Always returns an event; the nullable return only matches the switch's other null arm.
     /// </summary>
     private NotificationReceivedEventArgs?
-        CreateMessageCenterEntityWithOptionalId(MessageCenterNotification notification)
+        CreateMessageCenterEntityWithOptionalId(MessageCenterNotification notification, NotificationType type)
     {
         var content = notification.Parameters.Unpack<MessageCenterParametersEntityWithText>();
         return new NotificationReceivedEventArgs(Guid.Parse(notification.MessageId),
-            notification.Timestamp.ToDateTimeOffset(), NotificationType.Resource, MapLogLevel(notification.LogLevel))
+            notification.Timestamp.ToDateTimeOffset(), type, MapLogLevel(notification.LogLevel))
         {
-            Text = content.Text,
-            EntityId = content.EntityId != default ? content.EntityId : null,
+            Message = content.Text,
+            MasterKey = content.EntityId != default ? content.EntityId : null,
             ClearedMessageIds = notification.ClearedMessagesId.Select(Guid.Parse).ToList()
         };
     }
