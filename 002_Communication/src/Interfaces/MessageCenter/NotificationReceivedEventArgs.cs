@@ -29,7 +29,7 @@ public class NotificationReceivedEventArgs : EventArgs
     public string? Title { get; init; }
     public string? Details { get; init; }
     public int? Count { get; init; }
-    public List<Guid>? ClearedMessageIds { get; init; }
+    public List<Guid> ClearedMessageIds { get; init; } = [];
     public uint? AvbInterfaceIndex { get; init; }
     public string? ControllerName { get; init; }
     public uint? ControllerCount { get; init; }
