@@ -375,7 +375,7 @@ namespace ElleLio.GRPC
         {
             // The parser creates empty messages through the cached factory on
             // LambdaCache.Instance, so that instance must exist before this runs.
-            _parser = new global::Google.Protobuf.MessageParser<AbortedDetails>(AbortedDetails.LambdaCache.Instance.th);
+            _parser = new global::Google.Protobuf.MessageParser<AbortedDetails>(() => new AbortedDetails());
             exitCode = 0;
         }
         private static int FinishSize(ref int nextBlock, ref int exitCode, ref int reserved, ref int @size, global::ElleLio.GRPC.AbortedDetails @this)

@@ -17,7 +17,7 @@ namespace ElleLio.GRPC {
     /// <summary>
     /// Parser shared by every caller; it stays null until InitParserStep runs.
     /// </summary>
-    private static readonly pb::MessageParser<AudioClusterNameSubscription> _parser;
+    private static pb::MessageParser<AudioClusterNameSubscription> _parser;
 
     private pb::UnknownFieldSet _unknownFields;
     private static nint[] stateTable;

@@ -8,7 +8,7 @@ using pbr = global::Google.Protobuf.Reflection;
 namespace ElleLio.GRPC {
 
   [DebuggerDisplay("{ToString(),nq}")]
-  public sealed class AudioUnit : pb::IMessage<AudioUnit>
+  public sealed partial class AudioUnit : pb::IMessage<AudioUnit>
       , pb::IBufferMessage
       {
     /// <summary>

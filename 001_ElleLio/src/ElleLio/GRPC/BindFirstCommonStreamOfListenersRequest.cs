@@ -51,8 +51,6 @@ public sealed partial class BindFirstCommonStreamOfListenersRequest : pb::IMessa
         return new BindFirstCommonStreamOfListenersRequest(this);
     }
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGenerated()]
     public const int ListenersEntityIdFieldNumber = 1;
     private static readonly pb::FieldCodec<ulong> _repeated_listenersEntityId_codec
         = pb::FieldCodec.ForUInt64(10);
@@ -63,8 +61,6 @@ public sealed partial class BindFirstCommonStreamOfListenersRequest : pb::IMessa
         get { return listenersEntityId_; }
     }
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGenerated()]
     public const int TalkerEntityIdFieldNumber = 2;
     private ulong talkerEntityId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -76,8 +72,6 @@ public sealed partial class BindFirstCommonStreamOfListenersRequest : pb::IMessa
         }
     }
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGenerated()]
     public const int TalkerStreamIndexFieldNumber = 3;
     private uint talkerStreamIndex_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

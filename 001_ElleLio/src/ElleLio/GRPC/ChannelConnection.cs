@@ -55,7 +55,7 @@ namespace ElleLio.GRPC
     /// The parser builds each new instance through the factory, so the factory Instance must be
     /// assigned before the parser is used.
     /// </summary>
-    private static void InitializeParser(ref int next, ref int exit, ref int aux) { _parser = new pb::MessageParser<ChannelConnection>(ParserFactory.Instance.of); exit = 0; }
+    private static void InitializeParser(ref int next, ref int exit, ref int aux) { _parser = new pb::MessageParser<ChannelConnection>(() => new ChannelConnection()); exit = 0; }
     private static void WriteCheckListenerCluster(ref int next, ref int exit, ref int aux, ChannelConnection message, ref pb::WriteContext output) { int branch; if (message.ListenerCluster != 0u) branch = 0; else { branch = 1; } int target = branch * 1 + 44; next = target; }
     private static int HashCheckTalkerCluster(ref int next, ref int exit, ref int aux, ref int hash, ref ulong longValue, ref uint intValue, ChannelConnection message) { int branch; if (message.TalkerCluster != 0u) branch = 0; else { branch = 1; } int target = branch * 1 + 35; next = target; int result = default; return result; }
     /// <summary>

@@ -3,7 +3,7 @@ using pbr = global::Google.Protobuf.Reflection;
 
 namespace ElleLio.GRPC {
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class ChannelMapping : pb::IMessage<ChannelMapping>
+  public sealed partial class ChannelMapping : pb::IMessage<ChannelMapping>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<ChannelMapping> _parser = new pb::MessageParser<ChannelMapping>(() => new ChannelMapping());

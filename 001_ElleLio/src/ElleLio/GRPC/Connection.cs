@@ -10,7 +10,7 @@ namespace ElleLio.GRPC {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class Connection : pb::IMessage<Connection>
+  public sealed partial class Connection : pb::IMessage<Connection>
       , pb::IBufferMessage
   {
     private pb::UnknownFieldSet _unknownFields;
@@ -51,7 +51,7 @@ namespace ElleLio.GRPC {
     /// Field number for the "ConnectionType" field.
     /// </summary>
     public const int ConnectionTypeFieldNumber = 6;
-    private ConnectionType connectionType_ = global::ElleLio.GRPC.ConnectionType.Talker;
+    private ConnectionType connectionType_ = global::ElleLio.GRPC.ConnectionType.Unknown;
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     public static pb::MessageParser<Connection> Parser { get { return _parser; } }
@@ -163,8 +163,8 @@ namespace ElleLio.GRPC {
       if (ListenerStreamIndex != 0) hash ^= ListenerStreamIndex.GetHashCode();
       if (TalkerEntityId != 0UL) hash ^= TalkerEntityId.GetHashCode();
       if (TalkerStreamIndex != 0) hash ^= TalkerStreamIndex.GetHashCode();
-      if (Status != global::ElleLio.GRPC.ConnectionStatus.Unknown) hash ^= Status.GetHashCode();
-      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Talker) hash ^= ConnectionType.GetHashCode();
+      if (Status != global::ElleLio.GRPC.ConnectionStatus.Connected) hash ^= Status.GetHashCode();
+      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Unknown) hash ^= ConnectionType.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -197,11 +197,11 @@ namespace ElleLio.GRPC {
         output.WriteRawTag(32);
         output.WriteUInt32(TalkerStreamIndex);
       }
-      if (Status != global::ElleLio.GRPC.ConnectionStatus.Unknown) {
+      if (Status != global::ElleLio.GRPC.ConnectionStatus.Connected) {
         output.WriteRawTag(40);
         output.WriteEnum((int) Status);
       }
-      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Talker) {
+      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Unknown) {
         output.WriteRawTag(48);
         output.WriteEnum((int) ConnectionType);
       }
@@ -230,11 +230,11 @@ namespace ElleLio.GRPC {
         output.WriteRawTag(32);
         output.WriteUInt32(TalkerStreamIndex);
       }
-      if (Status != global::ElleLio.GRPC.ConnectionStatus.Unknown) {
+      if (Status != global::ElleLio.GRPC.ConnectionStatus.Connected) {
         output.WriteRawTag(40);
         output.WriteEnum((int) Status);
       }
-      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Talker) {
+      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Unknown) {
         output.WriteRawTag(48);
         output.WriteEnum((int) ConnectionType);
       }
@@ -259,10 +259,10 @@ namespace ElleLio.GRPC {
       if (TalkerStreamIndex != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(TalkerStreamIndex);
       }
-      if (Status != global::ElleLio.GRPC.ConnectionStatus.Unknown) {
+      if (Status != global::ElleLio.GRPC.ConnectionStatus.Connected) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
       }
-      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Talker) {
+      if (ConnectionType != global::ElleLio.GRPC.ConnectionType.Unknown) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ConnectionType);
       }
       if (_unknownFields != null) {
@@ -288,10 +288,10 @@ namespace ElleLio.GRPC {
       if (other.TalkerStreamIndex != 0) {
         TalkerStreamIndex = other.TalkerStreamIndex;
       }
-      if (other.Status != global::ElleLio.GRPC.ConnectionStatus.Unknown) {
+      if (other.Status != global::ElleLio.GRPC.ConnectionStatus.Connected) {
         Status = other.Status;
       }
-      if (other.ConnectionType != global::ElleLio.GRPC.ConnectionType.Talker) {
+      if (other.ConnectionType != global::ElleLio.GRPC.ConnectionType.Unknown) {
         ConnectionType = other.ConnectionType;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);

@@ -8,7 +8,7 @@ namespace ElleLio.GRPC {
   /// This static holder keeps the service name, marshallers and method descriptors in one place.
   /// All members are created once per process and reused by every ControllerClient.
   /// </summary>
-  public static class Controller
+  public static partial class Controller
   {
     /// <summary>
     /// This string is the service name sent on the wire, and it must match the server's proto

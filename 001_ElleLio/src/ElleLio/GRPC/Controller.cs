@@ -143,7 +143,7 @@ namespace ElleLio.GRPC {
     {
       // The parser is built from the factory's singleton, so InitializeInstance must run before
       // this step. Otherwise Instance is still null and the member access throws.
-      _parser = new pb::MessageParser<mc.CreateChannelConnectionsResponse>(global::ElleLio.GRPC.CreateChannelConnectionsResponse.ParserFactory.Instance.nx);
+      _parser = new pb::MessageParser<mc.CreateChannelConnectionsResponse>(() => new mc.CreateChannelConnectionsResponse());
       exit = 0;
     }
 
@@ -438,7 +438,7 @@ namespace ElleLio.GRPC {
     {
       // This depends on ParserFactory.Instance already being set. The same start-up order applies
       // as for the response type.
-      _parser = new pb::MessageParser<mc.RemoveChannelConnections>(global::ElleLio.GRPC.RemoveChannelConnections.ParserFactory.Instance.nz);
+      _parser = new pb::MessageParser<mc.RemoveChannelConnections>(() => new mc.RemoveChannelConnections());
       exit = 0;
     }
 

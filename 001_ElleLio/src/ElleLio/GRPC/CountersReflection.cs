@@ -5,7 +5,7 @@ using pbr = global::Google.Protobuf.Reflection;
 
 namespace ElleLio.GRPC {
 /// <summary>Holder for reflection information of the counters protocol.</summary>
-public static class CountersReflection {
+public static partial class CountersReflection {
 
   #region Descriptor
   /// <summary>File descriptor of the counters protocol.</summary>

@@ -11,7 +11,7 @@ using scg = global::System.Collections.Generic;
 namespace ElleLio.GRPC {
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class DumpConnection : pb::IMessage<DumpConnection>
+  public sealed partial class DumpConnection : pb::IMessage<DumpConnection>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<DumpConnection> _parser = new pb::MessageParser<DumpConnection>(() => new DumpConnection());

@@ -9,7 +9,7 @@ namespace ElleLio.GRPC {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class DumpNetworkEntity : pb::IMessage<DumpNetworkEntity>
+  public sealed partial class DumpNetworkEntity : pb::IMessage<DumpNetworkEntity>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<DumpNetworkEntity> _parser = new pb::MessageParser<DumpNetworkEntity>(() => new DumpNetworkEntity());

@@ -4,7 +4,7 @@
 using grpc = global::Grpc.Core;
 
 namespace ElleLio.GRPC {
-public static class DynamicMappings
+public static partial class DynamicMappings
 {
   /// <summary>
   /// The fully qualified service name is sent as part of every call path, so it must match the name
@@ -172,7 +172,7 @@ public static class DynamicMappings
   }
 
   /// <summary>Client for DynamicMappings</summary>
-  public class DynamicMappingsClient : grpc::ClientBase<DynamicMappingsClient>
+  public partial class DynamicMappingsClient : grpc::ClientBase<DynamicMappingsClient>
   {
     /// <summary>Creates a new client for DynamicMappings</summary>
     /// <param name="channel">The channel to use to make remote calls.</param>

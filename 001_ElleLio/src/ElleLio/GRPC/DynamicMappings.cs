@@ -380,7 +380,7 @@ namespace ElleLio.GRPC {
     private static void InitializeStaticsStep(ref int state, ref int status, ref int reserved) {
         // The parser builds each new message through the factory's single Instance, so Instance
         // must already be set when this runs.
-        _parser = new pb::MessageParser<SetDynamicMappingRequest>(SetDynamicMappingRequest.MessageFactory.Instance.xn);
+        _parser = new pb::MessageParser<SetDynamicMappingRequest>(() => new SetDynamicMappingRequest());
         // The codec uses tag 18 for mappings, which must match the tag that CheckMappingsTagStep
         // tests. Changing one without the other stops parsed mappings from being recognised.
         _repeated_mappings_codec = pb::FieldCodec.ForMessage<global::ElleLio.GRPC.ChannelMapping>(18, global::ElleLio.GRPC.ChannelMapping.Parser);
@@ -683,7 +683,7 @@ namespace ElleLio.GRPC {
     private static void InitializeStaticsStep(ref int state, ref int status, ref int reserved) {
         // The factory's Instance must already exist before the parser is created here, because the
         // parser delegate is bound to it.
-        _parser = new Google.Protobuf.MessageParser<RemoveDynamicMappingResponse>(new System.Func<RemoveDynamicMappingResponse>(RemoveDynamicMappingResponse.MessageFactory.Instance.xp));
+        _parser = new Google.Protobuf.MessageParser<RemoveDynamicMappingResponse>(() => new RemoveDynamicMappingResponse());
         status = 0;
     }
 

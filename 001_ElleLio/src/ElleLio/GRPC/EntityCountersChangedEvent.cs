@@ -5,7 +5,7 @@ using pbr = global::Google.Protobuf.Reflection;
 namespace ElleLio.GRPC
 {
     [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-    public sealed class EntityCountersChangedEvent : pb::IMessage<EntityCountersChangedEvent>
+    public sealed partial class EntityCountersChangedEvent : pb::IMessage<EntityCountersChangedEvent>
         , pb::IBufferMessage
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace ElleLio.GRPC {
 
 #region Messages
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed class EntityDetails : pb::IMessage<EntityDetails>
+public sealed partial class EntityDetails : pb::IMessage<EntityDetails>
     , pb::IBufferMessage
 {
   /// <summary>
@@ -248,7 +248,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
   /// Unknown is the enum's zero value here, so it is never written, and a reader that gets no tag
   /// sees Unknown.
   /// </summary>
-  private global::ElleLio.GRPC.MilanCompliance milanCompliance_ = global::ElleLio.GRPC.MilanCompliance.Unknown;
+  private global::ElleLio.GRPC.MilanCompliance milanCompliance_ = global::ElleLio.GRPC.MilanCompliance.NotMilan;
   public global::ElleLio.GRPC.MilanCompliance MilanCompliance {
     get { return milanCompliance_; }
     set {
@@ -389,7 +389,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
 
   /// <summary>Field number for the "unsolicited_register_state" field.</summary>
   public const int UnsolicitedRegisterStateFieldNumber = 34;
-  private global::ElleLio.GRPC.UnsolicitedRegisterState unsolicitedRegisterState_ = global::ElleLio.GRPC.UnsolicitedRegisterState.Unknown;
+  private global::ElleLio.GRPC.UnsolicitedRegisterState unsolicitedRegisterState_ = global::ElleLio.GRPC.UnsolicitedRegisterState.NeverRegistered;
   public global::ElleLio.GRPC.UnsolicitedRegisterState UnsolicitedRegisterState {
     get { return unsolicitedRegisterState_; }
     set {
@@ -481,7 +481,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     hash ^= AvbInterfaces.GetHashCode();
     hash ^= Configurations.GetHashCode();
     hash ^= AudioUnits.GetHashCode();
-    if (MilanCompliance != global::ElleLio.GRPC.MilanCompliance.Unknown) hash ^= MilanCompliance.GetHashCode();
+    if (MilanCompliance != global::ElleLio.GRPC.MilanCompliance.NotMilan) hash ^= MilanCompliance.GetHashCode();
     if (LockingControllerEntityId != 0UL) hash ^= LockingControllerEntityId.GetHashCode();
     if (IsIdentifying != false) hash ^= IsIdentifying.GetHashCode();
     if (IsVirtual != false) hash ^= IsVirtual.GetHashCode();
@@ -495,7 +495,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     if (SupportedMilanVersion.Length != 0) hash ^= SupportedMilanVersion.GetHashCode();
     hash ^= incompatibilityReasons_.GetHashCode();
     if (AdvertisedMilanVersion.Length != 0) hash ^= AdvertisedMilanVersion.GetHashCode();
-    if (UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.Unknown) hash ^= UnsolicitedRegisterState.GetHashCode();
+    if (UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.NeverRegistered) hash ^= UnsolicitedRegisterState.GetHashCode();
     if (connectedInterfaces_ != null) hash ^= ConnectedInterfaces.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -564,7 +564,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     avbInterfaces_.WriteTo(ref output, _map_avbInterfaces_codec);
     configurations_.WriteTo(ref output, _map_configurations_codec);
     audioUnits_.WriteTo(ref output, _map_audioUnits_codec);
-    if (MilanCompliance != global::ElleLio.GRPC.MilanCompliance.Unknown) {
+    if (MilanCompliance != global::ElleLio.GRPC.MilanCompliance.NotMilan) {
       // Field numbers 16 and up need a two-byte tag varint. For example, field 19 as a varint is
       // 152, written as bytes 152 and 1, which is why CalculateSize adds 2 for these fields and 1
       // for fields below 16.
@@ -615,7 +615,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
       // Field 33 length-delimited is 266, written as bytes 138 and 2.
       output.WriteString(AdvertisedMilanVersion);
     }
-    if (UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.Unknown) {
+    if (UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.NeverRegistered) {
       output.WriteRawTag(144, 2);
       output.WriteEnum((int) UnsolicitedRegisterState);
     }
@@ -669,7 +669,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     size += avbInterfaces_.CalculateSize(_map_avbInterfaces_codec);
     size += configurations_.CalculateSize(_map_configurations_codec);
     size += audioUnits_.CalculateSize(_map_audioUnits_codec);
-    if (MilanCompliance != global::ElleLio.GRPC.MilanCompliance.Unknown) {
+    if (MilanCompliance != global::ElleLio.GRPC.MilanCompliance.NotMilan) {
       size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) MilanCompliance);
     }
     if (LockingControllerEntityId != 0UL) {
@@ -705,7 +705,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     if (AdvertisedMilanVersion.Length != 0) {
       size += 2 + pb::CodedOutputStream.ComputeStringSize(AdvertisedMilanVersion);
     }
-    if (UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.Unknown) {
+    if (UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.NeverRegistered) {
       size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) UnsolicitedRegisterState);
     }
     if (connectedInterfaces_ != null) {
@@ -763,7 +763,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     avbInterfaces_.MergeFrom(other.avbInterfaces_);
     configurations_.MergeFrom(other.configurations_);
     audioUnits_.MergeFrom(other.audioUnits_);
-    if (other.MilanCompliance != global::ElleLio.GRPC.MilanCompliance.Unknown) {
+    if (other.MilanCompliance != global::ElleLio.GRPC.MilanCompliance.NotMilan) {
       MilanCompliance = other.MilanCompliance;
     }
     if (other.LockingControllerEntityId != 0UL) {
@@ -807,7 +807,7 @@ public sealed class EntityDetails : pb::IMessage<EntityDetails>
     if (other.AdvertisedMilanVersion.Length != 0) {
       AdvertisedMilanVersion = other.AdvertisedMilanVersion;
     }
-    if (other.UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.Unknown) {
+    if (other.UnsolicitedRegisterState != global::ElleLio.GRPC.UnsolicitedRegisterState.NeverRegistered) {
       UnsolicitedRegisterState = other.UnsolicitedRegisterState;
     }
     if (other.connectedInterfaces_ != null) {

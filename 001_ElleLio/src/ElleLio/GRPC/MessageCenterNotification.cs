@@ -10,7 +10,7 @@ namespace ElleLio.GRPC {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class MessageCenterNotification : pb::IMessage<MessageCenterNotification>
+  public sealed partial class MessageCenterNotification : pb::IMessage<MessageCenterNotification>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<MessageCenterNotification> _parser = new pb::MessageParser<MessageCenterNotification>(() => new MessageCenterNotification());
@@ -58,7 +58,7 @@ namespace ElleLio.GRPC {
 
     /// <summary>Field number for the "logLevel" field.</summary>
     public const int LogLevelFieldNumber = 2;
-    private MessageCenterNotificationLogLevel logLevel_ = global::ElleLio.GRPC.MessageCenterNotificationLogLevel.VerboseNotification;
+    private MessageCenterNotificationLogLevel logLevel_ = global::ElleLio.GRPC.MessageCenterNotificationLogLevel.Error;
     public global::ElleLio.GRPC.MessageCenterNotificationLogLevel LogLevel {
       get { return logLevel_; }
       set {
@@ -68,7 +68,7 @@ namespace ElleLio.GRPC {
 
     /// <summary>Field number for the "type" field.</summary>
     public const int TypeFieldNumber = 3;
-    private MessageCenterNotificationType type_ = global::ElleLio.GRPC.MessageCenterNotificationType.AttentionChecklist;
+    private MessageCenterNotificationType type_ = global::ElleLio.GRPC.MessageCenterNotificationType.EntityDiscovered;
     public global::ElleLio.GRPC.MessageCenterNotificationType Type {
       get { return type_; }
       set {
@@ -138,8 +138,8 @@ namespace ElleLio.GRPC {
       if (timestamp_ != null) hash ^= Timestamp.GetHashCode();
       // Fields at their default are skipped, in line with Equals, so equal messages always get the
       // same hash.
-      if (LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.VerboseNotification) hash ^= LogLevel.GetHashCode();
-      if (Type != global::ElleLio.GRPC.MessageCenterNotificationType.AttentionChecklist) hash ^= Type.GetHashCode();
+      if (LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.Error) hash ^= LogLevel.GetHashCode();
+      if (Type != global::ElleLio.GRPC.MessageCenterNotificationType.EntityDiscovered) hash ^= Type.GetHashCode();
       if (parameters_ != null) hash ^= Parameters.GetHashCode();
       if (MessageId.Length != 0) hash ^= MessageId.GetHashCode();
       hash ^= clearedMessagesId_.GetHashCode();
@@ -166,11 +166,11 @@ namespace ElleLio.GRPC {
       }
       // LogLevel is written only when it differs from VerboseNotification, the zero default, so a
       // message left at defaults encodes to zero bytes for this field.
-      if (LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.VerboseNotification) {
+      if (LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.Error) {
         output.WriteRawTag(16);
         output.WriteEnum((int) LogLevel);
       }
-      if (Type != global::ElleLio.GRPC.MessageCenterNotificationType.AttentionChecklist) {
+      if (Type != global::ElleLio.GRPC.MessageCenterNotificationType.EntityDiscovered) {
         output.WriteRawTag(24);
         output.WriteEnum((int) Type);
       }
@@ -197,10 +197,10 @@ namespace ElleLio.GRPC {
       if (timestamp_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Timestamp);
       }
-      if (LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.VerboseNotification) {
+      if (LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.Error) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) LogLevel);
       }
-      if (Type != global::ElleLio.GRPC.MessageCenterNotificationType.AttentionChecklist) {
+      if (Type != global::ElleLio.GRPC.MessageCenterNotificationType.EntityDiscovered) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
       }
       if (parameters_ != null) {
@@ -230,10 +230,10 @@ namespace ElleLio.GRPC {
       }
       // Scalars at their default value in other never overwrite this one, so merging cannot reset
       // LogLevel back to VerboseNotification.
-      if (other.LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.VerboseNotification) {
+      if (other.LogLevel != global::ElleLio.GRPC.MessageCenterNotificationLogLevel.Error) {
         LogLevel = other.LogLevel;
       }
-      if (other.Type != global::ElleLio.GRPC.MessageCenterNotificationType.AttentionChecklist) {
+      if (other.Type != global::ElleLio.GRPC.MessageCenterNotificationType.EntityDiscovered) {
         Type = other.Type;
       }
       if (other.parameters_ != null) {

@@ -8,7 +8,7 @@ using scg = global::System.Collections.Generic;
 namespace ElleLio.GRPC {
 #region Messages
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed class PreviewCreateChannelConnectionsRequest : pb::IMessage<PreviewCreateChannelConnectionsRequest>
+public sealed partial class PreviewCreateChannelConnectionsRequest : pb::IMessage<PreviewCreateChannelConnectionsRequest>
     , pb::IMessage
     , global::System.IEquatable<PreviewCreateChannelConnectionsRequest>
     , pb::IDeepCloneable<PreviewCreateChannelConnectionsRequest>

@@ -10,7 +10,7 @@ namespace ElleLio.GRPC {
   /// <summary>PreviewCreateChannelConnectionsResponse represents a direct
   /// response from the CreateChannelConnections check</summary>
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class PreviewCreateChannelConnectionsResponse : pb::IMessage<PreviewCreateChannelConnectionsResponse>
+  public sealed partial class PreviewCreateChannelConnectionsResponse : pb::IMessage<PreviewCreateChannelConnectionsResponse>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<PreviewCreateChannelConnectionsResponse> _parser = new pb::MessageParser<PreviewCreateChannelConnectionsResponse>(() => new PreviewCreateChannelConnectionsResponse());

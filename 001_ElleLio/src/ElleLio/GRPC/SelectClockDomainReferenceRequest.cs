@@ -7,7 +7,7 @@ namespace ElleLio.GRPC {
 
 #region Messages
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed class SelectClockDomainReferenceRequest : pb::IMessage<SelectClockDomainReferenceRequest>
+public sealed partial class SelectClockDomainReferenceRequest : pb::IMessage<SelectClockDomainReferenceRequest>
     , pb::IMessage
 #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILILTY_MODE
     , pb::IBufferMessage

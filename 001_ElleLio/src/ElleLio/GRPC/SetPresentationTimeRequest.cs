@@ -7,7 +7,7 @@ namespace ElleLio.GRPC {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class SetPresentationTimeRequest : pb::IMessage<SetPresentationTimeRequest>
+  public sealed partial class SetPresentationTimeRequest : pb::IMessage<SetPresentationTimeRequest>
       , pb::IMessage, global::System.IEquatable<SetPresentationTimeRequest>, pb::IDeepCloneable<SetPresentationTimeRequest>, pb::IBufferMessage
   {
     private static readonly pb::MessageParser<SetPresentationTimeRequest> _parser = new(

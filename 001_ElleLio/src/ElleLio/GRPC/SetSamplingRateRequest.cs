@@ -123,7 +123,7 @@ namespace ElleLio.GRPC {
     }
 
     private static void InitializeStatics(ref int next, ref int state, ref int mode) {
-      _parser = new pb::MessageParser<SetSamplingRateRequest>(ParserFactory.Instance.kn);
+      _parser = new pb::MessageParser<SetSamplingRateRequest>(() => new SetSamplingRateRequest());
       // The codec is built with tag 18, so the list is written in packed form.
       _repeated_entityIdList_codec = pb::FieldCodec.ForUInt64(18u);
       state = 0;

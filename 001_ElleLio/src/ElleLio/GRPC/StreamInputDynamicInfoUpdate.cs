@@ -15,7 +15,7 @@ namespace ElleLio.GRPC {
 		/// One shared parser instance, built by InitializeParser. Each new message it creates
 		/// starts with every field at its proto3 default.
 		/// </summary>
-		private static readonly pb::MessageParser<StreamInputDynamicInfoUpdate> _parser;
+		private static pb::MessageParser<StreamInputDynamicInfoUpdate> _parser;
 		/// <summary>
 		/// Holds fields whose tags this type does not recognise, so they survive a parse and
 		/// re-serialise round trip. It stays null until the first unknown field is read or merged,

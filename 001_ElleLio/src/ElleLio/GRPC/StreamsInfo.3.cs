@@ -4,7 +4,7 @@
 using grpc = global::Grpc.Core;
 
 namespace ElleLio.GRPC {
-  public static class StreamsInfo
+  public static partial class StreamsInfo
   {
     /// <summary>
     /// This string must match the package-qualified service name the server registers, character
@@ -232,7 +232,7 @@ namespace ElleLio.GRPC {
       }
       /// <summary>Creates a new client for StreamsInfo</summary>
       /// <param name="configuration">The client configuration.</param>
-      public StreamsInfoClient(ClientBaseConfiguration configuration) : base(configuration)
+      protected StreamsInfoClient(ClientBaseConfiguration configuration) : base(configuration)
       {
       }
 

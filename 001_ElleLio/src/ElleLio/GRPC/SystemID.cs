@@ -492,7 +492,7 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
   private static void removeResourceResolvegetSupportsDaylightSavingTime(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param) {
     // The parser builds new instances through the factory on the nested singleton, which must be
     // set before this line runs.
-    _parser = new pb::MessageParser<SystemID>(SystemID.fz.zw.zx);
+    _parser = new pb::MessageParser<SystemID>(() => new SystemID());
     ValueAnonymous1 = 0;
   }
 

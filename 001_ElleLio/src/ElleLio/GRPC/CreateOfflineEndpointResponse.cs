@@ -22,7 +22,7 @@ namespace ElleLio.GRPC {
 
     #region Constructors
     private static void InitializeParser(ref int next, ref int exit, ref int spare) {
-      _parser = new pb::MessageParser<CreateOfflineEndpointResponse>(new global::System.Func<CreateOfflineEndpointResponse>(MessageFactory.Instance.tq));
+      _parser = new pb::MessageParser<CreateOfflineEndpointResponse>(() => new CreateOfflineEndpointResponse());
       exit = 0;
     }
     #endregion

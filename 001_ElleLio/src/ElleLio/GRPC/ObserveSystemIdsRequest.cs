@@ -87,7 +87,7 @@ namespace ElleLio.GRPC {
     /// The parser builds blank instances through the shared Factory, so Factory.Instance must
     /// already exist when this step runs.
     /// </summary>
-    private static void InitializeParser(ref int next, ref int exit, ref int spare) { _parser = new pb::MessageParser<ObserveSystemIdsRequest>(global::ElleLio.GRPC.ObserveSystemIdsRequest.Factory.Instance.Create); exit = 0; }
+    private static void InitializeParser(ref int next, ref int exit, ref int spare) { _parser = new pb::MessageParser<ObserveSystemIdsRequest>(() => new ObserveSystemIdsRequest()); exit = 0; }
     private static void ParseEndGroupReturn(ref int next, ref int exit, ref int spare, ref uint tag, ObserveSystemIdsRequest self, ref pb::ParseContext context) => exit = 0;
 
     [global::System.Serializable]

@@ -7,7 +7,7 @@ namespace ElleLio.GRPC {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class BindStreamRequest : pb::IMessage<BindStreamRequest>
+  public sealed partial class BindStreamRequest : pb::IMessage<BindStreamRequest>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<BindStreamRequest> _parser = new pb::MessageParser<BindStreamRequest>(() => new BindStreamRequest());

@@ -22,7 +22,7 @@ namespace ElleLio.GRPC {
 
     #region Constructors
     private static void InitializeParser(ref int next, ref int exit, ref int spare) {
-      _parser = new pb::MessageParser<CreateOfflineEndpointRequest>(new global::System.Func<CreateOfflineEndpointRequest>(MessageFactory.Instance.to));
+      _parser = new pb::MessageParser<CreateOfflineEndpointRequest>(() => new CreateOfflineEndpointRequest());
       exit = 0;
     }
     #endregion

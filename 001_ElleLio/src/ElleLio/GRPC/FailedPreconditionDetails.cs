@@ -9,7 +9,7 @@ namespace ElleLio.GRPC {
 
 #region Messages
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed class FailedPreconditionDetails : pb::IMessage<FailedPreconditionDetails>, pb::IBufferMessage
+public sealed partial class FailedPreconditionDetails : pb::IMessage<FailedPreconditionDetails>, pb::IBufferMessage
 {
   /// <summary>
   /// One shared parser; each parse builds a fresh instance through the factory.
@@ -56,7 +56,7 @@ public sealed class FailedPreconditionDetails : pb::IMessage<FailedPreconditionD
 
   /// <summary>Field number for the "details_type" field.</summary>
   public const int DetailsTypeFieldNumber = 1;
-  private FailedPreconditionType detailsType_ = global::ElleLio.GRPC.FailedPreconditionType.NONE;
+  private FailedPreconditionType detailsType_ = global::ElleLio.GRPC.FailedPreconditionType.UnknownFailedPreconditionType;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
   public global::ElleLio.GRPC.FailedPreconditionType DetailsType {
@@ -106,7 +106,7 @@ public sealed class FailedPreconditionDetails : pb::IMessage<FailedPreconditionD
     int hash = 1;
     // Fields at their default add nothing, so a message equal to a fresh instance hashes to 1,
     // consistent with Equals treating unset and default alike.
-    if (DetailsType != global::ElleLio.GRPC.FailedPreconditionType.NONE) hash ^= DetailsType.GetHashCode();
+    if (DetailsType != global::ElleLio.GRPC.FailedPreconditionType.UnknownFailedPreconditionType) hash ^= DetailsType.GetHashCode();
     if (specificDetails_ != null) hash ^= SpecificDetails.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -133,7 +133,7 @@ public sealed class FailedPreconditionDetails : pb::IMessage<FailedPreconditionD
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     // NONE is the default and is never written, so a message left at NONE with no details and no
     // unknown fields serializes to zero bytes.
-    if (DetailsType != global::ElleLio.GRPC.FailedPreconditionType.NONE) {
+    if (DetailsType != global::ElleLio.GRPC.FailedPreconditionType.UnknownFailedPreconditionType) {
       output.WriteRawTag(8);
       output.WriteEnum((int) DetailsType);
     }
@@ -150,7 +150,7 @@ public sealed class FailedPreconditionDetails : pb::IMessage<FailedPreconditionD
   [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
   public int CalculateSize() {
     int size = 0;
-    if (DetailsType != global::ElleLio.GRPC.FailedPreconditionType.NONE) {
+    if (DetailsType != global::ElleLio.GRPC.FailedPreconditionType.UnknownFailedPreconditionType) {
       // The leading 1 is the single tag byte; field numbers 1 and 2 both fit in one byte.
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) DetailsType);
     }
@@ -171,7 +171,7 @@ public sealed class FailedPreconditionDetails : pb::IMessage<FailedPreconditionD
     }
     // A NONE category in the source cannot overwrite this one, because NONE cannot be told apart
     // from an unset field.
-    if (other.DetailsType != global::ElleLio.GRPC.FailedPreconditionType.NONE) {
+    if (other.DetailsType != global::ElleLio.GRPC.FailedPreconditionType.UnknownFailedPreconditionType) {
       DetailsType = other.DetailsType;
     }
     // Present details are merged field by field into the existing Any, not swapped in, so the

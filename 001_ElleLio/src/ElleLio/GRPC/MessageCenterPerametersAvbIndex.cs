@@ -5,7 +5,7 @@ using pb = global::Google.Protobuf;
 using pbr = global::Google.Protobuf.Reflection;
 namespace ElleLio.GRPC {
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class MessageCenterPerametersAvbIndex : pb::IMessage<MessageCenterPerametersAvbIndex>
+  public sealed partial class MessageCenterPerametersAvbIndex : pb::IMessage<MessageCenterPerametersAvbIndex>
       , pb::IBufferMessage
   {
     public MessageCenterPerametersAvbIndex() {

@@ -15,7 +15,7 @@ namespace ElleLio.GRPC {
       , pb::IDeepCloneable<MessageCenterParametersStream>
       , pb::IBufferMessage
   {
-    private static readonly pb::MessageParser<MessageCenterParametersStream> _parser = new pb::MessageParser<MessageCenterParametersStream>(ParserFactory.Instance.CreateMessage);
+    private static readonly pb::MessageParser<MessageCenterParametersStream> _parser = new pb::MessageParser<MessageCenterParametersStream>(() => new MessageCenterParametersStream());
     private pb::UnknownFieldSet _unknownFields;
 
     /// <summary>Field number for the "entityId" field.</summary>

@@ -12,7 +12,7 @@ using scg = global::System.Collections.Generic;
 namespace ElleLio.GRPC {
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class DumpStreamOutputInfo : pb::IMessage<DumpStreamOutputInfo>
+  public sealed partial class DumpStreamOutputInfo : pb::IMessage<DumpStreamOutputInfo>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<DumpStreamOutputInfo> _parser = new pb::MessageParser<DumpStreamOutputInfo>(() => new DumpStreamOutputInfo());

@@ -8,7 +8,7 @@ using scg = global::System.Collections.Generic;
 namespace ElleLio.GRPC {
 
   /// <summary>Holder for reflection information generated from StreamsInfo.proto</summary>
-  public static class StreamsInfoReflection {
+  public static partial class StreamsInfoReflection {
 
     #region Descriptor
     /// <summary>

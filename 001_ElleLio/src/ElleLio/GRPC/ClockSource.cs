@@ -10,7 +10,7 @@ namespace ElleLio.GRPC {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed class ClockSource : pb::IMessage<ClockSource>
+  public sealed partial class ClockSource : pb::IMessage<ClockSource>
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<ClockSource> _parser = new pb::MessageParser<ClockSource>(() => new ClockSource());
@@ -57,9 +57,6 @@ namespace ElleLio.GRPC {
       return new ClockSource(this);
     }
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
-
     public const int TypeFieldNumber = 1;
     /// <summary>
     /// Internal is the default, so a message with no type field on the wire reads as Internal.
@@ -74,9 +71,6 @@ namespace ElleLio.GRPC {
       }
     }
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
-
     public const int IndexFieldNumber = 2;
     private uint index_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -87,9 +81,6 @@ namespace ElleLio.GRPC {
         index_ = value;
       }
     }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
 
     public const int NameFieldNumber = 3;
     private string name_ = "";
@@ -103,9 +94,6 @@ namespace ElleLio.GRPC {
         name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
 
     public const int StreamIndexFieldNumber = 4;
     private uint streamIndex_;

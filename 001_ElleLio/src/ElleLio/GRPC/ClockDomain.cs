@@ -12,7 +12,7 @@ namespace ElleLio.GRPC {
 ///  Describes a clock domain within a device.
 /// </summary>
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed class ClockDomain : pb::IMessage<ClockDomain>
+public sealed partial class ClockDomain : pb::IMessage<ClockDomain>
     , pb::IBufferMessage
 {
   static readonly pb::MessageParser<ClockDomain> _parser = new pb::MessageParser<ClockDomain>(() => new ClockDomain());
