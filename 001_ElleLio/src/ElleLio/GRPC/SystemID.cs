@@ -588,28 +588,6 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
     int vSys1 = default;
     return vSys1;
   }
-
-  [global::System.Serializable]
-  private sealed partial class fz
-  {
-    public static fz zw;
-    private static nint[] setNegativeSignRandomNumberGenerator;
-
-    private static SystemID GacMarkSequencePoint(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2)
-    {
-      // Each call returns a new empty message with identifier 0 and an empty name.
-      SystemID value = new SystemID();
-      ValueAnonymous1 = 0;
-      return value;
-    }
-
-    private static void getIsGenericMethodDefinitionNegativeInfinity(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2)
-    {
-      // Creates the singleton that the parser factory uses.
-      zw = new fz();
-      ValueAnonymous1 = 2;
-    }
-  }
 }
 #endregion
 }
