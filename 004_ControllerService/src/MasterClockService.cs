@@ -289,7 +289,7 @@ public class MasterClockService
 
     private static ulong? GetMasterClockDomainEntityId(IAvdeccEntity device)
     {
-        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.ClockDomainIndex == 0);
+        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.Index == 0);
         if (clockDomain is null)
             return null;
 
@@ -298,7 +298,7 @@ public class MasterClockService
 
     private static bool CanBeAClockSource(IAvdeccEntity device)
     {
-        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.ClockDomainIndex == 0);
+        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.Index == 0);
         var hasInternalClockSource = clockDomain is not null && clockDomain.ClockSources.Any(source => source is InternalClockSource);
         var hasCrfOutputStream = device.OutputStreams.Any(stream => stream.Formats.Any(format => StreamFormatHelper.IsCRFFormat(format)));
         // Both conditions are required: an internal clock source in domain 0 and an output stream

@@ -5,16 +5,6 @@ namespace ControllerService
 {
     public partial class RedundantAvdeccEntitiesController : RedundantControllerOnlineStateManager, IRedundantAvdeccEntitiesController
     {
-        /// <summary>
-        /// Explicit interface event, so subscribers attach only through IAvdeccEntitiesDataStore;
-        /// handlers are stored in rt.
-        /// </summary>
-        event EventHandler<AvdeccControllerEventArgs>? IAvdeccEntitiesDataStore.EntitiesChanged
-        {
-            add => rt += value;
-            remove => rt -= value;
-        }
-
         public VirtualEntityLoadResult LoadVirtualEntities(ushort controllerIndex, string parsedConfig, bool checkingMappingsOnStart)
         {
             // controllerIndex is not range-checked here; an out-of-range value throws from the

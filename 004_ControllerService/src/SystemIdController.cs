@@ -10,14 +10,22 @@ public class SystemIdController : ISystemIdController
 	private readonly RedundantAvdeccEntitiesController _controller;
 	private readonly INetworkInterfacesDataStore _networkInterfacesDataStore;
 
-	public event EventHandler<SystemIdAddedEventArgs>? SystemIdAdded;
-	public event EventHandler<SystemIdRemovedEventArgs>? SystemIdRemoved;
+	public event EventHandler<SystemIdAddedEventArgs>? SystemIDAdded;
+	public event EventHandler<SystemIdRemovedEventArgs>? SystemIDRemoved;
 
-	public SystemIdController(RedundantAvdeccEntitiesController avdeccEntitiesController, IEntityDataStore? entityDataStore, INetworkInterfacesDataStore networkInterfacesDataStore)
+	public SystemIdController(RedundantAvdeccEntitiesController avdeccEntitiesController, IAvdeccEntitiesDataStore? entityDataStore, INetworkInterfacesDataStore networkInterfacesDataStore)
 	{
 		this._controller = avdeccEntitiesController ?? throw new ArgumentNullException(nameof(avdeccEntitiesController));
 		this._networkInterfacesDataStore = networkInterfacesDataStore;
+		// Systems that entities report are learnt as the entities appear and change.
+		if (entityDataStore is not null)
+		{
+			entityDataStore.EntityDiscovered += (_, entity) => this.AddSystemOfEntity(entity);
+			entityDataStore.EntityUpdated += this.OnEntityUpdated;
+		}
 	}
+
+	public IReadOnlyDictionary<UInt64, String> Systems => this.GetSystems();
 
 	public UInt64 AddSystem(String name)
 	{
@@ -27,7 +35,7 @@ public class SystemIdController : ISystemIdController
 		for (UInt32 i = 0; i < 2; i++)
 		{
 			if (this._controller.IsInterfaceOnline(i))
-				prefix = this._networkInterfacesDataStore.GetInterface(this._controller.GetInterfaceId(i))?.MacAddressUlong ?? 0;
+				prefix = this._networkInterfacesDataStore.GetInterface(this._controller.GetInterfaceId(i))?.MACAddress ?? 0;
 		}
 
 		// The 48-bit adapter address fills the upper bits and a random 16-bit suffix fills the
@@ -48,7 +56,7 @@ public class SystemIdController : ISystemIdController
 	public void AddSystem(UInt64 id, String name)
 	{
 		this._systems.Add(id, name);
-		this.SystemIdAdded?.Invoke(this, new(id, name));
+		this.SystemIDAdded?.Invoke(this, new(id, name));
 	}
 
 	public void RemoveSystem(UInt64 systemId)
@@ -69,10 +77,10 @@ public class SystemIdController : ISystemIdController
 
 		// remove the system from the list of known systems
 		this._systems.Remove(systemId);
-		this.SystemIdRemoved?.Invoke(this, new(systemId, name));
+		this.SystemIDRemoved?.Invoke(this, new(systemId, name));
 	}
 
-	public UInt64 ReplaceSystemWith(UInt64 idToReplace, String name)
+	public UInt64 ReplaceSystem(UInt64 idToReplace, String name)
 	{
 		if (idToReplace == 0)
 			throw new InvalidOperationException("Cannot replace the default system.");
@@ -91,7 +99,7 @@ public class SystemIdController : ISystemIdController
 
 		// remove the system from the list of known systems
 		this._systems.Remove(idToReplace);
-		this.SystemIdRemoved?.Invoke(this, new(idToReplace, oldName));
+		this.SystemIDRemoved?.Invoke(this, new(idToReplace, oldName));
 		return newId;
 	}
 
@@ -105,7 +113,7 @@ public class SystemIdController : ISystemIdController
 		this._controller.SetSystemId(entityId, systemId, name);
 	}
 
-	public void SetSystemsForEntities(Dictionary<UInt64, SystemId> systems)
+	public void SetSystemForEntities(Dictionary<UInt64, SystemId> systems)
 	{
 		foreach (var (entityId, system) in systems)
 		{

@@ -36,6 +36,14 @@ namespace ControllerService.ChannelBased
             /// </summary>
             public IList<IAvdeccConnection> Connections;
 
+            public StreamState(ulong entityId, ushort talkerStreamIndex, ITalkerConfiguration talkerConfiguration, IList<IAvdeccConnection> connections)
+            {
+                _entityId = entityId;
+                _TalkerStreamIndex = talkerStreamIndex;
+                _talkerConfiguration = talkerConfiguration;
+                Connections = connections;
+            }
+
 
             /// <summary>
             /// Removes all mappings of the stream from the configuration.
@@ -178,6 +186,17 @@ namespace ControllerService.ChannelBased
         /// Adds a connection to the talker and its stream.
         /// </summary>
         /// <param name="connection">The connection.</param>
+        /// <summary>
+        /// Gives every tracked stream that has no format in the configuration the first format it
+        /// offers, so that the stream format can be read and matched.
+        /// </summary>
+        private void SetDefaultStreamFormat() {
+            foreach (var stream in _talker.OutputStreams.Where(_ => _streamStates.ContainsKey(_.Index))) {
+                if (!_entityConfiguration.TalkerConfiguration.StreamFormats.ContainsKey(stream.Index) && stream.Formats.Count > 0)
+                    _entityConfiguration.TalkerConfiguration.StreamFormats[stream.Index] = stream.Formats.First();
+            }
+        }
+
         public void AddConnection(AvdeccConnection connection) {
             // The default format is applied only when the first connection arrives, before any
             // other connection is counted. A later connection never resets the format.

@@ -58,7 +58,7 @@ namespace ControllerService.MessageCenter
             { }
             catch(Exception ex)
             {
-                _logger.Error($"Exception {ex.Message} thrown from within clearListenerStreamNotLockedAfterDelay for EID:{DiscoveryHelper.ToHexString(entityId, true)} stream index {streamIndex}.");
+                _logger.Error($"Exception {ex.Message} thrown from within clearListenerStreamNotLockedAfterDelay for EID:0x{entityId:X16} stream index {streamIndex}.");
                 return;
             }
 
