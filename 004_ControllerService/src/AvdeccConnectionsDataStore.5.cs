@@ -17,7 +17,7 @@ namespace ControllerService
 		/// no other thread has replaced the field in between, so a handler added or removed at the
 		/// same time is never lost.
 		/// </summary>
-		public event EventHandler<IAvdeccConnection>? StatusChanged
+		public event EventHandler<IAvdeccConnection>? AvdeccConnectionUpdated
 		{
 			add
 			{
@@ -53,10 +53,10 @@ namespace ControllerService
 		}
 
 		/// <summary>
-		/// This uses the same retry scheme as StatusChanged, but on its own backing field, so the
+		/// This uses the same retry scheme as AvdeccConnectionUpdated, but on its own backing field, so the
 		/// events never share handlers.
 		/// </summary>
-		public event EventHandler<IAvdeccConnection>? Connected
+		public event EventHandler<IAvdeccConnection>? AvdeccConnected
 		{
 			add
 			{
@@ -141,7 +141,7 @@ namespace ControllerService
 			if (info.MsrpFailureCode == MsrpFailureCode.NoFailure)
 				SetAndLogUnlockedNotice(e.EntityId, e.StreamIndex);
 
-			if (info.MsrpFailureCode == MsrpFailureCode.EgressPortIsNotAvbCapable || info.MsrpFailureCode == MsrpFailureCode.InsufficientBandwidth)
+			if (info.MsrpFailureCode == MsrpFailureCode.EgressPortNotAVBCapable || info.MsrpFailureCode == MsrpFailureCode.InsufficientBandwidth)
 				SetAndLogStreamFailCodeNotice(e.EntityId, e.StreamIndex);
 		}
 
@@ -152,8 +152,30 @@ namespace ControllerService
 			if (!_listenerConnections.ContainsKey(e.ListenerEntityId))
 				_listenerConnections[e.ListenerEntityId] = new List<AvdeccConnection>();
 
-			if (GetConnection(e.ListenerEntityId, e.ListenerStreamIndex) is AvdeccConnection)
+			if (GetConnection(e.ListenerEntityId, e.ListenerStreamIndex) is AvdeccConnection existing)
+			{
+				if (existing.TalkerEntityId == e.TalkerEntityId && existing.TalkerStreamIndex == e.TalkerStreamIndex)
+					return;
+
+				// The stream now listens to another talker stream: the entry is updated in place.
+				existing.TalkerEntityId = e.TalkerEntityId;
+				existing.TalkerStreamIndex = e.TalkerStreamIndex;
+				existing.ConnectionType = e.ConnectionType;
+				existing.Status = IAvdeccConnection.AvdeccConnectionStatus.CONNECTED;
+				gd?.Invoke(this, existing);
 				return;
+			}
+
+			var connection = new AvdeccConnection(e.ListenerEntityId, e.ListenerStreamIndex, e.TalkerEntityId, e.TalkerStreamIndex, e.ConnectionType)
+			{
+				Status = IAvdeccConnection.AvdeccConnectionStatus.CONNECTED
+			};
+			var listenerConnections = _listenerConnections[e.ListenerEntityId];
+			lock (listenerConnections)
+			{
+				listenerConnections.Add(connection);
+			}
+			ge?.Invoke(this, connection);
 		}
 
 		private void OnInputStreamDisconnected(object? sender, DisconnectedEvent e)
@@ -164,6 +186,13 @@ namespace ControllerService
 			var listenerIndex = listenerConnections.FindIndex(element => element.ListenerStreamIndex == e.ListenerStreamIndex);
 			if (listenerIndex == -1)
 				return;
+
+			var connection = listenerConnections[listenerIndex];
+			lock (listenerConnections)
+			{
+				listenerConnections.RemoveAt(listenerIndex);
+			}
+			AvdeccDisconnected?.Invoke(this, connection);
 		}
 
 		private void OnAvbInterfaceInfoStatusChanged(object? sender, AvbInterfaceInfoStatus e)
@@ -264,11 +293,12 @@ namespace ControllerService
 		/// The store starts with no stream info, provider or counters store attached. Those are
 		/// wired later through the setters.
 		/// </summary>
-		public AvdeccConnectionsDataStore()
+		public AvdeccConnectionsDataStore(IAvdeccEntitiesDataStore entitiesDataStore)
 		{
 			_listenerConnections = new ConcurrentDictionary<UInt64, List<AvdeccConnection>>();
-			_entitiesDataStore = new AvdeccEntitiesDataStore();
+			_entitiesDataStore = entitiesDataStore;
 			_avbInterfaceOnlineState = new ConcurrentDictionary<UInt64, Dictionary<UInt16, bool>>();
+			_entitiesDataStore.EntityOffline += OnEntityOffline;
 		}
 
 		/// <summary>
@@ -336,7 +366,7 @@ namespace ControllerService
 		/// This matches by listener stream index only, so the first entry for that index wins. It
 		/// returns null both for an unknown entity and for an unknown stream.
 		/// </summary>
-		public IAvdeccConnection? GetConnection(UInt64 listenerEntityId, UInt16 listenerStreamIndex)
+		public IAvdeccConnection? GetConnection(UInt64 listenerEntityId, UInt32 listenerStreamIndex)
 		{
 			if (!_listenerConnections.TryGetValue(listenerEntityId, out var listenerConnections))
 				return null;
@@ -348,20 +378,7 @@ namespace ControllerService
 			return listenerConnections[listenerIndex];
 		}
 
-		public void OnCountersChanged(object? sender, IAvdeccCounters e)
-		{
-			// Counters are only applied to entities the entities store reports as virtual. Other
-			// entities get their counter updates through the per-stream overload.
-			if (_listenerConnections.TryGetValue(e.EntityID, out var connections))
-				if (_entitiesDataStore.GetEntity(e.EntityID)?.IsVirtual == true)
-				{
-					var connectionsList = new List<AvdeccConnection>();
-					connectionsList.AddRange(connections.Where(c => UpdateConnection(e, c)));
-					return;
-				}
-		}
-
-		public void OnCountersChanged(object? sender, StreamInputCountersChangedEventArgs e)
+		public void OnCountersChanged(object? sender, InputStreamCountersChangedEventArgs e)
 		{
 			var entityId = e.EntityId;
 			var streamId = e.StreamIndex;
@@ -382,13 +399,12 @@ namespace ControllerService
 			_countersDataStore = avdeccCountersDataStore;
 		}
 
-		private bool UpdateConnection(IAvdeccCounters counters, AvdeccConnection cs)
-		{
-			return false;
-		}
-
+		/// <summary>
+		/// New counters of a connected stream are passed on as an update of its connection.
+		/// </summary>
 		private void UpdateConnection(AvdeccConnection connectionStatus)
 		{
+			gd?.Invoke(this, connectionStatus);
 		}
 	}
 }

@@ -35,17 +35,17 @@ public partial class AvdeccConnectionsDataStore : IInternalSingleAvdeccConnectio
         _listenerConnections.TryGetValue(entityId,
             out var value)
             ? value.ConvertAll(input => input as IAvdeccConnection)
-            : default;
+            : new List<IAvdeccConnection>();
     
     public event EventHandler<IAvdeccConnection>? ConnectionAdded;
 
-    public event EventHandler<IAvdeccConnection>? ConnectionRemoved;
+    public event EventHandler<IAvdeccConnection>? AvdeccDisconnected;
 
     /// <summary>
     /// Scans every listener's list, so cost grows with the total number of connections; returns an
     /// empty list when nothing matches.
     /// </summary>
-    public ICollection<IAvdeccConnection> GetListenersFor(ulong eID, ushort sIdx)
+    public ICollection<IAvdeccConnection> GetTalkersStreamConnections(ulong eID, ushort sIdx)
     {
         // Find all connections matching eID and sIdx
         return
@@ -56,7 +56,4 @@ public partial class AvdeccConnectionsDataStore : IInternalSingleAvdeccConnectio
     }
     #endregion
     
-    #region IInternalAvdeccConnectionsDataStore Methods
-    public event EventHandler<ConnectionDataStoreEntityOfflineEventArgs>? EntityOffline;
-    #endregion
 }

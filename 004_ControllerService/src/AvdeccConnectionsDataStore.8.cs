@@ -25,7 +25,7 @@ public partial class AvdeccConnectionsDataStore : IInternalSingleAvdeccConnectio
 		// unknown listener gives an empty list, never null.
 		var connections = new List<IAvdeccConnection>();
 		if (_listenerConnections.TryGetValue(listenerId, out var list))
-			connections.AddRange(list.Where(connection => connection.IsValidConnection));
+			connections.AddRange(list.Where(connection => connection.TalkerEntityId != 0));
 		return connections;
 	}
 
@@ -63,7 +63,7 @@ public partial class AvdeccConnectionsDataStore : IInternalSingleAvdeccConnectio
 		// Removing first means the event carries the listener's connections as they were at
 		// removal, and an empty list when the entity was not a listener.
 		_listenerConnections.TryRemove(e.EntityId, out var removedConnections);
-		DataStoreEntityOffline?.Invoke(this, new ConnectionDataStoreEntityOfflineEventArgs(e.EntityId, e.IsVirtual, removedConnections ?? new List<AvdeccConnection>()));
+		gf?.Invoke(this, new ConnectionDataStoreEntityOfflineEventArgs(e.EntityId, e.WillReboot, removedConnections ?? new List<AvdeccConnection>()));
 		UpdateConnectionStatusForListeners(e.EntityId);
 	}
 

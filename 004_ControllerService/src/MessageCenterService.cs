@@ -149,11 +149,11 @@ namespace ControllerService
             }
             // Clear logs are raised on every update without a warning. Whether they clear anything
             // depends on what is currently remembered.
-            if (e.Entity.UnsolicitedRegisterState == UnsolicitedRegisterState.FailedConnectionLost)
+            if (e.Entity.UnsolicitedRegisterState == UnsolicitedRegisterState.UnregisteredByEntity)
             {
                 ProcessNotification(new EntitySubscribeToUnsolicitedResponsesFailedLog(e.Entity.EntityId));
             }
-            if (e.Entity.Milan == MilanConformance.None)
+            if (e.Entity.Milan == MilanConformance.NotSupported)
             {
                 ProcessNotification(new EntityDowngradedToNonMilanLog(e.Entity.EntityId));
             }
@@ -183,7 +183,7 @@ namespace ControllerService
                     if (removedLog is ListenerConnectionLostTalkerSetLog listenerConnectionLostTalkerSetLog)
                     {
                         // The builder can return null, and only a non-null clear log is sent.
-                        ListenerConnectionLostTalkerClearLog? clearLog = ListenerConnectionLostTalkerClearLog.BuildFromListenerInfo(listenerConnectionLostTalkerSetLog.ListenerEntityId, listenerConnectionLostTalkerSetLog.ListenerStreamIndex, new[] { removedLog });
+                        ListenerConnectionLostTalkerClearLog? clearLog = ListenerConnectionLostTalkerClearLog.Init(new[] { removedLog }, listenerConnectionLostTalkerSetLog.ListenerEntityId, listenerConnectionLostTalkerSetLog.ListenerStreamIndex);
                         if (clearLog is not null)
                         {
                             ProcessNotification(clearLog);
@@ -191,7 +191,7 @@ namespace ControllerService
                     }
                     else if (removedLog is ListenerRedundantConnectionLostTalkerSetLog listenerRedundantConnectionLostTalkerSetLog)
                     {
-                        ListenerRedundantConnectionLostTalkerClearLog? redundantClearLog = ListenerRedundantConnectionLostTalkerClearLog.BuildFromListenerInfo(listenerRedundantConnectionLostTalkerSetLog.ListenerEntityId, listenerRedundantConnectionLostTalkerSetLog.ListenerStream, new[] { removedLog });
+                        ListenerRedundantConnectionLostTalkerClearLog? redundantClearLog = ListenerRedundantConnectionLostTalkerClearLog.Init(new[] { removedLog }, listenerRedundantConnectionLostTalkerSetLog.ListenerEntityId, listenerRedundantConnectionLostTalkerSetLog.ListenerStream);
                         if (redundantClearLog is not null)
                         {
                             ProcessNotification(redundantClearLog);
@@ -248,14 +248,14 @@ namespace ControllerService
                 return;
             }
 
-            // Connecting is a transient state. It neither raises a message nor stops a pending
-            // timer.
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.Connecting)
+            // No packet arrived yet is a transient state. It neither raises a message nor stops a
+            // pending timer.
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.NO_PACKET_ARRIVED_TO_LISTENER)
             {
                 return;
             }
 
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.ConnectionTimedOut)
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.PACKETS_STOPPED_ARRIVING_TO_LISTENER)
             {
                 var cancellationTokenSource = new CancellationTokenSource();
                 // A repeated timeout for the same connection cancels the earlier timer and
@@ -283,7 +283,7 @@ namespace ControllerService
                 return;
             }
 
-            // Any status other than Connected, Connecting or ConnectionTimedOut ends a pending
+            // Any status other than connected, no packet yet or packets stopped ends a pending
             // packets-stopped timer.
             StopConnectionWithStoppedCounterTimer(context);
             // A lost-talker message is only raised for a stream that has been connected at least
@@ -292,9 +292,9 @@ namespace ControllerService
             if (_everConnectedStream.ContainsKey(GetEverConnectedKey(context))
                 && GetAvdeccStreamOfListener(context) is { } stream)
             {
-                if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.ConnectionLost)
+                if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE)
                 {
-                    // Removing the key on ConnectionLost means further non-connected updates raise
+                    // Removing the key when the talker went offline means further non-connected updates raise
                     // nothing more until the stream reconnects.
                     _everConnectedStream.TryRemove(GetEverConnectedKey(context), out _);
                 }
@@ -333,7 +333,7 @@ namespace ControllerService
             {
                 // Returns null when no matching remembered message exists, and nothing is sent
                 // then.
-                var listenerConnectionLostTalkerClearLog = ListenerConnectionLostTalkerClearLog.BuildFromListenerInfo(context.ListenerEntityId, context.ListenerStreamIndex, rememberedErrors!);
+                var listenerConnectionLostTalkerClearLog = ListenerConnectionLostTalkerClearLog.Init(rememberedErrors!, context.ListenerEntityId, context.ListenerStreamIndex);
                 if (listenerConnectionLostTalkerClearLog is not null)
                 {
                     ProcessNotification(listenerConnectionLostTalkerClearLog);
@@ -342,7 +342,7 @@ namespace ControllerService
                 // it is skipped if the stream is unknown.
                 if (GetAvdeccStreamOfListener(context) is { } stream)
                 {
-                    var listenerRedundantConnectionLostTalkerClearLog = ListenerRedundantConnectionLostTalkerClearLog.BuildFromListenerInfo(context.ListenerEntityId, stream, rememberedErrors!);
+                    var listenerRedundantConnectionLostTalkerClearLog = ListenerRedundantConnectionLostTalkerClearLog.Init(rememberedErrors!, context.ListenerEntityId, stream);
                     if (listenerRedundantConnectionLostTalkerClearLog is not null)
                     {
                         ProcessNotification(listenerRedundantConnectionLostTalkerClearLog);
@@ -366,7 +366,7 @@ namespace ControllerService
             else
             {
                 // The clear message is sent only when the builder finds something to clear.
-                var listenerStreamMsrpErrorClearedLog = StreamInputMsrpErrorClearedLog.BuildFromListenerInfo(e.EntityId, e.StreamIndex, _rememberedErrors.GetValueOrDefault(e.EntityId)!);
+                var listenerStreamMsrpErrorClearedLog = StreamInputMsrpErrorClearedLog.Init(_rememberedErrors.GetValueOrDefault(e.EntityId)!, e.EntityId, e.StreamIndex);
                 if (listenerStreamMsrpErrorClearedLog is not null)
                 {
                     ProcessNotification(listenerStreamMsrpErrorClearedLog);

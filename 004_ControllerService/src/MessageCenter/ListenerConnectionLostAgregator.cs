@@ -66,7 +66,7 @@ namespace ControllerService.MessageCenter {
                 this.SetStreamWasEverConnected(connection);
                 this.RemoveStreamLost(connection.ListenerStreamIndex);
             }
-            else if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.Lost)
+            else if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE)
             {
                 this.AddStreamLost(connection.ListenerStreamIndex);
             }
