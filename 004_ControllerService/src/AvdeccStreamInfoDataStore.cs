@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
+using System.Linq;
 using ControllerServiceModel.Datastore;
 
 namespace ControllerService;
@@ -1372,4 +1373,101 @@ internal partial class AvdeccStreamInfoDataStore : IAvdeccStreamInfoDataStore, I
     private static void ExitOutputDynamicInfoHandlerUpdate2(ref int nextState, ref int exitCode, ref int reserved, ref EventHandler<StreamOutputDynamicInfoChangedEvent> current, ref EventHandler<StreamOutputDynamicInfoChangedEvent> expected, ref EventHandler<StreamOutputDynamicInfoChangedEvent> updated, AvdeccStreamInfoDataStore store, EventHandler<StreamOutputDynamicInfoChangedEvent> handler) {
         exitCode = 0;
     }
+
+    // The members below drive the steps above plainly, one step after another.
+
+    /// <summary>
+    /// The steps are called directly by the members below, so no entry is kept in the table.
+    /// </summary>
+    private static void InitializeStepTable() => _stepTable = [];
+
+    public AvdeccStreamInfoDataStore(IAvdeccStreamInfoProvider provider)
+    {
+        _entitiesStreamInfo = new Dictionary<ulong, StreamInfo>();
+
+        provider.EntityOnline += (_, entityId) => Run((ref int n, ref int e, ref int r) => InsertEntityInfo(ref n, ref e, ref r, this, entityId));
+        provider.EntityOffline += (_, args) => Run((ref int n, ref int e, ref int r) => DropEntityInfo(ref n, ref e, ref r, this, args));
+        provider.InputStreamNameChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreInputStreamName(ref n, ref e, ref r, ref info, this, args));
+        provider.OutputStreamNameChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreOutputStreamName(ref n, ref e, ref r, ref info, this, args));
+        provider.InputStreamFormatChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreInputStreamFormat(ref n, ref e, ref r, ref info, this, args));
+        provider.OutputStreamFormatChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreOutputStreamFormat(ref n, ref e, ref r, ref info, this, args));
+        provider.InputStreamDynamicInfoChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreInputStreamDynamicInfo(ref n, ref e, ref r, ref info, this, args));
+        provider.OutputStreamDynamicInfoChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreOutputStreamDynamicInfo(ref n, ref e, ref r, ref info, this, args));
+        provider.StreamOutputSignalingInfoChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) => StoreOutputStreamSignalingInfo(ref n, ref e, ref r, ref info, this, args));
+        provider.InputStreamMSRPErrorChanged += (_, args) => RunOnEntity(args.EntityId, (ref int n, ref int e, ref int r, ref StreamInfo info) =>
+        {
+            // Only a change of the stored flag is passed on; the first report of a stream counts
+            // as a change from no error.
+            bool previousError = false, storedError = false;
+            ReadPreviousMsrpError(ref n, ref e, ref r, ref info, ref previousError, ref storedError, this, args);
+            StoreMsrpErrorAfterRead(ref n, ref e, ref r, ref info, ref previousError, ref storedError, this, args);
+            if (args.HasError != previousError)
+                RaiseMsrpErrorChanged(ref n, ref e, ref r, ref info, ref previousError, ref storedError, this, args);
+        });
+    }
+
+    private delegate void Step(ref int nextState, ref int exitCode, ref int reserved);
+    private delegate void EntityStep(ref int nextState, ref int exitCode, ref int reserved, ref StreamInfo streamInfo);
+
+    private void Run(Step step)
+    {
+        int nextState = 0, exitCode = 0, reserved = 0;
+        lock (_entitiesStreamInfo)
+        {
+            step(ref nextState, ref exitCode, ref reserved);
+        }
+    }
+
+    /// <summary>
+    /// Changes of an entity that is not online here are dropped.
+    /// </summary>
+    private void RunOnEntity(ulong entityId, EntityStep step)
+    {
+        int nextState = 0, exitCode = 0, reserved = 0;
+        lock (_entitiesStreamInfo)
+        {
+            if (!_entitiesStreamInfo.TryGetValue(entityId, out var streamInfo))
+                return;
+            step(ref nextState, ref exitCode, ref reserved, ref streamInfo);
+        }
+    }
+
+    private IDictionary<ushort, T> Select<T>(ulong entityId, Func<StreamInfo, IDictionary<ushort, T>> select)
+    {
+        lock (_entitiesStreamInfo)
+        {
+            // A copy, so later changes do not show in what the caller holds.
+            return _entitiesStreamInfo.TryGetValue(entityId, out var streamInfo)
+                ? new Dictionary<ushort, T>(select(streamInfo))
+                : new Dictionary<ushort, T>();
+        }
+    }
+
+    public ICollection<ulong> GetEntityIds()
+    {
+        lock (_entitiesStreamInfo)
+        {
+            return _entitiesStreamInfo.Keys.ToList();
+        }
+    }
+
+    public IDictionary<ushort, string> GetInputStreamNames(ulong entityId) => Select(entityId, info => info.InputStreamNames);
+    public IDictionary<ushort, string> GetOutputStreamNames(ulong entityId) => Select(entityId, info => info.OutputStreamNames);
+    public IDictionary<ushort, StreamInputDynamicInfo> GetInputStreamDynamicInfo(ulong entityId) => Select(entityId, info => info.InputDynamicInfos);
+    public IDictionary<ushort, StreamOutputDynamicInfo> GetOutputStreamDynamicInfo(ulong entityId) => Select(entityId, info => info.OutputDynamicInfos);
+    public IDictionary<ushort, ulong> GetInputStreamFormats(ulong entityId) => Select(entityId, info => info.InputStreamFormat);
+    public IDictionary<ushort, ulong> GetOutputStreamFormats(ulong entityId) => Select(entityId, info => info.OutputStreamFormat);
+    public IDictionary<ushort, bool> GetInputStreamMSRPErrors(ulong entityId) => Select(entityId, info => info.HasMSRPError);
+    public IDictionary<ushort, IReadOnlyDictionary<ushort, bool>> GetOutputStreamSignaling(ulong entityId) => Select(entityId, info => info.OutputStreamSignalingInfo);
+
+    public event EventHandler<ulong> EntityOnline { add => _entityOnline += value; remove => _entityOnline -= value; }
+    public event EventHandler<EntityOfflineEventArgs> EntityOffline { add => _entityOffline += value; remove => _entityOffline -= value; }
+    public event EventHandler<StreamNameChangedEvent> InputStreamNameChanged { add => _inputStreamNameChanged += value; remove => _inputStreamNameChanged -= value; }
+    public event EventHandler<StreamNameChangedEvent> OutputStreamNameChanged { add => _outputStreamNameChanged += value; remove => _outputStreamNameChanged -= value; }
+    public event EventHandler<StreamCurrentFormatChangedEvent> InputStreamFormatChanged { add => _inputStreamFormatChanged += value; remove => _inputStreamFormatChanged -= value; }
+    public event EventHandler<StreamCurrentFormatChangedEvent> OutputStreamFormatChanged { add => _outputStreamFormatChanged += value; remove => _outputStreamFormatChanged -= value; }
+    public event EventHandler<StreamInputDynamicInfoChangedEvent> InputStreamDynamicInfoChanged { add => _inputStreamDynamicInfoChanged += value; remove => _inputStreamDynamicInfoChanged -= value; }
+    public event EventHandler<StreamOutputDynamicInfoChangedEvent> OutputStreamDynamicInfoChanged { add => _outputStreamDynamicInfoChanged += value; remove => _outputStreamDynamicInfoChanged -= value; }
+    public event EventHandler<StreamMsrpLatencyErrorChangedEvent> InputStreamMSRPErrorChanged { add => _streamMsrpLatencyErrorChanged += value; remove => _streamMsrpLatencyErrorChanged -= value; }
+    public event EventHandler<StreamOutputSignalingInfoChangedEvent> StreamOutputSignalingInfoChanged { add => _outputStreamSignalingInfoChanged += value; remove => _outputStreamSignalingInfoChanged -= value; }
 }

@@ -31,6 +31,17 @@ public class GPTPGrandmasterMonitorService
     public event EventHandler<MultipleGPTPGrandleadersStateChangedEventArgs>? MultipleGPTPGrandleadersStateChanged;
     public event EventHandler<GPTPGrandleaderQuickChangeEventArgs>? GPTPGrandleaderQuicklyChanges;
     
+    public GPTPGrandmasterMonitorService(IRedundantAvdeccEntitiesController deviceProvider)
+    {
+        _logger = LogManager.GetCurrentClassLogger();
+        _lockObject = new object();
+        _cancellationTokenSource = new CancellationTokenSource();
+        _deviceProvider = deviceProvider;
+        _deviceProvider.EntityDiscovered += (_, entity) => EntityDiscovered(entity);
+        _deviceProvider.EntityUpdated += _deviceProvider_EntityUpdated;
+        _deviceProvider.EntityOffline += (_, _) => ScheduleRecalculate();
+    }
+
     public void ScheduleRecalculate()
     {
         lock (_lockObject)

@@ -32,6 +32,18 @@ public class MasterClockService
     public event EventHandler<MultipleDomainsErrorStateChangedEventArgs>? MultipleDomainsErrorStateChanged;
 
     /// <summary>
+    /// The clock domains are calculated again whenever an entity comes, changes or goes.
+    /// </summary>
+    public MasterClockService(IRedundantAvdeccEntitiesController deviceProvider, ISystemIdController systemIdController)
+    {
+        _deviceProvider = deviceProvider;
+        _systemIdController = systemIdController;
+        _deviceProvider.EntityDiscovered += (_, _) => ScheduleRecalculateClockDomains();
+        _deviceProvider.EntityUpdated += OnEntityUpdated;
+        _deviceProvider.EntityOffline += (_, _) => ScheduleRecalculateClockDomains();
+    }
+
+    /// <summary>
     /// This is a common method to recalculates the current domains instant. May be used for connection attempts by the user.
     /// </summary>
     private void RecalculateClockDomainsInstantly()

@@ -177,6 +177,19 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
         return null;
     }
 
+    /// <summary>
+    /// The controller of one interface is replaced, as when its program id changes; the entities
+    /// it saw are seen again by the new one.
+    /// </summary>
+    internal void ReplaceController(int index, IAvdeccEntitiesController controller)
+    {
+        var oldController = _controllers[index];
+        UnsubscribeFromControllerEvents(oldController);
+        _controllers[index] = controller;
+        SubscribeToControllerEvents(controller);
+        ReplaceController(index, new ControllerOnlineStateManager(controller, string.Empty, _networkInterfacesDataStore));
+    }
+
     private static IAvdeccEntity? TryGetDiscoveredEntity(IAvdeccEntitiesController controller, ulong entityId, TimeSpan timeout)
     {
         var deadline = DateTime.UtcNow + timeout;
