@@ -11,23 +11,23 @@ namespace ControllerServiceModel.Datastore
     public readonly record struct EntityCountersChangedEventArgs(ulong EntityId, Dictionary<EntityCountersType, ulong> Counters);
 
     /// <summary>
-    /// Raised when a device's state changes. InterfaceName identifies the network interface the
-    /// update was seen on.
+    /// Raised when a device's state changes. PropertyName names what changed (empty: the whole
+    /// entity).
     /// </summary>
     public class EntityUpdatedEventArgs : EventArgs
     {
         private readonly IAvdeccEntity entity;
-        private readonly string interfaceName;
+        private readonly string propertyName;
 
-        public EntityUpdatedEventArgs(IAvdeccEntity entity, string interfaceName)
+        public EntityUpdatedEventArgs(IAvdeccEntity entity, string propertyName)
         {
             this.entity = entity;
-            this.interfaceName = interfaceName;
+            this.propertyName = propertyName;
         }
 
         public IAvdeccEntity Entity => entity;
 
-        public string InterfaceName => interfaceName;
+        public string PropertyName => propertyName;
     }
 
     /// <summary>
@@ -51,22 +51,22 @@ namespace ControllerServiceModel.Datastore
     }
 
     /// <summary>
-    /// Reports a controller-level failure. The error code is passed through as-is, and zero is not
-    /// treated specially here.
+    /// A remote controller was added or removed; ControllersCount is the number of controllers
+    /// after the change.
     /// </summary>
     public class AvdeccControllerEventArgs : EventArgs
     {
         private readonly AvdeccController avdeccController;
-        private readonly int errorCode;
+        private readonly int controllersCount;
 
-        public AvdeccControllerEventArgs(AvdeccController avdeccController, int errorCode)
+        public AvdeccControllerEventArgs(AvdeccController avdeccController, int controllersCount)
         {
             this.avdeccController = avdeccController;
-            this.errorCode = errorCode;
+            this.controllersCount = controllersCount;
         }
 
         public AvdeccController Controller => avdeccController;
 
-        public int ErrorCode => errorCode;
+        public int ControllersCount => controllersCount;
     }
 }
