@@ -1,0 +1,185 @@
+using ControllerService;
+using ControllerServiceModel;
+using ControllerServiceModel.Datastore;
+using ControllerServiceModel.Datastore.Model;
+using ControllerServiceModel.Exceptions;
+using Tests.ControllerServiceModel;
+using Xunit;
+using static Tests.ControllerServiceModel.Formats;
+
+namespace Tests.ControllerService;
+
+/// <summary>
+/// The redundant controller as the gRPC services drive it (J10 rename, J14 sampling rate, J20/J21
+/// bind and unbind, J27 channel routing): commands go to the controller that sees the entity,
+/// connections and mappings go out as entity configurations of the automation layer.
+/// </summary>
+public class RedundantAvdeccEntitiesControllerTests
+{
+    private const ulong Talker = 0xA;
+    private const ulong Listener = 0xB;
+    private const ulong OtherTalker = 0xC;
+
+    private readonly FakeEntitiesController _primary = new(1);
+    private readonly FakeEntitiesController _secondary = new(2);
+    private readonly RecordingAutomationLayer _automation = new();
+    private readonly RedundantAvdeccEntitiesController _controller;
+
+    public RedundantAvdeccEntitiesControllerTests()
+    {
+        var connections = new AvdeccConnectionsDataStore(_primary);
+        connections.SetConnectionsProvider(_primary.ConnectionProvider);
+        _controller = new RedundantAvdeccEntitiesController(new DummyNetworkInterfaceDataStore(), connections, new EmptyStreamInfoDataStore(),
+            new FakeClusterStore(4, 4), new FeatureFlagsService(false), [_primary, _secondary], null, _automation);
+    }
+
+    private static FakeEntity Device(ulong entityId, ushort redundantPartner = 0) => new()
+    {
+        EntityId = entityId,
+        InputStreams = new List<IAvdeccStream>
+        {
+            new FakeStream(0, Aaf(5, 2)) { RedundantStreamIndexes = redundantPartner == 0 ? new List<ushort>() : new List<ushort> { redundantPartner } },
+            new FakeStream(1, Aaf(5, 2)),
+        },
+        OutputStreams = new List<IAvdeccStream> { new FakeStream(0, Aaf(5, 2)), new FakeStream(1, Aaf(5, 2)) },
+        InputAudioClusters = Enumerable.Range(0, 4).Select(i => new AudioClusterStatic((uint)i, (ushort)(100 + i), 0, "in")).ToList(),
+        OutputAudioClusters = Enumerable.Range(0, 4).Select(i => new AudioClusterStatic((uint)i, (ushort)(200 + i), 0, "out")).ToList(),
+        AudioUnits = new() { [0] = new AudioUnit(0, 48000, new List<uint> { 48000, 96000 }, false, false), [1] = new AudioUnit(1, 48000, new List<uint> { 48000, 96000 }, false, false) },
+    };
+
+    private IListenerConfiguration LastListenerConfiguration(ulong entityId) =>
+        _automation.Applied.Last(applied => applied.EntityId == entityId).Configuration.ListenerConfiguration!;
+
+    [Fact]
+    public void Commands_GoToTheControllerThatSeesTheEntity()
+    {
+        _secondary.Discover(Device(Listener));
+
+        _controller.SetName(Listener, "stage left");
+        _controller.SetSamplingRate(96000, [Listener]);
+
+        Assert.Empty(_primary.Commands);
+        Assert.Equal(new[] { "SetName B stage left", "SetAudioUnitSamplingRate B 0 96000", "SetAudioUnitSamplingRate B 1 96000" }, _secondary.Commands);
+        Assert.Throws<EntityNotFoundException>(() => _controller.SetName(0xDEAD, "nobody"));
+    }
+
+    [Fact]
+    public void EntitySeenOnBothInterfaces_IsDiscoveredOnce_AndOfflineWhenBothLoseIt()
+    {
+        var discovered = new List<ulong>();
+        var offline = new List<ulong>();
+        _controller.EntityDiscovered += (_, entity) => discovered.Add(entity.EntityId);
+        _controller.EntityOffline += (_, e) => offline.Add(e.EntityId);
+
+        _primary.Discover(Device(Listener));
+        _secondary.Discover(Device(Listener));
+        _primary.Lose(Listener);
+        Assert.Empty(offline);
+        Assert.NotNull(_controller.GetEntity(Listener));
+
+        _secondary.Lose(Listener);
+        Assert.Equal(new[] { Listener }, discovered);
+        Assert.Equal(new[] { Listener }, offline);
+    }
+
+    [Fact]
+    public void Bind_KeepsTheListenersOtherConnections_AndReplacesTheBoundStream()
+    {
+        _primary.Discover(Device(Talker));
+        _primary.Discover(Device(OtherTalker));
+        _primary.Discover(Device(Listener));
+        _primary.Connect(Listener, 0, OtherTalker, 0);
+        _primary.Connect(Listener, 1, OtherTalker, 1);
+
+        _controller.Bind([new AvdeccConnection(Listener, 0, Talker, 1, AvdeccConnectionType.Audio)]);
+
+        var applied = _automation.Applied.Single();
+        Assert.Equal(Listener, applied.EntityId);
+        Assert.Equal(new[] { Listener, Talker }, applied.Related);
+        var connections = applied.Configuration.ListenerConfiguration!.Connections.OrderBy(c => c.ListenerStreamIndex)
+            .Select(c => (c.ListenerStreamIndex, c.TalkerEntityId, c.TalkerStreamIndex));
+        Assert.Equal(new (ushort, ulong, ushort)[] { (0, Talker, 1), (1, OtherTalker, 1) }, connections);
+    }
+
+    [Fact]
+    public void BindFirstCommonStreamOfListeners_TakesTheLowestStreamEveryListenerHas()
+    {
+        const ulong secondListener = 0xD;
+        _primary.Discover(Device(Talker));
+        _primary.Discover(Device(Listener));
+        _primary.Discover(new FakeEntity { EntityId = secondListener, InputStreams = new List<IAvdeccStream> { new FakeStream(1, Aaf(5, 2)) } });
+
+        _controller.BindFirstCommonStreamOfListeners([Listener, secondListener], Talker, 0);
+
+        Assert.All(new[] { Listener, secondListener }, listener =>
+            Assert.Contains(LastListenerConfiguration(listener).Connections, c => c.ListenerStreamIndex == 1 && c.TalkerEntityId == Talker && c.TalkerStreamIndex == 0));
+    }
+
+    [Fact]
+    public void UnbindListener_DisconnectsTheStreamAndItsRedundantPartner()
+    {
+        _primary.Discover(Device(Talker));
+        _primary.Discover(Device(Listener, redundantPartner: 1));
+        _primary.Connect(Listener, 0, Talker, 0);
+        _primary.Connect(Listener, 1, Talker, 1);
+
+        _controller.UnbindListener(Listener, 0);
+
+        var connections = LastListenerConfiguration(Listener).Connections;
+        Assert.All(new ushort[] { 0, 1 }, stream =>
+        {
+            Assert.Contains(connections, c => c.ListenerStreamIndex == stream && c.Status == IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT);
+            Assert.DoesNotContain(connections, c => c.ListenerStreamIndex == stream && c.TalkerEntityId == Talker);
+        });
+        Assert.Throws<StreamNotFoundException>(() => _controller.UnbindListener(Listener, 9));
+    }
+
+    [Fact]
+    public void ConnectChannelBased_MapsTheTalkerClusterOnAFreeChannel_AndTheListenerReceivesIt()
+    {
+        _primary.Discover(Device(Talker));
+        _primary.Discover(Device(Listener));
+
+        _controller.ConnectChannelBased(Talker, [Listener], new Dictionary<uint, uint> { [1] = 0, [2] = 3 });
+
+        var talker = _automation.Applied.Single(applied => applied.EntityId == Talker).Configuration.TalkerConfiguration!;
+        // Talker clusters 0 and 3 take channels 0 and 1 of stream 0.
+        Assert.Equal(new (ushort, ushort, ushort)[] { (0, 0, 200), (0, 1, 203) },
+            talker.ChannelMappings.Select(m => (m.StreamIndex, m.StreamChannel, m.AvbClusterIndex)));
+        var listener = LastListenerConfiguration(Listener);
+        Assert.Equal(new (ushort, ulong, ushort)[] { (0, Talker, 0) }, listener.Connections.Select(c => (c.ListenerStreamIndex, c.TalkerEntityId, c.TalkerStreamIndex)));
+        Assert.Equal(new (ushort, ushort, ushort)[] { (0, 0, 101), (0, 1, 102) },
+            listener.ChannelMappings.OrderBy(m => m.StreamChannel).Select(m => (m.StreamIndex, m.StreamChannel, m.AvbClusterIndex)));
+    }
+
+    [Fact]
+    public void PreviewConnectChannelBased_AppliesNothing_AndReportsClustersWithoutAFreeChannel()
+    {
+        _primary.Discover(Device(Talker));
+        _primary.Discover(Device(Listener));
+
+        // Two 2-channel talker streams carry four clusters; the fifth has no channel left.
+        var preview = _controller.PreviewConnectChannelBased(Talker, [Listener],
+            new Dictionary<uint, uint> { [0] = 0, [1] = 1, [2] = 2, [3] = 3, [4] = 4 });
+
+        Assert.Empty(_automation.Applied);
+        Assert.Equal(new[] { new ChannelConnection(4, 4) }, preview.NotPossibleToConect);
+    }
+
+    [Fact]
+    public void PendingOperations_AreProcessingFromTheFirstUntilTheLastOneFinishes()
+    {
+        var changes = new List<PendingOperationState>();
+        _controller.PendingOperationStateChanged += (_, e) => changes.Add(e.Change.State);
+
+        _primary.RaisePendingOperation(Listener, "load", PendingOperationState.Processing);
+        _secondary.RaisePendingOperation(Listener, "rename", PendingOperationState.Processing);
+        Assert.Equal(PendingOperationState.Processing, _controller.GetPendingOperationState(Listener));
+        _primary.RaisePendingOperation(Listener, "load", PendingOperationState.Finished);
+        Assert.Equal(PendingOperationState.Processing, _controller.GetPendingOperationState(Listener));
+        _secondary.RaisePendingOperation(Listener, "rename", PendingOperationState.Finished);
+
+        Assert.Equal(PendingOperationState.Finished, _controller.GetPendingOperationState(Listener));
+        Assert.Equal(new[] { PendingOperationState.Processing, PendingOperationState.Finished }, changes);
+    }
+}
