@@ -32,6 +32,18 @@ public class MasterClockService
     public event EventHandler<MultipleDomainsErrorStateChangedEventArgs>? MultipleDomainsErrorStateChanged;
 
     /// <summary>
+    /// The clock domains are calculated again whenever an entity comes, changes or goes.
+    /// </summary>
+    public MasterClockService(IRedundantAvdeccEntitiesController deviceProvider, ISystemIdController systemIdController)
+    {
+        _deviceProvider = deviceProvider;
+        _systemIdController = systemIdController;
+        _deviceProvider.EntityDiscovered += (_, _) => ScheduleRecalculateClockDomains();
+        _deviceProvider.EntityUpdated += OnEntityUpdated;
+        _deviceProvider.EntityOffline += (_, _) => ScheduleRecalculateClockDomains();
+    }
+
+    /// <summary>
     /// This is a common method to recalculates the current domains instant. May be used for connection attempts by the user.
     /// </summary>
     private void RecalculateClockDomainsInstantly()
@@ -289,7 +301,7 @@ public class MasterClockService
 
     private static ulong? GetMasterClockDomainEntityId(IAvdeccEntity device)
     {
-        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.ClockDomainIndex == 0);
+        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.Index == 0);
         if (clockDomain is null)
             return null;
 
@@ -298,7 +310,7 @@ public class MasterClockService
 
     private static bool CanBeAClockSource(IAvdeccEntity device)
     {
-        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.ClockDomainIndex == 0);
+        var clockDomain = device.ClockDomains.FirstOrDefault(domain => domain.Index == 0);
         var hasInternalClockSource = clockDomain is not null && clockDomain.ClockSources.Any(source => source is InternalClockSource);
         var hasCrfOutputStream = device.OutputStreams.Any(stream => stream.Formats.Any(format => StreamFormatHelper.IsCRFFormat(format)));
         // Both conditions are required: an internal clock source in domain 0 and an output stream
