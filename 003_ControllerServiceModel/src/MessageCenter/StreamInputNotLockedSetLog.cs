@@ -9,7 +9,18 @@ public partial class StreamInputNotLockedSetLog : MessageCenterLogWithStreamInde
 
 	private static nint[] _stateTable;
 
-	static StreamInputNotLockedSetLog() => GetObjRefForProxyGetActiveObject();
+	public StreamInputNotLockedSetLog(ulong entityId, ushort streamIndex, string streamKey)
+		: base(entityId, streamIndex)
+	{
+		_detail = streamKey;
+	}
+
+	/// <summary>
+	/// Key of the listener stream (entity id and stream index) that could not lock.
+	/// </summary>
+	public string StreamKey => _detail;
+
+	public override bool IsRemembered => true;
 
 	/// <summary>
 	/// Returns the free-text detail stored when the entry was built.
