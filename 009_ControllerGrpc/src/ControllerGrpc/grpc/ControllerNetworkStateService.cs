@@ -48,7 +48,7 @@ internal class ControllerNetworkStateService : ElleLio.GRPC.ControllerNetworkSta
         };
     }
 
-    public override Task<SetInterfacesResponse> SetInterfacesId(SetInterfacesRequest request, ServerCallContext context)
+    public override Task<SetInterfacesResponse> SetInterfaces(SetInterfacesRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
         {
@@ -82,7 +82,7 @@ internal class ControllerNetworkStateService : ElleLio.GRPC.ControllerNetworkSta
         });
     }
 
-    public override async Task ObserveState(ControllerSubscription request, IServerStreamWriter<ControllerEvent> responseStream, ServerCallContext context)
+    public override async Task Observe(ControllerSubscription request, IServerStreamWriter<ControllerEvent> responseStream, ServerCallContext context)
     {
         // The observer context is built before registration so the same instance can be both
         // registered and targeted by the initial per-observer events.

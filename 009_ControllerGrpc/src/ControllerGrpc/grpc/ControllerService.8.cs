@@ -93,21 +93,46 @@ namespace ControllerGrpc.grpc
         }
 
         /// <summary>
-        /// One result per previewed entity; each carries the outcome of reading the file.
+        /// One entity per preview of the saved state, with the error of reading the file.
         /// </summary>
         private static LoadNetworkEntitiesResponse CreateResponseFromPreloadResult(ControllerServiceModel.PreloadEntitiesResult preloadResult)
         {
-            var result = new LoadNetworkEntitiesResponse();
-            uint index = 0;
+            var result = new LoadNetworkEntitiesResponse { ErrorType = MapErrorType(preloadResult.Error) };
             foreach (var preview in preloadResult.EntityPreviews)
             {
-                result.Results.Add(new LoadNetworkEntityResponse
+                var entity = new DumpNetworkEntity
                 {
                     EntityId = preview.EntityId,
-                    Index = index++,
-                    Success = preloadResult.Error == ControllerServiceModel.AnsFileReadError.NoError,
-                    ErrorCode = MapErrorType(preloadResult.Error)
-                });
+                    Name = preview.Name ?? string.Empty,
+                    Vendor = preview.VendorName ?? string.Empty,
+                    ModelType = preview.ModelType ?? string.Empty,
+                    MacAddress = preview.MacAddress,
+                    IsMilanCompilant = preview.IsMilanCompilant,
+                    IsRedundant = preview.IsRedundant,
+                    EntityModelId = preview.EntityModelId,
+                    AudioUnitSamplingRate = preview.CurrentSamplingRate,
+                    ConfigurationIndex = preview.CurrentConfigurationIndex
+                };
+                entity.BoundTalkers.AddRange(preview.BoundTalkers);
+                entity.InputAudioClustersIndexes.AddRange(preview.InputClusterIndexes.Select(index => (uint)index));
+                entity.OutputAudioClustersIndexes.AddRange(preview.OutputClusterIndexes.Select(index => (uint)index));
+                foreach (var (streamIndex, input) in preview.InputStreamInfos)
+                {
+                    var inputInfo = new DumpStreamInputInfo { CurrentFormat = input.CurrentFormat, AvbInterfaceIndex = input.AvbInterfaceIndex };
+                    inputInfo.RedundantIndexes.AddRange(input.RedundantStreamIndexes.Select(index => (uint)index));
+                    entity.StreamInputInfos[streamIndex] = inputInfo;
+                }
+                foreach (var (streamIndex, output) in preview.OutputStreamInfos)
+                {
+                    var outputInfo = new DumpStreamOutputInfo { CurrentFormat = output.CurrentFormat, AvbInterfaceIndex = output.AvbInterfaceIndex };
+                    outputInfo.RedundantIndexes.AddRange(output.RedundantStreamIndexes.Select(index => (uint)index));
+                    entity.StreamOutputInfos[streamIndex] = outputInfo;
+                }
+                foreach (var (listenerStreamIndex, talkerStream) in preview.Connections)
+                {
+                    entity.BoundConnections[listenerStreamIndex] = new DumpConnection { TalkerEntityId = talkerStream.EntityId, TalkerStreamIndex = talkerStream.StreamIndex };
+                }
+                result.Entites.Add(entity);
             }
             return result;
         }

@@ -126,17 +126,11 @@ public class CountersService : CountersBase, IGrpcService
     {
         return type switch
         {
-            StreamInputCountersType.MediaLocked => InputStreamCounterKey.MediaLocked,
-            StreamInputCountersType.MediaUnlocked => InputStreamCounterKey.MediaUnlocked,
             StreamInputCountersType.StreamInterrupted => InputStreamCounterKey.StreamInterrupted,
             StreamInputCountersType.SeqNumMismatch => InputStreamCounterKey.SeqNumMismatch,
-            StreamInputCountersType.MediaReset => InputStreamCounterKey.MediaReset,
-            StreamInputCountersType.TimestampUncertain => InputStreamCounterKey.TimestampUncertain,
             StreamInputCountersType.UnsupportedFormat => InputStreamCounterKey.UnsupportedFormat,
             StreamInputCountersType.LateTimestamp => InputStreamCounterKey.LateTimestamp,
             StreamInputCountersType.EarlyTimestamp => InputStreamCounterKey.EarlyTimestamp,
-            StreamInputCountersType.FramesRx => InputStreamCounterKey.FramesRx,
-            StreamInputCountersType.FramesTx => InputStreamCounterKey.FramesTx,
             _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
         };
     }
@@ -149,14 +143,8 @@ public class CountersService : CountersBase, IGrpcService
     {
         return type switch
         {
-            EntityCountersType.EntitySpecific1 =>  EntityCounterKey.AecpSalvageTimeout,
-            EntityCountersType.EntitySpecific2 =>  EntityCounterKey.AecpRetry,
-            EntityCountersType.EntitySpecific3 =>  EntityCounterKey.AecpTimeout,
-            EntityCountersType.EntitySpecific4 =>  EntityCounterKey.AemBusy,
-            EntityCountersType.EntitySpecific5 =>  EntityCounterKey.AemNotImplemented,
-            EntityCountersType.EntitySpecific6 =>  EntityCounterKey.AemUnknownId,
-            EntityCountersType.EntitySpecific7 =>  EntityCounterKey.AemNoSuchDescriptor,
-            EntityCountersType.EntitySpecific8 =>  EntityCounterKey.AemRespWithCanceledStatus,
+            EntityCountersType.AecpRetry =>  EntityCounterKey.AecpRetry,
+            EntityCountersType.AecpTimeout =>  EntityCounterKey.AecpTimeout,
             _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
         };
     }
@@ -245,16 +233,24 @@ public class CountersService : CountersBase, IGrpcService
     public void Stop() => DisableEventSources();
     
     /// <summary>
-    /// Collects every kind for which TryToInputStreamCounterKey succeeds with a key other than
-    /// UnknownCounter. The set is built once per service instance.
+    /// Collects every kind that has no gRPC key, so those kinds are neither published nor logged.
+    /// The set is built once per service instance.
     /// </summary>
     private static HashSet<StreamInputCountersType> PrepareIgnoredStreamInputCounterTypeHashSet ()
     {
         var ignoredStreamInputCountersType = new HashSet<StreamInputCountersType>();
         
         foreach (var sct in System.Enum.GetValues<StreamInputCountersType>())
-            if (sct.TryToInputStreamCounterKey(out var counterKey, out var _)
-                && counterKey != InputStreamCounterKey.UnknownCounter) ignoredStreamInputCountersType.Add(sct);
+        {
+            try
+            {
+                mapType(sct);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                ignoredStreamInputCountersType.Add(sct);
+            }
+        }
         
         return ignoredStreamInputCountersType;
     }

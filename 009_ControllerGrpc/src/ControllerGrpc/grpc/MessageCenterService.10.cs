@@ -115,7 +115,7 @@ namespace ControllerGrpc.grpc
               EntityId              = log.Controller.EntityId,
               Group                 = log.Controller.Group ?? string.Empty,
               Name                  = log.Controller.Name ?? string.Empty,
-              TotalControllersCount = log.ControllersCount,
+              TotalControllersCount = (uint)log.ControllersCount,
           };
           // The parameters go back to the caller through the ref slot before packing, so the
           // caller can read what was sent even if Build throws.

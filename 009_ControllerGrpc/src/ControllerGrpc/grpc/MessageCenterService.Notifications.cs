@@ -196,7 +196,7 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
             EntityId = log.Controller.EntityId,
             Group = log.Controller.Group ?? string.Empty,
             Name = log.Controller.Name ?? string.Empty,
-            TotalControllersCount = log.ControllersCount,
+            TotalControllersCount = (uint)log.ControllersCount,
         }));
     }
 
