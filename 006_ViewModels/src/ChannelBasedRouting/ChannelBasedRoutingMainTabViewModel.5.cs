@@ -4,17 +4,12 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model;
 using Model.Analytics;
-using Model.AppState.Readonly;
 using Model.Controller;
-using Services;
 using ViewModels.CommonObservables;
-using ViewModels.Exceptions;
 using ViewModels.Navigation;
-using ViewModels.Navigation.Searching;
 using ViewModels.Services.Interfaces;
 using ViewModels.Teaching;
 using ViewModels.Utils;
-using AppStateModel = Model.AppState.Complete;
 using Microsoft.Extensions.DependencyInjection;
 using NLog;
 

@@ -3,21 +3,13 @@ using CommunityToolkit.Mvvm.Input;
 using NLog;
 using Model.Controller;
 using ViewModels.CommonObservables;
-using ViewModels.Extensions;
-using ViewModels.MainTabs;
-using ViewModels.ModelAccess;
 using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ViewModels.Dialogs;
 using ViewModels.Services;
-using static Model.Constants.Constants;
 using ViewModels.MainWindow;
-using static NMOS.Commander.Utils;
-using NlogUtils;
-using NMOS.Communication;
 
 namespace ViewModels.ChannelBasedRouting;
 

@@ -16,14 +16,11 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.Controller;
 using Model.DynamicMappings;
-using Model.SignalFlow;
 using Model.SystemId;
-using Model.Utils.ObservableCollections;
 using ViewModels.Controls.Factories;
 using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.Utils;
 using Model.Utils;
-using Model.Redundancy;
 
 namespace ViewModels.ChannelBasedRouting;
 public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, IChannelBasedRoutingMainTabViewModel, IAppTab, INavigationAware

@@ -2,14 +2,9 @@
 
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
-using Model.ChannelConnection;
-using Model.Connections;
 using Model.Controller;
 using Model.DynamicMappings;
-using Model.Helpers;
-using Model.Request.Services;
 using Model.StreamInfo;
-using Model.TransitiveSupport;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
 using ViewModels.Utils;

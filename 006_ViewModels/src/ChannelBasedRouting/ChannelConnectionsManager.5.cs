@@ -1,7 +1,6 @@
 using Model;
 using Model.Controller;
 using Model.DynamicMappings;
-using Model.RoomConfiguration;
 using Model.StreamInfo;
 using Model.StreamConnections;
 using NLog;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Model;
-using Model.Api;
 using Model.Controller;
 using Model.DynamicMappings;
-using Model.Enums;
 using NLog;
-using OperationResult = ViewModels.CommonObservables.Enums.ChannelOperationResult;
 
 namespace ViewModels.ChannelBasedRouting;
 

@@ -1,4 +1,3 @@
-using EntityModels.Model.DynamicMappings;
 using Model;
 using Model.Controller;
 using Model.DynamicMappings;

@@ -5,7 +5,6 @@ using Model.DynamicMappings;
 using Sentry;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
-using ViewModels.Utility;
 
 namespace ViewModels.ChannelBasedRouting
 {

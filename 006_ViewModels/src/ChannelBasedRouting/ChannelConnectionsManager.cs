@@ -1,4 +1,3 @@
-using Messages.Events;
 using Model.Controller;
 using Model.DynamicMappings;
 using Model.StreamInfo;

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.DynamicMappings;
-using Model.Helper;
 using ViewModels.CommonObservables;
 using System;
 using System.Collections.Concurrent;

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using ViewModels.CommonObservables;
 using ViewModels.Navigation;
 using ViewModels.Utils;
-using SharedBaseKernel.Utils;
 
 namespace ViewModels.ChannelBasedRouting;
 

@@ -1,15 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using EntityModels.Collections;
 using Model.Controller;
-using Model.Network;
-using Utils.ErrorHandling;
 using ViewModels.CommonObservables;
-using ViewModels.DIBase;
 using ViewModels.Navigation;
 using ViewModels.Utils;
-using ViewModels.Utils.CommunityToolkit;
-using ViewModels.Validation;
 
 namespace ViewModels.ChannelBasedRouting {
 	public partial class ChannelRoutingViewModel : ObservableObject, IChannelRoutingViewModel, INavigationAware, IScrollViewerAware<double> {

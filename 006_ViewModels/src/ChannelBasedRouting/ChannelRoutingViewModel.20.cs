@@ -6,12 +6,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using CollapsableItems;
-using CommonObservables;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.Controller;
-using Navigation;
-using Utils;
 
 public partial class ChannelRoutingViewModel : ObservableObject, IChannelRoutingViewModel, INavigationAware, IScrollViewerAware<double>
 {
@@ -285,8 +281,6 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
             return default;
         }
 
-        static CBRNavigationRequestData() =>
-            MarshalTypeRefCurrencyNativeName();
 
         internal sealed partial class ListenerStreamMatch
         {
@@ -303,8 +297,6 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
                 return result;
             }
 
-            static ListenerStreamMatch() =>
-                ClassInterfaceTypeCompatibilityFlag();
         }
 
         internal sealed class TalkerStreamMatch

@@ -3,14 +3,11 @@ using Model;
 using Model.Controller;
 using Model.StreamConnections;
 using Model.StreamInfo;
-using ModelHelpers;
 using Newtonsoft.Json;
 using NLog;
 using Sentry;
 using System.Collections.Concurrent;
 using ViewModels.CommonObservables;
-using ViewModels.Database;
-using ViewModels.Database.Interfaces;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.ChannelBasedRouting

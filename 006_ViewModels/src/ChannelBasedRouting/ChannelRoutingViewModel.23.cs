@@ -4,11 +4,9 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.Analytics;
-using Model.Interfaces;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.Setup;
 using ViewModels.Navigation;
 using ViewModels.Utils;
 

@@ -1,20 +1,12 @@
-using Communication.Listener;
-using Communication.TalkerListenerSetup;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using ControlThreadViewModels.CueViewModels.CueEditControlVMs;
-using MiscCode;
 using Model;
 using Model.Analytics;
 using Model.Controller;
-using Model.Density.Listeners;
 using ViewModels.CommonObservables;
-using ViewModels.DialogsAndWindows.DAndWImplementations;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.LiveStateViewModels.DenseCommsControlViewModels;
 using ViewModels.Navigation;
 using ViewModels.Utils;
-using EntityModels = EntityModels.EntityModels;
 
 namespace ViewModels.ChannelBasedRouting;
 

@@ -1,24 +1,13 @@
-using Communication.DependencyInjection;
-using Communication.Events;
-using Communication.Events.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Communication.Exceptions;
 using Model;
 using Model.Analytics;
-using Model.Dock;
-using Model.EntityReferences;
-using Model.Localization.Strings;
-using Model.Navigation;
-using Model.Util;
 using NLog;
 using System;
 using System.Threading.Tasks;
-using ViewModels.ChannelBasedRouting.Configuration.Images;
-using ViewModels.Dock.Snap;
 using ViewModels.Navigation;
 using ViewModels.Utils;
-using ViewModels.Utils.FreezeFrames;
 using static System.FormattableString;
 
 namespace ViewModels.ChannelBasedRouting;

@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model;
 using Model.Analytics;
-using Model.Errors;
 using Model.StreamConnections;
 using ViewModels.CommonObservables;
 using ViewModels.Navigation;

@@ -8,24 +8,13 @@ using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using ViewModels.CommonObservables;
-using ViewModels.Messages;
 using ViewModels.Navigation;
-using ViewModels.Navigi;
 using ViewModels.Services.Interfaces;
 using ViewModels.Settings;
-using ViewModels.Setup;
 using ViewModels.Teaching;
 using ViewModels.Utils;
-using static ViewModels.ChannelBasedRouting.ChannelRoutingItemCollapsedStateMessage;
-using static ViewModels.ChannelBasedRouting.ChannelRoutingItemVisibilityStateMessage;
-using static ViewModels.ChannelBasedRouting.ChannelRoutingMessage;
-using static ViewModels.CommonObservables.ObservableDevice;
-using static ViewModels.Navigation.Navigation;
-using ViewModels.Utilities.Services.Interfaces;
 using System.Net.NetworkInformation;
-using Model.CommunicationMechanism;
 using NLog;
-using ViewModels.Utilities;
 
 namespace ViewModels.ChannelBasedRouting
 {

@@ -1,9 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.DynamicMappings;
-using Model.DynamicMappings.Utils;
-using Model.PlatformDetection;
-using Model.ThreadUtils;
 using NLog;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Communication;
-using ViewModels.BasicMvvmHelpers;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
 using ViewModels.Services.Interfaces;

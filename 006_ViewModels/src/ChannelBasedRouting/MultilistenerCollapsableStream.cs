@@ -1,11 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Communication.Enums;
 using Model.StreamInfo;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
 using ViewModels.Controls.Factories;
-using ViewModels.Messaging;
 
 namespace ViewModels.ChannelBasedRouting
 {

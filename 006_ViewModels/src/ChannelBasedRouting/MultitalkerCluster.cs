@@ -1,4 +1,3 @@
-using Communication.Serialization.Commands;
 using ViewModels.CommonObservables;
 
 namespace ViewModels.ChannelBasedRouting

@@ -1,4 +1,3 @@
-using Model.Enums;
 
 namespace ViewModels.ChannelBasedRouting;
 

@@ -87,8 +87,4 @@ public sealed partial class RoutingMatrixElementClickedCommandArgs
 		return result;
 	}
 
-	static RoutingMatrixElementClickedCommandArgs()
-	{
-		getCurrencyDecimalSeparatorgetArgumentCount();
-	}
 }

@@ -30,8 +30,4 @@ public partial class SelectClockSourceCommandArgs
 		return result;
 	}
 
-	static SelectClockSourceCommandArgs()
-	{
-		IReadOnlyDictionaryToIMapViewAdapterDsaKeyValue();
-	}
 }

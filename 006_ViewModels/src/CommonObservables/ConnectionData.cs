@@ -1,8 +1,6 @@
 using System.Diagnostics;
 using Model.Controller;
 using Model.StreamConnections;
-using Model.StreamOutputs;
-using Utils;
 
 namespace ViewModels.CommonObservables;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Model.Configurations.Immutables;
 using Model.DynamicMappings;
-using ViewModels.DeviceExtenders.ObservableDevice;
 
 namespace ViewModels.CommonObservables;
 

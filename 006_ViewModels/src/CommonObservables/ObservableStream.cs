@@ -1,16 +1,10 @@
-using Controller;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.Controller;
 using Model.StreamInfo;
-using Model.StreamInfo.Validation;
-using Torvimex.ExtensionMethods;
-using Torvimex.JsonConverters;
-using Torvimex.Utils;
 using Newtonsoft.Json;
 using NLog;
 using System.Threading.Tasks;
-using ViewModels.Configurations;
 
 namespace ViewModels.CommonObservables;
 

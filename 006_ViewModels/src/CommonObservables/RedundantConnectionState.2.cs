@@ -1,5 +1,4 @@
 using Model;
-using Utils;
 
 namespace ViewModels.CommonObservables;
 

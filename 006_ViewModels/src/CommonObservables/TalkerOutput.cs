@@ -1,4 +1,3 @@
-using Model.Command;
 using Model.Controller;
 
 namespace ViewModels.CommonObservables

@@ -1,4 +1,3 @@
-using Model.Command;
 
 namespace ViewModels.CommonObservables
 {

@@ -1,16 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Communication.Exceptions;
-using EntityModels;
 using Model;
 using Model.Controller;
-using Model.SynchronizationTags;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
-using ViewModels.DialogsAndWindows.DialogArgs;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.Signals;
-using ViewModels.Lib;
-using ViewModels.Lib.Messages;
 using ViewModels.Services;
 
 namespace ViewModels.Devices;

@@ -1,12 +1,8 @@
 using System.ComponentModel;
 using System.Windows.Input;
 using ViewModels.CommandArgs;
-using Communication.CommonTypes;
 using Communication.Exceptions;
 using Communication.Interfaces;
-using Communication.Services;
-using Communication.Trassir.Repository;
-using Communication.TrassirConfigurationDevice;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -15,20 +11,8 @@ using DynamicData.Binding;
 using Model;
 using Model.SamplingRate;
 using NLog;
-using Ports;
 using ViewModels.CommonObservables;
-using ViewModels.DataExchange;
-using ViewModels.DevicesDiscovery;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.Messages;
-using ViewModels.Enums;
-using ViewModels.Factories;
-using ViewModels.MessageViewModel;
-using ViewModels.News;
-using ViewModels.Presets;
-using ViewModels.VirtualRecorder;
-using WpfLib.Interfaces;
-using WpfLib.ViewModels;
 
 namespace ViewModels.Devices
 {

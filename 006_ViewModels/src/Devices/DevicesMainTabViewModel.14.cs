@@ -10,10 +10,7 @@ using NLog;
 using Sentry;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.Params;
-using ViewModels.Logs.Interfaces;
 using ViewModels.MainWindow;
-using ViewModels.MainWindow.BottomPanel.LogsTab.Elements.Entries;
 
 namespace ViewModels.Devices;
 

@@ -9,15 +9,12 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
 using Model;
-using Model.ExtensionMethods;
 using Model.SamplingRate;
 using NLog;
 using Sentry;
 using ViewModels.CommandArgs;
-using ViewModels.Logging;
 using ViewModels.Services.Interfaces;
 using ViewModels.Teaching;
-using TeachingTip = ViewModels.Teaching.TeachingTip;
 
 namespace ViewModels.Devices;
 

@@ -8,7 +8,6 @@ using Model.Analytics;
 using Model.Controller;
 using Model.SamplingRate;
 using Model.SystemId;
-using Model.Teaching;
 using Model.Utils;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;

@@ -1,9 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.Analytics;
-using Model.App;
 using Model.Controller;
-using Model.FileMgmt;
 using Model.SamplingRate;
 using Communication.Exceptions;
 using ViewModels.CommandArgs;

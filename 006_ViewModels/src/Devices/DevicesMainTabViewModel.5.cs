@@ -1,12 +1,10 @@
 using System.Threading.Tasks;
 using Communication;
 using Communication.Exceptions;
-using Communication.ProtocolImplementation;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.MessageBoxes;
 using ViewModels.Utils;
 
 namespace ViewModels.Devices;

@@ -1,7 +1,4 @@
 using Model;
-using Model.DataAccess;
-using Model.DataAccess.Interfaces;
-using Model.Networking.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +9,6 @@ using ViewModels.DialogsAndWindows.Interfaces;
 using Newtonsoft.Json;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using EntityModels.Properties.Strings;
-using ViewModels.DialogsAndWindows.NavigliMessageDialog;
-using ViewModels.DialogsAndWindows.NavigliWindow;
-using ViewModels.DialogsAndWindows.NavigliDialogEditWindow;
-using ViewModels.DialogsAndWindows.NavigliDialogAppAssociations;
 using System.Collections.Immutable;
 
 namespace ViewModels.Devices

@@ -5,9 +5,7 @@ using Model.Analytics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Utilities.Storage;
 using ViewModels.CommandArgs;
-using ViewModels.CommonInterfaces;
 using ViewModels.CommonObservables;
 
 namespace ViewModels.Devices;

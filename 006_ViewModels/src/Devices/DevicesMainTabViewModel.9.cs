@@ -8,16 +8,10 @@ using CommunityToolkit.Mvvm.Input;
 using Model;
 using Model.Controller;
 using Communication.Exceptions;
-using ViewModels.Communication;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.Windows;
-using ViewModels.Localization;
-using static ViewModels.DialogsAndWindows.ViewModelLocator;
-using Model.Enums.Controller;
 using Model.SamplingRate;
-using Model.Communication.Enums;
 using Sentry;
 using ViewModels.Services.Dialog_Services; // Needed to get the necessary name-based ctor's
 

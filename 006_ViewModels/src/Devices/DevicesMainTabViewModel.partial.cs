@@ -2,13 +2,10 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
-using EntityModels.Model.Networking.UdsMessages.ByDataIdentifierService;
-using EntityModels.Properties.Strings;
 using Model;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.NavigliMessageDialog;
 
 namespace ViewModels.Devices
 {

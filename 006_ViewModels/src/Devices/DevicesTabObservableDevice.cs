@@ -1,9 +1,7 @@
 using System.Diagnostics;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
-using Model.Communication.DDMP;
 using Model.Controller;
-using Model.Devices;
 using Model.SamplingRate;
 using Model.StreamInfo;
 using ViewModels.CommonObservables;

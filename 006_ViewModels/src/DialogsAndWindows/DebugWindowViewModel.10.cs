@@ -1,27 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Communication.Exceptions;
-using EntityModels.Factories;
-using EntityModels.Models;
 using NLog;
 using Model;
-using Model.Events;
 using Model.FeatureFlags;
-using Model.SignalReceiving;
-using Model.SystemState;
-using Model.Utilities;
-using Services;
-using Services.Managers;
-using Utilities;
-using ViewModels.DialogsAndWindows.DialogViewModels;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Editor.Core;
-using ViewModels.Navigator.Factories;
-using ViewModels.Navigator.Interfaces;
-using ViewModelUtilities.Attributes;
-using ViewModelUtilities.Converters;
-using ViewModelUtilities.Messaging;
-using Logger = Utilities.Logger;
 
 namespace ViewModels.DialogsAndWindows;
 

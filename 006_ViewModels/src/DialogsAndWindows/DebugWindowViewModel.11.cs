@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using ViewModels.DialogsAndWindows.Interfaces;
 using System;
 using Communication.Exceptions;
-using EntityModels.IncidentCenterModels;
 using System.Net.Sockets;
 using NLog;
 using Sentry;

@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.Utils;
 using ViewModels.CommonObservables;
-using EntityModels;
 
 namespace ViewModels.DialogsAndWindows
 {

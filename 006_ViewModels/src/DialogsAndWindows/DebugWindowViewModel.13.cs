@@ -3,8 +3,6 @@ using Model;
 using Model.Controller;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Logging.Interfaces;
-using ViewModels.Services.Devices.Interfaces;
 using ViewModels.Settings;
 
 namespace ViewModels.DialogsAndWindows {

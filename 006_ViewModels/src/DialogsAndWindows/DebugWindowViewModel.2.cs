@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using Communication.Interfaces.MessageCenter;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Model.Db;
 using Model.Logging;
 using Model.MessageCenter;
 using ViewModels.DialogsAndWindows.Interfaces;

@@ -20,7 +20,6 @@ using Model.Utils;
 using NLog;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.HelperClasses;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;

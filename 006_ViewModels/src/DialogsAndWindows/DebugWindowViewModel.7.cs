@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Model;
 using Model.Controller;
 using Model.Counters;
-using Model.ExtensionMethods;
 using Model.FeatureFlags;
 using Model.Logging;
 using Model.MessageCenter;

@@ -13,7 +13,6 @@ using Model.Counters;
 using Model.FeatureFlags;
 using Model.Logging;
 using Model.MessageCenter;
-using Model.Simulator;
 using Model.StreamConnections;
 using Model.SystemId;
 using Model.Utils;

@@ -8,7 +8,6 @@ using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.EntityModelPicker;
 using ViewModels.Utils;
 using ViewModels.Services.Interfaces;
-using EntityModels;
 using System.Linq;
 
 namespace ViewModels.DialogsAndWindows;

@@ -16,8 +16,6 @@ using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
-using FirmwareUpdateProgressData = Communication.Interfaces.Controller.FirmwareUpdateProgressData;
-using FirmwareUpdateProgressState = Communication.Interfaces.Controller.FirmwareUpdateProgressState;
 
 namespace ViewModels.DialogsAndWindows;
 

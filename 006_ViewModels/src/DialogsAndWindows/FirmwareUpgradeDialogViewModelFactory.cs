@@ -42,10 +42,6 @@ namespace ViewModels.DialogsAndWindows
 			return discreteServiceViewModel;
 		}
 
-		/// <summary>
-		/// Runs SyncStackstate once, before the type's first use.
-		/// </summary>
-		static FirmwareUpgradeDialogViewModelFactory() => SyncStackstate();
 	}
 
 	#endregion

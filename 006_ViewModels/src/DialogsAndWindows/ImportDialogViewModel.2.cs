@@ -10,15 +10,12 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Communication;
-using CommunicationHelpers;
 using Model;
 using Model.Analytics;
 using Model.Controller;
 using ViewModels.CommandArgs;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Import;
-using ViewModels.Import.Resolvers;
-using ViewModels.Window;
 
 #endregion
 

@@ -1,21 +1,17 @@
 using Communication;
 using Communication.Dto.Controller;
-using Communication.Dto.Import;
 using Communication.Exceptions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.Analytics;
 using Model.Controller;
-using Model.Helpers;
 using Model.Import;
-using Model.Services;
 using NLog;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using ViewModels.DTOs;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Import;
 

@@ -1,8 +1,5 @@
 using Model;
 using Model.Controller;
-using ViewModels.CommonData;
-using ViewModels.Logging.Interfaces;
-using ViewModels.Services.DataBaseFunctions.Interfaces;
 using ViewModels.Settings;
 
 namespace ViewModels.DialogsAndWindows {

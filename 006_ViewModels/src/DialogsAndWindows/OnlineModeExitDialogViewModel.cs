@@ -1,5 +1,4 @@
 using System;
-using Communication.NLog.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ViewModels.Services.Interfaces;

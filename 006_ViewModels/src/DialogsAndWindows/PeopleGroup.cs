@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Specialized;
 using CommunityToolkit.Mvvm.ComponentModel;
-using ViewModels.Logging.Interfaces;
-using ViewModels.Services.Advertising.Interfaces;
 
 namespace ViewModels.DialogsAndWindows {
     public partial class PeopleGroup : ObservableObject, IExpandable {

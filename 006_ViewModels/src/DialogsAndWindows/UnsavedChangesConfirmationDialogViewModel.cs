@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using Communication.NLog.Extensions;
 using ViewModels.DialogsAndWindows.Interfaces;
 
 namespace ViewModels.DialogsAndWindows;

@@ -2,7 +2,6 @@ using System.Net.NetworkInformation;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Helpers.Analytics;
 using ViewModels.Services.Interfaces;
 using Model.Analytics;
 using Model.UserFeedback;

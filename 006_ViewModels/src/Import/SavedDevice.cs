@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using Model;
 using Model.Controller;
-using ViewModels.Properties;
 using Communication.Dto.Controller;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.SamplingRate;

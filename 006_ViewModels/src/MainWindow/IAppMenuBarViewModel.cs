@@ -3,7 +3,6 @@ using ViewModels.AutoUpdate;
 using ViewModels.MessageCenter;
 using ViewModels.Services.Interfaces;
 using ViewModels.Utils;
-using ColorMode = ViewModels.Services.Interfaces.ColorMode;
 
 namespace ViewModels.MainWindow;
 

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ViewModels;
 using ViewModels.MessageCenter.Messages;
-using ViewModels.MessageCenter.Messages.AppMessages;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.MessageCenter;

@@ -10,7 +10,6 @@ using Sentry;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
-using ViewModels.Services.Interfaces.Navigation;
 
 namespace ViewModels.MessageCenter;
 

@@ -370,9 +370,5 @@ namespace ViewModels.Navigation
             return default;
         }
 
-        /// <summary>
-        /// A static constructor runs once, before the first access to any member of this class.
-        /// </summary>
-        static ApplicationPlaceUtils() => InTypeCountMaskDXYN();
     }
 }

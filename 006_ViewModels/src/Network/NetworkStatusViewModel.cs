@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System;
-using ViewModels.Diagnostics;
 
 namespace ViewModels.Network
 {

@@ -1,4 +1,3 @@
-using Model.Control;
 using Model.Controller;
 using Model.StreamConnections;
 using ViewModels.CommonObservables;

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using ViewModels.Editors;
 
 namespace ViewModels.Overview
 {

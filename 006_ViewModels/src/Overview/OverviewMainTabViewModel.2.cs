@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Communication;
-using Communication.Connections;
-using Communication.Constants;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
@@ -15,7 +13,6 @@ using Sentry;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.Utils;
-using ViewModels.Views.Dialogs;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 

@@ -1,18 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Communication;
-using Communication.ConfigurationManager.ConnectConfigManager;
-using Communication.Observables;
-using Communication.Observables.MediaClockDefinitions;
-using Communication.Services.Interfaces;
 using Model;
 using Model.Analytics;
-using Model.Audio;
 using Model.Controller;
-using Model.DataTransferObjects.MRPD;
-using Model.Device;
-using Model.Exceptions;
-using Model.IO;
 using Model.StreamConnections;
 using NLog;
 using System.Collections.Immutable;
@@ -20,14 +11,10 @@ using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
-using ViewModels.CommonViewModels;
 using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Interfaces;
-using ViewModels.Messages;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
-using ViewModels.Validation;
 
 namespace ViewModels.Overview;
 

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Communication.Exceptions;
-using EntityModels;
 using Model.Analytics;
 using Model.StreamConnections;
 using System;
@@ -11,9 +10,6 @@ using System.Threading.Tasks;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Extensions;
-using ViewModels.Helpers;
-using ViewModels.ReadOnly;
 
 namespace ViewModels.Overview;
 

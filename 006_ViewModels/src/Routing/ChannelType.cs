@@ -1,6 +1,5 @@
 using Communication;
 using Model.Controller;
-using Model.Streams;
 using ViewModels;
 using ViewModels.CommonObservables;
 using ViewModels.Routing;

@@ -12,7 +12,6 @@ using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
 using ViewModels.Controls.Factories;
-using ViewModels.Controls.RebootOutdatedDevices;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.Routing;

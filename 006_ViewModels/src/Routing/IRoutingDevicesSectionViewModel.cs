@@ -2,7 +2,6 @@ using Communication;
 using CommunityToolkit.Mvvm.Input;
 using Model;
 using Model.Controller;
-using Model.Interfaces;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -10,7 +9,6 @@ using ViewModels.CommonObservables;
 using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 using ViewModels.Utils;
-using static Model.Entities.EntityModelUtils;
 
 namespace ViewModels.Routing;
 

@@ -5,19 +5,12 @@ using CommunityToolkit.Mvvm.Input;
 using Model;
 using Model.AudioClusters;
 using Model.Controller;
-using Model.Entities;
-using Model.EntityManagers;
-using Model.EventArgs;
 using NLog;
 using System.Collections.Immutable;
 using System.Threading.Tasks;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Logging;
-using ViewModels.Logging.LogCollector;
 using ViewModels.Navigation;
-using ViewModels.Security.Extensions;
-using ViewModels.Security.Interfaces;
 
 namespace ViewModels.Routing;
 

@@ -6,36 +6,17 @@ using System.ComponentModel;
 using System.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.ComponentModel.__Internals;
-using Model.Configuration.Storage;
 using Model.DynamicMappings;
 using ViewModels.CommonObservables;
-using ViewModels.Property;
 using ViewModels.Services.Interfaces;
 using ViewModels.Utils;
 using CommunityToolkit.Mvvm.Input;
-using EntityModels.ExtensionMethods;
 using Model.Controller;
 using Model.StreamConnections;
-using ViewModels.Localization;
 using ViewModels.Navigation;
 using ViewModels.Services;
-using ViewModels.Connections;
-using Utils.Extensions;
-using Model.DeviceModels;
-using Model.Persistence;
 using NLog;
 using System.Diagnostics.CodeAnalysis;
-using Utils;
-using LazyObservable;
-using Model.Network;
-using Model.Network.DhcpSettings;
-using Model.Network.EthernetPortSettings;
-using Model.StreamConnections.Events;
-using Model.Support;
-using Utils.Threading;
-using ViewModels.Routing.Events;
-using ViewModels.Search.DeviceScan;
-using ViewModels.Utils.Threading;
 
 namespace ViewModels.Routing
 {

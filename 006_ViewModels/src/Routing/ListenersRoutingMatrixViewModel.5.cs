@@ -17,7 +17,6 @@ using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Navigation;
-using ViewModels.Systems;
 
 namespace ViewModels.Routing;
 

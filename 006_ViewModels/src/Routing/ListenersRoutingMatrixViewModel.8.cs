@@ -8,18 +8,10 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.DynamicMappings;
 using NLog;
-using ViewModels.AnalyticsService;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
-using ViewModels.CommonObservables.Interfaces;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.ViewModels;
 using ViewModels.Navigation;
-using ViewModels.RoomDjModes;
-using ViewModels.Routing.Edit.MappingSyncStrategies;
-using ViewModels.Services.Mappings.Observed;
-using ViewModels.TinyMessagingEvents.Devices;
-using WPFApp.Strings;
 
 namespace ViewModels.Routing
 {

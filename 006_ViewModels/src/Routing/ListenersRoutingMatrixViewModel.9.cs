@@ -2,20 +2,13 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Communication;
 using Communication.Exceptions;
-using Helper;
 using Model.Analytics;
 using Model.Controller;
 using Model.DynamicMappings;
-using Model.Logging.Interfaces;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
-using ViewModels.Controller;
-using ViewModels.Controller.Interface;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DynamicMappings;
-using ViewModels.ItemContainers.Interfaces;
 using ViewModels.Navigation;
-using ViewModels.Types;
 
 namespace ViewModels.Routing;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.StreamInfo;
 using Model.SystemId;
-using Model.ViewIdentifiers;
 using ViewModels.CommonObservables;
 
 namespace ViewModels.Routing

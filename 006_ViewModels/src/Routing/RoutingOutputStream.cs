@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
-using ViewModels.Messages;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.Routing;

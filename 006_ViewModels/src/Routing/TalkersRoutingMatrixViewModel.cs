@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.Analytics;
 using Model.AudioClusters;
-using Model.AudioDevices;
 using Model.Controller;
 using Model.DynamicMappings;
 using Model.StreamConnections;

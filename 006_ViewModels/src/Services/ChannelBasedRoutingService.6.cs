@@ -1,10 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Communication;
-using Communication.Eto;
-using Event_Port.Settings;
 using Model.Controller;
 using Model.DynamicMappings;
-using Model.Utility;
 using Model;
 using NLog;
 using System.Collections.Concurrent;
@@ -12,7 +9,6 @@ using System.Collections.Immutable;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
-using IService = Model.DynamicMappings.IDynamicMappingsService;
 
 
 namespace ViewModels.Services

@@ -1,4 +1,3 @@
-using static Model.Consts;
 using ViewModels.EntityModelPicker;
 using ViewModels.Services.Interfaces;
 

@@ -7,10 +7,8 @@ using Model.Analytics;
 using Model.Controller;
 using NLog;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Enumerates;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
-using ViewModels.Windows;
 
 namespace ViewModels.Services
 {

@@ -1,19 +1,11 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.Controller;
-using ViewModels.ModemListViewModels;
 using ViewModels.Network.Diagram;
 using ViewModels.Services.Interfaces;
-using ViewModels.CMTS;
-using ViewModels.Modems;
-using ViewModels.Utilities;
 using ViewModels.Network;
-using ViewModels.Collections;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
-using Model.Network;
-using ViewModels.Network.Dhcp;
-using ViewModels.Utilities.Controller;
 
 
 namespace ViewModels.Services

@@ -7,7 +7,6 @@ using ViewModels.Network.Diagram;
 using ViewModels.Services.Interfaces;
 using Model.SystemId;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Common.Logging;
 using Model.OnlineMode;
 
 namespace ViewModels.Services

@@ -1,5 +1,3 @@
-using Communication.Models.Analytics;
-using Communication.Services.Analytics;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.Controller;
 using Model.Counters;

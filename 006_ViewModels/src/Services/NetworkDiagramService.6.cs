@@ -2,9 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.Controller;
 using Model.Counters;
-using Model.EntityModels;
 using System.Collections.Concurrent;
-using Communication.MessageBuilders;
 using ViewModels.Network.Diagram;
 using ViewModels.Services.Interfaces;
 

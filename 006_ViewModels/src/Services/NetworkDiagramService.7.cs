@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ViewModels.Network.Diagram;
-using ViewModels.TopologyComponents;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ViewModels.Services.Interfaces;
-using ViewModels.Helpers;
 using Model.Counters;
 using Model.Controller;
 using Model;
-using ViewModels.Counters;
 
-using Model.Network;
-using Avnu;
 
 namespace ViewModels.Services
 {

@@ -11,7 +11,6 @@ using Model.OnlineMode;
 using NLog;
 using System;
 using System.Text;
-using Connection =  ViewModels.Network.Diagram.DiagramConnection;
 using System.ComponentModel;
 using System.Threading;
 using Model.Analytics;

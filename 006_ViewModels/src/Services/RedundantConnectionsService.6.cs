@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.Collections.Frozen;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
-using ViewModels.ViewControllers;
 
 namespace ViewModels.Services;
 

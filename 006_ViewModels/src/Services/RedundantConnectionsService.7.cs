@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using Model.Controller;
 using ViewModels.CommonObservables;
-using Dorvaria.Model;
 using Model;
 using System.Collections.Generic;
 using ViewModels.Services.Interfaces;

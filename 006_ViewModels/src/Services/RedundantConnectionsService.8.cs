@@ -6,23 +6,11 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Messaging;
 using Communication;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using EntityModels.Entities;
 using Model;
 using Model.Controller;
-using Model.Events;
-using Model.Events.MessageArgs;
-using Model.Exceptions;
-using Model.ModelHelpers;
-using Model.Network;
-using Model.Network.Events.Data;
 using Model.SystemId;
 using NLog;
-using ViewModels.Messenger.Messages;
 using ViewModels.Services.Interfaces;
-using ViewModels.UIData.ComponentData;
-using ViewModels.Utility.Interfaces;
-using Classic = Model.Network.Talker.Classic;
-using IDataset = Model.Network.IDataset;
 
 /// <summary>
 /// Handles managing all the stream connections and data.

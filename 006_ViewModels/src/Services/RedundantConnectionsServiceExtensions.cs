@@ -950,7 +950,4 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    static RedundantConnectionsServiceExtensions() {
-        RuntimeInformationCreateNodeCallback();
-    }
 }

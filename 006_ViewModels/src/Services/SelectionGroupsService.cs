@@ -4,17 +4,13 @@ using System.Collections.ObjectModel;
 using System.Collections.Immutable;
 using System.Linq;
 using CommunityToolkit.Mvvm.Messaging;
-using ViewModels.Common;
-using ViewModels.Messages;
 using ViewModels.Settings;
 using ViewModels.Utils;
 using ViewModels.Services.Interfaces;
 using Model;
 using Model.Analytics;
 using Model.Controller;
-using Model.Controller.Communication;
 using Model.Utils;
-using Model.Utils.Comparers;
 
 namespace ViewModels.Services
 {

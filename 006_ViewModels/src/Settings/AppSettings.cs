@@ -1,7 +1,5 @@
 using System.Collections.Frozen;
 using Model;
-using Model.Controller.Options;
-using Model.Security;
 using Model.SystemId;
 using Newtonsoft.Json;
 using ViewModels.Services.Interfaces;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.ComponentModel;
 using ViewModels.Utils;
-using ViewModels.Utils.JsonConverters;
-using static ViewModels.Teaching.TeachingTip;
 
 namespace ViewModels.Teaching;
 

@@ -6,7 +6,6 @@ public static partial class ResourcesUtils
 {
     private static nint[] Handles;
 
-    static ResourcesUtils() => HashAlgorithmNameTaskSchedulerAwaitTaskContinuation();
 
     private static System.Threading.Tasks.Task<string> DisposeReader(
         ref int state,

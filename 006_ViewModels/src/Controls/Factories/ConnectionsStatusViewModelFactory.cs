@@ -1,6 +1,4 @@
-using Utils;
 using ViewModels.CommonObservables;
-using ViewModels.Controls.Interfaces;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.Controls.Factories;

@@ -1,7 +1,5 @@
 using Model.Analytics;
-using Utils;
 using ViewModels.CommonObservables;
-using ViewModels.Controls.Interfaces;
 using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;

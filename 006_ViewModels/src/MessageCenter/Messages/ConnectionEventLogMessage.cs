@@ -1,4 +1,3 @@
-using Communication.Message.EventMessage;
 using Model;
 using Model.Controller;
 using Model.MessageCenter;

@@ -275,6 +275,5 @@ namespace ViewModels.MessageCenter.Messages
             return default;
         }
 
-        static DefaultEventLogMessage() => getXmlSegmentNetworkServiceSid();
     }
 }

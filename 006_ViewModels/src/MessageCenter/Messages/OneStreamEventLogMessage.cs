@@ -226,6 +226,5 @@ namespace ViewModels.MessageCenter.Messages
             lessThan = num4;
         }
 
-        static OneStreamEventLogMessage() => IsThreadOwnerTrackingEnabledwrittenSoFar();
     }
 }

@@ -59,6 +59,5 @@ namespace ViewModels.MessageCenter.Messages
             complement = 0;
         }
 
-        static SwitchOrEntityEventLogMessage() => setDelegateEncodedArrayType();
     }
 }

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.Controller;
-using Model.Controller.Interfaces;
 using Model.StreamConnections;
 using Model.StreamInfo;
 using Model.Utils;

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using Model.Network.Diagram;
 
 namespace ViewModels.Network.Diagram;
 

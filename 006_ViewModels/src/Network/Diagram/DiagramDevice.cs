@@ -1,4 +1,3 @@
-using Communication.Diagram.MessageObjects;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System;
 using System.Collections.Generic;

@@ -37,5 +37,4 @@ public partial class AppModeChangingEventArgs : EventArgs
         return value;
     }
 
-    static AppModeChangingEventArgs() => InitializeSteps();
 }

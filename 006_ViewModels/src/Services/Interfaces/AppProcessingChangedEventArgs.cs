@@ -22,5 +22,4 @@ public partial class AppProcessingChangedEventArgs : EventArgs
         return value;
     }
 
-    static AppProcessingChangedEventArgs() => InitializeSteps();
 }

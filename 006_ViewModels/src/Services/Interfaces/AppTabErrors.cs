@@ -298,5 +298,4 @@ public partial record AppTabErrors
     private static bool CompareContractStep(ref int next, ref int done, ref int spare, AppTabErrors self, AppTabErrors other)
     { int branch; switch (self.EqualityContract == other.EqualityContract) { case true: branch = 0; break; default: branch = 1; break; } var value = branch * 4 + 47; next = value; return default; }
 
-    static AppTabErrors() => InitializeSteps();
 }

@@ -30,5 +30,4 @@ public partial class AppTabErrorsChangedEventArgs : EventArgs
         return value;
     }
 
-    static AppTabErrorsChangedEventArgs() => InitializeSteps();
 }

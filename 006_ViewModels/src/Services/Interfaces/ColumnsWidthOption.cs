@@ -1,6 +1,5 @@
 using ViewModels.Services.Interfaces;
 
-using ViewModels.MessageCenter.Columns;
 using System.Text;
 
 namespace ViewModels.Services.Interfaces;
@@ -118,5 +117,4 @@ public sealed partial record ColumnsWidthOption
         return value;
     }
 
-    static ColumnsWidthOption() => InitializeSteps();
 }

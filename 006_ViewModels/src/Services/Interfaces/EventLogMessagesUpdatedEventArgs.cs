@@ -31,5 +31,4 @@ public partial class EventLogMessagesUpdatedEventArgs : EventArgs
         return value;
     }
 
-    static EventLogMessagesUpdatedEventArgs() => InitializeSteps();
 }

@@ -129,5 +129,4 @@ public partial record SortColumnOption
     private static Type GetEqualityContractStep(ref int next, ref int done, ref int spare)
     { var value = typeof(SortColumnOption); done = 0; return value; }
 
-    static SortColumnOption() => InitializeSteps();
 }
