@@ -223,7 +223,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return result;
     }
 
-    private static List<RoutingItemPair> GetFilterAsTupleCMSTIMEUNITTYPEMONTHS(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> GetFilterAsTupleCMSTIMEUNITTYPEMONTHS(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // A listener-stream item goes to block 28. Anything else goes to block 37 (1 * 9 + 28).
         int branch =
@@ -235,7 +235,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return result;
     }
 
-    private static List<RoutingItemPair> getTwoLetterISOLanguageNameSynchronize(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> getTwoLetterISOLanguageNameSynchronize(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // Selects the listener streams as the candidate source and then rejoins the common loop
         // set-up at block 22. The other source-selecting blocks do the same with a different
@@ -335,28 +335,28 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return result;
     }
 
-    private static List<RoutingItemPair> CaptureIServerChannelSinkStack(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> CaptureIServerChannelSinkStack(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         sourceCollection = manager._channelRoutingViewModel.ListenerStreams;
         nextBlock = 22;
         return null;
     }
 
-    private static List<RoutingItemPair> setLeaseManagerPollTimeNameInfo(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> setLeaseManagerPollTimeNameInfo(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         sourceCollection = manager._channelRoutingViewModel.ListenerChannels;
         nextBlock = 22;
         return null;
     }
 
-    private static List<RoutingItemPair> GetHashFromFileVTBLOB(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> GetHashFromFileVTBLOB(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         sourceCollection = manager._channelRoutingViewModel.TalkerStreams;
         nextBlock = 22;
         return null;
     }
 
-    private static List<RoutingItemPair> removeUnobservedTaskExceptionOutputEncoding(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> removeUnobservedTaskExceptionOutputEncoding(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // Dequeue throws on an empty queue, so the loop must only enter here while items are
         // pending. The pair is built in the order (candidate, current) whether or not the
@@ -376,7 +376,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return null;
     }
 
-    private static List<RoutingItemPair> AutoLayoutOwnerDefaulted(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> AutoLayoutOwnerDefaulted(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // A talker-stream target goes to block 15 (1 * 8 + 7). Any other target goes to block 7.
         int branch = loopState.targetItem is MultitalkerCollapsableStream ? 1 : 0;
@@ -385,7 +385,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return null;
     }
 
-    private static List<RoutingItemPair> AppendAllTextGetCurFile(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> AppendAllTextGetCurFile(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // A found item goes to block 37 and otherwise control goes to block 34.
         int next = (found ? 1 : 0) * 3 + 34;
@@ -393,7 +393,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return null;
     }
 
-    private static List<RoutingItemPair> CORESERVERIContributeClientContextSink(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> CORESERVERIContributeClientContextSink(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // Sets exitCode to 46 and records block 42 as the resume point, so the dispatcher can
         // continue at block 42 after the exit step runs.
@@ -402,7 +402,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return null;
     }
 
-    private static List<RoutingItemPair> CharSetAnsiPROCESSORIDARRAY(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> CharSetAnsiPROCESSORIDARRAY(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // A listener-stream target goes to block 17. Any other target goes to block 9.
         int branch =
@@ -413,7 +413,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         return null;
     }
 
-    private static List<RoutingItemPair> getAreAccessRulesCanonicalShortInlineVar(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref TorvimexObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
+    private static List<RoutingItemPair> getAreAccessRulesCanonicalShortInlineVar(ref int nextBlock, ref int exitCode, ref int resumeBlock, Exception exception, ref PairLoopStateVariables loopState, ref List<IRoutingItem> itemList, ref NavigliObservableCollection<IRoutingItem> sourceCollection, ref Queue<IRoutingItem> pendingItems, ref List<RoutingItemPair> pairs, ref Func<IRoutingItem, bool> itemFilter, ref IEnumerator<IRoutingItem> enumerator, ref IRoutingItem currentItem, ref IRoutingItem candidateItem, ref bool found, ref RoutingItemPair pair, IRoutingItem item, IEnumerable<IRoutingItem> items, ChannelConnectionsManager manager, ref List<RoutingItemPair> resultPairs, ref List<IRoutingItem> collectedItems)
     {
         // A talker-stream-channel target goes to block 16. Any other target goes to block 8.
         int branch =

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace ViewModels.Utils;
 
-public partial class TorvimexObservableCollection<T> : ObservableCollection<T>
+public partial class NavigliObservableCollection<T> : ObservableCollection<T>
 {
     private static readonly NotifyCollectionChangedEventArgs _notifyCollectionChangedEventArgsReset = new (NotifyCollectionChangedAction.Reset);
 
@@ -406,12 +406,12 @@ public partial class TorvimexObservableCollection<T> : ObservableCollection<T>
     
     private sealed partial class PublicAggregatedUpdatesContainer : IAggregatedUpdatesContainer
     {
-        private readonly TorvimexObservableCollection<T> _source;
+        private readonly NavigliObservableCollection<T> _source;
         private readonly Action<PublicAggregatedUpdatesContainer> _onDispose;
         private bool _hasAtLeastOneEvent;
         private bool _disposed;
         private bool _consumed;
-        private readonly TorvimexObservableCollection<T> _originalList;
+        private readonly NavigliObservableCollection<T> _originalList;
         private NotifyCollectionChangedEventArgs? _capturedChangeEvent;
 
         public bool IsEmpty => !_hasAtLeastOneEvent;
