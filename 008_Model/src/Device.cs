@@ -89,10 +89,16 @@ public class Device : IDevice, IDisposable
     private readonly string _modelName;
 
     private readonly Version _supportedMilanVersion;
-    private readonly Version _firmwareVersion;
-    private readonly bool _isUpnpAvailable;
-    private readonly bool _isOnline;
+    private readonly Version _advertisedMilanVersion;
+    private readonly string _firmware;
+    private bool _isOnline;
     private readonly bool _isRedundant;
+    private readonly bool _isVirtual;
+    private readonly ulong _entityModelId;
+    private readonly ulong _firmwareUpgradeMaxLength;
+    private readonly bool _dynamicInputMappingSupported;
+    private readonly bool _dynamicOutputMappingSupported;
+    private readonly List<string> _incompabilityReasons;
     private readonly IDictionary<ushort, AvbInterface> _avbInterfaces;
     private readonly ImmutableDictionary<ushort, Configuration> _configurations;
     private readonly IDictionary<ushort, AudioUnit> _audioUnits;
@@ -103,66 +109,64 @@ public class Device : IDevice, IDisposable
 
     #endregion Properties
 
-    #region Attributes
-
-    private readonly ulong _totalMemory, _freeMemory;
-    private readonly List<string> _binaryPaths;
-
-    #endregion
-
     #endregion Fields
 
     #region Constructors
 
     public Device(
-        DeviceDto dto,
+        EntityOnlineEventDto dto,
         IControllerService controllerService,
-        IClockDomainsService clockDomainsService,
         IStreamInfoService streamInfoService,
-        IDynamicMappingsService dynamicMappingsService,
-        IAudioClustersService audioClustersService)
+        IAudioClustersService audioClustersService,
+        IDynamicMappingsService dynamicMappingsService)
     {
         _controllerService = controllerService;
 
-        _name = dto.Name;
+        _name = dto.Name ?? string.Empty;
         // DefaultClockDomain must be derived after ClockDomains is built, because it searches that
         // list for index 0.
         _clockDomains = dto.ClockDomains.Select(ClockDomain.BuildFromDto).ToList<IClockDomain>();
         _defaultClockDomain = _clockDomains.FirstOrDefault(c => c.Index == 0);
-        _manufacturerName = dto.ManufacturerName;
-        _modelId = dto.ModelId;
-        _lockingControllerEntityId = dto.LockingControllerEntityId;
+        _manufacturerName = dto.Vendor ?? string.Empty;
+        _modelId = dto.ModelType ?? string.Empty;
+        _lockingControllerEntityId = dto.LockingControllerEntityId != 0 ? new EntityId(dto.LockingControllerEntityId) : null;
         _isIdentifying = dto.IsIdentifying;
-        _entityId = dto.EntityId;
-        _deviceUniqueKey = dto.DeviceUniqueKey;
-        _modelName = dto.ModelName;
-        _unsolicitedRegistrationState = UnsolicitedRegistrationStateDtoToModel(dto.UnsolicitedRegistrationState);
-        _supportedMilanVersion = dto.SupportedMilanVersion;
-        _firmwareVersion = dto.FirmwareVersion;
-        _isUpnpAvailable = dto.IsUpnpAvailable;
-        _binaryPaths = dto.BinaryPaths;
-        _totalMemory = dto.TotalMemory;
-        _freeMemory = dto.FreeMemory;
-        _isOnline = dto.IsOnline;
-        _isRedundant = dto.IsRedundant;
+        _entityId = new EntityId(dto.Id);
+        _entityModelId = dto.EntityModelId;
+        _deviceUniqueKey = new DeviceUniqueKey(_entityId, dto.EntityModelId);
+        _modelName = dto.ModelType ?? string.Empty;
+        _unsolicitedRegistrationState = dto.UnsolicitedRegistrationState is { } unsolicitedRegistrationState
+            ? UnsolicitedRegistrationStateDtoToModel(unsolicitedRegistrationState)
+            : UnsolicitedRegistrationState.NeverRegistered;
+        _supportedMilanVersion = ParseVersion(dto.SupportedMilanVersion);
+        _advertisedMilanVersion = ParseVersion(dto.AdvertisedMilanVersion);
+        _firmware = dto.Firmware ?? string.Empty;
+        _isVirtual = dto.IsVirtual;
+        _firmwareUpgradeMaxLength = dto.FirmwareUpgradeMaxLength;
+        _dynamicInputMappingSupported = dto.DynamicInputMappingSupported;
+        _dynamicOutputMappingSupported = dto.DynamicOutputMappingSupported;
+        _incompabilityReasons = dto.IncompabilityReasons ?? new List<string>();
+        _isOnline = true;
+        _isRedundant = dto.InputAudioStreams.Concat(dto.OutputAudioStreams).Any(s => s.RedundantStreamIndexes.Count > 0);
 
-        _systemInfo = new DeviceSystemInfo(dto.SystemVersion, dto.ImageVersion, dto.FullName);
-        _milanCompliance = MilanComplianceDtoToModel(dto.CurrentMilanCompliance);
-        _audioUnits = dto.AudioUnits.ToDictionary(s => s.Key, s => AudioUnit.FromDto(s.Value));
-        // Streams receive this instance while the constructor is still running, so they must not
-        // rely on members assigned later, such as the clusters or configurations.
-        _inputAudioStreams = dto.InputAudioListAvbStreams.Select(s => AvbInputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
-        _inputClockStreams = dto.InputClockListAvbStreams.Select(s => AvbInputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
-        _outputAudioStreams = dto.OutputAudioListAvbStreams.Select(s => AvbOutputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
-        _outputClockStreams = dto.OutputClockListAvbStreams.Select(s => AvbOutputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
+        _systemInfo = dto.SystemId is { } systemId ? DeviceSystemInfo.FromDto(systemId) : DeviceSystemInfo.Default;
+        _milanCompliance = MilanComplianceDtoToModel(dto.Milan);
+        _audioUnits = dto.AudioUnits.ToDictionary(s => s.Key, s => AudioUnit.FromCommunicationDto(s.Value));
         // Input clusters use the _entityId field, which is already assigned above. Any reordering
-        // must keep _entityId set before this line.
-        _inputClusters = dto.InputClusters.ToDictionary(s => s.Key, s => (IAudioInputCluster)new AudioInputCluster(_entityId, s.Key, s.Value.DefaultName, s.Value.AvbDescriptorIndex, s.Value.StreamPortIndex, audioClustersService));
+        // must keep _entityId set before this line. Clusters are built before the streams, whose
+        // mappings look them up.
+        _inputClusters = dto.InputClusters.ToDictionary(s => s.Key, s => (IAudioInputCluster)new AudioInputCluster(_entityId, s.Key, s.Value.DefaultName, s.Value.ChannelCount, s.Value.AvbDescriptorIndex, s.Value.StreamPortIndex, audioClustersService));
         // The EntityId property reads _entityId, so the same ordering requirement applies as for
         // the input clusters.
-        _outputClusters = dto.OutputClusters.ToDictionary(s => s.Key, s => (IAudioOutputCluster)new AudioOutputCluster(EntityId, s.Key, s.Value.DefaultName, s.Value.AvbDescriptorIndex, s.Value.StreamPortIndex, audioClustersService));
-        _clockDomainState = new ClockDomainState(dto.ClockDomainState);
-        _avbInterfaces = dto.AvbInterfaces.ToDictionary(s => s.Key, s => AvbInterface.FromDto(s.Value));
+        _outputClusters = dto.OutputClusters.ToDictionary(s => s.Key, s => (IAudioOutputCluster)new AudioOutputCluster(EntityId, s.Key, s.Value.DefaultName, s.Value.ChannelCount, s.Value.AvbDescriptorIndex, s.Value.StreamPortIndex, audioClustersService));
+        // Streams receive this instance while the constructor is still running, so they must not
+        // rely on members assigned later, such as the configurations.
+        _inputAudioStreams = dto.InputAudioStreams.Select(s => AvbInputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
+        _inputClockStreams = dto.InputClockStreams.Select(s => AvbInputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
+        _outputAudioStreams = dto.OutputAudioStreams.Select(s => AvbOutputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
+        _outputClockStreams = dto.OutputClockStreams.Select(s => AvbOutputStream.FromDto(this, s, streamInfoService, dynamicMappingsService)).ToList();
+        _clockDomainState = dto.ClockDomainState is { } clockDomainState ? ClockDomainState.BuildFromDto(clockDomainState) : default;
+        _avbInterfaces = dto.AvbInterfaces.ToDictionary(s => s.Key, s => AvbInterface.Create(s.Value));
         _configurations = dto.Configurations.ToImmutableDictionary(s => s.Key, s => Configuration.FromDto(s.Value, s.Key));
     }
 
@@ -205,10 +209,46 @@ public class Device : IDevice, IDisposable
     public Version SupportedMilanVersion => _supportedMilanVersion;
 
     /// <inheritdoc/>
-    public Version FirmwareVersion => _firmwareVersion;
+    public Version AdvertisedMilanVersion => _advertisedMilanVersion;
 
     /// <inheritdoc/>
-    public bool IsUpnpAvailable => _isUpnpAvailable;
+    public string Firmware => _firmware;
+
+    /// <inheritdoc/>
+    public ulong EntityModelId => _entityModelId;
+
+    /// <inheritdoc/>
+    public string Vendor => _manufacturerName;
+
+    /// <inheritdoc/>
+    public string Type => _modelName;
+
+    /// <inheritdoc/>
+    public bool SupportsRedundantControl => HasMultipleAvbInterfaces;
+
+    /// <inheritdoc/>
+    public bool IsTalker => HasOutputAudioStreams;
+
+    /// <inheritdoc/>
+    public bool IsListener => HasInputAudioStreams;
+
+    /// <inheritdoc/>
+    public bool IsKnown => true;
+
+    /// <inheritdoc/>
+    public bool IsVirtual => _isVirtual;
+
+    /// <inheritdoc/>
+    public ulong FirmwareUpgradeMaxLength => _firmwareUpgradeMaxLength;
+
+    /// <inheritdoc/>
+    public bool DynamicInputMappingSupported => _dynamicInputMappingSupported;
+
+    /// <inheritdoc/>
+    public bool DynamicOutputMappingSupported => _dynamicOutputMappingSupported;
+
+    /// <inheritdoc/>
+    public List<string> IncompabilityReasons => _incompabilityReasons;
 
     /// <inheritdoc />
     public bool IsRedundant => _isRedundant;
@@ -247,15 +287,6 @@ public class Device : IDevice, IDisposable
 
     /// <inheritdoc />
     public ImmutableDictionary<ushort, IAvbInterface> AvbInterfaces => _avbInterfaces.ToDictionary(s => s.Key, s => (IAvbInterface)s.Value).ToImmutableDictionary();
-
-    /// <inheritdoc/>
-    public List<string> BinaryPaths => _binaryPaths;
-
-    /// <inheritdoc />
-    public ulong TotalMemory => _totalMemory;
-
-    /// <inheritdoc />
-    public ulong FreeMemory => _freeMemory;
 
     /// <inheritdoc />
     public bool IsOnline => _isOnline;
@@ -310,7 +341,7 @@ public class Device : IDevice, IDisposable
     }
 
     /// <inheritdoc/>
-    public Task SetDeviceName(string name)
+    public Task ChangeName(string name)
     {
         return _controllerService.SetDeviceName(_entityId, name);
     }
@@ -322,7 +353,7 @@ public class Device : IDevice, IDisposable
     }
 
     /// <inheritdoc/>
-    public Task SelectClockDomainLeader(Freq frequency)
+    public Task SelectAsClockDomainLeader(Freq frequency)
     {
         return _controllerService.SelectClockDomainLeader(_entityId, frequency);
     }
@@ -405,8 +436,9 @@ public class Device : IDevice, IDisposable
     /// Applies an incoming state snapshot field by field. Every field is updated in place before
     /// the single notification is raised, so handlers see the fully updated device.
     /// </summary>
-    public bool UpdateFromDto(EntityUpdatedEventDto dto)
+    public bool Update(EntityUpdatedEventDto dto, out DeviceUpdatedEventArgs? deviceUpdatedEventArgs)
     {
+        deviceUpdatedEventArgs = null;
         List<IPropertyChangedDetails> propertyChanges = new List<IPropertyChangedDetails>();
 
         if (dto.Name != _name)
@@ -436,32 +468,33 @@ public class Device : IDevice, IDisposable
         // earlier fields.
         if (UnsolicitedRegistrationStateDtoToModel(dto.UnsolicitedRegistrationState) != _unsolicitedRegistrationState)
         {
+            var oldUnsolicitedRegistrationState = _unsolicitedRegistrationState;
             _unsolicitedRegistrationState = UnsolicitedRegistrationStateDtoToModel(dto.UnsolicitedRegistrationState);
-            propertyChanges.Add(new PropertyChangedDetails<UnsolicitedRegistrationState>(nameof(UnsolicitedRegistrationState), _unsolicitedRegistrationState));
+            propertyChanges.Add(new PropertyChangedDetails<UnsolicitedRegistrationState>(nameof(UnsolicitedRegistrationState), _unsolicitedRegistrationState, oldUnsolicitedRegistrationState));
         }
 
         // A fresh ClockDomainState is built from the DTO and compared by Equals, so value equality
         // decides whether a change is reported.
-        ClockDomainState clockDomainState = new ClockDomainState(dto.ClockDomainState);
+        ClockDomainState clockDomainState = dto.ClockDomainState is { } clockDomainStateDto ? ClockDomainState.BuildFromDto(clockDomainStateDto) : default;
         if (!clockDomainState.Equals(_clockDomainState))
         {
             _clockDomainState = clockDomainState;
             propertyChanges.Add(new PropertyChangedDetails<ClockDomainState>(nameof(ClockDomainState), _clockDomainState));
         }
 
-        // Field names differ between the DTO and DeviceSystemInfo. SystemVersion maps to
-        // SimpleName, ImageVersion to LongName and FullName to EnglishName, matching the
-        // constructor call. A difference in any one of them replaces the whole object.
-        if ((_systemInfo.SimpleName != dto.SystemVersion) || (_systemInfo.LongName != dto.ImageVersion) || (_systemInfo.EnglishName != dto.FullName))
+        // The system info is a record, so a difference in any of its values replaces the whole
+        // object.
+        DeviceSystemInfo systemInfo = dto.SystemId is { } systemId ? DeviceSystemInfo.FromDto(systemId) : DeviceSystemInfo.Default;
+        if (systemInfo != _systemInfo)
         {
-            _systemInfo = new DeviceSystemInfo(dto.SystemVersion, dto.ImageVersion, dto.FullName);
+            _systemInfo = systemInfo;
             propertyChanges.Add(new PropertyChangedDetails<DeviceSystemInfo>(nameof(SystemInfo), _systemInfo));
         }
 
         // Clock domains are rebuilt and compared element by element in order. SequenceEqual relies
         // on the domains' own equality, so a reordered list counts as a change and replaces both
         // ClockDomains and DefaultClockDomain.
-        List<IClockDomain> clockDomains = dto.ClockDomains.ConvertAll<IClockDomain>(ClockDomain.BuildFromDto);
+        List<IClockDomain> clockDomains = dto.ClockDomains.Select(ClockDomain.BuildFromDto).ToList<IClockDomain>();
         if (!_clockDomains.SequenceEqual(clockDomains))
         {
             _clockDomains = clockDomains;
@@ -474,9 +507,9 @@ public class Device : IDevice, IDisposable
             propertyChanges.Add(new PropertyChangedDetails<IClockDomain>(nameof(DefaultClockDomain), _defaultClockDomain));
         }
 
-        if (MilanComplianceDtoToModel(dto.CurrentMilanCompliance) != _milanCompliance)
+        if (MilanComplianceDtoToModel(dto.Milan) != _milanCompliance)
         {
-            _milanCompliance = MilanComplianceDtoToModel(dto.CurrentMilanCompliance);
+            _milanCompliance = MilanComplianceDtoToModel(dto.Milan);
             propertyChanges.Add(new PropertyChangedDetails<MilanCompliance>(nameof(MilanCompliance), _milanCompliance));
         }
         
@@ -517,7 +550,10 @@ public class Device : IDevice, IDisposable
         }
 
         if (propertyChanges.Count > 0)
-            OnPropertyChanged(new DeviceUpdatedEventArgs(nameof(UpdateFromDto), propertyChanges));
+        {
+            deviceUpdatedEventArgs = new DeviceUpdatedEventArgs(this, propertyChanges);
+            OnPropertyChanged(deviceUpdatedEventArgs);
+        }
 
         // Returns true only when at least one tracked property changed, and in that case exactly
         // one PropertyChanged notification carrying every change has already been raised, so
@@ -525,9 +561,28 @@ public class Device : IDevice, IDisposable
         return propertyChanges.Count > 0;
     }
 
+    /// <summary>
+    /// Marks the device offline; the change is raised once, a device already offline gives no
+    /// event.
+    /// </summary>
+    public void MarkAsOffline(out DeviceUpdatedEventArgs? deviceUpdatedEventArgs)
+    {
+        deviceUpdatedEventArgs = null;
+        if (!_isOnline)
+            return;
+
+        _isOnline = false;
+        deviceUpdatedEventArgs = new DeviceUpdatedEventArgs(this,
+            new List<IPropertyChangedDetails> { new PropertyChangedDetails<bool>(nameof(IsOnline), false, true) });
+        OnPropertyChanged(deviceUpdatedEventArgs);
+    }
+
     #endregion
 
     #region Private methods
+
+    private static Version ParseVersion(string? version) =>
+        Version.TryParse(version, out var parsed) ? parsed : new Version(0, 0);
 
     private static UnsolicitedRegistrationState UnsolicitedRegistrationStateDtoToModel(UnsolicitedRegistrationStateDto value) => value switch
     {

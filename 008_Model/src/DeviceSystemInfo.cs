@@ -5,6 +5,11 @@ namespace Model;
 
 public record DeviceSystemInfo(DeviceSystemId Id, string Name, bool IsSupported)
 {
+    /// <summary>
+    /// The info of a device that reported no system id: the default system, not supported.
+    /// </summary>
+    public static DeviceSystemInfo Default => new(DeviceSystemId.DefaultId, DeviceSystem.DefaultSystemName, false);
+
     public static DeviceSystemInfo FromDto(DeviceSystemIdDto deviceSystemIdDto)
     {
         ulong? id = deviceSystemIdDto.Id;

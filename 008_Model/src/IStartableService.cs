@@ -6,6 +6,6 @@ public interface IStartableService
 	/// Start and stop are synchronous here; a service needing awaitable shutdown has to expose it
 	/// separately, as IServicesManager does.
 	/// </summary>
-	void StartListening();
-	void StopListening();
+	void Start();
+	void Stop();
 }

@@ -43,7 +43,7 @@ public record StreamConnection
 
     public ushort TalkerStreamIndex => talkerStreamIndex;
 
-    public StreamConnectionType ConnectionType => connectionType;
+    public StreamConnectionType StreamType => connectionType;
 
     /// <summary>
     /// The only mutable state; setting it changes IsConnected but not Id.
@@ -84,9 +84,8 @@ public record StreamConnection
     /// Builds a link from received transport data, setting the fault through the object initializer
     /// after construction.
     /// </summary>
-    public static StreamConnection FromDto(StreamConnectionDto dto)
+    public static StreamConnection FromDto(StreamConnectionDto dto, StreamConnectionEventType? eventType)
     {
-        StreamConnectionEventType? eventType = dto.eventType;
         // A missing event type leaves Error null, the same as a Connected event, so such a link
         // also reads as connected.
         StreamConnectionErrorType? connectionError = eventType.HasValue
@@ -120,7 +119,7 @@ public record StreamConnection
     /// as connected through IsConnected. Any event kind not listed here falls to Unknown, which
     /// counts as not connected.
     /// </summary>
-    private static StreamConnectionErrorType? MapConnectionError(StreamConnectionEventType eventType) => eventType switch
+    public static StreamConnectionErrorType? MapConnectionError(StreamConnectionEventType eventType) => eventType switch
     {
         StreamConnectionEventType.Connected => null,
         StreamConnectionEventType.Disconnected => null,

@@ -20,8 +20,18 @@ public class AudioClustersService : IAudioClustersService, IStartableService
     private readonly IOutputAudioClusterAdapter _outputAudioClusterAdapter;
     private readonly IAnalyticsService _analyticsService;
 
+    public AudioClustersService(IInputAudioClusterAdapter inputAudioClusterAdapter,
+        IOutputAudioClusterAdapter outputAudioClusterAdapter, IAnalyticsService analyticsService)
+    {
+        _inputNames = new Dictionary<EntityId, Dictionary<ushort, string>>();
+        _outputNames = new Dictionary<EntityId, Dictionary<ushort, string>>();
+        _inputAudioClusterAdapter = inputAudioClusterAdapter;
+        _outputAudioClusterAdapter = outputAudioClusterAdapter;
+        _analyticsService = analyticsService;
+    }
+
     private EventHandler<AudioClusterNameUpdatedEventArgs>? _inputAudioClusterNameChanged;
-    public event EventHandler<AudioClusterNameUpdatedEventArgs>? InputAudioClusterNameChanged
+    public event EventHandler<AudioClusterNameUpdatedEventArgs>? InputAudioClusterNameUpdated
     {
         add => _inputAudioClusterNameChanged += value;
         remove => _inputAudioClusterNameChanged -= value;
@@ -39,7 +49,7 @@ public class AudioClustersService : IAudioClustersService, IStartableService
     }
 
     private EventHandler<AudioClusterNameUpdatedEventArgs>? _outputAudioClusterNameChanged;
-    public event EventHandler<AudioClusterNameUpdatedEventArgs>? OutputAudioClusterNameChanged
+    public event EventHandler<AudioClusterNameUpdatedEventArgs>? OutputAudioClusterNameUpdated
     {
         add => _outputAudioClusterNameChanged += value;
         remove => _outputAudioClusterNameChanged -= value;
@@ -52,7 +62,7 @@ public class AudioClustersService : IAudioClustersService, IStartableService
         _analyticsService.ReportClusterNameCharactersDetails(eventArgs.Name);
     }
 
-    void IStartableService.StartService()
+    public void Start()
     {
         // Handlers are attached before listening starts so that no early report is missed.
         _inputAudioClusterAdapter.EventReceived += OnInputAudioClusterNameChanged;
@@ -62,7 +72,7 @@ public class AudioClustersService : IAudioClustersService, IStartableService
         _outputAudioClusterAdapter.StartListeningAndReportException();
     }
 
-    void IStartableService.StopService()
+    public void Stop()
     {
         // Listening stops before the handlers are detached, and the maps are cleared last, so a
         // late report cannot refill a cleared map.

@@ -20,7 +20,26 @@ namespace Model.Controller
         private readonly WeakEventSource<System.EventArgs> _weakPropertyChangedEventSource;
         protected readonly IAudioClustersService _audioClustersService;
 
+        protected AudioCluster(EntityId parentEntityId, uint index, string description, uint channelCount,
+            uint signalIndex, uint streamPortIndex, IAudioClustersService audioClustersService)
+        {
+            _parentEntityId = parentEntityId;
+            _index = index;
+            _description = description;
+            _channelCount = channelCount;
+            _signalIndex = signalIndex;
+            StreamPortIndex = streamPortIndex;
+            _audioClustersService = audioClustersService;
+            _weakPropertyChangedEventSource = new WeakEventSource<System.EventArgs>();
+        }
+
         public EntityId ParentEntityId => _parentEntityId;
+
+        public string DefaultName => _description;
+
+        public uint AvbDescriptorIndex => _signalIndex;
+
+        public uint StreamPortIndex { get; }
 
         public uint Index => _index;
 
@@ -43,7 +62,7 @@ namespace Model.Controller
         /// Both paths must fire: strong handlers through PropertyChanged, weakly held ones through
         /// the weak source, so neither kind of listener misses a change.
         /// </summary>
-        private void raisePropertyChanged()
+        protected void raisePropertyChanged()
         {
             PropertyChanged?.Invoke(this, new System.EventArgs());
             _weakPropertyChangedEventSource.Raise(this, new System.EventArgs());

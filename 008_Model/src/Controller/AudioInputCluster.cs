@@ -8,6 +8,14 @@ namespace Model.Controller
     {
         private string _name;
 
+        public AudioInputCluster(EntityId parentEntityId, uint index, string description, uint channelCount,
+            uint signalIndex, uint streamPortIndex, IAudioClustersService audioClustersService)
+            : base(parentEntityId, index, description, channelCount, signalIndex, streamPortIndex, audioClustersService)
+        {
+            _name = audioClustersService.GetInputAudioClusterName(parentEntityId, (ushort)index) ?? description;
+            _audioClustersService.InputAudioClusterNameUpdated += NameUpdated;
+        }
+
         /// <summary>
         /// Two clusters are equal when they share the owning device and index, regardless of name
         /// or channel count; keep in step with GetHashCode.
@@ -26,7 +34,7 @@ namespace Model.Controller
         /// </summary>
         public override Task ChangeName(string newName)
         {
-            return _audioClustersService.SetInputAudioClusterName(new EntityId(ParentEntityId), (ushort)Index, newName);
+            return _audioClustersService.SetInputAudioClusterName(new[] { ParentEntityId }, (ushort)Index, newName);
         }
 
         /// <summary>
@@ -43,6 +51,8 @@ namespace Model.Controller
             {
                 return;
             }
+            _name = audioClusterNameUpdatedEventArgs.Name;
+            raisePropertyChanged();
         }
 
         public void Dispose()

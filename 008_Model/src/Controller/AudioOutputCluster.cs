@@ -8,6 +8,14 @@ namespace Model.Controller
     {
         private string _name;
 
+        public AudioOutputCluster(EntityId parentEntityId, uint index, string description, uint channelCount,
+            uint signalIndex, uint streamPortIndex, IAudioClustersService audioClustersService)
+            : base(parentEntityId, index, description, channelCount, signalIndex, streamPortIndex, audioClustersService)
+        {
+            _name = audioClustersService.GetOutputAudioClusterName(parentEntityId, (ushort)index) ?? description;
+            _audioClustersService.OutputAudioClusterNameUpdated += NameUpdated;
+        }
+
         /// <summary>
         /// Equality uses owning device and index only, and an input cluster never equals an output
         /// cluster with the same pair.
@@ -23,7 +31,7 @@ namespace Model.Controller
         public override Task ChangeName(string newName)
         {
             // Index is narrowed to ushort for the service call, so values above 65535 would wrap.
-            return _audioClustersService.SetOutputAudioClusterName(new EntityId(ParentEntityId), (ushort)Index, newName);
+            return _audioClustersService.SetOutputAudioClusterName(new[] { ParentEntityId }, (ushort)Index, newName);
         }
 
         /// <summary>
@@ -40,6 +48,8 @@ namespace Model.Controller
             {
                 return;
             }
+            _name = audioClusterNameUpdatedEventArgs.Name;
+            raisePropertyChanged();
         }
 
         public void Dispose()

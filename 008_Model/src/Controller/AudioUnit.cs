@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Communication.Dto.Controller;
 using Model.SamplingRate;
+using Model.Utils;
 
 namespace Model.Controller
 {
@@ -18,13 +19,30 @@ namespace Model.Controller
         /// </summary>
         public static AudioUnit Empty => new AudioUnit(Freq.Empty, [Freq.Empty], false, false);
 
+        private AudioUnit(Freq currentSamplingRate, List<Freq> supportedSamplingRates, bool supportSRCInput, bool supportSRCOutput)
+        {
+            _currentSamplingRate = currentSamplingRate;
+            _supportedSamplingRates = supportedSamplingRates;
+            _supportSRCInput = supportSRCInput;
+            _supportSRCOutput = supportSRCOutput;
+        }
+
         public Freq CurrentSamplingRate => _currentSamplingRate;
 
         public List<Freq> SupportedSamplingRates => _supportedSamplingRates;
 
-        public bool SupportsSRCForOutput => _supportSRCOutput;
+        public bool SupportsSamplingRateConvertionForOutput => _supportSRCOutput;
 
-        public bool SupportsSRCForInput => _supportSRCInput;
+        public bool SupportsSamplingRateConvertionForInput => _supportSRCInput;
+
+        /// <summary>
+        /// Only the current sampling rate changes while the device is online.
+        /// </summary>
+        public bool UpdateFromDto(AudioUnitDto audioUnitDto, out PropertyChangedDetails<Freq> samplingRateChanges)
+        {
+            return PropertyUtils.AssignIfDifferent(ref _currentSamplingRate, new Freq(audioUnitDto.CurrentSamplingRate),
+                nameof(CurrentSamplingRate), out samplingRateChanges!);
+        }
 
         /// <summary>
         /// Wraps each raw rate in a Freq; ConvertAll preserves the order of the supported rates.

@@ -29,33 +29,37 @@ namespace Model.Controller {
         private IReadOnlyDictionary<uint, IReadOnlySet<IAudioInputCluster>> _mappings;
 
         public AvbInputStream(
-            Device parentDevice,
-            ushort index,
+            IDevice parentDevice,
+            uint index,
             uint avbInterface,
-            IEnumerable<ushort> redundantStreamIndexes,
-            IEnumerable<StreamingFormat> supportedFormats,
+            ICollection<uint> redundantStreamIndexes,
+            ICollection<ulong> supportedFormats,
             string defaultName,
             IStreamInfoService streamInfoService,
             IDynamicMappingsService dynamicMappingsService
-        ) : base(parentDevice, index, avbInterface, redundantStreamIndexes, supportedFormats, streamInfoService) {
+        ) : base(parentDevice, index, avbInterface, redundantStreamIndexes, supportedFormats, defaultName, streamInfoService) {
             _dynamicMappingsService = dynamicMappingsService ?? throw new ArgumentNullException(nameof(dynamicMappingsService));
             _dynamicMappingsService.InputMappingsUpdated += DynamicMappingsService_InputMappingsUpdated;
             // Holds the default name until the device reports its own name.
-            _name = defaultName;
+            _name = streamInfoService.GetInputStreamName(parentDevice.EntityId, (ushort)index) ?? defaultName;
+            _currentFormat = SupportedFormats.FirstOrDefault();
+            _streamInfoService.InputStreamFormatUpdated += StreamInfoService_InputStreamFormatUpdated;
+            _streamInfoService.InputStreamNameUpdated += StreamInfoService_InputStreamNameUpdated;
+            _streamInfoService.InputStreamDynamicInfoUpdated += StreamInfoService_InputStreamDynamicInfoUpdated;
         }
 
-        public static AvbInputStream Create(
-            Device parentDevice,
+        public static AvbInputStream FromDto(
+            IDevice parentDevice,
             AvbStreamDto avbStreamDto,
             IStreamInfoService streamInfoService,
             IDynamicMappingsService dynamicMappingsService
         ) => new AvbInputStream(
             parentDevice,
-            avbStreamDto.index,
-            avbStreamDto.avbInterface,
-            avbStreamDto.redundantStreamIndexes,
-            avbStreamDto.supportedFormats,
-            avbStreamDto.defaultName,
+            avbStreamDto.Index,
+            avbStreamDto.AvbInterface,
+            avbStreamDto.RedundantStreamIndexes,
+            avbStreamDto.SupportedFormats,
+            avbStreamDto.DefaultName,
             streamInfoService,
             dynamicMappingsService);
 
@@ -73,11 +77,11 @@ namespace Model.Controller {
                     (IReadOnlySet<IAudioInputCluster>)x.Select(x => ParentDevice.InputClusters[x.ClusterIndex]).ToHashSet()
                 )).ToDictionary().AsReadOnly();
 
-        public string Name => _name;
+        public override string Name => _name;
 
-        public StreamingFormat CurrentFormat => _currentFormat;
+        public override StreamingFormat CurrentFormat => _currentFormat;
         public InputStreamDynamicInfo DynamicInfo => _dynamicInfo;
-        public IReadOnlyDictionary<uint, IReadOnlySet<IAudioInputCluster>> Mapping => _mappings;
+        public IReadOnlyDictionary<uint, IReadOnlySet<IAudioInputCluster>> Mappings => _mappings;
 
         /// <summary>
         /// Looks for a stream on interface 0 or 1 that lists this stream among its redundant
@@ -88,11 +92,13 @@ namespace Model.Controller {
                 .Where(x => x.AvbInterface < 2)
                 .FirstOrDefault(x => x.RedundantStreamIndexes.Contains(Index)) as AvbInputStream;
 
+        public override IAvbStream GetRedundantStream() => PrimaryStream;
+
         /// <summary>
         /// Only asks the service to rename; Name changes later, when the device reports the new
         /// name through the name-updated event.
         /// </summary>
-        public Task Rename(string name) => _streamInfoService.SetInputStreamName(ParentDevice.EntityId, (ushort)Index, name);
+        public override Task ChangeName(string name) => _streamInfoService.SetInputStreamName(ParentDevice.EntityId, (ushort)Index, name);
 
         #region Event handlers
         private void DynamicMappingsService_InputMappingsUpdated(object? sender, DynamicMappingsUpdatedEventArgs e) {
@@ -102,30 +108,29 @@ namespace Model.Controller {
 
             IReadOnlyDictionary<uint, IReadOnlySet<IAudioInputCluster>>? mappings = BuildMappings(e.CurrentMappings);
             // SequenceEqual compares dictionary enumeration order, so equal contents listed in
-            // another order still count as a change and raise a notification. While _mappings is
-            // still null, SequenceEqual throws, so the first update with a matching entity id ends
-            // here.
-            if (!mappings.SequenceEqual(_mappings, _mappingsEqualityComparer)) {
+            // another order still count as a change and raise a notification. The first update
+            // always applies.
+            if (_mappings == null || !mappings.SequenceEqual(_mappings, _mappingsEqualityComparer)) {
                 _mappings = mappings;
-                OnPropertyChanged(new(nameof(Mapping)));
+                OnPropertyChanged(new(nameof(Mappings)));
             }
         }
 
-        protected override void StreamInfoService_InputStreamFormatUpdated(object? sender, InputStreamFormatUpdatedEventArgs e) {
+        private void StreamInfoService_InputStreamFormatUpdated(object? sender, InputStreamFormatUpdatedEventArgs e) {
             if (e.EntityId != ParentDevice.EntityId || e.StreamIndex != Index) return;
 
             _currentFormat = e.Format;
             OnPropertyChanged(new(nameof(CurrentFormat)));
         }
 
-        protected override void StreamInfoService_InputStreamNameUpdated(object? sender, InputStreamNameUpdatedEventArgs e) {
+        private void StreamInfoService_InputStreamNameUpdated(object? sender, InputStreamNameUpdatedEventArgs e) {
             if (e.EntityId != ParentDevice.EntityId || e.StreamIndex != Index) return;
 
             _name = e.Name;
             OnPropertyChanged(new(nameof(Name)));
         }
 
-        protected override void StreamInfoService_InputStreamDynamicInfoUpdated(object? sender, InputStreamDynamicInfoUpdatedEventArgs e) {
+        private void StreamInfoService_InputStreamDynamicInfoUpdated(object? sender, InputStreamDynamicInfoUpdatedEventArgs e) {
             if (e.EntityId != ParentDevice.EntityId || e.StreamIndex != Index) return;
 
             _dynamicInfo = e.DynamicInfo;
@@ -137,7 +142,7 @@ namespace Model.Controller {
         /// Unsubscribes from both services, which would otherwise keep raising events into this
         /// instance after disposal.
         /// </summary>
-        public override void Dispose() {
+        public void Dispose() {
             GC.SuppressFinalize(this);
             _streamInfoService.InputStreamFormatUpdated -= StreamInfoService_InputStreamFormatUpdated;
             _streamInfoService.InputStreamNameUpdated -= StreamInfoService_InputStreamNameUpdated;

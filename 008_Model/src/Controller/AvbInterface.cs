@@ -4,6 +4,7 @@ using System.Linq;
 using Communication.Dto.Controller;
 
 using Model.StreamInfo;
+using Model.Utils;
 
 namespace Model.Controller {
     public partial class AvbInterface : IAvbInterface {
@@ -28,6 +29,32 @@ namespace Model.Controller {
             avbInterfaceDto.asPath.Select(x => new ClockId(x)).ToList(),
             new ClockId(avbInterfaceDto.gptpgrandleader),
             avbInterfaceDto.incorrectInformationWarning);
+
+        private AvbInterface(MacAddress macAddress, ClockId clockIdentity, uint propagationDelay, List<ClockId> asPath,
+            ClockId gptpGrandLeader, bool incorrectInformationWarning) {
+            _macAddress = macAddress;
+            _clockIdentity = clockIdentity;
+            _propagationDelay = propagationDelay;
+            _asPath = asPath;
+            _gptpGrandLeader = gptpGrandLeader;
+            _incorrectInformationWarning = incorrectInformationWarning;
+        }
+
+        /// <summary>
+        /// Takes the gPTP values that change while the device is online (propagation delay, as-path,
+        /// grand leader) and lists each change.
+        /// </summary>
+        public bool UpdateFromDto(AvbInterfaceDto avbInterfaceDto, out IReadOnlyList<IPropertyChangedDetails> propertyChanges) {
+            var changes = new List<IPropertyChangedDetails>();
+            if (PropertyUtils.AssignIfDifferent(ref _propagationDelay, avbInterfaceDto.propagationDelay, nameof(PropagationDelay), out var propagationDelayChange))
+                changes.Add(propagationDelayChange);
+            if (PropertyUtils.AssignListIfDifferent(ref _asPath, avbInterfaceDto.asPath.Select(x => new ClockId(x)).ToList(), nameof(AsPath), out var asPathChange))
+                changes.Add(asPathChange);
+            if (PropertyUtils.AssignIfDifferent(ref _gptpGrandLeader, new ClockId(avbInterfaceDto.gptpgrandleader), nameof(GptpGrandLeader), out var grandLeaderChange))
+                changes.Add(grandLeaderChange);
+            propertyChanges = changes;
+            return changes.Count > 0;
+        }
 
         public MacAddress MacAddress => _macAddress;
         public ClockId ClockIdentity => _clockIdentity;

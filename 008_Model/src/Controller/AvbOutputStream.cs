@@ -45,7 +45,7 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
         return _streamInfoService.SetPresentationTime(ParentDevice.EntityId, (ushort) Index, presentationTime);
     }
 
-    public bool IsSignalingEnabled(ushort capturePoint)
+    public bool GetSignalingValue(ushort capturePoint)
     {
         // Before the first signaling notification every capture point reads as disabled.
         if (_signalingInfo == null)
@@ -54,6 +54,8 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
         }
         return _signalingInfo.GetValueOrDefault(capturePoint);
     }
+
+    public IReadOnlyDictionary<ushort, bool> SignalingInfo => GetReservedSignalingCapturePointInfo();
 
     public IReadOnlyDictionary<ushort, bool> GetReservedSignalingCapturePointInfo()
     {
@@ -81,6 +83,7 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
         string currentName, IStreamInfoService streamInfoService, IDynamicMappingsService dynamicMappingsService) : base(device, index, avbInterface, redundantStreamIndexes, supportedFormats, currentName, streamInfoService)
     {
         _dynamicMappingsService = dynamicMappingsService;
+        _name = streamInfoService.GetOutputStreamName(device.EntityId, (ushort)index) ?? currentName;
 
         // Uses the first supported format until a format notification arrives; an empty
         // supportedFormats throws here.
@@ -114,10 +117,9 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
         if (e.EntityId == ParentDevice.EntityId)
         {
             var mappings = BuildMappings(e.CurrentMappings);
-            // Raises a change only when the rebuilt mappings differ in content and order;
-            // _mappings is not set by the constructor, so it must be non-null before the first
-            // notification reaches here.
-            if (!_mappings.SequenceEqual(mappings))
+            // Raises a change only when the rebuilt mappings differ in content and order; the
+            // first notification always applies.
+            if (_mappings == null || !_mappings.SequenceEqual(mappings))
             {
                 _mappings = mappings;
                 OnPropertyChanged(new PropertyChangedEventArgs(nameof(Mappings)));
@@ -138,7 +140,7 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
     {
         if(e.EntityId == ParentDevice.EntityId && e.StreamIndex == Index)
         {
-            _currentFormat = new StreamingFormat(e.CurrentFormat);
+            _currentFormat = e.Format;
             OnPropertyChanged(new PropertyChangedEventArgs(nameof(CurrentFormat)));
         }
     }
@@ -148,9 +150,7 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
         if (e.EntityId == ParentDevice.EntityId && e.StreamIndex == Index)
         {
             _signalingInfo = e.SignalingInfo;
-            // The name raised is that of the IsSignalingEnabled method, so listeners must match on
-            // that name.
-            OnPropertyChanged(new PropertyChangedEventArgs(nameof(IsSignalingEnabled)));
+            OnPropertyChanged(new PropertyChangedEventArgs(nameof(SignalingInfo)));
         }
     }
 
@@ -158,7 +158,7 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
     {
         if(e.EntityId == ParentDevice.EntityId && e.StreamIndex == Index)
         {
-            _name = e.StreamName;
+            _name = e.Name;
             OnPropertyChanged(new PropertyChangedEventArgs(nameof(Name)));
         }
     }
@@ -180,9 +180,9 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
 
     public static AvbOutputStream FromDto(IDevice device, AvbStreamDto dto, IStreamInfoService streamInfoService, IDynamicMappingsService dynamicMappingsService)
     {
-        var stream = new AvbOutputStream(device, dto.index, dto.avbInterface, dto.redundantStreamIndexes, dto.supportedFormats, dto.defaultName, streamInfoService, dynamicMappingsService)
+        var stream = new AvbOutputStream(device, dto.Index, dto.AvbInterface, dto.RedundantStreamIndexes, dto.SupportedFormats, dto.DefaultName, streamInfoService, dynamicMappingsService)
         {
-            SignalingSupported = dto.signalingSupported
+            SignalingSupported = dto.SignalingSupported
         };
         return stream;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using WeakEvent;
 using Model.StreamInfo;
@@ -21,6 +22,19 @@ public abstract partial class AvbStream : IAvbStream
     {
         add => _weakPropertyChangedEventSource.Subscribe(value);
         remove => _weakPropertyChangedEventSource.Unsubscribe(value);
+    }
+
+    protected AvbStream(IDevice parentDevice, uint index, uint avbInterface, ICollection<uint> redundantStreamIndexes,
+        ICollection<ulong> supportedFormats, string defaultName, IStreamInfoService streamInfoService)
+    {
+        ParentDevice = parentDevice;
+        Index = index;
+        AvbInterface = avbInterface;
+        RedundantStreamIndexes = redundantStreamIndexes;
+        SupportedFormats = supportedFormats.Select(format => new StreamingFormat(format)).ToList();
+        DefaultName = defaultName;
+        _streamInfoService = streamInfoService;
+        _weakPropertyChangedEventSource = new WeakEventSource<PropertyChangedEventArgs>();
     }
 
     public IDevice ParentDevice { get; }

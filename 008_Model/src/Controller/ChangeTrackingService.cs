@@ -57,6 +57,16 @@ namespace Model.Controller
             _pendingOperationService = pendingOperationService;
         }
 
+        public void NotifyChange()
+        {
+            HasUnsavedChanges = true;
+        }
+
+        public void NotifySaveChanges()
+        {
+            HasUnsavedChanges = false;
+        }
+
         public void Start()
         {
             // Handlers are attached before the reset, so the flag reads false once Start returns

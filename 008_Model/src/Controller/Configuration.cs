@@ -27,7 +27,10 @@ public class Configuration(string name, bool isSelected, uint dspPriority) : ICo
     }
 
     /// <inheritdoc cref="Communication.Dto.Controller.ConfigurationDto.isSelected" />
-    public bool IsSelected { get; } = isSelected;
+    public bool IsSelected { get; private set; } = isSelected;
+
+    /// <inheritdoc />
+    public uint Index { get; } = dspPriority;
 
     /// <inheritdoc cref="Communication.Dto.Controller.ConfigurationDto.dspPriority" />
     public uint DSPPriority { get; } = dspPriority;
@@ -45,10 +48,25 @@ public class Configuration(string name, bool isSelected, uint dspPriority) : ICo
     /// <returns>
     ///   The mapped DTO instance.
     /// </returns>
-    private static Configuration CreateConfiguration(Communication.Dto.Controller.ConfigurationDto dto, uint dspPriority)
+    public static Configuration FromDto(Communication.Dto.Controller.ConfigurationDto dto, uint dspPriority)
     {
         // Priority comes from the caller rather than from the DTO, so the caller decides which DSP
         // priority the configuration carries.
         return new Configuration(dto.name, dto.isSelected, dspPriority);
+    }
+
+    /// <summary>
+    ///   Takes the name and the selection state reported for this configuration.
+    /// </summary>
+    /// <returns>
+    ///   <see langword="true" /> when either of them changed.
+    /// </returns>
+    public bool UpdateFromDto(Communication.Dto.Controller.ConfigurationDto dto)
+    {
+        var changed = Name != dto.name || IsSelected != dto.isSelected;
+        if (Name != dto.name)
+            Name = dto.name;
+        IsSelected = dto.isSelected;
+        return changed;
     }
 }

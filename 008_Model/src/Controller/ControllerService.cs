@@ -20,7 +20,7 @@ namespace Model.Controller
 
         private readonly IDevicesServiceProvider _devicesServiceFactory;
 
-        public event EventHandler<PreviewBindEventArgs>? PreviewBindEvent;
+        public event EventHandler<PreviewBindEventArgs>? PreviewBind;
 
         public ControllerService(
             IControllerAdapter controllerAdapter,
@@ -33,7 +33,7 @@ namespace Model.Controller
             _devicesServiceFactory = devicesServiceFactory;
         }
 
-        public async Task<List<PreloadEntityDto>?> GetCtrlPreloadData(string path)
+        public async Task<List<PreloadEntityDto>> PreloadNetworkState(string path)
         {
             // Reads the whole file into memory; file I/O exceptions propagate to the caller.
             byte[] bytes = await File.ReadAllBytesAsync(path);
@@ -41,7 +41,7 @@ namespace Model.Controller
             return await _controllerAdapter.PreloadNetworkState(bytes);
         }
 
-        public Task LoadNetworkStatepreload(
+        public Task SubmitLoadNetworkState(
             byte[] networkState,
             Dictionary<EntityId, EntityId> entityMappings
         )
@@ -60,7 +60,7 @@ namespace Model.Controller
             );
         }
 
-        public async Task SaveNetworkstate(string filename, bool binary, CancellationToken cancellationToken)
+        public async Task ExportNetworkState(string filename, bool binary, CancellationToken cancellationToken = default)
         {
             byte[] state = await _controllerAdapter.ExportNetworkState(binary, cancellationToken);
 
@@ -69,23 +69,23 @@ namespace Model.Controller
             await File.WriteAllBytesAsync(filename, state, cancellationToken);
         }
 
-        public Task FirmwareUpgrade(EntityId entityId, byte[]? firmwareImage, IProgress<FirmwareUpdateProgressData> progressData, CancellationToken cancellationToken)
+        public Task FirmwareUpgrade(EntityId entityId, byte[] firmwareImage, IProgress<FirmwareUpdateProgressData> progressData, CancellationToken cancellationToken = default)
         {
             return _controllerAdapter.FirmwareUpgrade(entityId.Value, firmwareImage, progressData, cancellationToken);
         }
 
-        public Task IdentifyDevice(EntityId entityId, uint durationMs)
+        public Task Identify(EntityId entityId, uint durationMs)
         {
             return _controllerAdapter.Identify(entityId.Value, durationMs);
         }
 
-        public Task ResetNetworkState(IEnumerable<EntityId> entityIds, bool isFullReset)
+        public Task ResetEntityState(IEnumerable<EntityId> entityIds, bool isFullReset)
         {
             var resetEntityIds = entityIds.AsUlongs();
             return _controllerAdapter.ResetEntityState(resetEntityIds, isFullReset);
         }
 
-        public Task BindChannelsToAdatDynamic(
+        public Task SetListenersSnapshot(
             IEnumerable<EntityId> listeners,
             ISet<StreamConnectionId> listenerStreamIds,
             ISet<ChannelMapping> channelMappings,
@@ -98,7 +98,7 @@ namespace Model.Controller
                                                            streamingFormats.ToDictionary(x => (uint)x.Key, x => (ulong)x.Value.Format));
         }
 
-        public Task UnbindChannelsToAdat(IEnumerable<EntityId> listenerIds, IEnumerable<uint> channels)
+        public Task RemoveChannelConnections(IEnumerable<EntityId> listenerIds, IEnumerable<uint> channels)
         {
             return _controllerAdapter.RemoveChannelConnections(listenerIds.Select(x => x.Value), channels);
         }
@@ -129,7 +129,7 @@ namespace Model.Controller
             {
                 // Each preview covers only one listener and its talker, so a clock-group warning
                 // is raised per connection rather than across the whole set.
-                PreviewBindEvent?.Invoke(this, CreatePreviewBindEventArgs(
+                PreviewBind?.Invoke(this, CreatePreviewBindEventArgs(
                     new List<EntityId> { streamConnection.Listener.EntityId },
                     streamConnection.Talker.EntityId));
             }
@@ -143,13 +143,13 @@ namespace Model.Controller
         {
             // Listeners are notified before analytics and the bind itself, so a multi-group
             // warning always precedes the request.
-            PreviewBindEvent?.Invoke(this, CreatePreviewBindEventArgs(listeners, talker));
+            PreviewBind?.Invoke(this, CreatePreviewBindEventArgs(listeners, talker));
 
             _analyticsService.ReportConnectStreamRoutingTab(listeners.Count);
             return _controllerAdapter.BindFirstCommonStreamOfListeners(listeners.AsUlongs(), talker.Value, slotIndex);
         }
 
-        public Task ExclusiveAccess(EntityId entityId)
+        public Task RequestExclusiveAccess(EntityId entityId)
         {
             return _controllerAdapter.RequestExclusiveAccess(entityId.Value);
         }
@@ -164,21 +164,21 @@ namespace Model.Controller
             return _controllerAdapter.UnbindStream(listener.Value, streamIndex);
         }
 
-        public Task SelectSession(EntityId entityId, uint sessionIndex)
+        public Task SelectConfiguration(EntityId entityId, uint sessionIndex)
         {
             return _controllerAdapter.SelectConfiguration(entityId.Value, sessionIndex);
         }
 
-        public Task SetSamplingRate(IEnumerable<EntityId> entityIds, Freq frequency)
+        public Task SetSamplingRate(Freq frequency, IEnumerable<EntityId> entityIds)
         {
             return _controllerAdapter.SetSamplingRate(frequency.Frequency, entityIds.AsUlongs());
         }
 
-        public Task SetClockDomain(EntityId clockMasterId, Freq frequency)
+        public Task SelectClockDomainLeader(EntityId clockMasterId, Freq frequency)
         {
             // The clock domain reference is sent to every device online for the current system,
             // not only to the new clock master.
-            var devices = _devicesServiceFactory.GetService().GetDevices(DevicesFilter.OnlineForCurrentSystem);
+            var devices = _devicesServiceFactory.GetService().CreateFilteredDevicesService(DevicesFilter.OnlineForCurrentSystem).GetDevices();
             // The reference family follows divisibility by 44100: 88200 gives the 44 kHz family,
             // while 48000 or 96000 give the 48 kHz family.
             return _controllerAdapter.SelectClockDomainReference(clockMasterId.Value,
@@ -194,19 +194,19 @@ namespace Model.Controller
             return _controllerAdapter.SelectClockSource(entityId.Value, 0, clockSourceIndex);
         }
 
-        public Task ChangeAccessControl(EntityId listener, IEnumerable<EntityId> talkers, IDictionary<uint, uint> connections)
+        public Task CreateChannelConnections(EntityId talker, IEnumerable<EntityId> listeners, IDictionary<uint, uint> connections)
         {
-            return _controllerAdapter.CreateChannelConnection(listener.Value, talkers.Select(x => x.Value), connections);
+            return _controllerAdapter.CreateChannelConnections(talker.Value, listeners.Select(x => x.Value), connections);
         }
 
-        public Task SettingNameEntities(EntityId id, string name)
+        public Task SetDeviceName(EntityId id, string name)
         {
             return _controllerAdapter.SetEntityName(id.Value, name);
         }
 
         private PreviewBindEventArgs CreatePreviewBindEventArgs(List<EntityId> listeners, EntityId talker)
         {
-            var devices = _devicesServiceFactory.GetService().GetDevices(DevicesFilter.OnlineMilan);
+            var devices = _devicesServiceFactory.GetService().CreateFilteredDevicesService(DevicesFilter.OnlineMilan).GetDevices();
 
             // Only devices among the listeners or the talker that have clock domain index 0 and at
             // least one input clock stream are counted; each distinct master id is one clock

@@ -20,6 +20,27 @@ public class DeviceCollectionChangedEventArgs : EventArgs
     private readonly IReadOnlyList<IDevice> available; 
     private readonly IReadOnlyList<IDevice> all;       
 
+    public DeviceCollectionChangedEventArgs(DevicesFilter? filter, IReadOnlyList<IDevice> all,
+        IReadOnlyList<IDevice> addedDevices, IReadOnlyList<IDevice> removedDevices)
+    {
+        this.filter = filter!;
+        this.all = all;
+        visible = all;
+        available = all;
+        AddedDevices = addedDevices;
+        RemovedDevices = removedDevices;
+    }
+
+    /// <summary>
+    /// The devices that joined the collection with this change.
+    /// </summary>
+    public IReadOnlyList<IDevice> AddedDevices { get; }
+
+    /// <summary>
+    /// The devices that left the collection with this change.
+    /// </summary>
+    public IReadOnlyList<IDevice> RemovedDevices { get; }
+
     /// <summary>
     /// Which devices are visible to the user.
     /// </summary>

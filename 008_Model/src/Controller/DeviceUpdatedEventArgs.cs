@@ -22,6 +22,18 @@ namespace Model.Controller
         /// </summary>
         private readonly IReadOnlyList<IPropertyChangedDetails> _changedProperties;
 
+        public DeviceUpdatedEventArgs(IDevice updatedDevice, IReadOnlyList<IPropertyChangedDetails> changedProperties)
+        {
+            _updatedDevice = updatedDevice;
+            _changedProperties = changedProperties;
+        }
+
+        /// <summary>
+        /// The change of the unsolicited registration state, or null when it did not change.
+        /// </summary>
+        public PropertyChangedDetails<UnsolicitedRegistrationState>? UnsolicitedRegistrationStateChanged =>
+            GetChangeDetails<UnsolicitedRegistrationState>(nameof(IDevice.UnsolicitedRegistrationState));
+
         /// <summary>
         /// Возвращает обновленное устройство
         /// </summary>

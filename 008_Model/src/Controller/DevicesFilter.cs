@@ -2,7 +2,7 @@ using System;
 using System.Collections.Immutable;
 using System.Linq;
 using Model.SystemId;
-using DeviceMilanCompliance = Model.Controller.MilanCompliance;
+using DeviceMilanCompliance = Model.MilanCompliance;
 
 namespace Model.Controller
 {
@@ -269,7 +269,7 @@ namespace Model.Controller
 
 			// A null Systems matches every device. Otherwise the device must match the Systems
 			// criteria.
-			return Systems?.Match(device) != false;
+			return Systems?.MatchDevice(device) != false;
 		}
 
 		public bool CapabilitiesMatch(IDevice device)

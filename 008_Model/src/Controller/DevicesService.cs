@@ -100,7 +100,7 @@ namespace Model.Controller
         // lock that makes sure that only one event is processed at a time and that devices are not added or removed in between
         private readonly object _deviceCollectionUpdateLock = new();
 
-        public event EventHandler<DeviceCollectionChangedEventArgs>? DevicesCollectionChanged;
+        public event EventHandler<DeviceCollectionChangedEventArgs>? DeviceCollectionChanged;
 
         private EventAggregator<EntityDiscoveryEventReceivedEventArgs>? _eventAggregator;
         private bool _isListening;
@@ -110,7 +110,7 @@ namespace Model.Controller
             return [.. _devices.Values];
         }
 
-        public IReadOnlyList<IRemoteController> GetRemoteControllers()
+        public IReadOnlyList<RemoteController> GetRemoteControllers()
         {
             return _remoteControllers.Values.ToArray();
         }
@@ -162,7 +162,7 @@ namespace Model.Controller
         /// Only valid after Start and before Stop; otherwise the aggregator is null and this
         /// throws.
         /// </summary>
-        public Task FlushEventsAsync()
+        public Task FlushAggregatedEvents()
         {
             return _eventAggregator!.FlushAsync();
         }
@@ -378,7 +378,7 @@ namespace Model.Controller
                     _devices.Remove(device.EntityId, out _);
                 }
 
-                DevicesCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
+                DeviceCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
                     GetDevices(), Array.Empty<IDevice>(), collectionUpdateDiff.DevicesToRemove));
 
                 // Dispose happens after listeners have been told about the removal, so handlers
@@ -396,7 +396,7 @@ namespace Model.Controller
                     _devices[device.EntityId] = device;
                 }
 
-                DevicesCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
+                DeviceCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
                     GetDevices(), collectionUpdateDiff.DevicesToAdd, Array.Empty<IDevice>()));
             }
 
@@ -492,7 +492,7 @@ namespace Model.Controller
                     IReadOnlyList<Device> oldDevices = [.. _devices.Values];
                     _devices.Clear();
 
-                    DevicesCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
+                    DeviceCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
                         Array.Empty<IDevice>(), Array.Empty<IDevice>(), oldDevices));
 
                     foreach (var device in oldDevices)
@@ -505,14 +505,14 @@ namespace Model.Controller
             }
         }
 
-        public Task LoadVirtualEntityFromFilePath(string filePath, string? devId, uint requiredInstantiations,
-            uint maxInstantiations, uint? startInstance)
+        public Task LoadVirtualEntityModel(string filePath, string name, uint numberOfEntities = 1,
+            uint configurationIndex = 0, uint? startIndex = null)
         {
-            return _controllerAdapter.LoadVirtualEntityModel(File.ReadAllBytes(filePath), devId,
-                requiredInstantiations, maxInstantiations, startInstance);
+            return _controllerAdapter.LoadVirtualEntityModel(File.ReadAllBytes(filePath), numberOfEntities,
+                configurationIndex, startIndex, name);
         }
 
-        public Task LoadVirtualEntitiesFromFilePath(string filePath)
+        public Task LoadVirtualEntities(string filePath)
         {
             return _controllerAdapter.LoadVirtualEntities(File.ReadAllBytes(filePath));
         }
@@ -522,7 +522,7 @@ namespace Model.Controller
             return _controllerAdapter.UnloadVirtualEntities(virtualEntityIds.AsUlongs(), unloadRegisteredDevices);
         }
 
-        public async Task UnloadVirtualEntities()
+        public async Task UnloadAllVirtualEntities()
         {
             // The query over _devices is lazy, so it is evaluated again on every check below; once
             // a device leaves the collection it drops out of the sequence, and the wait ends when

@@ -18,6 +18,18 @@ namespace Model.Controller
         ///     идентификатором
         /// </remarks>
         private readonly IReadOnlyDictionary<EntityId, IReadOnlyList<DeviceUpdatedEventArgs>> _entityUpdatesDictionary;
+
+        public DevicesUpdatedEventArgs(IEnumerable<DeviceUpdatedEventArgs> deviceUpdates)
+        {
+            _entityUpdatesDictionary = deviceUpdates
+                .GroupBy(update => update.UpdatedDevice.EntityId)
+                .ToDictionary(group => group.Key, group => (IReadOnlyList<DeviceUpdatedEventArgs>)group.ToList());
+        }
+
+        public DevicesUpdatedEventArgs(IEnumerable<KeyValuePair<EntityId, IReadOnlyList<DeviceUpdatedEventArgs>>> entityUpdates)
+        {
+            _entityUpdatesDictionary = entityUpdates.ToDictionary(pair => pair.Key, pair => pair.Value);
+        }
         /// <summary>
         ///     Возвращает сведения об обновлении устройств, сгруппированные по идентификаторам сущностей
         /// </summary>

@@ -11,7 +11,7 @@ namespace Model.Controller
         /// <summary>
         ///     Формат строкового представления идентификатора сущности
         /// </summary>
-        private static readonly string _format;
+        private static readonly string _format = "{0:X16}";
 
         /// <summary>
         ///     Возвращает сокращённое строковое представление идентификатора сущности

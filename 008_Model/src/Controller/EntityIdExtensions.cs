@@ -12,7 +12,7 @@ namespace Model.Controller
         /// Производит преобразование последовательности идентификаторов сущностей в последовательность целочисленных значений
         /// </summary>
         /// <param name="entries">Последовательность идентификаторов сущностей</param>
-        public static IEnumerable<ulong> ToULongIdsEnumeration(this IEnumerable<EntityId> entries)
+        public static IEnumerable<ulong> AsUlongs(this IEnumerable<EntityId> entries)
         {
             // Deferred: each enumeration of the result walks the source again. The conversion is
             // lossless.

@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Collections.ObjectModel;
 using Model.SystemId;
 
 namespace Model.Controller;
@@ -42,10 +43,12 @@ public sealed class FilteredDevicesService : IFilteredDevicesService
     /// <summary>
     /// Initializes a new instance of the <see cref="FilteredDevicesService"/> class.
     /// </summary>
+    /// <param name="filter">The filter devices must match.</param>
     /// <param name="devicesService">Source of all events.</param>
     /// <param name="deviceSystemService">The system filter.</param>
-    public FilteredDevicesService(IDevicesService devicesService, IDeviceSystemService deviceSystemService)
+    public FilteredDevicesService(DevicesFilter filter, IDevicesService devicesService, IDeviceSystemService deviceSystemService)
     {
+        Filter = filter;
         _devicesService = devicesService;
         _deviceSystemService = deviceSystemService;
         _devices = [];
@@ -87,17 +90,14 @@ public sealed class FilteredDevicesService : IFilteredDevicesService
         // subscriber and after disposal.
         result.AddRange(_devicesService.GetDevices().Where(MatchesDevice));
 
-        return new ReadOnlyList<IDevice>(result);
+        return new ReadOnlyCollection<IDevice>(result);
     }
 
     /// <inheritdoc/>
-    public DevicesFilter Filter { get; } = new(true)
-    {
-        EntityState = EntityState.AddedOrSynchronized,
-    };
+    public DevicesFilter Filter { get; }
 
     /// <inheritdoc/>
-    public event EventHandler<DeviceCollectionChangedEventArgs>? DeviceCollectionChangedHandlers
+    public event EventHandler<DeviceCollectionChangedEventArgs>? DeviceCollectionChanged
     {
         add
         {
@@ -113,7 +113,7 @@ public sealed class FilteredDevicesService : IFilteredDevicesService
     }
 
     /// <inheritdoc/>
-    public event EventHandler<DevicesUpdatedEventArgs>? DevicesUpdatedHandlers
+    public event EventHandler<DevicesUpdatedEventArgs>? DevicesUpdated
     {
         add
         {
@@ -165,7 +165,7 @@ public sealed class FilteredDevicesService : IFilteredDevicesService
         lock (_collectionChangeLock)
         {
             // First handle the Added/Removed.
-            var changedEventArgs = CalculateAndEmitCollectionChange(Array.Empty<IDevice>(), Array.Empty<IDevice>(), e.Devices);
+            var changedEventArgs = CalculateAndEmitCollectionChange(Array.Empty<IDevice>(), Array.Empty<IDevice>(), e.UpdatedDevices);
 
             var updatedIdsToKeep = new HashSet<EntityId>();
 
@@ -259,9 +259,9 @@ public sealed class FilteredDevicesService : IFilteredDevicesService
 
         var eventArgs = new DeviceCollectionChangedEventArgs(
             Filter,
-            new ReadOnlyList<IDevice>(_devices.Values.ToArray()),
-            new ReadOnlyList<IDevice>(toAdd.ToArray()),
-            new ReadOnlyList<IDevice>(toRemove.ToArray()));
+            new ReadOnlyCollection<IDevice>(_devices.Values.ToArray()),
+            new ReadOnlyCollection<IDevice>(toAdd.ToArray()),
+            new ReadOnlyCollection<IDevice>(toRemove.ToArray()));
 
         _deviceCollectionChanged?.Invoke(this, eventArgs);
 
@@ -287,7 +287,7 @@ public sealed class FilteredDevicesService : IFilteredDevicesService
     {
         // The filter also looks at the selected system, so one device can match or fail as the
         // selection changes.
-        return Filter.Match(device, _deviceSystemService);
+        return Filter.MatchDeviceFilter(device, _deviceSystemService);
     }
 
     /// <summary>

@@ -22,12 +22,8 @@ public class FilteredDevicesServiceProvider(
     /// Only AllDevices bypasses filtering; any other enum value, including ones added later, falls
     /// into the filtered branch.
     /// </summary>
-    private IFilteredDevicesService _FilteredDevicesService(DevicesFilter filter) =>
-        filter switch
-        {
-            DevicesFilter.AllDevices => UnfilteredDevicesServices(),
-            _ => FilteredDevicesServices(filter),
-        };
+    public IFilteredDevicesService CreateFilteredDevicesService(DevicesFilter filter) =>
+        filter == DevicesFilter.AllDevices ? UnfilteredDevicesServices() : FilteredDevicesServices(filter);
 
     /// <summary>
     /// Pass-through view over the shared devices service, so handlers attach directly to the
@@ -39,35 +35,35 @@ public class FilteredDevicesServiceProvider(
 
         private bool _disposed = false;
 
-        void IDevicesService.AddDevicesUpdatedEventHandler(EventHandler<DevicesUpdatedEventArgs> handler)
+        public event EventHandler<DevicesUpdatedEventArgs> DevicesUpdated
         {
-            // After disposal no new handlers may be attached, but removal still works so callers
-            // can detach during cleanup.
-            ObjectDisposedException.ThrowIf(_disposed, this);
+            add
+            {
+                // After disposal no new handlers may be attached, but removal still works so callers
+                // can detach during cleanup.
+                ObjectDisposedException.ThrowIf(_disposed, this);
 
-            _devicesService.DevicesUpdated += handler;
+                _devicesService.DevicesUpdated += value;
+            }
+            remove => _devicesService.DevicesUpdated -= value;
         }
 
-        IDevice? IDevicesService.GetDevice(EntityId deviceId) => _devicesService.GetDevice(deviceId);
+        public IDevice? GetDevice(EntityId deviceId) => _devicesService.GetDevice(deviceId);
 
-        IReadOnlyList<IDevice> IDevicesService.GetDevices() => _devicesService.GetDevices();
+        public IReadOnlyList<IDevice> GetDevices() => _devicesService.GetDevices();
 
-        void IDevicesService.RemoveDevicesUpdatedEventHandler(EventHandler<DevicesUpdatedEventArgs> handler) =>
-            _devicesService.DevicesUpdated -= handler;
-
-        void IDevicesService.AddDeviceCollectionChangedEventHandler(
-            EventHandler<DeviceCollectionChangedEventArgs> handler)
+        public event EventHandler<DeviceCollectionChangedEventArgs> DeviceCollectionChanged
         {
-            ObjectDisposedException.ThrowIf(_disposed, this);
+            add
+            {
+                ObjectDisposedException.ThrowIf(_disposed, this);
 
-            _devicesService.DeviceCollectionChanged += handler;
+                _devicesService.DeviceCollectionChanged += value;
+            }
+            remove => _devicesService.DeviceCollectionChanged -= value;
         }
 
-        void IDevicesService.RemoveDeviceCollectionChangedEventHandler(
-            EventHandler<DeviceCollectionChangedEventArgs> handler) =>
-            _devicesService.DeviceCollectionChanged -= handler;
-
-        DevicesFilter IFilteredDevicesService.SourceFilter => DevicesFilter.AllDevices;
+        public DevicesFilter Filter => DevicesFilter.AllDevices;
 
         /// <summary>
         /// Disposal only blocks further subscriptions; handlers already attached stay on the

@@ -10,26 +10,26 @@ public class PendingOperationService(IPendingOperationsAdapter adapter) : IPendi
 {
     private readonly IPendingOperationsAdapter _adapter = adapter;
 
-    public event EventHandler<ProcessingChangedEventArgs>? ProcessingChanged;
+    public event EventHandler<ProcessingChangedEventArgs>? IsProcessingChanged;
 
     private DateTimeOffset? _lastPendingStarted = null;
     private bool _isProcessing = false;
     private int _totalOperationCount = 0;
 
-    void IStartableService.Start()
+    public void Start()
     {
         _adapter.EventReceived += PendingOperationChanged;
         // Subscribe before starting so no event raised during startup is missed.
         Utils.SafeAdapterStarter.StartListeningAndReportException(_adapter);
     }
 
-    void IStartableService.Stop()
+    public void Stop()
     {
         _adapter.EventReceived -= PendingOperationChanged;
         _ = _adapter.StopListening();
     }
 
-    Task IPendingOperationService.SimulatePendingOperations(bool active) =>
+    Task IPendingOperationService.SimulatePendingOperation(bool active) =>
         _adapter.SimulatePendingOperations(active);
 
     private void PendingOperationChanged(object? sender, PendingOperationReceivedEventArgs e)
@@ -37,20 +37,21 @@ public class PendingOperationService(IPendingOperationsAdapter adapter) : IPendi
         bool wasProcessing = _isProcessing;
 
         _isProcessing = e.IsOperationsPending;
-        // Each pending report restarts the timer, so ProcessingTime measures from the most recent
-        // report, not the first.
-        _lastPendingStarted = e.IsOperationsPending ? DateTimeOffset.UtcNow : null;
+        // The timer starts with the first pending report, so InProgressSpan measures from the
+        // first in-progress operation.
+        if (!e.IsOperationsPending)
+            _lastPendingStarted = null;
+        else if (!wasProcessing)
+            _lastPendingStarted = DateTimeOffset.UtcNow;
 
-        if (e.IsOperationsPending)
-        {
-            // Counts every pending report, even repeats while already processing.
-            _totalOperationCount += 1;
-        }
+        // Counts every pending report, even repeats while already processing; the count is reset
+        // once nothing is pending.
+        _totalOperationCount = e.IsOperationsPending ? _totalOperationCount + 1 : 0;
 
         // Repeated reports with the same state raise no event.
         if (_isProcessing != wasProcessing)
         {
-            ProcessingChanged?.Invoke(this, new(e.IsOperationsPending));
+            IsProcessingChanged?.Invoke(this, new(e.IsOperationsPending));
         }
     }
 
@@ -61,6 +62,6 @@ public class PendingOperationService(IPendingOperationsAdapter adapter) : IPendi
     /// <summary>
     /// Zero whenever the last report said nothing is pending.
     /// </summary>
-    TimeSpan IPendingOperationService.ProcessingTime =>
+    TimeSpan IPendingOperationService.InProgressSpan =>
         _lastPendingStarted is not null ? DateTimeOffset.UtcNow - _lastPendingStarted.Value : TimeSpan.Zero;
 }

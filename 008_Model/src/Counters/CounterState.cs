@@ -5,7 +5,15 @@ namespace Model.Counters;
 public class CounterState {
     private ulong _current;
     ulong Confirmed { get; set; }
-    bool HasError { get; set; }
+    public bool HasError { get; private set; }
+
+    /// <summary>
+    /// The first value seen seeds the counter: it counts as confirmed, so it is no error.
+    /// </summary>
+    public CounterState(ulong initialValue) {
+        _current = initialValue;
+        Confirmed = initialValue;
+    }
 
     /// <summary>
     /// Returns true when the error flag flips or the value drops; for example 5 then 3 reports true

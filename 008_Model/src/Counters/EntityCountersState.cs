@@ -19,29 +19,29 @@ public class EntityCountersState
         _entityId = entityId;
     }
 
-    public bool HasError
+    public bool HasAnyError()
     {
-        get => _inputStreamsCounters.Values.SelectMany(counters => counters.Values)
+        return _inputStreamsCounters.Values.SelectMany(counters => counters.Values)
             .Any(counter => counter.HasError);
     }
 
     /// <summary>
     /// Matches any context for the type, across all streams.
     /// </summary>
-    public bool HasActiveError(ErrorType errorType)
+    public bool HasError(ErrorType errorType)
     {
         return _inputStreamsCounters.Values.Any(counters =>
             counters.Any(pair => pair.Key.Type == errorType && pair.Value.HasError));
     }
 
-    public bool HasActiveError(ErrorType errorType, ErrorContext errorContext)
+    public bool HasError(ErrorType errorType, ErrorContext errorContext)
     {
         var key = new ErrorTypeAndContext(errorType, errorContext);
         return _inputStreamsCounters.Values.Any(counters =>
             counters.TryGetValue(key, out var counter) && counter.HasError);
     }
 
-    public void Confirm(ErrorType errorType, ErrorContext errorContext)
+    public void ConfirmErrorState(ErrorType errorType, ErrorContext errorContext)
     {
         var key = new ErrorTypeAndContext(errorType, errorContext);
         var confirmed = false;
@@ -49,7 +49,7 @@ public class EntityCountersState
         {
             if (counters.TryGetValue(key, out var counter))
             {
-                confirmed |= counter.Confirm();
+                confirmed |= counter.MarkWasSuccessful();
             }
         }
 
@@ -68,14 +68,14 @@ public class EntityCountersState
     {
         foreach (var (key, counter) in errorCountersByContext.Where(pair => pair.Key.Type == errorType))
         {
-            if (counter.Confirm())
+            if (counter.MarkWasSuccessful())
             {
                 context.Add(key.Context);
             }
         }
     }
 
-    public void ConfirmAllInputStreamErrorState(ErrorType errorType)
+    public void ConfirmErrorStateInAllContexts(ErrorType errorType)
     {
         // A set, so each context is notified once even when several streams confirm the same
         // context.
@@ -97,12 +97,6 @@ public class EntityCountersState
         ErrorType result;
         switch (type)
         {
-            case InputStreamCountersType.DroppedPacket:
-                result = ErrorType.InputStreamDroppedPacket;
-                break;
-            case InputStreamCountersType.DuplicatePacket:
-                result = ErrorType.InputStreamDuplicatePacket;
-                break;
             case InputStreamCountersType.SeqNumMismatch:
                 result = ErrorType.InputStreamSeqNumMismatch;
                 break;
@@ -115,7 +109,7 @@ public class EntityCountersState
             case InputStreamCountersType.UnsupportedFormat:
                 result = ErrorType.InputStreamUnsupportedFormat;
                 break;
-            case InputStreamCountersType.Interrupted:
+            case InputStreamCountersType.StreamInterrupted:
                 result = ErrorType.InputStreamInterrupted;
                 break;
             default:
@@ -155,7 +149,7 @@ public class EntityCountersState
             // context is in error; read before SetCurrent so it excludes this counter's new state.
             var previousErrorNumber = GetErrorNumber(errorType, errorContext);
             // Nothing is raised unless SetCurrent reports that the counter's state changed.
-            var stateChanged = counterState.SetCurrent(data);
+            var stateChanged = counterState.Update(data);
             if (!stateChanged)
                 return;
 
@@ -180,7 +174,7 @@ public class EntityCountersState
         }
     }
 
-    private ulong GetErrorNumber(ErrorType errorType, ErrorContext errorContext)
+    public ulong GetErrorNumber(ErrorType errorType, ErrorContext errorContext)
     {
         ErrorTypeAndContext key = new(errorType, errorContext);
         // Counts input streams, not error occurrences: with streams 1 and 4 both in error for the

@@ -16,6 +16,24 @@ public partial class EntityCountersStateChangedEventArgs : EventArgs
     private readonly bool firstFlag;
     private readonly bool secondFlag;
 
+    public EntityCountersStateChangedEventArgs(EntityId entityId, ErrorType errorType, ErrorContext errorContext,
+        ulong errorCount, bool isErrorSet, bool isErrorChanged)
+    {
+        this.entityId = entityId;
+        this.errorType = errorType;
+        this.errorContext = errorContext;
+        counterValue = errorCount;
+        firstFlag = isErrorSet;
+        secondFlag = isErrorChanged;
+    }
+
+    public EntityId EntityId => entityId;
+    public ErrorType ErrorType => errorType;
+    public ErrorContext ErrorContext => errorContext;
+    public ulong ErrorCount => counterValue;
+    public bool IsErrorSet => firstFlag;
+    public bool IsErrorChanged => secondFlag;
+
     /// <summary>
     /// Each static getter returns one field of args and always sets state to 0. The first and third
     /// parameters are never read or written, so state is the only argument a call changes.
@@ -63,10 +81,4 @@ public partial class EntityCountersStateChangedEventArgs : EventArgs
     }
 
     private static nint[] handles;
-
-    /// <summary>
-    /// The runtime runs this once per app domain, before the first instance or static member is
-    /// used.
-    /// </summary>
-    static EntityCountersStateChangedEventArgs() => AddNonscalarWinapi();
 }

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using Communication.Dto.Counters;
 using Communication.Interfaces.Counters;
 using Model.Controller;
-using Model.Interfaces.Counters;
 using Model.Utils;
 
 namespace Model.Counters;
@@ -40,17 +39,17 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
         _unidentifiedEvents.Clear();
     }
 
-    public ulong GetErrorNumber(EntityId entityId, ErrorType errorType, ErrorContext errorContext)
+    public ulong GetErrorCounterForEntity(EntityId entityId, ErrorType errorType, ErrorContext errorContext)
     {
         return GetCounterState(entityId).GetErrorNumber(errorType, errorContext);
     }
 
-    public void ConfirmErrorState(EntityId entityId, ErrorType errorType, ErrorContext errorContext)
+    public void ConfirmError(EntityId entityId, ErrorType errorType, ErrorContext errorContext)
     {
         GetCounterState(entityId).ConfirmErrorState(errorType, errorContext);
     }
 
-    public void ConfirmErrorState(ErrorType errorType, ErrorContext errorContext)
+    public void ConfirmErrorType(ErrorType errorType, ErrorContext errorContext)
     {
         foreach (var state in _entitiesCounterState.Values)
         {
@@ -72,7 +71,7 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
         }
     }
 
-    public int GetEntitiesWithErrorCount(ErrorType errorType, ErrorContext errorContext)
+    public int GetNumberOfEntitiesWithError(ErrorType errorType, ErrorContext errorContext)
     {
         return _entitiesCounterState.Values.Count(s => s.HasError(errorType, errorContext));
     }
@@ -80,12 +79,12 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
     /// <summary>
     /// An entity with the error in both contexts is counted once.
     /// </summary>
-    public int GetEntitiesWithErrorCount(ErrorType errorType, ErrorContext errorContext, ErrorContext altErrorContext)
+    public int GetNumberOfEntitiesWithError(ErrorType errorType, ErrorContext errorContext, ErrorContext altErrorContext)
     {
         return _entitiesCounterState.Values.Count(s => s.HasError(errorType, errorContext) || s.HasError(errorType, altErrorContext));
     }
 
-    public int GetEntitiesWithErrorCount(ErrorType errorType)
+    public int GetNumberOfEntitiesWithError(ErrorType errorType)
     {
         return _entitiesCounterState.Values.Count(s => s.HasError(errorType));
     }
@@ -123,7 +122,7 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
             return state;
 
         state = new EntityCountersState(entityId);
-        state.EntityCountersStateChanged += EntityCounterStateChanged;
+        state.StateChanged += EntityCounterStateChanged;
         _entitiesCounterState[entityId] = state;
         return state;
     }
@@ -172,7 +171,7 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
             // unreplayed, so only counters that arrive after the device is known are applied from
             // then on.
             _unidentifiedEvents.TryRemove(entityId, out _);
-            GetCounterState(entityId).InputStreamCountersChanged(e.StreamIndex, errorContext.Value, e.Counters);
+            GetCounterState(entityId).UpdateInputStreamCounters(e.StreamIndex, e.Counters, errorContext.Value);
         }
         else
         {
@@ -202,7 +201,7 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
                 var errorContext = GetErrorContext(device, data.InputStreamIndex);
                 if (errorContext.HasValue)
                 {
-                    GetCounterState(device.EntityId).InputStreamCountersChanged(data.InputStreamIndex, errorContext.Value, data.Counters);
+                    GetCounterState(device.EntityId).UpdateInputStreamCounters(data.InputStreamIndex, data.Counters, errorContext.Value);
                 }
             }
         }
@@ -242,7 +241,7 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
     private ulong _lastDebugErrorCounter = ulong.MaxValue - 14;
     private uint _lastDebugStreamErrorsCounter = uint.MaxValue - 14;
 
-    public void GenerateDebugStreamErrors(ListenerStreamId streamId)
+    public void EmitMockConnectionErrors(ListenerStreamId streamId)
     {
         var entityId = streamId.EntityId;
         var counters = new Dictionary<InputStreamCountersType, uint>

@@ -12,9 +12,9 @@ public class ErrorForEntityChangedEventArgs(
     EntityId entityId,
     ErrorType errorType,
     ErrorContext errorContext,
-    ulong timestamp,
-    bool isLight,
-    bool isMelcosh) : EventArgs
+    ulong errorCount,
+    bool isErrorSet,
+    bool isErrorChanged) : EventArgs
 {
     /// <summary>Gets the ID of the entity to which this error is pertinent (if any).</summary>
     public EntityId EntityId { get; } = entityId;
@@ -26,11 +26,11 @@ public class ErrorForEntityChangedEventArgs(
     public ErrorContext ErrorContext { get; } = errorContext;
 
     /// <summary>Gets the time when the error event was raised.</summary>
-    public ulong Timestamp { get; } = timestamp;
+    public ulong ErrorCount { get; } = errorCount;
 
     /// <summary>Gets a value indicating whether the error is required to be visible on all editions/products.</summary>
-    public bool IsLight { get; } = isLight;
+    public bool IsErrorSet { get; } = isErrorSet;
 
     /// <summary>Gets a value indicating whether the error is required to be visible on all output TSIDs.</summary>
-    public bool IsMelcosh { get; } = isMelcosh;
+    public bool IsErrorChanged { get; } = isErrorChanged;
 }

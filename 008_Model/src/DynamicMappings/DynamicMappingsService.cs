@@ -3,7 +3,6 @@ using Communication.Interfaces.DynamicMappings;
 using Model.Analytics;
 using Model.Controller;
 using Model.Utils;
-using NLog;
 
 
 namespace Model.DynamicMappings;
@@ -20,18 +19,26 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
     private readonly IDynamicOutputMappingsAdapter _dynamicOutputMappingsAdapter;
     private readonly IAnalyticsService _countlyInfoService;
 
-    public event EventHandler<DynamicMappingsUpdatedEventArgs>? DynamicInputMappingUpdated;
-    public event EventHandler<DynamicMappingsUpdatedEventArgs>? DynamicOutputMappingUpdated;
+    public DynamicMappingsService(IDynamicInputMappingsAdapter dynamicInputMappingsAdapter,
+        IDynamicOutputMappingsAdapter dynamicOutputMappingsAdapter, IAnalyticsService countlyInfoService)
+    {
+        _dynamicInputMappingsAdapter = dynamicInputMappingsAdapter;
+        _dynamicOutputMappingsAdapter = dynamicOutputMappingsAdapter;
+        _countlyInfoService = countlyInfoService;
+    }
 
-    public IDictionary<EntityId, HashSet<ChannelMapping>> DynamicInputMappings => _dynamicInputMappings;
+    public event EventHandler<DynamicMappingsUpdatedEventArgs>? InputMappingsUpdated;
+    public event EventHandler<DynamicMappingsUpdatedEventArgs>? OutputMappingsUpdated;
 
-    public IDictionary<EntityId, HashSet<ChannelMapping>> DynamicOutputMappings => _dynamicOutputMappings;
+    public IDictionary<EntityId, HashSet<ChannelMapping>> InputMappings => _dynamicInputMappings;
+
+    public IDictionary<EntityId, HashSet<ChannelMapping>> OutputMappings => _dynamicOutputMappings;
 
     /// <summary>
     /// Handlers are attached before the adapters start, so no event arriving right after start is
     /// missed.
     /// </summary>
-    public void StartListening() {
+    public void Start() {
         _dynamicInputMappingsAdapter.EventReceived += DynamicInputMappingsEventReceived;
         _dynamicOutputMappingsAdapter.EventReceived += DynamicOutputMappingsEventReceived;
         _dynamicInputMappingsAdapter.StartListeningAndReportException();
@@ -42,7 +49,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
     /// Adapters stop before handlers are detached and caches cleared, so no late event refills a
     /// cleared map.
     /// </summary>
-    public void StopListening() {
+    public void Stop() {
         _dynamicInputMappingsAdapter.StopListening();
         _dynamicOutputMappingsAdapter.StopListening();
         _dynamicInputMappingsAdapter.EventReceived -= DynamicInputMappingsEventReceived;
@@ -54,14 +61,14 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
     /// <summary>
     /// Only sends the request; the local map changes when the adapter later raises its event.
     /// </summary>
-    public Task AddDynamicInputMappingsAsync(IEnumerable<EntityId> instanceIds, IEnumerable<ChannelMapping> dynamicMappings) {
+    public Task AddDynamicInputMappings(IEnumerable<EntityId> instanceIds, IEnumerable<ChannelMapping> dynamicMappings) {
         return _dynamicInputMappingsAdapter.AddMappings(
             instanceIds.AsUlongs(), 
             dynamicMappings.Select(m => m.ToDto())
         );
     }
 
-    public Task RemoveDynamicInputMappingsAsync(IEnumerable<EntityId> instanceIds, IEnumerable<ChannelMapping> dynamicMappings) {
+    public Task RemoveDynamicInputMappings(IEnumerable<EntityId> instanceIds, IEnumerable<ChannelMapping> dynamicMappings) {
         return _dynamicInputMappingsAdapter.RemoveMappings(
             instanceIds.AsUlongs(), 
             dynamicMappings.Select(m => m.ToDto())
@@ -76,14 +83,14 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
         return mappingsSet ?? new HashSet<ChannelMapping>();
     }
 
-    public bool IsDynamicInputMapping(EntityId entityId, ChannelMapping mapping) =>
+    public bool HasInputMapping(EntityId entityId, ChannelMapping mapping) =>
         GetDynamicInputMappings(entityId).Contains(mapping);
 
     /// <summary>
     /// The analytics report is sent before the request, so it is counted even when the returned
     /// task fails.
     /// </summary>
-    public Task SetDynamicOutputMappingsAsync(EntityId talkerId, IEnumerable<ChannelMapping> outputMappings) {
+    public Task SetDynamicOutputMappings(EntityId talkerId, IEnumerable<ChannelMapping> outputMappings) {
         _countlyInfoService.ReportEditTalkerMappings();
         return _dynamicOutputMappingsAdapter.SetMappings(
             talkerId.Value,
@@ -96,7 +103,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
         return mappingsSet ?? new HashSet<ChannelMapping>();
     }
 
-    public bool IsDynamicOutputMapping(EntityId entityId, ChannelMapping mapping) =>
+    public bool HasOutputMapping(EntityId entityId, ChannelMapping mapping) =>
         GetDynamicOutputMappings(entityId).Contains(mapping);
 
     private void DynamicInputMappingsEventReceived(object? sender, DynamicInputMappingsReceivedEventArgs eventArgs) {
@@ -110,7 +117,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
             // set.
             _dynamicInputMappings[target] = mappings;
             var args = new DynamicMappingsUpdatedEventArgs(target, mappings, GetDynamicInputMappings(target), GetDynamicOutputMappings(target));
-            DynamicInputMappingUpdated?.Invoke(this, args);
+            InputMappingsUpdated?.Invoke(this, args);
             return;
         }
         // With no target the list applies to every entity already known; entities never seen get
@@ -122,7 +129,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
             // all.
             _dynamicInputMappings[entityId] = allMappings;
             var args = new DynamicMappingsUpdatedEventArgs(entityId, allMappings, GetDynamicInputMappings(entityId), GetDynamicOutputMappings(entityId));
-            DynamicInputMappingUpdated?.Invoke(this, args);
+            InputMappingsUpdated?.Invoke(this, args);
         }
     }
 
@@ -135,7 +142,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
                 .ToHashSet();
             _dynamicOutputMappings[target] = mappings;
             var args = new DynamicMappingsUpdatedEventArgs(target, mappings, GetDynamicInputMappings(target), GetDynamicOutputMappings(target));
-            DynamicOutputMappingUpdated?.Invoke(this, args);
+            OutputMappingsUpdated?.Invoke(this, args);
             return;
         }
         var allMappings = CreateFloatingDataMappings(eventArgs.Mappings);
@@ -145,7 +152,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
             // all.
             _dynamicOutputMappings[entityId] = allMappings;
             var args = new DynamicMappingsUpdatedEventArgs(entityId, allMappings, GetDynamicInputMappings(entityId), GetDynamicOutputMappings(entityId));
-            DynamicOutputMappingUpdated?.Invoke(this, args);
+            OutputMappingsUpdated?.Invoke(this, args);
         }
     }
 

@@ -16,9 +16,16 @@ public class FeatureFlagsService : IFeatureFlagsService, IStartableService
     
     private FeatureFlagsState _state;
 
-    public event EventHandler<FeatureFlagsStateChangedEventArgs>? StateChanged;
+    public FeatureFlagsService(IFeatureFlagsAdapter adapter)
+    {
+        _syncLock = new object();
+        _adapter = adapter;
+        _state = new FeatureFlagsState();
+    }
 
-    public FeatureFlagsState State
+    public event EventHandler<FeatureFlagsStateChangedEventArgs>? FeatureFlagsStateChanged;
+
+    public FeatureFlagsState FlagsState
     {
         get
         {
@@ -32,16 +39,16 @@ public class FeatureFlagsService : IFeatureFlagsService, IStartableService
     /// <summary>
     /// Does not touch the local state; State changes only when the adapter reports the change back.
     /// </summary>
-    public Task ChangeFeatureFlags(FeatureFlagsState state)
+    public Task UpdateFeatureFlags(FeatureFlagsState state)
     {
-        return _adapter.ChangeFeatureFlags(state.ToDictionary().ToDictionary());
+        return _adapter.SetFeatureFlags(state.ToFeatureFlagsValues().ToDictionary());
     }
 
     public void Start()
     {
         // Subscribes before listening starts so no early event is missed.
         _adapter.EventReceived += FeatureFlagsEventReceived;
-        _adapter.StartListening();
+        Utils.SafeAdapterStarter.StartListeningAndReportException(_adapter);
     }
 
     public void Stop()
@@ -53,13 +60,13 @@ public class FeatureFlagsService : IFeatureFlagsService, IStartableService
 
     private void FeatureFlagsEventReceived(object? sender, FeatureFlagsChangedEventArgs e)
     {
-        var state = FeatureFlagsState.FromDictionary(e.ChangedFlags);
+        var state = FeatureFlagsState.FromFeatureFlagsValues(e.FeatureFlags);
         lock (_syncLock)
         {
             _state = state;
         }
 
         // Raised outside the lock so handlers can read State without blocking.
-        StateChanged?.Invoke(this, new FeatureFlagsStateChangedEventArgs(state));
+        FeatureFlagsStateChanged?.Invoke(this, new FeatureFlagsStateChangedEventArgs(state));
     }
 }

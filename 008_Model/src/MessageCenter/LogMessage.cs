@@ -38,7 +38,41 @@ public partial class LogMessage
     private bool secondFlag;
     private static nint[] pointerTable;
 
-    static LogMessage() => SynchronizationContextNoFlowForEach();
+    public LogMessage(Guid messageId, DateTimeOffset timestamp, NotificationType type, NotificationLogLevel level,
+        HashSet<Guid> clearedMessagesId)
+    {
+        id = messageId;
+        this.timestamp = timestamp;
+        notificationType = type;
+        logLevel = level;
+        guids = clearedMessagesId;
+        numbers = new List<uint>();
+        text = string.Empty;
+    }
+
+    public Guid MessageId => id;
+    public DateTimeOffset Timestamp => timestamp;
+    public NotificationType Type => notificationType;
+    public NotificationLogLevel Level => logLevel;
+
+    /// <summary>
+    /// The ids of earlier messages that this message clears (a restore clears its errors).
+    /// </summary>
+    public HashSet<Guid> ClearedMessagesId => guids;
+    public EntityId? EntityId { get => entityId; init => entityId = value; }
+    public List<uint> StreamIndexes { get => numbers; init => numbers = value ?? new List<uint>(); }
+    public StreamConnection? Connection { get => streamConnection; init => streamConnection = value; }
+    public uint? AvbInterfaceIndex { get => number; init => number = value; }
+    public string Text { get => text; init => text = value ?? string.Empty; }
+
+    /// <summary>
+    /// Whether the message counts towards the unread messages.
+    /// </summary>
+    public bool Countable { get => flag; init => flag = value; }
+    public DeviceSystem? SystemId { get => deviceSystem; init => deviceSystem = value!; }
+    public string? ControllerName { get => firstDetail; init => firstDetail = value!; }
+    public string? ControllerGroup { get => secondDetail; init => secondDetail = value!; }
+    public int? ControllersCount { get => count; init => count = value; }
     
     /// <summary>
     /// Every accessor below follows the same shape: it ignores arg1 and arg3, always writes 0 to

@@ -7,7 +7,12 @@ public partial class MessageCenterMessageReceivedEventArgs : EventArgs
     private readonly LogMessage message;
     private static nint[] pointerTable;
 
-    static MessageCenterMessageReceivedEventArgs() => NegativeInfinityAssemblyDescriptionAttribute();
+    public MessageCenterMessageReceivedEventArgs(LogMessage message)
+    {
+        this.message = message;
+    }
+
+    public LogMessage Message => message;
     
     /// <summary>
     /// Returns the same LogMessage instance the argument holds, so every listener receives one

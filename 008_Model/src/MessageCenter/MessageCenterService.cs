@@ -48,10 +48,9 @@ namespace Model.MessageCenter
             private HashSet<uint> _listenerStreamIndexesWithError;
             public RedundantConnectionsLostAggregatedState(LogMessage baseLogMessage)
             {
-                // The state starts with the base message's own id plus any ids that message
-                // already aggregated.
-                _messageIds = [.. baseLogMessage.AggregatedMessageIds, baseLogMessage.MessageId];
-                _listenerStreamIndexesWithError = [baseLogMessage.Connection.ListenerStreamIndex];
+                // The state starts with the base message's own id.
+                _messageIds = [baseLogMessage.MessageId];
+                _listenerStreamIndexesWithError = [baseLogMessage.Connection!.ListenerStreamIndex];
             }
 
             public void AddLog(LogMessage logMessage)
@@ -85,7 +84,7 @@ namespace Model.MessageCenter
         private readonly Dictionary<string, List<uint>> _listenerConnectionsLostTalkerAgregated = [];
         private readonly Dictionary<ListenerTalkerEntityIdKey, RedundantConnectionsLostAggregatedState> _listenerRedundantConnectionsLostTalkerAgregated = [];
 
-        public async Task SaveMessagesAsync(Uri filePath)
+        public async Task SaveMessages(Uri filePath)
         {
             // URIs that are not file URIs are ignored silently, and nothing is written or
             // reported.
@@ -116,17 +115,17 @@ namespace Model.MessageCenter
 
         public event EventHandler<MessageCenterMessageReceivedEventArgs>? MessageReceived;
 
-        public event EventHandler<EventArgs>? ClearMessageLogs;
+        public event EventHandler<EventArgs>? MessagesCleared;
 
         public void ClearMessages()
         {
-            // Listeners of ClearMessageLogs are raised after the list is emptied.
+            // Listeners of MessagesCleared are raised after the list is emptied.
             _messages.Clear();
-            ClearMessageLogs?.Invoke(this, new EventArgs());
+            MessagesCleared?.Invoke(this, new EventArgs());
             _countlyInfoService.ReportClearMessageLogs();
         }
 
-        public void AddNetworkInterfaceMessage(INetworkInterface networkInterface)
+        public void AddSelectedNetworkInterfaceMessage(INetworkInterface networkInterface)
         {
             AddMessage(
                 new LogMessage(
@@ -204,10 +203,13 @@ namespace Model.MessageCenter
         private void ProcessListenerRedundantConnectionLostTalkerSet(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args, LogMessage logMessage)
         {
             var talkerEntityIdsKey = GetListenerRedundantConnectionsLostTalkerAgregatedKey(args);
-            // The first redundant-connection error for a listener/talker pair is only recorded,
-            // not added to the log; later errors for the same pair join that record.
+            // The first redundant-connection error for a listener/talker pair is logged and recorded;
+            // later errors for the same pair only join that record.
             if (_listenerRedundantConnectionsLostTalkerAgregated.TryAdd(talkerEntityIdsKey, new RedundantConnectionsLostAggregatedState(logMessage)))
+            {
+                AddMessage(logMessage);
                 return;
+            }
 
             // Each further error adds its message id and its listener stream index to the existing
             // state for the pair.
@@ -268,6 +270,30 @@ namespace Model.MessageCenter
             }
         }
 
+        /// <summary>
+        /// Losses are grouped per listener and talker pair.
+        /// </summary>
+        private static string GetListenerConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) =>
+            $"{args.Connection!.listenerEntityId:X16}-{args.Connection.talkerEntityId:X16}";
+
+        /// <summary>
+        /// Sends the messages logged since the given time again to MessageReceived listeners.
+        /// </summary>
+        public void RequestPrecedentLogs(DateTimeOffset allLogsSince)
+        {
+            foreach (var message in _messages.Where(message => message.Timestamp >= allLogsSince).ToList())
+                MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
+        }
+
+        /// <summary>
+        /// Sends the last numberOfRequestingLogs messages again to MessageReceived listeners.
+        /// </summary>
+        public void RequestPrecedentLogs(int numberOfRequestingLogs)
+        {
+            foreach (var message in _messages.TakeLast(numberOfRequestingLogs).ToList())
+                MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
+        }
+
         private static ListenerTalkerEntityIdKey GetListenerRedundantConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) => ListenerTalkerEntityIdKey.FromStreamConnectionDto(args.Connection);
 
         /// <summary>
@@ -275,7 +301,7 @@ namespace Model.MessageCenter
         /// </summary>
         public IReadOnlyList<LogMessage> Messages => _messages.AsReadOnly();
 
-        private void AddMessage(LogMessage message)
+        public void AddMessage(LogMessage message)
         {
             // Trace entries are dropped when they arrive, not hidden. Turning debug logs on later
             // does not bring back earlier ones.

@@ -33,13 +33,13 @@ namespace Model.NetworkInterfaces
             _ipAddresses = ipAddresses;
         }
 
-        public event EventHandler? Updated;
+        public event EventHandler? PropertyChanged;
 
         public static NetworkInterface CreateFrom(InterfaceAddedEventDto eventDto)
         {
-            return new NetworkInterface(eventDto.interfaceId, eventDto.description,
-                MacAddress.FromString(eventDto.macAddress), eventDto.alias, eventDto.isConnected, eventDto.isEnabled,
-                ParseIPAddresses(eventDto.ipAddresses));
+            return new NetworkInterface(eventDto.InterfaceId, eventDto.Description,
+                MacAddress.FromString(eventDto.MacAddress), eventDto.Alias, eventDto.IsConnected, eventDto.IsEnabled,
+                ParseIPAddresses(eventDto.IpAddresses ?? new List<string>()));
         }
 
         /// <summary>
@@ -82,13 +82,13 @@ namespace Model.NetworkInterfaces
         /// </summary>
         public void Update(InterfaceUpdatedEventDto eventDto)
         {
-            _description = eventDto.description;
-            _macAddress = MacAddress.FromString(eventDto.macAddress);
-            _alias = eventDto.alias;
-            _isConnected = eventDto.isConnected;
-            _isEnabled = eventDto.isEnabled;
-            _ipAddresses = ParseIPAddresses(eventDto.ipAddresses);
-            Updated?.Invoke(this, EventArgs.Empty);
+            _description = eventDto.Description;
+            _macAddress = MacAddress.FromString(eventDto.MacAddress);
+            _alias = eventDto.Alias;
+            _isConnected = eventDto.IsConnected;
+            _isEnabled = eventDto.IsEnabled;
+            _ipAddresses = ParseIPAddresses(eventDto.IpAddresses ?? new List<string>());
+            PropertyChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public override int GetHashCode()

@@ -19,9 +19,9 @@ public class NetworkInterfaceService : INetworkInterfaceService, IStartableServi
         _interfaces = new ConcurrentDictionary<string, NetworkInterface>();
     }
 
-    public event EventHandler<NetworkInterfaceCollectionChangedEventArgs>? CollectionChanged;
+    public event EventHandler<NetworkInterfaceCollectionChangedEventArgs>? InterfaceCollectionChanged;
 
-    public event EventHandler<InterfaceUpdatedEventArgs>? NetworkInterfaceUpdated;
+    public event EventHandler<InterfaceUpdatedEventArgs>? InterfaceUpdated;
 
     /// <summary>
     /// Sorted using NetworkInterface's own ordering, and a fresh copy on every read, so callers
@@ -30,7 +30,7 @@ public class NetworkInterfaceService : INetworkInterfaceService, IStartableServi
     public IReadOnlyList<INetworkInterface> AvailableInterfaces =>
         _interfaces.Values.OrderBy(networkInterface => networkInterface).ToList().AsReadOnly();
 
-    public INetworkInterface? GetInterface(string id)
+    public INetworkInterface? GetInterfaceById(string id)
     {
         NetworkInterface? addedInterface;
         _interfaces.TryGetValue(id, out addedInterface);
@@ -39,40 +39,40 @@ public class NetworkInterfaceService : INetworkInterfaceService, IStartableServi
 
     public void InterfaceAdapterEventReceived(object? sender, NetworkInterfaceEventReceivedEventArgs e)
     {
-        switch (e.Type)
+        switch (e.EventType)
         {
-            case NetworkInterfaceEventType.Add:
+            case NetworkInterfaceEventType.InterfaceAdded:
             {
                 // TryAdd keeps the existing entry on a duplicate id, yet listeners are still
                 // notified.
-                _interfaces.TryAdd(e.AddedEvent.interfaceId, NetworkInterface.FromAddEvent(e.AddedEvent));
+                _interfaces.TryAdd(e.InterfaceAdded!.InterfaceId, NetworkInterface.CreateFrom(e.InterfaceAdded));
 
                 var args = new NetworkInterfaceCollectionChangedEventArgs(AvailableInterfaces);
                 // Copying the delegate to a local keeps a concurrent unsubscribe from nulling it
                 // between the check and the call.
-                var handler = CollectionChanged;
+                var handler = InterfaceCollectionChanged;
                 handler?.Invoke(this, args);
                 break;
             }
-            case NetworkInterfaceEventType.Remove:
+            case NetworkInterfaceEventType.InterfaceRemoved:
             {
-                _interfaces.TryRemove(e.RemovedEvent.interfaceId, out NetworkInterface? _);
+                _interfaces.TryRemove(e.InterfaceRemoved!.InterfaceId, out NetworkInterface? _);
 
                 var args = new NetworkInterfaceCollectionChangedEventArgs(AvailableInterfaces);
-                var handler = CollectionChanged;
+                var handler = InterfaceCollectionChanged;
                 handler?.Invoke(this, args);
                 break;
             }
-            case NetworkInterfaceEventType.Update:
+            case NetworkInterfaceEventType.InterfaceUpdated:
             {
                 // An update for an unknown id is dropped without raising any event.
-                if (_interfaces.TryGetValue(e.UpdatedEvent.interfaceId, out var addedInterface) == false)
+                if (_interfaces.TryGetValue(e.InterfaceUpdated!.InterfaceId, out var addedInterface) == false)
                 {
                     return;
                 }
 
-                addedInterface.Update(e.UpdatedEvent);
-                var handler = NetworkInterfaceUpdated;
+                addedInterface.Update(e.InterfaceUpdated);
+                var handler = InterfaceUpdated;
                 handler?.Invoke(this, new InterfaceUpdatedEventArgs(addedInterface));
                 break;
             }

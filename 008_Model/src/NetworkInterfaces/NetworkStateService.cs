@@ -27,9 +27,23 @@ public class NetworkStateService : INetworkStateService, IStartableService
     _notSelectedNetworkInterface = NetworkInterface.NotSelected;
   }
 
-  public INetworkInterface CurrentPrimaryNetworkInterface => _primaryInterface;
+  public NetworkStateService(INetworkInterfaceService networkInterfaceService, IControllerNetworkStateAdapter networkStateAdapter,
+    IMessageCenterService messageCenterService)
+  {
+    _networkInterfaceService = networkInterfaceService;
+    _networkStateAdapter = networkStateAdapter;
+    _messageCenterService = messageCenterService;
+    _primaryInterface = _notSelectedNetworkInterface;
+    _secondaryInterface = _notSelectedNetworkInterface;
+    _primaryInterfaceId = _notSelectedNetworkInterface.Id;
+    _secondaryInterfaceId = _notSelectedNetworkInterface.Id;
+    // An interface reported by the controller before it is known is picked up once the list holds it.
+    _networkInterfaceService.InterfaceCollectionChanged += (_, args) => NetworkInterfacesChanged_ReceivedData(args);
+  }
 
-  public INetworkInterface CurrentSecondaryNetworkInterface => _secondaryInterface;
+  public INetworkInterface PrimaryInterface => _primaryInterface;
+
+  public INetworkInterface SecondaryInterface => _secondaryInterface;
 
   public bool IsPrimaryInterfaceOnline => _isPrimaryInterfaceOnline;
 
@@ -67,7 +81,7 @@ public class NetworkStateService : INetworkStateService, IStartableService
     }
 
     // A single event can carry only one type, so at most one of the two branches does work.
-    if (args.Type != ControllerEventType.InterfaceOnlineStatusChanged)
+    if (args.Type != ControllerEventType.OnlineStatusChanged)
       return;
     OnlineStatusChangedEventDto statusChangedEvent = args.StatusChangedEvent;
 
@@ -119,14 +133,14 @@ public class NetworkStateService : INetworkStateService, IStartableService
     });
   }
 
-  public void StartService()
+  public void Start()
   {
     // Subscribing before listening starts keeps any event raised on start from being missed.
     _networkStateAdapter.EventReceived += ControllerEventReceived;
     SafeAdapterStarter.StartListeningAndReportException(_networkStateAdapter);
   }
 
-  private void ServiceDispose()
+  public void Stop()
   {
     // Listening stops before unsubscribing so no event arrives mid-teardown.
     _networkStateAdapter.StopListening();
@@ -134,5 +148,5 @@ public class NetworkStateService : INetworkStateService, IStartableService
   }
 
   private void NetworkInterfacesChanged_ReceivedData(NetworkInterfaceCollectionChangedEventArgs args) =>
-      IndoorCollectionChanged(args.UpdatedCollection);
+      IndoorCollectionChanged(args.NewList);
 }

@@ -1,6 +1,4 @@
 using Communication.Interfaces;
-using Model.Config.Interfaces;
-using Model.State.Interfaces;
 using Model.Utils;
 using NLog;
 using System;
@@ -14,6 +12,12 @@ namespace Model.OnlineMode
         private readonly IAdaptersManager _adaptersManager;
 
         private OperationMode _state;
+
+        public OnlineModeStateService(IServicesManager servicesManager, IAdaptersManager adaptersManager)
+        {
+            _servicesManager = servicesManager;
+            _adaptersManager = adaptersManager;
+        }
 
         public event EventHandler<OperationModeChangedEventArgs> OperationModeChanged;
 
@@ -63,7 +67,7 @@ namespace Model.OnlineMode
                 // Offline mode keeps the host part of the online address and swaps in only the
                 // port of the local offline endpoint.
                 var offlineEndpointInfo = await _adaptersManager.NetworkStateAdapter.CreateOfflineEndpoint(loadCurrentDevices);
-                _adaptersManager.SetNewAddressForAdapters(StringUtils.AddressWithReplacedPort(_adaptersManager.OnlineAddress, offlineEndpointInfo.Port));
+                _adaptersManager.SetNewAddressForAdapters(StringUtils.ReplacePort(_adaptersManager.OnlineAddress, offlineEndpointInfo.Port));
             }
         }
 
@@ -83,7 +87,7 @@ namespace Model.OnlineMode
             OperationModeChanged?.Invoke(this, new OperationModeChangedEventArgs(oldState, newState));
         }
 
-        private OperationMode State
+        public OperationMode State
         {
             get { return _state; }
         }

@@ -11,14 +11,13 @@ namespace Model.SamplingRate
     {
         private readonly uint _value;
         /// <summary>
-        /// The private constructor means the only values are these rates, Empty and default, which
-        /// equals Empty because both hold 0.
+        /// The rates the application supports; Empty and default both hold 0.
         /// </summary>
         private static readonly ImmutableDictionary<uint, Freq> _supportedFrequencies =
             new uint[] { 8000u, 16000u, 32000u, 44100u, 48000u, 88200u, 96000u, 176400u, 192000u }
                 .ToImmutableDictionary(frequency => frequency, frequency => new Freq(frequency));
 
-        private Freq(uint frequency)
+        public Freq(uint frequency)
         {
             _value = frequency;
         }

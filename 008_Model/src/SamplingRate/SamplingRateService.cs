@@ -1,5 +1,4 @@
 using Model.Controller;
-using Model.Extensions;
 using Model.StreamConnections;
 using Model.StreamInfo;
 using System;
@@ -19,23 +18,28 @@ namespace Model.SamplingRate
 
         private Freq _generalSamplingRate;
 
-        public event EventHandler<GeneralSamplingRateChangedEventArgs> GeneralSamplingRateChanged
+        public SamplingRateService(ISamplingRateStorageService samplingRateStorageService, IControllerService controllerService,
+            IStreamInfoService streamInfoService, IStreamConnectionsService streamConnectionsService)
+        {
+            _samplingRateStorageService = samplingRateStorageService;
+            _controllerService = controllerService;
+            _streamInfoService = streamInfoService;
+            _streamConnectionsService = streamConnectionsService;
+            _weakGeneralSamplingRateChangedEventSource = new WeakEventSource<GeneralSamplingRateChangedEventArgs>();
+            // The last rate chosen is read back from the settings.
+            _generalSamplingRate = _samplingRateStorageService.SamplingRateCachedValue;
+        }
+
+        public event EventHandler<GeneralSamplingRateChangedEventArgs> WeakGeneralSamplingRateChanged
         {
             add { _weakGeneralSamplingRateChangedEventSource.Subscribe(value); }
             remove { _weakGeneralSamplingRateChangedEventSource.Unsubscribe(value); }
         }
 
-        private event EventHandler<GeneralSamplingRateChangedEventArgs> _generalSamplingRateChanged;
+        public event EventHandler<GeneralSamplingRateChangedEventArgs> GeneralSamplingRateChanged;
         private readonly WeakEventSource<GeneralSamplingRateChangedEventArgs> _weakGeneralSamplingRateChangedEventSource;
 
-        public Task SetGeneralSamplingRate(Freq rate)
-        {
-            // The device list is filtered now, against the rates devices report before the change.
-            var devicesToChange = listOfDevicesNotUsingRequestedRate(_controllerService.Devices, rate);
-            return SetGeneralSamplingRate(rate, devicesToChange);
-        }
-
-        private async Task SetGeneralSamplingRate(Freq rate, IEnumerable<IDevice> devicesToChange)
+        public async Task SetGeneralSamplingRate(Freq rate, IEnumerable<IDevice> devicesToChange)
         {
             // The rate is stored and cached before any device is switched, so a failing
             // SetSamplingRate call leaves the new value saved and listeners unnotified.
@@ -47,7 +51,7 @@ namespace Model.SamplingRate
             var eventArgs = new GeneralSamplingRateChangedEventArgs(rate);
             // Listeners run only after the device call completes; both the strong and the weak
             // handler lists are raised.
-            _generalSamplingRateChanged?.Invoke(this, eventArgs);
+            GeneralSamplingRateChanged?.Invoke(this, eventArgs);
             _weakGeneralSamplingRateChangedEventSource.Raise(this, eventArgs);
         }
 
@@ -61,10 +65,7 @@ namespace Model.SamplingRate
             }
         }
 
-        public Freq GetGeneralSamplingRate()
-        {
-            return _generalSamplingRate;
-        }
+        public Freq GeneralSamplingRate => _generalSamplingRate;
 
         private void SaveGeneralSamplingRate()
         {
@@ -76,7 +77,7 @@ namespace Model.SamplingRate
             return _controllerService.SetSamplingRate(rate, devices);
         }
 
-        private List<IDevice> listOfDevicesNotUsingRequestedRate(IEnumerable<IDevice> devices, Freq requestedRate)
+        public List<IDevice> ResolveInterruptedDevices(IEnumerable<IDevice> devices, Freq requestedRate)
         {
             // Devices with no available audio talker or listener connection are left alone, even
             // if their rate differs.

@@ -9,6 +9,29 @@ public partial class OnlineStreamConnection {
     private readonly IDevice listener;
     private readonly IDevice talker;
     private readonly uint index;
+
+    public OnlineStreamConnection(StreamConnection coreConnection, IDevice listenerDevice, IDevice talkerDevice) {
+        core = coreConnection;
+        listener = listenerDevice;
+        talker = talkerDevice;
+        index = coreConnection.ListenerStreamIndex;
+    }
+
+    public StreamConnection Core => core;
+    public IDevice Listener => listener;
+    public IDevice Talker => talker;
+    public uint Index => index;
+    public StreamConnectionId Id => Core.Id;
+    public StreamConnectionErrorType? Error => Core.Error;
+    public StreamConnectionType StreamType => Core.StreamType;
+    public bool IsStreaming => Core.IsConnected;
+    public IAvbInputStream ListenerStream => Listener.GetInputStream(Core.ListenerStreamIndex);
+    public IAvbOutputStream TalkerStream => Talker.GetOutputStream(Core.TalkerStreamIndex);
+
+    /// <summary>
+    /// The AVB interface of the listener stream: 0 is the primary network, 1 the secondary one.
+    /// </summary>
+    public uint AvbInterface => ListenerStream?.AvbInterface ?? 0;
     /// <summary>
     /// Null means the connection currently has no error.
     /// </summary>
@@ -57,7 +80,7 @@ public partial class OnlineStreamConnection {
         return value;
     }
     private static bool GetIsStreaming(ref int nextState, ref int exitState, ref int finallyState, OnlineStreamConnection connection) {
-        bool value = connection.Core.IsStreaming;
+        bool value = connection.Core.IsConnected;
         exitState = 0;
         return value;
     }

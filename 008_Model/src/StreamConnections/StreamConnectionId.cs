@@ -10,6 +10,40 @@ public readonly partial struct StreamConnectionId : IEquatable<StreamConnectionI
     /// </summary>
     private readonly ListenerStreamId listener;
     private readonly TalkerStreamId talker;
+
+    public StreamConnectionId(ListenerStreamId listener, TalkerStreamId talker) {
+        this.listener = listener;
+        this.talker = talker;
+    }
+
+    public ListenerStreamId Listener => listener;
+    public TalkerStreamId Talker => talker;
+
+    public bool Equals(StreamConnectionId other) =>
+        EqualityComparer<ListenerStreamId>.Default.Equals(listener, other.listener)
+        && EqualityComparer<TalkerStreamId>.Default.Equals(talker, other.talker);
+
+    public override bool Equals(object? obj) => obj is StreamConnectionId other && Equals(other);
+
+    public override int GetHashCode() =>
+        EqualityComparer<ListenerStreamId>.Default.GetHashCode(listener) * -1521134295 + EqualityComparer<TalkerStreamId>.Default.GetHashCode(talker);
+
+    public static bool operator ==(StreamConnectionId left, StreamConnectionId right) => left.Equals(right);
+
+    public static bool operator !=(StreamConnectionId left, StreamConnectionId right) => !(left == right);
+
+    /// <summary>
+    /// True when the talker or the listener end is on the given entity.
+    /// </summary>
+    public bool ContainsDevice(EntityId entityId) => talker.EntityId == entityId || listener.EntityId == entityId;
+
+    /// <summary>
+    /// Stream indexes are narrowed to ushort for the transfer object.
+    /// </summary>
+    public StreamConnectionIdDto ToDto() => new StreamConnectionIdDto(listener.EntityId.Value, (ushort)listener.StreamIndex,
+        talker.EntityId.Value, (ushort)talker.StreamIndex);
+
+    public override string ToString() => $"StreamConnectionId {{ Listener = {listener}, Talker = {talker} }}";
     /// <summary>
     /// Reached when obj is not a StreamConnectionId, including null, so Equals(object) returns
     /// false instead of throwing on the cast.

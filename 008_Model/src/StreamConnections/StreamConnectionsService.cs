@@ -35,11 +35,11 @@ namespace Model.StreamConnections
         // This dictionary maintains a count of how many stream connections are present for each secondary network talker entity on this device
         private readonly ConcurrentDictionary<TalkerStreamId, HashSet<ListenerStreamId>> _streamsOnSecondaryNetwork;
         
-        public event EventHandler<StreamConnectionsCollectionChangedEventArgs>? AvailableConnectionsUpdated;
-        public event EventHandler<StreamConnectionUpdatedEventArgs>? AvailableConnectionsItemUpdated;
+        public event EventHandler<StreamConnectionsCollectionChangedEventArgs>? StreamConnectionsChanged;
+        public event EventHandler<StreamConnectionUpdatedEventArgs>? StreamConnectionUpdated;
 
-        public event EventHandler<OnlineStreamConnectionsCollectionChangedEventArgs>? OnlineStreamConnectionsUpdated;
-        public event EventHandler<OnlineStreamConnectionUpdatedEventArgs>? OnlineStreamConnectionsItemUpdated;
+        public event EventHandler<OnlineStreamConnectionsCollectionChangedEventArgs>? OnlineStreamConnectionsChanged;
+        public event EventHandler<OnlineStreamConnectionUpdatedEventArgs>? OnlineStreamConnectionUpdated;
 
 
         public StreamConnectionsService(IStreamConnectionsAdapter streamConnectionsAdapter, IFilteredDevicesService onlineMilanDevicesService, IControllerService controllerService, IAnalyticsService analyticsService)
@@ -55,7 +55,7 @@ namespace Model.StreamConnections
             _streamsOnSecondaryNetwork = new ConcurrentDictionary<TalkerStreamId, HashSet<ListenerStreamId>>();
         }
 
-        public void StartService()
+        public void Start()
         {
             // Process new available connections
             _streamConnectionsAdapter.EventReceived += StreamConnectionEventReceived;
@@ -66,7 +66,7 @@ namespace Model.StreamConnections
             _onlineMilanDevicesService.DeviceCollectionChanged += OnlineMilanDevicesCollectionChanged;
         }
 
-        public void StopService()
+        public void Stop()
         {
             // Process new available connections
             _streamConnectionsAdapter.StopListening();
@@ -91,19 +91,19 @@ namespace Model.StreamConnections
 
             foreach (var connection in currentConnections)
             {
-                AvailableConnectionsItemUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(connection, StreamConnectionUpdatedType.Removed));
+                StreamConnectionUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(connection, StreamConnectionUpdatedType.Removed));
             }
 
-            AvailableConnectionsUpdated?.Invoke(this, new StreamConnectionsCollectionChangedEventArgs(Array.Empty<StreamConnection>()));
+            StreamConnectionsChanged?.Invoke(this, new StreamConnectionsCollectionChangedEventArgs(Array.Empty<StreamConnection>()));
 
             lock (_onlineConnectionsLock)
             {
                 foreach (var connection in onlineConnections)
                 {
-                    OnlineStreamConnectionsItemUpdated?.Invoke(this, new OnlineStreamConnectionUpdatedEventArgs(connection, StreamConnectionUpdatedType.Removed));
+                    OnlineStreamConnectionUpdated?.Invoke(this, new OnlineStreamConnectionUpdatedEventArgs(connection, StreamConnectionUpdatedType.Removed));
                 }
 
-                OnlineStreamConnectionsUpdated?.Invoke(this, new OnlineStreamConnectionsCollectionChangedEventArgs(Array.Empty<OnlineStreamConnection>()));
+                OnlineStreamConnectionsChanged?.Invoke(this, new OnlineStreamConnectionsCollectionChangedEventArgs(Array.Empty<OnlineStreamConnection>()));
             }
         }
 
@@ -117,12 +117,12 @@ namespace Model.StreamConnections
             return new ReadOnlyCollection<OnlineStreamConnection>(_onlineStreamConnections.Values.ToArray());
         }
 
-        public bool HasAudioConnections()
+        public bool HasAnyAudioConnection()
         {
             return _streamConnections.Any(x => x.Value.StreamType == StreamConnectionType.Audio);
         }
         
-        public Task DisconnectAllAudioConnections()
+        public Task UnbindAllAudioConnections()
         {
             // The query is deferred. It runs when UnbindStreams enumerates it, so it reflects the
             // connections present at that time.
@@ -132,7 +132,7 @@ namespace Model.StreamConnections
             return _controllerService.UnbindStreams(listenerStreamIds);
         }
 
-        public bool HasStreamConnection(EntityId talkerEntityId, List<int> talkerStreamIndexes, EntityId listenerEntityId, List<int> listenerStreamIndexes)
+        public bool HasAnyConnection(EntityId talkerEntityId, List<int> talkerStreamIndexes, EntityId listenerEntityId, List<int> listenerStreamIndexes)
         {
             // Returns true if any pair of talker and listener indexes is connected. If either list
             // is empty, the result is false.
@@ -143,14 +143,14 @@ namespace Model.StreamConnections
         /// <summary>
         /// A null type returns connections of every type.
         /// </summary>
-        public IReadOnlyCollection<StreamConnection> FromTalker(EntityId talkerEntityId, StreamConnectionType? type)
+        public IReadOnlyCollection<StreamConnection> GetAvailableConnectionsForTalker(EntityId talkerEntityId, StreamConnectionType? type = null)
         {
             var streamConnections = new List<StreamConnection>();
             streamConnections.AddRange(_streamConnections.Where(pair => pair.Key.Talker.EntityId == talkerEntityId && (!type.HasValue || pair.Value.StreamType == type)).Select(pair => pair.Value));
             return new ReadOnlyCollection<StreamConnection>(streamConnections);
         }
 
-        public IReadOnlyCollection<StreamConnection> ToListener(EntityId listenerEntityId, StreamConnectionType? type)
+        public IReadOnlyCollection<StreamConnection> GetAvailableConnectionsForListener(EntityId listenerEntityId, StreamConnectionType? type = null)
         {
             var streamConnections = new List<StreamConnection>();
             streamConnections.AddRange(_streamConnections.Where(pair => pair.Key.Listener.EntityId == listenerEntityId && (!type.HasValue || pair.Value.StreamType == type)).Select(pair => pair.Value));
@@ -159,16 +159,17 @@ namespace Model.StreamConnections
 
         private void StreamConnectionEventReceived(object? sender, StreamConnectionReceivedEventArgs e)
         {
-            StreamConnectionId streamConnectionId = new StreamConnectionId(e.Connection.ListenerStream, e.Connection.TalkerStream);
+            StreamConnection receivedStreamConnection = StreamConnection.FromDto(e.StreamConnectionDto, e.StreamConnectionEventType);
+            StreamConnectionId streamConnectionId = receivedStreamConnection.Id;
             bool onlineConnectionsChanged = false;
 
-            switch (e.Type)
+            switch (e.StreamConnectionEventType)
             {
-                case StreamConnectionEventType.Unbound:
+                case StreamConnectionEventType.Disconnected:
                     // A repeated or unknown unbind finds nothing and raises no item events.
                     if (_streamConnections.TryRemove(streamConnectionId, out var removedStreamConnection))
                     {
-                        AvailableConnectionsItemUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(removedStreamConnection, StreamConnectionUpdatedType.Removed));
+                        StreamConnectionUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(removedStreamConnection, StreamConnectionUpdatedType.Removed));
 
                         lock (_onlineConnectionsLock)
                         {
@@ -180,13 +181,12 @@ namespace Model.StreamConnections
                         }
                     }
                     break;
-                case StreamConnectionEventType.Updated:
-                    // An update for a connection that is not known is ignored, and no connection
-                    // is created from it.
+                case var _ when _streamConnections.ContainsKey(streamConnectionId):
+                    // A status for a connection that is already known updates its state.
                     if (_streamConnections.TryGetValue(streamConnectionId, out var existingStreamConnection))
                     {
-                        existingStreamConnection.Error = StreamConnection.MapConnectionError(e.Type);
-                        AvailableConnectionsItemUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(existingStreamConnection, StreamConnectionUpdatedType.StateUpdated));
+                        existingStreamConnection.Error = StreamConnection.MapConnectionError(e.StreamConnectionEventType);
+                        StreamConnectionUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(existingStreamConnection, StreamConnectionUpdatedType.StateUpdated));
 
                         lock (_onlineConnectionsLock)
                         {
@@ -199,10 +199,10 @@ namespace Model.StreamConnections
                     }
                     break;
                 default:
-                    StreamConnection streamConnection = StreamConnection.FromDto(e.Connection, e.Type);
+                    StreamConnection streamConnection = receivedStreamConnection;
 
                     _streamConnections[streamConnectionId] = streamConnection;
-                    AvailableConnectionsItemUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(streamConnection, StreamConnectionUpdatedType.Added));
+                    StreamConnectionUpdated?.Invoke(this, new StreamConnectionUpdatedEventArgs(streamConnection, StreamConnectionUpdatedType.Added));
 
                     lock (_onlineConnectionsLock)
                     {
@@ -222,29 +222,29 @@ namespace Model.StreamConnections
 
             // The full collection event is raised after every adapter event, even when nothing
             // changed.
-            AvailableConnectionsUpdated?.Invoke(this, new StreamConnectionsCollectionChangedEventArgs(GetAvailableConnections()));
+            StreamConnectionsChanged?.Invoke(this, new StreamConnectionsCollectionChangedEventArgs(GetAvailableConnections()));
 
             // The online collection event is raised only when the online subset actually changed.
             if (onlineConnectionsChanged)
             {
                 lock (_onlineConnectionsLock)
                 {
-                    OnlineStreamConnectionsUpdated?.Invoke(this, new OnlineStreamConnectionsCollectionChangedEventArgs(GetOnlineStreamConnections()));
+                    OnlineStreamConnectionsChanged?.Invoke(this, new OnlineStreamConnectionsCollectionChangedEventArgs(GetOnlineStreamConnections()));
                 }
             }
         }
 
         private void OnOnlineStreamConnectionUpdated(OnlineStreamConnection connection, StreamConnectionUpdatedType type)
         {
-            OnlineStreamConnectionsItemUpdated?.Invoke(this, new OnlineStreamConnectionUpdatedEventArgs(connection, type));
-            // An interface of 0 is not counted on either network. 1 selects the primary network,
-            // and any other non-zero value selects the secondary one.
-            if (connection.AvbInterface == 0)
+            OnlineStreamConnectionUpdated?.Invoke(this, new OnlineStreamConnectionUpdatedEventArgs(connection, type));
+            // Interface 0 is the primary network and 1 the secondary one; other interfaces are not
+            // counted.
+            if (connection.AvbInterface > 1)
             {
                 return;
             }
 
-            var streamsOnNetwork = connection.AvbInterface == 1 ? _streamsOnPrimaryNetwork : _streamsOnSecondaryNetwork;
+            var streamsOnNetwork = connection.AvbInterface == 0 ? _streamsOnPrimaryNetwork : _streamsOnSecondaryNetwork;
 
             bool updated;
             // A Removed update, or any update for a connection that is not streaming, takes the
@@ -266,7 +266,7 @@ namespace Model.StreamConnections
                 return;
             }
 
-            if (connection.AvbInterface == 1)
+            if (connection.AvbInterface == 0)
             {
                 _analyticsService.CollectPrimaryNetworkTalkerStreamCount(_streamsOnPrimaryNetwork.Count);
             }
@@ -309,7 +309,7 @@ namespace Model.StreamConnections
                         OnOnlineStreamConnectionUpdated(connection, StreamConnectionUpdatedType.Removed);
                     }
 
-                    OnlineStreamConnectionsUpdated?.Invoke(this, new OnlineStreamConnectionsCollectionChangedEventArgs(GetOnlineStreamConnections()));
+                    OnlineStreamConnectionsChanged?.Invoke(this, new OnlineStreamConnectionsCollectionChangedEventArgs(GetOnlineStreamConnections()));
                 }
             }
         }

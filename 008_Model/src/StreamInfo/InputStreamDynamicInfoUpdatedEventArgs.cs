@@ -8,16 +8,16 @@ using Controller;
 /// </summary>
 public class InputStreamDynamicInfoUpdatedEventArgs: EventArgs
 {
-    public InputStreamDynamicInfoUpdatedEventArgs(EntityId entityId, InputStreamDynamicInfo inputStreamDynamicInfo)
+    public InputStreamDynamicInfoUpdatedEventArgs(EntityId entityId, ushort streamIndex, InputStreamDynamicInfo inputStreamDynamicInfo)
     {
-        SelectorCorrelationId = entityId;
-        ChannelId = entityId.ChannelId;
-        InputStreamDynamicInfo = inputStreamDynamicInfo;
+        EntityId = entityId;
+        StreamIndex = streamIndex;
+        DynamicInfo = inputStreamDynamicInfo;
     }
 
-    public EntityId SelectorCorrelationId { get; }
+    public EntityId EntityId { get; }
 
-    public ushort ChannelId { get; }
+    public ushort StreamIndex { get; }
 
-    public InputStreamDynamicInfo InputStreamDynamicInfo { get; }
+    public InputStreamDynamicInfo DynamicInfo { get; }
 }

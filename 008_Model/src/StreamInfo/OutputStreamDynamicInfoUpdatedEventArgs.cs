@@ -8,16 +8,16 @@ using Controller;
 /// </summary>
 public class OutputStreamDynamicInfoUpdatedEventArgs: EventArgs
 {
-    public OutputStreamDynamicInfoUpdatedEventArgs(EntityId entityId, OutputStreamDynamicInfo outputStreamDynamicInfo)
+    public OutputStreamDynamicInfoUpdatedEventArgs(EntityId entityId, ushort streamIndex, OutputStreamDynamicInfo outputStreamDynamicInfo)
     {
-        SelectorCorrelationId = entityId;
-        ChannelId = entityId.ChannelId;
-        OutputStreamDynamicInfo = outputStreamDynamicInfo;
+        EntityId = entityId;
+        StreamIndex = streamIndex;
+        DynamicInfo = outputStreamDynamicInfo;
     }
 
-    public EntityId SelectorCorrelationId { get; }
+    public EntityId EntityId { get; }
 
-    public ushort ChannelId { get; }
+    public ushort StreamIndex { get; }
 
-    public OutputStreamDynamicInfo OutputStreamDynamicInfo { get; }
+    public OutputStreamDynamicInfo DynamicInfo { get; }
 }

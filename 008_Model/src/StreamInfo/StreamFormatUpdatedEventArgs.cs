@@ -8,9 +8,15 @@ namespace Model.StreamInfo {
     /// serve both directions.
     /// </summary>
     public class StreamFormatUpdatedEventArgs : EventArgs {
-        public EntityId StreamId => streamId;
+        public StreamFormatUpdatedEventArgs(EntityId entityId, ushort streamIndex, StreamingFormat format) {
+            streamId = entityId;
+            this.streamIndex = streamIndex;
+            streamFormat = format;
+        }
+
+        public EntityId EntityId => streamId;
         public ushort StreamIndex => streamIndex;
-        public StreamingFormat StreamFormat => streamFormat;
+        public StreamingFormat Format => streamFormat;
         #region Private members
         private readonly EntityId streamId;
         private readonly ushort streamIndex;
@@ -22,9 +28,11 @@ namespace Model.StreamInfo {
     /// The sealed subtype alone marks the stream as an input, since the base carries no direction
     /// field.
     /// </summary>
-    public sealed class InputStreamFormatUpdatedEventArgs : StreamFormatUpdatedEventArgs {
+    public sealed class InputStreamFormatUpdatedEventArgs(EntityId entityId, ushort streamIndex, StreamingFormat format)
+        : StreamFormatUpdatedEventArgs(entityId, streamIndex, format) {
     }
 
-    public sealed class OutputStreamFormatUpdatedEventArgs : StreamFormatUpdatedEventArgs {
+    public sealed class OutputStreamFormatUpdatedEventArgs(EntityId entityId, ushort streamIndex, StreamingFormat format)
+        : StreamFormatUpdatedEventArgs(entityId, streamIndex, format) {
     }
 }

@@ -4,14 +4,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using Communication.HeartbeatPackage;
 using Communication.Interfaces;
 using Communication.Interfaces.StreamDynamicInfo;
 using Communication.Interfaces.StreamFormat;
 using Communication.Interfaces.StreamName;
 using Communication.Interfaces.StreamSignaling;
-using Communication.NetworkFormat;
-using Communication.StreamInfoPackage;
 using Model.Analytics;
 using Model.Controller;
 using Model.Utils;
@@ -49,13 +46,28 @@ namespace Model.StreamInfo
         private readonly IOutputStreamSignalingAdapter _streamOutputSignalingsAdapter;
         private readonly IAnalyticsService _analyticsService;
 
+        public StreamInfoService(IStreamInputNameAdapter streamInputNamesAdapter, IStreamOutputNameAdapter streamOutputNamesAdapter,
+            IStreamInputFormatAdapter streamInputFormatAdapter, IStreamOutputFormatAdapter streamOutputFormatAdapter,
+            IStreamInputDynamicInfoAdapter streamInputDynamicInfoAdapter, IStreamOutputDynamicInfoAdapter streamOutputDynamicInfoAdapter,
+            IOutputStreamSignalingAdapter streamOutputSignalingsAdapter, IAnalyticsService analyticsService)
+        {
+            _streamInputNamesAdapter = streamInputNamesAdapter;
+            _streamOutputNamesAdapter = streamOutputNamesAdapter;
+            _streamInputFormatAdapter = streamInputFormatAdapter;
+            _streamOutputFormatAdapter = streamOutputFormatAdapter;
+            _streamInputDynamicInfoAdapter = streamInputDynamicInfoAdapter;
+            _streamOutputDynamicInfoAdapter = streamOutputDynamicInfoAdapter;
+            _streamOutputSignalingsAdapter = streamOutputSignalingsAdapter;
+            _analyticsService = analyticsService;
+        }
+
         public event EventHandler<InputStreamNameUpdatedEventArgs>? InputStreamNameUpdated;
         public event EventHandler<OutputStreamNameUpdatedEventArgs>? OutputStreamNameUpdated;
         public event EventHandler<InputStreamFormatUpdatedEventArgs>? InputStreamFormatUpdated;
         public event EventHandler<OutputStreamFormatUpdatedEventArgs>? OutputStreamFormatUpdated;
         public event EventHandler<InputStreamDynamicInfoUpdatedEventArgs>? InputStreamDynamicInfoUpdated;
         public event EventHandler<OutputStreamDynamicInfoUpdatedEventArgs>? OutputStreamDynamicInfoUpdated;
-        public event EventHandler<OutputStreamSignalingInfoUpdatedEventArgs>? OutputStreamSignalingUpdated;
+        public event EventHandler<OutputStreamSignalingInfoUpdatedEventArgs>? OutputStreamSignalingInfoUpdated;
 
         /// <summary>
         /// Name updates are passed on straight from the received values and are not stored in
@@ -65,6 +77,9 @@ namespace Model.StreamInfo
         {
             var mainChassisId = new EntityId(streamInputNameReceivedEventArgs.MainChassisId);
             var streamName = streamInputNameReceivedEventArgs.Name;
+            // The cache is written before the event is raised, so handlers reading
+            // GetInputStreamName see the new name.
+            _streamInputNames.GetOrCreate(mainChassisId)[streamInputNameReceivedEventArgs.StreamIndex] = streamName;
             InputStreamNameUpdated?.Invoke(this, new InputStreamNameUpdatedEventArgs(mainChassisId, streamInputNameReceivedEventArgs.StreamIndex, streamInputNameReceivedEventArgs.Name));
             _analyticsService.ReportStreamNameCharactersDetails(streamName);
         }
@@ -76,6 +91,7 @@ namespace Model.StreamInfo
         {
             var mainChassisId = new EntityId(streamOutputNameReceived.MainChassisId);
             var streamName = streamOutputNameReceived.Name;
+            _streamOutputNames.GetOrCreate(mainChassisId)[streamOutputNameReceived.StreamIndex] = streamName;
             OutputStreamNameUpdated?.Invoke(this, new OutputStreamNameUpdatedEventArgs(mainChassisId, streamOutputNameReceived.StreamIndex, streamOutputNameReceived.Name));
             _analyticsService.ReportStreamNameCharactersDetails(streamName);
         }
@@ -88,6 +104,7 @@ namespace Model.StreamInfo
         {
             var mainChassisId = new EntityId(inputStreamFormatReceivedEventArgs.MainChassisId);
             var streamingFormat = new StreamingFormat(inputStreamFormatReceivedEventArgs.Format);
+            _streamInputFormats.GetOrCreate(mainChassisId)[inputStreamFormatReceivedEventArgs.StreamIndex] = inputStreamFormatReceivedEventArgs.Format;
             InputStreamFormatUpdated?.Invoke(this, new InputStreamFormatUpdatedEventArgs(mainChassisId, inputStreamFormatReceivedEventArgs.StreamIndex, streamingFormat));
         }
 
@@ -95,6 +112,7 @@ namespace Model.StreamInfo
         {
             var mainChassisId = new EntityId(outputStreamFormatReceivedEventArgs.MainChassisId);
             var streamingFormat = new StreamingFormat(outputStreamFormatReceivedEventArgs.Format);
+            _streamOutputFormats.GetOrCreate(mainChassisId)[outputStreamFormatReceivedEventArgs.StreamIndex] = outputStreamFormatReceivedEventArgs.Format;
             OutputStreamFormatUpdated?.Invoke(this, new OutputStreamFormatUpdatedEventArgs(mainChassisId, outputStreamFormatReceivedEventArgs.StreamIndex, streamingFormat));
         }
 
@@ -159,8 +177,9 @@ namespace Model.StreamInfo
         private void OutputStreamSignalingInfoEventReceived(object? sender, StreamSignalingUpdateReceivedEventArgs streamSignalingUpdateReceivedEventArgs)
         {
             var mainChassisId = new EntityId(streamSignalingUpdateReceivedEventArgs.MainChassisId);
+            _streamOutputSignalings.GetOrCreate(mainChassisId)[streamSignalingUpdateReceivedEventArgs.OutputStreamId] = streamSignalingUpdateReceivedEventArgs.InputStreamSignaling;
 
-            OutputStreamSignalingUpdated?.Invoke(this, new OutputStreamSignalingInfoUpdatedEventArgs(mainChassisId, streamSignalingUpdateReceivedEventArgs.OutputStreamId, streamSignalingUpdateReceivedEventArgs.InputStreamSignaling));
+            OutputStreamSignalingInfoUpdated?.Invoke(this, new OutputStreamSignalingInfoUpdatedEventArgs(mainChassisId, streamSignalingUpdateReceivedEventArgs.OutputStreamId, streamSignalingUpdateReceivedEventArgs.InputStreamSignaling));
         }
 
         /// <summary>
@@ -311,21 +330,10 @@ namespace Model.StreamInfo
         /// Returns the signaling keys whose flag is true. For example, a map {1:true, 2:false,
         /// 5:true} gives [1, 5].
         /// </summary>
-        ICollection<ushort> IStreamInfoService.GetSupportedSignaling(EntityId entityId, ushort streamId)
+        public IReadOnlyDictionary<ushort, bool> GetOutputStreamSignalingInfo(EntityId entityId, ushort streamId)
         {
-            var retVal = _streamOutputSignalings.GetNestedValue(entityId, streamId);
-            // A device or stream with no cached signaling gives an empty array, not null.
-            if (retVal == null)
-                return Array.Empty<ushort>();
-            var list = new List<ushort>();
-            foreach (var pair in retVal)
-            {
-                if (pair.Value)
-                {
-                    list.Add(pair.Key);
-                }
-            }
-            return list;
+            // A device or stream with no cached signaling gives an empty dictionary, not null.
+            return _streamOutputSignalings.GetNestedValue(entityId, streamId) ?? new Dictionary<ushort, bool>();
         }
         #endregion
 

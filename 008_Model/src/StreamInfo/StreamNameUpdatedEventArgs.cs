@@ -12,6 +12,14 @@ public class StreamNameUpdatedEventArgs : EventArgs {
     /// </summary>
     private readonly ushort streamIndex;
     private readonly string name;
+    public StreamNameUpdatedEventArgs(EntityId entityId, ushort streamIndex, string name) {
+        this.entityId = entityId;
+        this.streamIndex = streamIndex;
+        this.name = name;
+    }
+    public EntityId EntityId => entityId;
+    public ushort StreamIndex => streamIndex;
+    public string Name => name;
     private static ushort GetStreamIndex(ref int nextState, ref int exitState, ref int finallyState, StreamNameUpdatedEventArgs args) {
         ushort value = args.streamIndex;
         exitState = 0;
@@ -32,7 +40,9 @@ public class StreamNameUpdatedEventArgs : EventArgs {
 /// The Input and Output subclasses add no members. They let handlers tell the stream direction
 /// apart by type alone.
 /// </summary>
-public sealed class InputStreamNameUpdatedEventArgs : StreamNameUpdatedEventArgs {
+public sealed class InputStreamNameUpdatedEventArgs(EntityId entityId, ushort streamIndex, string name)
+    : StreamNameUpdatedEventArgs(entityId, streamIndex, name) {
 }
-public sealed class OutputStreamNameUpdatedEventArgs : StreamNameUpdatedEventArgs {
+public sealed class OutputStreamNameUpdatedEventArgs(EntityId entityId, ushort streamIndex, string name)
+    : StreamNameUpdatedEventArgs(entityId, streamIndex, name) {
 }

@@ -39,6 +39,139 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
 
     private static nint[] _handlerTable;
 
+    static StreamingFormat() {
+        int next = 0, exit = 0, spare = 0;
+        InitializeStatics(ref next, ref exit, ref spare);
+    }
+
+    /// <summary>
+    /// Decodes an IEEE 1722.1 stream format value: AAF carries the rate id (bits 48-55), the
+    /// sample format (bits 40-47) and the channel count (bits 22-31); CRF carries its rate whole.
+    /// </summary>
+    public StreamingFormat(ulong encoding) {
+        _encoding = encoding;
+        _channels = ResolveChannels(encoding);
+        _encodingFormat = ResolveEncodingFormat(encoding);
+        _rate = ResolveRate(encoding);
+    }
+
+    public ulong Format => _encoding;
+
+    public int ChannelsCount => _channels;
+
+    public int EncodingFormat => _encodingFormat;
+
+    public Freq? Rate => _rate;
+
+    public bool IsAAF => CheckIsAAF(_encoding);
+
+    public bool IsCRF => CheckIsCRF(_encoding);
+
+    /// <summary>
+    /// Bandwidth of the stream in bits per second.
+    /// </summary>
+    public ulong Bandwidth => ResolveBandwidth();
+
+    /// <summary>
+    /// The subtype is the top byte: 2 is AAF, 4 is CRF.
+    /// </summary>
+    public static bool CheckIsAAF(ulong encoding) => encoding >> 56 == 2ul;
+
+    public static bool CheckIsCRF(ulong encoding) => encoding >> 56 == 4ul;
+
+    public bool Equals(StreamingFormat other) =>
+        _encoding == other._encoding && _channels == other._channels && _encodingFormat == other._encodingFormat
+        && EqualityComparer<Freq?>.Default.Equals(_rate, other._rate);
+
+    public override bool Equals(object? obj) => obj is StreamingFormat other && Equals(other);
+
+    public override int GetHashCode() =>
+        ((EqualityComparer<ulong>.Default.GetHashCode(_encoding) * -1521134295 + EqualityComparer<int>.Default.GetHashCode(_channels)) * -1521134295
+         + EqualityComparer<int>.Default.GetHashCode(_encodingFormat)) * -1521134295 + EqualityComparer<Freq?>.Default.GetHashCode(_rate);
+
+    public static bool operator ==(StreamingFormat left, StreamingFormat right) => left.Equals(right);
+
+    public static bool operator !=(StreamingFormat left, StreamingFormat right) => !(left == right);
+
+    /// <summary>
+    /// How far other is from this format: equal, or which of channels and sampling rate differ;
+    /// anything but two AAF formats of one sample format is a format mismatch.
+    /// </summary>
+    public FormatComparisonResult CompareTo(StreamingFormat other) {
+        if (this == other)
+            return FormatComparisonResult.Equal;
+        if (!IsAAF || !other.IsAAF || EncodingFormat != other.EncodingFormat)
+            return FormatComparisonResult.FormatMismatch;
+
+        var sameRate = Rate.HasValue == other.Rate.HasValue && Rate.GetValueOrDefault() == other.Rate.GetValueOrDefault();
+        var sameChannels = ChannelsCount == other.ChannelsCount;
+        if (sameRate)
+            return sameChannels ? FormatComparisonResult.Equal : FormatComparisonResult.ChannelsMismatch;
+        return sameChannels ? FormatComparisonResult.SamplingRateMismatch : FormatComparisonResult.SamplingAndChannelsMismatch;
+    }
+
+    /// <summary>
+    /// The smallest difference between this format and any of the given formats.
+    /// </summary>
+    public FormatComparisonResult CompareTo(IEnumerable<StreamingFormat> formats) {
+        if (formats == null)
+            return FormatComparisonResult.FormatMismatch;
+        var self = this;
+        return formats.Select(format => self.CompareTo(format)).MinDiff();
+    }
+
+    private static int ResolveChannels(ulong encoding) => CheckIsAAF(encoding) ? (int)(encoding >> 22 & 1023UL) : 0;
+
+    private static int ResolveEncodingFormat(ulong encoding) => CheckIsAAF(encoding) ? (int)(encoding >> 40 & 255UL) : 0;
+
+    private static Freq? ResolveRate(ulong encoding) {
+        if (CheckIsAAF(encoding))
+            return _freqMap.TryGetValue((int)(encoding >> 48 & 255UL), out var mapped) ? mapped : null;
+        if (CheckIsCRF(encoding)) {
+            if (encoding == 292839533190364032ul)
+                return Freq.Freq48K;
+            if (encoding == 292839533190360132ul)
+                return Freq.Freq44K1;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Bytes per sample of an AAF sample format: 32-bit float, 32-bit, 24-bit, 16-bit, AES3 32-bit.
+    /// </summary>
+    private int FormatBytesCount(int format) => format switch {
+        1 => 4,
+        2 => 4,
+        3 => 3,
+        4 => 2,
+        5 => 4,
+        _ => 0,
+    };
+
+    /// <summary>
+    /// Samples per 125 us frame at the given rate.
+    /// </summary>
+    private int SamplesPerFrame(Freq? rate) => rate?.Frequency switch {
+        8000u => 1,
+        16000u => 2,
+        32000u => 4,
+        44100u => 6,
+        48000u => 6,
+        88200u => 12,
+        96000u => 12,
+        176400u => 24,
+        192000u => 24,
+        _ => 0,
+    };
+
+    private ulong ResolveBandwidth() {
+        if (IsCRF)
+            return CRF_BANDWIDTH_IN_MBPS;
+        if (!IsAAF || FormatBytesCount(EncodingFormat) == 0 || SamplesPerFrame(Rate) == 0)
+            return 0;
+        return (ulong)((66 + ChannelsCount * FormatBytesCount(EncodingFormat) * SamplesPerFrame(Rate) + 1) * 8000 * 8L);
+    }
+
     private static ulong BandwidthCheckSamples(ref int next, ref int exit, ref int spare, ref int samplesPerFrame, ref StreamingFormat self) {
         int branch;
         // A zero samples count goes to 20, and a nonzero count goes to 21.
@@ -163,12 +296,6 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
         next = target;
         ulong result = default;
         return result;
-    }
-
-    private static FormatComparisonResult MinDiffReturnDefault(ref int next, ref int exit, ref int spare, ref CompareClosure closure, IEnumerable<StreamingFormat> formats, ref StreamingFormat self) {
-        int value = 4;
-        exit = 0;
-        return (FormatComparisonResult)value;
     }
 
     private static bool IsEncodingType4(ref int next, ref int exit, ref int spare, ulong encoding) {
@@ -457,7 +584,7 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
 
     private static Freq? RateReturn48kHz(ref int next, ref int exit, ref int spare, ref int rateId, ref Freq mapped,
         ref Freq? result, ulong encoding) {
-            Freq? value = new Freq?(Freq.From48kHz);
+            Freq? value = new Freq?(Freq.Freq48K);
             exit = 0;
             return value;
         }
@@ -629,16 +756,6 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
         exit = 0;
         return value;
     }
-
-    private static FormatComparisonResult MinDiffCompute(ref int next, ref int exit, ref int spare, ref CompareClosure closure, IEnumerable<StreamingFormat> formats,
-        ref StreamingFormat self) {
-            // Select evaluates lazily, and the projection reads closure.self when it runs. That is
-            // why self must be copied into the closure before MinDiff enumerates the sequence.
-            closure.self = self;
-            FormatComparisonResult result = StreamingFormatExtensions.MinDiff(formats.Select(closure.kg));
-            exit = 0;
-            return result;
-        }
 
     private static int SamplesIs176kHz(ref int next, ref int exit, ref int spare, ref Freq rate, ref uint hertz,
                                    ref int samples, ref Freq? requested) {
@@ -1037,24 +1154,6 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
         return result;
     }
 
-    private static FormatComparisonResult MinDiffStart(ref int next, ref int exit, ref int spare, ref CompareClosure closure, IEnumerable<StreamingFormat> formats, ref StreamingFormat self) {
-        // A fresh closure is created on every call, so concurrent comparisons never share the
-        // captured self.
-        CompareClosure created = new CompareClosure();
-        closure = created;
-        int branch;
-        // A null list of formats takes the first branch and never reaches Select.
-        if (formats == null)
-            branch = 0;
-        else {
-            branch = 1;
-        }
-        int target = branch * 1 + 85;
-        next = target;
-        FormatComparisonResult result = default;
-        return result;
-    }
-
     private static int EncodingReturnZeroAlt(ref int next, ref int exit, ref int spare, ulong encoding) {
         int value = 0;
         exit = 0;
@@ -1072,27 +1171,9 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
 
     private static Freq? RateReturn44kHz(ref int next, ref int exit, ref int spare, ref int rateId, ref Freq mapped,
                                          ref Freq? result, ulong encoding) {
-        Freq? value = new Freq?(Freq.From44_1kHz);
+        Freq? value = new Freq?(Freq.Freq44K1);
         exit = 0;
         return value;
     }
 
-    private sealed partial class CompareClosure {
-        /// <summary>
-        /// The static constructor runs once, before the first CompareClosure is used.
-        /// </summary>
-        static CompareClosure() => HostDllgetSchedulerPair();
-
-        public StreamingFormat self;
-
-        private static nint[] _handlerTable;
-
-        private static FormatComparisonResult CompareStep(ref int next, ref int exit, ref int spare, CompareClosure closure, StreamingFormat other) {
-            // The comparison is made from the captured self's side, so the result is rated
-            // relative to self and not to the item in the list.
-            FormatComparisonResult result = closure.self.CompareTo(other);
-            exit = 0;
-            return result;
-        }
-    }
 }

@@ -1,6 +1,19 @@
 namespace Model.StreamInfo;
 public static class StreamingFormatExtensions {
     /// <summary>
+    /// The smallest difference among the results (Equal is the smallest, FormatMismatch the
+    /// largest); no result at all is a format mismatch.
+    /// </summary>
+    public static FormatComparisonResult MinDiff(this IEnumerable<FormatComparisonResult> results) {
+        var best = FormatComparisonResult.FormatMismatch;
+        foreach (var result in results) {
+            if (result < best)
+                best = result;
+        }
+        return best;
+    }
+
+    /// <summary>
     /// Step that runs before disposal: the next step is 9 when an enumerator exists and 10 when it
     /// is null, so disposal is skipped if enumeration never started.
     /// </summary>

@@ -7,9 +7,9 @@ namespace Model.SystemId;
 /// </summary>
 public record DeviceSystem(DeviceSystemId Id, string Name)
 {
-    public static readonly string DefaultSystemName;
+    public static readonly string DefaultSystemName = "Default system";
 
-    public static DeviceSystem Default => new DeviceSystem(DeviceSystemId.DefaultId, DefaultSystemName);
+    public static DeviceSystem DefaultSystem => new DeviceSystem(DeviceSystemId.DefaultId, DefaultSystemName);
 
     public static DeviceSystem FromDto(AvailableSystemIdDto dto) => new DeviceSystem(new DeviceSystemId(dto.Id), dto.Name);
 }

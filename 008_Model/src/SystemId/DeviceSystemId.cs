@@ -2,7 +2,7 @@ namespace Model.SystemId;
 
 public readonly record struct DeviceSystemId(ulong Value) : IEquatable<DeviceSystemId>
 {
-	public static DeviceSystemId Empty => new(0ul);
+	public static DeviceSystemId DefaultId => new(0ul);
 
 	/// <summary>
 	/// Math.Abs keeps the value non-negative; NextInt64 never returns long.MinValue, so Abs cannot

@@ -1,7 +1,7 @@
+using Communication.Interfaces;
 using Communication.Interfaces.SystemId;
 using Model.Controller;
-using Model.Device;
-using Model.ProductArea;
+using Model.Utils;
 using WeakEvent;
 
 namespace Model.SystemId;
@@ -16,17 +16,24 @@ public class DeviceSystemService : IDeviceSystemService, IStartableService
     private List<DeviceSystem> _availableSystems;
     private DeviceSystem _selectedSystem;
 
+    public DeviceSystemService(ISystemsIdAdapter systemsIdAdapter)
+    {
+        _systemsIdAdapter = systemsIdAdapter;
+        _availableSystems = new List<DeviceSystem>();
+        _selectedSystem = DeviceSystem.DefaultSystem;
+    }
+
     /// <summary>
-    /// Subscribers here are held weakly, so they need not unsubscribe; SelectedSystemChangedStrong
+    /// Subscribers here are held weakly, so they need not unsubscribe; SelectedSystemChanged
     /// holds them strongly.
     /// </summary>
-    public event EventHandler<SelectedDeviceSystemChangedEventArgs>? SelectedSystemChanged
+    public event EventHandler<SelectedDeviceSystemChangedEventArgs>? WeakSelectedSystemChanged
     {
         add => _weakSelectedSystemChangedEventSource.Subscribe(value);
         remove => _weakSelectedSystemChangedEventSource.Unsubscribe(value);
     }
 
-    public event EventHandler<SelectedDeviceSystemChangedEventArgs>? SelectedSystemChangedStrong;
+    public event EventHandler<SelectedDeviceSystemChangedEventArgs>? SelectedSystemChanged;
 
     public DeviceSystem SelectedSystem => _selectedSystem;
 
@@ -41,53 +48,50 @@ public class DeviceSystemService : IDeviceSystemService, IStartableService
     private readonly WeakEventSource<SelectedDeviceSystemChangedEventArgs> _weakSelectedSystemChangedEventSource =
         new();
 
-    /// <summary>
-    /// Sends the request only; the selection changes once OnSelectedSystemChanged is called.
-    /// </summary>
-    public Task SetSelectedSystem(DeviceSystem system) => _systemsIdAdapter.SetCurrentSystem(system.Id.Value);
+    public Task DeleteSystem(DeviceSystem system) => _systemsIdAdapter.RemoveSystemId(system.Id.Value);
 
-    public Task RemoveSystem(DeviceSystem system) => _systemsIdAdapter.RemoveSystem(system.Id.Value);
+    public Task AddSystem(string name) => _systemsIdAdapter.AddNewSystemId(name);
 
-    public Task CreateSystem(string name) => _systemsIdAdapter.AddSystem(name);
-
-    public Task RenameSystem(DeviceSystem system, string name) => _systemsIdAdapter.ReplaceSystem(system.Id.Value, name);
+    public Task ReplaceSystem(DeviceSystem system, string name) => _systemsIdAdapter.RenameSystemId(system.Id.Value, name);
 
     /// <summary>
     /// Every device gets the same grouping; a duplicate EntityId makes ToDictionary throw before
     /// anything is sent.
     /// </summary>
-    public Task SetSystemState(ICollection<IDevice> devices, DeviceSystem system) =>
-        _systemsIdAdapter.SetSystemIdForEntities(devices.ToDictionary(d => d.EntityId.Value,
+    public Task AssignToSystem(DeviceSystem system, ICollection<IDevice> devices) =>
+        _systemsIdAdapter.UpdateEntityMapping(devices.ToDictionary(d => d.EntityId.Value,
                                                                       _ => new AvailableSystemIdDto(system.Id.Value, system.Name)));
 
-    public bool IsSystemSelected(DeviceSystem system) => DeviceSystemsUtil.SystemContainsSystem(SelectedSystem, system);
+    public bool IsSelectedSystemContainsSystem(DeviceSystem system) => DeviceSystemsUtil.SystemContainsSystem(SelectedSystem, system);
 
-    public bool IsSystemSelected(DeviceSystemInfo system) => DeviceSystemsUtil.SystemContainsSystem(SelectedSystem, system);
+    public bool IsSelectedSystemContainsSystem(DeviceSystemInfo system) => DeviceSystemsUtil.SystemContainsSystem(SelectedSystem, system);
 
-    public Task Start()
+    public void Start()
     {
         // Subscribe before listening starts so no early notice is lost.
         _systemsIdAdapter.EventReceived += SystemIdAdapterEventReceived;
-        _systemsIdAdapter.StartListening();
-        return Task.CompletedTask;
+        SafeAdapterStarter.StartListeningAndReportException(_systemsIdAdapter);
     }
 
-    public Task Stop()
+    public void Stop()
     {
         _systemsIdAdapter.EventReceived -= SystemIdAdapterEventReceived;
         _systemsIdAdapter.StopListening();
         // The list is emptied on stop and rebuilt only from later added deltas.
         _availableSystems.Clear();
-        return Task.CompletedTask;
     }
 
-    public void OnSelectedSystemChanged(DeviceSystem newSystem)
+    /// <summary>
+    /// The selection is this window's own filter; it is not sent to the controller.
+    /// </summary>
+    public void SelectSystem(DeviceSystem newSystem)
     {
         // The event args capture the old selection before the field is overwritten.
         SelectedDeviceSystemChangedEventArgs e = new SelectedDeviceSystemChangedEventArgs(SelectedSystem, newSystem);
         _selectedSystem = newSystem;
-        // Only strong subscribers are raised here; weak subscribers are not notified.
-        SelectedSystemChangedStrong?.Invoke(this, e);
+        // Strong subscribers are raised first, then weak ones.
+        SelectedSystemChanged?.Invoke(this, e);
+        _weakSelectedSystemChangedEventSource.Raise(this, e);
     }
 
     private void SystemIdAdapterEventReceived(object? sender, AvailableSystemsIdChangedEventArgs e)

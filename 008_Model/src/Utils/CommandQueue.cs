@@ -37,12 +37,12 @@ public sealed class CommandQueue : ICommandQueue, ICommandQueueTestHelper
         ClearPendingActions();
     }
 
-    private void ClearPendingActions()
+    public void ClearPendingActions()
     {
         _actions.Clear();
     }
 
-    public void Enqueue(Action action)
+    public void Run(Action action)
     {
         ObjectDisposedException.ThrowIf(_disposed, this);
         _actions.Enqueue(action);
@@ -89,6 +89,5 @@ public sealed class CommandQueue : ICommandQueue, ICommandQueueTestHelper
         }
     }
 
-    bool ICommandQueueTestHelper.IsEmpty => _actions.IsEmpty;
-    Task? ICommandQueueTestHelper.Task => Task;
+    Task ICommandQueueTestHelper.GetWorkerTask() => Task ?? System.Threading.Tasks.Task.CompletedTask;
 }

@@ -60,6 +60,38 @@ public partial class NativeMacSystemFunctionsService : INativeSystemFunctionsSer
 
     public bool WantsToListenToLifeCycleEvents => true;
 
+    public void PreventOsSleep() => PreventOsSleepCore(false);
+
+    public void RevokeOsSleepPrevention() => AllowOsSleepCore();
+
+    /// <summary>
+    /// The hardware UUID of this Mac (sysctl kern.uuid).
+    /// </summary>
+    public unsafe string GetDeviceId()
+    {
+        byte[] name = System.Text.Encoding.ASCII.GetBytes("kern.uuid\0");
+        fixed (byte* namePointer = name)
+        {
+            nuint length = 0;
+            // The first call asks for the length, the second reads the value.
+            if (sysctlbyname(namePointer, IntPtr.Zero, &length, IntPtr.Zero, 0) != 0)
+            {
+                throw new NativeException($"Cannot read the device id. Error: {Marshal.GetLastPInvokeError()}");
+            }
+
+            byte[] value = new byte[(int)length];
+            fixed (byte* valuePointer = value)
+            {
+                if (sysctlbyname(namePointer, valuePointer, &length, IntPtr.Zero, 0) != 0)
+                {
+                    throw new NativeException($"Cannot read the device id. Error: {Marshal.GetLastPInvokeError()}");
+                }
+            }
+
+            return System.Text.Encoding.ASCII.GetString(value, 0, (int)length).TrimEnd('\0');
+        }
+    }
+
     // Prevent Mac from going to sleep
     public void PreventOsSleepCore(bool disableScreenSave)
     {

@@ -32,4 +32,29 @@ public class NativeWindowsSystemFunctionsService : INativeSystemFunctionsService
     /// </summary>
     [DllImport("kernel32.dll", SetLastError = true)]
     private static extern ExecutionState SetThreadExecutionState(ExecutionState esFlags);
+
+    public void PreventOsSleep()
+    {
+        // A zero result means the call failed.
+        if (SetThreadExecutionState(ExecutionState.EsContinuous | ExecutionState.EsSystemRequired) == ExecutionState.NULL)
+        {
+            throw new NativeException($"Cannot prevent sleep mode. Error: {Marshal.GetLastWin32Error()}");
+        }
+    }
+
+    public void RevokeOsSleepPrevention()
+    {
+        // EsContinuous alone clears the flags set by PreventOsSleep.
+        if (SetThreadExecutionState(ExecutionState.EsContinuous) == ExecutionState.NULL)
+        {
+            throw new NativeException($"Cannot allow sleep mode. Error: {Marshal.GetLastWin32Error()}");
+        }
+    }
+
+    public string GetDeviceId()
+    {
+        // The machine GUID that Windows writes at installation identifies this machine.
+        return Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Cryptography", "MachineGuid", null) as string
+               ?? Environment.MachineName;
+    }
 }

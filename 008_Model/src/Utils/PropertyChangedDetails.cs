@@ -8,6 +8,13 @@ namespace Model.Utils
         private readonly string _propertyName;
         private readonly T _oldValue;
         private readonly T _newValue;
+
+        public PropertyChangedDetails(string propertyName, T newValue, T oldValue = default!)
+        {
+            _propertyName = propertyName;
+            _newValue = newValue;
+            _oldValue = oldValue;
+        }
         /// <summary>
         /// The non-generic interface sees values boxed as object, so value types are boxed here.
         /// </summary>
