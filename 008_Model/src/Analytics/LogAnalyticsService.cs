@@ -85,7 +85,7 @@ public class LogAnalyticsService : IAnalyticsService
     public void ReportCurrentSamplingRate(ICollection<IDevice> devices) => Report(nameof(ReportCurrentSamplingRate), devices);
     public void NotifyOperationModeChanged(OperationMode mode) => Report(nameof(NotifyOperationModeChanged), mode);
     public void CollectRemoteControllers(ICollection<RemoteController> remoteControllersOnline) => Report(nameof(CollectRemoteControllers), remoteControllersOnline);
-    public void CollectPropagationDelays(IDictionary<EntityId, PropagationDelay> deviceDelayPairs) => Report(nameof(CollectPropagationDelays), IDictionary<EntityId, deviceDelayPairs);
+    public void CollectPropagationDelays(IDictionary<EntityId, PropagationDelay> deviceDelayPairs) => Report(nameof(CollectPropagationDelays), deviceDelayPairs);
     public void ReportNetworkAreInterconnected() => Report(nameof(ReportNetworkAreInterconnected));
     public void ReportFormatWithUnknownBandwidth(StreamingFormat currentFormat) => Report(nameof(ReportFormatWithUnknownBandwidth), currentFormat);
     public void CollectSystemIds(int numberOfSystemIds) => Report(nameof(CollectSystemIds), numberOfSystemIds);

@@ -101,11 +101,11 @@ public class AudioClustersService : IAudioClustersService, IStartableService
     {
         // Only sends the name to the devices; the stored name changes when the device reports it
         // back through the input handler.
-        return _inputAudioClusterAdapter.SetAudioClusterName(entityIds.AsUlongs(), inputIndex, name);
+        return _inputAudioClusterAdapter.SetAudioClusterName(inputIndex, name, entityIds.AsUlongs());
     }
 
     public Task SetOutputAudioClusterName(IEnumerable<EntityId> entityIds, ushort outputIndex, string name)
     {
-        return _outputAudioClusterAdapter.SetAudioClusterName(entityIds.AsUlongs(), outputIndex, name);
+        return _outputAudioClusterAdapter.SetAudioClusterName(outputIndex, name, entityIds.AsUlongs());
     }
 }

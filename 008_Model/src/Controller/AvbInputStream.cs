@@ -17,7 +17,7 @@ namespace Model.Controller {
     /// from the stream info and dynamic mappings services. Mapping stays null until the first
     /// mappings update for this device arrives.
     /// </summary>
-    public class AvbInputStream : AvbStream, IAvbInputStream {
+    public class AvbInputStream : AvbStream, IAvbInputStream, IDisposable {
 
         private static readonly IEqualityComparer<KeyValuePair<uint, IReadOnlySet<IAudioInputCluster>>> _mappingsEqualityComparer = EqualityComparers.DictonaryOfSetsComparer<uint, IAudioInputCluster>();
 
@@ -106,7 +106,7 @@ namespace Model.Controller {
             // ignored before any work is done.
             if (e.EntityId != ParentDevice.EntityId) return;
 
-            IReadOnlyDictionary<uint, IReadOnlySet<IAudioInputCluster>>? mappings = BuildMappings(e.CurrentMappings);
+            IReadOnlyDictionary<uint, IReadOnlySet<IAudioInputCluster>>? mappings = BuildMappings(e.ChangedMappings);
             // SequenceEqual compares dictionary enumeration order, so equal contents listed in
             // another order still count as a change and raise a notification. The first update
             // always applies.

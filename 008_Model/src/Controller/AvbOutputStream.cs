@@ -116,7 +116,7 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
     {
         if (e.EntityId == ParentDevice.EntityId)
         {
-            var mappings = BuildMappings(e.CurrentMappings);
+            var mappings = BuildMappings(e.ChangedMappings);
             // Raises a change only when the rebuilt mappings differ in content and order; the
             // first notification always applies.
             if (_mappings == null || !_mappings.SequenceEqual(mappings))

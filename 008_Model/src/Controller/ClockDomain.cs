@@ -25,9 +25,9 @@ namespace Model.Controller
             // A reference entity id of zero means no master domain, so it maps to null rather than
             // an EntityId of zero.
             EntityId? masterClockDomain = dto.ReferenceEntityId == 0 ? null : new EntityId(dto.ReferenceEntityId);
-            // The domain can act as a clock source only if at least one of its sources is a clock
-            // port.
-            var canBeAClockSource = dto.ClockSources.Exists(clockSourceDto => clockSourceDto.Type == ClockSourceTypeDto.ClockPort);
+            // The domain can act as a clock source only if at least one of its sources is its own
+            // internal clock.
+            var canBeAClockSource = dto.ClockSources.Exists(clockSourceDto => clockSourceDto.Type == ClockSourceTypeDto.Internal);
             // Each source is flagged as selected when its index matches the DTO's selected index;
             // if none matches, no source is selected.
             var clockSources = dto.ClockSources.Select(clockSourceDto => ClockSource.BuildFromDto(clockSourceDto,

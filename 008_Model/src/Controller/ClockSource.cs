@@ -33,12 +33,12 @@ public record ClockSource(ushort Index, string Name, ClockSourceType Type, uint 
     /// <returns>
     ///   The mapped instance.
     /// </returns>
-    private static ClockSource CreateClockSource(Communication.Dto.Controller.ClockSourceDto dto, bool isSelected)
+    public static ClockSource BuildFromDto(Communication.Dto.Controller.ClockSourceDto dto, bool isSelected)
     {
         // Every field comes from the DTO except selection, which the caller supplies, so the same
-        // DTO can yield a selected or unselected record. The DTO member is spelled SteamIndex and
-        // feeds StreamIndex.
-        return new ClockSource(dto.Index, dto.Name, MapClockSourceType(dto.Type), dto.SteamIndex, isSelected);
+        // DTO can yield a selected or unselected record. The DTO's origin signal index feeds
+        // StreamIndex.
+        return new ClockSource(dto.Index, dto.Name, MapClockSourceType(dto.Type), dto.OriginSignalIndex, isSelected);
     }
 
     /// <summary>

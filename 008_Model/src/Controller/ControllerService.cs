@@ -38,7 +38,7 @@ namespace Model.Controller
             // Reads the whole file into memory; file I/O exceptions propagate to the caller.
             byte[] bytes = await File.ReadAllBytesAsync(path);
 
-            return await _controllerAdapter.PreloadNetworkState(bytes);
+            return await _controllerAdapter.LoadNetworkEntities(bytes);
         }
 
         public Task SubmitLoadNetworkState(
@@ -54,7 +54,7 @@ namespace Model.Controller
                     kvp => kvp.Value.Value
                 );
 
-            return _controllerAdapter.SubmitLoadNetworkState(
+            return _controllerAdapter.ApplyNetworkConfigurations(
                 networkState,
                 remapped
             );
@@ -62,7 +62,7 @@ namespace Model.Controller
 
         public async Task ExportNetworkState(string filename, bool binary, CancellationToken cancellationToken = default)
         {
-            byte[] state = await _controllerAdapter.ExportNetworkState(binary, cancellationToken);
+            byte[] state = await _controllerAdapter.DumpNetworkEntitiesAsync(binary, cancellationToken);
 
             // Overwrites an existing file; the export completes before the file is opened, so a
             // failed export leaves the file untouched.
@@ -71,12 +71,12 @@ namespace Model.Controller
 
         public Task FirmwareUpgrade(EntityId entityId, byte[] firmwareImage, IProgress<FirmwareUpdateProgressData> progressData, CancellationToken cancellationToken = default)
         {
-            return _controllerAdapter.FirmwareUpgrade(entityId.Value, firmwareImage, progressData, cancellationToken);
+            return _controllerAdapter.UpgradeFirmware(entityId.Value, firmwareImage, cancellationToken, progressData);
         }
 
         public Task Identify(EntityId entityId, uint durationMs)
         {
-            return _controllerAdapter.Identify(entityId.Value, durationMs);
+            return _controllerAdapter.Identify(durationMs, entityId.Value);
         }
 
         public Task ResetEntityState(IEnumerable<EntityId> entityIds, bool isFullReset)
@@ -92,7 +92,7 @@ namespace Model.Controller
             IReadOnlyDictionary<int, StreamingFormat> streamingFormats
         )
         {
-            return _controllerAdapter.SetListenersSnapshot(listeners.Select(x => x.Value),
+            return _controllerAdapter.SetListenersState(listeners.Select(x => x.Value),
                                                            listenerStreamIds.Select(x => x.ToDto()),
                                                            channelMappings.Select(x => x.ToDto()),
                                                            streamingFormats.ToDictionary(x => (uint)x.Key, x => (ulong)x.Value.Format));
@@ -182,10 +182,10 @@ namespace Model.Controller
             // The reference family follows divisibility by 44100: 88200 gives the 44 kHz family,
             // while 48000 or 96000 give the 48 kHz family.
             return _controllerAdapter.SelectClockDomainReference(clockMasterId.Value,
-                                                                 devices.Select(x => x.EntityId.Value),
                                                                  frequency.Frequency % 44100u == 0
                                                                      ? ClockDomainReferenceFrequency.Frequency44Khz
-                                                                     : ClockDomainReferenceFrequency.Frequency48Khz);
+                                                                     : ClockDomainReferenceFrequency.Frequency48Khz,
+                                                                 devices.Select(x => x.EntityId.Value));
         }
 
         public Task SelectClockSource(EntityId entityId, PflUInt16 clockSourceIndex)

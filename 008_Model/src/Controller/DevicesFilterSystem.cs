@@ -17,13 +17,13 @@ namespace Model.Controller
         public IImmutableSet<DeviceSystem> Include
         {
             get => _include;
-            private init => _include = value;
+            init => _include = value;
         }
 
         public IImmutableSet<DeviceSystem> Exclude
         {
             get => _exclude;
-            private init => _exclude = value;
+            init => _exclude = value;
         }
 
         /// <summary>
@@ -62,6 +62,11 @@ namespace Model.Controller
                    Include.SetEquals(other.Include) &&
                    Exclude.SetEquals(other.Exclude);
         }
+
+        /// <summary>
+        /// A device that does not support system ids belongs to the default system.
+        /// </summary>
+        private bool MatchUnsupportedDevice(IDevice device) => MatchesDefaultSystem;
 
         public bool MatchDevice(IDevice device)
         {

@@ -40,30 +40,30 @@ namespace Model.Controller
             /// </summary>
             public void Push(EntityDiscoveryEventReceivedEventArgs eventData)
             {
-                switch (eventData.Type)
+                switch (eventData.ProvidedEntityDiscoveryEventType)
                 {
-                    case EntityDiscoveryEventType.Online:
-                        _lastOnlineStateEventType = EntityDiscoveryEventType.Online;
-                        _onlineEvent = eventData.EntityOnlineEvent;
+                    case EntityDiscoveryEventType.EntityOnline:
+                        _lastOnlineStateEventType = EntityDiscoveryEventType.EntityOnline;
+                        _onlineEvent = eventData.ProvidedEntityOnlineUpdate;
                         _offlineEvent = null;
                         _updatedEvent = null;
                         break;
-                    case EntityDiscoveryEventType.Updated:
-                        _updatedEvent = eventData.EntityUpdatedEvent;
+                    case EntityDiscoveryEventType.EntityUpdated:
+                        _updatedEvent = eventData.ProvidedEntityUpdated;
                         break;
                     // The online event is kept on purpose, so the caller can tell a device that
                     // came online and went offline within one batch from one that only went
                     // offline.
-                    case EntityDiscoveryEventType.Offline:
-                        _lastOnlineStateEventType = EntityDiscoveryEventType.Offline;
-                        _offlineEvent = eventData.EntityOfflineEvent;
+                    case EntityDiscoveryEventType.EntityOffline:
+                        _lastOnlineStateEventType = EntityDiscoveryEventType.EntityOffline;
+                        _offlineEvent = eventData.ProvidedEntityOfflineUpdate;
                         break;
                 }
             }
 
             public bool IsComingOnline()
             {
-                return _lastOnlineStateEventType == EntityDiscoveryEventType.Online;
+                return _lastOnlineStateEventType == EntityDiscoveryEventType.EntityOnline;
             }
 
             /// <summary>
@@ -77,7 +77,7 @@ namespace Model.Controller
 
             public bool IsGoingOffline()
             {
-                return _lastOnlineStateEventType == EntityDiscoveryEventType.Offline;
+                return _lastOnlineStateEventType == EntityDiscoveryEventType.EntityOffline;
             }
 
             public EntityOnlineEventDto? OnlineEvent => _onlineEvent;
@@ -216,9 +216,9 @@ namespace Model.Controller
             var deviceDiscoveryEvents = new Dictionary<EntityId, AggregatedEntityDiscoveryEvents>();
             foreach (var @event in eventBatch)
             {
-                var id = @event.EntityUpdatedEvent?.Id
-                         ?? @event.EntityOnlineEvent?.Id
-                         ?? @event.EntityOfflineEvent?.Id
+                var id = @event.ProvidedEntityUpdated?.Id
+                         ?? @event.ProvidedEntityOnlineUpdate?.Id
+                         ?? @event.ProvidedEntityOfflineUpdate?.Id
                          ?? 0;
                 // Events that carry no id in any payload cannot be matched to a device and are
                 // dropped.
@@ -519,7 +519,7 @@ namespace Model.Controller
 
         public Task UnloadVirtualEntities(IEnumerable<EntityId> virtualEntityIds, bool unloadRegisteredDevices)
         {
-            return _controllerAdapter.UnloadVirtualEntities(virtualEntityIds.AsUlongs(), unloadRegisteredDevices);
+            return _controllerAdapter.UnloadVirtualEntities(unloadRegisteredDevices, virtualEntityIds.AsUlongs());
         }
 
         public async Task UnloadAllVirtualEntities()
@@ -530,7 +530,7 @@ namespace Model.Controller
             var virtualEntityIds = _devices
                 .Where(x => x.Value.IsVirtual).Select(x => x.Key);
 
-            await _controllerAdapter.UnloadVirtualEntities(virtualEntityIds.AsUlongs(), false);
+            await _controllerAdapter.UnloadVirtualEntities(false, virtualEntityIds.AsUlongs());
 
             // Waits until the discovery events for the unloaded entities have removed the virtual
             // devices from the collection, polling every 100 ms; this never ends if a virtual

@@ -19,6 +19,11 @@ namespace Model.Controller
         public string ShortString => ToString().Substring(0, 8);
 
         /// <summary>
+        ///     Возвращает значение, показывающее, является ли идентификатор действительным (не 0 и не все единицы)
+        /// </summary>
+        public bool IsValid() => Value != 0ul && Value != ulong.MaxValue;
+
+        /// <summary>
         ///     Возвращает MAC-адрес, соответствующий идентификатору сущности
         /// </summary>
         public MacAddress ToMacAddress()

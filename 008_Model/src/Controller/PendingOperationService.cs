@@ -26,7 +26,7 @@ public class PendingOperationService(IPendingOperationsAdapter adapter) : IPendi
     public void Stop()
     {
         _adapter.EventReceived -= PendingOperationChanged;
-        _ = _adapter.StopListening();
+        _adapter.StopListening();
     }
 
     Task IPendingOperationService.SimulatePendingOperation(bool active) =>
@@ -36,22 +36,22 @@ public class PendingOperationService(IPendingOperationsAdapter adapter) : IPendi
     {
         bool wasProcessing = _isProcessing;
 
-        _isProcessing = e.IsOperationsPending;
+        _isProcessing = e.Awaited;
         // The timer starts with the first pending report, so InProgressSpan measures from the
         // first in-progress operation.
-        if (!e.IsOperationsPending)
+        if (!e.Awaited)
             _lastPendingStarted = null;
         else if (!wasProcessing)
             _lastPendingStarted = DateTimeOffset.UtcNow;
 
         // Counts every pending report, even repeats while already processing; the count is reset
         // once nothing is pending.
-        _totalOperationCount = e.IsOperationsPending ? _totalOperationCount + 1 : 0;
+        _totalOperationCount = e.Awaited ? _totalOperationCount + 1 : 0;
 
         // Repeated reports with the same state raise no event.
         if (_isProcessing != wasProcessing)
         {
-            IsProcessingChanged?.Invoke(this, new(e.IsOperationsPending));
+            IsProcessingChanged?.Invoke(this, new(e.Awaited));
         }
     }
 

@@ -119,7 +119,7 @@ public class EntityCountersState
         return result;
     }
 
-    public void UpdateInputStreamCounters(ushort inputId, Dictionary<InputStreamCountersType, uint> counters,
+    public void UpdateInputStreamCounters(ushort inputId, IReadOnlyDictionary<InputStreamCountersType, uint> counters,
         ErrorContext errorContext)
     {
         // Streams are created on first report and never removed, so an unknown inputId is never an

@@ -171,11 +171,11 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
             // unreplayed, so only counters that arrive after the device is known are applied from
             // then on.
             _unidentifiedEvents.TryRemove(entityId, out _);
-            GetCounterState(entityId).UpdateInputStreamCounters(e.StreamIndex, e.Counters, errorContext.Value);
+            GetCounterState(entityId).UpdateInputStreamCounters(e.StreamIndex, e.ProvidedCounters, errorContext.Value);
         }
         else
         {
-            var data = new PendingStreamEventData(e.StreamIndex, e.Counters);
+            var data = new PendingStreamEventData(e.StreamIndex, e.ProvidedCounters);
             // A stream whose interface cannot be resolved yet (device unknown or stream index not
             // present) is queued per device; every event is kept in arrival order so replay can
             // apply them in sequence.
@@ -256,7 +256,7 @@ public class ErrorCountersService : IErrorCountersService, IStartableService, IE
 
     #endregion
 
-    private record PendingStreamEventData(ushort InputStreamIndex, Dictionary<InputStreamCountersType, uint> Counters);
+    private record PendingStreamEventData(ushort InputStreamIndex, IReadOnlyDictionary<InputStreamCountersType, uint> Counters);
 
     private readonly record struct ErrorTypeAndContext(ErrorType Type, ErrorContext Context);
 }

@@ -62,16 +62,16 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
     /// Only sends the request; the local map changes when the adapter later raises its event.
     /// </summary>
     public Task AddDynamicInputMappings(IEnumerable<EntityId> instanceIds, IEnumerable<ChannelMapping> dynamicMappings) {
-        return _dynamicInputMappingsAdapter.AddMappings(
-            instanceIds.AsUlongs(), 
-            dynamicMappings.Select(m => m.ToDto())
+        return _dynamicInputMappingsAdapter.AddInputDynamicMappings(
+            dynamicMappings.Select(m => m.ToDto()),
+            instanceIds.AsUlongs()
         );
     }
 
     public Task RemoveDynamicInputMappings(IEnumerable<EntityId> instanceIds, IEnumerable<ChannelMapping> dynamicMappings) {
-        return _dynamicInputMappingsAdapter.RemoveMappings(
-            instanceIds.AsUlongs(), 
-            dynamicMappings.Select(m => m.ToDto())
+        return _dynamicInputMappingsAdapter.RemoveInputDynamicMappings(
+            dynamicMappings.Select(m => m.ToDto()),
+            instanceIds.AsUlongs()
         );
     }
 
@@ -92,7 +92,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
     /// </summary>
     public Task SetDynamicOutputMappings(EntityId talkerId, IEnumerable<ChannelMapping> outputMappings) {
         _countlyInfoService.ReportEditTalkerMappings();
-        return _dynamicOutputMappingsAdapter.SetMappings(
+        return _dynamicOutputMappingsAdapter.SetDynamicMappings(
             talkerId.Value,
             outputMappings.Select(m => m.ToDto())
         );
@@ -137,7 +137,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
         DynamicOutputMappingsReceivedEventArgs eventArgs) {
         if (eventArgs.TargetId != null) {
             var target = new EntityId((ulong)eventArgs.TargetId);
-            var mappings = eventArgs.Mappings
+            var mappings = eventArgs.ProvidedMappings
                 .Select(DtoToChannelMapping)
                 .ToHashSet();
             _dynamicOutputMappings[target] = mappings;
@@ -145,7 +145,7 @@ public class DynamicMappingsService : IDynamicMappingsService, IStartableService
             OutputMappingsUpdated?.Invoke(this, args);
             return;
         }
-        var allMappings = CreateFloatingDataMappings(eventArgs.Mappings);
+        var allMappings = CreateFloatingDataMappings(eventArgs.ProvidedMappings);
         // Keys are copied first because the loop writes into the same dictionary it walks.
         foreach (var entityId in _dynamicOutputMappings.Keys.ToList()) {
             // Every entity gets the same set instance, so changing one entity's set changes them

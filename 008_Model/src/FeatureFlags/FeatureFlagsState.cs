@@ -17,11 +17,11 @@ namespace Model.FeatureFlags
         {
             return new FeatureFlagsState
             {
-                IsSystemIdeFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.IsSystemIdeFeatureEnabled),
-                IsSignalingFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.IsSignalingFeatureEnabled),
-                IsFastEnumerationFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.IsFastEnumerationFeatureEnabled),
-                IsAemCacheFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.IsAemCacheFeatureEnabled),
-                IsRedundantControllerEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.IsRedundantControllerEnabled)
+                IsSystemIdeFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.SystemIdFeature),
+                IsSignalingFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.SignalingFeature),
+                IsFastEnumerationFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.FastEnumerationFeature),
+                IsAemCacheFeatureEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.AemCacheFeature),
+                IsRedundantControllerEnabled = GetValueOrNull(featureFlagsValues, FeatureFlag.RedundantController)
             };
         }
 
@@ -62,27 +62,27 @@ namespace Model.FeatureFlags
 
             if (IsSystemIdeFeatureEnabled.HasValue)
             {
-                values[FeatureFlag.IsSystemIdeFeatureEnabled] = IsSystemIdeFeatureEnabled.Value;
+                values[FeatureFlag.SystemIdFeature] = IsSystemIdeFeatureEnabled.Value;
             }
 
             if (IsSignalingFeatureEnabled.HasValue)
             {
-                values[FeatureFlag.IsSignalingFeatureEnabled] = IsSignalingFeatureEnabled.Value;
+                values[FeatureFlag.SignalingFeature] = IsSignalingFeatureEnabled.Value;
             }
 
             if (IsFastEnumerationFeatureEnabled.HasValue)
             {
-                values[FeatureFlag.IsFastEnumerationFeatureEnabled] = IsFastEnumerationFeatureEnabled.Value;
+                values[FeatureFlag.FastEnumerationFeature] = IsFastEnumerationFeatureEnabled.Value;
             }
 
             if (IsAemCacheFeatureEnabled.HasValue)
             {
-                values[FeatureFlag.IsAemCacheFeatureEnabled] = IsAemCacheFeatureEnabled.Value;
+                values[FeatureFlag.AemCacheFeature] = IsAemCacheFeatureEnabled.Value;
             }
 
             if (IsRedundantControllerEnabled.HasValue)
             {
-                values[FeatureFlag.IsRedundantControllerEnabled] = IsRedundantControllerEnabled.Value;
+                values[FeatureFlag.RedundantController] = IsRedundantControllerEnabled.Value;
             }
 
             // The returned view wraps the new dictionary, so callers cannot add or change flags

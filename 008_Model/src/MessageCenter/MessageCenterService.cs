@@ -143,21 +143,21 @@ namespace Model.MessageCenter
         private void MessageCenterEventReceived(object? sender, Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args)
         {
             var logMessage = new LogMessage(
-                args.MessageId,
-                args.DateTimeOffset,
+                args.Id,
+                args.Timestamp,
                 args.Type,
-                args.Level,
-                new HashSet<Guid>(args.ClearedMessageIds))
+                args.LogLevel,
+                new HashSet<Guid>(args.ClearedMessageIds ?? new List<Guid>()))
             {
-                EntityId = args.EntityId?.AsEntityId(),
-                StreamIndexes = args.StreamIndexes,
-                Connection = args.Connection is not null ? StreamConnection.FromDto(args.Connection, null) : null,
+                EntityId = args.MasterKey is { } entityId ? new EntityId(entityId) : null,
+                StreamIndexes = args.StreamIds ?? new List<uint>(),
+                Connection = args.StreamConnection is not null ? StreamConnection.FromDto(args.StreamConnection, null) : null,
                 AvbInterfaceIndex = args.AvbInterfaceIndex,
-                Text = args.Text,
+                Text = args.Message ?? string.Empty,
                 SystemId = args.SystemId is null ? null : DeviceSystem.FromDto(args.SystemId),
                 ControllerName = args.ControllerName,
                 ControllerGroup = args.ControllerGroup,
-                ControllersCount = args.ControllerCount,
+                ControllersCount = (int?)args.ControllerCount,
                 Countable = ResolveCountable(args.Type),
             };
 
@@ -221,7 +221,7 @@ namespace Model.MessageCenter
             var talkerEntityIdsKey = GetListenerConnectionsLostTalkerAgregatedKey(args);
             // Only the first lost connection for a key reaches the log. Later losses just record
             // their stream index, so one entry stands for the whole group.
-            if (_listenerConnectionsLostTalkerAgregated.TryAdd(talkerEntityIdsKey, [args.Connection!.listenerStreamIndex]))
+            if (_listenerConnectionsLostTalkerAgregated.TryAdd(talkerEntityIdsKey, [args.StreamConnection!.listenerStreamIndex]))
             {
                 AddMessage(logMessage);
                 return;
@@ -229,7 +229,7 @@ namespace Model.MessageCenter
 
             // The list can hold duplicates: losing index 2 twice stores [2, 2], and two restores
             // of index 2 are then needed to empty it.
-            _listenerConnectionsLostTalkerAgregated[talkerEntityIdsKey].Add(args.Connection!.listenerStreamIndex);
+            _listenerConnectionsLostTalkerAgregated[talkerEntityIdsKey].Add(args.StreamConnection!.listenerStreamIndex);
         }
 
         private void ProcessListenerRedundantConnectionLostTalkerClear(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args, LogMessage logMessage)
@@ -260,7 +260,7 @@ namespace Model.MessageCenter
                 return;
 
             // List.Remove takes out only one occurrence of the index.
-            listenerStreamIndexes.Remove(args.Connection!.listenerStreamIndex);
+            listenerStreamIndexes.Remove(args.StreamConnection!.listenerStreamIndex);
             // The restore message is logged only once every lost index is back. With losses on
             // indexes 0 and 1, restoring 0 logs nothing and restoring 1 logs the message.
             if (listenerStreamIndexes.Count == 0)
@@ -274,7 +274,7 @@ namespace Model.MessageCenter
         /// Losses are grouped per listener and talker pair.
         /// </summary>
         private static string GetListenerConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) =>
-            $"{args.Connection!.listenerEntityId:X16}-{args.Connection.talkerEntityId:X16}";
+            $"{args.StreamConnection!.listenerEntityId:X16}-{args.StreamConnection.talkerEntityId:X16}";
 
         /// <summary>
         /// Sends the messages logged since the given time again to MessageReceived listeners.
@@ -294,7 +294,7 @@ namespace Model.MessageCenter
                 MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
         }
 
-        private static ListenerTalkerEntityIdKey GetListenerRedundantConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) => ListenerTalkerEntityIdKey.FromStreamConnectionDto(args.Connection);
+        private static ListenerTalkerEntityIdKey GetListenerRedundantConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) => ListenerTalkerEntityIdKey.FromStreamConnectionDto(args.StreamConnection);
 
         /// <summary>
         /// This is a read-only view over the live list, not a snapshot.

@@ -11,6 +11,12 @@ namespace Model.NetworkInterfaces
         private readonly uint _interfaceIndex;
         private readonly INetworkInterface _networkInterface;
 
+        public InterfaceChangedEventArgs(INetworkInterface networkInterface, uint interfaceIndex)
+        {
+            _networkInterface = networkInterface;
+            _interfaceIndex = interfaceIndex;
+        }
+
         public uint InterfaceIndex
         {
             get { return _interfaceIndex; }

@@ -12,7 +12,7 @@ namespace Model.NetworkInterfaces
         /// Shared placeholder for no adapter; CompareTo places it before every other adapter.
         /// </summary>
         public static readonly NetworkInterface NotSelected = new NetworkInterface("Not selected", string.Empty,
-            MacAddress.None, string.Empty, false, false, new List<IPAddress>());
+            default, string.Empty, false, false, new List<IPAddress>());
         private readonly string _id;
         private string _description;
         private MacAddress _macAddress;
@@ -38,7 +38,7 @@ namespace Model.NetworkInterfaces
         public static NetworkInterface CreateFrom(InterfaceAddedEventDto eventDto)
         {
             return new NetworkInterface(eventDto.InterfaceId, eventDto.Description,
-                MacAddress.FromString(eventDto.MacAddress), eventDto.Alias, eventDto.IsConnected, eventDto.IsEnabled,
+                MacAddress.Parse(eventDto.MacAddress), eventDto.Alias, eventDto.IsConnected, eventDto.IsEnabled,
                 ParseIPAddresses(eventDto.IpAddresses ?? new List<string>()));
         }
 
@@ -82,12 +82,12 @@ namespace Model.NetworkInterfaces
         /// </summary>
         public void Update(InterfaceUpdatedEventDto eventDto)
         {
-            _description = eventDto.Description;
-            _macAddress = MacAddress.FromString(eventDto.MacAddress);
-            _alias = eventDto.Alias;
-            _isConnected = eventDto.IsConnected;
-            _isEnabled = eventDto.IsEnabled;
-            _ipAddresses = ParseIPAddresses(eventDto.IpAddresses ?? new List<string>());
+            _description = eventDto.description;
+            _macAddress = MacAddress.Parse(eventDto.macAddress);
+            _alias = eventDto.alias;
+            _isConnected = eventDto.isConnected;
+            _isEnabled = eventDto.isEnabled;
+            _ipAddresses = ParseIPAddresses(eventDto.ipAddresses ?? new List<string>());
             PropertyChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -66,7 +66,7 @@ public class NetworkInterfaceService : INetworkInterfaceService, IStartableServi
             case NetworkInterfaceEventType.InterfaceUpdated:
             {
                 // An update for an unknown id is dropped without raising any event.
-                if (_interfaces.TryGetValue(e.InterfaceUpdated!.InterfaceId, out var addedInterface) == false)
+                if (_interfaces.TryGetValue(e.InterfaceUpdated!.interfaceId, out var addedInterface) == false)
                 {
                     return;
                 }

@@ -56,8 +56,8 @@ public class NetworkStateService : INetworkStateService, IStartableService
 
   public void ControllerEventReceived(object sender, ControllerEventReceivedEventArgs args)
   {
-    if (args.Type == ControllerEventType.SelectedInterfaceChanged) {
-      SelectedInterfaceChangedEventDto selectedInterfaceChangedEvent = args.SelectedInterfaceChangedEvent;
+    if (args.ProvidedControllerEventType == ControllerEventType.SelectedInterfaceChanged) {
+      SelectedInterfaceChangedEventDto selectedInterfaceChangedEvent = args.ProvidedSelectedInterfaceChanged!;
 
       if (selectedInterfaceChangedEvent.Index == 0U) {
         _primaryInterfaceId = selectedInterfaceChangedEvent.InterfaceId;
@@ -81,9 +81,9 @@ public class NetworkStateService : INetworkStateService, IStartableService
     }
 
     // A single event can carry only one type, so at most one of the two branches does work.
-    if (args.Type != ControllerEventType.OnlineStatusChanged)
+    if (args.ProvidedControllerEventType != ControllerEventType.OnlineStatusChanged)
       return;
-    OnlineStatusChangedEventDto statusChangedEvent = args.StatusChangedEvent;
+    OnlineStatusChangedEventDto statusChangedEvent = args.ProvidedOnlineStatusChanged!;
 
     // Indexes other than 0 and 1 update no flag, but the status event is still raised with that
     // index.
@@ -121,7 +121,7 @@ public class NetworkStateService : INetworkStateService, IStartableService
   public void SetNetworkInterfaces(INetworkInterface primaryInterface, INetworkInterface secondaryInterface)
   {
     // Index 0 is the main connection and 1 the backup, matching the indexes in controller events.
-    _networkStateAdapter.SetNetworkInterfaces(new Dictionary<uint, string> {
+    _networkStateAdapter.SetInterfaces(new Dictionary<uint, string> {
       {
         0U,
         primaryInterface.Id

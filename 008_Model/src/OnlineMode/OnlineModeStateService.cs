@@ -60,14 +60,14 @@ namespace Model.OnlineMode
 
             if (online)
             {
-                _adaptersManager.SetOnlineAddressForAdapters();
+                _adaptersManager.RefreshGrpcChannel();
             }
             else
             {
                 // Offline mode keeps the host part of the online address and swaps in only the
                 // port of the local offline endpoint.
-                var offlineEndpointInfo = await _adaptersManager.NetworkStateAdapter.CreateOfflineEndpoint(loadCurrentDevices);
-                _adaptersManager.SetNewAddressForAdapters(StringUtils.ReplacePort(_adaptersManager.OnlineAddress, offlineEndpointInfo.Port));
+                var offlineEndpointInfo = await _adaptersManager.ControllerNetworkStateAdapter.CreateOfflineEndpoint(loadCurrentDevices);
+                _adaptersManager.CreateGrpcChannel(StringUtils.ReplacePort(_adaptersManager.OnlineAddress, offlineEndpointInfo.Port));
             }
         }
 

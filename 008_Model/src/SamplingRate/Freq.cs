@@ -41,6 +41,8 @@ namespace Model.SamplingRate
         /// </summary>
         public static IEnumerable<Freq> SupportedFrequencies => _supportedFrequencies.Values;
 
+        public void Deconstruct(out uint frequency) => frequency = Frequency;
+
         public uint Frequency
         {
             get => _value;

@@ -6,6 +6,12 @@ namespace Model.StreamConnections;
 public class OnlineStreamConnectionUpdatedEventArgs : EventArgs {
     private readonly OnlineStreamConnection connection;
     private readonly StreamConnectionUpdatedType updateType;
+    public OnlineStreamConnectionUpdatedEventArgs(OnlineStreamConnection connection, StreamConnectionUpdatedType updateType) {
+        this.connection = connection;
+        this.updateType = updateType;
+    }
+    public OnlineStreamConnection Connection => connection;
+    public StreamConnectionUpdatedType Type => updateType;
     /// <summary>
     /// Tells handlers what changed, so they need not compare the connection against an earlier
     /// copy.

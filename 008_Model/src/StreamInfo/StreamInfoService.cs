@@ -75,12 +75,12 @@ namespace Model.StreamInfo
         /// </summary>
         private void InputStreamNameEventReceived(object? sender, StreamNameReceivedEventArgs streamInputNameReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(streamInputNameReceivedEventArgs.MainChassisId);
-            var streamName = streamInputNameReceivedEventArgs.Name;
+            var mainChassisId = new EntityId(streamInputNameReceivedEventArgs.MasterKey);
+            var streamName = streamInputNameReceivedEventArgs.StreamName;
             // The cache is written before the event is raised, so handlers reading
             // GetInputStreamName see the new name.
-            _streamInputNames.GetOrCreate(mainChassisId)[streamInputNameReceivedEventArgs.StreamIndex] = streamName;
-            InputStreamNameUpdated?.Invoke(this, new InputStreamNameUpdatedEventArgs(mainChassisId, streamInputNameReceivedEventArgs.StreamIndex, streamInputNameReceivedEventArgs.Name));
+            _streamInputNames.GetOrCreate(mainChassisId)[streamInputNameReceivedEventArgs.StreamId] = streamName;
+            InputStreamNameUpdated?.Invoke(this, new InputStreamNameUpdatedEventArgs(mainChassisId, streamInputNameReceivedEventArgs.StreamId, streamInputNameReceivedEventArgs.StreamName));
             _analyticsService.ReportStreamNameCharactersDetails(streamName);
         }
         /// <summary>
@@ -89,10 +89,10 @@ namespace Model.StreamInfo
         /// </summary>
         private void OutputStreamNameEventReceived(object? sender, StreamNameReceivedEventArgs streamOutputNameReceived)
         {
-            var mainChassisId = new EntityId(streamOutputNameReceived.MainChassisId);
-            var streamName = streamOutputNameReceived.Name;
-            _streamOutputNames.GetOrCreate(mainChassisId)[streamOutputNameReceived.StreamIndex] = streamName;
-            OutputStreamNameUpdated?.Invoke(this, new OutputStreamNameUpdatedEventArgs(mainChassisId, streamOutputNameReceived.StreamIndex, streamOutputNameReceived.Name));
+            var mainChassisId = new EntityId(streamOutputNameReceived.MasterKey);
+            var streamName = streamOutputNameReceived.StreamName;
+            _streamOutputNames.GetOrCreate(mainChassisId)[streamOutputNameReceived.StreamId] = streamName;
+            OutputStreamNameUpdated?.Invoke(this, new OutputStreamNameUpdatedEventArgs(mainChassisId, streamOutputNameReceived.StreamId, streamOutputNameReceived.StreamName));
             _analyticsService.ReportStreamNameCharactersDetails(streamName);
         }
 
@@ -102,23 +102,23 @@ namespace Model.StreamInfo
         /// </summary>
         private void InputStreamFormatEventReceived(object? sender, StreamFormatUpdateReceivedEventArgs inputStreamFormatReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(inputStreamFormatReceivedEventArgs.MainChassisId);
-            var streamingFormat = new StreamingFormat(inputStreamFormatReceivedEventArgs.Format);
-            _streamInputFormats.GetOrCreate(mainChassisId)[inputStreamFormatReceivedEventArgs.StreamIndex] = inputStreamFormatReceivedEventArgs.Format;
-            InputStreamFormatUpdated?.Invoke(this, new InputStreamFormatUpdatedEventArgs(mainChassisId, inputStreamFormatReceivedEventArgs.StreamIndex, streamingFormat));
+            var mainChassisId = new EntityId(inputStreamFormatReceivedEventArgs.MasterKey);
+            var streamingFormat = new StreamingFormat(inputStreamFormatReceivedEventArgs.Hash);
+            _streamInputFormats.GetOrCreate(mainChassisId)[inputStreamFormatReceivedEventArgs.StreamId] = inputStreamFormatReceivedEventArgs.Hash;
+            InputStreamFormatUpdated?.Invoke(this, new InputStreamFormatUpdatedEventArgs(mainChassisId, inputStreamFormatReceivedEventArgs.StreamId, streamingFormat));
         }
 
         private void OutputStreamFormatEventReceived(object? sender, StreamFormatUpdateReceivedEventArgs outputStreamFormatReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(outputStreamFormatReceivedEventArgs.MainChassisId);
-            var streamingFormat = new StreamingFormat(outputStreamFormatReceivedEventArgs.Format);
-            _streamOutputFormats.GetOrCreate(mainChassisId)[outputStreamFormatReceivedEventArgs.StreamIndex] = outputStreamFormatReceivedEventArgs.Format;
-            OutputStreamFormatUpdated?.Invoke(this, new OutputStreamFormatUpdatedEventArgs(mainChassisId, outputStreamFormatReceivedEventArgs.StreamIndex, streamingFormat));
+            var mainChassisId = new EntityId(outputStreamFormatReceivedEventArgs.MasterKey);
+            var streamingFormat = new StreamingFormat(outputStreamFormatReceivedEventArgs.Hash);
+            _streamOutputFormats.GetOrCreate(mainChassisId)[outputStreamFormatReceivedEventArgs.StreamId] = outputStreamFormatReceivedEventArgs.Hash;
+            OutputStreamFormatUpdated?.Invoke(this, new OutputStreamFormatUpdatedEventArgs(mainChassisId, outputStreamFormatReceivedEventArgs.StreamId, streamingFormat));
         }
 
         private void InputStreamDynamicInfoEventReceived(object? sender, InputStreamDynamicInfoUpdateReceivedEventArgs inputStreamDynamicInfoUpdateReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(inputStreamDynamicInfoUpdateReceivedEventArgs.MainChassisId);
+            var mainChassisId = new EntityId(inputStreamDynamicInfoUpdateReceivedEventArgs.MasterKey);
             // The per-device map is created the first time a device reports, so the lookups below
             // never meet a missing device key.
             if (!_inputStreamDynamicInfos.TryGetValue(mainChassisId, out var streamDynamicInfos))
@@ -128,26 +128,26 @@ namespace Model.StreamInfo
             }
             // A repeat of the cached latency for this stream ends here with no event. A missing or
             // null entry always counts as a change.
-            if (streamDynamicInfos.TryGetValue(inputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, out var lastInfo) && lastInfo != null)
+            if (streamDynamicInfos.TryGetValue(inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, out var lastInfo) && lastInfo != null)
             {
                 var lastValue = lastInfo.MsrpAccumulatedLatency;
-                if (lastValue.Equals(inputStreamDynamicInfoUpdateReceivedEventArgs.MsrpAccumulatedLatency))
+                if (lastValue.Equals(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate))
                 {
                     return;
                 }
             }
             // The stored value is replaced only when the accumulated latency differs, so an update
             // that changes only HasMsrpOverLatency is dropped and raises no event.
-            var inputStreamDynamicInfo = new InputStreamDynamicInfo(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.MsrpAccumulatedLatency), inputStreamDynamicInfoUpdateReceivedEventArgs.HasMsrpOverLatency);
+            var inputStreamDynamicInfo = new InputStreamDynamicInfo(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate), inputStreamDynamicInfoUpdateReceivedEventArgs.SelfDestructive);
             // The cache is written before the event is raised, so handlers that call
             // GetInputStreamDynamicInfo see the new value.
-            streamDynamicInfos[inputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex] = inputStreamDynamicInfo;
-            InputStreamDynamicInfoUpdated?.Invoke(this, new InputStreamDynamicInfoUpdatedEventArgs(mainChassisId, inputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, inputStreamDynamicInfo));
+            streamDynamicInfos[inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId] = inputStreamDynamicInfo;
+            InputStreamDynamicInfoUpdated?.Invoke(this, new InputStreamDynamicInfoUpdatedEventArgs(mainChassisId, inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, inputStreamDynamicInfo));
         }
 
         private void OutputStreamDynamicInfoEventReceived(object? sender, OutputStreamDynamicInfoUpdateReceivedEventArgs outputStreamDynamicInfoUpdateReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(outputStreamDynamicInfoUpdateReceivedEventArgs.MainChassisId);
+            var mainChassisId = new EntityId(outputStreamDynamicInfoUpdateReceivedEventArgs.MasterKey);
             if (!_outputStreamDynamicInfos.TryGetValue(mainChassisId, out var streamDynamicInfos))
             {
                 streamDynamicInfos = new Dictionary<ushort, OutputStreamDynamicInfo>();
@@ -155,19 +155,19 @@ namespace Model.StreamInfo
             }
             // Only the presentation time is compared. An equal value for the same stream returns
             // without storing or raising anything.
-            if (streamDynamicInfos.TryGetValue(outputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, out var lastInfo) && lastInfo != null)
+            if (streamDynamicInfos.TryGetValue(outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, out var lastInfo) && lastInfo != null)
             {
                 var lastValue = lastInfo.PresentationTime;
-                if (lastValue.Equals(outputStreamDynamicInfoUpdateReceivedEventArgs.PresentationTime))
+                if (lastValue.Equals(outputStreamDynamicInfoUpdateReceivedEventArgs.Clients))
                 {
                     return;
                 }
             }
-            var outputStreamDynamicInfo = new OutputStreamDynamicInfo(new PresentationTime(outputStreamDynamicInfoUpdateReceivedEventArgs.PresentationTime));
+            var outputStreamDynamicInfo = new OutputStreamDynamicInfo(new PresentationTime(outputStreamDynamicInfoUpdateReceivedEventArgs.Clients));
             // The cache is written before the event is raised, so handlers reading
             // GetOutputStreamDynamicInfo get the new presentation time.
-            streamDynamicInfos[outputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex] = outputStreamDynamicInfo;
-            OutputStreamDynamicInfoUpdated?.Invoke(this, new OutputStreamDynamicInfoUpdatedEventArgs(mainChassisId, outputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, outputStreamDynamicInfo));
+            streamDynamicInfos[outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId] = outputStreamDynamicInfo;
+            OutputStreamDynamicInfoUpdated?.Invoke(this, new OutputStreamDynamicInfoUpdatedEventArgs(mainChassisId, outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, outputStreamDynamicInfo));
         }
 
         /// <summary>
@@ -176,10 +176,10 @@ namespace Model.StreamInfo
         /// </summary>
         private void OutputStreamSignalingInfoEventReceived(object? sender, StreamSignalingUpdateReceivedEventArgs streamSignalingUpdateReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(streamSignalingUpdateReceivedEventArgs.MainChassisId);
-            _streamOutputSignalings.GetOrCreate(mainChassisId)[streamSignalingUpdateReceivedEventArgs.OutputStreamId] = streamSignalingUpdateReceivedEventArgs.InputStreamSignaling;
+            var mainChassisId = new EntityId(streamSignalingUpdateReceivedEventArgs.DynamicMappingsHash);
+            _streamOutputSignalings.GetOrCreate(mainChassisId)[streamSignalingUpdateReceivedEventArgs.InputStreamId] = streamSignalingUpdateReceivedEventArgs.InputStates;
 
-            OutputStreamSignalingInfoUpdated?.Invoke(this, new OutputStreamSignalingInfoUpdatedEventArgs(mainChassisId, streamSignalingUpdateReceivedEventArgs.OutputStreamId, streamSignalingUpdateReceivedEventArgs.InputStreamSignaling));
+            OutputStreamSignalingInfoUpdated?.Invoke(this, new OutputStreamSignalingInfoUpdatedEventArgs(mainChassisId, streamSignalingUpdateReceivedEventArgs.InputStreamId, streamSignalingUpdateReceivedEventArgs.InputStates));
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace Model.StreamInfo
         /// </summary>
         public Task SetInputStreamName(EntityId entityId, ushort streamIndex, string name)
         {
-            return _streamInputNamesAdapter.SetStreamName(entityId.Value, streamIndex, name, true);
+            return _streamInputNamesAdapter.SetName(entityId.Value, streamIndex, name, true);
         }
 
         #endregion
@@ -270,7 +270,7 @@ namespace Model.StreamInfo
 
         public Task SetOutputStreamName(EntityId entityId, ushort streamIndex, string name)
         {
-            return _streamOutputNamesAdapter.SetStreamName(entityId.Value, streamIndex, name, true);
+            return _streamOutputNamesAdapter.SetName(entityId.Value, streamIndex, name, true);
         }
 
         #endregion

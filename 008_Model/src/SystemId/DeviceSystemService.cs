@@ -98,9 +98,9 @@ public class DeviceSystemService : IDeviceSystemService, IStartableService
     {
         HandleDeltaChange(e);
 
-        CollectionChanged?.Invoke(this, new DeviceSystemsCollectionChanged(e.AddedSystems.Select(DeviceSystem.FromDto)
+        CollectionChanged?.Invoke(this, new DeviceSystemsCollectionChanged(e.Available.Select(DeviceSystem.FromDto)
                                                                              .ToList(),
-                                                                           e.RemovedSystems.Select(DeviceSystem.FromDto)
+                                                                           e.Removed.Select(DeviceSystem.FromDto)
                                                                             .ToList()));
     }
 
@@ -108,11 +108,11 @@ public class DeviceSystemService : IDeviceSystemService, IStartableService
     {
         // Removals run before additions, so a grouping in both lists stays present; Remove relies
         // on record value equality.
-        foreach (DeviceSystem? system in e.RemovedSystems.Select(DeviceSystem.FromDto))
+        foreach (DeviceSystem? system in e.Removed.Select(DeviceSystem.FromDto))
         {
             _availableSystems.Remove(system);
         }
 
-        _availableSystems.AddRange(e.AddedSystems.Select(DeviceSystem.FromDto));
+        _availableSystems.AddRange(e.Available.Select(DeviceSystem.FromDto));
     }
 }

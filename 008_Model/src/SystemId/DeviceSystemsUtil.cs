@@ -5,7 +5,7 @@ public static class DeviceSystemsUtil
     /// <summary>
     /// A null system acts as "no filter" and matches any other system; otherwise ids must be equal.
     /// </summary>
-    public static bool Matches(this DeviceSystem? system, DeviceSystem other)
+    public static bool SystemContainsSystem(this DeviceSystem? system, DeviceSystem other)
     {
         if (system == null)
         {
@@ -15,7 +15,7 @@ public static class DeviceSystemsUtil
         return system.Id.Equals(other.Id);
     }
 
-    public static bool Matches(this DeviceSystem? system, DeviceSystemInfo other)
+    public static bool SystemContainsSystem(this DeviceSystem? system, DeviceSystemInfo other)
     {
         if (system == null)
         {

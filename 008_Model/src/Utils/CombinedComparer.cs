@@ -4,6 +4,10 @@ namespace Model.Utils {
     internal class CombinedComparer<T> : IComparer<T> {
         private IComparer<T>[] _comparers;
 
+        public CombinedComparer(IComparer<T>[] comparers) {
+            _comparers = comparers;
+        }
+
         public int Compare(T x, T y) {
             int result = 0;
             int index = 0;

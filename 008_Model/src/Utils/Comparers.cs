@@ -17,7 +17,7 @@ public static class Comparers
     public static IComparer<T> Combine<T>(params IComparer<T>[] comparers)
         => new CombinedComparer<T>(comparers);
 
-    static IComparer<string> GetNaturalSortComparer() => NaturalSortStringComparer.InvariantCultureIgnoreCase;
+    static IComparer<string> GetNaturalSortComparer() => NaturalSortStringComparer.InvariantCultureIgnoreCaseComparer;
 
     public static IEqualityComparer<T> CreateEqualityComparerOf<T>(Func<T, object?> getField)
         => EqualityComparer<T>.Create(
