@@ -48,10 +48,9 @@ namespace Model.MessageCenter
             private HashSet<uint> _listenerStreamIndexesWithError;
             public RedundantConnectionsLostAggregatedState(LogMessage baseLogMessage)
             {
-                // The state starts with the base message's own id plus any ids that message
-                // already aggregated.
-                _messageIds = [.. baseLogMessage.AggregatedMessageIds, baseLogMessage.MessageId];
-                _listenerStreamIndexesWithError = [baseLogMessage.Connection.ListenerStreamIndex];
+                // The state starts with the base message's own id.
+                _messageIds = [baseLogMessage.MessageId];
+                _listenerStreamIndexesWithError = [baseLogMessage.Connection!.ListenerStreamIndex];
             }
 
             public void AddLog(LogMessage logMessage)
@@ -85,7 +84,7 @@ namespace Model.MessageCenter
         private readonly Dictionary<string, List<uint>> _listenerConnectionsLostTalkerAgregated = [];
         private readonly Dictionary<ListenerTalkerEntityIdKey, RedundantConnectionsLostAggregatedState> _listenerRedundantConnectionsLostTalkerAgregated = [];
 
-        public async Task SaveMessagesAsync(Uri filePath)
+        public async Task SaveMessages(Uri filePath)
         {
             // URIs that are not file URIs are ignored silently, and nothing is written or
             // reported.
@@ -116,17 +115,17 @@ namespace Model.MessageCenter
 
         public event EventHandler<MessageCenterMessageReceivedEventArgs>? MessageReceived;
 
-        public event EventHandler<EventArgs>? ClearMessageLogs;
+        public event EventHandler<EventArgs>? MessagesCleared;
 
         public void ClearMessages()
         {
-            // Listeners of ClearMessageLogs are raised after the list is emptied.
+            // Listeners of MessagesCleared are raised after the list is emptied.
             _messages.Clear();
-            ClearMessageLogs?.Invoke(this, new EventArgs());
+            MessagesCleared?.Invoke(this, new EventArgs());
             _countlyInfoService.ReportClearMessageLogs();
         }
 
-        public void AddNetworkInterfaceMessage(INetworkInterface networkInterface)
+        public void AddSelectedNetworkInterfaceMessage(INetworkInterface networkInterface)
         {
             AddMessage(
                 new LogMessage(
@@ -144,21 +143,21 @@ namespace Model.MessageCenter
         private void MessageCenterEventReceived(object? sender, Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args)
         {
             var logMessage = new LogMessage(
-                args.MessageId,
-                args.DateTimeOffset,
+                args.Id,
+                args.Timestamp,
                 args.Type,
-                args.Level,
-                new HashSet<Guid>(args.ClearedMessageIds))
+                args.LogLevel,
+                new HashSet<Guid>(args.ClearedMessageIds ?? new List<Guid>()))
             {
-                EntityId = args.EntityId?.AsEntityId(),
-                StreamIndexes = args.StreamIndexes,
-                Connection = args.Connection is not null ? StreamConnection.FromDto(args.Connection, null) : null,
+                EntityId = args.MasterKey is { } entityId ? new EntityId(entityId) : null,
+                StreamIndexes = args.StreamIds ?? new List<uint>(),
+                Connection = args.StreamConnection is not null ? StreamConnection.FromDto(args.StreamConnection, null) : null,
                 AvbInterfaceIndex = args.AvbInterfaceIndex,
-                Text = args.Text,
+                Text = args.Message ?? string.Empty,
                 SystemId = args.SystemId is null ? null : DeviceSystem.FromDto(args.SystemId),
                 ControllerName = args.ControllerName,
                 ControllerGroup = args.ControllerGroup,
-                ControllersCount = args.ControllerCount,
+                ControllersCount = (int?)args.ControllerCount,
                 Countable = ResolveCountable(args.Type),
             };
 
@@ -204,10 +203,13 @@ namespace Model.MessageCenter
         private void ProcessListenerRedundantConnectionLostTalkerSet(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args, LogMessage logMessage)
         {
             var talkerEntityIdsKey = GetListenerRedundantConnectionsLostTalkerAgregatedKey(args);
-            // The first redundant-connection error for a listener/talker pair is only recorded,
-            // not added to the log; later errors for the same pair join that record.
+            // The first redundant-connection error for a listener/talker pair is logged and recorded;
+            // later errors for the same pair only join that record.
             if (_listenerRedundantConnectionsLostTalkerAgregated.TryAdd(talkerEntityIdsKey, new RedundantConnectionsLostAggregatedState(logMessage)))
+            {
+                AddMessage(logMessage);
                 return;
+            }
 
             // Each further error adds its message id and its listener stream index to the existing
             // state for the pair.
@@ -219,7 +221,7 @@ namespace Model.MessageCenter
             var talkerEntityIdsKey = GetListenerConnectionsLostTalkerAgregatedKey(args);
             // Only the first lost connection for a key reaches the log. Later losses just record
             // their stream index, so one entry stands for the whole group.
-            if (_listenerConnectionsLostTalkerAgregated.TryAdd(talkerEntityIdsKey, [args.Connection!.listenerStreamIndex]))
+            if (_listenerConnectionsLostTalkerAgregated.TryAdd(talkerEntityIdsKey, [args.StreamConnection!.listenerStreamIndex]))
             {
                 AddMessage(logMessage);
                 return;
@@ -227,7 +229,7 @@ namespace Model.MessageCenter
 
             // The list can hold duplicates: losing index 2 twice stores [2, 2], and two restores
             // of index 2 are then needed to empty it.
-            _listenerConnectionsLostTalkerAgregated[talkerEntityIdsKey].Add(args.Connection!.listenerStreamIndex);
+            _listenerConnectionsLostTalkerAgregated[talkerEntityIdsKey].Add(args.StreamConnection!.listenerStreamIndex);
         }
 
         private void ProcessListenerRedundantConnectionLostTalkerClear(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args, LogMessage logMessage)
@@ -258,7 +260,7 @@ namespace Model.MessageCenter
                 return;
 
             // List.Remove takes out only one occurrence of the index.
-            listenerStreamIndexes.Remove(args.Connection!.listenerStreamIndex);
+            listenerStreamIndexes.Remove(args.StreamConnection!.listenerStreamIndex);
             // The restore message is logged only once every lost index is back. With losses on
             // indexes 0 and 1, restoring 0 logs nothing and restoring 1 logs the message.
             if (listenerStreamIndexes.Count == 0)
@@ -268,14 +270,38 @@ namespace Model.MessageCenter
             }
         }
 
-        private static ListenerTalkerEntityIdKey GetListenerRedundantConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) => ListenerTalkerEntityIdKey.FromStreamConnectionDto(args.Connection);
+        /// <summary>
+        /// Losses are grouped per listener and talker pair.
+        /// </summary>
+        private static string GetListenerConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) =>
+            $"{args.StreamConnection!.listenerEntityId:X16}-{args.StreamConnection.talkerEntityId:X16}";
+
+        /// <summary>
+        /// Sends the messages logged since the given time again to MessageReceived listeners.
+        /// </summary>
+        public void RequestPrecedentLogs(DateTimeOffset allLogsSince)
+        {
+            foreach (var message in _messages.Where(message => message.Timestamp >= allLogsSince).ToList())
+                MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
+        }
+
+        /// <summary>
+        /// Sends the last numberOfRequestingLogs messages again to MessageReceived listeners.
+        /// </summary>
+        public void RequestPrecedentLogs(int numberOfRequestingLogs)
+        {
+            foreach (var message in _messages.TakeLast(numberOfRequestingLogs).ToList())
+                MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
+        }
+
+        private static ListenerTalkerEntityIdKey GetListenerRedundantConnectionsLostTalkerAgregatedKey(Communication.Interfaces.MessageCenter.NotificationReceivedEventArgs args) => ListenerTalkerEntityIdKey.FromStreamConnectionDto(args.StreamConnection);
 
         /// <summary>
         /// This is a read-only view over the live list, not a snapshot.
         /// </summary>
         public IReadOnlyList<LogMessage> Messages => _messages.AsReadOnly();
 
-        private void AddMessage(LogMessage message)
+        public void AddMessage(LogMessage message)
         {
             // Trace entries are dropped when they arrive, not hidden. Turning debug logs on later
             // does not bring back earlier ones.
