@@ -46,7 +46,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
         keyEnumerator.Dispose();
         result = 1;
     }
-    private static void SkipListenersValue(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self, TorvimexObservableCollection<ObservableCBRListener> value)
+    private static void SkipListenersValue(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self, NavigliObservableCollection<ObservableCBRListener> value)
     {
         result = 0;
     }
@@ -176,7 +176,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
         self.ListenerColumnSortDirection=self.ListenerColumnSortDirection^ListSortDirection.Descending;
         result = 0;
     }
-    private static void SkipConnectionsValue(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self, TorvimexObservableCollection<ConnectionData> value)
+    private static void SkipConnectionsValue(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self, NavigliObservableCollection<ConnectionData> value)
     {
         result = 0;
     }
@@ -225,9 +225,9 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     {
         result = 0;
     }
-    private static void CheckHeaderConnectionsChanged(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self, TorvimexObservableCollection<ConnectionData> value)
+    private static void CheckHeaderConnectionsChanged(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self, NavigliObservableCollection<ConnectionData> value)
     {
-        int next = (EqualityComparer<TorvimexObservableCollection<ConnectionData>>.Default.Equals(self._headerConnections, value)?1:0)*1+255;
+        int next = (EqualityComparer<NavigliObservableCollection<ConnectionData>>.Default.Equals(self._headerConnections, value)?1:0)*1+255;
         state = next;
     }
     private static void RemoveFromGroupCheckEnumerator(ref int state, ref int result, ref int scratch, Exception exception, ref bool flag, ref HashSet<DeviceUniqueKey> selectedKeys, ref IEnumerator<DeviceUniqueKey> keyEnumerator, ref DeviceUniqueKey key, ref HashSet<DeviceUniqueKey> keysToRemove, ref IImmutableSet<DeviceUniqueKey> remainingKeys, ref IDeviceSelectionGroup group, ref object syncRoot, ChannelBasedRoutingMainTabViewModel self)
@@ -282,9 +282,9 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     {
         result = 2;
     }
-    private static TorvimexObservableCollection<ConnectionData> GetConnections(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self)
+    private static NavigliObservableCollection<ConnectionData> GetConnections(ref int state, ref int result, ref int scratch, ChannelBasedRoutingMainTabViewModel self)
     {
-        TorvimexObservableCollection<ConnectionData> value = self._connections;
+        NavigliObservableCollection<ConnectionData> value = self._connections;
         result = 0;
         return value;
     }

@@ -57,9 +57,9 @@ public abstract partial class CollapsableItem : ObservableObject, ICollapsableRo
             return;
         }
 
-        // The shared list is only changed when it is a TorvimexObservableCollection; for any other
+        // The shared list is only changed when it is a NavigliObservableCollection; for any other
         // list type this step is skipped, yet IsExpanded still becomes true.
-        if (_sourceCollection is TorvimexObservableCollection<IRoutingItem> list)
+        if (_sourceCollection is NavigliObservableCollection<IRoutingItem> list)
         {
             // When this item is last, children are appended instead of inserted at Count, which is
             // one past the last index.
@@ -88,7 +88,7 @@ public abstract partial class CollapsableItem : ObservableObject, ICollapsableRo
             return;
         }
 
-        if (_sourceCollection is TorvimexObservableCollection<IRoutingItem> list)
+        if (_sourceCollection is NavigliObservableCollection<IRoutingItem> list)
         {
             // Removes the same child list that was inserted, so children must not change between
             // expanding and collapsing.

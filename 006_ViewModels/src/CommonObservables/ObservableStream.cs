@@ -87,6 +87,12 @@ public abstract partial class ObservableStream : ObservableObject
 
     public int? IdxInGroup => _idxInGroup;
 
+    /// <summary>
+    /// Only streams with a place in the group (one of a redundant pair, or a single stream) take
+    /// connections.
+    /// </summary>
+    public bool IsBindable => _idxInGroup.HasValue;
+
     public ICollection<StreamingFormat> SupportedStreamingFormats => _supportedStreamingFormats;
 
     public string DefaultName => CoreStream.DefaultName;

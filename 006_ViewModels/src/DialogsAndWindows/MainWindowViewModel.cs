@@ -41,8 +41,8 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
     [ObservableProperty] private object? _content;
     [ObservableProperty] private IAppTab? _selectedTab;
     [ObservableProperty] private string? _switchingModeText;
-    [ObservableProperty] private bool _teachingTipOfflineOpenDevicesTabIsVisible;
-    [ObservableProperty] private bool _teachingTipDiagonalConnectionsIsVisible;
+    [ObservableProperty] private bool _isOfflineModeTipVisible;
+    [ObservableProperty] private bool _isDiagonalConnectionTipVisible;
     [ObservableProperty] private bool _isMessageCenterSectionVisible;
 
     public MainWindowViewModel(NLog.Logger logger,
@@ -59,9 +59,8 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
         IAppMenuBarViewModel menuBarViewModel,
         IAppStatusBarViewModel statusBarViewModel,
         IMessageCenterViewModel messageCenterViewModel,
-        IDeviceManager deviceManager,
         AppTabsContainer tabsContainer,
-        INavigationRequestsRouter navigationRequestsRouter,
+        INavigationService navigationRequestsRouter,
         IDifferentClockDomainsDialogService differentClockDomainsDialogService,
         ILocalizationService localizationService)
     {
@@ -83,14 +82,10 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
         _tabs = new ObservableCollection<IAppTab>
         {
             tabsContainer.OverviewTabViewModel,
-            tabsContainer.DevicesTabViewModel,
             tabsContainer.RoutingTabViewModel,
-            tabsContainer.WiresTabViewModel,
-            tabsContainer.PlayerTabViewModel,
-            tabsContainer.GestureTabViewModel,
-            tabsContainer.AppInfoTabViewModel,
-            tabsContainer.SettingsTabViewModel,
-            tabsContainer.OnlineAccessTabViewModel
+            tabsContainer.DevicesTabViewModel,
+            tabsContainer.NetworkTabViewModel,
+            tabsContainer.ChannelBasedRoutingTabViewModel
         };
 
         // Assigning through the property runs OnSelectedTabChanged, which sets the selection flags
@@ -101,7 +96,7 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
         // changes.
         InvalidateShownTeachingTips();
 
-        deviceManager.CentralDeviceChanged += async (_, _) =>
+        differentClockDomainsDialogService.DialogOpenRequest += async (_, _) =>
         {
             // Only an explicit true from the dialog navigates; false or null leaves the current
             // tab in place.
@@ -142,15 +137,15 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
 
     public IAppSettingsService Settings => _settingsService;
 
-    public IMessageCenterViewModel MessageCenter => _messageCenterViewModel;
+    public IMessageCenterViewModel MessageCenterVM => _messageCenterViewModel;
 
-    public IAppMenuBarViewModel AppMenuBar => _menuBarViewModel;
+    public IAppMenuBarViewModel AppMenuBarVM => _menuBarViewModel;
 
-    public IAppStatusBarViewModel AppStatusBar => _statusBarViewModel;
+    public IAppStatusBarViewModel AppStatusBarVM => _statusBarViewModel;
 
     public IMainAppStateService AppState => _mainAppStateService;
 
-    public AppTabErrors TabsWithErrors => _appTabsErrorNotificationService.TabErrors;
+    public AppTabErrors TabErrors => _appTabsErrorNotificationService.TabErrors;
 
     [RelayCommand]
     private void WindowClosing()
@@ -190,19 +185,19 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
     }
 
     [RelayCommand]
-    private void TeachingTipOfflineOpenDevicesTabDismiss()
+    private void DismissOfflineModeTip()
     {
         _teachingTipsService.Dismiss(TeachingTip.OfflineOpenDevicesTab);
     }
 
     [RelayCommand]
-    private void TeachingTipOfflineOpenDevicesTabRemindLater()
+    private void RemindLaterOfflineModeTip()
     {
         _teachingTipsService.RemindLater(TeachingTip.OfflineOpenDevicesTab);
     }
 
     [RelayCommand]
-    private void TeachingTipOfflineOpenDevicesTabAccept()
+    private void AcceptOfflineModeTip()
     {
         _teachingTipsService.Accept(TeachingTip.OfflineOpenDevicesTab);
         // Accepting the tip also opens the devices tab, which hides the tip again through
@@ -211,13 +206,13 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
     }
 
     [RelayCommand]
-    private void TeachingTipDiagonalConnectionsRemindLater()
+    private void RemindLaterDiagonalConnectionTip()
     {
         _teachingTipsService.RemindLater(TeachingTip.DiagonalConnections);
     }
 
     [RelayCommand]
-    private void TeachingTipDiagonalConnectionsAccept()
+    private void AcceptDiagonalConnectionTip()
     {
         _teachingTipsService.Accept(TeachingTip.DiagonalConnections);
     }
@@ -348,10 +343,10 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
     {
         // The offline devices-tab tip is only offered while another tab is shown, since accepting
         // it opens the devices tab.
-        TeachingTipOfflineOpenDevicesTabIsVisible = this.SelectedTab is not IDevicesMainTabViewModel &&
+        IsOfflineModeTipVisible = this.SelectedTab is not IDevicesMainTabViewModel &&
                                                     _teachingTipsService.ShouldShow(TeachingTip.OfflineOpenDevicesTab);
         // The diagonal-connections tip applies only to the overview and routing tabs.
-        TeachingTipDiagonalConnectionsIsVisible = (this.SelectedTab is IOverviewMainTabViewModel || this.SelectedTab is IRoutingMainTabViewModel) &&
+        IsDiagonalConnectionTipVisible = (this.SelectedTab is IOverviewMainTabViewModel || this.SelectedTab is IRoutingMainTabViewModel) &&
                                                   _teachingTipsService.ShouldShow(TeachingTip.DiagonalConnections);
     }
 }

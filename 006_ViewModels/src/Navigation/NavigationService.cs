@@ -11,7 +11,7 @@ public class NavigationService : INavigationService
     private readonly IAnalyticsService _analyticsService;
 
     /// <summary>
-    /// Holds null until the first SwitchToTab, so SelectedTab and the first OldTab can be null.
+    /// Holds null until the first NotifyTabChanged, so SelectedTab and the first OldTab can be null.
     /// </summary>
     private IAppTab _selectedTab = null!;
 
@@ -88,7 +88,7 @@ public class NavigationService : INavigationService
         _analyticsService.ReportNavigation(origin, destination, talkerChannel);
     }
 
-    public void SwitchToTab(IAppTab appTab)
+    public void NotifyTabChanged(IAppTab appTab)
     {
         var previousSelectedTab = _selectedTab;
         _selectedTab = appTab;

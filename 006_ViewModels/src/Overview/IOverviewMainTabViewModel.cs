@@ -3,11 +3,9 @@ using System.Collections.ObjectModel;
 namespace ViewModels.Overview
 {
     /// <summary>
-    /// View model for the overview tab, exposing its editors and the connection matrix.
+    /// View model for the overview tab: talker streams against listener streams.
     /// </summary>
-    public interface IOverviewMainTabViewModel
+    public interface IOverviewMainTabViewModel : IAppTab
     {
-        ObservableCollection<ViewEditor> NoiseEditors { get; }
-        OverviewMatrixViewModel MatrixViewModel { get; }
     }
 }

@@ -4,7 +4,7 @@ namespace ViewModels.Utils;
 
 public static partial class ObservableCollectionExtensions
 {
-    [Obsolete("Use native TorvimexObservableCollection impl")]
+    [Obsolete("Use native NavigliObservableCollection impl")]
     public static void RemoveRange<T>(this NavigliObservableCollection<T> collection, IEnumerable<T> values)
     {
         // Binds to the collection's own RemoveRange, because C# prefers an instance method over an
@@ -12,7 +12,7 @@ public static partial class ObservableCollectionExtensions
         collection.RemoveRange(values);
     }
     
-    [Obsolete("Use native TorvimexObservableCollection impl")]
+    [Obsolete("Use native NavigliObservableCollection impl")]
     public static void UpdateWith<T>(this NavigliObservableCollection<T> collection, IEnumerable<T> values, bool keepOrder = false)
     {
         collection.UpdateWith(values, keepOrder);
@@ -25,7 +25,7 @@ public static partial class ObservableCollectionExtensions
         UpdateWith(collection, values, out _, out _, keepOrder);
     }
     
-    [Obsolete("Use native TorvimexObservableCollection impl")]
+    [Obsolete("Use native NavigliObservableCollection impl")]
     public static void AddRange<T>(this NavigliObservableCollection<T> collection, IEnumerable<T> values)
     {
         collection.AddRange(values);

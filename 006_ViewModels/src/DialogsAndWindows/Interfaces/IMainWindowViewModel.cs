@@ -25,12 +25,12 @@ public interface IMainWindowViewModel
    /// </summary>
    IAppTab SelectedTab { get; set; }
 
-   bool TeachingTipOfflineOpenDevicesTabIsVisible { get; }
-   IRelayCommand TeachingTipOfflineOpenDevicesTabDismissCommand { get; }
-   IRelayCommand TeachingTipOfflineOpenDevicesTabRemindLaterCommand { get; }
-   IRelayCommand TeachingTipOfflineOpenDevicesTabAcceptCommand { get; }
+   bool IsOfflineModeTipVisible { get; }
+   IRelayCommand DismissOfflineModeTipCommand { get; }
+   IRelayCommand RemindLaterOfflineModeTipCommand { get; }
+   IRelayCommand AcceptOfflineModeTipCommand { get; }
 
-   bool TeachingTipDiagonalConnectionsIsVisible { get; }
-   IRelayCommand TeachingTipDiagonalConnectionsRemindLaterCommand { get; }
-   IRelayCommand TeachingTipDiagonalConnectionsAcceptCommand { get; }
+   bool IsDiagonalConnectionTipVisible { get; }
+   IRelayCommand RemindLaterDiagonalConnectionTipCommand { get; }
+   IRelayCommand AcceptDiagonalConnectionTipCommand { get; }
 }
