@@ -26,5 +26,9 @@ public partial class ObservableConfiguration : ObservableObject, IConfiguration
 
     public uint Index => _index;
 
-    public bool IsActive => _isActive;
+    public bool IsSelected => _isActive;
+
+    public event IConfiguration.NameChangedEventHandler? NameChanged;
+
+    partial void OnNameChanged(string value) => NameChanged?.Invoke();
 }

@@ -36,6 +36,10 @@ public partial class ObservableDevice : ObservableObject
         // was built on, which is the UI thread for the view models that build devices.
         _synchronizationContext = SynchronizationContext.Current;
 
+        // The clusters come first: the streams' mappings point at them.
+        InputClusters = device.InputClusters.ToImmutableDictionary(pair => pair.Key, pair => ObservableInputCluster.Create(this, pair.Value));
+        OutputClusters = device.OutputClusters.ToImmutableDictionary(pair => pair.Key, pair => new ObservableOutputCluster(this, pair.Value));
+
         foreach (var stream in device.InputAudioStreams)
         {
             _inputStreams.Add(ObservableInputStream.Create(this, stream, _inputStreams));
@@ -45,9 +49,6 @@ public partial class ObservableDevice : ObservableObject
         {
             _outputStreams.Add(ObservableOutputStream.GetNextOwner(this, stream, _outputStreams));
         }
-
-        InputClusters = device.InputClusters.ToImmutableDictionary(pair => pair.Key, pair => ObservableInputCluster.Create(this, pair.Value));
-        OutputClusters = device.OutputClusters.ToImmutableDictionary(pair => pair.Key, pair => new ObservableOutputCluster(this, pair.Value));
 
         UpdateCore();
         device.WeakPropertyChanged += CoreDevicePropertyChanged;

@@ -48,8 +48,11 @@ public partial class ObservableInputStream : ObservableStream
         return newStream;
     }
 
-    public ObservableInputStream(ObservableDevice parentDevice, InterfaceType avbInterface, int streamIndex, int? redundantStreamIndex, int? effectiveInputsIndex, List<StreamFormatInfo> supportedFormats, string name, StreamFormatInfo streamFormat, IAvbInputStream coreStream) : base(parentDevice, avbInterface, streamIndex, redundantStreamIndex, effectiveInputsIndex, supportedFormats, name, streamFormat, coreStream)
+    public ObservableInputStream(ObservableDevice parentDevice, InterfaceType avbInterface, int streamIndex, int? redundantStreamIndex, int? effectiveInputsIndex, ICollection<StreamingFormat> supportedFormats, string name, StreamingFormat streamFormat, IAvbInputStream coreStream) : base(parentDevice, avbInterface, streamIndex, redundantStreamIndex, effectiveInputsIndex, coreStream)
     {
+        _mappings = BuildMappings(coreStream.Mappings);
+        _msrpAccumulatedLatency = coreStream.DynamicInfo?.MsrpAccumulatedLatency;
+        _hasMsrpOverLatency = coreStream.DynamicInfo?.HasMrspOverLatency ?? false;
         coreStream.PropertyChanged += CoreStreamPropertyChanged;
     }
 
@@ -80,6 +83,12 @@ public partial class ObservableInputStream : ObservableStream
             UpdateMsrpOverLatency();
         }
     }
+
+    protected override ObservableStream? GetRedundantStream() => _redundantStream;
+
+    public new IAvbInputStream CoreStream => (IAvbInputStream)base.CoreStream;
+
+    private void SetRedundantStream(ObservableInputStream redundantStream) => RedundantStream = redundantStream;
 
     private Model.Controller.AvbInputStream? Core => CoreStream as Model.Controller.AvbInputStream;
 
@@ -119,7 +128,7 @@ public partial class ObservableInputStream : ObservableStream
         }
     }
 
-    internal override void UpdateMaxLatency()
+    internal void UpdateMaxLatency()
     {
         // A missing latency on either path counts as 0; for example, 120000 ns here and none on
         // the twin gives 120000 ns.
@@ -127,14 +136,14 @@ public partial class ObservableInputStream : ObservableStream
         MaxRedundantAccumulatedLatency = new MsrpLatency(maxRedundantLatency);
     }
 
-    internal override void UpdateMsrpOverLatency()
+    internal void UpdateMsrpOverLatency()
     {
         // True when either path is over its latency limit; with no twin, only this stream's flag
         // counts.
         HasRedundantMsrpOverLatency = HasMsrpOverLatency || (RedundantStream != null && RedundantStream.HasMsrpOverLatency);
     }
 
-    protected override void UpdateMappings()
+    protected void UpdateMappings()
     {
         var mappings = BuildMappings(CoreStream.Mappings);
         // Mappings is replaced only when the content differs, so equal rebuilds raise no change

@@ -28,6 +28,23 @@ namespace ViewModels.CommonObservables
 
         public ObservableOutputStream RedundantStream => _redundantStream;
 
+        protected override ObservableStream? GetRedundantStream() => _redundantStream;
+
+        public ObservableOutputStream(ObservableDevice parentDevice, InterfaceType avbInterface, int streamIndex, int? redundantStreamIndex,
+            int? effectiveOutputsIndex, ICollection<StreamingFormat> supportedFormats, string name, StreamingFormat streamFormat, IAvbOutputStream coreStream)
+            : base(parentDevice, avbInterface, streamIndex, redundantStreamIndex, effectiveOutputsIndex, coreStream)
+        {
+            _signalingInfo = coreStream.SignalingInfo ?? new Dictionary<ushort, bool>();
+            _mappings = BuildMappings();
+            _presentationTime = coreStream.DynamicInfo?.PresentationTime;
+            coreStream.PropertyChanged += CurrentStreamPropertyChanged;
+        }
+
+        /// <summary>
+        /// The presentation time in milliseconds, e.g. "2.000 ms"; empty while it is unknown.
+        /// </summary>
+        public string FormattedPresentationTime => PresentationTime is { } time ? $"{time.Nanoseconds / 1_000_000d:0.000} ms" : string.Empty;
+
         public bool SignalingSupported => CoreStream.SignalingSupported;
 
         public static ObservableOutputStream GetNextOwner(ObservableDevice parentDevice, IAvbOutputStream newStream,
@@ -85,7 +102,7 @@ namespace ViewModels.CommonObservables
             CommonName = GetCommonName();
         }
 
-        public override TalkerStreamId GetTalkerStreamId()
+        public TalkerStreamId GetTalkerStreamId()
             => new(ParentDevice.EntityId, Index);
 
         private void RedundantStreamPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -105,9 +122,9 @@ namespace ViewModels.CommonObservables
             => CoreStream.SignalingSupported switch
             {
                 true when SignalingInfo.TryGetValue((ushort)channel, out var current) && current => SignalingValue
-                    .Present,
-                true => SignalingValue.Valid,
-                _ => SignalingValue.Unsupported
+                    .SignalPresent,
+                true => SignalingValue.SignalNotPresent,
+                _ => SignalingValue.NotSupported
             };
 
         public Task SetPresentationTimeInternal(PresentationTime presentationTime)

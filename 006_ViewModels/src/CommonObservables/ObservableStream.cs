@@ -45,17 +45,13 @@ public abstract partial class ObservableStream : ObservableObject
         _idxInGroup = idxInGroup;
         CurrentFormat = currentFormat;
         _supportedStreamingFormats = supportedStreamingFormats;
-        // Placeholder stream, replaced by the chaining constructor below; DefaultName reads from
-        // it, so it must be set before GetCommonName runs.
-        CoreStream = SimpleIoc.Default.GetNonNullableInstance<IAvbStream>();
-
         // Name is set through the backing field before this point, so OnNameChanged does not fire
         // here and the common name is computed once explicitly.
         CommonName = GetCommonName();
     }
 
     internal ObservableStream(ObservableDevice parentDevice, InterfaceType interfaceType, int index, int? redundantIndex, int? idxInGroup,
-        IAvbStream avbStream) : this(avbStream.DefaultName, avbStream.Name, interfaceType, index, redundantIndex, idxInGroup, avbStream.CurrentFormat, avbStream.SupportedStreamingFormats)
+        IAvbStream avbStream) : this(avbStream.DefaultName, avbStream.Name, interfaceType, index, redundantIndex, idxInGroup, avbStream.CurrentFormat, avbStream.SupportedFormats)
     {
         _parentDevice = parentDevice;
         // Overrides the container instance so renames and refreshes go to the device's own stream.
@@ -93,7 +89,7 @@ public abstract partial class ObservableStream : ObservableObject
     /// </summary>
     public bool IsBindable => _idxInGroup.HasValue;
 
-    public ICollection<StreamingFormat> SupportedStreamingFormats => _supportedStreamingFormats;
+    public ICollection<StreamingFormat> SupportedFormats => _supportedStreamingFormats;
 
     public string DefaultName => CoreStream.DefaultName;
 
@@ -102,12 +98,12 @@ public abstract partial class ObservableStream : ObservableObject
     /// <summary>
     /// Null for a primary stream, which makes IsPrimary true.
     /// </summary>
-    public abstract ObservableStream? RedundantStream { get; }
+    public ObservableStream? RedundantStream => GetRedundantStream();
 
     [JsonIgnore]
     public bool IsPrimary => RedundantStream == null;
 
-    private IAvbStream CoreStream { get; }
+    protected IAvbStream CoreStream { get; }
 
     #region Methods
 
