@@ -203,11 +203,11 @@ namespace ControllerGrpc.grpc
             };
             foreach (IAvdeccStream stream in entity.InputStreams)
             {
-                (IsClockStream(stream) ? details.ClockInputStreams : details.AudioInputStreams).Add(BuildGrpcStream(stream));
+                (StreamFormatHelper.IsCRFStream(stream) ? details.ClockInputStreams : details.AudioInputStreams).Add(BuildGrpcStream(stream));
             }
             foreach (IAvdeccStream stream in entity.OutputStreams)
             {
-                (IsClockStream(stream) ? details.ClockOutputStreams : details.AudioOutputStreams).Add(BuildGrpcStream(stream));
+                (StreamFormatHelper.IsCRFStream(stream) ? details.ClockOutputStreams : details.AudioOutputStreams).Add(BuildGrpcStream(stream));
             }
             details.InputAudioClusters.AddRange(entity.InputAudioClusters.Select(BuildGrpcAudioCluster));
             details.OutputAudioClusters.AddRange(entity.OutputAudioClusters.Select(BuildGrpcAudioCluster));
@@ -247,11 +247,6 @@ namespace ControllerGrpc.grpc
                 details.ConnectedInterfaces.SecondaryController.AddRange(entity.ConnectedInterfaces.SecondaryController);
             }
             return details;
-        }
-
-        private static bool IsClockStream(IAvdeccStream stream)
-        {
-            return stream.Formats.Any(format => (char)((format >> 56) & 0x7F) == IAvdeccStream.CRF_SUBTYPE);
         }
 
         private static ElleLio.GRPC.Stream BuildGrpcStream(IAvdeccStream stream)
