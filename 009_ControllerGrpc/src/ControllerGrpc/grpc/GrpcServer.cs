@@ -93,8 +93,10 @@ namespace ControllerGrpc.grpc
 
         public Task Stop()
         {
-            // The offline servers and the web host stop at the same time, and the returned task
-            // finishes only once both have stopped.
+            // The services stop first, which ends their open streams; then the offline servers and
+            // the web host stop at the same time, and the returned task finishes only once both
+            // have stopped.
+            StopServicesAsync().Wait();
             return Task.WhenAll(_offlineServersManager.StopAllAsync(), _app.StopAsync(default));
         }
 
