@@ -117,247 +117,244 @@ namespace ElleLio.GRPC {
             "cmF0aW9uUmVzcG9uc2UiIAoeUmVxdWVzdEV4Y2x1c2l2ZUFjY2Vzc1Jlc3Bv",
             "bnNlIiAKHlJlbGVhc2VFeGNsdXNpdmVBY2Nlc3NSZXNwb25zZSIZChdTZXRT",
             "YW1wbGluZ1JhdGVSZXNwb25zZSISChBJZGVudGlmeVJlc3BvbnNlIi4KG0R1",
-            "bXBOZXR3b3JrRW50aXRpZXNSZXNwb25zZRIPCgdjb250ZW50GAEgASgMIl8K",
-            "G0xvYWROZXR3b3JrRW50aXRpZXNSZXNwb25zZRJACgdyZXN1bHRzGAEgAygL",
-            "Mi8uTWlsYW5Db250cm9sbGVyLmdSUEMuTG9hZE5ldHdvcmtFbnRpdHlSZXNw",
-            "b25zZSIkCiJBcHBseU5ldHdvcmtDb25maWd1cmF0aW9uc1Jlc3BvbnNlIiAK",
-            "HkxvYWRWaXJ0dWFsRW50aXR5TW9kZWxSZXNwb25zZSIdChtMb2FkVmlydHVh",
-            "bEVudGl0aWVzUmVzcG9uc2UiHwodVW5sb2FkVmlydHVhbEVudGl0aWVzUmVz",
-            "cG9uc2UieQoXRmlybXdhcmVVcGdyYWRlUmVzcG9uc2USEQoJZW50aXR5X2lk",
-            "GAEgASgEEjkKBXN0YXRlGAIgASgOMiouTWlsYW5Db250cm9sbGVyLmdSUEMu",
-            "RmlybXdhcmVVcGdyYWRlU3RhdGUSEAoIcHJvZ3Jlc3MYAyABKA0iGgoYUmVz",
-            "ZXRFbnRpdHlTdGF0ZVJlc3BvbnNlIsUBChpQZW5kaW5nT3BlcmF0aW9uU3Rh",
-            "dGVFdmVudBJqChZwZW5kaW5nX29wZXJhdGlvbnNfbWFwGAEgAygLMkouTWls",
-            "YW5Db250cm9sbGVyLmdSUEMuUGVuZGluZ09wZXJhdGlvblN0YXRlRXZlbnQu",
-            "UGVuZGluZ09wZXJhdGlvbnNNYXBFbnRyeRo7ChlQZW5kaW5nT3BlcmF0aW9u",
-            "c01hcEVudHJ5EgsKA2tleRgBIAEoBBINCgV2YWx1ZRgCIAEoCDoCOAEiIwoh",
-            "U2ltdWxhdGVQZW5kaW5nT3BlcmF0aW9uc1Jlc3BvbnNlIs8BChlMb2FkTmV0",
-            "d29ya0VudGl0eVJlc3BvbnNlEhEKCWVudGl0eV9pZBgBIAEoBBINCgVpbmRl",
-            "eBgCIAEoDRIPCgdzdWNjZXNzGAMgASgIEj0KCmVycm9yX2NvZGUYBCABKA4y",
-            "KS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRpdHlMb2FkRXJyb3JUeXBlEkAK",
-            "DGVycm9yX3ZhbHVlcxgFIAMoCzIqLk1pbGFuQ29udHJvbGxlci5nUlBDLkVu",
-            "dGl0eUxvYWRFcnJvclZhbHVlIiIKIENyZWF0ZUNoYW5uZWxDb25uZWN0aW9u",
-            "c1Jlc3BvbnNlIhoKGFJlbW92ZUNoYW5uZWxDb25uZWN0aW9ucyKoAQonUHJl",
-            "dmlld0NyZWF0ZUNoYW5uZWxDb25uZWN0aW9uc1Jlc3BvbnNlEhcKD2FibGVf",
-            "dG9fcHJvY2VzcxgBIAEoCBIeChZpbnRlcnVwdGlvbl9vZl9zdHJlYW1zGAIg",
-            "ASgIEkQKE25vdF9hYmxlX3RvX2Nvbm5lY3QYAyADKAsyJy5NaWxhbkNvbnRy",
-            "b2xsZXIuZ1JQQy5DaGFubmVsQ29ubmVjdGlvbiIbChlTZXRMaXN0ZW5lcnNT",
-            "dGF0ZVJlc3BvbnNlIm0KEUNoYW5uZWxDb25uZWN0aW9uEhMKC2xpc3RlbmVy",
-            "X2lkGAEgASgEEhgKEGxpc3RlbmVyX2NsdXN0ZXIYAiABKA0SEQoJdGFsa2Vy",
-            "X2lkGAMgASgEEhYKDnRhbGtlcl9jbHVzdGVyGAQgASgNIncKE0VudGl0eURp",
-            "c2NvdmVyRXZlbnQSOwoEdHlwZRgBIAEoDjItLk1pbGFuQ29udHJvbGxlci5n",
-            "UlBDLkVudGl0eURpc2NvdmVyRXZlbnRUeXBlEiMKBWV2ZW50GAIgASgLMhQu",
-            "Z29vZ2xlLnByb3RvYnVmLkFueSJcChFFbnRpdHlPbmxpbmVFdmVudBIRCgll",
-            "bnRpdHlfaWQYASABKAQSNAoHZGV0YWlscxgCIAEoCzIjLk1pbGFuQ29udHJv",
-            "bGxlci5nUlBDLkVudGl0eURldGFpbHMiXQoSRW50aXR5VXBkYXRlZEV2ZW50",
-            "EhEKCWVudGl0eV9pZBgBIAEoBBI0CgdkZXRhaWxzGAIgASgLMiMuTWlsYW5D",
-            "b250cm9sbGVyLmdSUEMuRW50aXR5RGV0YWlscyInChJFbnRpdHlPZmZsaW5l",
-            "RXZlbnQSEQoJZW50aXR5X2lkGAEgASgEIqsOCg1FbnRpdHlEZXRhaWxzEgwK",
-            "BG5hbWUYASABKAkSDgoGdmVuZG9yGAIgASgJEhAKCGZpcm13YXJlGAQgASgJ",
-            "EhIKCm1vZGVsX3R5cGUYBSABKAkSOQoTYXVkaW9faW5wdXRfc3RyZWFtcxgG",
-            "IAMoCzIcLk1pbGFuQ29udHJvbGxlci5nUlBDLlN0cmVhbRI6ChRhdWRpb19v",
-            "dXRwdXRfc3RyZWFtcxgHIAMoCzIcLk1pbGFuQ29udHJvbGxlci5nUlBDLlN0",
-            "cmVhbRIbChNpbnB1dF9jbHVzdGVyX2NvdW50GAggASgNEhwKFG91dHB1dF9j",
-            "bHVzdGVyX2NvdW50GAkgASgNEigKIGR5bmFtaWNfb3V0cHV0X21hcHBpbmdf",
-            "c3VwcG9ydGVkGAogASgIEicKH2R5bmFtaWNfaW5wdXRfbWFwcGluZ19zdXBw",
-            "b3J0ZWQYCyABKAgSOAoNY2xvY2tfZG9tYWlucxgMIAMoCzIhLk1pbGFuQ29u",
-            "dHJvbGxlci5nUlBDLkNsb2NrRG9tYWluEjkKE2Nsb2NrX2lucHV0X3N0cmVh",
-            "bXMYDSADKAsyHC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TdHJlYW0SOgoUY2xv",
-            "Y2tfb3V0cHV0X3N0cmVhbXMYDiADKAsyHC5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
-            "Qy5TdHJlYW0STgoOYXZiX2ludGVyZmFjZXMYDyADKAsyNi5NaWxhbkNvbnRy",
-            "b2xsZXIuZ1JQQy5FbnRpdHlEZXRhaWxzLkF2YkludGVyZmFjZXNFbnRyeRJP",
-            "Cg5jb25maWd1cmF0aW9ucxgQIAMoCzI3Lk1pbGFuQ29udHJvbGxlci5nUlBD",
-            "LkVudGl0eURldGFpbHMuQ29uZmlndXJhdGlvbnNFbnRyeRJICgthdWRpb191",
-            "bml0cxgSIAMoCzIzLk1pbGFuQ29udHJvbGxlci5nUlBDLkVudGl0eURldGFp",
-            "bHMuQXVkaW9Vbml0c0VudHJ5Ej8KEG1pbGFuX2NvbXBsaWFuY2UYEyABKA4y",
-            "JS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5NaWxhbkNvbXBsaWFuY2USJAocbG9j",
-            "a2luZ19jb250cm9sbGVyX2VudGl0eV9pZBgVIAEoBBIWCg5pc19pZGVudGlm",
-            "eWluZxgWIAEoCBISCgppc192aXJ0dWFsGBcgASgIEiMKG2Zpcm13YXJlX3Vw",
-            "Z3JhZGVfbWF4X2xlbmd0aBgYIAEoBBIXCg9lbnRpdHlfbW9kZWxfaWQYGSAB",
-            "KAQSJAocaXNfc3Vic2NyaWJlZF90b191bnNvbGljaXRlZBgaIAEoCBJAChRp",
-            "bnB1dF9hdWRpb19jbHVzdGVycxgbIAMoCzIiLk1pbGFuQ29udHJvbGxlci5n",
-            "UlBDLkF1ZGlvQ2x1c3RlchJBChVvdXRwdXRfYXVkaW9fY2x1c3RlcnMYHCAD",
-            "KAsyIi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5BdWRpb0NsdXN0ZXISNwoJc3lz",
-            "dGVtX2lkGB0gASgLMiQuTWlsYW5Db250cm9sbGVyLmdSUEMuRGV2aWNlU3lz",
-            "dGVtSUQSQgoSY2xvY2tfZG9tYWluX3N0YXRlGB4gASgLMiYuTWlsYW5Db250",
-            "cm9sbGVyLmdSUEMuQ2xvY2tEb21haW5TdGF0ZRIfChdzdXBwb3J0ZWRfbWls",
-            "YW5fdmVyc2lvbhgfIAEoCRJMChdpbmNvbXBhdGliaWxpdHlfcmVhc29ucxgg",
-            "IAMoCzIrLk1pbGFuQ29udHJvbGxlci5nUlBDLkluY29tcGF0aWJpbGl0eVJl",
-            "YXNvbhIgChhhZHZlcnRpc2VkX21pbGFuX3ZlcnNpb24YISABKAkSUgoadW5z",
-            "b2xpY2l0ZWRfcmVnaXN0ZXJfc3RhdGUYIiABKA4yLi5NaWxhbkNvbnRyb2xs",
-            "ZXIuZ1JQQy5VbnNvbGljaXRlZFJlZ2lzdGVyU3RhdGUSTQoUY29ubmVjdGVk",
-            "X2ludGVyZmFjZXMYIyABKAsyLy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRp",
-            "dHlDb25uZWN0ZWRJbnRlcmZhY2VzGlgKEkF2YkludGVyZmFjZXNFbnRyeRIL",
-            "CgNrZXkYASABKA0SMQoFdmFsdWUYAiABKAsyIi5NaWxhbkNvbnRyb2xsZXIu",
-            "Z1JQQy5BdmJJbnRlcmZhY2U6AjgBGloKE0NvbmZpZ3VyYXRpb25zRW50cnkS",
-            "CwoDa2V5GAEgASgNEjIKBXZhbHVlGAIgASgLMiMuTWlsYW5Db250cm9sbGVy",
-            "LmdSUEMuQ29uZmlndXJhdGlvbjoCOAEaUgoPQXVkaW9Vbml0c0VudHJ5EgsK",
-            "A2tleRgBIAEoDRIuCgV2YWx1ZRgCIAEoCzIfLk1pbGFuQ29udHJvbGxlci5n",
-            "UlBDLkF1ZGlvVW5pdDoCOAEiUwoZRW50aXR5Q29ubmVjdGVkSW50ZXJmYWNl",
-            "cxIZChFQcmltYXJ5Q29udHJvbGxlchgBIAMoDRIbChNTZWNvbmRhcnlDb250",
-            "cm9sbGVyGAIgAygNIloKDkRldmljZVN5c3RlbUlEEhQKDGlzX3N1cHBvcnRl",
-            "ZBgBIAEoCBIPCgJpZBgCIAEoBEgAiAEBEhEKBG5hbWUYAyABKAlIAYgBAUIF",
-            "CgNfaWRCBwoFX25hbWUihwEKEENsb2NrRG9tYWluU3RhdGUSDAoEbmFtZRgB",
-            "IAEoCRJCCgxsZWFkZXJfc3RhdGUYAiABKA4yLC5NaWxhbkNvbnRyb2xsZXIu",
-            "Z1JQQy5DbG9ja0RvbWFpbkxlYWRlclN0YXRlEiEKGWlzX2xvY2tlZF90b19t",
-            "ZWRpYV9zdHJlYW0YAyABKAgiYQodUmVtb3RlQ29udHJvbGxlckRpc2NvdmVy",
-            "RXZlbnQSEQoJZW50aXR5X2lkGAEgASgEEhEKCWlzX29ubGluZRgCIAEoCBIR",
-            "CgRuYW1lGAMgASgJSACIAQFCBwoFX25hbWUilgcKEUR1bXBOZXR3b3JrRW50",
-            "aXR5EhEKCWVudGl0eV9pZBgBIAEoBBIMCgRuYW1lGAIgASgJEg4KBnZlbmRv",
-            "chgDIAEoCRISCgptb2RlbF90eXBlGAQgASgJEhMKC21hY19hZGRyZXNzGAUg",
-            "ASgEEhoKEmlzX21pbGFuX2NvbXBpbGFudBgGIAEoCBIUCgxpc19yZWR1bmRh",
-            "bnQYByABKAgSFQoNYm91bmRfdGFsa2VycxgIIAMoBBIXCg9lbnRpdHlfbW9k",
-            "ZWxfaWQYCSABKAQSIAoYYXVkaW9fdW5pdF9zYW1wbGluZ19yYXRlGAogASgN",
-            "EhsKE2NvbmZpZ3VyYXRpb25faW5kZXgYCyABKA0SJAocaW5wdXRfYXVkaW9f",
-            "Y2x1c3RlcnNfaW5kZXhlcxgMIAMoDRIlCh1vdXRwdXRfYXVkaW9fY2x1c3Rl",
-            "cnNfaW5kZXhlcxgNIAMoDRJZChJzdHJlYW1faW5wdXRfaW5mb3MYDiADKAsy",
-            "PS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wTmV0d29ya0VudGl0eS5TdHJl",
-            "YW1JbnB1dEluZm9zRW50cnkSWAoRYm91bmRfY29ubmVjdGlvbnMYDyADKAsy",
-            "PS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wTmV0d29ya0VudGl0eS5Cb3Vu",
-            "ZENvbm5lY3Rpb25zRW50cnkSWwoTc3RyZWFtX291dHB1dF9pbmZvcxgQIAMo",
-            "CzI+Lk1pbGFuQ29udHJvbGxlci5nUlBDLkR1bXBOZXR3b3JrRW50aXR5LlN0",
-            "cmVhbU91dHB1dEluZm9zRW50cnkaYgoVU3RyZWFtSW5wdXRJbmZvc0VudHJ5",
-            "EgsKA2tleRgBIAEoDRI4CgV2YWx1ZRgCIAEoCzIpLk1pbGFuQ29udHJvbGxl",
-            "ci5nUlBDLkR1bXBTdHJlYW1JbnB1dEluZm86AjgBGl0KFUJvdW5kQ29ubmVj",
-            "dGlvbnNFbnRyeRILCgNrZXkYASABKA0SMwoFdmFsdWUYAiABKAsyJC5NaWxh",
-            "bkNvbnRyb2xsZXIuZ1JQQy5EdW1wQ29ubmVjdGlvbjoCOAEaZAoWU3RyZWFt",
-            "T3V0cHV0SW5mb3NFbnRyeRILCgNrZXkYASABKA0SOQoFdmFsdWUYAiABKAsy",
-            "Ki5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wU3RyZWFtT3V0cHV0SW5mbzoC",
-            "OAEiZQoTRHVtcFN0cmVhbUlucHV0SW5mbxIWCg5jdXJyZW50X2Zvcm1hdBgB",
-            "IAEoBBIbChNhdmJfaW50ZXJmYWNlX2luZGV4GAIgASgNEhkKEXJlZHVuZGFu",
-            "dF9pbmRleGVzGAMgAygNImYKFER1bXBTdHJlYW1PdXRwdXRJbmZvEhYKDmN1",
-            "cnJlbnRfZm9ybWF0GAEgASgEEhsKE2F2Yl9pbnRlcmZhY2VfaW5kZXgYAiAB",
-            "KA0SGQoRcmVkdW5kYW50X2luZGV4ZXMYAyADKA0iRwoORHVtcENvbm5lY3Rp",
-            "b24SGAoQdGFsa2VyX2VudGl0eV9pZBgBIAEoBBIbChN0YWxrZXJfc3RyZWFt",
-            "X2luZGV4GAIgASgNIjIKDUNvbmZpZ3VyYXRpb24SDAoEbmFtZRgBIAEoCRIT",
-            "Cgtpc19zZWxlY3RlZBgCIAEoCCKpAQoMQXZiSW50ZXJmYWNlEhMKC21hY19h",
-            "ZGRyZXNzGAEgASgEEg8KB2FzX3BhdGgYAiADKAQSGQoRcHJvcGFnYXRpb25f",
-            "ZGVsYXkYAyABKA0SFgoOY2xvY2tfaWRlbnRpdHkYBCABKAQSGQoRZ3B0cF9n",
-            "cmFuZF9sZWFkZXIYBSABKAQSJQodcmVwb3J0c19pbmNvcnJlY3RfaW5mb3Jt",
-            "YXRpb24YBiABKAgimgEKC0Nsb2NrRG9tYWluEg0KBWluZGV4GAEgASgNEh0K",
-            "FW1lZGlhX2Nsb2NrX3JlZmVyZW5jZRgCIAEoBBI4Cg1jbG9ja19zb3VyY2Vz",
-            "GAMgAygLMiEuTWlsYW5Db250cm9sbGVyLmdSUEMuQ2xvY2tTb3VyY2USIwob",
-            "c2VsZWN0ZWRfY2xvY2tfc291cmNlX2luZGV4GAQgASgNInUKC0Nsb2NrU291",
-            "cmNlEjMKBHR5cGUYASABKA4yJS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5DbG9j",
-            "a1NvdXJjZVR5cGUSDQoFaW5kZXgYAiABKA0SDAoEbmFtZRgDIAEoCRIUCgxz",
-            "dHJlYW1faW5kZXgYBCABKA0itQEKCUF1ZGlvVW5pdBIdChVjdXJyZW50X3Nh",
-            "bXBsaW5nX3JhdGUYASABKA0SIAoYc3VwcG9ydGVkX3NhbXBsaW5nX3JhdGVz",
-            "GAIgAygNEjIKKnN1cHBvcnRzX3NhbXBsaW5nX3JhdGVfY29udmVydGVyX2Zv",
-            "cl9pbnB1dBgDIAEoCBIzCitzdXBwb3J0c19zYW1wbGluZ19yYXRlX2NvbnZl",
-            "cnRlcl9mb3Jfb3V0cHV0GAQgASgIImEKFEVudGl0eUxvYWRFcnJvclZhbHVl",
-            "EjcKBHR5cGUYASABKA4yKS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRpdHlM",
-            "b2FkRXJyb3JUeXBlEhAKCHVsX3ZhbHVlGAIgASgEIicKFUluY29tcGF0aWJp",
-            "bGl0eVJlYXNvbhIOCgZyZWFzb24YASABKAkqVAoXRW50aXR5RGlzY292ZXJF",
-            "dmVudFR5cGUSEQoNRU5USVRZX09OTElORRAAEhIKDkVOVElUWV9VUERBVEVE",
-            "EAESEgoORU5USVRZX09GRkxJTkUQAipACg9NaWxhbkNvbXBsaWFuY2USDAoI",
-            "Tm90TWlsYW4QABIQCgxOb3RDZXJ0aWZpZWQQARINCglDZXJ0aWZpZWQQAip3",
-            "ChhVbnNvbGljaXRlZFJlZ2lzdGVyU3RhdGUSEwoPTmV2ZXJSZWdpc3RlcmVk",
-            "EAASDgoKUmVnaXN0ZXJlZBABEhwKGFVucmVnaXN0ZXJlZEJ5Q29udHJvbGxl",
-            "chACEhgKFFVucmVnaXN0ZXJlZEJ5RW50aXR5EAMqOwoZQ2xvY2tEb21haW5S",
-            "ZWZlcmVuY2VDbG9jaxIOCgpDUkY0OF8wa0h6EAASDgoKQ1JGNDRfMWtIehAB",
-            "Kl0KD0Nsb2NrU291cmNlVHlwZRIMCghJTlRFUk5BTBAAEgwKCEVYVEVSTkFM",
-            "EAESFgoSQ0xPQ0tfSU5QVVRfU1RSRUFNEAISFgoSQVVESU9fSU5QVVRfU1RS",
-            "RUFNEAMqfwoWQ2xvY2tEb21haW5MZWFkZXJTdGF0ZRIWChJVbmtub3duTGVh",
-            "ZGVyU3RhdGUQABISCg5Jc0dsb2JhbExlYWRlchABEhIKDklzT25lT2ZBTGVh",
-            "ZGVyEAISEAoMQ2FuQmVBTGVhZGVyEAMSEwoPQ2Fubm90QmVBTGVhZGVyEAQq",
-            "ggEKFEZpcm13YXJlVXBncmFkZVN0YXRlEgwKCFNUQVJUSU5HEAASDwoLU1RB",
-            "UlRfRVJST1IQARINCglVUExPQURJTkcQAhIQCgxVUExPQURfRVJST1IQAxIL",
-            "CgdTVE9SSU5HEAQSDwoLU1RPUkVfRVJST1IQBRIMCghDT01QTEVURRAGKv8C",
-            "ChNFbnRpdHlMb2FkRXJyb3JUeXBlEgwKCE5PX0VSUk9SEAASEQoNQUNDRVNT",
-            "X0RFTklFRBABEhMKD0ZJTEVfUkVBRF9FUlJPUhACEh0KGUlOQ09NUEFUSUJM",
-            "RV9EVU1QX1ZFUlNJT04QAxIPCgtQQVJTRV9FUlJPUhAEEg8KC01JU1NJTkdf",
-            "S0VZEAUSDwoLSU5WQUxJRF9LRVkQBhIRCg1JTlZBTElEX1ZBTFVFEAcSDwoL",
-            "T1RIRVJfRVJST1IQCBIXChNEVVBMSUNBVEVfRU5USVRZX0lEEAkSEQoNTk9U",
-            "X0NPTVBMSUFOVBAKEg4KCklOQ09NUExFVEUQCxIXChNNSVNTSU5HX0lORk9S",
-            "TUFUSU9OEAwSJQohSU5DT01QQVRJQkxFX0VOVElUWV9NT0RFTF9WRVJTSU9O",
-            "EA0SEQoNTk9UX1NVUFBPUlRFRBAOEhIKDklOVEVSTkFMX0VSUk9SEA8SGQoV",
-            "Q09OVFJPTExFUl9OT1RfT05MSU5FEBAykB4KCkNvbnRyb2xsZXIScwoWT2Jz",
-            "ZXJ2ZUVudGl0eURpc2NvdmVyeRIsLk1pbGFuQ29udHJvbGxlci5nUlBDLkNv",
-            "bnRyb2xsZXJTdWJzY3JpcHRpb24aKS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5F",
-            "bnRpdHlEaXNjb3ZlckV2ZW50MAESiAEKIU9ic2VydmVSZW1vdGVDb250cm9s",
-            "bGVyc0Rpc2NvdmVyeRIsLk1pbGFuQ29udHJvbGxlci5nUlBDLkNvbnRyb2xs",
-            "ZXJTdWJzY3JpcHRpb24aMy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5SZW1vdGVD",
-            "b250cm9sbGVyRGlzY292ZXJFdmVudDABEmgKDVNldEVudGl0eU5hbWUSKi5N",
-            "aWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRFbnRpdHlOYW1lUmVxdWVzdBorLk1p",
-            "bGFuQ29udHJvbGxlci5nUlBDLlNldEVudGl0eU5hbWVSZXNwb25zZRJmChNT",
-            "ZXRDb250cm9sbGVyUHJvZ0lkEiYuTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0",
-            "UHJvZ0lkUmVxdWVzdBonLk1pbGFuQ29udHJvbGxlci5nUlBDLlNldFByb2dJ",
-            "ZFJlc3BvbnNlEmYKE0dldENvbnRyb2xsZXJQcm9nSWQSJi5NaWxhbkNvbnRy",
-            "b2xsZXIuZ1JQQy5HZXRQcm9nSWRSZXF1ZXN0GicuTWlsYW5Db250cm9sbGVy",
-            "LmdSUEMuR2V0UHJvZ0lkUmVzcG9uc2USXwoKQmluZFN0cmVhbRInLk1pbGFu",
-            "Q29udHJvbGxlci5nUlBDLkJpbmRTdHJlYW1SZXF1ZXN0GiguTWlsYW5Db250",
-            "cm9sbGVyLmdSUEMuQmluZFN0cmVhbVJlc3BvbnNlEmIKC0JpbmRTdHJlYW1z",
-            "EiguTWlsYW5Db250cm9sbGVyLmdSUEMuQmluZFN0cmVhbXNSZXF1ZXN0Giku",
-            "TWlsYW5Db250cm9sbGVyLmdSUEMuQmluZFN0cmVhbXNSZXNwb25zZRKhAQog",
-            "QmluZEZpcnN0Q29tbW9uU3RyZWFtT2ZMaXN0ZW5lcnMSPS5NaWxhbkNvbnRy",
-            "b2xsZXIuZ1JQQy5CaW5kRmlyc3RDb21tb25TdHJlYW1PZkxpc3RlbmVyc1Jl",
-            "cXVlc3QaPi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5CaW5kRmlyc3RDb21tb25T",
-            "dHJlYW1PZkxpc3RlbmVyc1Jlc3BvbnNlEmUKDFVuYmluZFN0cmVhbRIpLk1p",
-            "bGFuQ29udHJvbGxlci5nUlBDLlVuYmluZFN0cmVhbVJlcXVlc3QaKi5NaWxh",
-            "bkNvbnRyb2xsZXIuZ1JQQy5VbmJpbmRTdHJlYW1SZXNwb25zZRJoCg1VbmJp",
-            "bmRTdHJlYW1zEiouTWlsYW5Db250cm9sbGVyLmdSUEMuVW5iaW5kU3RyZWFt",
-            "c1JlcXVlc3QaKy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5VbmJpbmRTdHJlYW1z",
-            "UmVzcG9uc2USjwEKGlNlbGVjdENsb2NrRG9tYWluUmVmZXJlbmNlEjcuTWls",
-            "YW5Db250cm9sbGVyLmdSUEMuU2VsZWN0Q2xvY2tEb21haW5SZWZlcmVuY2VS",
-            "ZXF1ZXN0GjguTWlsYW5Db250cm9sbGVyLmdSUEMuU2VsZWN0Q2xvY2tEb21h",
-            "aW5SZWZlcmVuY2VSZXNwb25zZRJ0ChFTZWxlY3RDbG9ja1NvdXJjZRIuLk1p",
-            "bGFuQ29udHJvbGxlci5nUlBDLlNlbGVjdENsb2NrU291cmNlUmVxdWVzdBov",
-            "Lk1pbGFuQ29udHJvbGxlci5nUlBDLlNlbGVjdENsb2NrU291cmNlUmVzcG9u",
-            "c2UScQoQU2V0Q29uZmlndXJhdGlvbhItLk1pbGFuQ29udHJvbGxlci5nUlBD",
-            "LlNldENvbmZpZ3VyYXRpb25SZXF1ZXN0Gi4uTWlsYW5Db250cm9sbGVyLmdS",
-            "UEMuU2V0Q29uZmlndXJhdGlvblJlc3BvbnNlEoMBChZSZXF1ZXN0RXhjbHVz",
-            "aXZlQWNjZXNzEjMuTWlsYW5Db250cm9sbGVyLmdSUEMuUmVxdWVzdEV4Y2x1",
-            "c2l2ZUFjY2Vzc1JlcXVlc3QaNC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5SZXF1",
-            "ZXN0RXhjbHVzaXZlQWNjZXNzUmVzcG9uc2USgwEKFlJlbGVhc2VFeGNsdXNp",
-            "dmVBY2Nlc3MSMy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5SZWxlYXNlRXhjbHVz",
-            "aXZlQWNjZXNzUmVxdWVzdBo0Lk1pbGFuQ29udHJvbGxlci5nUlBDLlJlbGVh",
-            "c2VFeGNsdXNpdmVBY2Nlc3NSZXNwb25zZRJuCg9TZXRTYW1wbGluZ1JhdGUS",
-            "LC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRTYW1wbGluZ1JhdGVSZXF1ZXN0",
-            "Gi0uTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0U2FtcGxpbmdSYXRlUmVzcG9u",
-            "c2USWQoISWRlbnRpZnkSJS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5JZGVudGlm",
-            "eVJlcXVlc3QaJi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5JZGVudGlmeVJlc3Bv",
-            "bnNlEnoKE0R1bXBOZXR3b3JrRW50aXRpZXMSMC5NaWxhbkNvbnRyb2xsZXIu",
-            "Z1JQQy5EdW1wTmV0d29ya0VudGl0aWVzUmVxdWVzdBoxLk1pbGFuQ29udHJv",
-            "bGxlci5nUlBDLkR1bXBOZXR3b3JrRW50aXRpZXNSZXNwb25zZRJ6ChNMb2Fk",
-            "TmV0d29ya0VudGl0aWVzEjAuTWlsYW5Db250cm9sbGVyLmdSUEMuTG9hZE5l",
-            "dHdvcmtFbnRpdGllc1JlcXVlc3QaMS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5M",
-            "b2FkTmV0d29ya0VudGl0aWVzUmVzcG9uc2USjwEKGkFwcGx5TmV0d29ya0Nv",
-            "bmZpZ3VyYXRpb25zEjcuTWlsYW5Db250cm9sbGVyLmdSUEMuQXBwbHlOZXR3",
-            "b3JrQ29uZmlndXJhdGlvbnNSZXF1ZXN0GjguTWlsYW5Db250cm9sbGVyLmdS",
-            "UEMuQXBwbHlOZXR3b3JrQ29uZmlndXJhdGlvbnNSZXNwb25zZRKDAQoWTG9h",
-            "ZFZpcnR1YWxFbnRpdHlNb2RlbBIzLk1pbGFuQ29udHJvbGxlci5nUlBDLkxv",
-            "YWRWaXJ0dWFsRW50aXR5TW9kZWxSZXF1ZXN0GjQuTWlsYW5Db250cm9sbGVy",
-            "LmdSUEMuTG9hZFZpcnR1YWxFbnRpdHlNb2RlbFJlc3BvbnNlEnoKE0xvYWRW",
-            "aXJ0dWFsRW50aXRpZXMSMC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5Mb2FkVmly",
-            "dHVhbEVudGl0aWVzUmVxdWVzdBoxLk1pbGFuQ29udHJvbGxlci5nUlBDLkxv",
-            "YWRWaXJ0dWFsRW50aXRpZXNSZXNwb25zZRKAAQoVVW5sb2FkVmlydHVhbEVu",
-            "dGl0aWVzEjIuTWlsYW5Db250cm9sbGVyLmdSUEMuVW5sb2FkVmlydHVhbEVu",
-            "dGl0aWVzUmVxdWVzdBozLk1pbGFuQ29udHJvbGxlci5nUlBDLlVubG9hZFZp",
-            "cnR1YWxFbnRpdGllc1Jlc3BvbnNlEnYKFVVwbG9hZEZpcm13YXJlVXBncmFk",
-            "ZRIsLk1pbGFuQ29udHJvbGxlci5nUlBDLkZpcm13YXJlVXBncmFkZVJlcXVl",
-            "c3QaLS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5GaXJtd2FyZVVwZ3JhZGVSZXNw",
-            "b25zZTABEnEKEFJlc2V0RW50aXR5U3RhdGUSLS5NaWxhbkNvbnRyb2xsZXIu",
-            "Z1JQQy5SZXNldEVudGl0eVN0YXRlUmVxdWVzdBouLk1pbGFuQ29udHJvbGxl",
-            "ci5nUlBDLlJlc2V0RW50aXR5U3RhdGVSZXNwb25zZRKDAQoYT2JzZXJ2ZVBl",
-            "bmRpbmdPcGVyYXRpb25zEjMuTWlsYW5Db250cm9sbGVyLmdSUEMuUGVuZGlu",
-            "Z09wZXJhdGlvbnNTdWJzY3JpcHRpb24aMC5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
-            "Qy5QZW5kaW5nT3BlcmF0aW9uU3RhdGVFdmVudDABEowBChlTaW11bGF0ZVBl",
-            "bmRpbmdPcGVyYXRpb25zEjYuTWlsYW5Db250cm9sbGVyLmdSUEMuU2ltdWxh",
-            "dGVQZW5kaW5nT3BlcmF0aW9uc1JlcXVlc3QaNy5NaWxhbkNvbnRyb2xsZXIu",
-            "Z1JQQy5TaW11bGF0ZVBlbmRpbmdPcGVyYXRpb25zUmVzcG9uc2USngEKH1By",
-            "ZXZpZXdDcmVhdGVDaGFubmVsQ29ubmVjdGlvbnMSPC5NaWxhbkNvbnRyb2xs",
-            "ZXIuZ1JQQy5QcmV2aWV3Q3JlYXRlQ2hhbm5lbENvbm5lY3Rpb25zUmVxdWVz",
-            "dBo9Lk1pbGFuQ29udHJvbGxlci5nUlBDLlByZXZpZXdDcmVhdGVDaGFubmVs",
-            "Q29ubmVjdGlvbnNSZXNwb25zZRKJAQoYQ3JlYXRlQ2hhbm5lbENvbm5lY3Rp",
-            "b25zEjUuTWlsYW5Db250cm9sbGVyLmdSUEMuQ3JlYXRlQ2hhbm5lbENvbm5l",
-            "Y3Rpb25zUmVxdWVzdBo2Lk1pbGFuQ29udHJvbGxlci5nUlBDLkNyZWF0ZUNo",
-            "YW5uZWxDb25uZWN0aW9uc1Jlc3BvbnNlEokBChhSZW1vdmVDaGFubmVsQ29u",
-            "bmVjdGlvbnMSNS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5SZW1vdmVDaGFubmVs",
-            "Q29ubmVjdGlvbnNSZXF1ZXN0GjYuTWlsYW5Db250cm9sbGVyLmdSUEMuQ3Jl",
-            "YXRlQ2hhbm5lbENvbm5lY3Rpb25zUmVzcG9uc2USdAoRU2V0TGlzdGVuZXJz",
-            "U3RhdGUSLi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRMaXN0ZW5lcnNTdGF0",
-            "ZVJlcXVlc3QaLy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRMaXN0ZW5lcnNT",
-            "dGF0ZVJlc3BvbnNlQg+qAgxFbGxlTGlvLkdSUENiBnByb3RvMw=="));
+            "bXBOZXR3b3JrRW50aXRpZXNSZXNwb25zZRIPCgdjb250ZW50GAEgASgMIpYB",
+            "ChtMb2FkTmV0d29ya0VudGl0aWVzUmVzcG9uc2USOAoHZW50aXRlcxgBIAMo",
+            "CzInLk1pbGFuQ29udHJvbGxlci5nUlBDLkR1bXBOZXR3b3JrRW50aXR5Ej0K",
+            "CmVycm9yX3R5cGUYAiABKA4yKS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRp",
+            "dHlMb2FkRXJyb3JUeXBlIiQKIkFwcGx5TmV0d29ya0NvbmZpZ3VyYXRpb25z",
+            "UmVzcG9uc2UiIAoeTG9hZFZpcnR1YWxFbnRpdHlNb2RlbFJlc3BvbnNlIpYB",
+            "ChtMb2FkVmlydHVhbEVudGl0aWVzUmVzcG9uc2USOAoHZW50aXRlcxgBIAMo",
+            "CzInLk1pbGFuQ29udHJvbGxlci5nUlBDLkR1bXBOZXR3b3JrRW50aXR5Ej0K",
+            "CmVycm9yX3R5cGUYAiABKA4yKS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRp",
+            "dHlMb2FkRXJyb3JUeXBlIh8KHVVubG9hZFZpcnR1YWxFbnRpdGllc1Jlc3Bv",
+            "bnNlInkKF0Zpcm13YXJlVXBncmFkZVJlc3BvbnNlEhEKCWVudGl0eV9pZBgB",
+            "IAEoBBI5CgVzdGF0ZRgCIAEoDjIqLk1pbGFuQ29udHJvbGxlci5nUlBDLkZp",
+            "cm13YXJlVXBncmFkZVN0YXRlEhAKCHByb2dyZXNzGAMgASgNIhoKGFJlc2V0",
+            "RW50aXR5U3RhdGVSZXNwb25zZSLFAQoaUGVuZGluZ09wZXJhdGlvblN0YXRl",
+            "RXZlbnQSagoWcGVuZGluZ19vcGVyYXRpb25zX21hcBgBIAMoCzJKLk1pbGFu",
+            "Q29udHJvbGxlci5nUlBDLlBlbmRpbmdPcGVyYXRpb25TdGF0ZUV2ZW50LlBl",
+            "bmRpbmdPcGVyYXRpb25zTWFwRW50cnkaOwoZUGVuZGluZ09wZXJhdGlvbnNN",
+            "YXBFbnRyeRILCgNrZXkYASABKAQSDQoFdmFsdWUYAiABKAg6AjgBIiMKIVNp",
+            "bXVsYXRlUGVuZGluZ09wZXJhdGlvbnNSZXNwb25zZSJhCh1SZW1vdGVDb250",
+            "cm9sbGVyRGlzY292ZXJFdmVudBIRCgllbnRpdHlfaWQYASABKAQSEQoJaXNf",
+            "b25saW5lGAIgASgIEhEKBG5hbWUYAyABKAlIAIgBAUIHCgVfbmFtZSIiCiBD",
+            "cmVhdGVDaGFubmVsQ29ubmVjdGlvbnNSZXNwb25zZSIaChhSZW1vdmVDaGFu",
+            "bmVsQ29ubmVjdGlvbnMiqAEKJ1ByZXZpZXdDcmVhdGVDaGFubmVsQ29ubmVj",
+            "dGlvbnNSZXNwb25zZRIXCg9hYmxlX3RvX3Byb2Nlc3MYASABKAgSHgoWaW50",
+            "ZXJ1cHRpb25fb2Zfc3RyZWFtcxgCIAEoCBJEChNub3RfYWJsZV90b19jb25u",
+            "ZWN0GAMgAygLMicuTWlsYW5Db250cm9sbGVyLmdSUEMuQ2hhbm5lbENvbm5l",
+            "Y3Rpb24iGwoZU2V0TGlzdGVuZXJzU3RhdGVSZXNwb25zZSJtChFDaGFubmVs",
+            "Q29ubmVjdGlvbhITCgtsaXN0ZW5lcl9pZBgBIAEoBBIYChBsaXN0ZW5lcl9j",
+            "bHVzdGVyGAIgASgNEhEKCXRhbGtlcl9pZBgDIAEoBBIWCg50YWxrZXJfY2x1",
+            "c3RlchgEIAEoDSJ3ChNFbnRpdHlEaXNjb3ZlckV2ZW50EjsKBHR5cGUYASAB",
+            "KA4yLS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRpdHlEaXNjb3ZlckV2ZW50",
+            "VHlwZRIjCgVldmVudBgCIAEoCzIULmdvb2dsZS5wcm90b2J1Zi5BbnkiXAoR",
+            "RW50aXR5T25saW5lRXZlbnQSEQoJZW50aXR5X2lkGAEgASgEEjQKB2RldGFp",
+            "bHMYAiABKAsyIy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRpdHlEZXRhaWxz",
+            "Il0KEkVudGl0eVVwZGF0ZWRFdmVudBIRCgllbnRpdHlfaWQYASABKAQSNAoH",
+            "ZGV0YWlscxgCIAEoCzIjLk1pbGFuQ29udHJvbGxlci5nUlBDLkVudGl0eURl",
+            "dGFpbHMiJwoSRW50aXR5T2ZmbGluZUV2ZW50EhEKCWVudGl0eV9pZBgBIAEo",
+            "BCKrDgoNRW50aXR5RGV0YWlscxIMCgRuYW1lGAEgASgJEg4KBnZlbmRvchgC",
+            "IAEoCRIQCghmaXJtd2FyZRgEIAEoCRISCgptb2RlbF90eXBlGAUgASgJEjkK",
+            "E2F1ZGlvX2lucHV0X3N0cmVhbXMYBiADKAsyHC5NaWxhbkNvbnRyb2xsZXIu",
+            "Z1JQQy5TdHJlYW0SOgoUYXVkaW9fb3V0cHV0X3N0cmVhbXMYByADKAsyHC5N",
+            "aWxhbkNvbnRyb2xsZXIuZ1JQQy5TdHJlYW0SGwoTaW5wdXRfY2x1c3Rlcl9j",
+            "b3VudBgIIAEoDRIcChRvdXRwdXRfY2x1c3Rlcl9jb3VudBgJIAEoDRIoCiBk",
+            "eW5hbWljX291dHB1dF9tYXBwaW5nX3N1cHBvcnRlZBgKIAEoCBInCh9keW5h",
+            "bWljX2lucHV0X21hcHBpbmdfc3VwcG9ydGVkGAsgASgIEjgKDWNsb2NrX2Rv",
+            "bWFpbnMYDCADKAsyIS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5DbG9ja0RvbWFp",
+            "bhI5ChNjbG9ja19pbnB1dF9zdHJlYW1zGA0gAygLMhwuTWlsYW5Db250cm9s",
+            "bGVyLmdSUEMuU3RyZWFtEjoKFGNsb2NrX291dHB1dF9zdHJlYW1zGA4gAygL",
+            "MhwuTWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFtEk4KDmF2Yl9pbnRlcmZh",
+            "Y2VzGA8gAygLMjYuTWlsYW5Db250cm9sbGVyLmdSUEMuRW50aXR5RGV0YWls",
+            "cy5BdmJJbnRlcmZhY2VzRW50cnkSTwoOY29uZmlndXJhdGlvbnMYECADKAsy",
+            "Ny5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5FbnRpdHlEZXRhaWxzLkNvbmZpZ3Vy",
+            "YXRpb25zRW50cnkSSAoLYXVkaW9fdW5pdHMYEiADKAsyMy5NaWxhbkNvbnRy",
+            "b2xsZXIuZ1JQQy5FbnRpdHlEZXRhaWxzLkF1ZGlvVW5pdHNFbnRyeRI/ChBt",
+            "aWxhbl9jb21wbGlhbmNlGBMgASgOMiUuTWlsYW5Db250cm9sbGVyLmdSUEMu",
+            "TWlsYW5Db21wbGlhbmNlEiQKHGxvY2tpbmdfY29udHJvbGxlcl9lbnRpdHlf",
+            "aWQYFSABKAQSFgoOaXNfaWRlbnRpZnlpbmcYFiABKAgSEgoKaXNfdmlydHVh",
+            "bBgXIAEoCBIjChtmaXJtd2FyZV91cGdyYWRlX21heF9sZW5ndGgYGCABKAQS",
+            "FwoPZW50aXR5X21vZGVsX2lkGBkgASgEEiQKHGlzX3N1YnNjcmliZWRfdG9f",
+            "dW5zb2xpY2l0ZWQYGiABKAgSQAoUaW5wdXRfYXVkaW9fY2x1c3RlcnMYGyAD",
+            "KAsyIi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5BdWRpb0NsdXN0ZXISQQoVb3V0",
+            "cHV0X2F1ZGlvX2NsdXN0ZXJzGBwgAygLMiIuTWlsYW5Db250cm9sbGVyLmdS",
+            "UEMuQXVkaW9DbHVzdGVyEjcKCXN5c3RlbV9pZBgdIAEoCzIkLk1pbGFuQ29u",
+            "dHJvbGxlci5nUlBDLkRldmljZVN5c3RlbUlEEkIKEmNsb2NrX2RvbWFpbl9z",
+            "dGF0ZRgeIAEoCzImLk1pbGFuQ29udHJvbGxlci5nUlBDLkNsb2NrRG9tYWlu",
+            "U3RhdGUSHwoXc3VwcG9ydGVkX21pbGFuX3ZlcnNpb24YHyABKAkSTAoXaW5j",
+            "b21wYXRpYmlsaXR5X3JlYXNvbnMYICADKAsyKy5NaWxhbkNvbnRyb2xsZXIu",
+            "Z1JQQy5JbmNvbXBhdGliaWxpdHlSZWFzb24SIAoYYWR2ZXJ0aXNlZF9taWxh",
+            "bl92ZXJzaW9uGCEgASgJElIKGnVuc29saWNpdGVkX3JlZ2lzdGVyX3N0YXRl",
+            "GCIgASgOMi4uTWlsYW5Db250cm9sbGVyLmdSUEMuVW5zb2xpY2l0ZWRSZWdp",
+            "c3RlclN0YXRlEk0KFGNvbm5lY3RlZF9pbnRlcmZhY2VzGCMgASgLMi8uTWls",
+            "YW5Db250cm9sbGVyLmdSUEMuRW50aXR5Q29ubmVjdGVkSW50ZXJmYWNlcxpY",
+            "ChJBdmJJbnRlcmZhY2VzRW50cnkSCwoDa2V5GAEgASgNEjEKBXZhbHVlGAIg",
+            "ASgLMiIuTWlsYW5Db250cm9sbGVyLmdSUEMuQXZiSW50ZXJmYWNlOgI4ARpa",
+            "ChNDb25maWd1cmF0aW9uc0VudHJ5EgsKA2tleRgBIAEoDRIyCgV2YWx1ZRgC",
+            "IAEoCzIjLk1pbGFuQ29udHJvbGxlci5nUlBDLkNvbmZpZ3VyYXRpb246AjgB",
+            "GlIKD0F1ZGlvVW5pdHNFbnRyeRILCgNrZXkYASABKA0SLgoFdmFsdWUYAiAB",
+            "KAsyHy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5BdWRpb1VuaXQ6AjgBIlMKGUVu",
+            "dGl0eUNvbm5lY3RlZEludGVyZmFjZXMSGQoRUHJpbWFyeUNvbnRyb2xsZXIY",
+            "ASADKA0SGwoTU2Vjb25kYXJ5Q29udHJvbGxlchgCIAMoDSJaCg5EZXZpY2VT",
+            "eXN0ZW1JRBIUCgxpc19zdXBwb3J0ZWQYASABKAgSDwoCaWQYAiABKARIAIgB",
+            "ARIRCgRuYW1lGAMgASgJSAGIAQFCBQoDX2lkQgcKBV9uYW1lIocBChBDbG9j",
+            "a0RvbWFpblN0YXRlEgwKBG5hbWUYASABKAkSQgoMbGVhZGVyX3N0YXRlGAIg",
+            "ASgOMiwuTWlsYW5Db250cm9sbGVyLmdSUEMuQ2xvY2tEb21haW5MZWFkZXJT",
+            "dGF0ZRIhChlpc19sb2NrZWRfdG9fbWVkaWFfc3RyZWFtGAMgASgIIicKFUlu",
+            "Y29tcGF0aWJpbGl0eVJlYXNvbhIOCgZyZWFzb24YASABKAkilgcKEUR1bXBO",
+            "ZXR3b3JrRW50aXR5EhEKCWVudGl0eV9pZBgBIAEoBBIMCgRuYW1lGAIgASgJ",
+            "Eg4KBnZlbmRvchgDIAEoCRISCgptb2RlbF90eXBlGAQgASgJEhMKC21hY19h",
+            "ZGRyZXNzGAUgASgEEhoKEmlzX21pbGFuX2NvbXBpbGFudBgGIAEoCBIUCgxp",
+            "c19yZWR1bmRhbnQYByABKAgSFQoNYm91bmRfdGFsa2VycxgIIAMoBBIXCg9l",
+            "bnRpdHlfbW9kZWxfaWQYCSABKAQSIAoYYXVkaW9fdW5pdF9zYW1wbGluZ19y",
+            "YXRlGAogASgNEhsKE2NvbmZpZ3VyYXRpb25faW5kZXgYCyABKA0SJAocaW5w",
+            "dXRfYXVkaW9fY2x1c3RlcnNfaW5kZXhlcxgMIAMoDRIlCh1vdXRwdXRfYXVk",
+            "aW9fY2x1c3RlcnNfaW5kZXhlcxgNIAMoDRJZChJzdHJlYW1faW5wdXRfaW5m",
+            "b3MYDiADKAsyPS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wTmV0d29ya0Vu",
+            "dGl0eS5TdHJlYW1JbnB1dEluZm9zRW50cnkSWAoRYm91bmRfY29ubmVjdGlv",
+            "bnMYDyADKAsyPS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wTmV0d29ya0Vu",
+            "dGl0eS5Cb3VuZENvbm5lY3Rpb25zRW50cnkSWwoTc3RyZWFtX291dHB1dF9p",
+            "bmZvcxgQIAMoCzI+Lk1pbGFuQ29udHJvbGxlci5nUlBDLkR1bXBOZXR3b3Jr",
+            "RW50aXR5LlN0cmVhbU91dHB1dEluZm9zRW50cnkaYgoVU3RyZWFtSW5wdXRJ",
+            "bmZvc0VudHJ5EgsKA2tleRgBIAEoDRI4CgV2YWx1ZRgCIAEoCzIpLk1pbGFu",
+            "Q29udHJvbGxlci5nUlBDLkR1bXBTdHJlYW1JbnB1dEluZm86AjgBGl0KFUJv",
+            "dW5kQ29ubmVjdGlvbnNFbnRyeRILCgNrZXkYASABKA0SMwoFdmFsdWUYAiAB",
+            "KAsyJC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wQ29ubmVjdGlvbjoCOAEa",
+            "ZAoWU3RyZWFtT3V0cHV0SW5mb3NFbnRyeRILCgNrZXkYASABKA0SOQoFdmFs",
+            "dWUYAiABKAsyKi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5EdW1wU3RyZWFtT3V0",
+            "cHV0SW5mbzoCOAEiZQoTRHVtcFN0cmVhbUlucHV0SW5mbxIWCg5jdXJyZW50",
+            "X2Zvcm1hdBgBIAEoBBIbChNhdmJfaW50ZXJmYWNlX2luZGV4GAIgASgNEhkK",
+            "EXJlZHVuZGFudF9pbmRleGVzGAMgAygNImYKFER1bXBTdHJlYW1PdXRwdXRJ",
+            "bmZvEhYKDmN1cnJlbnRfZm9ybWF0GAEgASgEEhsKE2F2Yl9pbnRlcmZhY2Vf",
+            "aW5kZXgYAiABKA0SGQoRcmVkdW5kYW50X2luZGV4ZXMYAyADKA0iRwoORHVt",
+            "cENvbm5lY3Rpb24SGAoQdGFsa2VyX2VudGl0eV9pZBgBIAEoBBIbChN0YWxr",
+            "ZXJfc3RyZWFtX2luZGV4GAIgASgNIjIKDUNvbmZpZ3VyYXRpb24SDAoEbmFt",
+            "ZRgBIAEoCRITCgtpc19zZWxlY3RlZBgCIAEoCCKpAQoMQXZiSW50ZXJmYWNl",
+            "EhMKC21hY19hZGRyZXNzGAEgASgEEg8KB2FzX3BhdGgYAiADKAQSGQoRcHJv",
+            "cGFnYXRpb25fZGVsYXkYAyABKA0SFgoOY2xvY2tfaWRlbnRpdHkYBCABKAQS",
+            "GQoRZ3B0cF9ncmFuZF9sZWFkZXIYBSABKAQSJQodcmVwb3J0c19pbmNvcnJl",
+            "Y3RfaW5mb3JtYXRpb24YBiABKAgimgEKC0Nsb2NrRG9tYWluEg0KBWluZGV4",
+            "GAEgASgNEh0KFW1lZGlhX2Nsb2NrX3JlZmVyZW5jZRgCIAEoBBI4Cg1jbG9j",
+            "a19zb3VyY2VzGAMgAygLMiEuTWlsYW5Db250cm9sbGVyLmdSUEMuQ2xvY2tT",
+            "b3VyY2USIwobc2VsZWN0ZWRfY2xvY2tfc291cmNlX2luZGV4GAQgASgNInUK",
+            "C0Nsb2NrU291cmNlEjMKBHR5cGUYASABKA4yJS5NaWxhbkNvbnRyb2xsZXIu",
+            "Z1JQQy5DbG9ja1NvdXJjZVR5cGUSDQoFaW5kZXgYAiABKA0SDAoEbmFtZRgD",
+            "IAEoCRIUCgxzdHJlYW1faW5kZXgYBCABKA0itQEKCUF1ZGlvVW5pdBIdChVj",
+            "dXJyZW50X3NhbXBsaW5nX3JhdGUYASABKA0SIAoYc3VwcG9ydGVkX3NhbXBs",
+            "aW5nX3JhdGVzGAIgAygNEjIKKnN1cHBvcnRzX3NhbXBsaW5nX3JhdGVfY29u",
+            "dmVydGVyX2Zvcl9pbnB1dBgDIAEoCBIzCitzdXBwb3J0c19zYW1wbGluZ19y",
+            "YXRlX2NvbnZlcnRlcl9mb3Jfb3V0cHV0GAQgASgIKlQKF0VudGl0eURpc2Nv",
+            "dmVyRXZlbnRUeXBlEhEKDUVOVElUWV9PTkxJTkUQABISCg5FTlRJVFlfVVBE",
+            "QVRFRBABEhIKDkVOVElUWV9PRkZMSU5FEAIqQAoPTWlsYW5Db21wbGlhbmNl",
+            "EgwKCE5vdE1pbGFuEAASEAoMTm90Q2VydGlmaWVkEAESDQoJQ2VydGlmaWVk",
+            "EAIqdwoYVW5zb2xpY2l0ZWRSZWdpc3RlclN0YXRlEhMKD05ldmVyUmVnaXN0",
+            "ZXJlZBAAEg4KClJlZ2lzdGVyZWQQARIcChhVbnJlZ2lzdGVyZWRCeUNvbnRy",
+            "b2xsZXIQAhIYChRVbnJlZ2lzdGVyZWRCeUVudGl0eRADKjsKGUNsb2NrRG9t",
+            "YWluUmVmZXJlbmNlQ2xvY2sSDgoKQ1JGNDhfMGtIehAAEg4KCkNSRjQ0XzFr",
+            "SHoQASpdCg9DbG9ja1NvdXJjZVR5cGUSDAoISU5URVJOQUwQABIMCghFWFRF",
+            "Uk5BTBABEhYKEkNMT0NLX0lOUFVUX1NUUkVBTRACEhYKEkFVRElPX0lOUFVU",
+            "X1NUUkVBTRADKn8KFkNsb2NrRG9tYWluTGVhZGVyU3RhdGUSFgoSVW5rbm93",
+            "bkxlYWRlclN0YXRlEAASEgoOSXNHbG9iYWxMZWFkZXIQARISCg5Jc09uZU9m",
+            "QUxlYWRlchACEhAKDENhbkJlQUxlYWRlchADEhMKD0Nhbm5vdEJlQUxlYWRl",
+            "chAEKoIBChRGaXJtd2FyZVVwZ3JhZGVTdGF0ZRIMCghTVEFSVElORxAAEg8K",
+            "C1NUQVJUX0VSUk9SEAESDQoJVVBMT0FESU5HEAISEAoMVVBMT0FEX0VSUk9S",
+            "EAMSCwoHU1RPUklORxAEEg8KC1NUT1JFX0VSUk9SEAUSDAoIQ09NUExFVEUQ",
+            "Bir/AgoTRW50aXR5TG9hZEVycm9yVHlwZRIMCghOT19FUlJPUhAAEhEKDUFD",
+            "Q0VTU19ERU5JRUQQARITCg9GSUxFX1JFQURfRVJST1IQAhIdChlJTkNPTVBB",
+            "VElCTEVfRFVNUF9WRVJTSU9OEAMSDwoLUEFSU0VfRVJST1IQBBIPCgtNSVNT",
+            "SU5HX0tFWRAFEg8KC0lOVkFMSURfS0VZEAYSEQoNSU5WQUxJRF9WQUxVRRAH",
+            "Eg8KC09USEVSX0VSUk9SEAgSFwoTRFVQTElDQVRFX0VOVElUWV9JRBAJEhEK",
+            "DU5PVF9DT01QTElBTlQQChIOCgpJTkNPTVBMRVRFEAsSFwoTTUlTU0lOR19J",
+            "TkZPUk1BVElPThAMEiUKIUlOQ09NUEFUSUJMRV9FTlRJVFlfTU9ERUxfVkVS",
+            "U0lPThANEhEKDU5PVF9TVVBQT1JURUQQDhISCg5JTlRFUk5BTF9FUlJPUhAP",
+            "EhkKFUNPTlRST0xMRVJfTk9UX09OTElORRAQMpAeCgpDb250cm9sbGVyEnMK",
+            "Fk9ic2VydmVFbnRpdHlEaXNjb3ZlcnkSLC5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
+            "Qy5Db250cm9sbGVyU3Vic2NyaXB0aW9uGikuTWlsYW5Db250cm9sbGVyLmdS",
+            "UEMuRW50aXR5RGlzY292ZXJFdmVudDABEogBCiFPYnNlcnZlUmVtb3RlQ29u",
+            "dHJvbGxlcnNEaXNjb3ZlcnkSLC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5Db250",
+            "cm9sbGVyU3Vic2NyaXB0aW9uGjMuTWlsYW5Db250cm9sbGVyLmdSUEMuUmVt",
+            "b3RlQ29udHJvbGxlckRpc2NvdmVyRXZlbnQwARJoCg1TZXRFbnRpdHlOYW1l",
+            "EiouTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0RW50aXR5TmFtZVJlcXVlc3Qa",
+            "Ky5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRFbnRpdHlOYW1lUmVzcG9uc2US",
+            "ZgoTU2V0Q29udHJvbGxlclByb2dJZBImLk1pbGFuQ29udHJvbGxlci5nUlBD",
+            "LlNldFByb2dJZFJlcXVlc3QaJy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRQ",
+            "cm9nSWRSZXNwb25zZRJmChNHZXRDb250cm9sbGVyUHJvZ0lkEiYuTWlsYW5D",
+            "b250cm9sbGVyLmdSUEMuR2V0UHJvZ0lkUmVxdWVzdBonLk1pbGFuQ29udHJv",
+            "bGxlci5nUlBDLkdldFByb2dJZFJlc3BvbnNlEl8KCkJpbmRTdHJlYW0SJy5N",
+            "aWxhbkNvbnRyb2xsZXIuZ1JQQy5CaW5kU3RyZWFtUmVxdWVzdBooLk1pbGFu",
+            "Q29udHJvbGxlci5nUlBDLkJpbmRTdHJlYW1SZXNwb25zZRJiCgtCaW5kU3Ry",
+            "ZWFtcxIoLk1pbGFuQ29udHJvbGxlci5nUlBDLkJpbmRTdHJlYW1zUmVxdWVz",
+            "dBopLk1pbGFuQ29udHJvbGxlci5nUlBDLkJpbmRTdHJlYW1zUmVzcG9uc2US",
+            "oQEKIEJpbmRGaXJzdENvbW1vblN0cmVhbU9mTGlzdGVuZXJzEj0uTWlsYW5D",
+            "b250cm9sbGVyLmdSUEMuQmluZEZpcnN0Q29tbW9uU3RyZWFtT2ZMaXN0ZW5l",
+            "cnNSZXF1ZXN0Gj4uTWlsYW5Db250cm9sbGVyLmdSUEMuQmluZEZpcnN0Q29t",
+            "bW9uU3RyZWFtT2ZMaXN0ZW5lcnNSZXNwb25zZRJlCgxVbmJpbmRTdHJlYW0S",
+            "KS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5VbmJpbmRTdHJlYW1SZXF1ZXN0Giou",
+            "TWlsYW5Db250cm9sbGVyLmdSUEMuVW5iaW5kU3RyZWFtUmVzcG9uc2USaAoN",
+            "VW5iaW5kU3RyZWFtcxIqLk1pbGFuQ29udHJvbGxlci5nUlBDLlVuYmluZFN0",
+            "cmVhbXNSZXF1ZXN0GisuTWlsYW5Db250cm9sbGVyLmdSUEMuVW5iaW5kU3Ry",
+            "ZWFtc1Jlc3BvbnNlEo8BChpTZWxlY3RDbG9ja0RvbWFpblJlZmVyZW5jZRI3",
+            "Lk1pbGFuQ29udHJvbGxlci5nUlBDLlNlbGVjdENsb2NrRG9tYWluUmVmZXJl",
+            "bmNlUmVxdWVzdBo4Lk1pbGFuQ29udHJvbGxlci5nUlBDLlNlbGVjdENsb2Nr",
+            "RG9tYWluUmVmZXJlbmNlUmVzcG9uc2USdAoRU2VsZWN0Q2xvY2tTb3VyY2US",
+            "Li5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZWxlY3RDbG9ja1NvdXJjZVJlcXVl",
+            "c3QaLy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZWxlY3RDbG9ja1NvdXJjZVJl",
+            "c3BvbnNlEnEKEFNldENvbmZpZ3VyYXRpb24SLS5NaWxhbkNvbnRyb2xsZXIu",
+            "Z1JQQy5TZXRDb25maWd1cmF0aW9uUmVxdWVzdBouLk1pbGFuQ29udHJvbGxl",
+            "ci5nUlBDLlNldENvbmZpZ3VyYXRpb25SZXNwb25zZRKDAQoWUmVxdWVzdEV4",
+            "Y2x1c2l2ZUFjY2VzcxIzLk1pbGFuQ29udHJvbGxlci5nUlBDLlJlcXVlc3RF",
+            "eGNsdXNpdmVBY2Nlc3NSZXF1ZXN0GjQuTWlsYW5Db250cm9sbGVyLmdSUEMu",
+            "UmVxdWVzdEV4Y2x1c2l2ZUFjY2Vzc1Jlc3BvbnNlEoMBChZSZWxlYXNlRXhj",
+            "bHVzaXZlQWNjZXNzEjMuTWlsYW5Db250cm9sbGVyLmdSUEMuUmVsZWFzZUV4",
+            "Y2x1c2l2ZUFjY2Vzc1JlcXVlc3QaNC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5S",
+            "ZWxlYXNlRXhjbHVzaXZlQWNjZXNzUmVzcG9uc2USbgoPU2V0U2FtcGxpbmdS",
+            "YXRlEiwuTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0U2FtcGxpbmdSYXRlUmVx",
+            "dWVzdBotLk1pbGFuQ29udHJvbGxlci5nUlBDLlNldFNhbXBsaW5nUmF0ZVJl",
+            "c3BvbnNlElkKCElkZW50aWZ5EiUuTWlsYW5Db250cm9sbGVyLmdSUEMuSWRl",
+            "bnRpZnlSZXF1ZXN0GiYuTWlsYW5Db250cm9sbGVyLmdSUEMuSWRlbnRpZnlS",
+            "ZXNwb25zZRJ6ChNEdW1wTmV0d29ya0VudGl0aWVzEjAuTWlsYW5Db250cm9s",
+            "bGVyLmdSUEMuRHVtcE5ldHdvcmtFbnRpdGllc1JlcXVlc3QaMS5NaWxhbkNv",
+            "bnRyb2xsZXIuZ1JQQy5EdW1wTmV0d29ya0VudGl0aWVzUmVzcG9uc2USegoT",
+            "TG9hZE5ldHdvcmtFbnRpdGllcxIwLk1pbGFuQ29udHJvbGxlci5nUlBDLkxv",
+            "YWROZXR3b3JrRW50aXRpZXNSZXF1ZXN0GjEuTWlsYW5Db250cm9sbGVyLmdS",
+            "UEMuTG9hZE5ldHdvcmtFbnRpdGllc1Jlc3BvbnNlEo8BChpBcHBseU5ldHdv",
+            "cmtDb25maWd1cmF0aW9ucxI3Lk1pbGFuQ29udHJvbGxlci5nUlBDLkFwcGx5",
+            "TmV0d29ya0NvbmZpZ3VyYXRpb25zUmVxdWVzdBo4Lk1pbGFuQ29udHJvbGxl",
+            "ci5nUlBDLkFwcGx5TmV0d29ya0NvbmZpZ3VyYXRpb25zUmVzcG9uc2USgwEK",
+            "FkxvYWRWaXJ0dWFsRW50aXR5TW9kZWwSMy5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
+            "Qy5Mb2FkVmlydHVhbEVudGl0eU1vZGVsUmVxdWVzdBo0Lk1pbGFuQ29udHJv",
+            "bGxlci5nUlBDLkxvYWRWaXJ0dWFsRW50aXR5TW9kZWxSZXNwb25zZRJ6ChNM",
+            "b2FkVmlydHVhbEVudGl0aWVzEjAuTWlsYW5Db250cm9sbGVyLmdSUEMuTG9h",
+            "ZFZpcnR1YWxFbnRpdGllc1JlcXVlc3QaMS5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
+            "Qy5Mb2FkVmlydHVhbEVudGl0aWVzUmVzcG9uc2USgAEKFVVubG9hZFZpcnR1",
+            "YWxFbnRpdGllcxIyLk1pbGFuQ29udHJvbGxlci5nUlBDLlVubG9hZFZpcnR1",
+            "YWxFbnRpdGllc1JlcXVlc3QaMy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5Vbmxv",
+            "YWRWaXJ0dWFsRW50aXRpZXNSZXNwb25zZRJ2ChVVcGxvYWRGaXJtd2FyZVVw",
+            "Z3JhZGUSLC5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5GaXJtd2FyZVVwZ3JhZGVS",
+            "ZXF1ZXN0Gi0uTWlsYW5Db250cm9sbGVyLmdSUEMuRmlybXdhcmVVcGdyYWRl",
+            "UmVzcG9uc2UwARJxChBSZXNldEVudGl0eVN0YXRlEi0uTWlsYW5Db250cm9s",
+            "bGVyLmdSUEMuUmVzZXRFbnRpdHlTdGF0ZVJlcXVlc3QaLi5NaWxhbkNvbnRy",
+            "b2xsZXIuZ1JQQy5SZXNldEVudGl0eVN0YXRlUmVzcG9uc2USgwEKGE9ic2Vy",
+            "dmVQZW5kaW5nT3BlcmF0aW9ucxIzLk1pbGFuQ29udHJvbGxlci5nUlBDLlBl",
+            "bmRpbmdPcGVyYXRpb25zU3Vic2NyaXB0aW9uGjAuTWlsYW5Db250cm9sbGVy",
+            "LmdSUEMuUGVuZGluZ09wZXJhdGlvblN0YXRlRXZlbnQwARKMAQoZU2ltdWxh",
+            "dGVQZW5kaW5nT3BlcmF0aW9ucxI2Lk1pbGFuQ29udHJvbGxlci5nUlBDLlNp",
+            "bXVsYXRlUGVuZGluZ09wZXJhdGlvbnNSZXF1ZXN0GjcuTWlsYW5Db250cm9s",
+            "bGVyLmdSUEMuU2ltdWxhdGVQZW5kaW5nT3BlcmF0aW9uc1Jlc3BvbnNlEp4B",
+            "Ch9QcmV2aWV3Q3JlYXRlQ2hhbm5lbENvbm5lY3Rpb25zEjwuTWlsYW5Db250",
+            "cm9sbGVyLmdSUEMuUHJldmlld0NyZWF0ZUNoYW5uZWxDb25uZWN0aW9uc1Jl",
+            "cXVlc3QaPS5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5QcmV2aWV3Q3JlYXRlQ2hh",
+            "bm5lbENvbm5lY3Rpb25zUmVzcG9uc2USiQEKGENyZWF0ZUNoYW5uZWxDb25u",
+            "ZWN0aW9ucxI1Lk1pbGFuQ29udHJvbGxlci5nUlBDLkNyZWF0ZUNoYW5uZWxD",
+            "b25uZWN0aW9uc1JlcXVlc3QaNi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5DcmVh",
+            "dGVDaGFubmVsQ29ubmVjdGlvbnNSZXNwb25zZRKJAQoYUmVtb3ZlQ2hhbm5l",
+            "bENvbm5lY3Rpb25zEjUuTWlsYW5Db250cm9sbGVyLmdSUEMuUmVtb3ZlQ2hh",
+            "bm5lbENvbm5lY3Rpb25zUmVxdWVzdBo2Lk1pbGFuQ29udHJvbGxlci5nUlBD",
+            "LkNyZWF0ZUNoYW5uZWxDb25uZWN0aW9uc1Jlc3BvbnNlEnQKEVNldExpc3Rl",
+            "bmVyc1N0YXRlEi4uTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0TGlzdGVuZXJz",
+            "U3RhdGVSZXF1ZXN0Gi8uTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0TGlzdGVu",
+            "ZXJzU3RhdGVSZXNwb25zZUIPqgIMRWxsZUxpby5HUlBDYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.AnyReflection.Descriptor, global::ElleLio.GRPC.ControllerCommonReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::ElleLio.GRPC.EntityDiscoverEventType), typeof(global::ElleLio.GRPC.MilanCompliance), typeof(global::ElleLio.GRPC.UnsolicitedRegisterState), typeof(global::ElleLio.GRPC.ClockDomainReferenceClock), typeof(global::ElleLio.GRPC.ClockSourceType), typeof(global::ElleLio.GRPC.ClockDomainLeaderState), typeof(global::ElleLio.GRPC.FirmwareUpgradeState), typeof(global::ElleLio.GRPC.EntityLoadErrorType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -409,16 +406,16 @@ namespace ElleLio.GRPC {
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.SetSamplingRateResponse), global::ElleLio.GRPC.SetSamplingRateResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.IdentifyResponse), global::ElleLio.GRPC.IdentifyResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.DumpNetworkEntitiesResponse), global::ElleLio.GRPC.DumpNetworkEntitiesResponse.Parser, new[]{ "Content" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.LoadNetworkEntitiesResponse), global::ElleLio.GRPC.LoadNetworkEntitiesResponse.Parser, new[]{ "Results" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.LoadNetworkEntitiesResponse), global::ElleLio.GRPC.LoadNetworkEntitiesResponse.Parser, new[]{ "Entites", "ErrorType" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.ApplyNetworkConfigurationsResponse), global::ElleLio.GRPC.ApplyNetworkConfigurationsResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.LoadVirtualEntityModelResponse), global::ElleLio.GRPC.LoadVirtualEntityModelResponse.Parser, null, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.LoadVirtualEntitiesResponse), global::ElleLio.GRPC.LoadVirtualEntitiesResponse.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.LoadVirtualEntitiesResponse), global::ElleLio.GRPC.LoadVirtualEntitiesResponse.Parser, new[]{ "Entites", "ErrorType" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.UnloadVirtualEntitiesResponse), global::ElleLio.GRPC.UnloadVirtualEntitiesResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.FirmwareUpgradeResponse), global::ElleLio.GRPC.FirmwareUpgradeResponse.Parser, new[]{ "EntityId", "State", "Progress" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.ResetEntityStateResponse), global::ElleLio.GRPC.ResetEntityStateResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.PendingOperationStateEvent), global::ElleLio.GRPC.PendingOperationStateEvent.Parser, new[]{ "PendingOperationsMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.SimulatePendingOperationsResponse), global::ElleLio.GRPC.SimulatePendingOperationsResponse.Parser, null, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.LoadNetworkEntityResponse), global::ElleLio.GRPC.LoadNetworkEntityResponse.Parser, new[]{ "EntityId", "Index", "Success", "ErrorCode", "ErrorValues" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.RemoteControllerDiscoverEvent), global::ElleLio.GRPC.RemoteControllerDiscoverEvent.Parser, new[]{ "EntityId", "IsOnline", "Name" }, new[]{ "Name" }, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.CreateChannelConnectionsResponse), global::ElleLio.GRPC.CreateChannelConnectionsResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.RemoveChannelConnections), global::ElleLio.GRPC.RemoveChannelConnections.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.PreviewCreateChannelConnectionsResponse), global::ElleLio.GRPC.PreviewCreateChannelConnectionsResponse.Parser, new[]{ "AbleToProcess", "InteruptionOfStreams", "NotAbleToConnect" }, null, null, null, null),
@@ -432,7 +429,7 @@ namespace ElleLio.GRPC {
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.EntityConnectedInterfaces), global::ElleLio.GRPC.EntityConnectedInterfaces.Parser, new[]{ "PrimaryController", "SecondaryController" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.DeviceSystemID), global::ElleLio.GRPC.DeviceSystemID.Parser, new[]{ "IsSupported", "Id", "Name" }, new[]{ "Id", "Name" }, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.ClockDomainState), global::ElleLio.GRPC.ClockDomainState.Parser, new[]{ "Name", "LeaderState", "IsLockedToMediaStream" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.RemoteControllerDiscoverEvent), global::ElleLio.GRPC.RemoteControllerDiscoverEvent.Parser, new[]{ "EntityId", "IsOnline", "Name" }, new[]{ "Name" }, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.IncompatibilityReason), global::ElleLio.GRPC.IncompatibilityReason.Parser, new[]{ "Reason" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.DumpNetworkEntity), global::ElleLio.GRPC.DumpNetworkEntity.Parser, new[]{ "EntityId", "Name", "Vendor", "ModelType", "MacAddress", "IsMilanCompilant", "IsRedundant", "BoundTalkers", "EntityModelId", "AudioUnitSamplingRate", "ConfigurationIndex", "InputAudioClustersIndexes", "OutputAudioClustersIndexes", "StreamInputInfos", "BoundConnections", "StreamOutputInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.DumpStreamInputInfo), global::ElleLio.GRPC.DumpStreamInputInfo.Parser, new[]{ "CurrentFormat", "AvbInterfaceIndex", "RedundantIndexes" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.DumpStreamOutputInfo), global::ElleLio.GRPC.DumpStreamOutputInfo.Parser, new[]{ "CurrentFormat", "AvbInterfaceIndex", "RedundantIndexes" }, null, null, null, null),
@@ -441,9 +438,7 @@ namespace ElleLio.GRPC {
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.AvbInterface), global::ElleLio.GRPC.AvbInterface.Parser, new[]{ "MacAddress", "AsPath", "PropagationDelay", "ClockIdentity", "GptpGrandLeader", "ReportsIncorrectInformation" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.ClockDomain), global::ElleLio.GRPC.ClockDomain.Parser, new[]{ "Index", "MediaClockReference", "ClockSources", "SelectedClockSourceIndex" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.ClockSource), global::ElleLio.GRPC.ClockSource.Parser, new[]{ "Type", "Index", "Name", "StreamIndex" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.AudioUnit), global::ElleLio.GRPC.AudioUnit.Parser, new[]{ "CurrentSamplingRate", "SupportedSamplingRates", "SupportsSamplingRateConverterForInput", "SupportsSamplingRateConverterForOutput" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.EntityLoadErrorValue), global::ElleLio.GRPC.EntityLoadErrorValue.Parser, new[]{ "Type", "UlValue" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.IncompatibilityReason), global::ElleLio.GRPC.IncompatibilityReason.Parser, new[]{ "Reason" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.AudioUnit), global::ElleLio.GRPC.AudioUnit.Parser, new[]{ "CurrentSamplingRate", "SupportedSamplingRates", "SupportsSamplingRateConverterForInput", "SupportsSamplingRateConverterForOutput" }, null, null, null, null)
           }));
     }
     #endregion
@@ -7614,7 +7609,8 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public LoadNetworkEntitiesResponse(LoadNetworkEntitiesResponse other) : this() {
-      results_ = other.results_.Clone();
+      entites_ = other.entites_.Clone();
+      errorType_ = other.errorType_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -7624,15 +7620,27 @@ namespace ElleLio.GRPC {
       return new LoadNetworkEntitiesResponse(this);
     }
 
-    /// <summary>Field number for the "results" field.</summary>
-    public const int ResultsFieldNumber = 1;
-    private static readonly pb::FieldCodec<global::ElleLio.GRPC.LoadNetworkEntityResponse> _repeated_results_codec
-        = pb::FieldCodec.ForMessage(10, global::ElleLio.GRPC.LoadNetworkEntityResponse.Parser);
-    private readonly pbc::RepeatedField<global::ElleLio.GRPC.LoadNetworkEntityResponse> results_ = new pbc::RepeatedField<global::ElleLio.GRPC.LoadNetworkEntityResponse>();
+    /// <summary>Field number for the "entites" field.</summary>
+    public const int EntitesFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::ElleLio.GRPC.DumpNetworkEntity> _repeated_entites_codec
+        = pb::FieldCodec.ForMessage(10, global::ElleLio.GRPC.DumpNetworkEntity.Parser);
+    private readonly pbc::RepeatedField<global::ElleLio.GRPC.DumpNetworkEntity> entites_ = new pbc::RepeatedField<global::ElleLio.GRPC.DumpNetworkEntity>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<global::ElleLio.GRPC.LoadNetworkEntityResponse> Results {
-      get { return results_; }
+    public pbc::RepeatedField<global::ElleLio.GRPC.DumpNetworkEntity> Entites {
+      get { return entites_; }
+    }
+
+    /// <summary>Field number for the "error_type" field.</summary>
+    public const int ErrorTypeFieldNumber = 2;
+    private global::ElleLio.GRPC.EntityLoadErrorType errorType_ = global::ElleLio.GRPC.EntityLoadErrorType.NoError;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::ElleLio.GRPC.EntityLoadErrorType ErrorType {
+      get { return errorType_; }
+      set {
+        errorType_ = value;
+      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7650,7 +7658,8 @@ namespace ElleLio.GRPC {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if(!results_.Equals(other.results_)) return false;
+      if(!entites_.Equals(other.entites_)) return false;
+      if (ErrorType != other.ErrorType) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -7658,7 +7667,8 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      hash ^= results_.GetHashCode();
+      hash ^= entites_.GetHashCode();
+      if (ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) hash ^= ErrorType.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -7680,7 +7690,11 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      results_.WriteTo(ref output, _repeated_results_codec);
+      entites_.WriteTo(ref output, _repeated_entites_codec);
+      if (ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) ErrorType);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -7690,7 +7704,10 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      size += results_.CalculateSize(_repeated_results_codec);
+      size += entites_.CalculateSize(_repeated_entites_codec);
+      if (ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ErrorType);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -7703,7 +7720,10 @@ namespace ElleLio.GRPC {
       if (other == null) {
         return;
       }
-      results_.Add(other.results_);
+      entites_.Add(other.entites_);
+      if (other.ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
+        ErrorType = other.ErrorType;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -7727,7 +7747,11 @@ namespace ElleLio.GRPC {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            results_.AddEntriesFrom(ref input, _repeated_results_codec);
+            entites_.AddEntriesFrom(ref input, _repeated_entites_codec);
+            break;
+          }
+          case 16: {
+            ErrorType = (global::ElleLio.GRPC.EntityLoadErrorType) input.ReadEnum();
             break;
           }
         }
@@ -8040,6 +8064,8 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public LoadVirtualEntitiesResponse(LoadVirtualEntitiesResponse other) : this() {
+      entites_ = other.entites_.Clone();
+      errorType_ = other.errorType_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -8047,6 +8073,29 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public LoadVirtualEntitiesResponse Clone() {
       return new LoadVirtualEntitiesResponse(this);
+    }
+
+    /// <summary>Field number for the "entites" field.</summary>
+    public const int EntitesFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::ElleLio.GRPC.DumpNetworkEntity> _repeated_entites_codec
+        = pb::FieldCodec.ForMessage(10, global::ElleLio.GRPC.DumpNetworkEntity.Parser);
+    private readonly pbc::RepeatedField<global::ElleLio.GRPC.DumpNetworkEntity> entites_ = new pbc::RepeatedField<global::ElleLio.GRPC.DumpNetworkEntity>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::ElleLio.GRPC.DumpNetworkEntity> Entites {
+      get { return entites_; }
+    }
+
+    /// <summary>Field number for the "error_type" field.</summary>
+    public const int ErrorTypeFieldNumber = 2;
+    private global::ElleLio.GRPC.EntityLoadErrorType errorType_ = global::ElleLio.GRPC.EntityLoadErrorType.NoError;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public global::ElleLio.GRPC.EntityLoadErrorType ErrorType {
+      get { return errorType_; }
+      set {
+        errorType_ = value;
+      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8064,6 +8113,8 @@ namespace ElleLio.GRPC {
       if (ReferenceEquals(other, this)) {
         return true;
       }
+      if(!entites_.Equals(other.entites_)) return false;
+      if (ErrorType != other.ErrorType) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -8071,6 +8122,8 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
+      hash ^= entites_.GetHashCode();
+      if (ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) hash ^= ErrorType.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -8092,6 +8145,11 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      entites_.WriteTo(ref output, _repeated_entites_codec);
+      if (ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) ErrorType);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -8101,6 +8159,10 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
+      size += entites_.CalculateSize(_repeated_entites_codec);
+      if (ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ErrorType);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -8112,6 +8174,10 @@ namespace ElleLio.GRPC {
     public void MergeFrom(LoadVirtualEntitiesResponse other) {
       if (other == null) {
         return;
+      }
+      entites_.Add(other.entites_);
+      if (other.ErrorType != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
+        ErrorType = other.ErrorType;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -8135,6 +8201,14 @@ namespace ElleLio.GRPC {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+          case 10: {
+            entites_.AddEntriesFrom(ref input, _repeated_entites_codec);
+            break;
+          }
+          case 16: {
+            ErrorType = (global::ElleLio.GRPC.EntityLoadErrorType) input.ReadEnum();
+            break;
+          }
         }
       }
     }
@@ -8922,14 +8996,14 @@ namespace ElleLio.GRPC {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class LoadNetworkEntityResponse : pb::IMessage<LoadNetworkEntityResponse>
+  public sealed partial class RemoteControllerDiscoverEvent : pb::IMessage<RemoteControllerDiscoverEvent>
       , pb::IBufferMessage
   {
-    private static readonly pb::MessageParser<LoadNetworkEntityResponse> _parser = new pb::MessageParser<LoadNetworkEntityResponse>(() => new LoadNetworkEntityResponse());
+    private static readonly pb::MessageParser<RemoteControllerDiscoverEvent> _parser = new pb::MessageParser<RemoteControllerDiscoverEvent>(() => new RemoteControllerDiscoverEvent());
     private pb::UnknownFieldSet _unknownFields;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<LoadNetworkEntityResponse> Parser { get { return _parser; } }
+    public static pb::MessageParser<RemoteControllerDiscoverEvent> Parser { get { return _parser; } }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -8945,7 +9019,7 @@ namespace ElleLio.GRPC {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public LoadNetworkEntityResponse() {
+    public RemoteControllerDiscoverEvent() {
       OnConstruction();
     }
 
@@ -8953,19 +9027,17 @@ namespace ElleLio.GRPC {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public LoadNetworkEntityResponse(LoadNetworkEntityResponse other) : this() {
+    public RemoteControllerDiscoverEvent(RemoteControllerDiscoverEvent other) : this() {
       entityId_ = other.entityId_;
-      index_ = other.index_;
-      success_ = other.success_;
-      errorCode_ = other.errorCode_;
-      errorValues_ = other.errorValues_.Clone();
+      isOnline_ = other.isOnline_;
+      name_ = other.name_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public LoadNetworkEntityResponse Clone() {
-      return new LoadNetworkEntityResponse(this);
+    public RemoteControllerDiscoverEvent Clone() {
+      return new RemoteControllerDiscoverEvent(this);
     }
 
     /// <summary>Field number for the "entity_id" field.</summary>
@@ -8980,62 +9052,53 @@ namespace ElleLio.GRPC {
       }
     }
 
-    /// <summary>Field number for the "index" field.</summary>
-    public const int IndexFieldNumber = 2;
-    private uint index_;
+    /// <summary>Field number for the "is_online" field.</summary>
+    public const int IsOnlineFieldNumber = 2;
+    private bool isOnline_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint Index {
-      get { return index_; }
+    public bool IsOnline {
+      get { return isOnline_; }
       set {
-        index_ = value;
+        isOnline_ = value;
       }
     }
 
-    /// <summary>Field number for the "success" field.</summary>
-    public const int SuccessFieldNumber = 3;
-    private bool success_;
+    /// <summary>Field number for the "name" field.</summary>
+    public const int NameFieldNumber = 3;
+    private readonly static string NameDefaultValue = "";
+
+    private string name_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Success {
-      get { return success_; }
+    public string Name {
+      get { return name_ ?? NameDefaultValue; }
       set {
-        success_ = value;
+        name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
-
-    /// <summary>Field number for the "error_code" field.</summary>
-    public const int ErrorCodeFieldNumber = 4;
-    private global::ElleLio.GRPC.EntityLoadErrorType errorCode_ = global::ElleLio.GRPC.EntityLoadErrorType.NoError;
+    /// <summary>Gets whether the "name" field is set</summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::ElleLio.GRPC.EntityLoadErrorType ErrorCode {
-      get { return errorCode_; }
-      set {
-        errorCode_ = value;
-      }
+    public bool HasName {
+      get { return name_ != null; }
     }
-
-    /// <summary>Field number for the "error_values" field.</summary>
-    public const int ErrorValuesFieldNumber = 5;
-    private static readonly pb::FieldCodec<global::ElleLio.GRPC.EntityLoadErrorValue> _repeated_errorValues_codec
-        = pb::FieldCodec.ForMessage(42, global::ElleLio.GRPC.EntityLoadErrorValue.Parser);
-    private readonly pbc::RepeatedField<global::ElleLio.GRPC.EntityLoadErrorValue> errorValues_ = new pbc::RepeatedField<global::ElleLio.GRPC.EntityLoadErrorValue>();
+    /// <summary>Clears the value of the "name" field</summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<global::ElleLio.GRPC.EntityLoadErrorValue> ErrorValues {
-      get { return errorValues_; }
+    public void ClearName() {
+      name_ = null;
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
-      return Equals(other as LoadNetworkEntityResponse);
+      return Equals(other as RemoteControllerDiscoverEvent);
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(LoadNetworkEntityResponse other) {
+    public bool Equals(RemoteControllerDiscoverEvent other) {
       if (ReferenceEquals(other, null)) {
         return false;
       }
@@ -9043,10 +9106,8 @@ namespace ElleLio.GRPC {
         return true;
       }
       if (EntityId != other.EntityId) return false;
-      if (Index != other.Index) return false;
-      if (Success != other.Success) return false;
-      if (ErrorCode != other.ErrorCode) return false;
-      if(!errorValues_.Equals(other.errorValues_)) return false;
+      if (IsOnline != other.IsOnline) return false;
+      if (Name != other.Name) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -9055,10 +9116,8 @@ namespace ElleLio.GRPC {
     public override int GetHashCode() {
       int hash = 1;
       if (EntityId != 0UL) hash ^= EntityId.GetHashCode();
-      if (Index != 0) hash ^= Index.GetHashCode();
-      if (Success != false) hash ^= Success.GetHashCode();
-      if (ErrorCode != global::ElleLio.GRPC.EntityLoadErrorType.NoError) hash ^= ErrorCode.GetHashCode();
-      hash ^= errorValues_.GetHashCode();
+      if (IsOnline != false) hash ^= IsOnline.GetHashCode();
+      if (HasName) hash ^= Name.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -9084,19 +9143,14 @@ namespace ElleLio.GRPC {
         output.WriteRawTag(8);
         output.WriteUInt64(EntityId);
       }
-      if (Index != 0) {
+      if (IsOnline != false) {
         output.WriteRawTag(16);
-        output.WriteUInt32(Index);
+        output.WriteBool(IsOnline);
       }
-      if (Success != false) {
-        output.WriteRawTag(24);
-        output.WriteBool(Success);
+      if (HasName) {
+        output.WriteRawTag(26);
+        output.WriteString(Name);
       }
-      if (ErrorCode != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
-        output.WriteRawTag(32);
-        output.WriteEnum((int) ErrorCode);
-      }
-      errorValues_.WriteTo(ref output, _repeated_errorValues_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -9109,16 +9163,12 @@ namespace ElleLio.GRPC {
       if (EntityId != 0UL) {
         size += 1 + pb::CodedOutputStream.ComputeUInt64Size(EntityId);
       }
-      if (Index != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Index);
-      }
-      if (Success != false) {
+      if (IsOnline != false) {
         size += 1 + 1;
       }
-      if (ErrorCode != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
-        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ErrorCode);
+      if (HasName) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
-      size += errorValues_.CalculateSize(_repeated_errorValues_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -9127,23 +9177,19 @@ namespace ElleLio.GRPC {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(LoadNetworkEntityResponse other) {
+    public void MergeFrom(RemoteControllerDiscoverEvent other) {
       if (other == null) {
         return;
       }
       if (other.EntityId != 0UL) {
         EntityId = other.EntityId;
       }
-      if (other.Index != 0) {
-        Index = other.Index;
+      if (other.IsOnline != false) {
+        IsOnline = other.IsOnline;
       }
-      if (other.Success != false) {
-        Success = other.Success;
+      if (other.HasName) {
+        Name = other.Name;
       }
-      if (other.ErrorCode != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
-        ErrorCode = other.ErrorCode;
-      }
-      errorValues_.Add(other.errorValues_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -9171,19 +9217,11 @@ namespace ElleLio.GRPC {
             break;
           }
           case 16: {
-            Index = input.ReadUInt32();
+            IsOnline = input.ReadBool();
             break;
           }
-          case 24: {
-            Success = input.ReadBool();
-            break;
-          }
-          case 32: {
-            ErrorCode = (global::ElleLio.GRPC.EntityLoadErrorType) input.ReadEnum();
-            break;
-          }
-          case 42: {
-            errorValues_.AddEntriesFrom(ref input, _repeated_errorValues_codec);
+          case 26: {
+            Name = input.ReadString();
             break;
           }
         }
@@ -11207,14 +11245,14 @@ namespace ElleLio.GRPC {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class RemoteControllerDiscoverEvent : pb::IMessage<RemoteControllerDiscoverEvent>
+  public sealed partial class IncompatibilityReason : pb::IMessage<IncompatibilityReason>
       , pb::IBufferMessage
   {
-    private static readonly pb::MessageParser<RemoteControllerDiscoverEvent> _parser = new pb::MessageParser<RemoteControllerDiscoverEvent>(() => new RemoteControllerDiscoverEvent());
+    private static readonly pb::MessageParser<IncompatibilityReason> _parser = new pb::MessageParser<IncompatibilityReason>(() => new IncompatibilityReason());
     private pb::UnknownFieldSet _unknownFields;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<RemoteControllerDiscoverEvent> Parser { get { return _parser; } }
+    public static pb::MessageParser<IncompatibilityReason> Parser { get { return _parser; } }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -11230,7 +11268,7 @@ namespace ElleLio.GRPC {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public RemoteControllerDiscoverEvent() {
+    public IncompatibilityReason() {
       OnConstruction();
     }
 
@@ -11238,87 +11276,45 @@ namespace ElleLio.GRPC {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public RemoteControllerDiscoverEvent(RemoteControllerDiscoverEvent other) : this() {
-      entityId_ = other.entityId_;
-      isOnline_ = other.isOnline_;
-      name_ = other.name_;
+    public IncompatibilityReason(IncompatibilityReason other) : this() {
+      reason_ = other.reason_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public RemoteControllerDiscoverEvent Clone() {
-      return new RemoteControllerDiscoverEvent(this);
+    public IncompatibilityReason Clone() {
+      return new IncompatibilityReason(this);
     }
 
-    /// <summary>Field number for the "entity_id" field.</summary>
-    public const int EntityIdFieldNumber = 1;
-    private ulong entityId_;
+    /// <summary>Field number for the "reason" field.</summary>
+    public const int ReasonFieldNumber = 1;
+    private string reason_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ulong EntityId {
-      get { return entityId_; }
+    public string Reason {
+      get { return reason_; }
       set {
-        entityId_ = value;
+        reason_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
-    }
-
-    /// <summary>Field number for the "is_online" field.</summary>
-    public const int IsOnlineFieldNumber = 2;
-    private bool isOnline_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool IsOnline {
-      get { return isOnline_; }
-      set {
-        isOnline_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "name" field.</summary>
-    public const int NameFieldNumber = 3;
-    private readonly static string NameDefaultValue = "";
-
-    private string name_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Name {
-      get { return name_ ?? NameDefaultValue; }
-      set {
-        name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-    /// <summary>Gets whether the "name" field is set</summary>
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool HasName {
-      get { return name_ != null; }
-    }
-    /// <summary>Clears the value of the "name" field</summary>
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void ClearName() {
-      name_ = null;
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
-      return Equals(other as RemoteControllerDiscoverEvent);
+      return Equals(other as IncompatibilityReason);
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(RemoteControllerDiscoverEvent other) {
+    public bool Equals(IncompatibilityReason other) {
       if (ReferenceEquals(other, null)) {
         return false;
       }
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (EntityId != other.EntityId) return false;
-      if (IsOnline != other.IsOnline) return false;
-      if (Name != other.Name) return false;
+      if (Reason != other.Reason) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -11326,9 +11322,7 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (EntityId != 0UL) hash ^= EntityId.GetHashCode();
-      if (IsOnline != false) hash ^= IsOnline.GetHashCode();
-      if (HasName) hash ^= Name.GetHashCode();
+      if (Reason.Length != 0) hash ^= Reason.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -11350,17 +11344,9 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (EntityId != 0UL) {
-        output.WriteRawTag(8);
-        output.WriteUInt64(EntityId);
-      }
-      if (IsOnline != false) {
-        output.WriteRawTag(16);
-        output.WriteBool(IsOnline);
-      }
-      if (HasName) {
-        output.WriteRawTag(26);
-        output.WriteString(Name);
+      if (Reason.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Reason);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -11371,14 +11357,8 @@ namespace ElleLio.GRPC {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (EntityId != 0UL) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(EntityId);
-      }
-      if (IsOnline != false) {
-        size += 1 + 1;
-      }
-      if (HasName) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+      if (Reason.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Reason);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -11388,18 +11368,12 @@ namespace ElleLio.GRPC {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(RemoteControllerDiscoverEvent other) {
+    public void MergeFrom(IncompatibilityReason other) {
       if (other == null) {
         return;
       }
-      if (other.EntityId != 0UL) {
-        EntityId = other.EntityId;
-      }
-      if (other.IsOnline != false) {
-        IsOnline = other.IsOnline;
-      }
-      if (other.HasName) {
-        Name = other.Name;
+      if (other.Reason.Length != 0) {
+        Reason = other.Reason;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -11423,16 +11397,8 @@ namespace ElleLio.GRPC {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            EntityId = input.ReadUInt64();
-            break;
-          }
-          case 16: {
-            IsOnline = input.ReadBool();
-            break;
-          }
-          case 26: {
-            Name = input.ReadString();
+          case 10: {
+            Reason = input.ReadString();
             break;
           }
         }
@@ -11942,361 +11908,6 @@ namespace ElleLio.GRPC {
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class AudioUnit {
     partial void OnConstruction();
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class EntityLoadErrorValue : pb::IMessage<EntityLoadErrorValue>
-      , pb::IBufferMessage
-  {
-    private static readonly pb::MessageParser<EntityLoadErrorValue> _parser = new pb::MessageParser<EntityLoadErrorValue>(() => new EntityLoadErrorValue());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<EntityLoadErrorValue> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::ElleLio.GRPC.ControllerReflection.Descriptor.MessageTypes[81]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public EntityLoadErrorValue() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public EntityLoadErrorValue(EntityLoadErrorValue other) : this() {
-      type_ = other.type_;
-      ulValue_ = other.ulValue_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public EntityLoadErrorValue Clone() {
-      return new EntityLoadErrorValue(this);
-    }
-
-    /// <summary>Field number for the "type" field.</summary>
-    public const int TypeFieldNumber = 1;
-    private global::ElleLio.GRPC.EntityLoadErrorType type_ = global::ElleLio.GRPC.EntityLoadErrorType.NoError;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::ElleLio.GRPC.EntityLoadErrorType Type {
-      get { return type_; }
-      set {
-        type_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "ul_value" field.</summary>
-    public const int UlValueFieldNumber = 2;
-    private ulong ulValue_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ulong UlValue {
-      get { return ulValue_; }
-      set {
-        ulValue_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as EntityLoadErrorValue);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(EntityLoadErrorValue other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (Type != other.Type) return false;
-      if (UlValue != other.UlValue) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (Type != global::ElleLio.GRPC.EntityLoadErrorType.NoError) hash ^= Type.GetHashCode();
-      if (UlValue != 0UL) hash ^= UlValue.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-      output.WriteRawMessage(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Type != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
-        output.WriteRawTag(8);
-        output.WriteEnum((int) Type);
-      }
-      if (UlValue != 0UL) {
-        output.WriteRawTag(16);
-        output.WriteUInt64(UlValue);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (Type != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
-        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
-      }
-      if (UlValue != 0UL) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(UlValue);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(EntityLoadErrorValue other) {
-      if (other == null) {
-        return;
-      }
-      if (other.Type != global::ElleLio.GRPC.EntityLoadErrorType.NoError) {
-        Type = other.Type;
-      }
-      if (other.UlValue != 0UL) {
-        UlValue = other.UlValue;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-      input.ReadRawMessage(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            Type = (global::ElleLio.GRPC.EntityLoadErrorType) input.ReadEnum();
-            break;
-          }
-          case 16: {
-            UlValue = input.ReadUInt64();
-            break;
-          }
-        }
-      }
-    }
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class IncompatibilityReason : pb::IMessage<IncompatibilityReason>
-      , pb::IBufferMessage
-  {
-    private static readonly pb::MessageParser<IncompatibilityReason> _parser = new pb::MessageParser<IncompatibilityReason>(() => new IncompatibilityReason());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<IncompatibilityReason> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::ElleLio.GRPC.ControllerReflection.Descriptor.MessageTypes[82]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public IncompatibilityReason() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public IncompatibilityReason(IncompatibilityReason other) : this() {
-      reason_ = other.reason_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public IncompatibilityReason Clone() {
-      return new IncompatibilityReason(this);
-    }
-
-    /// <summary>Field number for the "reason" field.</summary>
-    public const int ReasonFieldNumber = 1;
-    private string reason_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Reason {
-      get { return reason_; }
-      set {
-        reason_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as IncompatibilityReason);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(IncompatibilityReason other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (Reason != other.Reason) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (Reason.Length != 0) hash ^= Reason.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-      output.WriteRawMessage(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Reason.Length != 0) {
-        output.WriteRawTag(10);
-        output.WriteString(Reason);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (Reason.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Reason);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(IncompatibilityReason other) {
-      if (other == null) {
-        return;
-      }
-      if (other.Reason.Length != 0) {
-        Reason = other.Reason;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-      input.ReadRawMessage(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10: {
-            Reason = input.ReadString();
-            break;
-          }
-        }
-      }
-    }
-
   }
 
 }

@@ -22,7 +22,7 @@ namespace ElleLio.GRPC {
             "ASgOMiYuTWlsYW5Db250cm9sbGVyLmdSUEMuRW50aXR5Q291bnRlcktleRIN",
             "CgV2YWx1ZRgCIAEoBCJiChdJbnB1dFN0cmVhbUNvdW50ZXJWYWx1ZRI4CgNr",
             "ZXkYASABKA4yKy5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5JbnB1dFN0cmVhbUNv",
-            "dW50ZXJLZXkSDQoFdmFsdWUYAiABKAQicQoaRW50aXR5Q291bnRlcnNDaGFu",
+            "dW50ZXJLZXkSDQoFdmFsdWUYAiABKA0icQoaRW50aXR5Q291bnRlcnNDaGFu",
             "Z2VkRXZlbnQSEQoJZW50aXR5X2lkGAEgASgEEkAKDmNvdW50ZXJfdmFsdWVz",
             "GAIgAygLMiguTWlsYW5Db250cm9sbGVyLmdSUEMuRW50aXR5Q291bnRlclZh",
             "bHVlIpEBCh9JbnB1dFN0cmVhbUNvdW50ZXJzQ2hhbmdlZEV2ZW50EhEKCWVu",
@@ -572,10 +572,10 @@ namespace ElleLio.GRPC {
 
     /// <summary>Field number for the "value" field.</summary>
     public const int ValueFieldNumber = 2;
-    private ulong value_;
+    private uint value_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ulong Value {
+    public uint Value {
       get { return value_; }
       set {
         value_ = value;
@@ -607,7 +607,7 @@ namespace ElleLio.GRPC {
     public override int GetHashCode() {
       int hash = 1;
       if (Key != global::ElleLio.GRPC.InputStreamCounterKey.EmptyInputStreamCounterKey) hash ^= Key.GetHashCode();
-      if (Value != 0UL) hash ^= Value.GetHashCode();
+      if (Value != 0) hash ^= Value.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -633,9 +633,9 @@ namespace ElleLio.GRPC {
         output.WriteRawTag(8);
         output.WriteEnum((int) Key);
       }
-      if (Value != 0UL) {
+      if (Value != 0) {
         output.WriteRawTag(16);
-        output.WriteUInt64(Value);
+        output.WriteUInt32(Value);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -649,8 +649,8 @@ namespace ElleLio.GRPC {
       if (Key != global::ElleLio.GRPC.InputStreamCounterKey.EmptyInputStreamCounterKey) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Key);
       }
-      if (Value != 0UL) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(Value);
+      if (Value != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Value);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -667,7 +667,7 @@ namespace ElleLio.GRPC {
       if (other.Key != global::ElleLio.GRPC.InputStreamCounterKey.EmptyInputStreamCounterKey) {
         Key = other.Key;
       }
-      if (other.Value != 0UL) {
+      if (other.Value != 0) {
         Value = other.Value;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -697,7 +697,7 @@ namespace ElleLio.GRPC {
             break;
           }
           case 16: {
-            Value = input.ReadUInt64();
+            Value = input.ReadUInt32();
             break;
           }
         }

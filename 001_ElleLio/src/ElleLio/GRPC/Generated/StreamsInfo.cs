@@ -20,61 +20,61 @@ namespace ElleLio.GRPC {
             "U3RyZWFtSW5mb05hbWVTdWJzY3JpcHRpb24iHgocU3RyZWFtSW5mb0Zvcm1h",
             "dFN1YnNjcmlwdGlvbiIkCiJTdHJlYW1JbnB1dER5bmFtaWNJbmZvU3Vic2Ny",
             "aXB0aW9uIiUKI1N0cmVhbU91dHB1dER5bmFtaWNJbmZvU3Vic2NyaXB0aW9u",
-            "IiMKIVN0cmVhbU91dHB1dFNpZ25hbGluZ1N1YnNjcmlwdGlvbiJnChRTZXRT",
-            "dHJlYW1OYW1lUmVxdWVzdBIRCgllbnRpdHlfaWQYASABKAQSFAoMc3RyZWFt",
-            "X2luZGV4GAIgASgNEgwKBG5hbWUYAyABKAkSGAoQdXBkYXRlX3JlZHVuZGFu",
-            "dBgEIAEoCCIXChVTZXRTdHJlYW1OYW1lUmVzcG9uc2UiSQoQU3RyZWFtTmFt",
-            "ZVVwZGF0ZRIRCgllbnRpdHlfaWQYASABKAQSFAoMc3RyZWFtX2luZGV4GAIg",
-            "ASgNEgwKBG5hbWUYAyABKAkiYAoaU2V0UHJlc2VudGF0aW9uVGltZVJlcXVl",
-            "c3QSEQoJZW50aXR5X2lkGAEgASgEEhQKDHN0cmVhbV9pbmRleBgCIAEoDRIZ",
-            "ChFwcmVzZW50YXRpb25fdGltZRgDIAEoDSIdChtTZXRQcmVzZW50YXRpb25U",
-            "aW1lUmVzcG9uc2UiSwoSU3RyZWFtRm9ybWF0VXBkYXRlEhAKCGVudGl0eUlk",
-            "GAEgASgEEhMKC3N0cmVhbUluZGV4GAIgASgNEg4KBmZvcm1hdBgDIAEoBCJq",
-            "Ch1TdHJlYW1PdXRwdXREeW5hbWljSW5mb1VwZGF0ZRIRCgllbnRpdHlfaWQY",
+            "IiMKIVN0cmVhbU91dHB1dFNpZ25hbGluZ1N1YnNjcmlwdGlvbiKBAQoUU2V0",
+            "U3RyZWFtTmFtZVJlcXVlc3QSEQoJZW50aXR5X2lkGAEgASgEEhQKDHN0cmVh",
+            "bV9pbmRleBgCIAEoDRIMCgRuYW1lGAMgASgJEh0KEHVwZGF0ZV9yZWR1bmRh",
+            "bnQYBCABKAhIAIgBAUITChFfdXBkYXRlX3JlZHVuZGFudCIXChVTZXRTdHJl",
+            "YW1OYW1lUmVzcG9uc2UiSQoQU3RyZWFtTmFtZVVwZGF0ZRIRCgllbnRpdHlf",
+            "aWQYASABKAQSFAoMc3RyZWFtX2luZGV4GAIgASgNEgwKBG5hbWUYAyABKAki",
+            "YAoaU2V0UHJlc2VudGF0aW9uVGltZVJlcXVlc3QSEQoJZW50aXR5X2lkGAEg",
+            "ASgEEhQKDHN0cmVhbV9pbmRleBgCIAEoDRIZChFwcmVzZW50YXRpb25fdGlt",
+            "ZRgDIAEoDSIdChtTZXRQcmVzZW50YXRpb25UaW1lUmVzcG9uc2UiSwoSU3Ry",
+            "ZWFtRm9ybWF0VXBkYXRlEhAKCGVudGl0eUlkGAEgASgEEhMKC3N0cmVhbUlu",
+            "ZGV4GAIgASgNEg4KBmZvcm1hdBgDIAEoBCJqCh1TdHJlYW1PdXRwdXREeW5h",
+            "bWljSW5mb1VwZGF0ZRIRCgllbnRpdHlfaWQYASABKAQSFAoMc3RyZWFtX2lu",
+            "ZGV4GAIgASgNEiAKGG1zcnBfYWNjdW11bGF0ZWRfbGF0ZW5jeRgDIAEoDSKH",
+            "AQocU3RyZWFtSW5wdXREeW5hbWljSW5mb1VwZGF0ZRIRCgllbnRpdHlfaWQY",
             "ASABKAQSFAoMc3RyZWFtX2luZGV4GAIgASgNEiAKGG1zcnBfYWNjdW11bGF0",
-            "ZWRfbGF0ZW5jeRgDIAEoDSKHAQocU3RyZWFtSW5wdXREeW5hbWljSW5mb1Vw",
-            "ZGF0ZRIRCgllbnRpdHlfaWQYASABKAQSFAoMc3RyZWFtX2luZGV4GAIgASgN",
-            "EiAKGG1zcnBfYWNjdW11bGF0ZWRfbGF0ZW5jeRgDIAEoDRIcChRpc19tc3Jw",
-            "X292ZXJfbGF0ZW5jeRgEIAEoCCL0AQofU3RyZWFtT3V0cHV0U2lnbmFsaW5n",
-            "SW5mb1VwZGF0ZRIRCgllbnRpdHlfaWQYASABKAQSFAoMc3RyZWFtX2luZGV4",
-            "GAIgASgNEmwKFHNpZ25hbGluZ19pbmRpY2F0b3JzGAMgAygLMk4uTWlsYW5D",
-            "b250cm9sbGVyLmdSUEMuU3RyZWFtT3V0cHV0U2lnbmFsaW5nSW5mb1VwZGF0",
-            "ZS5TaWduYWxpbmdJbmRpY2F0b3JzRW50cnkaOgoYU2lnbmFsaW5nSW5kaWNh",
-            "dG9yc0VudHJ5EgsKA2tleRgBIAEoDRINCgV2YWx1ZRgCIAEoCDoCOAEiMQoP",
-            "R2V0SW5wdXRTdHJlYW1zEhAKCGVudGl0eUlkGAEgASgEEgwKBGluZm8YAiAB",
-            "KAkiPQoKU3RyZWFtSW5mbxIQCghlbnRpdHlJZBgBIAEoBBINCgVpbmRleBgC",
-            "IAEoDRIOCgZmb3JtYXQYAyABKAQiMgoQR2V0T3V0cHV0U3RyZWFtcxIQCghl",
-            "bnRpdHlJZBgBIAEoBBIMCgRpbmZvGAIgASgJMpYKCgtTdHJlYW1zSW5mbxJ1",
-            "ChdPYnNlcnZlSW5wdXRTdHJlYW1zTmFtZRIwLk1pbGFuQ29udHJvbGxlci5n",
-            "UlBDLlN0cmVhbUluZm9OYW1lU3Vic2NyaXB0aW9uGiYuTWlsYW5Db250cm9s",
-            "bGVyLmdSUEMuU3RyZWFtTmFtZVVwZGF0ZTABEnYKGE9ic2VydmVPdXRwdXRT",
-            "dHJlYW1zTmFtZRIwLk1pbGFuQ29udHJvbGxlci5nUlBDLlN0cmVhbUluZm9O",
-            "YW1lU3Vic2NyaXB0aW9uGiYuTWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFt",
-            "TmFtZVVwZGF0ZTABEnsKGU9ic2VydmVJbnB1dFN0cmVhbXNGb3JtYXQSMi5N",
-            "aWxhbkNvbnRyb2xsZXIuZ1JQQy5TdHJlYW1JbmZvRm9ybWF0U3Vic2NyaXB0",
-            "aW9uGiguTWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFtRm9ybWF0VXBkYXRl",
-            "MAESfAoaT2JzZXJ2ZU91dHB1dFN0cmVhbXNGb3JtYXQSMi5NaWxhbkNvbnRy",
-            "b2xsZXIuZ1JQQy5TdHJlYW1JbmZvRm9ybWF0U3Vic2NyaXB0aW9uGiguTWls",
-            "YW5Db250cm9sbGVyLmdSUEMuU3RyZWFtRm9ybWF0VXBkYXRlMAESkAEKHk9i",
-            "c2VydmVJbnB1dFN0cmVhbXNEeW5hbWljSW5mbxI4Lk1pbGFuQ29udHJvbGxl",
-            "ci5nUlBDLlN0cmVhbUlucHV0RHluYW1pY0luZm9TdWJzY3JpcHRpb24aMi5N",
-            "aWxhbkNvbnRyb2xsZXIuZ1JQQy5TdHJlYW1JbnB1dER5bmFtaWNJbmZvVXBk",
-            "YXRlMAESkwEKH09ic2VydmVPdXRwdXRTdHJlYW1zRHluYW1pY0luZm8SOS5N",
-            "aWxhbkNvbnRyb2xsZXIuZ1JQQy5TdHJlYW1PdXRwdXREeW5hbWljSW5mb1N1",
-            "YnNjcmlwdGlvbhozLk1pbGFuQ29udHJvbGxlci5nUlBDLlN0cmVhbU91dHB1",
-            "dER5bmFtaWNJbmZvVXBkYXRlMAESkQEKHU9ic2VydmVPdXRwdXRTdHJlYW1z",
-            "U2lnbmFsaW5nEjcuTWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFtT3V0cHV0",
-            "U2lnbmFsaW5nU3Vic2NyaXB0aW9uGjUuTWlsYW5Db250cm9sbGVyLmdSUEMu",
-            "U3RyZWFtT3V0cHV0U2lnbmFsaW5nSW5mb1VwZGF0ZTABEm0KElNldElucHV0",
-            "U3RyZWFtTmFtZRIqLk1pbGFuQ29udHJvbGxlci5nUlBDLlNldFN0cmVhbU5h",
-            "bWVSZXF1ZXN0GisuTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0U3RyZWFtTmFt",
-            "ZVJlc3BvbnNlEm4KE1NldE91dHB1dFN0cmVhbU5hbWUSKi5NaWxhbkNvbnRy",
-            "b2xsZXIuZ1JQQy5TZXRTdHJlYW1OYW1lUmVxdWVzdBorLk1pbGFuQ29udHJv",
-            "bGxlci5nUlBDLlNldFN0cmVhbU5hbWVSZXNwb25zZRKAAQoZU2V0U3RyZWFt",
-            "UHJlc2VudGF0aW9uVGltZRIwLk1pbGFuQ29udHJvbGxlci5nUlBDLlNldFBy",
-            "ZXNlbnRhdGlvblRpbWVSZXF1ZXN0GjEuTWlsYW5Db250cm9sbGVyLmdSUEMu",
-            "U2V0UHJlc2VudGF0aW9uVGltZVJlc3BvbnNlQg+qAgxFbGxlTGlvLkdSUENi",
-            "BnByb3RvMw=="));
+            "ZWRfbGF0ZW5jeRgDIAEoDRIcChRpc19tc3JwX292ZXJfbGF0ZW5jeRgEIAEo",
+            "CCL0AQofU3RyZWFtT3V0cHV0U2lnbmFsaW5nSW5mb1VwZGF0ZRIRCgllbnRp",
+            "dHlfaWQYASABKAQSFAoMc3RyZWFtX2luZGV4GAIgASgNEmwKFHNpZ25hbGlu",
+            "Z19pbmRpY2F0b3JzGAMgAygLMk4uTWlsYW5Db250cm9sbGVyLmdSUEMuU3Ry",
+            "ZWFtT3V0cHV0U2lnbmFsaW5nSW5mb1VwZGF0ZS5TaWduYWxpbmdJbmRpY2F0",
+            "b3JzRW50cnkaOgoYU2lnbmFsaW5nSW5kaWNhdG9yc0VudHJ5EgsKA2tleRgB",
+            "IAEoDRINCgV2YWx1ZRgCIAEoCDoCOAEiMQoPR2V0SW5wdXRTdHJlYW1zEhAK",
+            "CGVudGl0eUlkGAEgASgEEgwKBGluZm8YAiABKAkiPQoKU3RyZWFtSW5mbxIQ",
+            "CghlbnRpdHlJZBgBIAEoBBINCgVpbmRleBgCIAEoDRIOCgZmb3JtYXQYAyAB",
+            "KAQiMgoQR2V0T3V0cHV0U3RyZWFtcxIQCghlbnRpdHlJZBgBIAEoBBIMCgRp",
+            "bmZvGAIgASgJMpYKCgtTdHJlYW1zSW5mbxJ1ChdPYnNlcnZlSW5wdXRTdHJl",
+            "YW1zTmFtZRIwLk1pbGFuQ29udHJvbGxlci5nUlBDLlN0cmVhbUluZm9OYW1l",
+            "U3Vic2NyaXB0aW9uGiYuTWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFtTmFt",
+            "ZVVwZGF0ZTABEnYKGE9ic2VydmVPdXRwdXRTdHJlYW1zTmFtZRIwLk1pbGFu",
+            "Q29udHJvbGxlci5nUlBDLlN0cmVhbUluZm9OYW1lU3Vic2NyaXB0aW9uGiYu",
+            "TWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFtTmFtZVVwZGF0ZTABEnsKGU9i",
+            "c2VydmVJbnB1dFN0cmVhbXNGb3JtYXQSMi5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
+            "Qy5TdHJlYW1JbmZvRm9ybWF0U3Vic2NyaXB0aW9uGiguTWlsYW5Db250cm9s",
+            "bGVyLmdSUEMuU3RyZWFtRm9ybWF0VXBkYXRlMAESfAoaT2JzZXJ2ZU91dHB1",
+            "dFN0cmVhbXNGb3JtYXQSMi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TdHJlYW1J",
+            "bmZvRm9ybWF0U3Vic2NyaXB0aW9uGiguTWlsYW5Db250cm9sbGVyLmdSUEMu",
+            "U3RyZWFtRm9ybWF0VXBkYXRlMAESkAEKHk9ic2VydmVJbnB1dFN0cmVhbXNE",
+            "eW5hbWljSW5mbxI4Lk1pbGFuQ29udHJvbGxlci5nUlBDLlN0cmVhbUlucHV0",
+            "RHluYW1pY0luZm9TdWJzY3JpcHRpb24aMi5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
+            "Qy5TdHJlYW1JbnB1dER5bmFtaWNJbmZvVXBkYXRlMAESkwEKH09ic2VydmVP",
+            "dXRwdXRTdHJlYW1zRHluYW1pY0luZm8SOS5NaWxhbkNvbnRyb2xsZXIuZ1JQ",
+            "Qy5TdHJlYW1PdXRwdXREeW5hbWljSW5mb1N1YnNjcmlwdGlvbhozLk1pbGFu",
+            "Q29udHJvbGxlci5nUlBDLlN0cmVhbU91dHB1dER5bmFtaWNJbmZvVXBkYXRl",
+            "MAESkQEKHU9ic2VydmVPdXRwdXRTdHJlYW1zU2lnbmFsaW5nEjcuTWlsYW5D",
+            "b250cm9sbGVyLmdSUEMuU3RyZWFtT3V0cHV0U2lnbmFsaW5nU3Vic2NyaXB0",
+            "aW9uGjUuTWlsYW5Db250cm9sbGVyLmdSUEMuU3RyZWFtT3V0cHV0U2lnbmFs",
+            "aW5nSW5mb1VwZGF0ZTABEm0KElNldElucHV0U3RyZWFtTmFtZRIqLk1pbGFu",
+            "Q29udHJvbGxlci5nUlBDLlNldFN0cmVhbU5hbWVSZXF1ZXN0GisuTWlsYW5D",
+            "b250cm9sbGVyLmdSUEMuU2V0U3RyZWFtTmFtZVJlc3BvbnNlEm4KE1NldE91",
+            "dHB1dFN0cmVhbU5hbWUSKi5NaWxhbkNvbnRyb2xsZXIuZ1JQQy5TZXRTdHJl",
+            "YW1OYW1lUmVxdWVzdBorLk1pbGFuQ29udHJvbGxlci5nUlBDLlNldFN0cmVh",
+            "bU5hbWVSZXNwb25zZRKAAQoZU2V0U3RyZWFtUHJlc2VudGF0aW9uVGltZRIw",
+            "Lk1pbGFuQ29udHJvbGxlci5nUlBDLlNldFByZXNlbnRhdGlvblRpbWVSZXF1",
+            "ZXN0GjEuTWlsYW5Db250cm9sbGVyLmdSUEMuU2V0UHJlc2VudGF0aW9uVGlt",
+            "ZVJlc3BvbnNlQg+qAgxFbGxlTGlvLkdSUENiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -83,7 +83,7 @@ namespace ElleLio.GRPC {
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.StreamInputDynamicInfoSubscription), global::ElleLio.GRPC.StreamInputDynamicInfoSubscription.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.StreamOutputDynamicInfoSubscription), global::ElleLio.GRPC.StreamOutputDynamicInfoSubscription.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.StreamOutputSignalingSubscription), global::ElleLio.GRPC.StreamOutputSignalingSubscription.Parser, null, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.SetStreamNameRequest), global::ElleLio.GRPC.SetStreamNameRequest.Parser, new[]{ "EntityId", "StreamIndex", "Name", "UpdateRedundant" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.SetStreamNameRequest), global::ElleLio.GRPC.SetStreamNameRequest.Parser, new[]{ "EntityId", "StreamIndex", "Name", "UpdateRedundant" }, new[]{ "UpdateRedundant" }, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.SetStreamNameResponse), global::ElleLio.GRPC.SetStreamNameResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.StreamNameUpdate), global::ElleLio.GRPC.StreamNameUpdate.Parser, new[]{ "EntityId", "StreamIndex", "Name" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::ElleLio.GRPC.SetPresentationTimeRequest), global::ElleLio.GRPC.SetPresentationTimeRequest.Parser, new[]{ "EntityId", "StreamIndex", "PresentationTime" }, null, null, null, null),
@@ -766,6 +766,7 @@ namespace ElleLio.GRPC {
   {
     private static readonly pb::MessageParser<SetStreamNameRequest> _parser = new pb::MessageParser<SetStreamNameRequest>(() => new SetStreamNameRequest());
     private pb::UnknownFieldSet _unknownFields;
+    private int _hasBits0;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pb::MessageParser<SetStreamNameRequest> Parser { get { return _parser; } }
@@ -793,6 +794,7 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public SetStreamNameRequest(SetStreamNameRequest other) : this() {
+      _hasBits0 = other._hasBits0;
       entityId_ = other.entityId_;
       streamIndex_ = other.streamIndex_;
       name_ = other.name_;
@@ -844,14 +846,29 @@ namespace ElleLio.GRPC {
 
     /// <summary>Field number for the "update_redundant" field.</summary>
     public const int UpdateRedundantFieldNumber = 4;
+    private readonly static bool UpdateRedundantDefaultValue = false;
+
     private bool updateRedundant_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public bool UpdateRedundant {
-      get { return updateRedundant_; }
+      get { if ((_hasBits0 & 1) != 0) { return updateRedundant_; } else { return UpdateRedundantDefaultValue; } }
       set {
+        _hasBits0 |= 1;
         updateRedundant_ = value;
       }
+    }
+    /// <summary>Gets whether the "update_redundant" field is set</summary>
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool HasUpdateRedundant {
+      get { return (_hasBits0 & 1) != 0; }
+    }
+    /// <summary>Clears the value of the "update_redundant" field</summary>
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void ClearUpdateRedundant() {
+      _hasBits0 &= ~1;
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -883,7 +900,7 @@ namespace ElleLio.GRPC {
       if (EntityId != 0UL) hash ^= EntityId.GetHashCode();
       if (StreamIndex != 0) hash ^= StreamIndex.GetHashCode();
       if (Name.Length != 0) hash ^= Name.GetHashCode();
-      if (UpdateRedundant != false) hash ^= UpdateRedundant.GetHashCode();
+      if (HasUpdateRedundant) hash ^= UpdateRedundant.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -917,7 +934,7 @@ namespace ElleLio.GRPC {
         output.WriteRawTag(26);
         output.WriteString(Name);
       }
-      if (UpdateRedundant != false) {
+      if (HasUpdateRedundant) {
         output.WriteRawTag(32);
         output.WriteBool(UpdateRedundant);
       }
@@ -939,7 +956,7 @@ namespace ElleLio.GRPC {
       if (Name.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
-      if (UpdateRedundant != false) {
+      if (HasUpdateRedundant) {
         size += 1 + 1;
       }
       if (_unknownFields != null) {
@@ -963,7 +980,7 @@ namespace ElleLio.GRPC {
       if (other.Name.Length != 0) {
         Name = other.Name;
       }
-      if (other.UpdateRedundant != false) {
+      if (other.HasUpdateRedundant) {
         UpdateRedundant = other.UpdateRedundant;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
