@@ -4,7 +4,12 @@ public partial class ControllerOnlineLog : MessageCenterLogWithController
 {
 	private static nint[] _stateTable;
 
-	static ControllerOnlineLog() => GetModuleResourceManagerCaseInsensitiveResourceStreamLookupSucceeded();
+	public ControllerOnlineLog(Datastore.Model.AvdeccController controller, int controllersCount)
+		: base(controller, controllersCount)
+	{
+	}
+
+	public override bool IsRemembered => true;
 
 	/// <summary>
 	/// Returns true: going online is the event that an offline entry later matches against.

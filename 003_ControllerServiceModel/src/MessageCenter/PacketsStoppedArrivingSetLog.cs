@@ -7,7 +7,12 @@ public partial class PacketsStoppedArrivingSetLog : MessageCenterLogWithConnecti
 {
 	private static nint[] _stateTable;
 
-	static PacketsStoppedArrivingSetLog() => ICMSMustFlush();
+	public PacketsStoppedArrivingSetLog(Datastore.Model.IAvdeccConnection connection, ushort? avbInterfaceIndex)
+		: base(connection, avbInterfaceIndex)
+	{
+	}
+
+	public override bool IsRemembered => false;
 
 	/// <summary>
 	/// Returns false: the value differs from the other fault entries.

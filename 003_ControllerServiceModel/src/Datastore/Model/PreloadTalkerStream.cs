@@ -10,6 +10,21 @@ public partial struct PreloadTalkerStream
 
     private ushort streamIndex;
 
+    /// <summary>
+    /// The talker entity and its stream that a saved listener stream is connected to.
+    /// </summary>
+    public ulong EntityId
+    {
+        get => streamId;
+        set => streamId = value;
+    }
+
+    public ushort StreamIndex
+    {
+        get => streamIndex;
+        set => streamIndex = value;
+    }
+
     private static nint[] methodHandles;
 
     /// <summary>
@@ -54,11 +69,4 @@ public partial struct PreloadTalkerStream
         return value;
     }
 
-    /// <summary>
-    /// Runs once before first use of this type.
-    /// </summary>
-    static PreloadTalkerStream()
-    {
-        FailTerminateCLAIMSECURITYATTRIBUTEINFORMATIONV();
-    }
 }
