@@ -257,6 +257,18 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
     private void OnRemoteControllerOffline(object? sender, AvdeccControllerEventArgs e)
         => RemoteControllerOffline?.Invoke(this, e);
 
+    /// <summary>
+    /// A discovery request: every entity the controllers see is announced again as updated, so
+    /// that subscribers read its current state (cluster names among it).
+    /// </summary>
+    public void DiscoverRemoteEntities()
+    {
+        foreach (var entity in GetDiscoveredAvdeccEntities())
+        {
+            EntityUpdated?.Invoke(this, new EntityUpdatedEventArgs(entity, string.Empty));
+        }
+    }
+
     #endregion //IAvdeccEntitiesDataStore
 
     #region IPendingOperationDataStore
