@@ -492,7 +492,7 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
   private static void removeResourceResolvegetSupportsDaylightSavingTime(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param) {
     // The parser builds new instances through the factory on the nested singleton, which must be
     // set before this line runs.
-    _parser = new pb::MessageParser<SystemID>(SystemID.fz.zw.zx);
+    _parser = new pb::MessageParser<SystemID>(() => new SystemID());
     ValueAnonymous1 = 0;
   }
 
@@ -587,28 +587,6 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
     ValueAnonymous = eventArgs;
     int vSys1 = default;
     return vSys1;
-  }
-
-  [global::System.Serializable]
-  private sealed partial class fz
-  {
-    public static fz zw;
-    private static nint[] setNegativeSignRandomNumberGenerator;
-
-    private static SystemID GacMarkSequencePoint(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2)
-    {
-      // Each call returns a new empty message with identifier 0 and an empty name.
-      SystemID value = new SystemID();
-      ValueAnonymous1 = 0;
-      return value;
-    }
-
-    private static void getIsGenericMethodDefinitionNegativeInfinity(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2)
-    {
-      // Creates the singleton that the parser factory uses.
-      zw = new fz();
-      ValueAnonymous1 = 2;
-    }
   }
 }
 #endregion
