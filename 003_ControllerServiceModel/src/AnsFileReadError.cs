@@ -63,6 +63,14 @@ namespace ControllerServiceModel
 		/// </summary>
 		IncompatibleEntityModelVersion = 13,
 		/// <summary>
+		/// Non-standard value: The file holds no entity.
+		/// </summary>
+		FileEmpty = 14,
+		/// <summary>
+		/// Non-standard value: The load failed (the file may be in the other format).
+		/// </summary>
+		Failed = 97,
+		/// <summary>
 		/// Non-standard value: Not supported.
 		/// </summary>
 		NotSupported = 98,

@@ -100,6 +100,10 @@ namespace ControllerServiceModel
 		/// </summary>
 		void SimulateLostUnsolicited(ulong entityId);
 		void SetListenersState(IEnumerable<ulong> listenerEntityIds, ListenerStateConfiguration configuration);
+		/// <summary>
+		/// Asks the network again for the entities and their names.
+		/// </summary>
+		void DiscoverRemoteEntities();
 		void SetInputStreamFormat(ulong entityId, ushort streamIndex, ulong streamFormat);
 		void SetOutputStreamFormat(ulong entityId, ushort streamIndex, ulong streamFormat);
 	}

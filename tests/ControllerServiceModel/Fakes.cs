@@ -55,6 +55,7 @@ internal sealed class FakeEntity : IAvdeccEntity
     public ulong LockingControllerEntityId { get; set; }
     public bool IsIdentifying => false;
     public bool IsVirtual { get; init; }
+    public bool IsAecpSupported => true;
     public UnsolicitedRegisterState UnsolicitedRegisterState => default;
     public FirmwareUpgradeMemoryObject FirmwareUpgrade => null!;
     public IDeviceSystemId SystemId { get; init; } = new DeviceSystemId(true, 7, "sys");

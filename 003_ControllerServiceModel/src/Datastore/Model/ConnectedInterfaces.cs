@@ -7,22 +7,25 @@ namespace ControllerServiceModel.Datastore.Model
     /// </summary>
     public record ConnectedInterfaces
     {
-        private readonly List<uint> _indexOfEachNetworkInterfaceConnectionIsActiveOn;
-        private readonly List<uint> _higherProtocolInterfaceIndexesHasBeenConnectedTo;
+        private List<uint> _indexOfEachNetworkInterfaceConnectionIsActiveOn;
+        private List<uint> _higherProtocolInterfaceIndexesHasBeenConnectedTo;
 
         /// <summary>
-        /// Init-only property, but the list itself stays mutable after construction.
+        /// Interfaces of the entity connected through the primary controller.
         /// </summary>
-        public List<uint> IndexOfEachNetworkInterfaceConnectionIsActiveOn
+        public List<uint> PrimaryController
         {
             get => _indexOfEachNetworkInterfaceConnectionIsActiveOn;
-            init => _indexOfEachNetworkInterfaceConnectionIsActiveOn = value;
+            set => _indexOfEachNetworkInterfaceConnectionIsActiveOn = value;
         }
 
-        public List<uint> HigherProtocolInterfaceIndexesHasBeenConnectedTo
+        /// <summary>
+        /// Interfaces of the entity connected through the secondary controller.
+        /// </summary>
+        public List<uint> SecondaryController
         {
             get => _higherProtocolInterfaceIndexesHasBeenConnectedTo;
-            init => _higherProtocolInterfaceIndexesHasBeenConnectedTo = value;
+            set => _higherProtocolInterfaceIndexesHasBeenConnectedTo = value;
         }
     }
 }

@@ -79,6 +79,10 @@ namespace ControllerServiceModel.Datastore.Model
 		/// True for simulated entities that were loaded rather than discovered.
 		/// </summary>
 		bool IsVirtual { get; }
+		/// <summary>
+		/// The entity takes AECP (AEM) commands.
+		/// </summary>
+		bool IsAecpSupported { get; }
 		UnsolicitedRegisterState UnsolicitedRegisterState { get; }
 		FirmwareUpgradeMemoryObject FirmwareUpgrade { get; }
 		IDeviceSystemId SystemId { get; }
