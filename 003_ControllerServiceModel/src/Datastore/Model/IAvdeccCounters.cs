@@ -14,6 +14,10 @@ namespace ControllerServiceModel.Datastore.Model
 
 		AecpTimeout,
 		AecpRetry,
+		/// <summary>
+		/// Times the gPTP grandmaster seen by an AVB interface of the entity changed.
+		/// </summary>
+		GptpGrandmasterChanged,
 	}
 
 	/// <summary>
