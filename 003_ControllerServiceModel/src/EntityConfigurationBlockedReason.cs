@@ -12,5 +12,13 @@ namespace ControllerServiceModel
 		BoundEntityAcquiredByOther = 4,
 		TalkerConfigPending = 5,
 		StreamIsRunning = 6,
+		/// <summary>
+		/// Entities the configuration names (its talkers) are not there yet.
+		/// </summary>
+		WaitingForEntities = 7,
+		/// <summary>
+		/// The entity did not answer in time.
+		/// </summary>
+		EntityTimedOut = 8,
 	}
 }

@@ -12,5 +12,9 @@ namespace ControllerServiceModel
 		Applied = 4,
 		Conflict = 5,
 		Error = 6,
+		/// <summary>
+		/// The configuration could not be applied in time.
+		/// </summary>
+		TimedOut = 7,
 	}
 }
