@@ -29,7 +29,19 @@ public class MasterClockService
     private CancellationTokenSource _cancellationTokenSource = new();
     private Task? _recalculationTask;
 
-    public event EventHandler<MultipleDomainsErrorStateChangedEventArgs>? StateChanged;
+    public event EventHandler<MultipleDomainsErrorStateChangedEventArgs>? MultipleDomainsErrorStateChanged;
+
+    /// <summary>
+    /// The clock domains are calculated again whenever an entity comes, changes or goes.
+    /// </summary>
+    public MasterClockService(IRedundantAvdeccEntitiesController deviceProvider, ISystemIdController systemIdController)
+    {
+        _deviceProvider = deviceProvider;
+        _systemIdController = systemIdController;
+        _deviceProvider.EntityDiscovered += (_, _) => ScheduleRecalculateClockDomains();
+        _deviceProvider.EntityUpdated += OnEntityUpdated;
+        _deviceProvider.EntityOffline += (_, _) => ScheduleRecalculateClockDomains();
+    }
 
     /// <summary>
     /// This is a common method to recalculates the current domains instant. May be used for connection attempts by the user.
@@ -316,15 +328,15 @@ public class MasterClockService
     private static ClockDomainLeaderState GetState(IAvdeccEntity device, ulong? masterClockDomainEntityId, int domainCount)
     {
         if (!CanBeAClockSource(device))
-            return ClockDomainLeaderState.NotALeader;
+            return ClockDomainLeaderState.CannotBeALeader;
 
         ClockDomainLeaderState state;
-        // Being the master yields Leader only if the system has several domains, otherwise
-        // StandaloneLeader; other capable devices are PotentialLeader.
+        // Being the master yields one of the leaders only if the system has several domains,
+        // otherwise the global leader; other capable devices can be a leader.
         if (device.EntityId == masterClockDomainEntityId)
-            state = domainCount > 1 ? ClockDomainLeaderState.Leader : ClockDomainLeaderState.StandaloneLeader;
+            state = domainCount > 1 ? ClockDomainLeaderState.IsOneOfALeader : ClockDomainLeaderState.IsGlobalLeader;
         else
-            state = ClockDomainLeaderState.PotentialLeader;
+            state = ClockDomainLeaderState.CanBeALeader;
 
         return state;
     }
@@ -337,7 +349,7 @@ public class MasterClockService
             return;
 
         // The system name defaults to an empty string when the system is not registered.
-        StateChanged?.Invoke(this, new MultipleDomainsErrorStateChangedEventArgs(systemId, _systemIdController.Systems.GetValueOrDefault(systemId, string.Empty), error));
+        MultipleDomainsErrorStateChanged?.Invoke(this, new MultipleDomainsErrorStateChangedEventArgs(systemId, _systemIdController.Systems.GetValueOrDefault(systemId, string.Empty), error));
         _errorMultipleDomainsPerSystemId[systemId] = error;
     }
 

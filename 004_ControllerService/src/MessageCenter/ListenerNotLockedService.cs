@@ -58,7 +58,7 @@ namespace ControllerService.MessageCenter
             { }
             catch(Exception ex)
             {
-                _logger.Error($"Exception {ex.Message} thrown from within clearListenerStreamNotLockedAfterDelay for EID:{DiscoveryHelper.ToHexString(entityId, true)} stream index {streamIndex}.");
+                _logger.Error($"Exception {ex.Message} thrown from within clearListenerStreamNotLockedAfterDelay for EID:0x{entityId:X16} stream index {streamIndex}.");
                 return;
             }
 
@@ -122,7 +122,7 @@ namespace ControllerService.MessageCenter
                     if (connection is not null && connection.ConnectionType == AvdeccConnectionType.Fast)
                     {
                         var currentConnection = _connectionsDatastore.GetConnection(e.EntityId, e.StreamIndex);
-                        if (currentConnection is null || currentConnection.Status != IAvdeccConnection.AvdeccConnectionStatus.Connected)
+                        if (currentConnection is null || currentConnection.Status != IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
                         {
                             SetListenerStreamNotLocked(e.EntityId, e.StreamIndex);
                         }
