@@ -57,6 +57,7 @@ namespace DrasaZa
             Vendor = entity.getLocalizedString(entityNode.staticModel.vendorNameString).toString();
             ModelType = entity.getLocalizedString(entityNode.staticModel.modelNameString).toString();
             IsTalker = entity.isTalker();
+            IsAecpSupported = entity.getEntity().getEntityCapabilities().test(la.avdecc.EntityCapability.AemSupported);
             IsListener = entity.isListener();
 
             ko = configurationNode.streamInputs
@@ -125,6 +126,8 @@ namespace DrasaZa
         public MilanConformance Milan { get; private set; }
 
         public bool IsTalker { get; }
+
+        public bool IsAecpSupported { get; }
 
         public bool IsListener { get; }
 
@@ -222,7 +225,7 @@ namespace DrasaZa
                     return true;
                 case ControlledEntityDescriptorField.AudioCluster:
                     var changed = false;
-                    foreach (var cluster in InputAudioClusters.Concat(OutputAudioClusters).Where(c => c.GlobalIndex == descriptorIndex && c.Name != name))
+                    foreach (var cluster in InputAudioClusters.Concat(OutputAudioClusters).Where(c => c.AvbIndex == descriptorIndex && c.Name != name))
                     {
                         cluster.Name = name;
                         changed = true;
@@ -309,6 +312,8 @@ namespace DrasaZa
         private static List<AudioClusterStatic> CreateClusters(ControlledEntity entity, IEnumerable<KeyValuePair<ushort, StreamPortNode>> streamPorts)
         {
             var clusters = new List<AudioClusterStatic>();
+            // Clusters are numbered across the stream ports of one direction; the AVB index is the cluster's descriptor.
+            uint globalIndex = 0;
             foreach (var (streamPortIndex, streamPort) in streamPorts)
             {
                 foreach (var (clusterIndex, cluster) in streamPort.audioClusters)
@@ -316,7 +321,7 @@ namespace DrasaZa
                     var name = !cluster.dynamicModel.objectName.empty()
                         ? cluster.dynamicModel.objectName.toString()
                         : entity.getLocalizedString(cluster.staticModel.localizedDescription).toString();
-                    clusters.Add(new AudioClusterStatic(clusterIndex, (ushort)(clusterIndex - streamPort.staticModel.baseCluster), streamPortIndex, name));
+                    clusters.Add(new AudioClusterStatic(globalIndex++, clusterIndex, streamPortIndex, name));
                 }
             }
             return clusters;

@@ -147,7 +147,7 @@ namespace DrasaZa
                     // reads back as Unconnected.
                     ListenerConfiguration.talkerIdentifications.TryAdd(item.ListenerStreamIndex, new StreamIdentification { entityID = new UniqueIdentifier(0) });
                 }
-                else if (item.Status != IAvdeccConnection.AvdeccConnectionStatus.Disconnected)
+                else if (item.Status != IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT)
                 {
                     ListenerConfiguration.talkerIdentifications.TryAdd(item.ListenerStreamIndex, new StreamIdentification
                     {

@@ -24,6 +24,11 @@ namespace DrasaZa
       return IsMilan(controlledEntity) && (IsTalker(controlledEntity) || IsListener(controlledEntity));
     }
 
+    protected internal static bool IsMilanTalkerOrListener(AvdeccEntity? avdeccEntity)
+    {
+      return avdeccEntity != null && avdeccEntity.Milan != ControllerServiceModel.Datastore.Model.MilanConformance.NotSupported && (avdeccEntity.IsTalker || avdeccEntity.IsListener);
+    }
+
     protected internal static bool IsTalker(ControlledEntity controlledEntity)
     {
       return controlledEntity.getEntity().getTalkerCapabilities().test(la.avdecc.entity.TalkerCapability.Implemented);
@@ -133,10 +138,14 @@ namespace DrasaZa
     // The controller's callbacks, handed on in the form the data stores handle them.
 
     /// <summary>Told before the observer is moved from one controller to another (online, offline).</summary>
-    protected internal virtual void ControllerStateChanging(Controller? oldController, Controller? newController) { }
+    protected virtual void ControllerStateChanging(Controller? oldController, Controller? newController) { }
 
     /// <summary>Told after the observer was moved from one controller to another.</summary>
-    protected internal virtual void ControllerStateChanged(Controller? oldController, Controller? newController) { }
+    protected virtual void ControllerStateChanged(Controller? oldController, Controller? newController) { }
+
+    internal void NotifyControllerStateChanging(Controller? oldController, Controller? newController) => ControllerStateChanging(oldController, newController);
+
+    internal void NotifyControllerStateChanged(Controller? oldController, Controller? newController) => ControllerStateChanged(oldController, newController);
 
     protected virtual void OnEntityOnline(Controller controller, ControlledEntity entity) { }
     protected virtual void OnEntityOffline(Controller controller, UInt64 entityId) { }

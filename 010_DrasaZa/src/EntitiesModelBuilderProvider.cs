@@ -23,7 +23,7 @@ namespace DrasaZa
 
         #region ControllerObserver overrides
 
-        public override void onEntityOnline(ControlledEntity entity)
+        public override void onEntityOnline(Controller controller, ControlledEntity entity)
         {
             var model = entity.getEntityNode().dynamicModel;
             var entityId = GetEntityId(entity);           
@@ -42,7 +42,7 @@ namespace DrasaZa
             }
         }
 
-        public override void onEntityOffline(ControlledEntity entity)
+        public override void onEntityOffline(Controller controller, ControlledEntity entity)
         {
             var entityId = GetEntityId(entity);
             ForgetEntity(entityId, null);
@@ -56,7 +56,7 @@ namespace DrasaZa
             }
         }
 
-        public override void onEntityNameChanged(ControlledEntity entity, AvdeccFixedString name)
+        public override void onEntityNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString name)
         {
             // Overwrites any existing name. An entity with no prior entry also gets one, even if
             // it was never seen online.
@@ -108,6 +108,15 @@ namespace DrasaZa
         #endregion
 
         #region EID/MAC address helpers
+        /// <summary>
+        /// The gPTP grandmaster of the virtual network seen on an AVB interface: one per
+        /// interface index, the same for every virtual entity.
+        /// </summary>
+        public UInt64 GetGrandmaster(ushort avbInterfaceIndex)
+        {
+            return 0x020000FFFE000001UL + avbInterfaceIndex;
+        }
+
         public static UInt64 MakeEntityId(ushort index)
         {
             // Index is added to a fixed base, so distinct indices give distinct IDs.

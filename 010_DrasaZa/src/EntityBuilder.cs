@@ -4,7 +4,6 @@ using la.avdecc.controller;
 using la.avdecc.controller.model;
 using la.avdecc.entity;
 using la.avdecc.entity.model;
-using la.avdecc.networkInterface;
 using StreamFormatHelper = ControllerServiceModel.StreamFormatHelper;
 using IAvdeccStream = ControllerServiceModel.Datastore.Model.IAvdeccStream;
 
@@ -21,6 +20,29 @@ public partial class EntityBuilder : DefaultedVirtualEntityBuilder
     private AudioMapping? _lastInputMapping;
     private AudioMapping? _lastOutputMapping;
     private uint _lastAudioUnitSamplingRate;
+
+    public EntityBuilder(EntitiesModelBuilderProvider entitiesModelBuilderProvider, int index, ushort configIndex, string entityName)
+    {
+        _entitiesModelBuilderProvider = entitiesModelBuilderProvider;
+        _index = index;
+        _configIndex = configIndex;
+        _entityName = entityName;
+        Namespace = string.Empty;
+    }
+
+    /// <summary>
+    /// The name of the entity to build: the name asked for, else the model's name, followed by the
+    /// entity's number so that the entities built together differ.
+    /// </summary>
+    private string DeductEntityName(LocalizedStringReference modelNameString, ConfigurationTree configurationTree)
+    {
+        var baseName = !string.IsNullOrWhiteSpace(_entityName)
+            ? _entityName
+            : modelNameString.isValid() && configurationTree.localizedStrings.TryGetValue(modelNameString.getValue(), out var modelName)
+                ? modelName
+                : "Virtual entity";
+        return $"{baseName} {_index}";
+    }
 
     public string Namespace { get; init; }
 
@@ -230,7 +252,7 @@ public partial class EntityBuilder : DefaultedVirtualEntityBuilder
 
         // Each build asks the provider for a new entity ID, so repeated calls give distinct
         // identities.
-        commonInformation.entityID = new UniqueIdentifier(_entitiesModelBuilderProvider.NewEntityId());
+        commonInformation.entityID = new UniqueIdentifier(_entitiesModelBuilderProvider.GenerateNewEntityId());
         commonInformation.entityCapabilities = new EntityCapabilities();
         commonInformation.entityCapabilities.set(EntityCapability.AddressAccessSupported);
         commonInformation.entityCapabilities.set(EntityCapability.AemSupported);
@@ -267,7 +289,7 @@ public partial class EntityBuilder : DefaultedVirtualEntityBuilder
             interfacesInformation[index] = new la.avdecc.entity.Entity.InterfaceInformation
             {
                 availableIndex = 100,
-                macAddress = new MacAddress(_entitiesModelBuilderProvider.NewMacAddress()),
+                macAddress = new MacAddress(_entitiesModelBuilderProvider.GetMacAddress()),
                 validTime = 10
             };
         }

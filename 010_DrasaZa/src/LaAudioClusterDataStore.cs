@@ -29,11 +29,11 @@ namespace DrasaZa
 		private readonly Dictionary<UInt64, Dictionary<UInt16, AudioClusterDynamic>> _inputClusters =  new Dictionary<UInt64, Dictionary<UInt16, AudioClusterDynamic>>();
 		private readonly Dictionary<UInt64, Dictionary<UInt16, AudioClusterDynamic>> _outputClusters = new Dictionary<UInt64, Dictionary<UInt16, AudioClusterDynamic>>();
 
-		public event EventHandler<AudioChannelNameChangedEvent>? InputAudioChannelNameChangedEvent;
-		public event EventHandler<AudioChannelNameChangedEvent>? OutputAudioChannelNameChangedEvent;
+		public event EventHandler<AudioChannelNameChangedEvent>? InputAudioChannelNameChanged;
+		public event EventHandler<AudioChannelNameChangedEvent>? OutputAudioChannelNameChanged;
   
 		// IAudioClusterDataStore
-		public AudioClusterDynamic? GetInputCluster(UInt64 entityId, UInt32 globalIndex)
+		public AudioClusterDynamic? GetInputAudioClusterByGlobalIndex(UInt64 entityId, UInt32 globalIndex)
 		{
 			if (!_inputClusters.TryGetValue(entityId, out var clusters))
 			{
@@ -45,7 +45,7 @@ namespace DrasaZa
 			return audioCluster;
 		}
 
-		public AudioClusterDynamic? GetOutputCluster(UInt64 entityId, UInt32 globalIndex)
+		public AudioClusterDynamic? GetOutputAudioClusterByGlobalIndex(UInt64 entityId, UInt32 globalIndex)
 		{
 			if (!_outputClusters.TryGetValue(entityId, out var clusters))
 			{
@@ -95,7 +95,7 @@ namespace DrasaZa
 		public List<AudioClusterDynamic> GetOutputAudioClusterNames(UInt64 entityId) => _outputClusters.TryGetValue(entityId, out var clusters) ? clusters.Values.ToList() : [];
 
 		// Protocol event handlers
-		public override void OnAudioClusterNameChanged(la.avdecc.controller.ControlledEntity entity, UInt16 configurationIndex, UInt16 audioClusterIndex, AvdeccFixedString audioClusterName)
+		public override void onAudioClusterNameChanged(Controller controller, la.avdecc.controller.ControlledEntity entity, UInt16 configurationIndex, UInt16 audioClusterIndex, AvdeccFixedString audioClusterName)
 		{
 			if (!IsMilanTalkerOrListener(entity))
 			{
@@ -122,18 +122,18 @@ namespace DrasaZa
 			if (GetInputCluster(entityId, audioClusterIndex, out var inputCluster) && inputCluster.Name != newName)
 			{
 				inputCluster.Name = newName;
-				InputAudioChannelNameChangedEvent?.Invoke(this, new AudioChannelNameChangedEvent(entityId, inputCluster));
+				InputAudioChannelNameChanged?.Invoke(this, new AudioChannelNameChangedEvent(entityId, inputCluster));
 			}
 
 			if (GetOutputCluster(entityId, audioClusterIndex, out var outputCluster) && outputCluster.Name != newName)
 			{
 				outputCluster.Name = newName;
-				OutputAudioChannelNameChangedEvent?.Invoke(this, new AudioChannelNameChangedEvent(entityId, outputCluster));
+				OutputAudioChannelNameChanged?.Invoke(this, new AudioChannelNameChangedEvent(entityId, outputCluster));
 			}
 		}
 
 		// Overrides
-		public override void OnEntityOnline(la.avdecc.controller.ControlledEntity entity)
+		public override void onEntityOnline(Controller controller, la.avdecc.controller.ControlledEntity entity)
 		{
 			if (!IsMilanTalkerOrListener(entity))
 			{
@@ -188,21 +188,23 @@ namespace DrasaZa
 			// changed before, so listeners can fill in the initial names.
 			foreach (var inputCluster in GetInputAudioClusterNames(entityId))
 			{
-				InputAudioChannelNameChangedEvent?.Invoke(this, new AudioChannelNameChangedEvent(entityId, inputCluster));
+				InputAudioChannelNameChanged?.Invoke(this, new AudioChannelNameChangedEvent(entityId, inputCluster));
 			}
 			foreach (var outputCluster in GetOutputAudioClusterNames(entityId))
 			{
-				OutputAudioChannelNameChangedEvent?.Invoke(this, new AudioChannelNameChangedEvent(entityId, outputCluster));
+				OutputAudioChannelNameChanged?.Invoke(this, new AudioChannelNameChangedEvent(entityId, outputCluster));
 			}
 		}
 
-		public override void OnEntityOffline(la.avdecc.controller.ControlledEntity entity)
+		public override void onEntityOffline(Controller controller, la.avdecc.controller.ControlledEntity entity)
 		{
 			if (IsMilanTalkerOrListener(entity))
 			{
-				ForgetEntity(GetEntityId(entity), null);
+				RemoveEntity(GetEntityId(entity));
 			}
 		}
+
+		public IEnumerable<UInt64> GetEntityIds() => EntityIds;
 
 		public void RemoveEntity(UInt64 entityId)
 		{

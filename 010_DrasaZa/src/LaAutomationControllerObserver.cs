@@ -14,24 +14,33 @@ namespace DrasaZa
     /// <summary>
     /// Receives callbacks from the automation engine and turns them into controller-service
     /// dispatches and C# events; implements IPendingOperationProvider so finished reset, enable and
-    /// disable operations reach subscribers through onPendingOperationFinished.
+    /// disable operations reach subscribers through PendingOperationStateChanged.
     /// </summary>
     class LaAutomationControllerObserver : AutomationController.Observer, IPendingOperationProvider
     {
         readonly Logger _logger;
         IMessageCenterDebugLogger _debugLogger;
         ControllerInterface _ctrlInterface;
+
+        public LaAutomationControllerObserver(ControllerInterface controllerInterface)
+        {
+            _logger = LogManager.GetCurrentClassLogger();
+            _ctrlInterface = controllerInterface;
+        }
+
+        /// <summary>The interface of the controller whose automation this observer follows.</summary>
+        public ControllerInterface ControllerInterface => _ctrlInterface;
         
         #region IPendingOperationProvider implementation
 
-        public event EventHandler<PendingOperationEvent> onPendingOperationFinished;
+        public event EventHandler<PendingOperationEvent> PendingOperationStateChanged;
 
         #endregion
 
-        public event EventHandler<EntityConfigurationBlockedEvent> onEntityConfigurationBlocked;
-        public event EventHandler<EntityConfigurationStatusChanged> onEntityConfigurationStatusChanged;
+        public event EventHandler<EntityConfigurationBlockedEvent> EntityConfigurationBlockedStateChanged;
+        public event EventHandler<EntityConfigurationStatusChanged> EntityConfigurationStatusChanged;
 
-        public void setDebugLogger(IMessageCenterDebugLogger debugLogger)
+        public void SetDebugLogger(IMessageCenterDebugLogger debugLogger)
         {
             _debugLogger = debugLogger;
         }
@@ -46,23 +55,23 @@ namespace DrasaZa
             switch (status)
             {
                 case EntityConfiguration.Status.NONE:
-                    return EntityConfigurationStatus.ESTABLISHED;
+                    return EntityConfigurationStatus.Applied;
                 case EntityConfiguration.Status.OUTDATED:
-                    return EntityConfigurationStatus.OUTDATED;
+                    return EntityConfigurationStatus.Conflict;
                 case EntityConfiguration.Status.UNKNOWN_CHANNEL_COUNT:
-                    return EntityConfigurationStatus.UNKNOWN_CHANNEL_COUNT;
+                    return EntityConfigurationStatus.Error;
                 // Both orphan directions collapse into one ORPHAN_CONFIGURATION value, so
                 // subscribers cannot tell output from input orphans.
                 case EntityConfiguration.Status.ORPHAN_AEM_STREAM_OUTPUT:
                 case EntityConfiguration.Status.ORPHAN_AEM_STREAM_INPUT:
-                    return EntityConfigurationStatus.ORPHAN_CONFIGURATION;
+                    return EntityConfigurationStatus.Conflict;
                 case EntityConfiguration.Status.FORMAT_MISMATCH:
-                    return EntityConfigurationStatus.FORMAT_MISMATCH;
+                    return EntityConfigurationStatus.Conflict;
                 // Any status not listed, including values added to the engine later, is reported
                 // as UNKNOWN_CHANNEL_COUNT rather than throwing, so callers always get a valid
                 // value.
                 default:
-                    return EntityConfigurationStatus.UNKNOWN_CHANNEL_COUNT;
+                    return EntityConfigurationStatus.Error;
             }
         }
 
@@ -75,23 +84,23 @@ namespace DrasaZa
             switch (pendingReason)
             {
                 case EntityConfiguration.PendingReason.BINDING:
-                    return EntityConfigurationBlockedReason.BINDING;
+                    return EntityConfigurationBlockedReason.TalkerConfigPending;
                 case EntityConfiguration.PendingReason.STREAM_STARTING:
-                    return EntityConfigurationBlockedReason.STREAM_STARTING;
+                    return EntityConfigurationBlockedReason.StreamIsRunning;
                 case EntityConfiguration.PendingReason.STREAM_STOPPING:
-                    return EntityConfigurationBlockedReason.STREAM_STOPPING;
+                    return EntityConfigurationBlockedReason.StreamIsRunning;
                 case EntityConfiguration.PendingReason.ENABLING_CODEC:
-                    return EntityConfigurationBlockedReason.ENABLING_CODEC;
+                    return EntityConfigurationBlockedReason.TalkerConfigPending;
                 case EntityConfiguration.PendingReason.DISABLING_CODEC:
-                    return EntityConfigurationBlockedReason.DISABLING_CODEC;
+                    return EntityConfigurationBlockedReason.TalkerConfigPending;
                 case EntityConfiguration.PendingReason.NETWORK_OPERATION:
-                    return EntityConfigurationBlockedReason.NETWORK_OPERATION;
+                    return EntityConfigurationBlockedReason.TalkerConfigPending;
                 case EntityConfiguration.PendingReason.ACMP_TIMEOUT:
-                    return EntityConfigurationBlockedReason.ACMP_TIMEOUT;
+                    return EntityConfigurationBlockedReason.EntityTimedOut;
                 // Unlisted reasons fall back to BINDING, so a new engine reason shows up as
                 // BINDING instead of failing.
                 default:
-                    return EntityConfigurationBlockedReason.BINDING;
+                    return EntityConfigurationBlockedReason.TalkerConfigPending;
             }
         }
 
@@ -104,18 +113,12 @@ namespace DrasaZa
             EntityConfiguration.Status status)
         {
             _logger.Info($"LaAutomationController.onEntityOfflinePromptRequested: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}");
-            
-            // Only the raw 64-bit controller and entity IDs cross into the service, with no
-            // reference to the native objects.
-            _ctrlInterface.dispatchPromptUserOfflineRequestedEvent(controller.getID().getValue(), entityID.getValue());
         }
         
         public override void onEntityResetPromptRequested(Controller controller, UniqueIdentifier entityID,
             EntityConfiguration.Status status)
         {
             _logger.Info($"LaAutomationController.onEntityResetPromptRequested: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}");
-            
-            _ctrlInterface.dispatchPromptUserResetRequestedEvent(controller.getID().getValue(), entityID.getValue());
         }
 
         /// <summary>
@@ -126,7 +129,7 @@ namespace DrasaZa
         {
             _logger.Info($"LaAutomationController.onEntityConfigurationHasEnded: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}");
             
-            onEntityConfigurationStatusChanged?.Invoke(this, new EntityConfigurationStatusChanged(entityID.getValue(), MapEntityConfigurationStatus(status)));
+            EntityConfigurationStatusChanged?.Invoke(this, new EntityConfigurationStatusChanged(entityID.getValue(), MapEntityConfigurationStatus(status)));
         }
 
         /// <summary>
@@ -138,9 +141,9 @@ namespace DrasaZa
         {
             _logger.Info($"LaAutomationController.onEntityConfigurationPending: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, pendingReason={pendingReason}, length(processOfflineStreamInputConnections)={processOfflineStreamInputConnections.Count}");
             // Without subscribers no event object is built, so the vector is not copied.
-            if (onEntityConfigurationBlocked != null)
+            if (EntityConfigurationBlockedStateChanged != null)
             {
-                                onEntityConfigurationBlocked(this, new EntityConfigurationBlockedEvent(
+                                EntityConfigurationBlockedStateChanged(this, new EntityConfigurationBlockedEvent(
                 entityID.getValue(), 
                 MapPendingReason(pendingReason), 
                 processOfflineStreamInputConnections.Select(x => x.getValue()).ToList())
@@ -156,10 +159,10 @@ namespace DrasaZa
             EntityConfiguration.Status status, UniqueIdentifierVector peerEntityIDs)
         {
             _logger.Info($"LaAutomationController.onEntityConfigurationWaitingForPeersTimeout: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}");
-            if (onEntityConfigurationBlocked != null) {
-                onEntityConfigurationBlocked(this, new EntityConfigurationBlockedEvent(
+            if (EntityConfigurationBlockedStateChanged != null) {
+                EntityConfigurationBlockedStateChanged(this, new EntityConfigurationBlockedEvent(
                     entityID.getValue(), 
-                    EntityConfigurationBlockedReason.PEER_ENTITY_OFFLINE, 
+                    EntityConfigurationBlockedReason.WaitingForEntities, 
                     peerEntityIDs.Select(x => x.getValue()).ToList())
                     );
             }
@@ -173,8 +176,8 @@ namespace DrasaZa
             EntityConfiguration.Status status)
         {
             _logger.Info($"LaAutomationController.onEntityConfigurationTalkerFailed: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}");
-            if (onEntityConfigurationStatusChanged != null) {
-                onEntityConfigurationStatusChanged(this, new EntityConfigurationStatusChanged(entityID.getValue(), MapEntityConfigurationStatus(status)) );
+            if (EntityConfigurationStatusChanged != null) {
+                EntityConfigurationStatusChanged(this, new EntityConfigurationStatusChanged(entityID.getValue(), MapEntityConfigurationStatus(status)) );
             }
         }
 
@@ -182,8 +185,8 @@ namespace DrasaZa
             EntityConfiguration.Status status)
         {
             _logger.Info($"LaAutomationController.onEntityConfigurationListenerFailed: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}");
-            if (onEntityConfigurationStatusChanged != null) {
-                 onEntityConfigurationStatusChanged(this, new EntityConfigurationStatusChanged(entityID.getValue(), MapEntityConfigurationStatus(status)) );
+            if (EntityConfigurationStatusChanged != null) {
+                 EntityConfigurationStatusChanged(this, new EntityConfigurationStatusChanged(entityID.getValue(), MapEntityConfigurationStatus(status)) );
             }
         }
 
@@ -197,10 +200,10 @@ namespace DrasaZa
             EntityConfiguration.Status status, UniqueIdentifierVector peerEntityIDs)
         {
             _logger.Info($"LaAutomationController.onEntityConfigurationPeerFailed: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, status={status}, length(peerEntityIDs)={peerEntityIDs.Count}");
-            if (onEntityConfigurationBlocked != null) {
-                onEntityConfigurationBlocked(this, new EntityConfigurationBlockedEvent(
+            if (EntityConfigurationBlockedStateChanged != null) {
+                EntityConfigurationBlockedStateChanged(this, new EntityConfigurationBlockedEvent(
                     entityID.getValue(),
-                    EntityConfigurationBlockedReason.ACMP_TIMEOUT, 
+                    EntityConfigurationBlockedReason.EntityTimedOut, 
                     peerEntityIDs.Select(x => x.getValue()).ToList())
                     );
             }
@@ -211,14 +214,14 @@ namespace DrasaZa
         {
             // The Sentry breadcrumb records the IDs in hex so they appear in error reports raised
             // later, even when the Debug log level is filtered out.
-            SentrySdk.AddBreadcrumb($"controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}", "LaAutomationControlledObserver", "debug", type: "debug");
+            SentrySdk.AddBreadcrumb($"controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}", "LaAutomationControlledObserver", type: "debug");
             _logger.Debug($"LaAutomationControllerObserver.onReset: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}");
 
-            if (onPendingOperationFinished != null)
+            if (PendingOperationStateChanged != null)
             {
                 // listenerIDs become the event's list of affected listeners; an empty vector still
                 // raises the event with an empty list.
-                onPendingOperationFinished(this, new PendingOperationEvent(entityID.getValue(), PendingOperationEvent.OperationType.ENTITY_CONFIGURATION_RESET, listenerIDs.Select(x => x.getValue()).ToList()));
+                PendingOperationStateChanged(this, new PendingOperationEvent(entityID.getValue(), "ENTITY_CONFIGURATION_RESET", PendingOperationState.Finished));
             }
         }
 
@@ -227,12 +230,12 @@ namespace DrasaZa
         /// </summary>
         public override void onDisable(Controller controller, UniqueIdentifier entityID, UniqueIdentifierVector listenerIDs)
         {
-            SentrySdk.AddBreadcrumb($"controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}", "LaAutomationControlledObserver", "debug", type: "debug");
+            SentrySdk.AddBreadcrumb($"controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}", "LaAutomationControlledObserver", type: "debug");
             _logger.Debug($"LaAutomationControllerObserver.onDisable: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}");
 
-            if (onPendingOperationFinished != null)
+            if (PendingOperationStateChanged != null)
             {
-                onPendingOperationFinished(this, new PendingOperationEvent(entityID.getValue(), PendingOperationEvent.OperationType.ENTITY_CONFIGURATION_DISABLE, listenerIDs.Select(x => x.getValue()).ToList()));
+                PendingOperationStateChanged(this, new PendingOperationEvent(entityID.getValue(), "ENTITY_CONFIGURATION_DISABLE", PendingOperationState.Finished));
             }
         }
 
@@ -241,12 +244,12 @@ namespace DrasaZa
         /// </summary>
         public override void onEnable(Controller controller, UniqueIdentifier entityID, UniqueIdentifierVector listenerIDs)
         {
-            SentrySdk.AddBreadcrumb($"controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}", "LaAutomationControlledObserver", "debug", type: "debug");
+            SentrySdk.AddBreadcrumb($"controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}", "LaAutomationControlledObserver", type: "debug");
             _logger.Debug($"LaAutomationControllerObserver.onEnable: controllerID={controller.getID().getValue():X}, entityID={entityID.getValue():X}, length(listenerIDs)={listenerIDs.Count}");
 
-            if (onPendingOperationFinished != null)
+            if (PendingOperationStateChanged != null)
             {
-                onPendingOperationFinished(this, new PendingOperationEvent(entityID.getValue(), PendingOperationEvent.OperationType.ENTITY_CONFIGURATION_ENABLE, listenerIDs.Select(x => x.getValue()).ToList()));
+                PendingOperationStateChanged(this, new PendingOperationEvent(entityID.getValue(), "ENTITY_CONFIGURATION_ENABLE", PendingOperationState.Finished));
             }
         }
         

@@ -48,11 +48,11 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 	{
 		foreach (var controller in controllers)
 		{
-			this.RegisterController(controller);
+			this.AddController(controller);
 		}
 	}
 
-	public void RegisterController(IAvdeccEntitiesController controller)
+	public void AddController(IAvdeccEntitiesController controller)
 	{
 		if (controller is not LaAvdeccEntitiesController laCtrl)
 			return;
@@ -111,7 +111,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 		}
 	}
 
-	public void UnregisterController(IAvdeccEntitiesController controller)
+	public void RemoveController(IAvdeccEntitiesController controller)
 	{
 		if (controller is not LaAvdeccEntitiesController laCtrl)
 			return;
@@ -137,7 +137,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 	{
 		foreach (var controller in controllers)
 		{
-			this.UnregisterController(controller);
+			this.RemoveController(controller);
 		}
 	}
 
@@ -244,7 +244,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 		EntityConfigurationStatusChanged?.Invoke(this, e);
 	}
 
-	public void RemoveEntityConfiguration(ulong entityId)
+	public void ResetEntityConfiguration(ulong entityId)
 	{
 		this._lastConfiguration.Remove(entityId);
 
@@ -299,7 +299,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 	
 	}
 
-	public PreloadEntitiesResult PreloadEntitiesFromAnsFile(string path)
+	public PreloadEntitiesResult PreloadEntities(string path)
 	{
 
 		// Any registered controller will do for reading the file; with none registered this passes
@@ -481,7 +481,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 	private Dictionary<ushort, ControllerServiceModel.Datastore.Model.PreloadTalkerStream> MapConnections(ControllerServiceModel.Datastore.Model.IListenerConfiguration? preloadEntityLeafInfo)
 	{
 		var connections = preloadEntityLeafInfo?.Connections
-			.Where(c => c.Status != ControllerServiceModel.Datastore.Model.StreamStatus.ConnectedFastConnect) // Filter
+			.Where(c => c.ConnectionType != AvdeccConnectionType.Fast) // Filter
 			.ToDictionary(
 				c => c.ListenerStreamIndex, // Key
 				c => new ControllerServiceModel.Datastore.Model.PreloadTalkerStream

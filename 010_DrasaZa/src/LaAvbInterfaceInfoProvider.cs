@@ -13,9 +13,9 @@ namespace DrasaZa
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
-        public event EventHandler<AvbInterfaceGrandmasterStatus>? onGrandmasterChanged;
+        public event EventHandler<AvbInterfaceGrandmasterStatus>? AvbInterfaceGrandmasterChananged;
 
-        public event EventHandler<AvbInterfaceInfoStatus>? onLinkStatusChanged;
+        public event EventHandler<AvbInterfaceInfoStatus>? AvbInterfaceInfoChananged;
 
         override public void onEntityOnline(Controller controller, la.avdecc.controller.ControlledEntity entity)
         {
@@ -46,7 +46,7 @@ namespace DrasaZa
 
             // Copies the event to a local first so a subscriber removed between the null check and
             // the call cannot cause a null invocation.
-            var handler = onGrandmasterChanged;
+            var handler = AvbInterfaceGrandmasterChananged;
             if (handler == null)
             {
                 return;
@@ -69,7 +69,7 @@ namespace DrasaZa
                     isLinkUp = linkUp > linkDown;
                 }
 
-                var handler = onLinkStatusChanged;
+                var handler = AvbInterfaceInfoChananged;
                 if (handler == null)
                 {
                     return;

@@ -103,7 +103,7 @@ namespace DrasaZa
             return _inputMappings.ToDictionary(x => x.Key, x => GetInputMappingsForEntity(x.Key));
         }
 
-        private void ForgetEntity(UInt64 entityId, AvdeccEntity entity)
+        public override void ForgetEntity(UInt64 entityId, AvdeccEntity entity)
         {
             _onlineEntities.TryRemove(entityId, out _);
             if (entity != null)
@@ -112,7 +112,7 @@ namespace DrasaZa
             }
         }
 
-        private bool IsOnline(UInt64 entityId)
+        public bool IsEntityOnline(UInt64 entityId)
         {
             return _onlineEntities.ContainsKey(entityId);
         }
@@ -209,7 +209,7 @@ namespace DrasaZa
         /// <summary>
         /// Combined input mappings for all stream ports
         /// </summary>
-        private IReadOnlyCollection<ChannelMapping> GetInputMappingsForEntity(UInt64 adpId)
+        public IReadOnlyCollection<ChannelMapping> GetInputMappingsForEntity(UInt64 adpId)
         {
             if (_inputMappings.TryGetValue(adpId, out var dict))
             {
@@ -233,7 +233,7 @@ namespace DrasaZa
         /// <summary>
         /// Combined output mappings for all stream ports
         /// </summary>
-        private IReadOnlyCollection<ChannelMapping> GetOutputMappingsForEntity(UInt64 adpId)
+        public IReadOnlyCollection<ChannelMapping> GetOutputMappingsForEntity(UInt64 adpId)
         {
             if (_outputMappings.TryGetValue(adpId, out var dict))
             {

@@ -19,8 +19,8 @@ namespace DrasaZa
         // and AVDECC C++ Controller doesn't emit remote controller offline messages properly in these cases
         private HashSet<UInt64> _remoteControllersOnline;
 
-        public event EventHandler<ConnectedEvent> Connected;
-        public event EventHandler<DisconnectedEvent> Disconnected;
+        public event EventHandler<ConnectedEvent> InputStreamConnected;
+        public event EventHandler<DisconnectedEvent> InputStreamDisconnected;
 
         /* ================================================================================================= */
         /* Controller::Observer overrides                                                                          */
@@ -43,13 +43,15 @@ namespace DrasaZa
                 {
                     var ofType = GetStreamType(inputStreamNode);
                     var inputStreamConnected = new ConnectedEvent(GetEntityId(entity), streamIndex, connectionInfo.talkerStream.entityID.getValue(), connectionInfo.talkerStream.streamIndex, ofType);
-                    Connected?.Invoke(this, inputStreamConnected);
+                    InputStreamConnected?.Invoke(this, inputStreamConnected);
                 }
             }
-            else if (connectionInfo.state == StreamInputConnectionInfo.State.FastConnecting)
+            else
             {
+                // Not connected and fast-connecting (bound to a talker that is not there) both
+                // leave the listener stream without a connection.
                 var inputStreamConnected = new DisconnectedEvent(GetEntityId(entity), streamIndex);
-                Disconnected?.Invoke(this, inputStreamConnected);
+                InputStreamDisconnected?.Invoke(this, inputStreamConnected);
             }
         }
 
@@ -122,8 +124,8 @@ namespace DrasaZa
         {
             // Events start with no subscribers; raising them uses ?. so a change with nobody
             // listening is simply dropped.
-            Connected = null;
-            Disconnected = null;
+            InputStreamConnected = null;
+            InputStreamDisconnected = null;
 
             _remoteControllersOnline = new HashSet<ulong>();
         }

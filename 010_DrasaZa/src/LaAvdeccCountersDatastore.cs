@@ -4,6 +4,7 @@ using ControllerServiceModel.Datastore.Model;
 using la.avdecc;
 using la.avdecc.controller;
 using la.avdecc.entity;
+using la.avdecc.entity.model;
 using NLog;
 
 namespace DrasaZa;
@@ -147,7 +148,7 @@ public class LaAvdeccCountersDatastore : ControllerObserver, IAvdeccCountersData
         }
     }
 
-    public IEnumerable<ulong> GetEntitiesWithCounters()
+    public IEnumerable<ulong> GetEntityIds()
     {
         // Only entities with an input stream map are listed. An entity that has only entity
         // counters from HandleUpdateOfEntityCounter is not returned.

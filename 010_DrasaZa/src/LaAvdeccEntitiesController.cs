@@ -1124,7 +1124,6 @@ namespace DrasaZa
             int state = (((object)current != original) ? 1 : 0) * -1 + 68;
             next = state;
         }
-        static LaAvdeccEntitiesController() => DebuggableAttributeRtFieldInfo();
 
         [Serializable]
         private sealed partial class CachedLambdas
@@ -1189,7 +1188,6 @@ namespace DrasaZa
                 context.owner.RefreshEntity(context.e.Entity);
                 exit = 0;
             }
-            static EntityUpdatedContext() => yeargetIsPrivate();
         }
 
         private sealed partial class EntityRefreshContext
@@ -1274,7 +1272,6 @@ namespace DrasaZa
                 exit = 13;
                 branch = 8;
             }
-            static EntityRefreshContext() => RoundAssemblyEvidenceFactory();
         }
 
         private sealed partial class SetNameContext
@@ -1301,7 +1298,6 @@ namespace DrasaZa
                 int state = missing * 1 + 2;
                 next = state;
             }
-            static SetNameContext() => PopipoprNotInProgress();
         }
 
         private sealed partial class IdentifyContext
@@ -1352,7 +1348,6 @@ namespace DrasaZa
                 int state = (entity.IsVirtual ? 0 : 1) * 2 + 3;
                 next = state;
             }
-            static IdentifyContext() => COMServerImplementedClsidSoapNmtoken();
         }
 
         private sealed partial class SetClockSourceContext
@@ -1380,7 +1375,6 @@ namespace DrasaZa
             {
                 exit = 0;
             }
-            static SetClockSourceContext() => FromBaseStringCharArray();
         }
 
         private sealed partial class SetConfigurationContext
@@ -1416,7 +1410,6 @@ namespace DrasaZa
                 int state = (entity.Configurations.ContainsKey(context.configurationIndex) ? 1 : 0) * 1 + 3;
                 next = state;
             }
-            static SetConfigurationContext() => TablesVersioningHelper();
         }
 
         private sealed partial class LockContext
@@ -1430,7 +1423,6 @@ namespace DrasaZa
                 exit = 0;
                 return locked;
             }
-            static LockContext() => IsContextfulTimerQueue();
         }
 
         private sealed partial class UnlockContext
@@ -1444,7 +1436,6 @@ namespace DrasaZa
                 exit = 0;
                 return unlocked;
             }
-            static UnlockContext() => getSubcategoryGetYear();
         }
 
         private sealed partial class SetInputStreamNameContext
@@ -1459,7 +1450,6 @@ namespace DrasaZa
                 context.owner._controller.SetInputStreamName(context.entityId, context.streamIndex, context.name);
                 exit = 0;
             }
-            static SetInputStreamNameContext() => ProgramsCMSSECTIONIDREGISTRYKEYSECTION();
         }
 
         private sealed partial class SetOutputStreamNameContext
@@ -1474,7 +1464,6 @@ namespace DrasaZa
                 context.owner._controller.SetOutputStreamName(context.entityId, context.streamIndex, context.name);
                 exit = 0;
             }
-            static SetOutputStreamNameContext() => SegmentSeparatorShadowCopyDirectories();
         }
 
         /// <summary>
@@ -1523,7 +1512,6 @@ namespace DrasaZa
                 exit = 0;
                 return matches;
             }
-            static SetInputClusterNameContext() => CMSSECTIONIDFILEASSOCIATIONSECTIONApplicationVersionMatch();
         }
 
         private sealed partial class SetOutputClusterNameContext
@@ -1566,7 +1554,6 @@ namespace DrasaZa
             {
                 exit = 0;
             }
-            static SetOutputClusterNameContext() => GetMethodFromDocumentPositionMetadataSectionSchemaVersion();
         }
 
         private sealed partial class LoadEntityModelContext
@@ -1583,7 +1570,6 @@ namespace DrasaZa
                 context.owner._controller.LoadEntityFromEntityModelFile(context.fileName, context.numberOfEntities, context.entityName, context.configurationIndex, context.startIndex);
                 exit = 0;
             }
-            static LoadEntityModelContext() => MinorResolveTypeHandle();
         }
 
         private sealed partial class UnbindAllStreamsContext
@@ -1598,7 +1584,6 @@ namespace DrasaZa
                 exit = 0;
                 return connections;
             }
-            static UnbindAllStreamsContext() => UpdateHaveDate();
         }
 
         private sealed partial class SetSamplingRateContext
@@ -1613,7 +1598,6 @@ namespace DrasaZa
                 context.owner._controller.SetAudioUnitSamplingRate(context.entityId, context.audioUnitIndex, context.samplingRate);
                 exit = 0;
             }
-            static SetSamplingRateContext() => getServerIdentityObjectgetNumberLock();
         }
 
         private sealed partial class SetOutputStreamFormatContext
@@ -1628,7 +1612,6 @@ namespace DrasaZa
                 context.owner._controller.SetOutputStreamFormat(context.entityId, context.index, context.streamFormat);
                 exit = 0;
             }
-            static SetOutputStreamFormatContext() => UCOMIEnumConnectionPointsCheckedOverloaded();
         }
 
         private sealed partial class SetInputStreamFormatContext
@@ -1643,7 +1626,6 @@ namespace DrasaZa
                 context.owner._controller.SetInputStreamFormat(context.entityId, context.index, context.streamFormat);
                 exit = 0;
             }
-            static SetInputStreamFormatContext() => IsExceptionalRTDynamicMethod();
         }
 
         private sealed partial class MockedFirmwareUpdateContext
@@ -1666,7 +1648,6 @@ namespace DrasaZa
                 exit = 0;
                 return task;
             }
-            static MockedFirmwareUpdateContext() => ILogicalThreadAffinativegetLabel();
 
             [StructLayout(LayoutKind.Auto)]
             internal partial struct MockedFirmwareUpdateStateMachine : IAsyncStateMachine
@@ -1975,7 +1956,6 @@ namespace DrasaZa
                     int nextState = (((machine.step > context.storingTime.TotalSeconds) ? 1 : 0) - 1) * 13 + 22;
                     next = nextState;
                 }
-                static MockedFirmwareUpdateStateMachine() => FromSerializedStringToTicks();
             }
         }
     }

@@ -8,16 +8,20 @@ public class LaAvdeccEntitiesControllerFactory : IAvdeccEntitiesControllerFactor
     private readonly LaLogger _laLogger;
     private readonly IFeatureFlagsService _featureFlagsService;
 
+    public LaAvdeccEntitiesControllerFactory(IFeatureFlagsService featureFlagsService)
+    {
+        _featureFlagsService = featureFlagsService;
+    }
+
     /// <summary>
-    /// A primaryErrorCode of 0 yields a controller on the given interface; any other code yields an
-    /// offline controller forced onto ControllerInterface.Virtual, whatever interface was passed.
+    /// A controller on the given interface; the offline one is forced onto
+    /// ControllerInterface.Offline.
     /// </summary>
-    public IAvdeccEntitiesController Create(ushort primaryErrorCode, ControllerInterface controllerInterface)
-        => primaryErrorCode switch
-        {
-            0 => new LaAvdeccEntitiesController(new LaEthController(primaryErrorCode, new VirtualControllerInterfaceDelegate(), _featureFlagsService), controllerInterface, _featureFlagsService),
-            _ => new LaAvdeccEntitiesController(new LaOfflineController(primaryErrorCode, new VirtualControllerInterfaceDelegate(), _featureFlagsService), ControllerInterface.Virtual, _featureFlagsService)
-        };
+    public IAvdeccEntitiesController CreateAvdeccEntitiesController(ushort progId, ControllerInterface controllerInterface)
+        => new LaAvdeccEntitiesController(new LaEthController(progId, new VirtualControllerInterfaceDelegate(), _featureFlagsService), controllerInterface, _featureFlagsService);
+
+    public IAvdeccEntitiesController CreateOfflineAvdeccEntitiesController(ushort progId)
+        => new LaAvdeccEntitiesController(new LaOfflineController(progId, new VirtualControllerInterfaceDelegate(), _featureFlagsService), ControllerInterface.Offline, _featureFlagsService);
 
     /// <summary>
     /// Each call returns a new LaAutomationLayer.

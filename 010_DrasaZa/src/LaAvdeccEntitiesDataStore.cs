@@ -14,6 +14,7 @@ using la.avdecc.entity.model;
 using NLog;
 using Sentry;
 using ControlledEntity = la.avdecc.controller.ControlledEntity;
+using StreamInfo = la.avdecc.entity.model.StreamInfo;
 
 namespace DrasaZa
 {
@@ -27,7 +28,7 @@ namespace DrasaZa
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private event EventHandler<IAvdeccEntity>? entityAdded;
 
-        public new event EventHandler<IAvdeccEntity>? EntityAdded
+        public event EventHandler<IAvdeccEntity>? EntityDiscovered
         {
             add
             {
@@ -71,7 +72,7 @@ namespace DrasaZa
         }
 
         private event EventHandler<EntityOfflineEventArgs>? entityOffline;
-        public new event EventHandler<EntityOfflineEventArgs>? EntityOffline
+        public event EventHandler<EntityOfflineEventArgs>? EntityOffline
         {
             add
             {
@@ -109,7 +110,7 @@ namespace DrasaZa
         }
 
         private event EventHandler<EntityUpdatedEventArgs>? entityUpdated;
-        public new event EventHandler<EntityUpdatedEventArgs>? EntityUpdated
+        public event EventHandler<EntityUpdatedEventArgs>? EntityUpdated
         {
             add
             {
@@ -147,7 +148,7 @@ namespace DrasaZa
         }
 
         private event EventHandler<AvdeccControllerEventArgs>? controllerAdded;
-        public new event EventHandler<AvdeccControllerEventArgs>? ControllerAdded
+        public event EventHandler<AvdeccControllerEventArgs>? RemoteControllerOnline
         {
             add
             {
@@ -187,6 +188,13 @@ namespace DrasaZa
         private readonly ConcurrentDictionary<UInt64, AvdeccEntity> _entitiesList;
         private readonly ConcurrentDictionary<UInt64, AvdeccController> _remoteControllers;
         private readonly IFeatureFlagsService _featureFlagsService;
+
+        public LaAvdeccEntitiesDataStore(IFeatureFlagsService featureFlagsService)
+        {
+            _entitiesList = new ConcurrentDictionary<UInt64, AvdeccEntity>();
+            _remoteControllers = new ConcurrentDictionary<UInt64, AvdeccController>();
+            _featureFlagsService = featureFlagsService;
+        }
 
         public async Task ForgetRemoteEntity(ulong entityId)
         {
@@ -231,7 +239,7 @@ namespace DrasaZa
         }
 
         private event EventHandler<AvdeccControllerEventArgs>? controllerRemoved;
-        public new event EventHandler<AvdeccControllerEventArgs>? ControllerRemoved
+        public event EventHandler<AvdeccControllerEventArgs>? RemoteControllerOffline
         {
             add
             {
@@ -399,6 +407,15 @@ namespace DrasaZa
             OnIdentificationChanged(entity, false);
         }
 
+        private void OnIdentificationChanged(ControlledEntity entity, bool isIdentifying)
+        {
+            if (_entitiesList.TryGetValue(GetEntityId(entity), out var existingEntityData) && existingEntityData.IsIdentifying != isIdentifying)
+            {
+                existingEntityData.IsIdentifying = isIdentifying;
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
+        }
+
         protected override void OnCompatibilityFlagsChanged(Controller controller, ControlledEntity entity, ControlledEntity.CompatibilityFlags compatibilityFlags)
         {
             var entityId = GetEntityId(entity);
@@ -464,9 +481,6 @@ namespace DrasaZa
             }
         }
 
-        protected override void OnInformationChanged(Controller controller, ControlledEntity entity, AvdeccFixedString information)
-        {
-        }
 
         protected override void OnNameChanged(UInt64 entityID, ControllerServiceModel.Datastore.Model.ControlledEntityDescriptorField descriptorType, ushort descriptorIndex, AvdeccFixedString name)
         {
@@ -491,6 +505,14 @@ namespace DrasaZa
 
         protected override void OnStreamNameChanged(Controller controller, ControlledEntity entity, StreamType streamType, ushort streamIndex, AvdeccFixedString name)
         {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Stream name changed {entityId} {streamType} {streamIndex} {name.toString()}");
+
+            if (_entitiesList.TryGetValue(entityId, out var existingEntityData)
+                && existingEntityData.UpdateStreamName(streamType, streamIndex, name.toString()))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
         }
 
         protected override void OnConfigurationNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, AvdeccFixedString configurationName)
@@ -510,12 +532,26 @@ namespace DrasaZa
             }
         }
 
-        protected override void OnStreamFormatChanged(Controller controller, ControlledEntity entity, AvdeccFixedString streamType, ushort sfIndex, AvdeccFixedString sfvalue)
+        protected override void OnStreamFormatChanged(Controller controller, ControlledEntity entity, StreamType streamType, ushort sfIndex, StreamFormat sfvalue)
         {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Stream format changed {entityId} {streamType} {sfIndex} {sfvalue}");
+
+            if (_entitiesList.TryGetValue(entityId, out var existingEntityData))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
         }
 
         protected override void OnStreamIdentificationChanged(Controller controller, ControlledEntity entity, StreamType streamType, ushort streamIndex, AvdeccFixedString sid)
         {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Stream identification changed {entityId} {streamType} {streamIndex} {sid.toString()}");
+
+            if (_entitiesList.TryGetValue(entityId, out var existingEntityData))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
         }
 
         protected override void OnAvbInterfaceLinkUp(Controller controller, ControlledEntity entity, ushort avbInterfaceIndex)
@@ -529,7 +565,7 @@ namespace DrasaZa
 
             if (wasLinkUpModified)
             {
-                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(iAvbInterface, $"{string.Empty}"));
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(GetEntity(GetEntityId(entity))!, $"{string.Empty}"));
             }
         }
 
@@ -541,7 +577,7 @@ namespace DrasaZa
 
             if (wasLinkUpModified)
             {
-                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(iAvbInterface, string.Empty));
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(GetEntity(GetEntityId(entity))!, string.Empty));
             }
         }
 
@@ -563,7 +599,7 @@ namespace DrasaZa
                 if (ShouldUpdatePropagationDelay(avbInt.PropagationDeley, info.propagationDelay))
                 {
                     avbInt.PropagationDeley = info.propagationDelay;
-                    entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avbInterface, $"{string.Empty}"));
+                    entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avdeccEntity, $"{string.Empty}"));
                 }
             }
         }
@@ -685,20 +721,35 @@ namespace DrasaZa
 
         protected override void OnStreamOutputInfoChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamInfo info)
         {
+            if (!ControllerObserver.IsMilanTalkerOrListener(entity)) { return; }
+
+            if (_entitiesList.TryGetValue(GetEntityId(entity), out var existingEntityData))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
         }
 
         protected override void OnStreamOutputStarted(Controller controller, ControlledEntity entity, ushort streamIndex)
         {
+            OnStreamOutputRunningChanged(entity, streamIndex, true);
         }
 
         protected override void OnStreamOutputStopped(Controller controller, ControlledEntity entity, ushort streamIndex)
         {
+            OnStreamOutputRunningChanged(entity, streamIndex, false);
         }
 
-        protected override void OnEntityCountersRefreshed(la.avdecc.controller.Controller controller, string entityId, la.avdecc.entity.model.EntityCounters counters)
+        private void OnStreamOutputRunningChanged(ControlledEntity entity, ushort streamIndex, bool isRunning)
         {
-            Logger.Info($"OnEntityCountersRefreshed {entityId}");
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Stream output {(isRunning ? "started" : "stopped")} {entityId} {streamIndex}");
+
+            if (_entitiesList.TryGetValue(entityId, out var existingEntityData))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
         }
+
         
         protected override void OnAvbInterfaceCountersRefreshed(la.avdecc.controller.Controller controller, string entityId, ushort index, la.avdecc.entity.model.AvbInterfaceCounters counters)
         {
@@ -720,17 +771,15 @@ namespace DrasaZa
             Logger.Info($"OnStreamOutputCountersRefreshed {entityId} [{index}]");
         }
 
-        protected override void OnDynamicInfo(Controller controller, string entityId, la.avdecc.entity.model.EntityDynamicInfo e)
-        {
-            Logger.Info($"OnDynamicInfo <{entityId}> -> {e.accessCommonState}");
-        }
+
+        public ReadOnlyDictionary<ulong, AvdeccController> GetRemoteControllers() => ControllerList;
 
         public ReadOnlyDictionary<ulong, AvdeccController> ControllerList
         {
             get { return _remoteControllers.AsReadOnly(); }
         }
 
-        public ReadOnlyCollection<IAvdeccEntity> GetEntityList()
+        public ReadOnlyCollection<IAvdeccEntity> GetDiscoveredAvdeccEntities()
         {
             // Returns a snapshot list, so later adds and removes do not show in it.
             return _entitiesList.Select(s => s.Value).Cast<IAvdeccEntity>().ToList().AsReadOnly();

@@ -26,19 +26,19 @@ namespace DrasaZa
             _logger = LogManager.GetCurrentClassLogger();
         }
 
-        public event EventHandler<StreamInputDynamicInfoChangedEvent>? StreamInputDynamicInfoChanged;
+        public event EventHandler<StreamInputDynamicInfoChangedEvent>? InputStreamDynamicInfoChanged;
 
-        public event EventHandler<StreamOutputDynamicInfoChangedEvent>? StreamOutputDynamicInfoChanged;
+        public event EventHandler<StreamOutputDynamicInfoChangedEvent>? OutputStreamDynamicInfoChanged;
 
-        public event EventHandler<StreamNameChangedEvent>? StreamInputNameChanged;
+        public event EventHandler<StreamNameChangedEvent>? InputStreamNameChanged;
 
-        public event EventHandler<StreamNameChangedEvent>? StreamOutputNameChanged;
+        public event EventHandler<StreamNameChangedEvent>? OutputStreamNameChanged;
 
-        public event EventHandler<StreamCurrentFormatChangedEvent>? StreamInputCurrentFormatChanged;
+        public event EventHandler<StreamCurrentFormatChangedEvent>? InputStreamFormatChanged;
 
-        public event EventHandler<StreamCurrentFormatChangedEvent>? StreamOutputCurrentFormatChanged;
+        public event EventHandler<StreamCurrentFormatChangedEvent>? OutputStreamFormatChanged;
 
-        public event EventHandler<StreamMsrpLatencyErrorChangedEvent>? StreamMsrpLatencyErrorChanged;
+        public event EventHandler<StreamMsrpLatencyErrorChangedEvent>? InputStreamMSRPErrorChanged;
 
         public event EventHandler<StreamOutputSignalingInfoChangedEvent>? StreamOutputSignalingInfoChanged;
 
@@ -149,7 +149,7 @@ namespace DrasaZa
         {
             foreach (var streamIndex in entity.getCurrentConfigurationNode().streamInputs.Keys)
             {
-                var localMsrpLatency = StreamMsrpLatencyErrorChanged;
+                var localMsrpLatency = InputStreamMSRPErrorChanged;
                 if (localMsrpLatency != null)
                 {
                     // Every input stream is reported, false when absent from the over-latency set,
@@ -194,7 +194,7 @@ namespace DrasaZa
                         streamName = entity.getLocalizedString(configurationIndex, localizedDescription).toString();
                     }
                 }
-                var localNameChanged = StreamInputNameChanged;
+                var localNameChanged = InputStreamNameChanged;
                 if (localNameChanged != null)
                 {
                     localNameChanged(this, new StreamNameChangedEvent(entityId, streamIndex, streamName));
@@ -206,7 +206,7 @@ namespace DrasaZa
         {
             if (IsMilanTalkerOrListener(entity))
             {
-                var localFormatChanged = StreamInputCurrentFormatChanged;
+                var localFormatChanged = InputStreamFormatChanged;
                 if (localFormatChanged != null)
                 {
                     localFormatChanged(this, new StreamCurrentFormatChangedEvent(GetEntityId(entity), streamIndex, streamFormat.value()));
@@ -223,11 +223,11 @@ namespace DrasaZa
                     var entityId = GetEntityId(entity);
                     // A missing stream ID counts as invalid, the same as one that fails isValid.
                     var streamIdValid = streamDynamicInfo.streamID != null && streamDynamicInfo.streamID.isValid();
-                    var localDynamicInfoChanged = StreamInputDynamicInfoChanged;
+                    var localDynamicInfoChanged = InputStreamDynamicInfoChanged;
                     if (localDynamicInfoChanged != null)
                     {
                         // A missing accumulated MSRP latency is passed on as 0.
-                        localDynamicInfoChanged(this, new StreamInputDynamicInfoChangedEvent(entityId, streamIndex, streamIdValid, streamDynamicInfo.streamDestMac.getValue(), streamDynamicInfo.msrpAccumulatedLatency ?? 0));
+                        localDynamicInfoChanged(this, new StreamInputDynamicInfoChangedEvent(entityId, streamIndex, new StreamInputDynamicInfo(streamIdValid, (ControllerServiceModel.Datastore.ProbingStatus)(streamDynamicInfo.probingStatus ?? la.avdecc.entity.model.ProbingStatus.Disabled), AcmpStatus.Success, (MsrpFailureCode)(streamDynamicInfo.msrpFailureCode ?? 0), streamDynamicInfo.msrpAccumulatedLatency ?? 0)));
                     }
                 }
             }
@@ -259,7 +259,7 @@ namespace DrasaZa
                         streamName = entity.getLocalizedString(configurationIndex, localizedDescription).toString();
                     }
                 }
-                var localNameChanged = StreamOutputNameChanged;
+                var localNameChanged = OutputStreamNameChanged;
                 if (localNameChanged != null)
                 {
                     localNameChanged(this, new StreamNameChangedEvent(entityId, streamIndex, streamName));
@@ -271,7 +271,7 @@ namespace DrasaZa
         {
             if (IsMilanTalkerOrListener(entity))
             {
-                var localFormatChanged = StreamOutputCurrentFormatChanged;
+                var localFormatChanged = OutputStreamFormatChanged;
                 if (localFormatChanged != null)
                 {
                     localFormatChanged(this, new StreamCurrentFormatChangedEvent(GetEntityId(entity), streamIndex, streamFormat.value()));

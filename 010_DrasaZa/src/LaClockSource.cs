@@ -1,6 +1,6 @@
 using la.atdeccAutomation;
-using la.avdeccEntityModel;
 using ControllerServiceModel.Datastore.Model;
+using ClockSource = la.atdeccAutomation.ClockSource;
 
 namespace DrasaZa
 {
@@ -12,13 +12,28 @@ namespace DrasaZa
   {
     ClockSource _clockSource;
 
+    public LaClockSource(ClockSource clockSource)
+    {
+      _clockSource = clockSource;
+    }
+
+    /// <summary>The clock source as the automation layer names it.</summary>
+    public ClockSource Base => _clockSource;
+
+    public ClockSource Source => _clockSource;
+
+    public string Display => _clockSource.ToString();
+
+    public bool IsWritable => false;
+
+    public ushort Type => (ushort)_clockSource;
+
     /* IClockSource */
-    ClockSource IClockSource.Source => _clockSource;
+    string IClockSource.Name => Display;
 
-    string IClockSource.Display => _clockSource.ToString();
+    ushort IClockSource.Index => Type;
 
-    bool IClockSource.IsWritable => false;
-
-    ushort IClockSource.Type => (ushort)_clockSource;
+    /// <summary>A clock source that follows an input stream is not kept when the entity becomes the leader.</summary>
+    bool IClockSource.KeepWhenSelectingAsMaster => _clockSource < ClockSource.InputStream;
   }
 }

@@ -1,9 +1,6 @@
 using ControllerServiceModel;
-using ControllerServiceModel.AvdeccNodes;
-using ControllerServiceModel.Datastore.Interface;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
-using ControllerServiceModel.Threading;
 using la.atdeccAutomation;
 using la.avdecc;
 using la.avdecc.controller;
@@ -20,13 +17,18 @@ public abstract partial class LaController : AutomationController.Observer, Cont
 	/// <param name="onlineStatusChangeNotifier">Optional control over executing OnlineStatusChangeCommands at a later data.  A null value defaults to instantaneously running the OnlineStatusChangeCommands</param>
 	public LaController(
 		ushort progId,
-		ControllerObserver controllerObserver,
+		ControllerObserver? controllerObserver,
 		IVirtualControllerInterfaceDelegate virtualControllerInterfaceDelegate,
 		IFeatureFlagsService featureFlagsService,
-		IOnlineStatusChangeNotifier? onlineStatusChangeNotifier = null) :
-			base(new SafeControllerObserver(controllerObserver)
-		)
+		IOnlineStatusChangeNotifier? onlineStatusChangeNotifier = null)
 	{
+		_logger = LogManager.GetCurrentClassLogger();
+		// Observers are held wrapped, and registered with each controller this one builds.
+		_controllerObservers = new List<SafeControllerObserver>();
+		if (controllerObserver != null)
+			_controllerObservers.Add(new SafeControllerObserver(controllerObserver));
+		_entitiesModelBuilderProvider = new EntitiesModelBuilderProvider();
+		_controllerObservers.Add(new SafeControllerObserver(_entitiesModelBuilderProvider));
 		_featureFlagsService = featureFlagsService;
 		_virtualControllerInterfaceDelegate = virtualControllerInterfaceDelegate;
 		_progId = progId;
@@ -34,7 +36,7 @@ public abstract partial class LaController : AutomationController.Observer, Cont
 		onlineStatusChangeNotifier ??= new DefaultOnlineStatusChangeNotifier();
 		// Every OnlineStatusChange event is forwarded to the notifier, which decides when the
 		// commands run.
-		OnlineStatusChange += (Sender, Args) => { onlineStatusChangeNotifier.NotifyOnlineStatusChanged(Args); };
+		OnlineStatusChangedEventHandlers += (Sender, Args) => { onlineStatusChangeNotifier.NotifyOnlineStatusChanged(Args); };
 	}
 	#endregion
 

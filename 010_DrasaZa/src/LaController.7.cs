@@ -2,12 +2,11 @@ using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Datastore.Model.Exceptions;
-using la.atdeccAutomation.AutomationController;
+using static la.atdeccAutomation.AutomationController;
 using la.avdecc;
 using la.avdecc.controller;
 using la.avdecc.entity;
 using NLog;
-using static ControllerServiceModel.Controller;
 using static la.avdecc.entity.LocalEntity;
 
 namespace DrasaZa
@@ -25,7 +24,7 @@ namespace DrasaZa
         /// <returns></returns>
         /// <exception cref="NiUpgradeException"></exception>
         async Task WriteMemoryObjectAndStoreWithRestart(UInt64 entityId,
-            Datastore.Model.FirmwareUpgradeMemoryObject descriptor,
+            ControllerServiceModel.Datastore.Model.FirmwareUpgradeMemoryObject descriptor,
             byte[] bytes,
             IProgress<FirmwareUpgradeProgressData> progressHandle,
             CancellationToken cancellationToken)
@@ -47,7 +46,7 @@ namespace DrasaZa
                     // since the last report, which limits how often the caller is notified.
                     if (lastProgress + _firmwareUpgradeProgressStep < percentComplete)
                     {
-                        progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Copying, percentComplete));
+                        progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Uploading, percentComplete));
                         lastProgress = percentComplete;
                     }
                     // Returning true asks the controller to abort the write once cancellation has
@@ -62,7 +61,7 @@ namespace DrasaZa
                     {
                         // A failed write resets the reported progress to zero before the wait
                         // handle is released and the exception is thrown below.
-                        progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Erasing, 0f));
+                        progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.UploadError, 0f));
                     }
                     waitHandle.Set();
                 });
@@ -82,8 +81,8 @@ namespace DrasaZa
             var observer = new StoreOperationObserver(entityId);
             try
             {
-                observer.ProgressUpdated += (sender, progress) =>
-                    progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Erasing, progress));
+                observer.Progress += (sender, progress) =>
+                    progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, progress));
                 ((ControllerSubject)_controller).registerObserver(observer);
 
                 // The store request runs only after the write has finished and reported success; a
@@ -94,20 +93,20 @@ namespace DrasaZa
                         // The operation id is handed to the observer so that it can match progress
                         // and completion notifications to this store operation.
                         observer.OperationId = operationId;
-                        if (status == AemCommandStatus.Success)
+                        if (status == LocalEntity.AemCommandStatus.Success)
                         {
                             // The finished handler is attached only when the request is accepted;
                             // a rejected request sets the wait handle directly, so the wait below
                             // ends on either path.
                             observer.Finished += (sender, success) =>
                             {
-                                progressHandle.Report(new FirmwareUpgradeProgressData(success ? FirmwareUpgradeProgressState.Success : FirmwareUpgradeProgressState.Error, success ? 100f : 0f));
+                                progressHandle.Report(new FirmwareUpgradeProgressData(success ? FirmwareUpgradeProgressState.Complete : FirmwareUpgradeProgressState.StoreError, success ? 100f : 0f));
                                 storeAndRebootWaitHandle.Set();
                             };
                         }
                         else
                         {
-                            progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Error, 0f));
+                            progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.StoreError, 0f));
                             storeAndRebootWaitHandle.Set();
                         }
                     });

@@ -7,7 +7,7 @@ using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
 using la.avdecc;
 using la.avdecc.controller;
-using la.avdecc.ExecutorManager;
+using static la.avdecc.ExecutorManager;
 using la.avdecc.entity.model;
 
 namespace DrasaZa

@@ -20,6 +20,11 @@ namespace DrasaZa
 
         #region Initialize
 
+        public LaControllerSafe(ILaController wrapped)
+        {
+            _wrapped = wrapped;
+        }
+
         #endregion Initialize
 
         ushort ILaController.ProgId => _wrapped.ProgId;

@@ -24,6 +24,17 @@ public class LaEthController : LaController
             aemTypes, AecpCommandTimeoutMs, progId, entityStrings, 0, "", nrOfIdleRetries);
     }
 
+    public LaEthController(ushort progId, IVirtualControllerInterfaceDelegate virtualControllerInterfaceDelegate, IFeatureFlagsService featureFlagsService)
+        : base(progId, null, virtualControllerInterfaceDelegate, featureFlagsService)
+    {
+    }
+
+    /// <summary>A controller on the Ethernet interface; the bindings find no device there, only the virtual entities loaded into it.</summary>
+    protected override la.avdecc.controller.Controller? BuildController(string interfaceId, LaVirtualControllerInterface virtualController, ref la.avdecc.entity.model.EntityTree model)
+    {
+        return la.avdecc.controller.Controller.create(interfaceId, _progId, EntityStrings);
+    }
+
     private LaEthController(string? interfaceId, uint protocolVersion, string debugName, EntityCapabilities entityCapabilities, 
         uint controllerCapabilities, DeviceCapabilities[] deviceCapabilityTypes, AemTypes aemTypes, uint aecpCommandTimeoutMs, 
         ushort progId, EntityStrings entityStrings, uint inflightPerformedCommandsLogWindowMs, string? performedCommandsLogOutputPath, 

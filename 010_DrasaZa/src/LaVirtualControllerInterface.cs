@@ -1,6 +1,5 @@
 using la.avdecc.controller;
 using la.avdecc.entity.controller;
-using DrasaZa.Logger;
 
 namespace DrasaZa
 {
@@ -14,7 +13,12 @@ namespace DrasaZa
         /// <summary>
         /// Unset until assigned, so it holds the default identifier.
         /// </summary>
-        private la.avdecc.UniqueIdentifier _controllerEid;
+        private la.avdecc.UniqueIdentifier _controllerEid = la.avdecc.UniqueIdentifier.getNullUniqueIdentifier();
+
+        public LaVirtualControllerInterface(ControllerServiceModel.IVirtualControllerInterfaceDelegate virtualControllerInterfaceDelegate)
+        {
+            _virtualControllerInterfaceDelegate = virtualControllerInterfaceDelegate;
+        }
 
         // pseudo controller EID, then observers can use this ID as pseudo entity ID
         public la.avdecc.UniqueIdentifier ControllerEID

@@ -13,11 +13,29 @@ public class StoreOperationObserver : ControllerObserver
 
     public ushort? OperationId { get; set; }
 
+    public StoreOperationObserver(ulong entityId)
+    {
+        _entityId = entityId;
+    }
+
+    /// <summary>No more events are raised once disposed.</summary>
+    public void Dispose()
+    {
+        Progress = null;
+        Finished = null;
+    }
+
     /// <summary>
     /// After a completed operation has been seen, going offline no longer reports a failure.
     /// </summary>
-    public override void EntityOffline(ulong entityId)
+    public override void onEntityOffline(Controller controller, ControlledEntity entity)
     {
+        var entityId = GetEntityId(entity);
+        if (entityId != _entityId)
+        {
+            return;
+        }
+
         if (_finished)
         {
             return;
@@ -29,13 +47,13 @@ public class StoreOperationObserver : ControllerObserver
         Finished?.Invoke(this, false);
     }
 
-    public override void EntityOnline(ControlledEntity entity)
+    public override void onEntityOnline(Controller controller, ControlledEntity entity)
     {
         // Forget about the device
         ForgetEntity(GetEntityId(entity), null);
     }
 
-    public override void OperationProgress(ControlledEntity entity, ushort operationId, float percentComplete)
+    public override void onOperationProgress(Controller controller, ControlledEntity entity, ushort descriptorIndex, ushort operationId, float percentComplete)
     {
         if (_entityId != GetEntityId(entity))
         {
@@ -53,7 +71,7 @@ public class StoreOperationObserver : ControllerObserver
         Progress?.Invoke(this, percentComplete);
     }
 
-    public override void OperationCompleted(ControlledEntity entity, ushort operationId, bool failed)
+    public override void onOperationCompleted(Controller controller, ControlledEntity entity, ushort descriptorIndex, ushort operationId, bool failed)
     {
         if (_entityId != GetEntityId(entity))
         {

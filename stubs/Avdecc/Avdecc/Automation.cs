@@ -482,7 +482,7 @@ namespace la.atdeccAutomation
                     talker.streamNames[index] = output.dynamicModel.objectName;
                     talker.streamFormats[index] = output.dynamicModel.streamFormat;
                     if (output.dynamicModel.presentationTimeOffset is { } offset)
-                        talker.streamPresentationTimes[index] = new std.chrono.nanoseconds(offset);
+                        talker.streamPresentationTimes[index] = offset;
                 }
                 talker.channelMappings.AddRange(Mappings(ports.SelectMany(u => u.streamPortOutputs.Values)));
                 result.talkerConfiguration = talker;

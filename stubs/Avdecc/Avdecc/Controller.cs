@@ -77,7 +77,16 @@ namespace la.avdecc.controller
         internal ulong aecpTimeoutCounter { get; set; }
         internal Diagnostics diagnostics { get; } = new();
 
+        /// <summary>What the entity says of itself: its id and name.</summary>
+        public class EntityDescription
+        {
+            public UniqueIdentifier entityID { get; init; } = UniqueIdentifier.getNullUniqueIdentifier();
+            public string entityName { get; init; } = "";
+        }
+
         public Entity getEntity() => entity;
+
+        public EntityDescription getEntityDescription() => new() { entityID = entity.getEntityID(), entityName = entityNode.dynamicModel.entityName.toString() };
 
         public bool isVirtual() => virtualEntity;
 

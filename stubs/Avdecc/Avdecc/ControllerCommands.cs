@@ -220,6 +220,7 @@ namespace la.avdecc.controller
         /// <summary>Adds a virtual entity and tells the observers it came online.</summary>
         internal bool AddEntity(ControlledEntity entity)
         {
+            entity.getEntityNode().dynamicModel.entityId = entity.getEntity().getEntityID().getValue();
             lock (_lock)
             {
                 if (!_entities.TryAdd(entity.getEntity().getEntityID().getValue(), entity))
@@ -452,8 +453,9 @@ namespace la.avdecc.controller
         public void setStreamOutputPresentationTimeOffset(UniqueIdentifier entityID, ushort streamIndex, uint presentationTimeOffset, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
             Command(entityID, handler, entity =>
             {
-                entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.presentationTimeOffset = presentationTimeOffset;
-                Notify(o => o.onMaxTransitTimeChanged(this, entity, streamIndex, new std.chrono.nanoseconds(presentationTimeOffset)));
+                var maxTransitTime = new std.chrono.nanoseconds(presentationTimeOffset);
+                entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.presentationTimeOffset = maxTransitTime;
+                Notify(o => o.onMaxTransitTimeChanged(this, entity, streamIndex, maxTransitTime));
             });
 
         /// <summary>Replaces the dynamic mappings of a stream port input.</summary>

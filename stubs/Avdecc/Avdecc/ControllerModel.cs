@@ -111,6 +111,9 @@ namespace la.avdecc.controller.model
         public AvdeccFixedString firmwareVersion { get; set; } = new();
         public AvdeccFixedString serialNumber { get; set; } = new();
         public ushort currentConfiguration { get; set; }
+
+        /// <summary>The id of the entity the node belongs to.</summary>
+        public ulong entityId { get; set; }
     }
 
     public class EntityNode : EntityModelNode
@@ -194,7 +197,7 @@ namespace la.avdecc.controller.model
         public StreamIdentificationSet connections { get; set; } = new();
         public StreamOutputCounters? counters { get; set; }
         public StreamDynamicInfo? streamDynamicInfo { get; set; }
-        public uint? presentationTimeOffset { get; set; }
+        public std.chrono.nanoseconds? presentationTimeOffset { get; set; }
         public bool isStreamRunning { get; set; } = true;
     }
 

@@ -48,6 +48,8 @@ namespace la.avdecc.entity.model
 
         public ulong getValue() => _value;
 
+        public ulong value() => _value;
+
         public bool Equals(StreamFormat? other) => other is not null && other._value == _value;
 
         public override bool Equals(object? obj) => obj is StreamFormat other && Equals(other);

@@ -108,6 +108,7 @@ namespace la.avdecc.entity.model.jsonSerializer
             options.Converters.Add(new ValueConverter<LocalizedStringReference, ushort>(v => v.getValue(), v => new LocalizedStringReference(v)));
             options.Converters.Add(new ValueConverter<MilanVersion, uint>(v => v.getValue(), v => new MilanVersion(v)));
             options.Converters.Add(new ValueConverter<MacAddress, string>(v => v.ToString(), v => new MacAddress(v.Length == 0 ? Array.Empty<byte>() : v.Split(':', '-').Select(b => Convert.ToByte(b, 16)))));
+            options.Converters.Add(new ValueConverter<std.chrono.nanoseconds, long>(v => v.count(), v => new std.chrono.nanoseconds(v)));
             options.Converters.Add(new BitfieldConverterFactory());
             options.Converters.Add(new JsonStringEnumConverter());
             return options;

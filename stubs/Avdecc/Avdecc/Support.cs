@@ -81,18 +81,13 @@ namespace la.avdecc
         }
 
         private readonly string _name;
-        private readonly BlockingCollection<Action> _queue = new();
-        private readonly Thread _thread;
+        private readonly ExecutorTaskScheduler _scheduler;
+        private bool _disposed;
 
-        internal ExecutorWrapper(string name)
+        internal ExecutorWrapper(string name, ExecutorTaskScheduler scheduler)
         {
             _name = name;
-            _thread = new Thread(() =>
-            {
-                foreach (var action in _queue.GetConsumingEnumerable())
-                    action();
-            }) { IsBackground = true, Name = name };
-            _thread.Start();
+            _scheduler = scheduler;
         }
 
         public string getExecutorName() => _name;
@@ -100,25 +95,40 @@ namespace la.avdecc
         /// <summary>Queues the action; false once the executor is stopped.</summary>
         public bool dispatch(Action action)
         {
-            if (_queue.IsAddingCompleted)
+            if (_disposed)
                 return false;
-            try
-            {
-                _queue.Add(action);
-                return true;
-            }
-            catch (InvalidOperationException)
-            {
-                return false;
-            }
+            Task.Factory.StartNew(action, CancellationToken.None, TaskCreationOptions.None, _scheduler);
+            return true;
         }
 
-        public void Dispose()
+        public void Dispose() => _disposed = true;
+    }
+
+    /// <summary>Runs the tasks given to it one after the other on one thread of its own, one scheduler a name.</summary>
+    public sealed class ExecutorTaskScheduler : TaskScheduler
+    {
+        private static readonly ConcurrentDictionary<string, ExecutorTaskScheduler> _schedulers = new();
+        private readonly BlockingCollection<Task> _tasks = new();
+
+        private ExecutorTaskScheduler(string name)
         {
-            _queue.CompleteAdding();
-            if (Thread.CurrentThread != _thread)
-                _thread.Join();
+            var thread = new Thread(() =>
+            {
+                foreach (var task in _tasks.GetConsumingEnumerable())
+                    TryExecuteTask(task);
+            }) { IsBackground = true, Name = name };
+            thread.Start();
         }
+
+        public static ExecutorTaskScheduler Get(string name) => _schedulers.GetOrAdd(name, n => new ExecutorTaskScheduler(n));
+
+        public override int MaximumConcurrencyLevel => 1;
+
+        protected override void QueueTask(Task task) => _tasks.Add(task);
+
+        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => false;
+
+        protected override IEnumerable<Task> GetScheduledTasks() => _tasks.ToArray();
     }
 
     /// <summary>The executors of the process, by name.</summary>
@@ -131,13 +141,13 @@ namespace la.avdecc
 
         public bool isExecutorRegistered(string name) => _executors.ContainsKey(name);
 
-        /// <summary>Starts an executor under the name; the one already there is kept.</summary>
-        public ExecutorWrapper registerExecutor(string name, ExecutorWrapper.Type type = ExecutorWrapper.Type.SingleThread) =>
-            _executors.GetOrAdd(name, n => new ExecutorWrapper(n));
+        /// <summary>Starts an executor under the name, running on the scheduler; the one already there is kept.</summary>
+        public ExecutorWrapper registerExector(string name, ExecutorWrapper.Type type, ExecutorTaskScheduler scheduler) =>
+            _executors.GetOrAdd(name, n => new ExecutorWrapper(n, scheduler));
 
         public ExecutorWrapper? getExecutor(string name) => _executors.GetValueOrDefault(name);
 
-        public void unregisterExecutor(string name)
+        public void unregisterExector(string name)
         {
             if (_executors.TryRemove(name, out var executor))
                 executor.Dispose();
