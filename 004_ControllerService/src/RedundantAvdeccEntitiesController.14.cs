@@ -464,8 +464,8 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
     }
 
     /// <summary>
-    /// With restoreConnections, the configuration an entity had before the change is applied
-    /// again once its rate is set, so its connections come back.
+    /// With restoreConnections, the listener configuration an entity had before the change is
+    /// applied again once its rate is set, so its connections come back.
     /// </summary>
     public void SetSampligRates(Dictionary<ulong, uint> samplingRates, bool restoreConnections)
     {
@@ -476,6 +476,9 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
             SetSamplingRate(samplingRate, [entityId]);
             if (configuration is not null)
             {
+                // Only what the entity listens to is restored; its talker streams keep the
+                // formats of the new rate.
+                configuration.TalkerConfiguration = null;
                 SetEntityConfiguration(entityId, configuration);
             }
         }
