@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 
+using ControllerService.ChannelBased;
 using ControllerService.Internal;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
@@ -1008,10 +1009,15 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
         var talker = GetEntity(talkerEntityId) ?? throw new EntityNotFoundException(talkerEntityId);
         var talkerConfiguration = GetCurrentEntityConfiguration(talker);
         talkerConfiguration.TalkerConfiguration ??= NewTalkerConfiguration();
-        var talkerMappings = talkerConfiguration.TalkerConfiguration.ChannelMappings;
-        var talkerChanged = false;
+        var talkerConnections = _connectionsDataStore.GetTalkersStreamConnections(talkerEntityId);
+        var talkerState = new TalkerState(talker, talkerConfiguration, talkerConnections, _audioClusterDataStore, talkerConfiguration.TalkerConfiguration.ChannelMappings.ToList());
+        talkerState.SetDefaultStreamFormat();
+        // Audio goes on the talker's audio streams only, never on its clock (CRF) streams.
+        var audioStreamIndexes = talkerState.StreamIndexes
+            .Where(index => talker.OutputStreams.Any(stream => stream.Index == index && !StreamFormatHelper.IsCRFStream(stream)))
+            .OrderBy(index => index)
+            .ToList();
         var notPossible = new List<ChannelConnection>();
-        var streamInterruption = false;
         var listenerConfigurations = new Dictionary<ulong, EntityConfiguration>();
 
         foreach (var listenerEntityId in listenerEntityIds)
@@ -1023,7 +1029,10 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
 
             foreach (var (listenerCluster, talkerCluster) in listenerToTalkerClusterIndexes)
             {
-                var talkerMapping = FindOrAddTalkerMapping(talker, talkerConfiguration.TalkerConfiguration, talkerCluster, ref talkerChanged);
+                // The talker cluster keeps the stream channel it is mapped on; otherwise it takes
+                // the first free channel of the talker's audio streams.
+                var talkerMapping = talkerState.GetMappingsOfCluster(talkerCluster).FirstOrDefault()
+                    ?? audioStreamIndexes.Select(index => talkerState.TryAddMapping(index, talkerCluster, null)).FirstOrDefault(mapping => mapping is not null);
                 if (talkerMapping is null)
                 {
                     notPossible.Add(new ChannelConnection(talkerCluster, listenerCluster));
@@ -1055,53 +1064,22 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
                     {
                         listenerConfiguration.Connections.Remove(replaced);
                     }
-                    listenerConfiguration.Connections.Add(new AvdeccConnection(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerMapping.StreamIndex, AvdeccConnectionType.Audio));
+                    var newConnection = new AvdeccConnection(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerMapping.StreamIndex, AvdeccConnectionType.Audio);
+                    listenerConfiguration.Connections.Add(newConnection);
+                    talkerState.AddConnection(newConnection);
                 }
 
                 var listenerAvbIndex = listener.InputAudioClusters.FirstOrDefault(cluster => cluster.GlobalIndex == listenerCluster)?.AvbIndex ?? (ushort)listenerCluster;
-                listenerConfiguration.AddChannelMapping(new ChannelMapping(listenerStreamIndex, talkerMapping.StreamChannel, (ushort)listenerCluster, listenerAvbIndex), out var removedMapping);
-                // A cluster that was fed by another stream channel loses its audio for a moment.
-                if (removedMapping is not null && (removedMapping.StreamIndex != listenerStreamIndex || removedMapping.StreamChannel != talkerMapping.StreamChannel))
-                {
-                    streamInterruption = true;
-                }
+                listenerConfiguration.AddChannelMapping(new ChannelMapping(listenerStreamIndex, talkerMapping.StreamChannel, (ushort)listenerCluster, listenerAvbIndex), out _);
             }
 
             listenerConfigurations[listenerEntityId] = configuration;
         }
 
-        return new ChannelBasedPlan(talkerConfiguration, talkerChanged, listenerConfigurations, notPossible, streamInterruption);
-    }
-
-    /// <summary>
-    /// The talker cluster keeps the stream channel it is mapped on; otherwise it takes the first
-    /// free channel of the talker's audio streams on the primary interface.
-    /// </summary>
-    private static ChannelMapping? FindOrAddTalkerMapping(IAvdeccEntity talker, ITalkerConfiguration talkerConfiguration, uint talkerCluster, ref bool talkerChanged)
-    {
-        var avbIndex = talker.OutputAudioClusters.FirstOrDefault(cluster => cluster.GlobalIndex == talkerCluster)?.AvbIndex ?? (ushort)talkerCluster;
-        var existing = talkerConfiguration.ChannelMappings.FirstOrDefault(mapping => mapping.AvbClusterIndex == avbIndex);
-        if (existing is not null)
-            return existing;
-
-        foreach (var stream in talker.OutputStreams.Where(stream => stream.AvbInterfaceIndex == 0 && !StreamFormatHelper.IsCRFStream(stream)).OrderBy(stream => stream.Index))
-        {
-            var format = talkerConfiguration.StreamFormats.TryGetValue(stream.Index, out var currentFormat) ? currentFormat : stream.Formats.FirstOrDefault();
-            var channels = StreamFormatHelper.GetChannels(format);
-            var used = talkerConfiguration.ChannelMappings.Where(mapping => mapping.StreamIndex == stream.Index).Select(mapping => (uint)mapping.StreamChannel).ToHashSet();
-            for (uint channel = 0; channel < channels; channel++)
-            {
-                if (used.Contains(channel))
-                    continue;
-
-                var mapping = new ChannelMapping(stream.Index, (ushort)channel, (ushort)talkerCluster, avbIndex);
-                talkerConfiguration.ChannelMappings.Add(mapping);
-                talkerChanged = true;
-                return mapping;
-            }
-        }
-
-        return null;
+        // As for the talker: the audio of its connected streams is interrupted when their
+        // mappings change.
+        var streamInterruption = talkerConnections.Any() && talkerState.MappingsChanged;
+        return new ChannelBasedPlan(talkerConfiguration, talkerState.WasModified, listenerConfigurations, notPossible, streamInterruption);
     }
 
     #endregion //Channel-based connections

@@ -30,7 +30,7 @@ public class RedundantAvdeccEntitiesControllerTests
         var connections = new AvdeccConnectionsDataStore(_primary);
         connections.SetConnectionsProvider(_primary.ConnectionProvider);
         _controller = new RedundantAvdeccEntitiesController(new DummyNetworkInterfaceDataStore(), connections, new EmptyStreamInfoDataStore(),
-            new FakeClusterStore(4, 4), new FeatureFlagsService(false), [_primary, _secondary], null, _automation);
+            new FakeClusterStore(4, 8), new FeatureFlagsService(false), [_primary, _secondary], null, _automation);
     }
 
     private static FakeEntity Device(ulong entityId, ushort redundantPartner = 0) => new()
@@ -144,7 +144,7 @@ public class RedundantAvdeccEntitiesControllerTests
 
         var talker = _automation.Applied.Single(applied => applied.EntityId == Talker).Configuration.TalkerConfiguration!;
         // Talker clusters 0 and 3 take channels 0 and 1 of stream 0.
-        Assert.Equal(new (ushort, ushort, ushort)[] { (0, 0, 200), (0, 1, 203) },
+        Assert.Equal(new (ushort, ushort, ushort)[] { (0, 0, 100), (0, 1, 103) },
             talker.ChannelMappings.Select(m => (m.StreamIndex, m.StreamChannel, m.AvbClusterIndex)));
         var listener = LastListenerConfiguration(Listener);
         Assert.Equal(new (ushort, ulong, ushort)[] { (0, Talker, 0) }, listener.Connections.Select(c => (c.ListenerStreamIndex, c.TalkerEntityId, c.TalkerStreamIndex)));

@@ -190,7 +190,7 @@ namespace ControllerService.ChannelBased
         /// Gives every tracked stream that has no format in the configuration the first format it
         /// offers, so that the stream format can be read and matched.
         /// </summary>
-        private void SetDefaultStreamFormat() {
+        public void SetDefaultStreamFormat() {
             foreach (var stream in _talker.OutputStreams.Where(_ => _streamStates.ContainsKey(_.Index))) {
                 if (!_entityConfiguration.TalkerConfiguration.StreamFormats.ContainsKey(stream.Index) && stream.Formats.Count > 0)
                     _entityConfiguration.TalkerConfiguration.StreamFormats[stream.Index] = stream.Formats.First();
