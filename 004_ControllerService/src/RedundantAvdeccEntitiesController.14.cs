@@ -1000,9 +1000,23 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
     private sealed record ChannelBasedPlan(
         EntityConfiguration TalkerConfiguration,
         bool TalkerChanged,
-        Dictionary<ulong, EntityConfiguration> ListenerConfigurations,
+        Dictionary<ulong, IEntityConfiguration> ListenerConfigurations,
         List<ChannelConnection> NotPossible,
         bool StreamInterruption);
+
+    /// <summary>
+    /// The channel-based strategies, tried in this order for each cluster to route: a listener
+    /// mapping on a connection that already carries the talker cluster, a talker mapping on a
+    /// stream the listener already receives, a listener connection to a talker stream that already
+    /// carries the cluster, and last a new talker mapping with a new connection.
+    /// </summary>
+    private List<IConnectChannelsStrategy> ChannelBasedStrategies() =>
+    [
+        new CreateListenerInputMappingStrategy(_audioClusterDataStore),
+        new CreateTalkerMappingToExistingConnectionStrategy(this, _audioClusterDataStore),
+        new CreateListenerConnectionToExistingTalkerMappingStrategy(this, _audioClusterDataStore),
+        new CreateTalkerMappingAndConnectionStrategy(this, _audioClusterDataStore),
+    ];
 
     private ChannelBasedPlan PlanChannelBasedConnection(ulong talkerEntityId, IEnumerable<ulong> listenerEntityIds, IDictionary<uint, uint> listenerToTalkerClusterIndexes)
     {
@@ -1011,75 +1025,46 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
         talkerConfiguration.TalkerConfiguration ??= NewTalkerConfiguration();
         var talkerConnections = _connectionsDataStore.GetTalkersStreamConnections(talkerEntityId);
         var talkerState = new TalkerState(talker, talkerConfiguration, talkerConnections, _audioClusterDataStore, talkerConfiguration.TalkerConfiguration.ChannelMappings.ToList());
-        talkerState.SetDefaultStreamFormat();
-        // Audio goes on the talker's audio streams only, never on its clock (CRF) streams.
-        var audioStreamIndexes = talkerState.StreamIndexes
-            .Where(index => talker.OutputStreams.Any(stream => stream.Index == index && !StreamFormatHelper.IsCRFStream(stream)))
-            .OrderBy(index => index)
-            .ToList();
+        var strategies = ChannelBasedStrategies();
         var notPossible = new List<ChannelConnection>();
-        var listenerConfigurations = new Dictionary<ulong, EntityConfiguration>();
+        var configurations = new Dictionary<IAvdeccEntity, IEntityConfiguration>();
 
         foreach (var listenerEntityId in listenerEntityIds)
         {
             var listener = GetEntity(listenerEntityId) ?? throw new EntityNotFoundException(listenerEntityId);
             var configuration = GetCurrentEntityConfiguration(listener);
-            var listenerConfiguration = configuration.ListenerConfiguration ?? NewListenerConfiguration([], [], new Dictionary<ushort, string>());
-            configuration.ListenerConfiguration = listenerConfiguration;
+            configuration.ListenerConfiguration ??= NewListenerConfiguration([], [], new Dictionary<ushort, string>());
+            configurations[listener] = configuration;
 
             foreach (var (listenerCluster, talkerCluster) in listenerToTalkerClusterIndexes)
             {
-                // The talker cluster keeps the stream channel it is mapped on; otherwise it takes
-                // the first free channel of the talker's audio streams.
-                var talkerMapping = talkerState.GetMappingsOfCluster(talkerCluster).FirstOrDefault()
-                    ?? audioStreamIndexes.Select(index => talkerState.TryAddMapping(index, talkerCluster, null)).FirstOrDefault(mapping => mapping is not null);
-                if (talkerMapping is null)
+                var target = new ChannelConnection(talkerCluster, listenerCluster) { talker = talker, listener = listener };
+                if (!strategies.Any(strategy => strategy.Connect(target, talkerState, configurations)))
                 {
-                    notPossible.Add(new ChannelConnection(talkerCluster, listenerCluster));
-                    continue;
+                    notPossible.Add(target);
                 }
-
-                var connection = listenerConfiguration.Connections.FirstOrDefault(c =>
-                    c.TalkerEntityId == talkerEntityId && c.TalkerStreamIndex == talkerMapping.StreamIndex && c.Status != IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT);
-                ushort listenerStreamIndex;
-                if (connection is not null)
-                {
-                    listenerStreamIndex = connection.ListenerStreamIndex;
-                }
-                else
-                {
-                    var freeStream = listener.InputStreams
-                        .Where(stream => stream.AvbInterfaceIndex == 0 && !StreamFormatHelper.IsCRFStream(stream))
-                        .OrderBy(stream => stream.Index)
-                        .FirstOrDefault(stream => !listenerConfiguration.Connections.Any(c =>
-                            c.ListenerStreamIndex == stream.Index && c.TalkerEntityId != 0 && c.Status != IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT));
-                    if (freeStream is null)
-                    {
-                        notPossible.Add(new ChannelConnection(talkerCluster, listenerCluster));
-                        continue;
-                    }
-
-                    listenerStreamIndex = freeStream.Index;
-                    foreach (var replaced in listenerConfiguration.Connections.Where(c => c.ListenerStreamIndex == listenerStreamIndex).ToList())
-                    {
-                        listenerConfiguration.Connections.Remove(replaced);
-                    }
-                    var newConnection = new AvdeccConnection(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerMapping.StreamIndex, AvdeccConnectionType.Audio);
-                    listenerConfiguration.Connections.Add(newConnection);
-                    talkerState.AddConnection(newConnection);
-                }
-
-                var listenerAvbIndex = listener.InputAudioClusters.FirstOrDefault(cluster => cluster.GlobalIndex == listenerCluster)?.AvbIndex ?? (ushort)listenerCluster;
-                listenerConfiguration.AddChannelMapping(new ChannelMapping(listenerStreamIndex, talkerMapping.StreamChannel, (ushort)listenerCluster, listenerAvbIndex), out _);
             }
-
-            listenerConfigurations[listenerEntityId] = configuration;
         }
 
         // As for the talker: the audio of its connected streams is interrupted when their
         // mappings change.
         var streamInterruption = talkerConnections.Any() && talkerState.MappingsChanged;
+        var listenerConfigurations = configurations.ToDictionary(kvp => kvp.Key.EntityId, kvp => kvp.Value);
         return new ChannelBasedPlan(talkerConfiguration, talkerState.WasModified, listenerConfigurations, notPossible, streamInterruption);
+    }
+
+    /// <summary>
+    /// The listener configuration with the connection bound: whatever the listener stream was
+    /// connected to is replaced.
+    /// </summary>
+    public IListenerConfiguration CreateBindListenerConfiguration(IListenerConfiguration listenerConfiguration, IAvdeccConnection connection)
+    {
+        foreach (var existing in listenerConfiguration.Connections.Where(c => c.ListenerStreamIndex == connection.ListenerStreamIndex).ToList())
+        {
+            listenerConfiguration.Connections.Remove(existing);
+        }
+        listenerConfiguration.Connections.Add(new AvdeccConnection(connection));
+        return listenerConfiguration;
     }
 
     #endregion //Channel-based connections

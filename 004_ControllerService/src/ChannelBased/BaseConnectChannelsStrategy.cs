@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ControllerServiceModel;
-using Datastore = ControllerServiceModel.Datastore;
 
 namespace ControllerService.ChannelBased
 {
+    using Datastore = ControllerServiceModel.Datastore;
+
     public abstract class BaseConnectChannelsStrategy : IConnectChannelsStrategy
     {
         public abstract bool Connect(
@@ -24,10 +25,10 @@ namespace ControllerService.ChannelBased
             {
                 streamIndexes = talkerState.StreamIndexes;
             }
-            var talkerMappings = talkerState.GetMappingsForStreams(streamIndexes);
+            var talkerMappings = talkerState.GetMappingsOfStreams(streamIndexes);
             foreach (var streamIndex in streamIndexes)
             {
-                var connections = talkerState.GetConnectionsForStream(streamIndex);
+                var connections = talkerState.GetConnections(streamIndex);
                 foreach (var connection in connections)
                 {
                     // A listener with no known configuration or no mappings removes nothing, so

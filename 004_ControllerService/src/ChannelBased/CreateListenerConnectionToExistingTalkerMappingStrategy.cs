@@ -21,7 +21,7 @@ namespace ControllerService.ChannelBased
 
         private readonly IAudioClusterDataStore _audioClusterDataStore = audioClusterDataStore;
 
-        public override bool ConnectChannel(
+        public override bool Connect(
             ChannelConnection target,
             TalkerState talkerState,
             Dictionary<IAvdeccEntity, IEntityConfiguration> entityConfigurations)
@@ -29,14 +29,14 @@ namespace ControllerService.ChannelBased
             IListenerConfiguration listenerConfiguration =
                 entityConfigurations[target.listener].ListenerConfiguration;
             List<ChannelMapping> talkerMappings =
-                talkerState.GetChannelMappingsForClusterIndex(target.talkerChannel);
+                talkerState.GetMappingsOfCluster(target.TalkerClusterIndex);
 
             ushort firstFreeStreamIndex = 0;
             try
             {
                 // Any failure to find a bindable listener stream aborts the whole connection with
                 // false rather than propagating.
-                firstFreeStreamIndex = ResolveFirstBindableStreamIndex(target.listener, listenerConfiguration);
+                firstFreeStreamIndex = GetFreeListenerStreamIndex(target.listener, listenerConfiguration);
             }
             catch (Exception)
             {
@@ -48,7 +48,7 @@ namespace ControllerService.ChannelBased
             // Only a talker stream whose current format is among the listener stream's formats can
             // carry the connection; the first such mapping wins.
             ChannelMapping talkerMapping = talkerMappings.FirstOrDefault(
-                mapping => listenerFormats.Contains(talkerState.GetCurrentFormat(mapping.StreamIndex)));
+                mapping => listenerFormats.Contains(talkerState.GetStreamFormat(mapping.StreamIndex)));
             if (talkerMapping == null)
             {
                 return false;
@@ -67,7 +67,7 @@ namespace ControllerService.ChannelBased
             // Without dynamic output mapping the talker channel must fit inside the stream, e.g. a
             // 2-channel format rejects StreamChannel 2 or higher.
             if (!talkerState.DynamicOutputMappingSupported &&
-                StreamFormatHelper.GetChannels(talkerState.GetCurrentFormat(talkerMapping.StreamIndex)) <=
+                StreamFormatHelper.GetChannels(talkerState.GetStreamFormat(talkerMapping.StreamIndex)) <=
                 talkerMapping.StreamChannel)
             {
                 return false;
@@ -82,7 +82,7 @@ namespace ControllerService.ChannelBased
             entityConfigurations[target.listener].ListenerConfiguration = listenerConfiguration;
 
             AudioClusterDynamic inputCluster =
-                _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(target.listener.EntityId, target.listenerChannel);
+                _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(target.listener.EntityId, target.ListenerClusterIndex);
             // A false return here comes after the connection and listener binding have already
             // been recorded.
             if (inputCluster == null)
@@ -95,7 +95,7 @@ namespace ControllerService.ChannelBased
                     new RelativeChannelMapping(
                         connection.ListenerStreamIndex,
                         talkerMapping.StreamChannel,
-                        (ushort)target.listenerChannel),
+                        (ushort)target.ListenerClusterIndex),
                     inputCluster.AvbIndex),
                 out _);
             return true;

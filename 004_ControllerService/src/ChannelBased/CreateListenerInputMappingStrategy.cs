@@ -14,13 +14,18 @@ namespace ControllerService.ChannelBased
     {
         private readonly IAudioClusterDataStore _audioClusterDataStore;
 
-        public bool ConnectChannels(ChannelConnection target, Dictionary<IAvdeccEntity, IEntityConfiguration> entities, TalkerState talkerState)
+        public CreateListenerInputMappingStrategy(IAudioClusterDataStore audioClusterDataStore)
+        {
+            _audioClusterDataStore = audioClusterDataStore;
+        }
+
+        public bool Connect(ChannelConnection target, TalkerState talkerState, Dictionary<IAvdeccEntity, IEntityConfiguration> entities)
         {
             IListenerConfiguration listenerConfig = entities[target.listener].ListenerConfiguration;
 
             var existingListenerMappings = listenerConfig.Connections.Where(conn => conn.TalkerEntityId == target.talker.EntityId);
 
-            var talkerMaps = talkerState.GetChannelMappingsForClusterIndex(target.talkerChannel);
+            var talkerMaps = talkerState.GetMappingsOfCluster(target.TalkerClusterIndex);
 
             ChannelMapping? existingMapping = null;
             IAvdeccConnection? existingConn = null;
@@ -31,7 +36,7 @@ namespace ControllerService.ChannelBased
                 // stream's current format channel count is skipped. Example: format with 8
                 // channels accepts stream channels 0 to 7 only.
                 if (talkerState.DynamicOutputMappingSupported
-                    || talkerState.GetCurrentFormat((talkerMapping as RelativeChannelMapping).StreamIndex).GetChannels() > (talkerMapping as RelativeChannelMapping).StreamChannel)
+                    || StreamFormatHelper.GetChannels(talkerState.GetStreamFormat((talkerMapping as RelativeChannelMapping).StreamIndex)) > (talkerMapping as RelativeChannelMapping).StreamChannel)
                 {
                     existingConn = listenerConfig.Connections.FirstOrDefault(conn => (talkerMapping as RelativeChannelMapping).StreamIndex == conn.TalkerStreamIndex && conn.TalkerEntityId == target.talker.EntityId);
 
@@ -51,7 +56,7 @@ namespace ControllerService.ChannelBased
             }
 
             // Fails when the listener has no input cluster for this global channel index.
-            AudioCluster dynamicListenerMapping = _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(target.listener.EntityId, target.listenerChannel);
+            AudioCluster dynamicListenerMapping = _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(target.listener.EntityId, target.ListenerClusterIndex);
 
             if (dynamicListenerMapping == null)
             {
@@ -60,7 +65,7 @@ namespace ControllerService.ChannelBased
 
             // The stream channel is copied from the talker side, so the listener reads the same
             // slot of the connected stream.
-            listenerConfig.AddChannelMapping(new ChannelMapping(new RelativeChannelMapping(existingConn.ListenerStreamIndex, (existingMapping as RelativeChannelMapping).StreamChannel, (ushort)target.listenerChannel), dynamicListenerMapping.AvbIndex), out ChannelMapping? addedMapping);
+            listenerConfig.AddChannelMapping(new ChannelMapping(new RelativeChannelMapping(existingConn.ListenerStreamIndex, (existingMapping as RelativeChannelMapping).StreamChannel, (ushort)target.ListenerClusterIndex), dynamicListenerMapping.AvbIndex), out ChannelMapping? addedMapping);
 
             return true;
         }

@@ -15,11 +15,11 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
     private readonly RedundantAvdeccEntitiesController _redundantAvdeccEntitiesController;
     private readonly ControllerServiceModel.Datastore.IAudioClusterDataStore _audioClusterDataStore;
 
-    public override bool Invoke(ChannelConnection connection, TalkerState talkerState, Dictionary<IAvdeccEntity, IEntityConfiguration> configurations)
+    public override bool Connect(ChannelConnection connection, TalkerState talkerState, Dictionary<IAvdeccEntity, IEntityConfiguration> configurations)
     {
         var listener = configurations[connection.listener].ListenerConfiguration;
 
-        var listenerStreamIndex = ResolveFirstBindableStreamIndex(connection.listener, listener);
+        var listenerStreamIndex = GetFreeListenerStreamIndex(connection.listener, listener);
 
         talkerState.SetDefaultStreamFormat();
 
@@ -29,7 +29,7 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
         var streamFormats = listenerStream.Formats;
         // The listener stream's formats are passed so the talker mapping goes on a stream the
         // listener can accept.
-        var talkerMapping = talkerState.TryAddMappingToAnyStream(connection.talkerChannel, streamFormats);
+        var talkerMapping = talkerState.TryAddMappingToCompatibleStream(streamFormats, connection.TalkerClusterIndex);
 
         if (talkerMapping is not null)
         {
@@ -47,7 +47,7 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
         }
 
         // Reuse a talker mapping that is no longer in use
-        var unusedMappings = FindUnusedTalkerMappings(talkerState, g => GetListenerConfiguration(g, configurations, _redundantAvdeccEntitiesController));
+        var unusedMappings = GetUnusedTalkerMappings(talkerState, g => GetConfig(_redundantAvdeccEntitiesController, g, configurations));
         // Only the first unused mapping is tried: success or failure returns inside the loop, and
         // an empty sequence falls through to false.
         foreach (var unusedMapping in unusedMappings)
@@ -56,7 +56,7 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
             // the new talker channel.
             talkerState.RemoveMapping(unusedMapping.StreamIndex, unusedMapping.StreamChannel);
 
-            var talkerChannelMapping = talkerState.TryAddMapping(unusedMapping.StreamIndex, connection.talkerChannel);
+            var talkerChannelMapping = talkerState.TryAddMapping(unusedMapping.StreamIndex, connection.TalkerClusterIndex, null);
             if (talkerChannelMapping is null)
             {
                 return false;
@@ -82,7 +82,7 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
 
         // Returning false here comes after the connection has already been added and the listener
         // bound.
-        var inputAudioCluster = _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(connection.listener.EntityId, connection.listenerChannel);
+        var inputAudioCluster = _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(connection.listener.EntityId, connection.ListenerClusterIndex);
         if (inputAudioCluster is null)
         {
             return false;
@@ -91,8 +91,8 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
         ChannelMapping? replacedMapping = null;
         // The listener channel receives the talker's stream channel on the bound listener stream.
         listener.AddChannelMapping(
-            new ChannelMapping(new RelativeChannelMapping(avdeccConnection.ListenerStreamIndex, talkerMapping.StreamChannel, (ushort)connection.listenerChannel), inputAudioCluster.AvbIndex),
-            ref replacedMapping);
+            new ChannelMapping(new RelativeChannelMapping(avdeccConnection.ListenerStreamIndex, talkerMapping.StreamChannel, (ushort)connection.ListenerClusterIndex), inputAudioCluster.AvbIndex),
+            out replacedMapping);
 
         return true;
     }

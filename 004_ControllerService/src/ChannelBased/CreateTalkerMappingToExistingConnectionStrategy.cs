@@ -11,6 +11,12 @@ namespace ControllerService.ChannelBased
         private readonly RedundantAvdeccEntitiesController _redundantAvdeccEntitiesController;
         private readonly IAudioClusterDataStore _audioClusterDataStore;
 
+        public CreateTalkerMappingToExistingConnectionStrategy(RedundantAvdeccEntitiesController redundantAvdeccEntitiesController, IAudioClusterDataStore audioClusterDataStore)
+        {
+            _redundantAvdeccEntitiesController = redundantAvdeccEntitiesController;
+            _audioClusterDataStore = audioClusterDataStore;
+        }
+
         private bool TryCreateChannelConnectionUsingConnection(ChannelConnection target,
                                                                IAvdeccConnection connection, TalkerState talkerState,
                                                                IListenerConfiguration listenerConfiguration)
@@ -18,11 +24,11 @@ namespace ControllerService.ChannelBased
             // Mappings of this stream that already feed the target listener channel
             var channelMappings =
                 listenerConfiguration.ChannelMappings.Where(mapping => mapping.StreamIndex == connection.ListenerStreamIndex &&
-                                                                       mapping.ClusterIndex == target.listenerChannel);
+                                                                       mapping.ClusterIndex == target.ListenerClusterIndex);
 
             // The channels already routed to the target listener channel are passed in, so the
             // talker can reuse one of them instead of taking a new stream channel.
-            var talkerMapping = talkerState.TryAddMapping(connection.TalkerStreamIndex, target.talkerChannel,
+            var talkerMapping = talkerState.TryAddMapping(connection.TalkerStreamIndex, target.TalkerClusterIndex,
                 channelMappings.Select(static mapping => mapping.StreamChannel).ToList());
 
             if (talkerMapping == null)
@@ -39,20 +45,20 @@ namespace ControllerService.ChannelBased
             // The listener mapping needs the cluster's AVB index. Without an input cluster for
             // this channel the call fails, even though the talker mapping was already added.
             var audioCluster =
-                _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(target.listener.EntityId, target.listenerChannel);
+                _audioClusterDataStore.GetInputAudioClusterByGlobalIndex(target.listener.EntityId, target.ListenerClusterIndex);
             if (audioCluster == null)
             {
                 return false;
             }
 
             listenerConfiguration.AddChannelMapping(new ChannelMapping(new RelativeChannelMapping(connection.ListenerStreamIndex,
-                    talkerMapping.StreamChannel, (ushort)target.listenerChannel), audioCluster.AvbIndex), out var oldMapping);
+                    talkerMapping.StreamChannel, (ushort)target.ListenerClusterIndex), audioCluster.AvbIndex), out var oldMapping);
             return true;
         }
 
-        public override bool TryConnectChannels(ChannelConnection target,
-                                                Dictionary<IAvdeccEntity, IEntityConfiguration> configurations,
-                                                TalkerState talkerState)
+        public override bool Connect(ChannelConnection target,
+                                     TalkerState talkerState,
+                                     Dictionary<IAvdeccEntity, IEntityConfiguration> configurations)
         {
             var listenerConfiguration = configurations[target.listener].ListenerConfiguration;
 
@@ -82,8 +88,8 @@ namespace ControllerService.ChannelBased
             foreach (var connectionTemp in connections)
             {
                 // Free an unused talker mapping of this stream so that it can be reused
-                var unusedMappings = FindUnusedTalkerMappings(talkerState,
-                    entityId => GetListenerConfiguration(entityId, configurations, _redundantAvdeccEntitiesController),
+                var unusedMappings = GetUnusedTalkerMappings(talkerState,
+                    entityId => GetConfig(_redundantAvdeccEntitiesController, entityId, configurations),
                     new List<ushort> { connectionTemp.TalkerStreamIndex });
                 if (unusedMappings.Count > 0)
                 {
