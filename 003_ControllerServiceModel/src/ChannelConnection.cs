@@ -11,12 +11,5 @@ namespace ControllerServiceModel
         public IAvdeccEntity talker { get; init; }
 
         public IAvdeccEntity listener { get; init; }
-
-        /// <summary>
-        /// The talker cluster (channel) index, under the name the channel-based strategies read.
-        /// </summary>
-        public uint talkerChannel => TalkerClusterIndex;
-
-        public uint listenerChannel => ListenerClusterIndex;
     }
 }
