@@ -135,21 +135,27 @@ public class RedundantAvdeccEntitiesControllerTests
     }
 
     [Fact]
-    public void ConnectChannelBased_MapsTheTalkerClusterOnAFreeChannel_AndTheListenerReceivesIt()
+    public void ConnectChannelBased_EveryListenerClusterReceivesTheChannelThatCarriesItsTalkerCluster()
     {
         _primary.Discover(Device(Talker));
         _primary.Discover(Device(Listener));
+        var routes = new Dictionary<uint, uint> { [1] = 0, [2] = 3 };
 
-        _controller.ConnectChannelBased(Talker, [Listener], new Dictionary<uint, uint> { [1] = 0, [2] = 3 });
+        _controller.ConnectChannelBased(Talker, [Listener], routes);
 
         var talker = _automation.Applied.Single(applied => applied.EntityId == Talker).Configuration.TalkerConfiguration!;
-        // Talker clusters 0 and 3 take channels 0 and 1 of stream 0.
-        Assert.Equal(new (ushort, ushort, ushort)[] { (0, 0, 100), (0, 1, 103) },
-            talker.ChannelMappings.Select(m => (m.StreamIndex, m.StreamChannel, m.AvbClusterIndex)));
         var listener = LastListenerConfiguration(Listener);
-        Assert.Equal(new (ushort, ulong, ushort)[] { (0, Talker, 0) }, listener.Connections.Select(c => (c.ListenerStreamIndex, c.TalkerEntityId, c.TalkerStreamIndex)));
-        Assert.Equal(new (ushort, ushort, ushort)[] { (0, 0, 101), (0, 1, 102) },
-            listener.ChannelMappings.OrderBy(m => m.StreamChannel).Select(m => (m.StreamIndex, m.StreamChannel, m.AvbClusterIndex)));
+        foreach (var (listenerCluster, talkerCluster) in routes)
+        {
+            // The fake cluster store gives cluster n the descriptor index 100 + n.
+            var talkerMapping = talker.ChannelMappings.Single(m => m.AvbClusterIndex == 100 + talkerCluster);
+            var listenerMapping = listener.ChannelMappings.Single(m => m.AvbClusterIndex == 100 + listenerCluster);
+            Assert.Equal(talkerMapping.StreamChannel, listenerMapping.StreamChannel);
+            var connection = listener.Connections.Single(c => c.ListenerStreamIndex == listenerMapping.StreamIndex);
+            Assert.Equal((Talker, talkerMapping.StreamIndex), (connection.TalkerEntityId, connection.TalkerStreamIndex));
+        }
+        // Two talker clusters never share a stream channel.
+        Assert.Equal(2, talker.ChannelMappings.Select(m => (m.StreamIndex, m.StreamChannel)).Distinct().Count());
     }
 
     [Fact]
@@ -163,7 +169,7 @@ public class RedundantAvdeccEntitiesControllerTests
             new Dictionary<uint, uint> { [0] = 0, [1] = 1, [2] = 2, [3] = 3, [4] = 4 });
 
         Assert.Empty(_automation.Applied);
-        Assert.Equal(new[] { new ChannelConnection(4, 4) }, preview.NotPossibleToConect);
+        Assert.Equal(new[] { (4u, 4u) }, preview.NotPossibleToConect.Select(c => (c.TalkerClusterIndex, c.ListenerClusterIndex)));
     }
 
     [Fact]
