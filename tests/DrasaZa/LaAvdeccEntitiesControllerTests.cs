@@ -1,0 +1,149 @@
+using ControllerService;
+using ControllerServiceModel;
+using ControllerServiceModel.Datastore;
+using ControllerServiceModel.Datastore.Model;
+using DrasaZa;
+using Xunit;
+
+namespace Tests.DrasaZa;
+
+/// <summary>
+/// The controller of virtual entities as the controller service drives it: entities built from
+/// the shipped entity models, saved to a network-state file, loaded back as virtual entities.
+/// </summary>
+public sealed class LaAvdeccEntitiesControllerTests : IDisposable
+{
+    private readonly string _directory = Directory.CreateTempSubdirectory("drasaza").FullName;
+    private readonly List<LaAvdeccEntitiesController> _controllers = new();
+
+    public void Dispose()
+    {
+        foreach (var controller in _controllers)
+            controller.Dispose();
+        Directory.Delete(_directory, true);
+    }
+
+    private static string EntityModel(string fileName)
+    {
+        var directory = new DirectoryInfo(AppContext.BaseDirectory);
+        while (directory != null && !File.Exists(Path.Combine(directory.FullName, "Avb.slnx")))
+            directory = directory.Parent;
+        return Path.Combine(directory!.FullName, "007_TelbeVo", "EntityModels", fileName);
+    }
+
+    private LaAvdeccEntitiesController CreateOnlineController()
+    {
+        var featureFlags = new FeatureFlagsService(false);
+        var controller = new LaAvdeccEntitiesController(new LaOfflineController(1, new VirtualControllerInterfaceDelegate(), featureFlags), ControllerInterface.Offline, featureFlags);
+        _controllers.Add(controller);
+        controller.SetOnline("offline");
+        return controller;
+    }
+
+    /// <summary>Two stageboxes and an amplifier, saved to a network-state file.</summary>
+    private string SaveNetworkState()
+    {
+        var source = CreateOnlineController();
+        source.LoadEntityFromEntityModelFile(EntityModel("VirtualStagebox8x8.json"), 2, "Stagebox", 0, 1);
+        source.LoadEntityFromEntityModelFile(EntityModel("VirtualAmplifier4.json"), 1, "Amplifier", 0, 1);
+        var path = Path.Combine(_directory, "network.json");
+        Assert.True(source.ExportFullNetworkState(path, false));
+        return path;
+    }
+
+    [Fact]
+    public void LoadingANetworkStateFileBringsItsEntitiesToTheDataStores()
+    {
+        var path = SaveNetworkState();
+        var controller = CreateOnlineController();
+        var discovered = new List<IAvdeccEntity>();
+        controller.EntityDiscovered += (_, entity) => discovered.Add(entity);
+
+        var result = controller.LoadVirtualEntities(path, false);
+
+        Assert.Equal(AnsFileReadError.NoError, result.AnsFileReadError);
+        Assert.Equal(new[] { "Amplifier 1", "Stagebox 1", "Stagebox 2" }, discovered.Select(e => e.Name).Order());
+        Assert.Equal(3, controller.GetDiscoveredAvdeccEntities().Count);
+        var stagebox = discovered.First(e => e.Name == "Stagebox 1");
+        Assert.True(stagebox.IsVirtual);
+        Assert.True(stagebox.IsTalker && stagebox.IsListener);
+        Assert.Equal(2, stagebox.InputStreams.Count);
+        Assert.Equal(8, stagebox.OutputAudioClusters.Count);
+        Assert.Equal(8, controller.AudioClusterDataStore.GetOutputAudioClusterNames(stagebox.EntityId).Count);
+    }
+
+    [Fact]
+    public void LoadingAFileThatIsNoNetworkStateReportsTheParseError()
+    {
+        var path = Path.Combine(_directory, "broken.json");
+        File.WriteAllText(path, "{ not json");
+        var controller = CreateOnlineController();
+
+        var result = controller.LoadVirtualEntities(path, false);
+
+        Assert.Equal(AnsFileReadError.ParseError, result.AnsFileReadError);
+        Assert.Empty(controller.GetDiscoveredAvdeccEntities());
+    }
+
+    [Fact]
+    public void RenamingAnEntityUpdatesTheStoredEntity()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Amplifier 1");
+        var updated = new List<IAvdeccEntity>();
+        controller.EntityUpdated += (_, e) => updated.Add(e.Entity);
+
+        controller.SetName(entity.EntityId, "Front fill");
+
+        Assert.Equal("Front fill", controller.GetEntity(entity.EntityId)!.Name);
+        Assert.Contains(updated, e => e.EntityId == entity.EntityId);
+    }
+
+    [Fact]
+    public void RenamingAStreamReachesTheStreamInfoProvider()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 1");
+        var names = new List<StreamNameChangedEvent>();
+        controller.StreamInfoProvider.InputStreamNameChanged += (_, e) => names.Add(e);
+
+        controller.SetInputStreamName(entity.EntityId, 0, "Stage left");
+
+        Assert.Single(names);
+        Assert.Equal("Stage left", controller.GetEntity(entity.EntityId)!.InputStreams.Single(s => s.Index == 0).DefaultName);
+    }
+
+    [Fact]
+    public void ExportedEntitiesLoadBackWithTheirChanges()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 2");
+        controller.SetName(entity.EntityId, "Monitor desk");
+        var path = Path.Combine(_directory, "changed.json");
+        Assert.True(controller.ExportFullNetworkState(path, false));
+
+        var reloaded = CreateOnlineController();
+        reloaded.LoadVirtualEntities(path, false);
+
+        Assert.Equal("Monitor desk", reloaded.GetEntity(entity.EntityId)!.Name);
+        Assert.Equal(3, reloaded.GetDiscoveredAvdeccEntities().Count);
+    }
+
+    [Fact]
+    public void UnloadingAVirtualEntityTakesItOffline()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Amplifier 1");
+        var offline = new List<EntityOfflineEventArgs>();
+        controller.EntityOffline += (_, e) => offline.Add(e);
+
+        controller.UnloadVirtualEntity(entity.EntityId);
+
+        Assert.Null(controller.GetEntity(entity.EntityId));
+        Assert.Contains(offline, e => e.EntityId == entity.EntityId);
+    }
+}
