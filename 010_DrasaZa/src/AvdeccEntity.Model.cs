@@ -87,6 +87,8 @@ namespace DrasaZa
             _clockDomains = configurationNode.clockDomains.Select(pair => CreateClockDomain(entity, configurationNode, pair.Key, pair.Value)).ToList();
 
             DiscoveredInterfaces = entity.getEntity().getInterfacesInformation().Keys.ToList();
+            // Virtual entities hold no memory object of their own; their upgrade is simulated.
+            _metadataFirmwareUpgradeMemoryObject = new FirmwareUpgradeMemoryObject(0, 0, 0);
             var milanDynamicState = entity.getMilanDynamicState();
             le = new ControllerService.Datastore.Model.DeviceSystemId(true,
                 milanDynamicState.systemUniqueID.isValid() ? milanDynamicState.systemUniqueID.getValue() : null,

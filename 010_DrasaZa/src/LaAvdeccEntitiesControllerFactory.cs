@@ -11,6 +11,9 @@ public class LaAvdeccEntitiesControllerFactory : IAvdeccEntitiesControllerFactor
     public LaAvdeccEntitiesControllerFactory(IFeatureFlagsService featureFlagsService)
     {
         _featureFlagsService = featureFlagsService;
+        // What the bindings log goes to the program's log.
+        _laLogger = new LaLogger();
+        la.avdecc.logger.Logger.getInstance().registerObserver(_laLogger);
     }
 
     /// <summary>

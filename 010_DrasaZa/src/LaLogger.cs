@@ -6,6 +6,11 @@ public class LaLogger : Logger.Observer
 {
     private readonly NLog.Logger _logger;
 
+    public LaLogger()
+    {
+        _logger = NLog.LogManager.GetCurrentClassLogger();
+    }
+
     /// <summary>
     /// Forwards only the message text; the library's severity is translated, never dropped.
     /// </summary>

@@ -227,6 +227,7 @@ namespace la.avdecc.controller
                     return false;
             }
             RebuildMediaClockChains();
+            logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entity.getEntity().getEntityID()} online");
             NotifyOnline(entity);
             return true;
         }
@@ -240,6 +241,7 @@ namespace la.avdecc.controller
                 if (!_entities.Remove(entityID.getValue(), out entity))
                     return;
             }
+            logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entityID} offline");
             // Listeners of the removed talker lose their connection.
             foreach (var other in getControlledEntities())
             {
@@ -601,6 +603,7 @@ namespace la.avdecc.controller
             var entity = Find(entityID);
             if (entity == null)
             {
+                logger.Logger.getInstance().log(logger.Level.Warn, $"Command to unknown entity {entityID}");
                 handler?.Invoke(null, AemCommandStatus.UnknownEntity);
                 return;
             }
