@@ -52,7 +52,7 @@ namespace DrasaZa
 
                 connections.Add(new AvdeccConnection(localEntityId, listenerStreamIndex, 0, 0)
                 {
-                    Status = IAvdeccConnection.AvdeccConnectionStatus.Unconnected
+                    Status = IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT
                 });
             }
 
@@ -141,7 +141,7 @@ namespace DrasaZa
                 // Unconnected streams are written with entity ID 0, and Disconnected streams are
                 // omitted entirely. TryAdd keeps only the first connection per listener stream
                 // index and ignores later duplicates.
-                if (item.Status == IAvdeccConnection.AvdeccConnectionStatus.Unconnected)
+                if (item.Status == IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT)
                 {
                     // Entity ID 0 matches what the reverse conversion treats as not valid, so it
                     // reads back as Unconnected.

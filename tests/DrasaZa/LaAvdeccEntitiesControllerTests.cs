@@ -133,6 +133,38 @@ public sealed class LaAvdeccEntitiesControllerTests : IDisposable
     }
 
     [Fact]
+    public void AListenerStreamIsConnectedAndDisconnectedThroughItsEntityConfiguration()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        using var automation = new LaAvdeccEntitiesControllerFactory(new FeatureFlagsService(false)).CreateAutomationLayer();
+        automation.AddController(controller);
+        var talker = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 1");
+        var listener = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Amplifier 1");
+        var connected = new List<ConnectedEvent>();
+        var disconnected = new List<DisconnectedEvent>();
+        controller.ConnectionProvider.InputStreamConnected += (_, e) => connected.Add(e);
+        controller.ConnectionProvider.InputStreamDisconnected += (_, e) => disconnected.Add(e);
+        var statuses = new List<EntityConfigurationStatusChanged>();
+        automation.EntityConfigurationStatusChanged += (_, e) => statuses.Add(e);
+
+        var listenerConfiguration = new ListenerConfiguration(
+            new List<IAvdeccConnection> { new AvdeccConnection(listener.EntityId, 0, talker.EntityId, 0) },
+            new List<ChannelMapping>());
+        automation.SetEntityConfiguration(listener.EntityId, new EntityConfiguration(listenerConfiguration, null));
+
+        var connection = Assert.Single(connected);
+        Assert.Equal((listener.EntityId, (ushort)0, talker.EntityId, (ushort)0),
+            (connection.ListenerEntityId, connection.ListenerStreamIndex, connection.TalkerEntityId, connection.TalkerStreamIndex));
+        Assert.Contains(statuses, e => e.EntityId == listener.EntityId && e.status == EntityConfigurationStatus.Applied);
+
+        listenerConfiguration.MarkToUnbind(listener.EntityId, 0);
+        automation.SetEntityConfiguration(listener.EntityId, new EntityConfiguration(listenerConfiguration, null));
+
+        Assert.Contains(disconnected, e => e.ListenerEntityId == listener.EntityId && e.ListenerStreamIndex == 0);
+    }
+
+    [Fact]
     public void UnloadingAVirtualEntityTakesItOffline()
     {
         var controller = CreateOnlineController();
