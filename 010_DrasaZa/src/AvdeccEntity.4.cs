@@ -15,18 +15,6 @@ namespace DrasaZa
       }
     }
 
-    // IAvdeccEntity Name (writable)
-    public string Name
-    {
-      get
-      {
-        return kc;
-      }
-      set
-      {
-        kc = value;
-      }
-    }
 
     // IAvdeccEntity Running (read-only)
     public bool Running

@@ -37,13 +37,19 @@ namespace DrasaZa
         private ulong kx;
         private ClockDomainState lf;
         private string? lj;
+        private readonly ulong ka;
+        private bool kq;
+        private MilanConformance kr;
+        private readonly List<CapabilityChangedEvent> lg;
+        private ConnectedInterfaces lh = new();
 
         private AvdeccEntity(ulong entityId, ControlledEntity entity)
         {
             var entityNode = entity.getEntityNode();
             var configurationNode = entity.getCurrentConfigurationNode();
 
-            jz = _entityId = entityId;
+            jz = ka = _entityId = entityId;
+            kq = true;
             ki = _isVirtual = entity.isVirtual();
             kd = _entityName = entityNode.dynamicModel.entityName.toString();
             kb = kd;
@@ -96,7 +102,7 @@ namespace DrasaZa
             LockingControllerEntityId = entity.getLockState() == la.avdecc.controller.model.LockState.NotLocked ? 0 : entity.getLockingControllerID().getValue();
             IsIdentifying = entity.isIdentifying();
             IsRedundant = entity.isMilanRedundant();
-            CapabilityChangedEvents = entity.getCompatibilityChangedEvents().Select(e => new CapabilityChangedEvent(e.message)).ToList();
+            lg = entity.getCompatibilityChangedEvents().Select(e => new CapabilityChangedEvent(e.message)).ToList();
             UpdateMilanVersionIfNeeded(entity);
 
             // Entities of one model, in one configuration, share one checksum.
@@ -163,11 +169,15 @@ namespace DrasaZa
             set => lf = value;
         }
 
-        public List<CapabilityChangedEvent> CapabilityChangedEvents { get; }
+        public List<CapabilityChangedEvent> CapabilityChangedEvents => CapabilityChanged;
 
         public DateTime TimeOfDiscovery => lb;
 
-        public ConnectedInterfaces ConnectedInterfaces { get; set; } = new();
+        public ConnectedInterfaces ConnectedInterfaces
+        {
+            get => ConnectedInterface;
+            set => ConnectedInterface = value;
+        }
 
         /// <summary>Set while the entity is being read again, so the stores tell a refresh from a new entity.</summary>
         public bool EnumerationInProgress { get; set; }
@@ -178,7 +188,7 @@ namespace DrasaZa
 
         public void SetUnsolicitedRegisterState(UnsolicitedRegisterState unsolicitedRegisterState) => UnsolicitedRegisterState = unsolicitedRegisterState;
 
-        public void SetMilanNonCompilant() => Milan = MilanConformance.NotSupported;
+        public void SetMilanNonCompilant() => Milan = IsMilanConformant = MilanConformance.NotSupported;
 
         /// <summary>Reads the Milan versions again; tells whether anything changed.</summary>
         public bool UpdateMilanVersionIfNeeded(ControlledEntity entity)
@@ -193,6 +203,7 @@ namespace DrasaZa
             if (milan == Milan && supported == SupportedMilanVersion && advertised == AdvertisedMilanVersion)
                 return false;
             Milan = milan;
+            IsMilanConformant = milan;
             SupportedMilanVersion = supported;
             AdvertisedMilanVersion = advertised;
             return true;
