@@ -655,7 +655,8 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
             EntityName = entity.Name,
             ClockSource = entity.ClockDomains.FirstOrDefault()?.SelectedClockSource!,
             ClusterNames = clusterNames,
-            DeviceSystemId = entity.SystemId,
+            // A system the entity has not told yet is not part of its configuration.
+            DeviceSystemId = entity.SystemId?.SystemId.HasValue == true ? entity.SystemId : null!,
         };
 
         if (entity.IsListener)
