@@ -167,6 +167,8 @@ namespace DrasaZa
     protected virtual void OnStreamOutputInfoChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamInfo info) { }
     protected virtual void OnStreamOutputStarted(Controller controller, ControlledEntity entity, ushort streamIndex) { }
     protected virtual void OnStreamOutputStopped(Controller controller, ControlledEntity entity, ushort streamIndex) { }
+    protected virtual void OnAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate) { }
+    protected virtual void OnClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex) { }
     protected virtual void OnAvbInterfaceCountersRefreshed(Controller controller, string entityId, ushort index, AvbInterfaceCounters counters) { }
     protected virtual void OnClockDomainCountersRefreshed(Controller controller, string entityId, ushort index, ClockDomainCounters counters) { }
     protected virtual void OnStreamInputCountersRefreshed(Controller controller, string entityId, ushort index, StreamInputCounters counters) { }
@@ -225,6 +227,10 @@ namespace DrasaZa
 
     public override void onStreamOutputConnectionsChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamIdentificationSet connections) =>
       OnStreamOutputInfoChanged(controller, entity, streamIndex, StreamInfoOf(connections.Count > 0, entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.streamFormat));
+
+    public override void onAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate) => OnAudioUnitSamplingRateChanged(controller, entity, audioUnitIndex, samplingRate);
+
+    public override void onClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex) => OnClockSourceChanged(controller, entity, clockDomainIndex, clockSourceIndex);
 
     public override void onStreamOutputStarted(Controller controller, ControlledEntity entity, ushort streamIndex) => OnStreamOutputStarted(controller, entity, streamIndex);
 

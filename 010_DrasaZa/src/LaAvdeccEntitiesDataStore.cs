@@ -543,6 +543,35 @@ namespace DrasaZa
             }
         }
 
+        protected override void OnAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate)
+        {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Sampling rate changed {entityId} {audioUnitIndex} {samplingRate.getValue()}");
+
+            if (_entitiesList.TryGetValue(entityId, out var existingEntityData)
+                && existingEntityData.AudioUnits.TryGetValue(audioUnitIndex, out var audioUnit)
+                && audioUnit.CurrentFrequency != samplingRate.getValue())
+            {
+                audioUnit.CurrentFrequency = samplingRate.getValue();
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
+        }
+
+        protected override void OnClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex)
+        {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Clock source changed {entityId} {clockDomainIndex} {clockSourceIndex}");
+
+            var clockDomain = ((AvdeccEntity?)GetEntity(entityId))?.ClockDomains.FirstOrDefault(cd => cd.Index == clockDomainIndex);
+            var clockSource = clockDomain?.ClockSources.Find(t => t.Index == clockSourceIndex);
+
+            if (clockDomain != null && clockSource != null && clockDomain.SelectedClockSource != clockSource)
+            {
+                clockDomain.SelectedClockSource = clockSource;
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(clockDomain.Device, string.Empty));
+            }
+        }
+
         protected override void OnStreamIdentificationChanged(Controller controller, ControlledEntity entity, StreamType streamType, ushort streamIndex, AvdeccFixedString sid)
         {
             var entityId = GetEntityId(entity);

@@ -10,7 +10,7 @@ namespace DrasaZa
     {
         public void Dispose()
         {
-            _controller.Dispose();
+            _controller?.Dispose();
             _controller = null;
 
             // The virtual controller is optional, so it is disposed only when one was created.

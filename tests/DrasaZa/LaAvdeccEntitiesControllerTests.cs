@@ -165,6 +165,35 @@ public sealed class LaAvdeccEntitiesControllerTests : IDisposable
     }
 
     [Fact]
+    public void TheSamplingRateChangesOnlyToARateTheAudioUnitSupports()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 1");
+        var before = entity.AudioUnits[0].CurrentFrequency;
+
+        controller.SetAudioUnitSamplingRate(entity.EntityId, 0, 44100);
+        Assert.Equal(before, controller.GetEntity(entity.EntityId)!.AudioUnits[0].CurrentFrequency);
+
+        controller.SetAudioUnitSamplingRate(entity.EntityId, 0, before == 96000 ? 48000u : 96000u);
+        Assert.NotEqual(before, controller.GetEntity(entity.EntityId)!.AudioUnits[0].CurrentFrequency);
+    }
+
+    [Fact]
+    public void SelectingAClockSourceUpdatesTheClockDomain()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 1");
+        var clockDomain = entity.ClockDomains.Single();
+        var other = clockDomain.ClockSources.First(source => source != clockDomain.SelectedClockSource);
+
+        controller.SetClockSource(entity.EntityId, clockDomain.Index, other.Index);
+
+        Assert.Equal(other.Index, controller.GetEntity(entity.EntityId)!.ClockDomains.Single().SelectedClockSource!.Index);
+    }
+
+    [Fact]
     public void UnloadingAVirtualEntityTakesItOffline()
     {
         var controller = CreateOnlineController();
