@@ -11,95 +11,8 @@ namespace DrasaZa
     /// One AVDECC controller on one interface (or the virtual one) and the data stores fed by its
     /// observers; commands go through the serialising LaControllerSafe.
     /// </summary>
-    public partial class LaAvdeccEntitiesController : IAvdeccEntitiesController, IOnlineStatus, IAvdeccEntitiesDataStore, IDisposable
+    public partial class LaAvdeccEntitiesController
     {
-        /// <summary>
-        /// The controller
-        /// </summary>
-        private readonly ILaController _controller;
-
-        /// <summary>
-        /// The entity data store
-        /// </summary>
-        private readonly LaAvdeccEntitiesDataStore _entitiesDataStore;
-
-        /// <summary>
-        /// The connections provider
-        /// </summary>
-        private readonly LaAvdeccConnectionsProvider _connectionsProvider;
-
-        /// <summary>
-        /// The stream information provider
-        /// </summary>
-        private readonly LaAvdeccStreamInfoProvider _streamInfoProvider;
-
-        /// <summary>
-        /// The audio cluster data store
-        /// </summary>
-        private readonly LaAudioClusterDataStore _audioClusterDataStore;
-
-        /// <summary>
-        /// The counters data store
-        /// </summary>
-        private readonly LaAvdeccCountersDatastore _countersDataStore;
-
-        /// <summary>
-        /// The _channel mappings data store
-        /// </summary>
-        private readonly LaAvdeccChannelMappingsDataStore _channelMappingsDataStore;
-
-        /// <summary>
-        /// The _avb interface information provider
-        /// </summary>
-        private readonly LaAvbInterfaceInfoProvider _avbInterfaceInfoProvider;
-
-        /// <summary>
-        /// The pending operation provider
-        /// </summary>
-        private readonly PendingOperationProviderAgregator _pendingOperationProvider;
-
-        /// <summary>
-        /// The observers
-        /// </summary>
-        private readonly List<ControllerObserver> _observers = new List<ControllerObserver>();
-
-        private bool _disposedValue;
-
-        /// <summary>
-        /// The controller interface
-        /// </summary>
-        private readonly ControllerService.ControllerInterface _controllerInterface;
-
-        /// <summary>
-        /// The avdecc entity discovered
-        /// </summary>
-        private EventHandler<IAvdeccEntity>? _entityDiscovered;
-
-        /// <summary>
-        /// The avdecc entity offline
-        /// </summary>
-        private EventHandler<EntityOfflineEventArgs>? _entityOffline;
-
-        /// <summary>
-        /// The avdecc entity updated
-        /// </summary>
-        private EventHandler<EntityUpdatedEventArgs>? _entityUpdated;
-
-        /// <summary>
-        /// The remote controller online
-        /// </summary>
-        private EventHandler<AvdeccControllerEventArgs>? _remoteControllerOnline;
-
-        /// <summary>
-        /// The remote controller offline
-        /// </summary>
-        private EventHandler<AvdeccControllerEventArgs>? _remoteControllerOffline;
-
-        /// <summary>
-        /// The online status changed
-        /// </summary>
-        private EventHandler<OnlineStatusChangedEventArgs>? _onlineStatusChanged;
-
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
         /// <summary>How long a simulated lost registration lasts before the entity is read again.</summary>
@@ -121,11 +34,11 @@ namespace DrasaZa
             _avbInterfaceInfoProvider = new LaAvbInterfaceInfoProvider();
             _pendingOperationProvider = new PendingOperationProviderAgregator();
 
-            _entitiesDataStore.EntityDiscovered += (_, e) => _entityDiscovered?.Invoke(this, e);
-            _entitiesDataStore.EntityOffline += (_, e) => _entityOffline?.Invoke(this, e);
-            _entitiesDataStore.EntityUpdated += (_, e) => _entityUpdated?.Invoke(this, e);
-            _entitiesDataStore.RemoteControllerOnline += (_, e) => _remoteControllerOnline?.Invoke(this, e);
-            _entitiesDataStore.RemoteControllerOffline += (_, e) => _remoteControllerOffline?.Invoke(this, e);
+            _entitiesDataStore.EntityDiscovered += OnEntityDiscovered;
+            _entitiesDataStore.EntityOffline += OnEntityOffline;
+            _entitiesDataStore.EntityUpdated += OnEntityUpdated;
+            _entitiesDataStore.RemoteControllerOnline += OnRemoteControllerOnline;
+            _entitiesDataStore.RemoteControllerOffline += OnRemoteControllerOffline;
 
             foreach (ControllerObserver observer in new ControllerObserver[]
                      {
@@ -136,6 +49,57 @@ namespace DrasaZa
                 _controller.RegisterObserver(observer);
                 _observers.Add(observer);
             }
+        }
+
+        private void OnEntityDiscovered(object? sender, IAvdeccEntity entity) => _entityDiscovered?.Invoke(this, entity);
+
+        private void OnEntityOffline(object? sender, EntityOfflineEventArgs e) => _entityOffline?.Invoke(this, e);
+
+        private void OnRemoteControllerOnline(object? sender, AvdeccControllerEventArgs e) => _remoteControllerOnline?.Invoke(this, e);
+
+        private void OnRemoteControllerOffline(object? sender, AvdeccControllerEventArgs e) => _remoteControllerOffline?.Invoke(this, e);
+
+        /// <summary>
+        /// Hands the update on; an entity that lost its registration for unsolicited notifications
+        /// is read again: once 15 s have passed since its discovery, after 5 s when virtual, else at once.
+        /// </summary>
+        private void OnEntityUpdated(object? sender, EntityUpdatedEventArgs e)
+        {
+            _entityUpdated?.Invoke(this, e);
+
+            var entity = e.Entity;
+            if (entity == null || entity.UnsolicitedRegisterState == UnsolicitedRegisterState.Registered)
+                return;
+
+            var windowEnd = entity.TimeOfDiscovery.AddSeconds(15);
+            if (windowEnd > DateTime.Now)
+                Task.Delay(windowEnd - DateTime.Now).ContinueWith(_ => RefreshIfUnchanged(this, entity));
+            else if (entity.IsVirtual)
+                Task.Delay(_unsolicitedRecoveryDelay).ContinueWith(_ => RefreshIfUnchanged(this, entity));
+            else
+                RefreshEntity(entity);
+        }
+
+        /// <summary>Reads the entity again when the store still holds this same entity.</summary>
+        private static void RefreshIfUnchanged(LaAvdeccEntitiesController owner, IAvdeccEntity entity)
+        {
+            if (ReferenceEquals(owner._entitiesDataStore.GetEntity(entity.EntityId), entity))
+                owner.RefreshEntity(entity);
+        }
+
+        /// <summary>
+        /// Watchdog of a refresh: when the entity was not discovered again since the refresh began,
+        /// every observer forgets it and it is read once more.
+        /// </summary>
+        private void RefreshIfNotRediscovered(IAvdeccEntity entity, AvdeccEntity avdeccEntity, DateTime lastDiscovery)
+        {
+            var current = GetEntity(entity.EntityId);
+            if (current != null && current.TimeOfDiscovery > lastDiscovery)
+                return;
+            avdeccEntity.EnumerationInProgress = false;
+            foreach (var observer in _observers)
+                observer.ForgetEntity(avdeccEntity.EntityId, avdeccEntity);
+            _controller.RefreshEntity(avdeccEntity);
         }
 
         public ControllerInterface ControllerInterface => _controllerInterface;
@@ -218,10 +182,15 @@ namespace DrasaZa
 
         public bool Unlock(ulong entityId) => GetEntity(entityId) != null && _controller.Unlock(entityId);
 
+        /// <summary>Virtual entities have no hardware to blink: the store also simulates the identify for the duration.</summary>
         public void Identify(ulong entityId, long durationMS)
         {
-            if (GetEntity(entityId) != null)
-                _controller.Identify(entityId, durationMS);
+            var entity = GetEntity(entityId);
+            if (entity == null)
+                return;
+            _controller.Identify(entityId, durationMS);
+            if (entity.IsVirtual && entity is AvdeccEntity avdeccEntity)
+                _entitiesDataStore.TriggerMockIdentify(avdeccEntity, durationMS);
         }
 
         public void SetInputStreamName(ulong entityId, ushort streamIndex, string name) => _controller.SetInputStreamName(entityId, streamIndex, name);
@@ -292,8 +261,15 @@ namespace DrasaZa
         /// <summary>Reads the entity again; while it is being read, the store knows it as being enumerated.</summary>
         public void RefreshEntity(IAvdeccEntity entity)
         {
-            if (entity is AvdeccEntity avdeccEntity)
-                avdeccEntity.EnumerationInProgress = true;
+            if (entity is not AvdeccEntity avdeccEntity)
+            {
+                _controller.RefreshEntity(entity);
+                return;
+            }
+            avdeccEntity.EnumerationInProgress = true;
+            avdeccEntity.ClockDomainState = new ClockDomainState(string.Empty, ClockDomainLeaderState.Unknown, false);
+            var lastDiscovery = avdeccEntity.TimeOfDiscovery;
+            Task.Delay(25000).ContinueWith(_ => RefreshIfNotRediscovered(entity, avdeccEntity, lastDiscovery));
             _controller.RefreshEntity(entity);
         }
 
@@ -306,12 +282,7 @@ namespace DrasaZa
             if (entity is not IDebugAvdeccEntity debugEntity)
                 return;
             debugEntity.SetUnsolicitedRegisterState(UnsolicitedRegisterState.UnregisteredByEntity);
-            _entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(entity, string.Empty));
-            Task.Delay(_unsolicitedRecoveryDelay).ContinueWith(_ =>
-            {
-                if (ReferenceEquals(_entitiesDataStore.GetEntity(entity.EntityId), entity))
-                    RefreshEntity(entity);
-            });
+            OnEntityUpdated(this, new EntityUpdatedEventArgs(entity, string.Empty));
         }
 
         /// <summary>A simulated upgrade: uploading, then storing (one run in three fails there), then verifying.</summary>
@@ -352,6 +323,11 @@ namespace DrasaZa
                 return;
             if (disposing)
             {
+                _entitiesDataStore.EntityDiscovered -= OnEntityDiscovered;
+                _entitiesDataStore.EntityOffline -= OnEntityOffline;
+                _entitiesDataStore.EntityUpdated -= OnEntityUpdated;
+                _entitiesDataStore.RemoteControllerOnline -= OnRemoteControllerOnline;
+                _entitiesDataStore.RemoteControllerOffline -= OnRemoteControllerOffline;
                 foreach (var observer in _observers)
                     _controller.UnregisterObserver(observer);
                 _observers.Clear();

@@ -222,7 +222,7 @@ namespace DrasaZa
         {
             // The filter delegate is created once and cached in a static field; a concurrent first
             // call may build it twice, which is harmless since both instances behave the same.
-            ControllerObserver filteredObserver = new FilterControllerObserver(observer, CachedLambdas.MilanFilter ?? (CachedLambdas.MilanFilter = new Func<ControlledEntity, string, bool>(CachedLambdas.Instance.zb)));
+            ControllerObserver filteredObserver = new FilterControllerObserver(observer, CachedLambdas.MilanFilter ?? (CachedLambdas.MilanFilter = (entity, _) => entity.getMilanInfo() is { } milanInfo && la.avdecc.avdeccEntityModel.isGreaterOrEqual(milanInfo.specificationVersion, new MilanVersion((byte)1, (byte)3))));
             registered = filteredObserver;
             // Registration with the controller comes before adding to the local list, so the list
             // only holds observers the controller already knows.
@@ -284,7 +284,8 @@ namespace DrasaZa
         /// </summary>
         private static void ScheduleDelayedRefreshStep(ref int next, ref int exit, ref int branch, ref EntityUpdatedContext context, ref object sync, ref int delaySeconds, ref DateTime discoveryTime, ref TimeSpan remaining, LaAvdeccEntitiesController controller, EntityUpdatedEventArgs args)
         {
-            Task.Delay(5000).ContinueWith(new Action<Task>(context.zd));
+            var updated = context;
+            Task.Delay(5000).ContinueWith(_ => RefreshIfUnchanged(updated.owner, updated.e.Entity));
             exit = 0;
         }
         private static bool GetIsOnlineStep(ref int next, ref int exit, ref int branch, LaAvdeccEntitiesController controller)
@@ -312,7 +313,8 @@ namespace DrasaZa
             context.stepDelay = TimeSpan.FromSeconds(1.0);
             // The token passed to Task.Run only prevents the start; cancellation during the run is
             // honoured by the explicit checks in the state machine.
-            Task task = Task.Run(new Func<Task>(context.aao), context.cancellationToken);
+            var update = context;
+            Task task = Task.Run(() => RunMockedFirmwareUpdate(update.progressHandle, update.cancellationToken), context.cancellationToken);
             exit = 0;
             return task;
         }
@@ -857,7 +859,8 @@ namespace DrasaZa
             remaining = left;
             // TimeSpan.Seconds is the seconds component (0 to 59), not the total, and a negative
             // remainder gives a negative component.
-            Task.Delay(remaining.Seconds * 1000).ContinueWith(new Action<Task>(context.zd));
+            var updated = context;
+            Task.Delay(remaining.Seconds * 1000).ContinueWith(_ => RefreshIfUnchanged(updated.owner, updated.e.Entity));
             exit = 0;
         }
         /// <summary>
@@ -875,13 +878,14 @@ namespace DrasaZa
         private static void StartEnumerationStep(ref int next, ref int exit, ref int branch, ref EntityRefreshContext context, LaAvdeccEntitiesController controller, IAvdeccEntity entity)
         {
             context.avdeccEntity.EnumerationInProgress = true;
-            context.avdeccEntity.ClockDomainState = new ControllerServiceModel.Datastore.Model.ClockDomainState(string.Empty, ClockDomainLeaderState.IsNotOk, false);
+            context.avdeccEntity.ClockDomainState = new ControllerServiceModel.Datastore.Model.ClockDomainState(string.Empty, ClockDomainLeaderState.Unknown, false);
             // The discovery time is remembered so the watchdog can tell whether the entity was
             // rediscovered meanwhile.
             context.lastDiscovery = context.avdeccEntity.TimeOfDiscovery;
             // Arms a 25 s watchdog before starting the refresh, so it runs even if the refresh
             // never completes.
-            Task.Delay(25000).ContinueWith(new Action<Task>(context.zf));
+            var refresh = context;
+            Task.Delay(25000).ContinueWith(_ => refresh.owner.RefreshIfNotRediscovered(refresh.entity, refresh.avdeccEntity, refresh.lastDiscovery));
             // Refresh is requested after the flag is set, so updates arriving during enumeration
             // already see it.
             controller._controller.RefreshEntity(context.entity);
@@ -1161,7 +1165,7 @@ namespace DrasaZa
             private static bool CheckMilanVersionStep(ref int next, ref int exit, ref int branch, ref MilanInfo milanInfo, ControlledEntity entity)
             {
                 // Only entities implementing at least Milan 1.3 pass the filter.
-                bool accepted = avdeccEntityModel.isGreaterOrEqual(milanInfo.specificationVersion, new MilanVersion((byte)1, (byte)3));
+                bool accepted = la.avdecc.avdeccEntityModel.isGreaterOrEqual(milanInfo.specificationVersion, new MilanVersion((byte)1, (byte)3));
                 exit = 0;
                 return accepted;
             }
@@ -1495,7 +1499,8 @@ namespace DrasaZa
                 Predicate<AudioClusterDynamic>? findMatch = context.clusterMatch;
                 if (findMatch is null)
                 {
-                    Predicate<AudioClusterDynamic> created = new Predicate<AudioClusterDynamic>(context.zz);
+                    var clusterIndex = context.clusterIndex;
+                    Predicate<AudioClusterDynamic> created = c => ((AudioCluster)c).GlobalIndex == clusterIndex;
                     predicate = created;
                     context.clusterMatch = created;
                     findMatch = predicate;
@@ -1539,7 +1544,8 @@ namespace DrasaZa
                 Predicate<AudioClusterDynamic>? findMatch = context.clusterMatch;
                 if (findMatch is null)
                 {
-                    Predicate<AudioClusterDynamic> created = new Predicate<AudioClusterDynamic>(context.aad);
+                    var clusterIndex = context.clusterIndex;
+                    Predicate<AudioClusterDynamic> created = c => ((AudioCluster)c).GlobalIndex == clusterIndex;
                     predicate = created;
                     context.clusterMatch = created;
                     findMatch = predicate;
@@ -1658,6 +1664,25 @@ namespace DrasaZa
 
                 public MockedFirmwareUpdateContext context;
 
+                /// <summary>Runs the simulated upgrade that the steps below spell out, and completes the builder with its end.</summary>
+                public void MoveNext()
+                {
+                    var machineBuilder = builder;
+                    var cancellationToken = context.cancellationToken;
+                    state = -2;
+                    RunMockedFirmwareUpdate(context.progressHandle, cancellationToken).ContinueWith(task =>
+                    {
+                        if (task.Exception != null)
+                            machineBuilder.SetException(task.Exception.InnerException!);
+                        else if (task.IsCanceled)
+                            machineBuilder.SetException(new OperationCanceledException(cancellationToken));
+                        else
+                            machineBuilder.SetResult();
+                    });
+                }
+
+                public void SetStateMachine(IAsyncStateMachine stateMachine) => builder.SetStateMachine(stateMachine);
+
                 private bool simulateFailure;
 
                 private int step;
@@ -1670,7 +1695,7 @@ namespace DrasaZa
                 {
                     // Reports a zero-percent start before any delay so the caller sees activity
                     // immediately.
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.None, 0f));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Starting, 0f));
                     machine.step = 0;
                     next = 7;
                 }
@@ -1701,7 +1726,7 @@ namespace DrasaZa
                     awaiter.GetResult();
                     // Progress uses the step before incrementing: step 0 reports 0 and step 20 of
                     // 20 s reports 100.
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Uploading, yx(machine.step, context.uploadingTime)));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Uploading, Percent(machine.step, context.uploadingTime)));
                     int completed = machine.step;
                     step = completed;
                     machine.step = step + 1;
@@ -1713,7 +1738,7 @@ namespace DrasaZa
                 private static void ReportVerifyingStep(ref int next, ref int exit, ref int branch, Exception exception, ref int currentState, ref MockedFirmwareUpdateContext context, ref TaskAwaiter awaiter, ref int step, ref Exception caught, ref MockedFirmwareUpdateStateMachine machine)
                 {
                     awaiter.GetResult();
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Verifying, yx(machine.step, context.storingTime)));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, Percent(machine.step, context.storingTime)));
                     TaskAwaiter delayAwaiter = Task.Delay(context.stepDelay).GetAwaiter();
                     awaiter = delayAwaiter;
                     int nextState = (awaiter.IsCompleted ? 1 : 0) * 2 + 17;
@@ -1754,7 +1779,7 @@ namespace DrasaZa
                 private static void ReportUploadProgressStep(ref int next, ref int exit, ref int branch, Exception exception, ref int currentState, ref MockedFirmwareUpdateContext context, ref TaskAwaiter awaiter, ref int step, ref Exception caught, ref MockedFirmwareUpdateStateMachine machine)
                 {
                     awaiter.GetResult();
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Uploading, yx(machine.step, context.uploadingTime)));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Uploading, Percent(machine.step, context.uploadingTime)));
                     int completed = machine.step;
                     step = completed;
                     machine.step = step + 1;
@@ -1831,7 +1856,7 @@ namespace DrasaZa
                 private static void ReportStoringStep(ref int next, ref int exit, ref int branch, Exception exception, ref int currentState, ref MockedFirmwareUpdateContext context, ref TaskAwaiter awaiter, ref int step, ref Exception caught, ref MockedFirmwareUpdateStateMachine machine)
                 {
                     awaiter.GetResult();
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, yx(machine.step, context.storingTime)));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, Percent(machine.step, context.storingTime)));
                     // A failing run stops at the first storing step: 13 takes the failure path, 20
                     // continues storing.
                     int failing = (machine.step == 1 & machine.simulateFailure) ? 0 : 1;
@@ -1887,7 +1912,7 @@ namespace DrasaZa
                     currentState = -1;
                     machine.state = -1;
                     awaiter.GetResult();
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Verifying, yx(machine.step, context.storingTime)));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, Percent(machine.step, context.storingTime)));
                     awaiter = Task.Delay(context.stepDelay).GetAwaiter();
                     int nextState = (awaiter.IsCompleted ? 1 : 0) * 2 + 17;
                     next = nextState;
@@ -1937,7 +1962,7 @@ namespace DrasaZa
                     currentState = -1;
                     machine.state = -1;
                     awaiter.GetResult();
-                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, yx(machine.step, context.storingTime)));
+                    context.progressHandle.Report(new FirmwareUpgradeProgressData(FirmwareUpgradeProgressState.Storing, Percent(machine.step, context.storingTime)));
                     int failing = (machine.step == 1 & machine.simulateFailure) ? 0 : 1;
                     int nextState = failing * 7 + 13;
                     next = nextState;

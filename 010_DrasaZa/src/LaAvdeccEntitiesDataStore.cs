@@ -407,6 +407,22 @@ namespace DrasaZa
             OnIdentificationChanged(entity, false);
         }
 
+        /// <summary>Shows a virtual entity as identifying for the duration.</summary>
+        public void TriggerMockIdentify(AvdeccEntity entity, long durationMS)
+        {
+            SetIdentifying(entity, true);
+            Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, durationMS))).ContinueWith(_ => SetIdentifying(entity, false));
+        }
+
+        private void SetIdentifying(AvdeccEntity entity, bool isIdentifying)
+        {
+            if (entity.IsIdentifying != isIdentifying && ReferenceEquals(GetEntity(entity.EntityId), entity))
+            {
+                entity.IsIdentifying = isIdentifying;
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(entity, string.Empty));
+            }
+        }
+
         private void OnIdentificationChanged(ControlledEntity entity, bool isIdentifying)
         {
             if (_entitiesList.TryGetValue(GetEntityId(entity), out var existingEntityData) && existingEntityData.IsIdentifying != isIdentifying)
