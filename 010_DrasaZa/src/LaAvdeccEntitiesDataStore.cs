@@ -407,6 +407,22 @@ namespace DrasaZa
             OnIdentificationChanged(entity, false);
         }
 
+        /// <summary>Shows a virtual entity as identifying for the duration.</summary>
+        public void TriggerMockIdentify(AvdeccEntity entity, long durationMS)
+        {
+            SetIdentifying(entity, true);
+            Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, durationMS))).ContinueWith(_ => SetIdentifying(entity, false));
+        }
+
+        private void SetIdentifying(AvdeccEntity entity, bool isIdentifying)
+        {
+            if (entity.IsIdentifying != isIdentifying && ReferenceEquals(GetEntity(entity.EntityId), entity))
+            {
+                entity.IsIdentifying = isIdentifying;
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(entity, string.Empty));
+            }
+        }
+
         private void OnIdentificationChanged(ControlledEntity entity, bool isIdentifying)
         {
             if (_entitiesList.TryGetValue(GetEntityId(entity), out var existingEntityData) && existingEntityData.IsIdentifying != isIdentifying)
@@ -540,6 +556,35 @@ namespace DrasaZa
             if (_entitiesList.TryGetValue(entityId, out var existingEntityData))
             {
                 entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
+        }
+
+        protected override void OnAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate)
+        {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Sampling rate changed {entityId} {audioUnitIndex} {samplingRate.getValue()}");
+
+            if (_entitiesList.TryGetValue(entityId, out var existingEntityData)
+                && existingEntityData.AudioUnits.TryGetValue(audioUnitIndex, out var audioUnit)
+                && audioUnit.CurrentFrequency != samplingRate.getValue())
+            {
+                audioUnit.CurrentFrequency = samplingRate.getValue();
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(existingEntityData, string.Empty));
+            }
+        }
+
+        protected override void OnClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex)
+        {
+            var entityId = GetEntityId(entity);
+            Logger.Info($"Clock source changed {entityId} {clockDomainIndex} {clockSourceIndex}");
+
+            var clockDomain = ((AvdeccEntity?)GetEntity(entityId))?.ClockDomains.FirstOrDefault(cd => cd.Index == clockDomainIndex);
+            var clockSource = clockDomain?.ClockSources.Find(t => t.Index == clockSourceIndex);
+
+            if (clockDomain != null && clockSource != null && clockDomain.SelectedClockSource != clockSource)
+            {
+                clockDomain.SelectedClockSource = clockSource;
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(clockDomain.Device, string.Empty));
             }
         }
 
