@@ -37,13 +37,19 @@ namespace DrasaZa
         private ulong kx;
         private ClockDomainState lf;
         private string? lj;
+        private readonly ulong ka;
+        private bool kq;
+        private MilanConformance kr;
+        private readonly List<CapabilityChangedEvent> lg;
+        private ConnectedInterfaces lh = new();
 
         private AvdeccEntity(ulong entityId, ControlledEntity entity)
         {
             var entityNode = entity.getEntityNode();
             var configurationNode = entity.getCurrentConfigurationNode();
 
-            jz = _entityId = entityId;
+            jz = ka = _entityId = entityId;
+            kq = true;
             ki = _isVirtual = entity.isVirtual();
             kd = _entityName = entityNode.dynamicModel.entityName.toString();
             kb = kd;
@@ -57,6 +63,7 @@ namespace DrasaZa
             Vendor = entity.getLocalizedString(entityNode.staticModel.vendorNameString).toString();
             ModelType = entity.getLocalizedString(entityNode.staticModel.modelNameString).toString();
             IsTalker = entity.isTalker();
+            IsAecpSupported = entity.getEntity().getEntityCapabilities().test(la.avdecc.EntityCapability.AemSupported);
             IsListener = entity.isListener();
 
             ko = configurationNode.streamInputs
@@ -86,6 +93,8 @@ namespace DrasaZa
             _clockDomains = configurationNode.clockDomains.Select(pair => CreateClockDomain(entity, configurationNode, pair.Key, pair.Value)).ToList();
 
             DiscoveredInterfaces = entity.getEntity().getInterfacesInformation().Keys.ToList();
+            // Virtual entities hold no memory object of their own; their upgrade is simulated.
+            _metadataFirmwareUpgradeMemoryObject = new FirmwareUpgradeMemoryObject(0, 0, 0);
             var milanDynamicState = entity.getMilanDynamicState();
             le = new ControllerService.Datastore.Model.DeviceSystemId(true,
                 milanDynamicState.systemUniqueID.isValid() ? milanDynamicState.systemUniqueID.getValue() : null,
@@ -93,7 +102,7 @@ namespace DrasaZa
             LockingControllerEntityId = entity.getLockState() == la.avdecc.controller.model.LockState.NotLocked ? 0 : entity.getLockingControllerID().getValue();
             IsIdentifying = entity.isIdentifying();
             IsRedundant = entity.isMilanRedundant();
-            CapabilityChangedEvents = entity.getCompatibilityChangedEvents().Select(e => new CapabilityChangedEvent(e.message)).ToList();
+            lg = entity.getCompatibilityChangedEvents().Select(e => new CapabilityChangedEvent(e.message)).ToList();
             UpdateMilanVersionIfNeeded(entity);
 
             // Entities of one model, in one configuration, share one checksum.
@@ -125,6 +134,8 @@ namespace DrasaZa
         public MilanConformance Milan { get; private set; }
 
         public bool IsTalker { get; }
+
+        public bool IsAecpSupported { get; }
 
         public bool IsListener { get; }
 
@@ -158,11 +169,15 @@ namespace DrasaZa
             set => lf = value;
         }
 
-        public List<CapabilityChangedEvent> CapabilityChangedEvents { get; }
+        public List<CapabilityChangedEvent> CapabilityChangedEvents => CapabilityChanged;
 
         public DateTime TimeOfDiscovery => lb;
 
-        public ConnectedInterfaces ConnectedInterfaces { get; set; } = new();
+        public ConnectedInterfaces ConnectedInterfaces
+        {
+            get => ConnectedInterface;
+            set => ConnectedInterface = value;
+        }
 
         /// <summary>Set while the entity is being read again, so the stores tell a refresh from a new entity.</summary>
         public bool EnumerationInProgress { get; set; }
@@ -173,7 +188,7 @@ namespace DrasaZa
 
         public void SetUnsolicitedRegisterState(UnsolicitedRegisterState unsolicitedRegisterState) => UnsolicitedRegisterState = unsolicitedRegisterState;
 
-        public void SetMilanNonCompilant() => Milan = MilanConformance.NotSupported;
+        public void SetMilanNonCompilant() => Milan = IsMilanConformant = MilanConformance.NotSupported;
 
         /// <summary>Reads the Milan versions again; tells whether anything changed.</summary>
         public bool UpdateMilanVersionIfNeeded(ControlledEntity entity)
@@ -188,6 +203,7 @@ namespace DrasaZa
             if (milan == Milan && supported == SupportedMilanVersion && advertised == AdvertisedMilanVersion)
                 return false;
             Milan = milan;
+            IsMilanConformant = milan;
             SupportedMilanVersion = supported;
             AdvertisedMilanVersion = advertised;
             return true;
@@ -222,7 +238,7 @@ namespace DrasaZa
                     return true;
                 case ControlledEntityDescriptorField.AudioCluster:
                     var changed = false;
-                    foreach (var cluster in InputAudioClusters.Concat(OutputAudioClusters).Where(c => c.GlobalIndex == descriptorIndex && c.Name != name))
+                    foreach (var cluster in InputAudioClusters.Concat(OutputAudioClusters).Where(c => c.AvbIndex == descriptorIndex && c.Name != name))
                     {
                         cluster.Name = name;
                         changed = true;
@@ -309,6 +325,8 @@ namespace DrasaZa
         private static List<AudioClusterStatic> CreateClusters(ControlledEntity entity, IEnumerable<KeyValuePair<ushort, StreamPortNode>> streamPorts)
         {
             var clusters = new List<AudioClusterStatic>();
+            // Clusters are numbered across the stream ports of one direction; the AVB index is the cluster's descriptor.
+            uint globalIndex = 0;
             foreach (var (streamPortIndex, streamPort) in streamPorts)
             {
                 foreach (var (clusterIndex, cluster) in streamPort.audioClusters)
@@ -316,7 +334,7 @@ namespace DrasaZa
                     var name = !cluster.dynamicModel.objectName.empty()
                         ? cluster.dynamicModel.objectName.toString()
                         : entity.getLocalizedString(cluster.staticModel.localizedDescription).toString();
-                    clusters.Add(new AudioClusterStatic(clusterIndex, (ushort)(clusterIndex - streamPort.staticModel.baseCluster), streamPortIndex, name));
+                    clusters.Add(new AudioClusterStatic(globalIndex++, clusterIndex, streamPortIndex, name));
                 }
             }
             return clusters;

@@ -24,6 +24,11 @@ namespace DrasaZa
       return IsMilan(controlledEntity) && (IsTalker(controlledEntity) || IsListener(controlledEntity));
     }
 
+    protected internal static bool IsMilanTalkerOrListener(AvdeccEntity? avdeccEntity)
+    {
+      return avdeccEntity != null && avdeccEntity.Milan != ControllerServiceModel.Datastore.Model.MilanConformance.NotSupported && (avdeccEntity.IsTalker || avdeccEntity.IsListener);
+    }
+
     protected internal static bool IsTalker(ControlledEntity controlledEntity)
     {
       return controlledEntity.getEntity().getTalkerCapabilities().test(la.avdecc.entity.TalkerCapability.Implemented);
@@ -133,10 +138,14 @@ namespace DrasaZa
     // The controller's callbacks, handed on in the form the data stores handle them.
 
     /// <summary>Told before the observer is moved from one controller to another (online, offline).</summary>
-    protected internal virtual void ControllerStateChanging(Controller? oldController, Controller? newController) { }
+    protected virtual void ControllerStateChanging(Controller? oldController, Controller? newController) { }
 
     /// <summary>Told after the observer was moved from one controller to another.</summary>
-    protected internal virtual void ControllerStateChanged(Controller? oldController, Controller? newController) { }
+    protected virtual void ControllerStateChanged(Controller? oldController, Controller? newController) { }
+
+    internal void NotifyControllerStateChanging(Controller? oldController, Controller? newController) => ControllerStateChanging(oldController, newController);
+
+    internal void NotifyControllerStateChanged(Controller? oldController, Controller? newController) => ControllerStateChanged(oldController, newController);
 
     protected virtual void OnEntityOnline(Controller controller, ControlledEntity entity) { }
     protected virtual void OnEntityOffline(Controller controller, UInt64 entityId) { }
@@ -158,6 +167,8 @@ namespace DrasaZa
     protected virtual void OnStreamOutputInfoChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamInfo info) { }
     protected virtual void OnStreamOutputStarted(Controller controller, ControlledEntity entity, ushort streamIndex) { }
     protected virtual void OnStreamOutputStopped(Controller controller, ControlledEntity entity, ushort streamIndex) { }
+    protected virtual void OnAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate) { }
+    protected virtual void OnClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex) { }
     protected virtual void OnAvbInterfaceCountersRefreshed(Controller controller, string entityId, ushort index, AvbInterfaceCounters counters) { }
     protected virtual void OnClockDomainCountersRefreshed(Controller controller, string entityId, ushort index, ClockDomainCounters counters) { }
     protected virtual void OnStreamInputCountersRefreshed(Controller controller, string entityId, ushort index, StreamInputCounters counters) { }
@@ -216,6 +227,10 @@ namespace DrasaZa
 
     public override void onStreamOutputConnectionsChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamIdentificationSet connections) =>
       OnStreamOutputInfoChanged(controller, entity, streamIndex, StreamInfoOf(connections.Count > 0, entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.streamFormat));
+
+    public override void onAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate) => OnAudioUnitSamplingRateChanged(controller, entity, audioUnitIndex, samplingRate);
+
+    public override void onClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex) => OnClockSourceChanged(controller, entity, clockDomainIndex, clockSourceIndex);
 
     public override void onStreamOutputStarted(Controller controller, ControlledEntity entity, ushort streamIndex) => OnStreamOutputStarted(controller, entity, streamIndex);
 
