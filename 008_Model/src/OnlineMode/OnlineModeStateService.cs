@@ -60,7 +60,7 @@ namespace Model.OnlineMode
 
             if (online)
             {
-                _adaptersManager.RefreshGrpcChannel();
+                _adaptersManager.CreateGrpcChannel(_adaptersManager.OnlineAddress);
             }
             else
             {

@@ -126,18 +126,17 @@ namespace Model.StreamInfo
                 streamDynamicInfos = new Dictionary<ushort, InputStreamDynamicInfo>();
                 _inputStreamDynamicInfos.Add(mainChassisId, streamDynamicInfos);
             }
-            // A repeat of the cached latency for this stream ends here with no event. A missing or
-            // null entry always counts as a change.
+            // A repeat of the cached latency and over-latency flag for this stream ends here with no
+            // event. A missing or null entry always counts as a change.
             if (streamDynamicInfos.TryGetValue(inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, out var lastInfo) && lastInfo != null)
             {
                 var lastValue = lastInfo.MsrpAccumulatedLatency;
-                if (lastValue.Equals(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate))
+                if (lastValue.Equals(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate))
+                    && lastInfo.HasMrspOverLatency == inputStreamDynamicInfoUpdateReceivedEventArgs.SelfDestructive)
                 {
                     return;
                 }
             }
-            // The stored value is replaced only when the accumulated latency differs, so an update
-            // that changes only HasMsrpOverLatency is dropped and raises no event.
             var inputStreamDynamicInfo = new InputStreamDynamicInfo(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate), inputStreamDynamicInfoUpdateReceivedEventArgs.SelfDestructive);
             // The cache is written before the event is raised, so handlers that call
             // GetInputStreamDynamicInfo see the new value.
@@ -158,7 +157,7 @@ namespace Model.StreamInfo
             if (streamDynamicInfos.TryGetValue(outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, out var lastInfo) && lastInfo != null)
             {
                 var lastValue = lastInfo.PresentationTime;
-                if (lastValue.Equals(outputStreamDynamicInfoUpdateReceivedEventArgs.Clients))
+                if (lastValue.Equals(new PresentationTime(outputStreamDynamicInfoUpdateReceivedEventArgs.Clients)))
                 {
                     return;
                 }
