@@ -13,10 +13,9 @@ namespace Model.Utils
         /// <summary>
         /// Start the adapter safely without crashing the app.
         /// </summary>
-        public static Task StartListeningAndReportException<TEventArgs>(this IBaseAdapter<TEventArgs> adapter)
-            where TEventArgs : EventArgs
+        public static Task StartListeningAndReportException(this IBaseAdapter adapter)
         {
-            // We don't await because the UI needs to continue loading while the adapter connects.
+            // We don't await because the UI needs to continue loading while the Arduino connects.
             return adapter.StartListening().ContinueWith(t =>
             {
                 // Only faulted tasks reach here, so the exception is an AggregateException
@@ -28,8 +27,7 @@ namespace Model.Utils
         /// <summary>
         /// Report an exception to Sentry with adapter context and breadcrumbs.
         /// </summary>
-        public static void ReportException<TEventArgs>(IBaseAdapter<TEventArgs> adapter, Exception ex)
-            where TEventArgs : EventArgs
+        public static void ReportException(IBaseAdapter adapter, Exception ex)
         {
             // Null is ignored so callers can pass a task's exception without checking it first.
             if (ex == null) return;
@@ -38,8 +36,10 @@ namespace Model.Utils
             SentrySdk.CaptureException(ex, scope =>
             {
                 // The tag lets adapter crashes be filtered apart from other reports.
-                scope.SetTag("area", "Adapter");
+                scope.SetTag("area", "Arduino");
+                scope.SetExtra("adapter_name", adapter.Name);
                 scope.SetExtra("adapter_type", adapter.GetType().Name);
+                scope.SetExtra("PCB_version", adapter.ProtocolVersion);
             });
         }
     }
