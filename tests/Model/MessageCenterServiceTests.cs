@@ -95,4 +95,25 @@ public class MessageCenterServiceTests
         Assert.Single(_service.Messages);
         Assert.Equal(true, Assert.Single(_adapter.CallsTo(nameof(IMessageCenterAdapter.SetupDebugLogs)))[0]);
     }
+
+    [Fact]
+    public async Task MessagesAreSavedAsCsv()
+    {
+        Notify(NotificationType.StreamConnect, entity: 0x5, text: "connected");
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.csv");
+        try
+        {
+            await _service.SaveMessages(new Uri(path));
+
+            var lines = await File.ReadAllLinesAsync(path);
+            Assert.Equal(2, lines.Length);
+            Assert.Contains("Text", lines[0]);
+            Assert.Contains("connected", lines[1]);
+            Assert.Contains(new EntityId(0x5).ToString(), lines[1]);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
 }
