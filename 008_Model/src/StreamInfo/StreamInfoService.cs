@@ -340,7 +340,7 @@ namespace Model.StreamInfo
         /// Keeps the words that match at the same positions in both names. For example, "Mic In
         /// Left" and "Mic In Right" give "Mic In".
         /// </summary>
-        private static string? GetCommonWords(string? first, string? second)
+        public static string? GetCommonName(string? first, string? second)
         {
             // If either name is null the other one is returned, and if both are null the result is
             // null.
