@@ -12,7 +12,7 @@ namespace Model.NetworkInterfaces
         /// Shared placeholder for no adapter; CompareTo places it before every other adapter.
         /// </summary>
         public static readonly NetworkInterface NotSelected = new NetworkInterface("Not selected", string.Empty,
-            MacAddress.None, string.Empty, false, false, new List<IPAddress>());
+            default, string.Empty, false, false, new List<IPAddress>());
         private readonly string _id;
         private string _description;
         private MacAddress _macAddress;
@@ -33,13 +33,13 @@ namespace Model.NetworkInterfaces
             _ipAddresses = ipAddresses;
         }
 
-        public event EventHandler? Updated;
+        public event EventHandler? PropertyChanged;
 
         public static NetworkInterface CreateFrom(InterfaceAddedEventDto eventDto)
         {
-            return new NetworkInterface(eventDto.interfaceId, eventDto.description,
-                MacAddress.FromString(eventDto.macAddress), eventDto.alias, eventDto.isConnected, eventDto.isEnabled,
-                ParseIPAddresses(eventDto.ipAddresses));
+            return new NetworkInterface(eventDto.InterfaceId, eventDto.Description,
+                MacAddress.Parse(eventDto.MacAddress), eventDto.Alias, eventDto.IsConnected, eventDto.IsEnabled,
+                ParseIPAddresses(eventDto.IpAddresses ?? new List<string>()));
         }
 
         /// <summary>
@@ -83,12 +83,12 @@ namespace Model.NetworkInterfaces
         public void Update(InterfaceUpdatedEventDto eventDto)
         {
             _description = eventDto.description;
-            _macAddress = MacAddress.FromString(eventDto.macAddress);
+            _macAddress = MacAddress.Parse(eventDto.macAddress);
             _alias = eventDto.alias;
             _isConnected = eventDto.isConnected;
             _isEnabled = eventDto.isEnabled;
-            _ipAddresses = ParseIPAddresses(eventDto.ipAddresses);
-            Updated?.Invoke(this, EventArgs.Empty);
+            _ipAddresses = ParseIPAddresses(eventDto.ipAddresses ?? new List<string>());
+            PropertyChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public override int GetHashCode()

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Communication.Adapters;
 using Communication.Interfaces;
 using Sentry;
 
@@ -14,7 +13,7 @@ namespace Model.Utils
         /// <summary>
         /// Start the adapter safely without crashing the app.
         /// </summary>
-        public static Task StartAdapterSafelyAsync(IBaseAdapter adapter)
+        public static Task StartListeningAndReportException(this IBaseAdapter adapter)
         {
             // We don't await because the UI needs to continue loading while the Arduino connects.
             return adapter.StartListening().ContinueWith(t =>
