@@ -31,7 +31,7 @@ namespace ControllerService
         /// </summary>
         readonly ConcurrentDictionary<AvdeccConnectionId, CancellationTokenSource> _connectionsWithStoppedCountersTimer = new();
 
-        public event EventHandler<MessageCenterLog>? MessageCenterEventHandler;
+        public event EventHandler<MessageCenterLog>? NewLogEntry;
 
         private readonly IAvdeccEntitiesDataStore _entitiesDatastore;
         private readonly IAvdeccConnectionsDataStore _connectionsDatastore;
@@ -93,6 +93,11 @@ namespace ControllerService
             gptpGrandmasterMonitorService.GPTPGrandleaderQuicklyChanges += OnGPTPGrandleaderQuicklyChanges;
         }
 
+        void OnNetworkInterfaceAdded(object? sender, NetworkInterface e)
+        {
+            DebugLog($"Network interface added: {e.Id}");
+        }
+
         void OnGPTPGrandleaderChanged(object? sender, GPTPGrandleaderChangedEventArgs e)
         {
             ProcessNotification(new GPTPGrandleaderChanged(e.EntityId, e.AvbInterfaceIndex));
@@ -144,11 +149,11 @@ namespace ControllerService
             }
             // Clear logs are raised on every update without a warning. Whether they clear anything
             // depends on what is currently remembered.
-            if (e.Entity.UnsolicitedRegisterState == UnsolicitedRegisterState.FailedConnectionLost)
+            if (e.Entity.UnsolicitedRegisterState == UnsolicitedRegisterState.UnregisteredByEntity)
             {
                 ProcessNotification(new EntitySubscribeToUnsolicitedResponsesFailedLog(e.Entity.EntityId));
             }
-            if (e.Entity.Milan == MilanConformance.None)
+            if (e.Entity.Milan == MilanConformance.NotSupported)
             {
                 ProcessNotification(new EntityDowngradedToNonMilanLog(e.Entity.EntityId));
             }
@@ -164,7 +169,7 @@ namespace ControllerService
                     _connectionsDatastore.GetConnections().Where(_ => _.TalkerEntityId == entityId || _.ListenerEntityId == entityId);
                 var streamingConnections = liveStreamingOutputConnections.Where(_ => _.TalkerEntityId == entityId);
                 bool doesStreamingAudio = streamingConnections.Any(_ => _.ConnectionType == AvdeccConnectionType.Audio);
-                bool doesStreamingCrf = streamingConnections.Any(_ => _.ConnectionType == AvdeccConnectionType.Crf);
+                bool doesStreamingCrf = streamingConnections.Any(_ => _.ConnectionType == AvdeccConnectionType.CRF);
                 var offlineMessage = new EntityOfflineLog(entityId) { WasStreamingAudio = doesStreamingAudio, WasStreamingCRF = doesStreamingCrf };
                 ProcessNotification(offlineMessage);
             }
@@ -178,7 +183,7 @@ namespace ControllerService
                     if (removedLog is ListenerConnectionLostTalkerSetLog listenerConnectionLostTalkerSetLog)
                     {
                         // The builder can return null, and only a non-null clear log is sent.
-                        ListenerConnectionLostTalkerClearLog? clearLog = ListenerConnectionLostTalkerClearLog.BuildFromListenerInfo(listenerConnectionLostTalkerSetLog.ListenerEntityId, listenerConnectionLostTalkerSetLog.ListenerStreamIndex, new[] { removedLog });
+                        ListenerConnectionLostTalkerClearLog? clearLog = ListenerConnectionLostTalkerClearLog.Init(new[] { removedLog }, listenerConnectionLostTalkerSetLog.ListenerEntityId, listenerConnectionLostTalkerSetLog.ListenerStreamIndex);
                         if (clearLog is not null)
                         {
                             ProcessNotification(clearLog);
@@ -186,7 +191,7 @@ namespace ControllerService
                     }
                     else if (removedLog is ListenerRedundantConnectionLostTalkerSetLog listenerRedundantConnectionLostTalkerSetLog)
                     {
-                        ListenerRedundantConnectionLostTalkerClearLog? redundantClearLog = ListenerRedundantConnectionLostTalkerClearLog.BuildFromListenerInfo(listenerRedundantConnectionLostTalkerSetLog.ListenerEntityId, listenerRedundantConnectionLostTalkerSetLog.ListenerStream, new[] { removedLog });
+                        ListenerRedundantConnectionLostTalkerClearLog? redundantClearLog = ListenerRedundantConnectionLostTalkerClearLog.Init(new[] { removedLog }, listenerRedundantConnectionLostTalkerSetLog.ListenerEntityId, listenerRedundantConnectionLostTalkerSetLog.ListenerStream);
                         if (redundantClearLog is not null)
                         {
                             ProcessNotification(redundantClearLog);
@@ -215,12 +220,12 @@ namespace ControllerService
         void OnAvdeccConnected(object? sender, IAvdeccConnection context)
         {
             // CRF (clock) connections are not tracked for lost-talker reporting.
-            if (context.ConnectionType == AvdeccConnectionType.Crf)
+            if (context.ConnectionType == AvdeccConnectionType.CRF)
             {
                 return;
             }
 
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.Connected)
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
             {
                 _everConnectedStream.TryAdd(GetEverConnectedKey(context), true);
             }
@@ -228,12 +233,12 @@ namespace ControllerService
 
         void OnAvdeccConnectionStateChange(object? sender, IAvdeccConnection context)
         {
-            if (context.ConnectionType == AvdeccConnectionType.Crf)
+            if (context.ConnectionType == AvdeccConnectionType.CRF)
             {
                 return;
             }
 
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.Connected)
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
             {
                 _everConnectedStream.TryAdd(GetEverConnectedKey(context), true);
                 // On reconnect, lost-talker messages are cleared first, then any pending
@@ -243,14 +248,14 @@ namespace ControllerService
                 return;
             }
 
-            // Connecting is a transient state. It neither raises a message nor stops a pending
-            // timer.
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.Connecting)
+            // No packet arrived yet is a transient state. It neither raises a message nor stops a
+            // pending timer.
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.NO_PACKET_ARRIVED_TO_LISTENER)
             {
                 return;
             }
 
-            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.ConnectionTimedOut)
+            if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.PACKETS_STOPPED_ARRIVING_TO_LISTENER)
             {
                 var cancellationTokenSource = new CancellationTokenSource();
                 // A repeated timeout for the same connection cancels the earlier timer and
@@ -278,7 +283,7 @@ namespace ControllerService
                 return;
             }
 
-            // Any status other than Connected, Connecting or ConnectionTimedOut ends a pending
+            // Any status other than connected, no packet yet or packets stopped ends a pending
             // packets-stopped timer.
             StopConnectionWithStoppedCounterTimer(context);
             // A lost-talker message is only raised for a stream that has been connected at least
@@ -287,9 +292,9 @@ namespace ControllerService
             if (_everConnectedStream.ContainsKey(GetEverConnectedKey(context))
                 && GetAvdeccStreamOfListener(context) is { } stream)
             {
-                if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.ConnectionLost)
+                if (context.Status == IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE)
                 {
-                    // Removing the key on ConnectionLost means further non-connected updates raise
+                    // Removing the key when the talker went offline means further non-connected updates raise
                     // nothing more until the stream reconnects.
                     _everConnectedStream.TryRemove(GetEverConnectedKey(context), out _);
                 }
@@ -309,7 +314,7 @@ namespace ControllerService
                 // The redundant-pair message is raised only when none of the known partner
                 // connections is in a non-connected state. That also holds when the datastore has
                 // no partner connections.
-                if (!stream.RedundantStreamIndexes.Select(_ => _connectionsDatastore.GetConnection(context.ListenerEntityId, _)).OfType<IAvdeccConnection>().Any(_ => _.Status != IAvdeccConnection.AvdeccConnectionStatus.Connected))
+                if (!stream.RedundantStreamIndexes.Select(_ => _connectionsDatastore.GetConnection(context.ListenerEntityId, _)).OfType<IAvdeccConnection>().Any(_ => _.Status != IAvdeccConnection.AvdeccConnectionStatus.CONNECTED))
                 {
                     ProcessNotification(new ListenerRedundantConnectionLostTalkerSetLog(context, stream));
                 }
@@ -328,7 +333,7 @@ namespace ControllerService
             {
                 // Returns null when no matching remembered message exists, and nothing is sent
                 // then.
-                var listenerConnectionLostTalkerClearLog = ListenerConnectionLostTalkerClearLog.BuildFromListenerInfo(context.ListenerEntityId, context.ListenerStreamIndex, rememberedErrors!);
+                var listenerConnectionLostTalkerClearLog = ListenerConnectionLostTalkerClearLog.Init(rememberedErrors!, context.ListenerEntityId, context.ListenerStreamIndex);
                 if (listenerConnectionLostTalkerClearLog is not null)
                 {
                     ProcessNotification(listenerConnectionLostTalkerClearLog);
@@ -337,7 +342,7 @@ namespace ControllerService
                 // it is skipped if the stream is unknown.
                 if (GetAvdeccStreamOfListener(context) is { } stream)
                 {
-                    var listenerRedundantConnectionLostTalkerClearLog = ListenerRedundantConnectionLostTalkerClearLog.BuildFromListenerInfo(context.ListenerEntityId, stream, rememberedErrors!);
+                    var listenerRedundantConnectionLostTalkerClearLog = ListenerRedundantConnectionLostTalkerClearLog.Init(rememberedErrors!, context.ListenerEntityId, stream);
                     if (listenerRedundantConnectionLostTalkerClearLog is not null)
                     {
                         ProcessNotification(listenerRedundantConnectionLostTalkerClearLog);
@@ -361,7 +366,7 @@ namespace ControllerService
             else
             {
                 // The clear message is sent only when the builder finds something to clear.
-                var listenerStreamMsrpErrorClearedLog = StreamInputMsrpErrorClearedLog.BuildFromListenerInfo(e.EntityId, e.StreamIndex, _rememberedErrors.GetValueOrDefault(e.EntityId)!);
+                var listenerStreamMsrpErrorClearedLog = StreamInputMsrpErrorClearedLog.Init(_rememberedErrors.GetValueOrDefault(e.EntityId)!, e.EntityId, e.StreamIndex);
                 if (listenerStreamMsrpErrorClearedLog is not null)
                 {
                     ProcessNotification(listenerStreamMsrpErrorClearedLog);
@@ -374,12 +379,12 @@ namespace ControllerService
             ProcessNotification(messageCenterLogMessage);
         }
 
-        public void LogDebug(string message)
+        public void DebugLog(string message)
         {
             ProcessNotification(new DebugSystemLog(message));
         }
 
-        public void LogDebug(ulong entityId, string message)
+        public void DebugLog(ulong entityId, string message)
         {
             ProcessNotification(new DebugSystemLog(entityId, message));
         }
@@ -393,7 +398,7 @@ namespace ControllerService
             }
         }
 
-        public void SimulateEntitiesDiscovered(uint count)
+        public void TriggerDummyNotificaitons(uint count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -445,7 +450,7 @@ namespace ControllerService
                     AddToRemembered(0, messageCenterLogMessage);
                 }
             }
-            MessageCenterEventHandler?.Invoke(this, messageCenterLogMessage);
+            NewLogEntry?.Invoke(this, messageCenterLogMessage);
         }
 
         private List<MessageCenterLog> RemoveFromRemembered(ulong entityId, MessageCenterLog messageCenterLogMessage)
@@ -493,7 +498,7 @@ namespace ControllerService
         #endregion NotificationCenterServiceType
 
         #region IMessageCenter conformance
-        public ICollection<MessageCenterLog> GetRememberedLogs()
+        public ICollection<MessageCenterLog> GetExistingErrors()
         {
             var rememberedLogs = new List<MessageCenterLog>();
             foreach (var entityLogs in _rememberedErrors.Values)

@@ -7,7 +7,12 @@ public partial class StreamInputMsrpErrorSetLog : MessageCenterLogWithConnection
 {
 	private static nint[] _stateTable;
 
-	static StreamInputMsrpErrorSetLog() => RTDynamicMethodDefaultFilter();
+	public StreamInputMsrpErrorSetLog(Datastore.Model.IAvdeccConnection connection, ushort? avbInterfaceIndex)
+		: base(connection, avbInterfaceIndex)
+	{
+	}
+
+	public override bool IsRemembered => true;
 
 	/// <summary>
 	/// Returns true: this entry marks a fault being set.

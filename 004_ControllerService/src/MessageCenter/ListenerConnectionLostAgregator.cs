@@ -61,12 +61,12 @@ namespace ControllerService.MessageCenter {
             }, token);
         }
         public void OnConnectionStatusChanged(IAvdeccConnection connection) {
-            if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.Connected)
+            if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
             {
                 this.SetStreamWasEverConnected(connection);
                 this.RemoveStreamLost(connection.ListenerStreamIndex);
             }
-            else if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.Lost)
+            else if (connection.Status == IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE)
             {
                 this.AddStreamLost(connection.ListenerStreamIndex);
             }
