@@ -39,11 +39,8 @@ public static class Entities
         OutputClusters = ImmutableDictionary<uint, AudioClusterDto>.Empty,
         AvbInterfaces = ImmutableDictionary<ushort, AvbInterfaceDto>.Empty,
         Configurations = ImmutableDictionary<ushort, ConfigurationDto>.Empty,
-        AudioUnits = ImmutableDictionary<ushort, AudioUnitDto>.Empty.Add(0, new AudioUnitDto
-        {
-            CurrentSamplingRate = samplingRate,
-            SupportedSamplingRates = new List<uint> { 48000, 96000 },
-        }),
+        AudioUnits = ImmutableDictionary<ushort, AudioUnitDto>.Empty.Add(0,
+            new AudioUnitDto(samplingRate, new List<uint> { 48000, 96000 }, false, false)),
         Milan = Communication.Dto.Controller.MilanCompliance.Certified,
         UnsolicitedRegistrationState = UnsolicitedRegistrationStateDto.Registered,
     };
