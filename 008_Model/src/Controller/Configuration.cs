@@ -5,8 +5,10 @@ public class Configuration(string name, bool isSelected, uint dspPriority) : ICo
 {
     private string _name = name;
 
-    /// <inheritdoc />
-    public event IConfiguration.NameChangedEventHandler? NameChanged;
+    /// <summary>
+    /// Raised after <see cref="Name"/> changed.
+    /// </summary>
+    public event Action? NameChanged;
 
     /// <inheritdoc />
     public string Name
