@@ -1,14 +1,11 @@
 using System.Collections.ObjectModel;
-using ViewModels.Editors;
 
 namespace ViewModels.Overview
 {
     /// <summary>
-    /// View model for the overview tab, exposing its editors and the connection matrix.
+    /// View model for the overview tab: talker streams against listener streams.
     /// </summary>
-    public interface IOverviewMainTabViewModel
+    public interface IOverviewMainTabViewModel : IAppTab
     {
-        ObservableCollection<ViewEditor> NoiseEditors { get; }
-        OverviewMatrixViewModel MatrixViewModel { get; }
     }
 }

@@ -126,17 +126,11 @@ public class CountersService : CountersBase, IGrpcService
     {
         return type switch
         {
-            StreamInputCountersType.MediaLocked => InputStreamCounterKey.MediaLocked,
-            StreamInputCountersType.MediaUnlocked => InputStreamCounterKey.MediaUnlocked,
             StreamInputCountersType.StreamInterrupted => InputStreamCounterKey.StreamInterrupted,
             StreamInputCountersType.SeqNumMismatch => InputStreamCounterKey.SeqNumMismatch,
-            StreamInputCountersType.MediaReset => InputStreamCounterKey.MediaReset,
-            StreamInputCountersType.TimestampUncertain => InputStreamCounterKey.TimestampUncertain,
             StreamInputCountersType.UnsupportedFormat => InputStreamCounterKey.UnsupportedFormat,
             StreamInputCountersType.LateTimestamp => InputStreamCounterKey.LateTimestamp,
             StreamInputCountersType.EarlyTimestamp => InputStreamCounterKey.EarlyTimestamp,
-            StreamInputCountersType.FramesRx => InputStreamCounterKey.FramesRx,
-            StreamInputCountersType.FramesTx => InputStreamCounterKey.FramesTx,
             _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
         };
     }
@@ -149,32 +143,25 @@ public class CountersService : CountersBase, IGrpcService
     {
         return type switch
         {
-            EntityCountersType.EntitySpecific1 =>  EntityCounterKey.AecpSalvageTimeout,
-            EntityCountersType.EntitySpecific2 =>  EntityCounterKey.AecpRetry,
-            EntityCountersType.EntitySpecific3 =>  EntityCounterKey.AecpTimeout,
-            EntityCountersType.EntitySpecific4 =>  EntityCounterKey.AemBusy,
-            EntityCountersType.EntitySpecific5 =>  EntityCounterKey.AemNotImplemented,
-            EntityCountersType.EntitySpecific6 =>  EntityCounterKey.AemUnknownId,
-            EntityCountersType.EntitySpecific7 =>  EntityCounterKey.AemNoSuchDescriptor,
-            EntityCountersType.EntitySpecific8 =>  EntityCounterKey.AemRespWithCanceledStatus,
+            EntityCountersType.AecpRetry =>  EntityCounterKey.AecpRetry,
+            EntityCountersType.AecpTimeout =>  EntityCounterKey.AecpTimeout,
             _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
         };
     }
     
-    public CountersService ()
+    public CountersService (IAvdeccCountersDataStore countersDataStore)
     {
         // The logger is named after the runtime type, so a subclass logs under its own name.
         _logger = LogManager.GetLogger(GetType().Name);
         
-        // Handlers attach to the shared store instance and stay attached until DisableEventSources
-        // runs. Constructing several services attaches several handlers.
-        _countersDataStore = CountersDataStore.Instance;
+        // Handlers attach to the given store and stay attached until DisableEventSources runs.
+        _countersDataStore = countersDataStore;
         _countersDataStore.InputStreamCountersChanged += OnInputStreamCountersChanged;
         _countersDataStore.EntityCountersChanged += OnEntityStreamCountersChanged;
 
     }
     
-    public override Task ObserveInputStreamCounters (Empty request, IServerStreamWriter<InputStreamCountersChangedEvent> responseStream,
+    public override Task ObserveInputStreamCounters (InputStreamCountersSubscription request, IServerStreamWriter<InputStreamCountersChangedEvent> responseStream,
         ServerCallContext context)
     {
         var observer = new ObserverContext<InputStreamCountersChangedEvent>(responseStream, context);
@@ -209,7 +196,7 @@ public class CountersService : CountersBase, IGrpcService
 
     }
 
-    public override Task ObserveEntityCounters (Empty request, IServerStreamWriter<EntityCountersChangedEvent> responseStream,
+    public override Task ObserveEntityCounters (EntityCountersSubscription request, IServerStreamWriter<EntityCountersChangedEvent> responseStream,
         ServerCallContext context)
     {
         var observer = new ObserverContext<EntityCountersChangedEvent>(responseStream, context);
@@ -238,18 +225,32 @@ public class CountersService : CountersBase, IGrpcService
     /// The sum counts observers of both streams.
     /// </summary>
     private bool HasObservers => _inputStreamPublisher.NumberOfObservers + _entityPublisher.NumberOfObservers > 0;
+
+    public bool HasAnyObserver() => HasObservers;
+
+    public ServerServiceDefinition ServerServiceDefinition => GetServiceDefinition();
+
+    public void Stop() => DisableEventSources();
     
     /// <summary>
-    /// Collects every kind for which TryToInputStreamCounterKey succeeds with a key other than
-    /// UnknownCounter. The set is built once per service instance.
+    /// Collects every kind that has no gRPC key, so those kinds are neither published nor logged.
+    /// The set is built once per service instance.
     /// </summary>
     private static HashSet<StreamInputCountersType> PrepareIgnoredStreamInputCounterTypeHashSet ()
     {
         var ignoredStreamInputCountersType = new HashSet<StreamInputCountersType>();
         
-        foreach (var sct in Enum.GetValues<StreamInputCountersType>())
-            if (sct.TryToInputStreamCounterKey(out var counterKey, out var _)
-                && counterKey != InputStreamCounterKey.UnknownCounter) ignoredStreamInputCountersType.Add(sct);
+        foreach (var sct in System.Enum.GetValues<StreamInputCountersType>())
+        {
+            try
+            {
+                mapType(sct);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                ignoredStreamInputCountersType.Add(sct);
+            }
+        }
         
         return ignoredStreamInputCountersType;
     }
