@@ -5,10 +5,8 @@ public class Configuration(string name, bool isSelected, uint dspPriority) : ICo
 {
     private string _name = name;
 
-    /// <summary>
-    /// Raised after <see cref="Name"/> changed.
-    /// </summary>
-    public event Action? NameChanged;
+    /// <inheritdoc />
+    public event IConfiguration.NameChangedEventHandler? NameChanged;
 
     /// <inheritdoc />
     public string Name

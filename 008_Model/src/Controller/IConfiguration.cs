@@ -8,6 +8,13 @@ namespace Model.Controller;
 /// </summary>
 public interface IConfiguration
 {
+	delegate void NameChangedEventHandler();
+
+	/// <summary>
+	/// Raised after <see cref="Name"/> changed.
+	/// </summary>
+	event NameChangedEventHandler NameChanged;
+
 	/// <summary>
 	/// Index of the <see cref="Configuration"/> (indexed from 0)
 	/// </summary>
