@@ -10,6 +10,12 @@ public readonly record struct MacAddress(ulong RawAddress)
     /// Accepts 12 bare hex digits, 14 characters with a two-character prefix that is dropped
     /// unchecked, or 17 characters with ':' or '-' separators.
     /// </summary>
+    /// <summary>
+    /// As Parse, but an interface without a hardware address (empty text, e.g. loopback) gives
+    /// the zero address.
+    /// </summary>
+    public static MacAddress FromString(string? str) => string.IsNullOrEmpty(str) ? default : Parse(str);
+
     public static MacAddress Parse(string str)
     {
         string hex;

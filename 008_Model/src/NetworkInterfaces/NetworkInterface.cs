@@ -38,7 +38,7 @@ namespace Model.NetworkInterfaces
         public static NetworkInterface CreateFrom(InterfaceAddedEventDto eventDto)
         {
             return new NetworkInterface(eventDto.InterfaceId, eventDto.Description,
-                MacAddress.Parse(eventDto.MacAddress), eventDto.Alias, eventDto.IsConnected, eventDto.IsEnabled,
+                MacAddress.FromString(eventDto.MacAddress), eventDto.Alias, eventDto.IsConnected, eventDto.IsEnabled,
                 ParseIPAddresses(eventDto.IpAddresses ?? new List<string>()));
         }
 
@@ -83,7 +83,7 @@ namespace Model.NetworkInterfaces
         public void Update(InterfaceUpdatedEventDto eventDto)
         {
             _description = eventDto.description;
-            _macAddress = MacAddress.Parse(eventDto.macAddress);
+            _macAddress = MacAddress.FromString(eventDto.macAddress);
             _alias = eventDto.alias;
             _isConnected = eventDto.isConnected;
             _isEnabled = eventDto.isEnabled;
