@@ -392,8 +392,8 @@ public class Device : IDevice, IDisposable
     public bool IsValid()
     {
         // A device counts as valid only if it has a non-empty manufacturer and model, a valid
-        // entity ID, has registered at least once, and is online. IsOnline is fixed at
-        // construction and is not refreshed by UpdateFromDto.
+        // entity ID, has registered at least once, and is online. IsOnline only changes through
+        // MarkAsOffline.
         return    !string.IsNullOrEmpty(_manufacturerName)
                && !string.IsNullOrEmpty(_modelId)
                && _entityId.IsValid()
