@@ -11,6 +11,7 @@ using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 using ViewModels.Teaching;
 using ViewModels.Utils;
+using ChannelConnection = ViewModels.Services.Interfaces.ChannelConnection;
 
 namespace ViewModels.ChannelBasedRouting {
     public partial class ChannelRoutingViewModel : ObservableObject, IChannelRoutingViewModel, INavigationAware, IScrollViewerAware<double> {

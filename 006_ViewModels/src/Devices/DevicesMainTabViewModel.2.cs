@@ -15,6 +15,7 @@ using Sentry;
 using ViewModels.CommandArgs;
 using ViewModels.Services.Interfaces;
 using ViewModels.Teaching;
+using TeachingTip = ViewModels.Teaching.TeachingTip;
 
 namespace ViewModels.Devices;
 

@@ -43,7 +43,9 @@ public partial class AppUpdateDialogViewModel : ObservableObject, IAppUpdateDial
 
     public bool HasReleaseNotes => !string.IsNullOrEmpty(ReleaseNotesText);
 
-    public AppUpdateDialogResponse? Response => _response;
+    public AppUpdateDialogResponse? DialogResult => _response;
+
+    public void SetParameter(object parameter) => _parameter = parameter;
 
     public object? Parameter
     {

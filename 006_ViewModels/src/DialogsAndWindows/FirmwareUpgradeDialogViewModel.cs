@@ -16,6 +16,8 @@ using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
+using FirmwareUpdateProgressData = Communication.Interfaces.Controller.FirmwareUpdateProgressData;
+using FirmwareUpdateProgressState = Communication.Interfaces.Controller.FirmwareUpdateProgressState;
 
 namespace ViewModels.DialogsAndWindows;
 
@@ -32,10 +34,10 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
     private readonly IAnalyticsService _analyticsService;
     private readonly IPendingOperationService _pendingOperationService;
     private readonly IDispatcherService _dispatcherService;
-    private readonly ITorvimexDialogService _torvimexDialogService;
+    private readonly INavigliDialogService _torvimexDialogService;
     private readonly INativeSystemFunctionsService _nativeSystemService;
     private FirmwareUpdateDialogState _dialogState;
-    private ITorvimexDialogViewModel? _abortConfirmationDialogVM;
+    private INavigliDialogViewModel? _abortConfirmationDialogVM;
 
     public partial class DeviceFirmwareUpdateItem : ObservableObject
     {
@@ -182,7 +184,7 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
     }
 
     public FirmwareUpgradeDialogViewModel(string updateFilePath, IFirmwareUpgradeDialogService firmwareUpgradeDialogService,
-        ITorvimexDialogService torvimexDialogService, IPendingOperationService pendingOperationService,
+        INavigliDialogService torvimexDialogService, IPendingOperationService pendingOperationService,
         IAnalyticsService analyticsService, IDispatcherService dispatcherService, INativeSystemFunctionsService nativeSystemService, ILocalizationService localizationService)
     {
         _pendingOperationService = pendingOperationService;

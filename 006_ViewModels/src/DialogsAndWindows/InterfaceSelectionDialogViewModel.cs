@@ -7,6 +7,7 @@ using NLog;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.NetworkInterface;
 using ViewModels.Services.Interfaces.Dialogs;
+using CoreNetworkInterface = Model.NetworkInterfaces.NetworkInterface;
 
 namespace ViewModels.DialogsAndWindows
 {

@@ -115,7 +115,7 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
                 SelectedTab = tabsContainer.DevicesTabViewModel;
             }
         };
-        _teachingTipsService.ShownTipsChanged += (_, args) =>
+        _teachingTipsService.TipsToShowChanged += (_, args) =>
         {
             if (args.IsAnyOfTipsChanged(TeachingTip.OfflineOpenDevicesTab, TeachingTip.DiagonalConnections))
             {

@@ -35,11 +35,11 @@ namespace ViewModels.DialogsAndWindows
 
         public object? Content { get; set; }
 
-        public object? PrimaryButtonText { get; set; }
+        public object? PrimaryButtonContent { get; set; }
 
-        public object? SecondaryButtonText { get; set; }
+        public object? SecondaryButtonContent { get; set; }
 
-        public object? CancelButtonText { get; set; }
+        public object? CancelButtonContent { get; set; }
 
         public object? Footer { get; set; }
 
@@ -70,7 +70,7 @@ namespace ViewModels.DialogsAndWindows
 
         // Mixed Variables:
 
-        public bool IsTextBoxVisible { get; set; }
+        public bool HasTextBox { get; set; }
 
         /// <summary>
         /// Normaler Input Parameter des <see cref="INavigliDialogService"/>.
@@ -94,13 +94,29 @@ namespace ViewModels.DialogsAndWindows
         /// </summary>
         public Action<NavigliDialogViewModel, string> TextBoxTextChangedHandler { get; init; }
 
-        public double DialogWidth { get; init; }
+        public double Width { get; init; } = INavigliDialogViewModel.DefaultWidth;
 
         public double DialogHeight { get; init; }
 
         public double DialogMinWidth { get; init; }
 
-        public double DialogMinHeight { get; init; }
+        public double MinHeight { get; init; } = INavigliDialogViewModel.DefaultMinHeight;
+
+        public double MaxWidth { get; init; } = INavigliDialogViewModel.DefaultMaxWidth;
+
+        public double MaxHeight { get; init; } = INavigliDialogViewModel.DefaultMaxHeight;
+
+        public bool PrimaryButtonHotkeyEnabled { get; set; } = true;
+
+        public bool CancelButtonHotkeyEnabled { get; set; } = true;
+
+        public bool IsClosingAllowed { get; set; } = true;
+
+        public object? DebugContent { get; set; }
+
+        public bool ForceDisplayDebugContent { get; set; }
+
+        public object? Tag { get; set; }
 
         /// <inheritdoc/>
         public NavigliDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService) : base()

@@ -154,9 +154,9 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         SelectedSystem = _deviceSystemService.SelectedSystem;
     }
 
-    public IMainAppStateService MainAppStateService => _mainAppStateService;
+    public IMainAppStateService AppState => _mainAppStateService;
 
-    public IUpdateSectionViewModel UpdateSectionViewModel => _updateSectionViewModel;
+    public IUpdateSectionViewModel UpdateSectionVM => _updateSectionViewModel;
 
     public bool TeachingTipSaveLoadGeneralIsVisible => _teachingTipsService.ShouldShow(TeachingTip.SaveLoadGeneral);
 

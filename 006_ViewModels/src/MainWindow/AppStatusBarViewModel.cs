@@ -28,7 +28,7 @@ namespace ViewModels.MainWindow
         /// </summary>
         public string ApplyingText => _applyingText;
 
-        public IMainAppStateService MainAppStateService => _mainAppStateService;
+        public IMainAppStateService AppState => _mainAppStateService;
 
         public INetworkInterfaceStatusViewModel NetworkInterfaceStatusVM => _networkInterfaceStatusVM;
 
@@ -36,7 +36,7 @@ namespace ViewModels.MainWindow
         /// Read through on each access rather than cached, so it reflects the dialog's current
         /// state without a change notification.
         /// </summary>
-        public bool IsImportDialogShown => _importDialogService.IsShown;
+        public bool IsImportDialogOpen => _importDialogService.IsShown;
 
         /// <summary>
         /// Constructor

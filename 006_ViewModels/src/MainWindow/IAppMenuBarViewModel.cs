@@ -3,6 +3,7 @@ using ViewModels.AutoUpdate;
 using ViewModels.MessageCenter;
 using ViewModels.Services.Interfaces;
 using ViewModels.Utils;
+using ColorMode = ViewModels.Services.Interfaces.ColorMode;
 
 namespace ViewModels.MainWindow;
 

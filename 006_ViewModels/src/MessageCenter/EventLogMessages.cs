@@ -168,7 +168,7 @@ public abstract partial class EventLogMessage : ObservableObject, IDisposable
     /// With no device this returns without clearing anything, so after the device is removed the
     /// entry keeps showing the last known online state, name, system info and address.
     /// </summary>
-    private void UpdateDeviceInfo() {
+    protected virtual void UpdateDeviceInfo() {
         if (Device == null) {
             return;
         }

@@ -62,7 +62,7 @@ public partial class ExportLocalLogsViewModel : ObservableObject, IExportLocalLo
     /// Enum.GetValues returns every declared member, so a new LogsExportingPeriod shows up in the
     /// picker and must also be mapped in MapExportingPeriodToTimeSpan, or selecting it throws.
     /// </summary>
-    public static IReadOnlyList<LogsExportingPeriod> ExportingPeriods => Enum.GetValues<LogsExportingPeriod>();
+    public IReadOnlyList<LogsExportingPeriod> ExportingPeriods => Enum.GetValues<LogsExportingPeriod>();
 
     /// <summary>
     /// Export is allowed only when nothing is exporting and at least one data kind is checked; each

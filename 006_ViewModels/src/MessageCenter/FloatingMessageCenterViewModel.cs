@@ -34,6 +34,8 @@ namespace ViewModels.MessageCenter
 
         public int MessageCounter => _docked.MessageCounter;
 
+        public bool IsFloating => _docked.IsFloating;
+
         public EventLogLevel? HighestMessageLevel => _docked.HighestMessageLevel;
 
         /// <summary>

@@ -55,6 +55,10 @@ public partial class MessageCenterViewModel : ObservableObject, IMessageCenterVi
 
     private readonly IExportLocalLogsViewModel _exportLocalLogsViewModel;
 
+    public IExportLocalLogsViewModel ExportLogsVM => _exportLocalLogsViewModel;
+
+    public bool IsFloating => _messageCenterDisplayService.IsFloating;
+
     #endregion
 
     #region -  ICommand PROPERTIES  -

@@ -366,7 +366,7 @@ namespace ViewModels.Navigation
         {
             // Only AppViewMode.Tabs leads to state 35. Every other mode continues at 45, so Tabs
             // is tested here, before the Channels check.
-            nextState = ((viewMode == AppViewMode.Tabs) ? 35 : 45);
+            nextState = ((viewMode == AppViewMode.Matrix) ? 35 : 45);
             return default;
         }
 

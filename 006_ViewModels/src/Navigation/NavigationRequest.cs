@@ -102,25 +102,25 @@ public sealed class NavigationRequest
         NetworkTab
     }
 
-    public static INavigationRequestFactory Create(ApplicationPlace place)
+    public static INavigationRequestFactory From(ApplicationPlace place)
         => new FactoryImpl(place, null, _defaultOriginInfo);
 
-    public static INavigationRequestFactory Create(ApplicationPlace place, NavigationRequestOriginInfo originInfo)
-        => new FactoryImpl(place, null, originInfo);
+    public static INavigationRequestFactory From(ApplicationPlace place, NavigationRequestOriginInfo? originInfo)
+        => new FactoryImpl(place, null, originInfo ?? _defaultOriginInfo);
 
-    public static INavigationRequestFactory Create(IAppTab appTab)
+    public static INavigationRequestFactory From(IAppTab appTab)
         => new FactoryImpl(ApplicationPlaceUtils.FromTab(appTab), null, _defaultOriginInfo);
 
-    public static INavigationRequestFactory Create(IAppTab appTab, NavigationRequestOriginInfo originInfo)
-        => new FactoryImpl(ApplicationPlaceUtils.FromTab(appTab), null, originInfo);
+    public static INavigationRequestFactory From(IAppTab appTab, NavigationRequestOriginInfo? originInfo)
+        => new FactoryImpl(ApplicationPlaceUtils.FromTab(appTab), null, originInfo ?? _defaultOriginInfo);
 
     /// <summary>
     /// Message centre requests always use the MessageCenter place and are the only path that
     /// records a notification type; every other overload leaves it null.
     /// </summary>
-    public static INavigationRequestFactory Create(NotificationType messageCenterMessageType,
-        NavigationRequestOriginInfo originInfo)
-        => new FactoryImpl(ApplicationPlace.MessageCenter, messageCenterMessageType, originInfo);
+    public static INavigationRequestFactory From(NotificationType messageCenterMessageType,
+        NavigationRequestOriginInfo? originInfo)
+        => new FactoryImpl(ApplicationPlace.MessageCenter, messageCenterMessageType, originInfo ?? _defaultOriginInfo);
 
     /// <summary>
     /// Text is for logging. With a tab target only the tab is named; otherwise each set target is
@@ -181,11 +181,11 @@ public sealed class NavigationRequest
             _originInfo                     = originInfo;
         }
 
-        public NavigationRequest ListenerStream(ListenerStreamId listenerStreamId)
+        public NavigationRequest ToListenerStream(ListenerStreamId listenerStreamId)
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.ListenerStream)
                 { TargetListenerStream = listenerStreamId };
 
-        public NavigationRequest TalkerStream(TalkerStreamId talkerStreamId )
+        public NavigationRequest ToTalkerStream(TalkerStreamId talkerStreamId )
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.TalkerStream)
                 { TargetTalkerStream = talkerStreamId };
 
@@ -194,12 +194,12 @@ public sealed class NavigationRequest
         /// branch on TargetAbstractPlace must also check TargetListenerStream to tell it apart from
         /// a plain talker stream request.
         /// </summary>
-        public NavigationRequest StreamConnection(in StreamConnectionId streamConnectionId)
+        public NavigationRequest ToTalkerConnection(StreamConnectionId streamConnectionId)
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.TalkerStream)
                 { TargetTalkerStream = streamConnectionId.Talker
                 , TargetListenerStream = streamConnectionId.Listener };
 
-        public NavigationRequest NetworkTab(NetworkTabInterface networkTabInterface)
+        public NavigationRequest ToNetworkTab(NetworkTabInterface networkTabInterface = NetworkTabInterface.None)
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.NetworkTab)
                 { NetworkTabInterface = networkTabInterface };
 
@@ -207,25 +207,25 @@ public sealed class NavigationRequest
         /// The channel index is stored as given with no range check against the stream's channel
         /// count; a talker channel request always sets the talker stream alongside the index.
         /// </summary>
-        public NavigationRequest TalkerChannel(TalkerStreamId talkerStreamId, uint index)
+        public NavigationRequest ToTalkerChannel(TalkerStreamId talkerStreamId, uint index)
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.TalkerChannel)
                 { TargetTalkerStream = talkerStreamId, TargetTalkerChannel = index };
 
-        public NavigationRequest DevicesTab
+        public NavigationRequest ToDevicesTab()
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.DevicesTab);
 
-        public NavigationRequest ListenerChannel(ListenerStreamId listenerStreamId, uint index)
+        public NavigationRequest ToListenerChannel(ListenerStreamId listenerStreamId, uint index)
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.ListenerChannel)
                 { TargetListenerStream = listenerStreamId, TargetListenerChannel = index };
 
-        public NavigationRequest Overview
+        public NavigationRequest ToOverview()
             => new(_place, _originMessageCenterMessageType, _originInfo, AbstractPlace.Overview);
 
         /// <summary>
         /// Produces a request whose target is an application place rather than an abstract place,
         /// so ToString reports it as a tab request and the stream and channel fields stay null.
         /// </summary>
-        public NavigationRequest Tab(IAppTab appTab)
+        public NavigationRequest ToExplicitTab(IAppTab appTab)
             => new(_place, _originMessageCenterMessageType, _originInfo, ApplicationPlaceUtils.FromTab(appTab));
     }
 }
@@ -249,7 +249,7 @@ public record NavigationRequestOriginInfo
 /// The requested tab is captured once from the request's source place; the target getters read
 /// through to the request, which is immutable, so the values stay fixed.
 /// </summary>
-public class NavigationRequestedEventArgs(NavigationRequest request) : EventArgs
+public class NavigationRequestedEventArgs(NavigationRequest request, ApplicationPlace targetPlace) : EventArgs
 {
     private readonly NavigationRequest _request = request;
     /// <summary>
@@ -259,6 +259,7 @@ public class NavigationRequestedEventArgs(NavigationRequest request) : EventArgs
     private readonly ApplicationPlace  _requestedTab = request.Place;
 
     public ApplicationPlace      RequestedTab                => _requestedTab;
+    public ApplicationPlace      TargetPlace                 => targetPlace;
     public NetworkTabInterface   NetworkTabInterface         => _request.NetworkTabInterface;
     public TalkerStreamId?       TargetTalkerStream          => _request.TargetTalkerStream;
     public uint?                 TargetTalkerChannel         => _request.TargetTalkerChannel;

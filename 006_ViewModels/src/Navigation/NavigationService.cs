@@ -28,7 +28,7 @@ public class NavigationService : INavigationService
     {
         // An explicit place wins outright; otherwise the abstract place must be set, or the
         // null-forgiving Value access throws.
-        var targetPlace = request.TargetPlaceExplicit ?? ApplicationPlaceUtils.Resolve(request.TargetPlaceAbstract!.Value, GetViewMode(request));
+        var targetPlace = request.TargetApplicationPlace ?? ApplicationPlaceUtils.Resolve(request.TargetAbstractPlace!.Value, GetViewMode(request));
         var eventArgs = new NavigationRequestedEventArgs(request, targetPlace);
         
         // Analytics is reported before subscribers handle the navigation, so it is recorded even
@@ -43,31 +43,31 @@ public class NavigationService : INavigationService
         var viewMode = _viewModeService.AppViewMode;
         // User-initiated requests follow the app's current view mode; only programmatic requests
         // take the mode from the origin place.
-        if (request.OriginInfo.UserInteraction)
+        if (request.OriginInfo.IgnorePersistedDecision)
         {
             return viewMode;
         }
 
         // The range patterns rely on the enum order: every place declared between Matrix and
         // MatrixPositions counts as Matrix, and likewise for Channels.
-        return request.OriginPlace switch
+        return request.Place switch
         {
-            >= ApplicationPlace.Matrix and <= ApplicationPlace.MatrixPositions => AppViewMode.Matrix,
-            >= ApplicationPlace.Channels and <= ApplicationPlace.ChannelsPositions => AppViewMode.Channels,
+            >= ApplicationPlace.RoutingTab and <= ApplicationPlace.RoutingTabTalkers => AppViewMode.Matrix,
+            >= ApplicationPlace.ChannelBasedRoutingTab and <= ApplicationPlace.ChannelBasedRoutingTabTalkers => AppViewMode.Channels,
             _ => _viewModeService.AppViewMode
         };
     }
 
     private void ReportAnalytics(NavigationRequest request, NavigationRequestedEventArgs args)
     {
-        if (!request.OriginInfo.UserInteraction)
+        if (!request.OriginInfo.IgnorePersistedDecision)
         {
             return;
         }
 
         // Message center navigation is reported separately and never as a general navigation, even
         // when no message type is present.
-        if (request.OriginPlace == ApplicationPlace.MessageCenter)
+        if (request.Place == ApplicationPlace.MessageCenter)
         {
             if (request.OriginMessageCenterMessageType != null)
             {
@@ -82,7 +82,7 @@ public class NavigationService : INavigationService
             talkerChannel = request.TargetTalkerChannel.Value.ToString();
         }
 
-        var origin = request.OriginPlace.ToAnalytics();
+        var origin = request.Place.ToAnalytics();
         var destination = args.TargetPlace.ToAnalytics();
         
         _analyticsService.ReportNavigation(origin, destination, talkerChannel);

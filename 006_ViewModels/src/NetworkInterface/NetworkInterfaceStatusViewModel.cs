@@ -24,7 +24,7 @@ namespace ViewModels.NetworkInterface
         /// <summary>
         /// Wird aufgerufen, wenn eine Interface-Einstellungs geändert wird und sendet die Änderungen an das Gerät im UDP-Server
         /// </summary>
-        public event EventHandler<InterfaceChangedEventArgs> InterfaceChangeWasRequested;
+        public event EventHandler<InterfaceChangedEventArgs>? InterfaceChanged;
         /// <summary>
         /// Gibt an, ob die primäre Schnittstelle online ist
         /// </summary>
@@ -52,6 +52,8 @@ namespace ViewModels.NetworkInterface
         private int _devicesCountWithoutRedundantControl;
         private readonly IFilteredDevicesService _filteredDevicesService;
         private readonly IMainAppStateService _mainAppStateService;
+
+        public IMainAppStateService AppState => _mainAppStateService;
         private readonly IGenericDialogService<InterfaceSelectionDialogViewModel> _interfaceSelectionDialogService;
         private readonly IGenericDialogService<IMissingRedundantControlDialogViewModel> _redundantInfoDialogService;
 
@@ -114,7 +116,7 @@ namespace ViewModels.NetworkInterface
             // between the null check and the call cannot cause a NullReferenceException. The
             // request is forwarded even when NewInterface is null, so subscribers must handle a
             // missing interface.
-            EventHandler<InterfaceChangedEventArgs> interfaceChangeWasRequested = InterfaceChangeWasRequested;
+            EventHandler<InterfaceChangedEventArgs>? interfaceChangeWasRequested = InterfaceChanged;
             if (interfaceChangeWasRequested != null)
             {
                 interfaceChangeWasRequested(this, e);

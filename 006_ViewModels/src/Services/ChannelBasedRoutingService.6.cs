@@ -9,6 +9,7 @@ using System.Collections.Immutable;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
+using IService = Model.DynamicMappings.IDynamicMappingsService;
 
 
 namespace ViewModels.Services

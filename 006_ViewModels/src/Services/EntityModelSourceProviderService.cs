@@ -1,3 +1,4 @@
+using static Model.Consts;
 using ViewModels.EntityModelPicker;
 using ViewModels.Services.Interfaces;
 

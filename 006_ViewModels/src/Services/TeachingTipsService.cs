@@ -74,7 +74,7 @@ namespace ViewModels.Services
 
         private readonly SortedDictionary<TeachingTip, TeachingTipData> _tipDatas;
 
-        public event EventHandler<ShownTipsChangedEventArgs>? ShownTipsChanged;
+        public event EventHandler<ShownTipsChangedEventArgs>? TipsToShowChanged;
 
         private readonly IAppSettingsService _settingsService;
         private readonly IAppViewModeService _appViewModeService;
@@ -162,7 +162,7 @@ namespace ViewModels.Services
 
         public void Refresh() => Invalidate();
 
-        public void SetStateHint(bool isActive, object hintSource)
+        public void SetStateHint(object hintSource, bool isActive)
         {
             if (isActive)
             {
@@ -191,7 +191,7 @@ namespace ViewModels.Services
                 SendAnalytics(tip, TeachingTipActionAnalytics.RemindLater, analyticsBehavior);
         }
 
-        public void Next(TeachingTip tip, TeachingTipAnalyticsBehavior analyticsBehavior)
+        public void Accept(TeachingTip tip, TeachingTipAnalyticsBehavior analyticsBehavior)
         {
             var lesson = FindLessonFor(tip);
             bool changed;
@@ -329,7 +329,7 @@ namespace ViewModels.Services
                 // so later state changes do not alter this event.
                 var changedEvent = new ShownTipsChangedEventArgs(visibilityChanged.ToDictionary(t => t, ShouldShow));
                 //The event mostly concerns controls, so it has to be invoked on the correct thread.
-                _dispatcherService.EnqueueOnUiThread(() => ShownTipsChanged?.Invoke(this, changedEvent));
+                _dispatcherService.EnqueueOnUiThread(() => TipsToShowChanged?.Invoke(this, changedEvent));
             }
 
             // Listeners stay attached only while some tip is still active for the session. Any
@@ -340,7 +340,7 @@ namespace ViewModels.Services
                 RemoveListeners();
         }
 
-        private bool ShouldShow(TeachingTip tip) => _tipDatas[tip].IsVisible;
+        public bool ShouldShow(TeachingTip tip) => _tipDatas[tip].IsVisible;
 
         private TeachingTipState PersistedStateOf(TeachingTip tip)
         {

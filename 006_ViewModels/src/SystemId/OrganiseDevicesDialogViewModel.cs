@@ -35,7 +35,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
     private readonly IGenericDialogService<IOrganiseDevicesDialogViewModel> _dialogService;
     private readonly IDeviceSystemService _systemService;
     private readonly IDevicesService _devicesService;
-    private readonly ITorvimexDialogService _torvimexDialogService;
+    private readonly INavigliDialogService _torvimexDialogService;
     private readonly ILocalizationService _localizationService;
     
     [ObservableProperty] private OrganisedSystemItem? _selectedItem;
@@ -48,7 +48,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
     private async Task AddSystem()
     {
         
-        ITorvimexDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
+        INavigliDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
             .SetTitleResourceKey(_createSystemDialogTitleKey)
             .SetContentResourceKey(_createSystemDialogContentKey)
             .SetPrimaryButtonResourceKey(_createSystemDialogConfirmKey)
@@ -78,7 +78,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
         object result = true;
         if (item.CorrespondingDevices.Any())
         {
-            ITorvimexDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
+            INavigliDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
                 .SetTitleResourceKey(_deleteSystemDialogTitleKey)
                 .SetContentResourceKey(_deleteSystemDialogContentKey)
                 .SetPrimaryButtonResourceKey(_deleteSystemDialogConfirmKey)

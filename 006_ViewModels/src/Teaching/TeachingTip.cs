@@ -1,3 +1,4 @@
+using static ViewModels.Teaching.TeachingTip;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -9,45 +10,49 @@ namespace ViewModels.Teaching;
 /// <summary>
 /// A custom converter controls how tips are written to JSON.
 /// </summary>
-[JsonConverter(typeof(TeachingTipEnumConverter))]
+[JsonConverter(typeof(JsonConverters.TeachingTipEnumConverter))]
 public enum TeachingTip
 {
     /// <summary>
-    /// Each Description holds a resource key name. nameof keeps the key correct when the resource
-    /// is renamed.
+    /// Each Description holds a resource key name.
     /// </summary>
-    [Description(nameof(TeachingResources.TeachingTipSaveLoadTitle))]
+    [Description("TeachingTipSaveLoadTitle")]
     SaveLoadGeneral = 1,
 
-    [Description(nameof(TeachingResources.TeachingTipCbrModeTitle))]
+    [Description("TeachingTipCbrModeTitle")]
     CbrMode = 2,
 
-    [Description(nameof(TeachingResources.TeachingTipSwitchOfflineModeTitle))]
+    [Description("TeachingTipSwitchOfflineModeTitle")]
     OfflineSwitchMode = 10,
 
-    [Description(nameof(TeachingResources.TeachingTipOpenDevicesTabTitle))]
+    [Description("TeachingTipOpenDevicesTabTitle")]
     OfflineOpenDevicesTab = 11,
 
-    [Description(nameof(TeachingResources.TeachingTipAddDevicesTitle))]
+    [Description("TeachingTipAddDevicesTitle")]
     OfflineAddDevices = 12,
 
-    [Description(nameof(TeachingResources.TeachingTipCbrWelcomeTabTitle))]
+    [Description("TeachingTipCbrWelcomeTabTitle")]
     CbrStreamsWelcome = 20,
 
-    [Description(nameof(TeachingResources.TeachingTipTalkerChannelTitle))]
+    [Description("TeachingTipTalkerChannelTitle")]
     CbrStreamsTalkerChannel = 21,
 
-    [Description(nameof(TeachingResources.TeachingTipCreateStreamConnectionTitle))]
+    [Description("TeachingTipCreateStreamConnectionTitle")]
     CbrStreamsStreamConnection = 22,
 
-    [Description(nameof(TeachingResources.TeachingTipListenerChannelsTitle))]
+    [Description("TeachingTipListenerChannelsTitle")]
     CbrStreamsListenerChannel = 23,
 
-    [Description(nameof(TeachingResources.TeachingTipSelectionGroupsTitle))]
+    [Description("TeachingTipSelectionGroupsTitle")]
     RoutingListenersSelectionGroups = 100,
 
-    [Description(nameof(TeachingResources.TeachingTipDiagonalConnectionTitle))]
-    DiagonalConnections = 200
+    [Description("TeachingTipDiagonalConnectionTitle")]
+    DiagonalConnections = 200,
+
+    /// <summary>
+    /// Stands for a tip that the settings name and this version does not know.
+    /// </summary>
+    End
 }
 
 /// <summary>

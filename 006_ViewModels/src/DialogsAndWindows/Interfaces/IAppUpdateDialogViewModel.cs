@@ -12,7 +12,7 @@ public interface IAppUpdateDialogViewModel
    bool HasError { get; }
    bool HasReleaseNotes { get; }
    string? ReleaseNotesText { get; }
-   AppUpdateDialogResponse? Response { get; }
+   AppUpdateDialogResponse? DialogResult { get; }
 
    IAsyncRelayCommand LoadedCommand { get; }
    IRelayCommand CloseCommand { get; }
