@@ -1,7 +1,7 @@
 namespace ControllerServiceModel.Datastore.Model;
 
 /// <summary>
-/// The current source id and current source object are set apart; nothing here keeps them in step.
+/// The media clock reference and the selected source are set apart; nothing here keeps them in step.
 /// </summary>
 public class ClockDomain
 {
@@ -10,9 +10,43 @@ public class ClockDomain
     private readonly List<IClockSource> clockSources;
     private IClockSource? currentClockSource;
 
-    public ushort ClockDomainIndex => clockDomainIndex;
+    public ClockDomain(ushort clockDomainIndex, IAvdeccEntity device)
+    {
+        this.clockDomainIndex = clockDomainIndex;
+        Device = device;
+    }
 
-    public ulong CurrentClockSourceId
+    /// <summary>
+    /// The entity the domain belongs to.
+    /// </summary>
+    public IAvdeccEntity Device { get; }
+
+    /// <summary>
+    /// Whether the domain has been marked as the entity's active clock domain.
+    /// </summary>
+    public bool IsItselfActiveClockDomain { get; private set; }
+
+    /// <summary>
+    /// Marks the domain as the entity's active clock domain; true when that changed the mark.
+    /// </summary>
+    public bool SetIsItselfActiveClockDomain()
+    {
+        if (IsItselfActiveClockDomain)
+            return false;
+        IsItselfActiveClockDomain = true;
+        return true;
+    }
+
+    public ushort Index
+    {
+        get => clockDomainIndex;
+        init => clockDomainIndex = value;
+    }
+
+    /// <summary>
+    /// Entity id at the end of the domain's media clock chain.
+    /// </summary>
+    public ulong MediaClockReference
     {
         get => currentClockSourceId;
         set => currentClockSourceId = value;
@@ -27,7 +61,7 @@ public class ClockDomain
         init => clockSources = value;
     }
 
-    public IClockSource? CurrentClockSource
+    public IClockSource? SelectedClockSource
     {
         get => currentClockSource;
         set => currentClockSource = value;

@@ -7,5 +7,13 @@ public class StreamClockSource : ClockSource
 {
     private readonly ushort streamIndex;
 
+    public StreamClockSource(ushort index, string name, ushort streamIndex)
+        : base(index, name)
+    {
+        this.streamIndex = streamIndex;
+    }
+
     public ushort StreamIndex => streamIndex;
+
+    public override bool IsStreamSource => true;
 }
