@@ -40,30 +40,30 @@ namespace Model.Controller
             /// </summary>
             public void Push(EntityDiscoveryEventReceivedEventArgs eventData)
             {
-                switch (eventData.Type)
+                switch (eventData.ProvidedEntityDiscoveryEventType)
                 {
-                    case EntityDiscoveryEventType.Online:
-                        _lastOnlineStateEventType = EntityDiscoveryEventType.Online;
-                        _onlineEvent = eventData.EntityOnlineEvent;
+                    case EntityDiscoveryEventType.EntityOnline:
+                        _lastOnlineStateEventType = EntityDiscoveryEventType.EntityOnline;
+                        _onlineEvent = eventData.ProvidedEntityOnlineUpdate;
                         _offlineEvent = null;
                         _updatedEvent = null;
                         break;
-                    case EntityDiscoveryEventType.Updated:
-                        _updatedEvent = eventData.EntityUpdatedEvent;
+                    case EntityDiscoveryEventType.EntityUpdated:
+                        _updatedEvent = eventData.ProvidedEntityUpdated;
                         break;
                     // The online event is kept on purpose, so the caller can tell a device that
                     // came online and went offline within one batch from one that only went
                     // offline.
-                    case EntityDiscoveryEventType.Offline:
-                        _lastOnlineStateEventType = EntityDiscoveryEventType.Offline;
-                        _offlineEvent = eventData.EntityOfflineEvent;
+                    case EntityDiscoveryEventType.EntityOffline:
+                        _lastOnlineStateEventType = EntityDiscoveryEventType.EntityOffline;
+                        _offlineEvent = eventData.ProvidedEntityOfflineUpdate;
                         break;
                 }
             }
 
             public bool IsComingOnline()
             {
-                return _lastOnlineStateEventType == EntityDiscoveryEventType.Online;
+                return _lastOnlineStateEventType == EntityDiscoveryEventType.EntityOnline;
             }
 
             /// <summary>
@@ -77,7 +77,7 @@ namespace Model.Controller
 
             public bool IsGoingOffline()
             {
-                return _lastOnlineStateEventType == EntityDiscoveryEventType.Offline;
+                return _lastOnlineStateEventType == EntityDiscoveryEventType.EntityOffline;
             }
 
             public EntityOnlineEventDto? OnlineEvent => _onlineEvent;
@@ -100,7 +100,7 @@ namespace Model.Controller
         // lock that makes sure that only one event is processed at a time and that devices are not added or removed in between
         private readonly object _deviceCollectionUpdateLock = new();
 
-        public event EventHandler<DeviceCollectionChangedEventArgs>? DevicesCollectionChanged;
+        public event EventHandler<DeviceCollectionChangedEventArgs>? DeviceCollectionChanged;
 
         private EventAggregator<EntityDiscoveryEventReceivedEventArgs>? _eventAggregator;
         private bool _isListening;
@@ -110,7 +110,7 @@ namespace Model.Controller
             return [.. _devices.Values];
         }
 
-        public IReadOnlyList<IRemoteController> GetRemoteControllers()
+        public IReadOnlyList<RemoteController> GetRemoteControllers()
         {
             return _remoteControllers.Values.ToArray();
         }
@@ -162,7 +162,7 @@ namespace Model.Controller
         /// Only valid after Start and before Stop; otherwise the aggregator is null and this
         /// throws.
         /// </summary>
-        public Task FlushEventsAsync()
+        public Task FlushAggregatedEvents()
         {
             return _eventAggregator!.FlushAsync();
         }
@@ -216,9 +216,9 @@ namespace Model.Controller
             var deviceDiscoveryEvents = new Dictionary<EntityId, AggregatedEntityDiscoveryEvents>();
             foreach (var @event in eventBatch)
             {
-                var id = @event.EntityUpdatedEvent?.Id
-                         ?? @event.EntityOnlineEvent?.Id
-                         ?? @event.EntityOfflineEvent?.Id
+                var id = @event.ProvidedEntityUpdated?.Id
+                         ?? @event.ProvidedEntityOnlineUpdate?.Id
+                         ?? @event.ProvidedEntityOfflineUpdate?.Id
                          ?? 0;
                 // Events that carry no id in any payload cannot be matched to a device and are
                 // dropped.
@@ -378,7 +378,7 @@ namespace Model.Controller
                     _devices.Remove(device.EntityId, out _);
                 }
 
-                DevicesCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
+                DeviceCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
                     GetDevices(), Array.Empty<IDevice>(), collectionUpdateDiff.DevicesToRemove));
 
                 // Dispose happens after listeners have been told about the removal, so handlers
@@ -396,7 +396,7 @@ namespace Model.Controller
                     _devices[device.EntityId] = device;
                 }
 
-                DevicesCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
+                DeviceCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
                     GetDevices(), collectionUpdateDiff.DevicesToAdd, Array.Empty<IDevice>()));
             }
 
@@ -492,7 +492,7 @@ namespace Model.Controller
                     IReadOnlyList<Device> oldDevices = [.. _devices.Values];
                     _devices.Clear();
 
-                    DevicesCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
+                    DeviceCollectionChanged?.Invoke(this, new DeviceCollectionChangedEventArgs(null,
                         Array.Empty<IDevice>(), Array.Empty<IDevice>(), oldDevices));
 
                     foreach (var device in oldDevices)
@@ -505,24 +505,24 @@ namespace Model.Controller
             }
         }
 
-        public Task LoadVirtualEntityFromFilePath(string filePath, string? devId, uint requiredInstantiations,
-            uint maxInstantiations, uint? startInstance)
+        public Task LoadVirtualEntityModel(string filePath, string name, uint numberOfEntities = 1,
+            uint configurationIndex = 0, uint? startIndex = null)
         {
-            return _controllerAdapter.LoadVirtualEntityModel(File.ReadAllBytes(filePath), devId,
-                requiredInstantiations, maxInstantiations, startInstance);
+            return _controllerAdapter.LoadVirtualEntityModel(File.ReadAllBytes(filePath), numberOfEntities,
+                configurationIndex, startIndex, name);
         }
 
-        public Task LoadVirtualEntitiesFromFilePath(string filePath)
+        public Task LoadVirtualEntities(string filePath)
         {
             return _controllerAdapter.LoadVirtualEntities(File.ReadAllBytes(filePath));
         }
 
         public Task UnloadVirtualEntities(IEnumerable<EntityId> virtualEntityIds, bool unloadRegisteredDevices)
         {
-            return _controllerAdapter.UnloadVirtualEntities(virtualEntityIds.AsUlongs(), unloadRegisteredDevices);
+            return _controllerAdapter.UnloadVirtualEntities(unloadRegisteredDevices, virtualEntityIds.AsUlongs());
         }
 
-        public async Task UnloadVirtualEntities()
+        public async Task UnloadAllVirtualEntities()
         {
             // The query over _devices is lazy, so it is evaluated again on every check below; once
             // a device leaves the collection it drops out of the sequence, and the wait ends when
@@ -530,7 +530,7 @@ namespace Model.Controller
             var virtualEntityIds = _devices
                 .Where(x => x.Value.IsVirtual).Select(x => x.Key);
 
-            await _controllerAdapter.UnloadVirtualEntities(virtualEntityIds.AsUlongs(), false);
+            await _controllerAdapter.UnloadVirtualEntities(false, virtualEntityIds.AsUlongs());
 
             // Waits until the discovery events for the unloaded entities have removed the virtual
             // devices from the collection, polling every 100 ms; this never ends if a virtual

@@ -11,12 +11,17 @@ namespace Model.Controller
         /// <summary>
         ///     Формат строкового представления идентификатора сущности
         /// </summary>
-        private static readonly string _format;
+        private static readonly string _format = "{0:X16}";
 
         /// <summary>
         ///     Возвращает сокращённое строковое представление идентификатора сущности
         /// </summary>
         public string ShortString => ToString().Substring(0, 8);
+
+        /// <summary>
+        ///     Возвращает значение, показывающее, является ли идентификатор действительным (не 0 и не все единицы)
+        /// </summary>
+        public bool IsValid() => Value != 0ul && Value != ulong.MaxValue;
 
         /// <summary>
         ///     Возвращает MAC-адрес, соответствующий идентификатору сущности
