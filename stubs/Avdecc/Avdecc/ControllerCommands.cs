@@ -220,12 +220,14 @@ namespace la.avdecc.controller
         /// <summary>Adds a virtual entity and tells the observers it came online.</summary>
         internal bool AddEntity(ControlledEntity entity)
         {
+            entity.getEntityNode().dynamicModel.entityId = entity.getEntity().getEntityID().getValue();
             lock (_lock)
             {
                 if (!_entities.TryAdd(entity.getEntity().getEntityID().getValue(), entity))
                     return false;
             }
             RebuildMediaClockChains();
+            logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entity.getEntity().getEntityID()} online");
             NotifyOnline(entity);
             return true;
         }
@@ -239,6 +241,7 @@ namespace la.avdecc.controller
                 if (!_entities.Remove(entityID.getValue(), out entity))
                     return;
             }
+            logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entityID} offline");
             // Listeners of the removed talker lose their connection.
             foreach (var other in getControlledEntities())
             {
@@ -452,8 +455,9 @@ namespace la.avdecc.controller
         public void setStreamOutputPresentationTimeOffset(UniqueIdentifier entityID, ushort streamIndex, uint presentationTimeOffset, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
             Command(entityID, handler, entity =>
             {
-                entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.presentationTimeOffset = presentationTimeOffset;
-                Notify(o => o.onMaxTransitTimeChanged(this, entity, streamIndex, new std.chrono.nanoseconds(presentationTimeOffset)));
+                var maxTransitTime = new std.chrono.nanoseconds(presentationTimeOffset);
+                entity.getStreamOutputNode(entity.getCurrentConfigurationIndex(), streamIndex).dynamicModel.presentationTimeOffset = maxTransitTime;
+                Notify(o => o.onMaxTransitTimeChanged(this, entity, streamIndex, maxTransitTime));
             });
 
         /// <summary>Replaces the dynamic mappings of a stream port input.</summary>
@@ -599,6 +603,7 @@ namespace la.avdecc.controller
             var entity = Find(entityID);
             if (entity == null)
             {
+                logger.Logger.getInstance().log(logger.Level.Warn, $"Command to unknown entity {entityID}");
                 handler?.Invoke(null, AemCommandStatus.UnknownEntity);
                 return;
             }
