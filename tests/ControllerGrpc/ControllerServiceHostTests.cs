@@ -1,0 +1,172 @@
+using System.Net;
+using System.Net.Sockets;
+using ElleLio.GRPC;
+using Grpc.Core;
+using Grpc.Net.Client;
+using MilanManager;
+using Xunit;
+
+namespace Tests.ControllerGrpc;
+
+/// <summary>
+/// The controller service as the program starts it: RootServiceContainer on localhost, its gRPC
+/// server answering the generated clients, and the offline endpoints it opens on request.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class ControllerServiceHostTests
+{
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    private static GrpcChannel Channel(int port) => GrpcChannel.ForAddress($"http://localhost:{port}");
+
+    [Fact]
+    public async Task StartServices_ServesTheControllerOnTheDefaultPort_AndDisposeStopsIt()
+    {
+        var container = new RootServiceContainer();
+        await container.StartServices([]);
+        using var channel = Channel(RootServiceContainer.DEFAULT_PORT);
+        var client = new SystemIdService.SystemIdServiceClient(channel);
+        var response = await client.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Stage" });
+        Assert.Equal("Stage", response.CreatedSystemId.Name);
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() => container.StartServices([]));
+
+        // An observer still open must not hold the shutdown back.
+        using var observer = client.ObserveSystemIds(new ObserveSystemIdsRequest());
+        Assert.True(await observer.ResponseStream.MoveNext(CancellationToken.None));
+        var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+        container.Dispose();
+        Assert.True(stopwatch.Elapsed < TimeSpan.FromSeconds(10));
+        using var closedChannel = Channel(RootServiceContainer.DEFAULT_PORT);
+        var closedClient = new SystemIdService.SystemIdServiceClient(closedChannel);
+        var error = await Assert.ThrowsAsync<RpcException>(async () => await closedClient.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Late" }));
+        Assert.Equal(StatusCode.Unavailable, error.StatusCode);
+    }
+
+    [Fact]
+    public async Task StartServices_WithDebugAndExtraInterfaces_ServesTheDebugFeatureFlags()
+    {
+        using var container = new RootServiceContainer();
+        await container.StartServices(["--debug", "--wifi", "--loopback"]);
+        using var channel = Channel(RootServiceContainer.DEFAULT_PORT);
+        var client = new FeatureFlagsGrpcService.FeatureFlagsGrpcServiceClient(channel);
+
+        using var call = client.ObserveFeatureFlags(new ObserveFeatureFlagsRequest());
+        Assert.True(await call.ResponseStream.MoveNext(CancellationToken.None));
+        Assert.NotEmpty(call.ResponseStream.Current.FlagStates);
+        Assert.All(call.ResponseStream.Current.FlagStates, entry => Assert.True(entry.State));
+    }
+
+    [Fact]
+    public async Task ObserveNetworkInterfaces_WithLoopbackAllowed_ListsThisMachinesLoopback()
+    {
+        using var container = new RootServiceContainer();
+        await container.StartServices(["--debug", "--loopback"]);
+        using var channel = Channel(RootServiceContainer.DEFAULT_PORT);
+        var client = new NetworkInterfaces.NetworkInterfacesClient(channel);
+        using var call = client.Observe(new NetworkInterfacesSubscription(), cancellationToken: new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
+
+        NetworkInterfaceAddedEvent? loopback = null;
+        while (loopback == null && await call.ResponseStream.MoveNext(CancellationToken.None))
+        {
+            if (call.ResponseStream.Current.Type != NetworkInterfacesEventType.Added)
+                continue;
+            var added = call.ResponseStream.Current.Event.Unpack<NetworkInterfaceAddedEvent>();
+            if (added.Details.IPAddresses.Contains("127.0.0.1"))
+                loopback = added;
+        }
+
+        Assert.NotNull(loopback);
+    }
+
+    [Fact]
+    public async Task SetFeatureFlags_ReachesTheObserversOfTheFlags()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        using var channel = Channel(port);
+        var client = new FeatureFlagsGrpcService.FeatureFlagsGrpcServiceClient(channel);
+        using var call = client.ObserveFeatureFlags(new ObserveFeatureFlagsRequest());
+        Assert.True(await call.ResponseStream.MoveNext(CancellationToken.None));
+        Assert.DoesNotContain(call.ResponseStream.Current.FlagStates, entry => entry.State);
+
+        await client.SetFeatureFlagsAsync(new SetFeatureFlagsRequest
+        {
+            FlagStates = { new FeatureFlagStateEntry { Flag = FeatureFlagKind.Signaling, State = true } }
+        });
+
+        Assert.True(await call.ResponseStream.MoveNext(CancellationToken.None));
+        Assert.Contains(call.ResponseStream.Current.FlagStates, entry => entry.Flag == FeatureFlagKind.Signaling && entry.State);
+    }
+
+    [Fact]
+    public async Task ObserveSystemIds_SendsTheKnownSystemsThenTheAddedOnes()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        using var channel = Channel(port);
+        var client = new SystemIdService.SystemIdServiceClient(channel);
+        using var call = client.ObserveSystemIds(new ObserveSystemIdsRequest());
+        Assert.True(await call.ResponseStream.MoveNext(CancellationToken.None));
+
+        var added = await client.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Front of house" });
+
+        Assert.True(await call.ResponseStream.MoveNext(CancellationToken.None));
+        Assert.Contains(call.ResponseStream.Current.Added, system => system.Identifier == added.CreatedSystemId.Identifier);
+    }
+
+    [Fact]
+    public async Task CreateOfflineEndpoint_OpensAnotherServerThatAnswers()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        using var channel = Channel(port);
+        var networkState = new ControllerNetworkState.ControllerNetworkStateClient(channel);
+
+        var endpoint = await networkState.CreateOfflineEndpointAsync(new CreateOfflineEndpointRequest());
+
+        Assert.NotEqual(port, endpoint.Port);
+        using var offlineChannel = Channel(endpoint.Port);
+        var offlineSystems = new SystemIdService.SystemIdServiceClient(offlineChannel);
+        var response = await offlineSystems.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Offline" });
+        Assert.Equal("Offline", response.CreatedSystemId.Name);
+    }
+
+    [Fact]
+    public async Task CreateOfflineEndpoint_OnABusyPort_FailsWithTheEndpointAndFreesIt()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        using var channel = Channel(port);
+        var networkState = new ControllerNetworkState.ControllerNetworkStateClient(channel);
+        var busy = new TcpListener(IPAddress.Loopback, port + 1);
+        busy.Start();
+
+        var error = await Assert.ThrowsAsync<RpcException>(async () => await networkState.CreateOfflineEndpointAsync(new CreateOfflineEndpointRequest()));
+
+        Assert.Equal(StatusCode.FailedPrecondition, error.StatusCode);
+        var details = error.GetRpcStatus()!.Details.Single().Unpack<FailedPreconditionDetails>();
+        Assert.Equal(FailedPreconditionType.CouldNotStartOfflineEndpoint, details.DetailsType);
+        Assert.Equal(port + 1, (int)details.SpecificDetails.Unpack<CouldNotStartOfflineEndpoint>().PortNumber);
+        busy.Stop();
+        var endpoint = await networkState.CreateOfflineEndpointAsync(new CreateOfflineEndpointRequest());
+        Assert.Equal(port + 1, endpoint.Port);
+    }
+}
+
+[CollectionDefinition(Name, DisableParallelization = true)]
+public class ControllerServicePortCollection
+{
+    public const string Name = "Controller service port";
+}
