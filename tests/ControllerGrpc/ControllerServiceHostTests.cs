@@ -3,6 +3,8 @@ using System.Net.Sockets;
 using ElleLio.GRPC;
 using Grpc.Core;
 using Grpc.Net.Client;
+using GrpcAdapters;
+using Communication.Dto.Controller;
 using MilanManager;
 using Xunit;
 
@@ -25,6 +27,17 @@ public class ControllerServiceHostTests
     }
 
     private static GrpcChannel Channel(int port) => GrpcChannel.ForAddress($"http://localhost:{port}");
+
+    /// <summary>
+    /// One of the entity models that the program ships beside itself.
+    /// </summary>
+    private static byte[] ShippedEntityModel(string name)
+    {
+        var directory = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(directory!.FullName, "007_TelbeVo", "EntityModels")))
+            directory = directory.Parent;
+        return File.ReadAllBytes(Path.Combine(directory.FullName, "007_TelbeVo", "EntityModels", name));
+    }
 
     [Fact]
     public async Task StartServices_ServesTheControllerOnTheDefaultPort_AndDisposeStopsIt()
@@ -84,6 +97,33 @@ public class ControllerServiceHostTests
         }
 
         Assert.NotNull(loopback);
+    }
+
+    [Fact]
+    public async Task LoadVirtualEntityModel_OnTheOfflineEndpoint_BringsTheDeviceOnlineThroughTheAdapters()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        var networkState = new GrpcControllerNetworkStateAdapter($"http://localhost:{port}");
+        var endpoint = await networkState.CreateOfflineEndpoint(false);
+        using var channel = Channel(endpoint.Port);
+        var adapter = new GrpcControllerAdapter();
+        adapter.SetChannel(channel);
+        var online = new TaskCompletionSource<EntityOnlineEventDto>(TaskCreationOptions.RunContinuationsAsynchronously);
+        adapter.EventReceived += (_, e) =>
+        {
+            if (e.ProvidedEntityOnlineUpdate is { } entity)
+                online.TrySetResult(entity);
+        };
+        _ = adapter.StartListening();
+
+        await adapter.LoadVirtualEntityModel(ShippedEntityModel("VirtualStagebox8x8.json"), 1, 0, null, "Stage box");
+
+        var device = await online.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        adapter.StopListening();
+        Assert.StartsWith("Stage box", device.Name);
+        Assert.NotEmpty(device.InputAudioStreams);
     }
 
     [Fact]

@@ -243,8 +243,8 @@ namespace ControllerGrpc.grpc
             if (entity.ConnectedInterfaces != null)
             {
                 details.ConnectedInterfaces = new EntityConnectedInterfaces();
-                details.ConnectedInterfaces.PrimaryController.AddRange(entity.ConnectedInterfaces.PrimaryController);
-                details.ConnectedInterfaces.SecondaryController.AddRange(entity.ConnectedInterfaces.SecondaryController);
+                details.ConnectedInterfaces.PrimaryController.AddRange(entity.ConnectedInterfaces.PrimaryController ?? []);
+                details.ConnectedInterfaces.SecondaryController.AddRange(entity.ConnectedInterfaces.SecondaryController ?? []);
             }
             return details;
         }
