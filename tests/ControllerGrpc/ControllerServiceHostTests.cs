@@ -5,6 +5,7 @@ using Grpc.Core;
 using Grpc.Net.Client;
 using GrpcAdapters;
 using Communication.Dto.Controller;
+using Communication.Interfaces.MessageCenter;
 using MilanManager;
 using Xunit;
 
@@ -124,6 +125,33 @@ public class ControllerServiceHostTests
         adapter.StopListening();
         Assert.StartsWith("Stage box", device.Name);
         Assert.NotEmpty(device.InputAudioStreams);
+    }
+
+    [Fact]
+    public async Task MessageCenter_TellsTheMessageCenterAdapterOfADiscoveredDevice()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        var endpoint = await new GrpcControllerNetworkStateAdapter($"http://localhost:{port}").CreateOfflineEndpoint(false);
+        using var channel = Channel(endpoint.Port);
+        var messages = new GrpcMessageCenterAdapter();
+        messages.SetChannel(channel);
+        var discovered = new TaskCompletionSource<NotificationReceivedEventArgs>(TaskCreationOptions.RunContinuationsAsynchronously);
+        messages.EventReceived += (_, e) =>
+        {
+            if (e.Type == NotificationType.EntityDiscovered)
+                discovered.TrySetResult(e);
+        };
+        _ = messages.StartListening();
+        var controller = new GrpcControllerAdapter();
+        controller.SetChannel(channel);
+
+        await controller.LoadVirtualEntityModel(ShippedEntityModel("VirtualAmplifier4.json"), 1, 0, null, "Amplifier");
+
+        var notification = await discovered.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        messages.StopListening();
+        Assert.NotEqual(Guid.Empty, notification.Id);
     }
 
     [Fact]
