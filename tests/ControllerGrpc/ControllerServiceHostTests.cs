@@ -6,6 +6,8 @@ using Grpc.Net.Client;
 using GrpcAdapters;
 using Communication.Dto.Controller;
 using Communication.Interfaces.MessageCenter;
+using Communication.Dto.StreamConnection;
+using Communication.Interfaces.StreamConnections;
 using MilanManager;
 using Xunit;
 
@@ -147,11 +149,56 @@ public class ControllerServiceHostTests
         var controller = new GrpcControllerAdapter();
         controller.SetChannel(channel);
 
-        await controller.LoadVirtualEntityModel(ShippedEntityModel("VirtualAmplifier4.json"), 1, 0, null, "Amplifier");
+        // The stream may open after the first device is in: a message is only sent to the clients
+        // observing at that moment, so another device is loaded until one is told.
+        for (int attempt = 0; attempt < 3 && !discovered.Task.IsCompleted; attempt++)
+        {
+            await controller.LoadVirtualEntityModel(ShippedEntityModel("VirtualAmplifier4.json"), 1, 0, null, "Amplifier");
+            await Task.WhenAny(discovered.Task, Task.Delay(TimeSpan.FromSeconds(3)));
+        }
 
-        var notification = await discovered.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        var notification = await discovered.Task.WaitAsync(TimeSpan.FromSeconds(1));
         messages.StopListening();
         Assert.NotEqual(Guid.Empty, notification.Id);
+    }
+
+    [Fact]
+    public async Task BindStreams_BetweenTwoVirtualDevices_ReachesTheStreamConnectionsAdapter()
+    {
+        int port = FreePort();
+        using var container = new RootServiceContainer();
+        await container.StartServices("localhost", port);
+        var endpoint = await new GrpcControllerNetworkStateAdapter($"http://localhost:{port}").CreateOfflineEndpoint(false);
+        using var channel = Channel(endpoint.Port);
+        var controller = new GrpcControllerAdapter();
+        controller.SetChannel(channel);
+        var devices = new System.Collections.Concurrent.ConcurrentDictionary<string, EntityOnlineEventDto>();
+        controller.EventReceived += (_, e) =>
+        {
+            if (e.ProvidedEntityOnlineUpdate is { } entity)
+                devices[entity.Name!] = entity;
+        };
+        var connections = new GrpcStreamConnectionsAdapter();
+        connections.SetChannel(channel);
+        var connected = new TaskCompletionSource<StreamConnectionDto>(TaskCreationOptions.RunContinuationsAsynchronously);
+        connections.EventReceived += (_, e) => connected.TrySetResult(e.StreamConnectionDto);
+        _ = controller.StartListening();
+        _ = connections.StartListening();
+        await controller.LoadVirtualEntityModel(ShippedEntityModel("VirtualStagebox8x8.json"), 1, 0, null, "Talker");
+        await controller.LoadVirtualEntityModel(ShippedEntityModel("VirtualAmplifier4.json"), 1, 0, null, "Listener");
+        var deadline = DateTime.UtcNow.AddSeconds(10);
+        while (devices.Count < 2 && DateTime.UtcNow < deadline)
+            await Task.Delay(50);
+        var talker = devices.Values.Single(device => device.Name!.StartsWith("Talker"));
+        var listener = devices.Values.Single(device => device.Name!.StartsWith("Listener"));
+
+        await controller.BindStreams([new StreamConnectionIdDto(listener.Id, (ushort)listener.InputAudioStreams.First().Index, talker.Id, (ushort)talker.OutputAudioStreams.First().Index)]);
+
+        var connection = await connected.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        controller.StopListening();
+        connections.StopListening();
+        Assert.Equal(listener.Id, connection.listenerEntityId);
+        Assert.Equal(talker.Id, connection.talkerEntityId);
     }
 
     [Fact]
