@@ -194,6 +194,62 @@ public sealed class LaAvdeccEntitiesControllerTests : IDisposable
     }
 
     [Fact]
+    public void PreloadingANetworkStateFileShowsItsEntitiesAndTheirConnections()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        using var automation = new LaAvdeccEntitiesControllerFactory(new FeatureFlagsService(false)).CreateAutomationLayer();
+        automation.AddController(controller);
+        var talker = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 1");
+        var listener = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Amplifier 1");
+        automation.SetEntityConfiguration(listener.EntityId, new EntityConfiguration(new ListenerConfiguration(
+            new List<IAvdeccConnection> { new AvdeccConnection(listener.EntityId, 0, talker.EntityId, 0) }, new List<ChannelMapping>()), null));
+        var path = Path.Combine(_directory, "saved.json");
+        controller.ExportFullNetworkState(path, false);
+
+        var result = automation.PreloadEntities(path);
+
+        Assert.Equal(AnsFileReadError.NoError, result.Error);
+        Assert.Equal(3, result.PreloadedEntities.Count);
+        var preview = result.PreloadedEntities[listener.EntityId].Preview;
+        Assert.Equal("Amplifier 1", preview.Name);
+        Assert.Contains(talker.EntityId, preview.BoundTalkers);
+        Assert.Equal(talker.EntityId, preview.Connections[0].EntityId);
+    }
+
+    [Fact]
+    public void IdentifyingAVirtualEntityShowsItIdentifyingForTheDuration()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Amplifier 1");
+        var identifying = new List<bool>();
+        controller.EntityUpdated += (_, e) => identifying.Add(e.Entity.IsIdentifying);
+
+        controller.Identify(entity.EntityId, 50);
+
+        Assert.True(controller.GetEntity(entity.EntityId)!.IsIdentifying);
+        SpinWait.SpinUntil(() => !controller.GetEntity(entity.EntityId)!.IsIdentifying, TimeSpan.FromSeconds(5));
+        Assert.False(controller.GetEntity(entity.EntityId)!.IsIdentifying);
+        Assert.Equal(new[] { true, false }, identifying.Distinct());
+    }
+
+    [Fact]
+    public void RenamingAnAudioClusterReachesTheClusterStore()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        var entity = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Stagebox 1");
+        var renamed = new List<AudioChannelNameChangedEvent>();
+        controller.AudioClusterDataStore.OutputAudioChannelNameChanged += (_, e) => renamed.Add(e);
+
+        controller.SetOutputAudioClusterName(entity.EntityId, 2, "Kick");
+
+        Assert.Equal("Kick", controller.AudioClusterDataStore.GetOutputAudioClusterByGlobalIndex(entity.EntityId, 2).Name);
+        Assert.Single(renamed);
+    }
+
+    [Fact]
     public void UnloadingAVirtualEntityTakesItOffline()
     {
         var controller = CreateOnlineController();
