@@ -217,7 +217,7 @@ namespace DrasaZa
 
             // The system ID is sent only when marked supported. SystemId must then have a value,
             // or .Value throws.
-            if (toConvert.DeviceSystemId?.IsSupported == true)
+            if (toConvert.DeviceSystemId?.IsSupported == true && toConvert.DeviceSystemId.SystemId.HasValue)
             {
                 entityConfiguration.systemUniqueInfo = new SystemUniqueInfo(new UniqueIdentifier(toConvert.DeviceSystemId.SystemId.Value), new AvdeccFixedString(toConvert.DeviceSystemId.Name));
             }
