@@ -215,8 +215,7 @@ namespace DrasaZa
                 }
             }
 
-            // The system ID is sent only when marked supported. SystemId must then have a value,
-            // or .Value throws.
+            // The system ID is sent only when supported and known; an entity in no system sends none.
             if (toConvert.DeviceSystemId?.IsSupported == true && toConvert.DeviceSystemId.SystemId.HasValue)
             {
                 entityConfiguration.systemUniqueInfo = new SystemUniqueInfo(new UniqueIdentifier(toConvert.DeviceSystemId.SystemId.Value), new AvdeccFixedString(toConvert.DeviceSystemId.Name));
