@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 
+using ControllerService.ChannelBased;
 using ControllerService.Internal;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
@@ -464,8 +465,8 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
     }
 
     /// <summary>
-    /// With restoreConnections, the configuration an entity had before the change is applied
-    /// again once its rate is set, so its connections come back.
+    /// With restoreConnections, the listener configuration an entity had before the change is
+    /// applied again once its rate is set, so its connections come back.
     /// </summary>
     public void SetSampligRates(Dictionary<ulong, uint> samplingRates, bool restoreConnections)
     {
@@ -476,6 +477,9 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
             SetSamplingRate(samplingRate, [entityId]);
             if (configuration is not null)
             {
+                // Only what the entity listens to is restored; its talker streams keep the
+                // formats of the new rate.
+                configuration.TalkerConfiguration = null;
                 SetEntityConfiguration(entityId, configuration);
             }
         }
@@ -651,7 +655,8 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
             EntityName = entity.Name,
             ClockSource = entity.ClockDomains.FirstOrDefault()?.SelectedClockSource!,
             ClusterNames = clusterNames,
-            DeviceSystemId = entity.SystemId,
+            // A system the entity has not told yet is not part of its configuration.
+            DeviceSystemId = entity.SystemId?.SystemId.HasValue == true ? entity.SystemId : null!,
         };
 
         if (entity.IsListener)
@@ -996,109 +1001,71 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
     private sealed record ChannelBasedPlan(
         EntityConfiguration TalkerConfiguration,
         bool TalkerChanged,
-        Dictionary<ulong, EntityConfiguration> ListenerConfigurations,
+        Dictionary<ulong, IEntityConfiguration> ListenerConfigurations,
         List<ChannelConnection> NotPossible,
         bool StreamInterruption);
+
+    /// <summary>
+    /// The channel-based strategies, tried in this order for each cluster to route: a listener
+    /// mapping on a connection that already carries the talker cluster, a talker mapping on a
+    /// stream the listener already receives, a listener connection to a talker stream that already
+    /// carries the cluster, and last a new talker mapping with a new connection.
+    /// </summary>
+    private List<IConnectChannelsStrategy> ChannelBasedStrategies() =>
+    [
+        new CreateListenerInputMappingStrategy(_audioClusterDataStore),
+        new CreateTalkerMappingToExistingConnectionStrategy(this, _audioClusterDataStore),
+        new CreateListenerConnectionToExistingTalkerMappingStrategy(this, _audioClusterDataStore),
+        new CreateTalkerMappingAndConnectionStrategy(this, _audioClusterDataStore),
+    ];
 
     private ChannelBasedPlan PlanChannelBasedConnection(ulong talkerEntityId, IEnumerable<ulong> listenerEntityIds, IDictionary<uint, uint> listenerToTalkerClusterIndexes)
     {
         var talker = GetEntity(talkerEntityId) ?? throw new EntityNotFoundException(talkerEntityId);
         var talkerConfiguration = GetCurrentEntityConfiguration(talker);
         talkerConfiguration.TalkerConfiguration ??= NewTalkerConfiguration();
-        var talkerMappings = talkerConfiguration.TalkerConfiguration.ChannelMappings;
-        var talkerChanged = false;
+        var talkerConnections = _connectionsDataStore.GetTalkersStreamConnections(talkerEntityId);
+        var talkerState = new TalkerState(talker, talkerConfiguration, talkerConnections, _audioClusterDataStore, talkerConfiguration.TalkerConfiguration.ChannelMappings.ToList());
+        var strategies = ChannelBasedStrategies();
         var notPossible = new List<ChannelConnection>();
-        var streamInterruption = false;
-        var listenerConfigurations = new Dictionary<ulong, EntityConfiguration>();
+        var configurations = new Dictionary<IAvdeccEntity, IEntityConfiguration>();
 
         foreach (var listenerEntityId in listenerEntityIds)
         {
             var listener = GetEntity(listenerEntityId) ?? throw new EntityNotFoundException(listenerEntityId);
             var configuration = GetCurrentEntityConfiguration(listener);
-            var listenerConfiguration = configuration.ListenerConfiguration ?? NewListenerConfiguration([], [], new Dictionary<ushort, string>());
-            configuration.ListenerConfiguration = listenerConfiguration;
+            configuration.ListenerConfiguration ??= NewListenerConfiguration([], [], new Dictionary<ushort, string>());
+            configurations[listener] = configuration;
 
             foreach (var (listenerCluster, talkerCluster) in listenerToTalkerClusterIndexes)
             {
-                var talkerMapping = FindOrAddTalkerMapping(talker, talkerConfiguration.TalkerConfiguration, talkerCluster, ref talkerChanged);
-                if (talkerMapping is null)
+                var target = new ChannelConnection(talkerCluster, listenerCluster) { talker = talker, listener = listener };
+                if (!strategies.Any(strategy => strategy.Connect(target, talkerState, configurations)))
                 {
-                    notPossible.Add(new ChannelConnection(talkerCluster, listenerCluster));
-                    continue;
-                }
-
-                var connection = listenerConfiguration.Connections.FirstOrDefault(c =>
-                    c.TalkerEntityId == talkerEntityId && c.TalkerStreamIndex == talkerMapping.StreamIndex && c.Status != IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT);
-                ushort listenerStreamIndex;
-                if (connection is not null)
-                {
-                    listenerStreamIndex = connection.ListenerStreamIndex;
-                }
-                else
-                {
-                    var freeStream = listener.InputStreams
-                        .Where(stream => stream.AvbInterfaceIndex == 0 && !StreamFormatHelper.IsCRFStream(stream))
-                        .OrderBy(stream => stream.Index)
-                        .FirstOrDefault(stream => !listenerConfiguration.Connections.Any(c =>
-                            c.ListenerStreamIndex == stream.Index && c.TalkerEntityId != 0 && c.Status != IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT));
-                    if (freeStream is null)
-                    {
-                        notPossible.Add(new ChannelConnection(talkerCluster, listenerCluster));
-                        continue;
-                    }
-
-                    listenerStreamIndex = freeStream.Index;
-                    foreach (var replaced in listenerConfiguration.Connections.Where(c => c.ListenerStreamIndex == listenerStreamIndex).ToList())
-                    {
-                        listenerConfiguration.Connections.Remove(replaced);
-                    }
-                    listenerConfiguration.Connections.Add(new AvdeccConnection(listenerEntityId, listenerStreamIndex, talkerEntityId, talkerMapping.StreamIndex, AvdeccConnectionType.Audio));
-                }
-
-                var listenerAvbIndex = listener.InputAudioClusters.FirstOrDefault(cluster => cluster.GlobalIndex == listenerCluster)?.AvbIndex ?? (ushort)listenerCluster;
-                listenerConfiguration.AddChannelMapping(new ChannelMapping(listenerStreamIndex, talkerMapping.StreamChannel, (ushort)listenerCluster, listenerAvbIndex), out var removedMapping);
-                // A cluster that was fed by another stream channel loses its audio for a moment.
-                if (removedMapping is not null && (removedMapping.StreamIndex != listenerStreamIndex || removedMapping.StreamChannel != talkerMapping.StreamChannel))
-                {
-                    streamInterruption = true;
+                    notPossible.Add(target);
                 }
             }
-
-            listenerConfigurations[listenerEntityId] = configuration;
         }
 
-        return new ChannelBasedPlan(talkerConfiguration, talkerChanged, listenerConfigurations, notPossible, streamInterruption);
+        // As for the talker: the audio of its connected streams is interrupted when their
+        // mappings change.
+        var streamInterruption = talkerConnections.Any() && talkerState.MappingsChanged;
+        var listenerConfigurations = configurations.ToDictionary(kvp => kvp.Key.EntityId, kvp => kvp.Value);
+        return new ChannelBasedPlan(talkerConfiguration, talkerState.WasModified, listenerConfigurations, notPossible, streamInterruption);
     }
 
     /// <summary>
-    /// The talker cluster keeps the stream channel it is mapped on; otherwise it takes the first
-    /// free channel of the talker's audio streams on the primary interface.
+    /// The listener configuration with the connection bound: whatever the listener stream was
+    /// connected to is replaced.
     /// </summary>
-    private static ChannelMapping? FindOrAddTalkerMapping(IAvdeccEntity talker, ITalkerConfiguration talkerConfiguration, uint talkerCluster, ref bool talkerChanged)
+    public IListenerConfiguration CreateBindListenerConfiguration(IListenerConfiguration listenerConfiguration, IAvdeccConnection connection)
     {
-        var avbIndex = talker.OutputAudioClusters.FirstOrDefault(cluster => cluster.GlobalIndex == talkerCluster)?.AvbIndex ?? (ushort)talkerCluster;
-        var existing = talkerConfiguration.ChannelMappings.FirstOrDefault(mapping => mapping.AvbClusterIndex == avbIndex);
-        if (existing is not null)
-            return existing;
-
-        foreach (var stream in talker.OutputStreams.Where(stream => stream.AvbInterfaceIndex == 0 && !StreamFormatHelper.IsCRFStream(stream)).OrderBy(stream => stream.Index))
+        foreach (var existing in listenerConfiguration.Connections.Where(c => c.ListenerStreamIndex == connection.ListenerStreamIndex).ToList())
         {
-            var format = talkerConfiguration.StreamFormats.TryGetValue(stream.Index, out var currentFormat) ? currentFormat : stream.Formats.FirstOrDefault();
-            var channels = StreamFormatHelper.GetChannels(format);
-            var used = talkerConfiguration.ChannelMappings.Where(mapping => mapping.StreamIndex == stream.Index).Select(mapping => (uint)mapping.StreamChannel).ToHashSet();
-            for (uint channel = 0; channel < channels; channel++)
-            {
-                if (used.Contains(channel))
-                    continue;
-
-                var mapping = new ChannelMapping(stream.Index, (ushort)channel, (ushort)talkerCluster, avbIndex);
-                talkerConfiguration.ChannelMappings.Add(mapping);
-                talkerChanged = true;
-                return mapping;
-            }
+            listenerConfiguration.Connections.Remove(existing);
         }
-
-        return null;
+        listenerConfiguration.Connections.Add(new AvdeccConnection(connection));
+        return listenerConfiguration;
     }
 
     #endregion //Channel-based connections

@@ -4,14 +4,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using Communication.HeartbeatPackage;
 using Communication.Interfaces;
 using Communication.Interfaces.StreamDynamicInfo;
 using Communication.Interfaces.StreamFormat;
 using Communication.Interfaces.StreamName;
 using Communication.Interfaces.StreamSignaling;
-using Communication.NetworkFormat;
-using Communication.StreamInfoPackage;
 using Model.Analytics;
 using Model.Controller;
 using Model.Utils;
@@ -49,13 +46,28 @@ namespace Model.StreamInfo
         private readonly IOutputStreamSignalingAdapter _streamOutputSignalingsAdapter;
         private readonly IAnalyticsService _analyticsService;
 
+        public StreamInfoService(IStreamInputNameAdapter streamInputNamesAdapter, IStreamOutputNameAdapter streamOutputNamesAdapter,
+            IStreamInputFormatAdapter streamInputFormatAdapter, IStreamOutputFormatAdapter streamOutputFormatAdapter,
+            IStreamInputDynamicInfoAdapter streamInputDynamicInfoAdapter, IStreamOutputDynamicInfoAdapter streamOutputDynamicInfoAdapter,
+            IOutputStreamSignalingAdapter streamOutputSignalingsAdapter, IAnalyticsService analyticsService)
+        {
+            _streamInputNamesAdapter = streamInputNamesAdapter;
+            _streamOutputNamesAdapter = streamOutputNamesAdapter;
+            _streamInputFormatAdapter = streamInputFormatAdapter;
+            _streamOutputFormatAdapter = streamOutputFormatAdapter;
+            _streamInputDynamicInfoAdapter = streamInputDynamicInfoAdapter;
+            _streamOutputDynamicInfoAdapter = streamOutputDynamicInfoAdapter;
+            _streamOutputSignalingsAdapter = streamOutputSignalingsAdapter;
+            _analyticsService = analyticsService;
+        }
+
         public event EventHandler<InputStreamNameUpdatedEventArgs>? InputStreamNameUpdated;
         public event EventHandler<OutputStreamNameUpdatedEventArgs>? OutputStreamNameUpdated;
         public event EventHandler<InputStreamFormatUpdatedEventArgs>? InputStreamFormatUpdated;
         public event EventHandler<OutputStreamFormatUpdatedEventArgs>? OutputStreamFormatUpdated;
         public event EventHandler<InputStreamDynamicInfoUpdatedEventArgs>? InputStreamDynamicInfoUpdated;
         public event EventHandler<OutputStreamDynamicInfoUpdatedEventArgs>? OutputStreamDynamicInfoUpdated;
-        public event EventHandler<OutputStreamSignalingInfoUpdatedEventArgs>? OutputStreamSignalingUpdated;
+        public event EventHandler<OutputStreamSignalingInfoUpdatedEventArgs>? OutputStreamSignalingInfoUpdated;
 
         /// <summary>
         /// Name updates are passed on straight from the received values and are not stored in
@@ -63,9 +75,12 @@ namespace Model.StreamInfo
         /// </summary>
         private void InputStreamNameEventReceived(object? sender, StreamNameReceivedEventArgs streamInputNameReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(streamInputNameReceivedEventArgs.MainChassisId);
-            var streamName = streamInputNameReceivedEventArgs.Name;
-            InputStreamNameUpdated?.Invoke(this, new InputStreamNameUpdatedEventArgs(mainChassisId, streamInputNameReceivedEventArgs.StreamIndex, streamInputNameReceivedEventArgs.Name));
+            var mainChassisId = new EntityId(streamInputNameReceivedEventArgs.MasterKey);
+            var streamName = streamInputNameReceivedEventArgs.StreamName;
+            // The cache is written before the event is raised, so handlers reading
+            // GetInputStreamName see the new name.
+            _streamInputNames.GetOrCreate(mainChassisId)[streamInputNameReceivedEventArgs.StreamId] = streamName;
+            InputStreamNameUpdated?.Invoke(this, new InputStreamNameUpdatedEventArgs(mainChassisId, streamInputNameReceivedEventArgs.StreamId, streamInputNameReceivedEventArgs.StreamName));
             _analyticsService.ReportStreamNameCharactersDetails(streamName);
         }
         /// <summary>
@@ -74,9 +89,10 @@ namespace Model.StreamInfo
         /// </summary>
         private void OutputStreamNameEventReceived(object? sender, StreamNameReceivedEventArgs streamOutputNameReceived)
         {
-            var mainChassisId = new EntityId(streamOutputNameReceived.MainChassisId);
-            var streamName = streamOutputNameReceived.Name;
-            OutputStreamNameUpdated?.Invoke(this, new OutputStreamNameUpdatedEventArgs(mainChassisId, streamOutputNameReceived.StreamIndex, streamOutputNameReceived.Name));
+            var mainChassisId = new EntityId(streamOutputNameReceived.MasterKey);
+            var streamName = streamOutputNameReceived.StreamName;
+            _streamOutputNames.GetOrCreate(mainChassisId)[streamOutputNameReceived.StreamId] = streamName;
+            OutputStreamNameUpdated?.Invoke(this, new OutputStreamNameUpdatedEventArgs(mainChassisId, streamOutputNameReceived.StreamId, streamOutputNameReceived.StreamName));
             _analyticsService.ReportStreamNameCharactersDetails(streamName);
         }
 
@@ -86,21 +102,23 @@ namespace Model.StreamInfo
         /// </summary>
         private void InputStreamFormatEventReceived(object? sender, StreamFormatUpdateReceivedEventArgs inputStreamFormatReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(inputStreamFormatReceivedEventArgs.MainChassisId);
-            var streamingFormat = new StreamingFormat(inputStreamFormatReceivedEventArgs.Format);
-            InputStreamFormatUpdated?.Invoke(this, new InputStreamFormatUpdatedEventArgs(mainChassisId, inputStreamFormatReceivedEventArgs.StreamIndex, streamingFormat));
+            var mainChassisId = new EntityId(inputStreamFormatReceivedEventArgs.MasterKey);
+            var streamingFormat = new StreamingFormat(inputStreamFormatReceivedEventArgs.Hash);
+            _streamInputFormats.GetOrCreate(mainChassisId)[inputStreamFormatReceivedEventArgs.StreamId] = inputStreamFormatReceivedEventArgs.Hash;
+            InputStreamFormatUpdated?.Invoke(this, new InputStreamFormatUpdatedEventArgs(mainChassisId, inputStreamFormatReceivedEventArgs.StreamId, streamingFormat));
         }
 
         private void OutputStreamFormatEventReceived(object? sender, StreamFormatUpdateReceivedEventArgs outputStreamFormatReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(outputStreamFormatReceivedEventArgs.MainChassisId);
-            var streamingFormat = new StreamingFormat(outputStreamFormatReceivedEventArgs.Format);
-            OutputStreamFormatUpdated?.Invoke(this, new OutputStreamFormatUpdatedEventArgs(mainChassisId, outputStreamFormatReceivedEventArgs.StreamIndex, streamingFormat));
+            var mainChassisId = new EntityId(outputStreamFormatReceivedEventArgs.MasterKey);
+            var streamingFormat = new StreamingFormat(outputStreamFormatReceivedEventArgs.Hash);
+            _streamOutputFormats.GetOrCreate(mainChassisId)[outputStreamFormatReceivedEventArgs.StreamId] = outputStreamFormatReceivedEventArgs.Hash;
+            OutputStreamFormatUpdated?.Invoke(this, new OutputStreamFormatUpdatedEventArgs(mainChassisId, outputStreamFormatReceivedEventArgs.StreamId, streamingFormat));
         }
 
         private void InputStreamDynamicInfoEventReceived(object? sender, InputStreamDynamicInfoUpdateReceivedEventArgs inputStreamDynamicInfoUpdateReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(inputStreamDynamicInfoUpdateReceivedEventArgs.MainChassisId);
+            var mainChassisId = new EntityId(inputStreamDynamicInfoUpdateReceivedEventArgs.MasterKey);
             // The per-device map is created the first time a device reports, so the lookups below
             // never meet a missing device key.
             if (!_inputStreamDynamicInfos.TryGetValue(mainChassisId, out var streamDynamicInfos))
@@ -108,28 +126,27 @@ namespace Model.StreamInfo
                 streamDynamicInfos = new Dictionary<ushort, InputStreamDynamicInfo>();
                 _inputStreamDynamicInfos.Add(mainChassisId, streamDynamicInfos);
             }
-            // A repeat of the cached latency for this stream ends here with no event. A missing or
-            // null entry always counts as a change.
-            if (streamDynamicInfos.TryGetValue(inputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, out var lastInfo) && lastInfo != null)
+            // A repeat of the cached latency and over-latency flag for this stream ends here with no
+            // event. A missing or null entry always counts as a change.
+            if (streamDynamicInfos.TryGetValue(inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, out var lastInfo) && lastInfo != null)
             {
                 var lastValue = lastInfo.MsrpAccumulatedLatency;
-                if (lastValue.Equals(inputStreamDynamicInfoUpdateReceivedEventArgs.MsrpAccumulatedLatency))
+                if (lastValue.Equals(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate))
+                    && lastInfo.HasMrspOverLatency == inputStreamDynamicInfoUpdateReceivedEventArgs.SelfDestructive)
                 {
                     return;
                 }
             }
-            // The stored value is replaced only when the accumulated latency differs, so an update
-            // that changes only HasMsrpOverLatency is dropped and raises no event.
-            var inputStreamDynamicInfo = new InputStreamDynamicInfo(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.MsrpAccumulatedLatency), inputStreamDynamicInfoUpdateReceivedEventArgs.HasMsrpOverLatency);
+            var inputStreamDynamicInfo = new InputStreamDynamicInfo(new MsrpLatency(inputStreamDynamicInfoUpdateReceivedEventArgs.SecondsSinceLastUpdate), inputStreamDynamicInfoUpdateReceivedEventArgs.SelfDestructive);
             // The cache is written before the event is raised, so handlers that call
             // GetInputStreamDynamicInfo see the new value.
-            streamDynamicInfos[inputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex] = inputStreamDynamicInfo;
-            InputStreamDynamicInfoUpdated?.Invoke(this, new InputStreamDynamicInfoUpdatedEventArgs(mainChassisId, inputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, inputStreamDynamicInfo));
+            streamDynamicInfos[inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId] = inputStreamDynamicInfo;
+            InputStreamDynamicInfoUpdated?.Invoke(this, new InputStreamDynamicInfoUpdatedEventArgs(mainChassisId, inputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, inputStreamDynamicInfo));
         }
 
         private void OutputStreamDynamicInfoEventReceived(object? sender, OutputStreamDynamicInfoUpdateReceivedEventArgs outputStreamDynamicInfoUpdateReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(outputStreamDynamicInfoUpdateReceivedEventArgs.MainChassisId);
+            var mainChassisId = new EntityId(outputStreamDynamicInfoUpdateReceivedEventArgs.MasterKey);
             if (!_outputStreamDynamicInfos.TryGetValue(mainChassisId, out var streamDynamicInfos))
             {
                 streamDynamicInfos = new Dictionary<ushort, OutputStreamDynamicInfo>();
@@ -137,19 +154,19 @@ namespace Model.StreamInfo
             }
             // Only the presentation time is compared. An equal value for the same stream returns
             // without storing or raising anything.
-            if (streamDynamicInfos.TryGetValue(outputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, out var lastInfo) && lastInfo != null)
+            if (streamDynamicInfos.TryGetValue(outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, out var lastInfo) && lastInfo != null)
             {
                 var lastValue = lastInfo.PresentationTime;
-                if (lastValue.Equals(outputStreamDynamicInfoUpdateReceivedEventArgs.PresentationTime))
+                if (lastValue.Equals(new PresentationTime(outputStreamDynamicInfoUpdateReceivedEventArgs.Clients)))
                 {
                     return;
                 }
             }
-            var outputStreamDynamicInfo = new OutputStreamDynamicInfo(new PresentationTime(outputStreamDynamicInfoUpdateReceivedEventArgs.PresentationTime));
+            var outputStreamDynamicInfo = new OutputStreamDynamicInfo(new PresentationTime(outputStreamDynamicInfoUpdateReceivedEventArgs.Clients));
             // The cache is written before the event is raised, so handlers reading
             // GetOutputStreamDynamicInfo get the new presentation time.
-            streamDynamicInfos[outputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex] = outputStreamDynamicInfo;
-            OutputStreamDynamicInfoUpdated?.Invoke(this, new OutputStreamDynamicInfoUpdatedEventArgs(mainChassisId, outputStreamDynamicInfoUpdateReceivedEventArgs.StreamIndex, outputStreamDynamicInfo));
+            streamDynamicInfos[outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId] = outputStreamDynamicInfo;
+            OutputStreamDynamicInfoUpdated?.Invoke(this, new OutputStreamDynamicInfoUpdatedEventArgs(mainChassisId, outputStreamDynamicInfoUpdateReceivedEventArgs.StreamId, outputStreamDynamicInfo));
         }
 
         /// <summary>
@@ -158,9 +175,10 @@ namespace Model.StreamInfo
         /// </summary>
         private void OutputStreamSignalingInfoEventReceived(object? sender, StreamSignalingUpdateReceivedEventArgs streamSignalingUpdateReceivedEventArgs)
         {
-            var mainChassisId = new EntityId(streamSignalingUpdateReceivedEventArgs.MainChassisId);
+            var mainChassisId = new EntityId(streamSignalingUpdateReceivedEventArgs.DynamicMappingsHash);
+            _streamOutputSignalings.GetOrCreate(mainChassisId)[streamSignalingUpdateReceivedEventArgs.InputStreamId] = streamSignalingUpdateReceivedEventArgs.InputStates;
 
-            OutputStreamSignalingUpdated?.Invoke(this, new OutputStreamSignalingInfoUpdatedEventArgs(mainChassisId, streamSignalingUpdateReceivedEventArgs.OutputStreamId, streamSignalingUpdateReceivedEventArgs.InputStreamSignaling));
+            OutputStreamSignalingInfoUpdated?.Invoke(this, new OutputStreamSignalingInfoUpdatedEventArgs(mainChassisId, streamSignalingUpdateReceivedEventArgs.InputStreamId, streamSignalingUpdateReceivedEventArgs.InputStates));
         }
 
         /// <summary>
@@ -237,7 +255,7 @@ namespace Model.StreamInfo
         /// </summary>
         public Task SetInputStreamName(EntityId entityId, ushort streamIndex, string name)
         {
-            return _streamInputNamesAdapter.SetStreamName(entityId.Value, streamIndex, name, true);
+            return _streamInputNamesAdapter.SetName(entityId.Value, streamIndex, name, true);
         }
 
         #endregion
@@ -251,7 +269,7 @@ namespace Model.StreamInfo
 
         public Task SetOutputStreamName(EntityId entityId, ushort streamIndex, string name)
         {
-            return _streamOutputNamesAdapter.SetStreamName(entityId.Value, streamIndex, name, true);
+            return _streamOutputNamesAdapter.SetName(entityId.Value, streamIndex, name, true);
         }
 
         #endregion
@@ -311,21 +329,10 @@ namespace Model.StreamInfo
         /// Returns the signaling keys whose flag is true. For example, a map {1:true, 2:false,
         /// 5:true} gives [1, 5].
         /// </summary>
-        ICollection<ushort> IStreamInfoService.GetSupportedSignaling(EntityId entityId, ushort streamId)
+        public IReadOnlyDictionary<ushort, bool> GetOutputStreamSignalingInfo(EntityId entityId, ushort streamId)
         {
-            var retVal = _streamOutputSignalings.GetNestedValue(entityId, streamId);
-            // A device or stream with no cached signaling gives an empty array, not null.
-            if (retVal == null)
-                return Array.Empty<ushort>();
-            var list = new List<ushort>();
-            foreach (var pair in retVal)
-            {
-                if (pair.Value)
-                {
-                    list.Add(pair.Key);
-                }
-            }
-            return list;
+            // A device or stream with no cached signaling gives an empty dictionary, not null.
+            return _streamOutputSignalings.GetNestedValue(entityId, streamId) ?? new Dictionary<ushort, bool>();
         }
         #endregion
 
@@ -333,7 +340,7 @@ namespace Model.StreamInfo
         /// Keeps the words that match at the same positions in both names. For example, "Mic In
         /// Left" and "Mic In Right" give "Mic In".
         /// </summary>
-        private static string? GetCommonWords(string? first, string? second)
+        public static string? GetCommonName(string? first, string? second)
         {
             // If either name is null the other one is returned, and if both are null the result is
             // null.

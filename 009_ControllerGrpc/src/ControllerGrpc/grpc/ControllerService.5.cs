@@ -14,12 +14,10 @@ using EntityDetails = ElleLio.GRPC.EntityDetails;
 using EntityDiscoverEvent = ElleLio.GRPC.EntityDiscoverEvent;
 using EntityDiscoverEventType = ElleLio.GRPC.EntityDiscoverEventType;
 using EntityLoadErrorType = ElleLio.GRPC.EntityLoadErrorType;
-using EntityLoadErrorValue = ElleLio.GRPC.EntityLoadErrorValue;
 using EntityUpdatedEvent = ElleLio.GRPC.EntityUpdatedEvent;
 using FirmwareUpgradeState = ElleLio.GRPC.FirmwareUpgradeState;
 using LoadNetworkEntitiesRequest = ElleLio.GRPC.LoadNetworkEntitiesRequest;
 using LoadNetworkEntitiesResponse = ElleLio.GRPC.LoadNetworkEntitiesResponse;
-using LoadNetworkEntityResponse = ElleLio.GRPC.LoadNetworkEntityResponse;
 using Model = ControllerServiceModel.Datastore.Model;
 using PendingOperationStateEvent = ElleLio.GRPC.PendingOperationStateEvent;
 using SimulatePendingOperationsRequest = ElleLio.GRPC.SimulatePendingOperationsRequest;
@@ -444,46 +442,6 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         clockDomainLeaderState2 = clockDomainLeaderState3;
         e = 189;
         return default;
-    }
-
-    /// <summary>
-    /// Loads the requested entities and converts each result, including its error values, into the
-    /// gRPC response.
-    /// </summary>
-    private static Task<LoadNetworkEntitiesResponse> setParentWindowHandlePlatform(ref int e, ref int i, ref int k, LoadNetworkEntitiesRequest request, ControllerService _this)
-    {
-        Task<LoadNetworkEntitiesResponse> task = RequestHandlerHelper.HandleRequestSafe(() =>
-        {
-            // Checked inside the safe handler, so a paused service reports its failure through the
-            // handler rather than throwing to the caller.
-            _this.ThrowIfServicePaused();
-            // The lambda parameter i here is the finished load task and is separate from the ref
-            // step counter i.
-            return _this.EntitiesController.LoadEntities(request.EntityIds, request.Filenames).ContinueWith(i => new LoadNetworkEntitiesResponse
-            {
-                Results =
-                {
-                    i.Result.Select(j => new LoadNetworkEntityResponse
-                    {
-                        EntityId = j.EntityId,
-                        Index = j.Index,
-                        Success = j.Success,
-                        ErrorCode = j.ErrorCode,
-                        ErrorValues =
-                        {
-                            j.ErrorValues.Select(l => new EntityLoadErrorValue
-                                {
-                                    Type = (EntityLoadErrorType)l.Type,
-                                    UlValue = MapUlValue(l)
-                                }
-                            )
-                        }
-                    })
-                }
-            });
-        });
-        i = 0;
-        return task;
     }
 
     /// <summary>

@@ -11,10 +11,17 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
 {
     private readonly Publisher<ObserveFeatureFlagsEvent> _featureFlagsPublisher;
     private readonly IFeatureFlagsService _featureFlagsService;
+    public FeatureFlagsGrpcService(IFeatureFlagsService featureFlagsService)
+    {
+        _featureFlagsService = featureFlagsService;
+        _featureFlagsPublisher = new Publisher<ObserveFeatureFlagsEvent>();
+        _featureFlagsService.FeatureFlagChanged += FeatureFlagsChanged;
+    }
     public ServerServiceDefinition BindService()
     {
         return ElleLio.GRPC.FeatureFlagsGrpcService.BindService(this);
     }
+    public ServerServiceDefinition ServerServiceDefinition => BindService();
     public override Task<SetFeatureFlagsResponse> SetFeatureFlags(SetFeatureFlagsRequest request, ServerCallContext context)
     {
         return RequestHandlerHelper.HandleRequestSafe(() =>
@@ -42,9 +49,9 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
         _featureFlagsService.FeatureFlagChanged -= FeatureFlagsChanged;
         _featureFlagsPublisher?.Stop();
     }
-    private void FeatureFlagsChanged(object sender, FeatureFlagChangedEventArgs e)
+    private void FeatureFlagsChanged(object? sender, FeatureFlagChangedEventArgs e)
     {
-        _featureFlagsPublisher.NotifyObservers(CreateFlagEvent(e.ChangedFlags));
+        _featureFlagsPublisher.NotifyObservers(CreateFlagEvent(e.FeatureFlags));
     }
     public bool HasAnyObserver() => _featureFlagsPublisher.NumberOfObservers > 0;
     private void PostInitialObserveFeatureFlags(ObserverContext<ObserveFeatureFlagsEvent> observerContext)
@@ -66,10 +73,10 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
         return flag switch
         {
             ElleLio.GRPC.FeatureFlagKind.RedundantController => ControllerServiceModel.FeatureFlag.RedundantController,
-            ElleLio.GRPC.FeatureFlagKind.AemCache => ControllerServiceModel.FeatureFlag.AemCache,
-            ElleLio.GRPC.FeatureFlagKind.Signaling => ControllerServiceModel.FeatureFlag.Signaling,
-            ElleLio.GRPC.FeatureFlagKind.FastEnumeration => ControllerServiceModel.FeatureFlag.FastEnumeration,
-            ElleLio.GRPC.FeatureFlagKind.SystemId => ControllerServiceModel.FeatureFlag.SystemId,
+            ElleLio.GRPC.FeatureFlagKind.AemCache => ControllerServiceModel.FeatureFlag.AemCacheFeature,
+            ElleLio.GRPC.FeatureFlagKind.Signaling => ControllerServiceModel.FeatureFlag.SignalingFeature,
+            ElleLio.GRPC.FeatureFlagKind.FastEnumeration => ControllerServiceModel.FeatureFlag.FastEnumerationFeature,
+            ElleLio.GRPC.FeatureFlagKind.SystemId => ControllerServiceModel.FeatureFlag.SystemIdFeature,
             _ => throw new ArgumentOutOfRangeException(nameof(flag), flag, "Unknown feature flag kind.")
         };
     }
@@ -78,10 +85,10 @@ public partial class FeatureFlagsGrpcService : ElleLio.GRPC.FeatureFlagsGrpcServ
         return flag switch
         {
             ControllerServiceModel.FeatureFlag.RedundantController => ElleLio.GRPC.FeatureFlagKind.RedundantController,
-            ControllerServiceModel.FeatureFlag.AemCache => ElleLio.GRPC.FeatureFlagKind.AemCache,
-            ControllerServiceModel.FeatureFlag.Signaling => ElleLio.GRPC.FeatureFlagKind.Signaling,
-            ControllerServiceModel.FeatureFlag.FastEnumeration => ElleLio.GRPC.FeatureFlagKind.FastEnumeration,
-            ControllerServiceModel.FeatureFlag.SystemId => ElleLio.GRPC.FeatureFlagKind.SystemId,
+            ControllerServiceModel.FeatureFlag.AemCacheFeature => ElleLio.GRPC.FeatureFlagKind.AemCache,
+            ControllerServiceModel.FeatureFlag.SignalingFeature => ElleLio.GRPC.FeatureFlagKind.Signaling,
+            ControllerServiceModel.FeatureFlag.FastEnumerationFeature => ElleLio.GRPC.FeatureFlagKind.FastEnumeration,
+            ControllerServiceModel.FeatureFlag.SystemIdFeature => ElleLio.GRPC.FeatureFlagKind.SystemId,
             _ => throw new ArgumentOutOfRangeException(nameof(flag), flag, "Unknown feature flag.")
         };
     }

@@ -3,13 +3,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks.Dataflow;
-using ControllerGrpc.utils;
-using ControllerServiceModel.Common;
 using ControllerServiceModel.MessageCenter;
 using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using ElleLio.GRPC;
-using MilanController.Grpc.Server.GRPC;
 using NLog;
 using static ElleLio.GRPC.MessageCenter;
 
@@ -118,7 +115,7 @@ namespace ControllerGrpc.grpc
               EntityId              = log.Controller.EntityId,
               Group                 = log.Controller.Group ?? string.Empty,
               Name                  = log.Controller.Name ?? string.Empty,
-              TotalControllersCount = log.ControllersCount,
+              TotalControllersCount = (uint)log.ControllersCount,
           };
           // The parameters go back to the caller through the ref slot before packing, so the
           // caller can read what was sent even if Build throws.

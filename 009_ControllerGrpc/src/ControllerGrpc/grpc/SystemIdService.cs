@@ -15,6 +15,14 @@ namespace ControllerGrpc.grpc
         private readonly Publisher<ObserveSystemIdsEvent> _systemIdPublisher;
         private readonly ISystemIdController _controller;
 
+        public SystemIdService(ISystemIdController controller)
+        {
+            _controller = controller;
+            _systemIdPublisher = new Publisher<ObserveSystemIdsEvent>();
+            _controller.SystemIDRemoved += SystemRemoved;
+            _controller.SystemIDAdded += SystemAdded;
+        }
+
         public override Task<SetSystemIdForEntitiesResponse> SetSystemIdForEntities(SetSystemIdForEntitiesRequest request, ServerCallContext context)
         {
             return RequestHandlerHelper.HandleRequestSafe(() =>
@@ -61,7 +69,7 @@ namespace ControllerGrpc.grpc
         /// The observer is registered before the snapshot is built, so a system added meanwhile
         /// reaches it through SystemAdded and may also appear in the snapshot.
         /// </summary>
-        public override Task ObserveSystemIds(Empty request, IServerStreamWriter<ObserveSystemIdsEvent> responseStream, ServerCallContext context)
+        public override Task ObserveSystemIds(ObserveSystemIdsRequest request, IServerStreamWriter<ObserveSystemIdsEvent> responseStream, ServerCallContext context)
         {
             var observer = new ObserverContext<ObserveSystemIdsEvent>(responseStream, context);
             // The returned task is the call's lifetime; the stream stays open until the publisher
@@ -77,7 +85,7 @@ namespace ControllerGrpc.grpc
         private void SystemRemoved(object? sender, SystemIdRemovedEventArgs e)
         {
             var observeSystemIdsEvent = new ObserveSystemIdsEvent();
-            var systemID = new SystemID { Identifier = e.Id, Name = e.Name };
+            var systemID = new SystemID { Identifier = e.SystemId, Name = e.SystemName };
             observeSystemIdsEvent.Removed.Add(systemID);
             _systemIdPublisher.NotifyObservers(observeSystemIdsEvent);
         }
@@ -105,7 +113,7 @@ namespace ControllerGrpc.grpc
         private void SystemAdded(object? sender, SystemIdAddedEventArgs e)
         {
             var observeSystemIdsEvent = new ObserveSystemIdsEvent();
-            var systemID = new SystemID { Identifier = e.Id, Name = e.Name };
+            var systemID = new SystemID { Identifier = e.SystemId, Name = e.SystemName };
             observeSystemIdsEvent.Added.Add(systemID);
             _systemIdPublisher.NotifyObservers(observeSystemIdsEvent);
         }
