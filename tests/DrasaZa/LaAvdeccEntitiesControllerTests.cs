@@ -194,6 +194,22 @@ public sealed class LaAvdeccEntitiesControllerTests : IDisposable
     }
 
     [Fact]
+    public void ChannelMappingsOfAnEntityConfigurationReachTheMappingStore()
+    {
+        var controller = CreateOnlineController();
+        controller.LoadVirtualEntities(SaveNetworkState(), false);
+        using var automation = new LaAvdeccEntitiesControllerFactory(new FeatureFlagsService(false)).CreateAutomationLayer();
+        automation.AddController(controller);
+        var listener = controller.GetDiscoveredAvdeccEntities().First(e => e.Name == "Amplifier 1");
+
+        automation.SetEntityConfiguration(listener.EntityId, new EntityConfiguration(new ListenerConfiguration(
+            new List<IAvdeccConnection>(), new List<ChannelMapping> { new(0, 5, 2, 2), new(0, 6, 3, 3) }), null));
+
+        var mappings = controller.ChannelMappingsDataStore.GetInputMappingsForEntity(listener.EntityId);
+        Assert.Equal(new[] { (5, 2), (6, 3) }, mappings.Select(m => ((int)m.StreamChannel, (int)m.AvbClusterIndex)).Order());
+    }
+
+    [Fact]
     public void PreloadingANetworkStateFileShowsItsEntitiesAndTheirConnections()
     {
         var controller = CreateOnlineController();
