@@ -94,11 +94,6 @@ namespace DrasaZa
                 _observer.onEntityNameChanged(controller, entity, entityName);
         }
 
-        public override void onEntityGroupNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString groupName)
-        {
-            if (_filter(entity, nameof(onEntityGroupNameChanged)))
-                _observer.onEntityGroupNameChanged(controller, entity, groupName);
-        }
 
         public override void onConfigurationNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, AvdeccFixedString configurationName)
         {

@@ -42,7 +42,6 @@ namespace DrasaZa
         public override void onIdentificationStopped(Controller controller, ControlledEntity entity) => Target?.onIdentificationStopped(controller, entity);
         public override void onControlValuesChanged(Controller controller, ControlledEntity entity) => Target?.onControlValuesChanged(controller, entity);
         public override void onEntityNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString entityName) => Target?.onEntityNameChanged(controller, entity, entityName);
-        public override void onEntityGroupNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString groupName) => Target?.onEntityGroupNameChanged(controller, entity, groupName);
         public override void onConfigurationNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, AvdeccFixedString configurationName) => Target?.onConfigurationNameChanged(controller, entity, configurationIndex, configurationName);
         public override void onConfigurationChanged(Controller controller, ControlledEntity entity, ushort configurationIndex) => Target?.onConfigurationChanged(controller, entity, configurationIndex);
         public override void onStreamInputNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, ushort streamIndex, AvdeccFixedString streamName) => Target?.onStreamInputNameChanged(controller, entity, configurationIndex, streamIndex, streamName);

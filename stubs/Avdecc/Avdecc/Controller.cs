@@ -40,17 +40,12 @@ namespace la.avdecc.controller
         /// <summary>One change of the entity's compatibility, with its reason.</summary>
         public class CompatibilityChangedEvent
         {
-            public CompatibilityFlags previousFlags { get; set; } = new();
-            public CompatibilityFlags newFlags { get; set; } = new();
-            public string milanVersion { get; set; } = "";
-            public string clause { get; set; } = "";
             public string message { get; set; } = "";
             public DateTime time { get; set; } = DateTime.Now;
         }
 
         public class Diagnostics
         {
-            public bool redundancyWarning { get; set; }
             public HashSet<ushort> streamInputOverLatency { get; set; } = new();
         }
 
@@ -71,7 +66,6 @@ namespace la.avdecc.controller
         internal MilanDynamicState milanDynamicState { get; set; } = new();
         internal LockState lockState { get; set; } = LockState.NotLocked;
         internal UniqueIdentifier lockingController { get; set; } = UniqueIdentifier.getNullUniqueIdentifier();
-        internal AcquireState acquireState { get; set; } = AcquireState.NotAcquired;
         internal bool identifying { get; set; }
         internal ulong aecpRetryCounter { get; set; }
         internal ulong aecpTimeoutCounter { get; set; }
@@ -105,14 +99,8 @@ namespace la.avdecc.controller
         public StreamOutputNode getStreamOutputNode(ushort configurationIndex, ushort streamIndex) =>
             Find(getConfigurationNode(configurationIndex).streamOutputs, streamIndex, "stream output");
 
-        public AvbInterfaceNode getAvbInterfaceNode(ushort configurationIndex, ushort avbInterfaceIndex) =>
-            Find(getConfigurationNode(configurationIndex).avbInterfaces, avbInterfaceIndex, "AVB interface");
-
         public ClockDomainNode getClockDomainNode(ushort configurationIndex, ushort clockDomainIndex) =>
             Find(getConfigurationNode(configurationIndex).clockDomains, clockDomainIndex, "clock domain");
-
-        public ClockSourceNode getClockSourceNode(ushort configurationIndex, ushort clockSourceIndex) =>
-            Find(getConfigurationNode(configurationIndex).clockSources, clockSourceIndex, "clock source");
 
         public AudioUnitNode getAudioUnitNode(ushort configurationIndex, ushort audioUnitIndex) =>
             Find(getConfigurationNode(configurationIndex).audioUnits, audioUnitIndex, "audio unit");
@@ -142,9 +130,6 @@ namespace la.avdecc.controller
             return new(mappings.Where(m => !IsSecondaryRedundant(configuration.streamOutputs, m.streamIndex)));
         }
 
-        public AudioMappingVector getStreamPortOutputAudioMappings(ushort streamPortIndex) =>
-            new(getStreamPortOutputNode(getCurrentConfigurationIndex(), streamPortIndex).dynamicModel.dynamicAudioMap);
-
         /// <summary>The text of a localized string reference in the current configuration; empty when there is none.</summary>
         public AvdeccFixedString getLocalizedString(LocalizedStringReference reference) => getLocalizedString(getCurrentConfigurationIndex(), reference);
 
@@ -166,8 +151,6 @@ namespace la.avdecc.controller
         public LockState getLockState() => lockState;
 
         public UniqueIdentifier getLockingControllerID() => lockingController;
-
-        public AcquireState getAcquireState() => acquireState;
 
         public bool isIdentifying() => identifying;
 

@@ -82,9 +82,7 @@ namespace la.avdecc.controller
             public virtual void onControlValuesChanged(Controller controller, ControlledEntity entity) { }
 
             // Names and configuration
-            public virtual void onEntityNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString entityName) { }
-            public virtual void onEntityGroupNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString groupName) { }
-            public virtual void onConfigurationNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, AvdeccFixedString configurationName) { }
+            public virtual void onEntityNameChanged(Controller controller, ControlledEntity entity, AvdeccFixedString entityName) { }            public virtual void onConfigurationNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, AvdeccFixedString configurationName) { }
             public virtual void onConfigurationChanged(Controller controller, ControlledEntity entity, ushort configurationIndex) { }
             public virtual void onStreamInputNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, ushort streamIndex, AvdeccFixedString streamName) { }
             public virtual void onStreamOutputNameChanged(Controller controller, ControlledEntity entity, ushort configurationIndex, ushort streamIndex, AvdeccFixedString streamName) { }
@@ -181,8 +179,6 @@ namespace la.avdecc.controller
         public UniqueIdentifier getControllerEID() => _controllerEID;
 
         public UniqueIdentifier getID() => _controllerEID;
-
-        public string getInterfaceID() => _interfaceId;
 
         public ControlledEntityGuard getControlledEntityGuard(UniqueIdentifier entityID)
         {
@@ -295,20 +291,6 @@ namespace la.avdecc.controller
                 Notify(o => o.onEntityNameChanged(this, entity, name));
             });
 
-        public void setEntityGroupName(UniqueIdentifier entityID, AvdeccFixedString name, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
-            Command(entityID, handler, entity =>
-            {
-                entity.getEntityNode().dynamicModel.groupName = name;
-                Notify(o => o.onEntityGroupNameChanged(this, entity, name));
-            });
-
-        public void setConfigurationName(UniqueIdentifier entityID, ushort configurationIndex, AvdeccFixedString name, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
-            Command(entityID, handler, entity =>
-            {
-                entity.getConfigurationNode(configurationIndex).dynamicModel.objectName = name;
-                Notify(o => o.onConfigurationNameChanged(this, entity, configurationIndex, name));
-            });
-
         public void setStreamInputName(UniqueIdentifier entityID, ushort configurationIndex, ushort streamIndex, AvdeccFixedString name, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
             Command(entityID, handler, entity =>
             {
@@ -328,13 +310,6 @@ namespace la.avdecc.controller
             {
                 entity.getAudioClusterNode(configurationIndex, audioClusterIndex).dynamicModel.objectName = name;
                 Notify(o => o.onAudioClusterNameChanged(this, entity, configurationIndex, audioClusterIndex, name));
-            });
-
-        public void setClockDomainName(UniqueIdentifier entityID, ushort configurationIndex, ushort clockDomainIndex, AvdeccFixedString name, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
-            Command(entityID, handler, entity =>
-            {
-                entity.getClockDomainNode(configurationIndex, clockDomainIndex).dynamicModel.objectName = name;
-                Notify(o => o.onClockDomainNameChanged(this, entity, configurationIndex, clockDomainIndex, name));
             });
 
         public void setSystemUniqueID(UniqueIdentifier entityID, UniqueIdentifier systemUniqueID, AvdeccFixedString systemName, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
@@ -517,19 +492,6 @@ namespace la.avdecc.controller
                 status = ControlStatus.Success;
             }
             handler?.Invoke(talker, listener, status);
-        }
-
-        /// <summary>Disconnects a listener stream from whatever talker it is connected to.</summary>
-        public void disconnectListenerStream(StreamIdentification listenerStream, Action<ControlledEntity?, ushort, ControlStatus>? handler = null)
-        {
-            var listener = Find(listenerStream.entityID);
-            if (listener == null || !listener.getCurrentConfigurationNode().streamInputs.ContainsKey(listenerStream.streamIndex))
-            {
-                handler?.Invoke(listener, listenerStream.streamIndex, ControlStatus.ListenerUnknownID);
-                return;
-            }
-            SetInputConnection(listener, listenerStream.streamIndex, null);
-            handler?.Invoke(listener, listenerStream.streamIndex, ControlStatus.Success);
         }
 
         // ---- memory objects ----

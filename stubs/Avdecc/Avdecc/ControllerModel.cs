@@ -14,14 +14,6 @@ namespace la.avdecc.controller.model
         LockedByOther = 4,
     }
 
-    public enum AcquireState
-    {
-        Undefined = 0,
-        NotAcquired = 1,
-        Acquired = 2,
-        AcquiredByOther = 3,
-    }
-
     /// <summary>A map of nodes by descriptor index, enumerated in index order.</summary>
     public class NodeMap<TNode> : SortedDictionary<ushort, TNode>
     {
@@ -101,7 +93,6 @@ namespace la.avdecc.controller.model
     {
         public LocalizedStringReference vendorNameString { get; set; } = new();
         public LocalizedStringReference modelNameString { get; set; } = new();
-        public ushort defaultConfigurationIndex { get; set; }
     }
 
     public class EntityNodeDynamicModel
@@ -132,7 +123,6 @@ namespace la.avdecc.controller.model
     {
         public AvdeccFixedString objectName { get; set; } = new();
         public bool isActiveConfiguration { get; set; }
-        public ushort selectedLocaleIndex { get; set; }
     }
 
     public class ConfigurationNode : EntityModelNode
@@ -223,8 +213,6 @@ namespace la.avdecc.controller.model
         public ushort numberOfControls { get; set; }
         public ushort baseCluster { get; set; }
         public ushort numberOfClusters { get; set; }
-        public ushort baseMap { get; set; }
-        public ushort numberOfMaps { get; set; }
         public bool hasDynamicAudioMap { get; set; }
     }
 
@@ -299,7 +287,6 @@ namespace la.avdecc.controller.model
     {
         public LocalizedStringReference localizedDescription { get; set; } = new();
         public ClockSourceType clockSourceType { get; set; }
-        public DescriptorType clockSourceLocationType { get; set; }
         public ushort clockSourceLocationIndex { get; set; }
     }
 
@@ -356,14 +343,11 @@ namespace la.avdecc.controller.model
         public Type type { get; set; }
         public Status status { get; set; }
         public ushort? streamInputIndex { get; set; }
-        public ushort? streamOutputIndex { get; set; }
     }
 
     public class MediaClockChainDeque : List<MediaClockChainNode>
     {
         public MediaClockChainNode back() => this[^1];
-
-        public MediaClockChainNode front() => this[0];
 
         public bool empty() => Count == 0;
 
@@ -385,7 +369,6 @@ namespace la.avdecc.controller.model
     public class ControlNodeStaticModel
     {
         public LocalizedStringReference localizedDescription { get; set; } = new();
-        public ushort controlType { get; set; }
     }
 
     public class ControlNodeDynamicModel

@@ -21,8 +21,6 @@ namespace la.avdecc
 
         public static UniqueIdentifier getNullUniqueIdentifier() => new(NullValue);
 
-        public static UniqueIdentifier getUninitializedUniqueIdentifier() => new(UninitializedValue);
-
         public string toString() => $"0x{_value:X16}";
 
         public override string ToString() => toString();
@@ -150,16 +148,6 @@ namespace la.avdecc
         STREAM_OUTPUT = StreamOutput,
     }
 
-    /// <summary>Memory-object operations (IEEE 1722.1).</summary>
-    public enum MemoryObjectOperationType : ushort
-    {
-        Store = 0,
-        StoreAndReboot = 1,
-        Read = 2,
-        Erase = 3,
-        Upload = 4,
-    }
-
     /// <summary>Status of an address-access command.</summary>
     public enum AaCommandStatus : byte
     {
@@ -186,25 +174,6 @@ namespace la.avdecc
         public byte[] bytes { get; }
 
         public int size() => bytes.Length;
-    }
-
-    /// <summary>An optional value, as the bindings hand them out.</summary>
-    public class Optional<T>
-    {
-        private readonly T? _value;
-        private readonly bool _hasValue;
-
-        public Optional() { }
-
-        public Optional(T value)
-        {
-            _value = value;
-            _hasValue = true;
-        }
-
-        public bool hasValue() => _hasValue;
-
-        public T value() => _hasValue ? _value! : throw new InvalidOperationException("Optional has no value");
     }
 }
 

@@ -84,8 +84,6 @@ namespace la.avdecc.entity.model
 
         public uint getValue() => _value;
 
-        public uint getNominalSampleRate() => _value & 0x1FFFFFFF;
-
         public bool Equals(SamplingRate? other) => other is not null && other._value == _value;
 
         public override bool Equals(object? obj) => obj is SamplingRate other && Equals(other);
@@ -421,11 +419,6 @@ namespace la.avdecc.entity.model
     /// <summary>The Milan dynamic information of a stream.</summary>
     public class StreamDynamicInfo
     {
-        public bool isClassB { get; set; }
-        public bool hasSavedState { get; set; }
-        public bool doesSupportEncrypted { get; set; }
-        public bool arePdusEncrypted { get; set; }
-        public bool hasTalkerFailed { get; set; }
         public UniqueIdentifier? streamID { get; set; }
         public uint? msrpAccumulatedLatency { get; set; }
         public ulong? streamDestMac { get; set; }
@@ -455,11 +448,6 @@ namespace la.avdecc.entity.model
 
         public StreamIdentification talkerStream { get; set; } = new();
         public State state { get; set; } = State.NotConnected;
-    }
-
-    public class EntityDynamicInfo
-    {
-        public string accessCommonState { get; set; } = "";
     }
 
     /// <summary>An entity model as stored in an entity-model file: the descriptors and their static values.</summary>
@@ -698,8 +686,6 @@ namespace la.avdecc.entity
             public ushort listenerStreamSinks { get; set; }
             public ListenerCapabilities listenerCapabilities { get; set; } = new();
             public ControllerCapabilities controllerCapabilities { get; set; } = new();
-            public ushort? identifyControlIndex { get; set; }
-            public UniqueIdentifier? associationID { get; set; }
         }
 
         public class InterfaceInformation
@@ -730,11 +716,7 @@ namespace la.avdecc.entity
 
         public EntityCapabilities getEntityCapabilities() => common.entityCapabilities;
 
-        public ushort getTalkerStreamSources() => common.talkerStreamSources;
-
         public TalkerCapabilities getTalkerCapabilities() => common.talkerCapabilities;
-
-        public ushort getListenerStreamSinks() => common.listenerStreamSinks;
 
         public ListenerCapabilities getListenerCapabilities() => common.listenerCapabilities;
 
@@ -811,13 +793,6 @@ namespace la.avdecc.entity
             TimedOut = 997,
             UnknownEntity = 998,
             InternalError = 999,
-        }
-
-        public enum AemMemoryObjectOperationStatusInfo
-        {
-            OperationInProgress = 0,
-            OperationCompleted = 1,
-            OperationFailed = 2,
         }
     }
 }

@@ -318,27 +318,6 @@ namespace la.avdecc.controller
             return new(SerializationError.NoError, "");
         }
 
-        /// <summary>Writes one entity to a file that loadVirtualEntityFromJson reads back.</summary>
-        public Tuple_SerializationError_String serializeControlledEntityAsJson(UniqueIdentifier entityID, string filePath, Flags flags, string dumpSource)
-        {
-            var entity = Find(entityID);
-            if (entity == null)
-                return new(SerializationError.UnknownEntity, $"Unknown entity {entityID}");
-            try
-            {
-                NetworkStateFile.Write(filePath, ToRecord(entity));
-            }
-            catch (UnauthorizedAccessException e)
-            {
-                return new(SerializationError.AccessDenied, e.Message);
-            }
-            catch (IOException e)
-            {
-                return new(SerializationError.FileWriteError, e.Message);
-            }
-            return new(SerializationError.NoError, "");
-        }
-
         /// <summary>Reads an entity-model file and builds from it a virtual entity through the builder.</summary>
         public Tuple_DeserializationError_String createVirtualEntityFromEntityModelFile(string filePath, DefaultedVirtualEntityBuilder builder, bool isBinaryFormat)
         {

@@ -51,10 +51,6 @@ namespace la.avdecc.logger
                 _observers.Remove(observer);
         }
 
-        public void setLevel(Level level) => _level = level;
-
-        public Level getLevel() => _level;
-
         internal void log(Level level, string message)
         {
             if (level < _level || level == Level.None)
@@ -89,8 +85,6 @@ namespace la.avdecc
             _name = name;
             _scheduler = scheduler;
         }
-
-        public string getExecutorName() => _name;
 
         /// <summary>Queues the action; false once the executor is stopped.</summary>
         public bool dispatch(Action action)
@@ -145,8 +139,6 @@ namespace la.avdecc
         public ExecutorWrapper registerExector(string name, ExecutorWrapper.Type type, ExecutorTaskScheduler scheduler) =>
             _executors.GetOrAdd(name, n => new ExecutorWrapper(n, scheduler));
 
-        public ExecutorWrapper? getExecutor(string name) => _executors.GetValueOrDefault(name);
-
         public void unregisterExector(string name)
         {
             if (_executors.TryRemove(name, out var executor))
@@ -158,15 +150,6 @@ namespace la.avdecc
     public static class avdeccEntityModel
     {
         public static bool isGreaterOrEqual(MilanVersion lhs, MilanVersion rhs) => lhs.getValue() >= rhs.getValue();
-    }
-
-    /// <summary>What the controller tells its observers of through update.</summary>
-    public enum ControllerNotificationCode
-    {
-        ConnectionStatus = 0,
-        ControlledEntityOnline = 1,
-        ControlledEntityOffline = 2,
-        TalkerStreamFormatChanged = 3,
     }
 }
 

@@ -103,21 +103,8 @@ public sealed class NetworkInterfaceHelper
             _observers.Remove(observer);
     }
 
-    /// <summary>The interfaces present now.</summary>
-    public IReadOnlyCollection<Interface> getInterfaces()
-    {
-        lock (_lock)
-            return _interfaces.Values.ToList();
-    }
-
-    public Interface? getInterfaceByName(string id)
-    {
-        lock (_lock)
-            return _interfaces.GetValueOrDefault(id);
-    }
-
     /// <summary>Reads the interfaces again and tells the observers of each difference.</summary>
-    public void Refresh()
+    private void Refresh()
     {
         List<Observer> observers;
         var added = new List<Interface>();
