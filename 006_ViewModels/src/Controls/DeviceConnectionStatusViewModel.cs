@@ -16,7 +16,7 @@ namespace ViewModels.Controls
         {
             try
             {
-                _streams = device.InputStreams;
+                _streams = device.InputStreams.ToList();
                 IsPrimaryVisible = true;
                 // The backup link is shown only when at least one stream has a RedundantIndex;
                 // this is decided once, at construction.
@@ -34,7 +34,7 @@ namespace ViewModels.Controls
             }
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             try
             {
@@ -48,7 +48,7 @@ namespace ViewModels.Controls
             }
         }
 
-        protected override void InvalidateState()
+        private void InvalidateState()
         {
             var connections = _redundantConnectionsService.Connections.Where(x => _streams.Contains(x.ListenerStream)).ToList();
             // No matching connections leaves every flag and status text at its previous value

@@ -25,7 +25,7 @@ public class StreamsConnectionStatusViewModel : ConnectionsStatusViewModelBase, 
         _redundantConnectionsService.ConnectionsChanged += ConnectionsChanged;
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         _redundantConnectionsService.ConnectionsChanged -= ConnectionsChanged;
     }

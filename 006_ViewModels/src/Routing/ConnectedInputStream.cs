@@ -69,6 +69,10 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         // hold at least one entry.
         talker = connectionDatasArray[0].Talker;
         talkerStream = connectionDatasArray[0].TalkerStream;
+        streamIndex = connectionDatasArray[0].ListenerStream.Index;
+        talkerIndex = talkerStream?.Index ?? -1;
+        _devicesCount = listenerStreams.Count;
+        connectionStatusVM = connectionsStatusVMFactory.CreateForStreams(listenerStreams);
 
         for (int devIndex = 0; devIndex < connectionDatasArray.Length; devIndex++)
         {
@@ -100,6 +104,12 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
     public IConnectionsStatusViewModel ConnectionStatusVM => connectionStatusVM;
 
     public int StreamIndex => streamIndex;
+
+    public int Index => streamIndex;
+
+    public int? RedundantIndex => _connectionDatas.First().ListenerStream.RedundantIndex;
+
+    public bool IsConnected => talker != null;
 
     public int TalkerIndex => talkerIndex;
 
@@ -137,12 +147,12 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         return _connectionDatas.SetEquals(connectionDatas);
     }
 
-    public void Distinct()
+    public void SetDistinction()
     {
         SetDistinction(true, -1);
     }
 
-    public void ResetDistinction()
+    public void ClearDistinction()
     {
         SetDistinction(false, -1);
     }
@@ -150,7 +160,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
     /// <summary>
     /// Highlighting a single channel clears the distinction of the stream as a whole.
     /// </summary>
-    public void DistinctChannel(int channelIndex)
+    public void SetDistinction(int channelIndex)
     {
         SetDistinction(false, channelIndex);
     }

@@ -14,39 +14,47 @@ public class ConnectionsStatusViewModelFactory : IConnectionsStatusViewModelFact
     private readonly IRedundantConnectionsService _redundantConnectionsService;
     private readonly IChannelBasedRoutingService _channelBasedRoutingService;
 
-    public IDeviceConnectionStatusViewModel Create(ObservableDevice observableDevice)
+    public ConnectionsStatusViewModelFactory(ILocalizationService localizationService, IRedundantConnectionsService redundantConnectionsService,
+        IChannelBasedRoutingService channelBasedRoutingService)
+    {
+        _localizationService = localizationService;
+        _redundantConnectionsService = redundantConnectionsService;
+        _channelBasedRoutingService = channelBasedRoutingService;
+    }
+
+    public DeviceConnectionStatusViewModel CreateForDevice(ObservableDevice observableDevice)
     {
         // Fails before any view model is built, so a null device never reaches the view model
         // constructor.
-        Ensure.NotNull(observableDevice, nameof(observableDevice));
+        ArgumentNullException.ThrowIfNull(observableDevice);
 
         return new DeviceConnectionStatusViewModel(
+            _localizationService,
             observableDevice,
-            _redundantConnectionsService,
-            _localizationService
+            _redundantConnectionsService
             );
     }
 
-    public IStreamsConnectionStatusViewModel Create(IEnumerable<ObservableInputStream> observableInputStreams)
+    public StreamsConnectionStatusViewModel CreateForStreams(IEnumerable<ObservableInputStream> observableInputStreams)
     {
         // Only the sequence reference is checked; null items inside it are passed through.
-        Ensure.NotNull(observableInputStreams, nameof(observableInputStreams));
+        ArgumentNullException.ThrowIfNull(observableInputStreams);
         
         return new StreamsConnectionStatusViewModel(
+            _localizationService,
             observableInputStreams,
-            _redundantConnectionsService,
-            _localizationService
+            _redundantConnectionsService
             );
     }
 
-    public IChannelsConnectionStatusViewModel Create(IEnumerable<ObservableInputCluster> observableInputClusters)
+    public ChannelsConnectionStatusViewModel CreateForClusters(IEnumerable<ObservableInputCluster> observableInputClusters)
     {
-        Ensure.NotNull(observableInputClusters, nameof(observableInputClusters));
+        ArgumentNullException.ThrowIfNull(observableInputClusters);
         
         return new ChannelsConnectionStatusViewModel(
+            _localizationService,
             observableInputClusters,
-            _channelBasedRoutingService,
-            _localizationService
+            _channelBasedRoutingService
         );
     }
 }
