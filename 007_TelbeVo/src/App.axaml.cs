@@ -1,15 +1,36 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using GrpcAdapters;
+using MilanManager;
+using Microsoft.Extensions.DependencyInjection;
+using Model;
+using Model.Controller;
+using NLog;
+using ViewModels.Utils;
 
 namespace TelbeVo;
 
 public partial class App : Application
 {
+    private const string ARG_DEBUG = "--debug";
+    private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+
+    /// <summary>
+    /// Classes of the window's assemblies whose names end so are bound, as themselves and as each
+    /// of the project's interfaces that they implement, in the service collection.
+    /// </summary>
+    private static readonly string[] _registeredSuffixes =
+        ["Adapter", "Service", "Manager", "ViewModel", "Router", "Factory", "Container", "Provider", "Messages"];
+
+    private RootServiceContainer? _rootServiceContainer;
+
     public static new App Current => (App)Application.Current!;
 
     public IServiceProvider Services { get; private set; } = null!;
@@ -32,10 +53,87 @@ public partial class App : Application
     {
         if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
         {
-            IsDebug = desktop.Args?.Contains("--debug") ?? false;
-            desktop.MainWindow = new Window { Title = "AVB/Milan network controller" };
+            string[] args = desktop.Args ?? [];
+            IsDebug = args.Contains(ARG_DEBUG);
+            StartAsync(args).GetAwaiter().GetResult();
+            desktop.MainWindow = new Window { Title = Properties.Resources.AppName };
+            desktop.Exit += (_, _) => Stop();
         }
 
         base.OnFrameworkInitializationCompleted();
     }
+
+    /// <summary>
+    /// Starts the controller service and its gRPC server, then the window's services, which reach
+    /// it through the gRPC adapters.
+    /// </summary>
+    public async Task StartAsync(string[] args)
+    {
+        _rootServiceContainer = new RootServiceContainer();
+        await _rootServiceContainer.StartServices(args);
+
+        string address = $"http://{RootServiceContainer.DEFAULT_ADDRESS}:{RootServiceContainer.DEFAULT_PORT}";
+        Services = BuildServices(address);
+        Services.GetRequiredService<GrpcAdaptersManager>().CreateGrpcChannel(address);
+        Services.GetRequiredService<IServicesManager>().Start();
+        _logger.Info("Window services connected to the controller service");
+    }
+
+    public void Stop()
+    {
+        (Services as IDisposable)?.Dispose();
+        _rootServiceContainer?.Dispose();
+        _rootServiceContainer = null;
+    }
+
+    /// <param name="address">The controller service's address, for the adapters that take it.</param>
+    private static IServiceProvider BuildServices(string address)
+    {
+        var services = new ServiceCollection();
+        services.AddSingleton(LogManager.GetLogger(nameof(TelbeVo)));
+
+        Assembly[] assemblies = [typeof(GrpcAdaptersManager).Assembly, typeof(IServicesManager).Assembly, typeof(AppVersionUtils).Assembly, typeof(App).Assembly];
+        foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(IsRegistered))
+        {
+            services.AddSingleton(type, provider => Create(provider, type, address));
+            foreach (Type contract in type.GetInterfaces().Where(i => assemblies.Contains(i.Assembly) || i.Assembly == typeof(Communication.Interfaces.IAdaptersManager).Assembly))
+                services.AddSingleton(contract, provider => provider.GetRequiredService(type));
+        }
+
+        // The adapters manager takes the system id of the window as its last argument.
+        services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
+        services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
+        services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
+        return services.BuildServiceProvider();
+    }
+
+    /// <summary>
+    /// Builds a class through its widest constructor. The adapters take the controller service's
+    /// address; a view of the devices is made for the filter that its parameter's name tells.
+    /// </summary>
+    private static object Create(IServiceProvider provider, Type type, string address)
+    {
+        ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+        object?[] arguments = constructor.GetParameters().Select(parameter => parameter.ParameterType switch
+        {
+            Type t when t == typeof(string) && type.Assembly == typeof(GrpcAdaptersManager).Assembly => address,
+            Type t when t == typeof(IFilteredDevicesService) => provider.GetRequiredService<IFilteredDevicesServicesProvider>()
+                .CreateFilteredDevicesService(FilterFor(parameter.Name!)),
+            Type t when parameter.HasDefaultValue => provider.GetService(t) ?? parameter.DefaultValue,
+            Type t => provider.GetRequiredService(t),
+        }).ToArray();
+        return constructor.Invoke(arguments);
+    }
+
+    private static DevicesFilter FilterFor(string parameterName) => parameterName switch
+    {
+        _ when parameterName.StartsWith("all", StringComparison.Ordinal) => DevicesFilter.AllOnlineDevices,
+        _ when parameterName.StartsWith("online", StringComparison.Ordinal) => DevicesFilter.OnlineMilan,
+        _ => DevicesFilter.OnlineForCurrentSystem,
+    };
+
+    private static bool IsRegistered(Type type) =>
+        type is { IsClass: true, IsAbstract: false, IsGenericTypeDefinition: false, IsNested: false, IsPublic: true }
+        && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IServicesManager).IsAssignableFrom(type)
+        && _registeredSuffixes.Any(suffix => type.Name.EndsWith(suffix, StringComparison.Ordinal));
 }
