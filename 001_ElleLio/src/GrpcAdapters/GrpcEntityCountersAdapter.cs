@@ -22,7 +22,7 @@ namespace GrpcAdapters
         IChannelChangableAdapter
     {
         /// <summary>
-        /// Stays null until ChangeChannel runs, so EnablingEvents must not be reached before a
+        /// Stays null until SetChannel runs, so CreateEventStream must not be reached before a
         /// channel is set.
         /// </summary>
         private CountersClient _client = null!;

@@ -19,7 +19,7 @@ namespace GrpcAdapters;
 public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, StreamConnectionReceivedEventArgs>, IStreamConnectionsAdapter, IChannelChangableAdapter
 {
     /// <summary>
-    /// Set only by Open; GetStream dereferences it, so Open must run before the stream is started.
+    /// Set only by SetChannel; CreateEventStream dereferences it, so SetChannel must run before the stream is started.
     /// </summary>
     private StreamConnectionsClient _client;
 
@@ -27,7 +27,7 @@ public class GrpcStreamConnectionsAdapter : GrpcBaseAdapter<GrpcConnection, Stre
     public void SetChannel(GrpcChannel channel)
     {
         // Replacing the client while a stream is active would leave the running call bound to the
-        // old channel, so Open is rejected once the adapter is running.
+        // old channel, so SetChannel is rejected once the adapter is running.
         AssertNotRunning();
 
         _client = new StreamConnectionsClient(channel);

@@ -13,7 +13,7 @@ namespace GrpcAdapters;
 public class GrpcStreamInputDynamicInfoAdapter : GrpcBaseAdapter<ElleLio.GRPC.StreamInputDynamicInfoUpdate, InputStreamDynamicInfoUpdateReceivedEventArgs>, IStreamInputDynamicInfoAdapter, IChannelChangableAdapter
 {
     /// <summary>
-    /// Set only by Open; GetStream dereferences it, so Open must run before the stream is started.
+    /// Set only by SetChannel; CreateEventStream dereferences it, so SetChannel must run before the stream is started.
     /// </summary>
     private StreamsInfoClient _client;
 
