@@ -29,7 +29,7 @@ public partial class ChannelsConnectionStatusViewModel
     private void ChannelConnectionsChanged(object? sender, ChannelConnectionsChangedEventArgs e)
     {
         // Only a change that touches one of these clusters refreshes the status.
-        if (e.OldConnections.Concat(e.NewConnections).Any(IsListenedConnection))
+        if (e.Removed.Concat(e.Added).Any(IsListenedConnection))
         {
             InvalidateState();
         }

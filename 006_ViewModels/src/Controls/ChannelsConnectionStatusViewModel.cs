@@ -176,7 +176,7 @@ namespace ViewModels.Controls
         private static void InvalidateStepCollectDevices(ref int state, ref int exitState, ref int innerState, ref IEnumerable<ObservableDevice> devices, ref IEnumerable<ChannelConnection> connections, ChannelsConnectionStatusViewModel viewModel)
         {
             var distinctDevices = viewModel._clusters.Select(cluster =>
-                cluster.ParentDevice).Distinct();
+                cluster.Device).Distinct();
             // The devices come from each cluster's ParentDevice, with duplicates removed by their
             // default equality.
             devices = distinctDevices;

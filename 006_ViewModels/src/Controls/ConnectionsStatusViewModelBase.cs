@@ -33,6 +33,11 @@ public abstract partial class ConnectionsStatusViewModelBase : ObservableObject,
 	private bool _isSecondaryOnline;
 	#endregion
 
+	protected ConnectionsStatusViewModelBase(ILocalizationService localizationService)
+	{
+		_localizationService = localizationService;
+	}
+
 	#region IDisposable
 
 	public abstract void Dispose();
@@ -123,7 +128,7 @@ public abstract partial class ConnectionsStatusViewModelBase : ObservableObject,
 	}
 
 	/// <summary>
-	/// Only the state decides the primary text; errorType is not read here. The Online and Visible
+	/// The state decides the primary text; errorType is read only for the Error state. The Online and Visible
 	/// flags are set only in the Connected case, so in other states they keep their earlier values.
 	/// </summary>
 	private string ResolvePrimaryStatusText(ConnectionState state, StreamConnectionErrorType? errorType)
@@ -143,21 +148,21 @@ public abstract partial class ConnectionsStatusViewModelBase : ObservableObject,
 				PrimaryTextStatus = string.Empty;
 
 				return PrimaryTextStatus;
-			case ConnectionState.Reconnecting:
+			case ConnectionState.Error:
 
-				PrimaryTextStatus = ResolveLocalization(LocalizationKeys.Strings.ConnectionReconnecting);
+				PrimaryTextStatus = _localizationService.ResolveStreamConnectionErrorLocalization(errorType);
 
 				break;
 			case ConnectionState.Disconnected:
 
 				PrimaryTextStatus =
-					ResolveLocalization(LocalizationKeys.Strings.ConnectionStatusDisconnected);
+					ResolveLocalization("ConnectionStatus_Disconnected");
 
 				break;
 			case ConnectionState.Unavailable:
 
 				PrimaryTextStatus =
-					ResolveLocalization(LocalizationKeys.Strings.ConnectionStatusUnavailable);
+					ResolveLocalization("ConnectionStatus_Unavailable");
 
 				break;
 
@@ -188,21 +193,21 @@ public abstract partial class ConnectionsStatusViewModelBase : ObservableObject,
 				SecondaryTextStatus = string.Empty;
 
 				return SecondaryTextStatus;
-			case ConnectionState.Reconnecting:
+			case ConnectionState.Error:
 
-				SecondaryTextStatus = ResolveLocalization(LocalizationKeys.Strings.ConnectionReconnecting);
+				SecondaryTextStatus = _localizationService.ResolveStreamConnectionErrorLocalization(errorType);
 
 				break;
 			case ConnectionState.Disconnected:
 
 				SecondaryTextStatus =
-					ResolveLocalization(LocalizationKeys.Strings.ConnectionStatusDisconnected);
+					ResolveLocalization("ConnectionStatus_Disconnected");
 
 				break;
 			case ConnectionState.Unavailable:
 
 				SecondaryTextStatus =
-					ResolveLocalization(LocalizationKeys.Strings.ConnectionStatusUnavailable);
+					ResolveLocalization("ConnectionStatus_Unavailable");
 
 				break;
 			default: throw new ArgumentOutOfRangeException(nameof(state), state, null);
@@ -217,40 +222,7 @@ public abstract partial class ConnectionsStatusViewModelBase : ObservableObject,
 			return SecondaryTextStatus;
 		}
 
-		switch (errorType)
-		{
-			case StreamConnectionErrorType.AnotherClientWithSameIdentificationConnectedError:
-
-				var prefix =
-					ResolveLocalization(LocalizationKeys.Strings.ConnectionNoPort);
-
-				SecondaryTextStatus =
-
-					prefix;
-
-				break;
-			case StreamConnectionErrorType.AnotherClientWithSameIdentificationConnectedErrorLocal:
-
-				prefix =
-					ResolveLocalization(LocalizationKeys.Strings.YCthv);
-
-				SecondaryTextStatus =
-
-					prefix;
-
-				break;
-			case StreamConnectionErrorType.DataTransferError:
-
-				prefix =
-					ResolveLocalization(LocalizationKeys.Strings.ConnectionAlsoNotOffline);
-
-				SecondaryTextStatus =
-					prefix;
-
-				break;
-			// An error type not listed here throws, even though the state itself was valid.
-			default: throw new ArgumentOutOfRangeException(nameof(errorType), errorType, null);
-		}
+		SecondaryTextStatus = _localizationService.ResolveStreamConnectionErrorLocalization(errorType);
 
 		#endregion
 

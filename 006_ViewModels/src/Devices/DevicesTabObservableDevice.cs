@@ -41,12 +41,12 @@ public sealed partial class DevicesTabObservableDevice : ObservableDevice, IDisp
 	{
 		// Only the first audio unit is checked, so this needs at least one unit to be present.
 		var audioUnit = CoreDevice.AudioUnits[0];
-		if (audioUnit.CurrentSamplingRate == freq) return AudioUnitSamplingRateState.Match;
+		if (audioUnit.CurrentSamplingRate == freq) return AudioUnitSamplingRateState.Complying;
 		// Without an input sample-rate converter the unit cannot follow a different rate, so any
 		// difference is a plain mismatch.
-		if (!HasInputSRC) return AudioUnitSamplingRateState.Mismatch;
-		if (audioUnit.SupportedSamplingRates.Contains(freq)) return AudioUnitSamplingRateState.MayMismatch;
-		return AudioUnitSamplingRateState.Unsupported;
+		if (!HasInputSRC) return AudioUnitSamplingRateState.SupportedButNotSelected;
+		if (audioUnit.SupportedSamplingRates.Contains(freq)) return AudioUnitSamplingRateState.SrcApplied;
+		return AudioUnitSamplingRateState.NotSupported;
 	}
 	
 	private DeviceSamplingRateState ResolveSamplingRateStateCore(Freq freq) =>
@@ -55,19 +55,19 @@ public sealed partial class DevicesTabObservableDevice : ObservableDevice, IDisp
 	private StreamsSamplingRateState ResolveStreamSamplingRate(Freq freq)
 	{
 		// A device with no output streams puts no constraint on the rate, so it counts as a match.
-		if (OutputStreams == null || OutputStreams.Count == 0) return StreamsSamplingRateState.Match;
+		if (OutputStreams == null || OutputStreams.Count == 0) return StreamsSamplingRateState.Complying;
 		var targetOutputStreams = OutputStreams.Where(x => x.CurrentFormat.Rate == freq);
-		if (!targetOutputStreams.Any()) return StreamsSamplingRateState.Mismatch;
+		if (!targetOutputStreams.Any()) return StreamsSamplingRateState.SupportedButNotSelected;
 		
 		if (targetOutputStreams.All(s => s.SupportedFormats.Any(f => f.Rate == freq)))
 		{
 			// Some output streams already run at the rate but others do not, so the device is only
 			// partly aligned and reports MayMismatch.
-			if (OutputStreams.Count > targetOutputStreams.Count()) return StreamsSamplingRateState.MayMismatch;
-			return StreamsSamplingRateState.Match;
+			if (OutputStreams.Count > targetOutputStreams.Count()) return StreamsSamplingRateState.SupportedButNotForAllStreams;
+			return StreamsSamplingRateState.Complying;
 		}
 
-		return StreamsSamplingRateState.Unsupported;
+		return StreamsSamplingRateState.NotSupported;
 	}
 
 	private void GeneralSamplingRateChanged(object? sender, GeneralSamplingRateChangedEventArgs e)

@@ -106,7 +106,7 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
             }
         };
         navigationRequestsRouter.NavigationRequested += NavigationRequestsRouterOnNavigationRequested;
-        _mainAppStateService.ModeChanging += (_, args) =>
+        _mainAppStateService.OnlineModeChange += (_, args) =>
         {
             // Before the mode switches, a tab that is not selectable is replaced by the devices
             // tab so the window never stays on an unavailable tab.
@@ -117,7 +117,7 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
         };
         _teachingTipsService.TipsToShowChanged += (_, args) =>
         {
-            if (args.IsAnyOfTipsChanged(TeachingTip.OfflineOpenDevicesTab, TeachingTip.DiagonalConnections))
+            if (args.ContainsTipFunc([TeachingTip.OfflineOpenDevicesTab, TeachingTip.DiagonalConnections]))
             {
                 InvalidateShownTeachingTips();
             }
@@ -224,11 +224,11 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
         // hotkey flag stays false.
         if (isFromHotKey.GetValueOrDefault())
         {
-            _analyticsService.ReportHotkeyInteraction(HotkeyAction.SelectTab, false);
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_SelectTab, false);
         }
         else
         {
-            _analyticsService.ReportHotkeyInteraction(HotkeyAction.SwitchTab, false);
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_NextPreviousTab, false);
         }
     }
 
@@ -249,7 +249,7 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
 
         if (selectedTab != null && _tabs.Contains(selectedTab) && selectedTab.IsTabSelectable)
         {
-            _analyticsService.ReportHotkeyInteraction(HotkeyAction.SelectTab, isHotKeyCommand);
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_SelectTab, isHotKeyCommand);
             SelectedTab = selectedTab;
         }
     }
@@ -272,7 +272,7 @@ public partial class MainWindowViewModel : ObservableObject, IMainWindowViewMode
         if (indexOfSelectedTab == -1)
             return;
 
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.SwitchTab, true);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_NextPreviousTab, true);
 
         var increment = direction == MainWindowTabToggleDirection.Forward ? 1 : -1;
         // Adding Count before the modulo keeps the index non-negative when moving backward from

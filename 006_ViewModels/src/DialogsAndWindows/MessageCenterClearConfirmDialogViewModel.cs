@@ -1,3 +1,5 @@
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.MessageCenter;
@@ -18,4 +20,13 @@ public class MessageCenterClearConfirmDialogViewModel : NavigliDialogViewModel, 
    private static readonly string _contentStringKey = nameof(MessageCenterClearConfirmDialogViewModel) + "_Content";
    private static readonly string _confirmStringKey = nameof(MessageCenterClearConfirmDialogViewModel) + "_ConfirmButton";
    private static readonly string _cancelStringKey = nameof(MessageCenterClearConfirmDialogViewModel) + "_CancelButton";
+
+   public MessageCenterClearConfirmDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService)
+      : base(navigliDialogService, localizationService)
+   {
+      Title = GetLocalizedString(_titleStringKey);
+      Content = GetLocalizedString(_contentStringKey);
+      PrimaryButtonContent = GetLocalizedString(_confirmStringKey);
+      CancelButtonContent = GetLocalizedString(_cancelStringKey);
+   }
 }

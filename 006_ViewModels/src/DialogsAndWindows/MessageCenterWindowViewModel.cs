@@ -23,7 +23,7 @@ public sealed partial class MessageCenterWindowViewModel : IMessageCenterWindowV
   {
     // The flag is true only when hotkey args arrive; a call with null args is reported as not
     // coming from the hotkey.
-    _analyticsService.ReportHotkeyInteraction(HotkeyAction.CloseMessageCenter, e != null);
+    _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_EventLogToggle, e != null);
 
     _windowService.CloseAndReturnToMainWindow();
   }

@@ -10,6 +10,11 @@ namespace ViewModels.DialogsAndWindows;
 public partial class OnlineModeExitDialogViewModel : NavigliDialogViewModel, IOnlineModeExitDialogViewModel
 {
     public static String TAG = "OnlineModeExitDialogViewModel";
+
+    public OnlineModeExitDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService)
+        : base(navigliDialogService, localizationService)
+    {
+    }
     /// <summary>
     /// The dialog closes with one of these values. CANCEL is first, so it is the enum's default
     /// value of zero.

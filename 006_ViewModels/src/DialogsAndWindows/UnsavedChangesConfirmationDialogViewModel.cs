@@ -1,3 +1,5 @@
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
 using CommunityToolkit.Mvvm.Input;
 using ViewModels.DialogsAndWindows.Interfaces;
 
@@ -6,6 +8,11 @@ namespace ViewModels.DialogsAndWindows;
 public partial class UnsavedChangesConfirmationDialogViewModel : NavigliDialogViewModel, IUnsavedChangesConfirmationDialogViewModel
 {
     public static string TAG= "UnsavedChangesConfirmationDialogViewModel";
+
+    public UnsavedChangesConfirmationDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService)
+        : base(navigliDialogService, localizationService)
+    {
+    }
     /// <summary>
     /// This enum is separate from the online-mode dialog's enum, which adds COPY. Callers must
     /// check results against this type.

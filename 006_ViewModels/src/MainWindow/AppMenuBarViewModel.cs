@@ -105,17 +105,17 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         // its own. Each tip raises PropertyChanged only when its own entry changed.
         _teachingTipsService.TipsToShowChanged += (_, args) =>
         {
-            if (args.IsTipChanged(TeachingTip.SaveLoadGeneral))
+            if (args.ContainsTip(TeachingTip.SaveLoadGeneral))
             {
                 OnPropertyChanged(nameof(TeachingTipSaveLoadGeneralIsVisible));
             }
 
-            if (args.IsTipChanged(TeachingTip.CbrMode))
+            if (args.ContainsTip(TeachingTip.CbrMode))
             {
                 OnPropertyChanged(nameof(TeachingTipCbrModeIsVisible));
             }
 
-            if (args.IsTipChanged(TeachingTip.OfflineSwitchMode))
+            if (args.ContainsTip(TeachingTip.OfflineSwitchMode))
             {
                 OnPropertyChanged(nameof(TeachingTipOfflineSwitchModeIsVisible));
             }
@@ -319,7 +319,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         }
 
         // Hotkey use is reported as whether a hotkey argument was passed. Menu clicks pass null.
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Import, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_LoadNetworkState, hotKeyArg.HasValue);
         await _importExportService.ImportWithFilePicker();
     }
 
@@ -332,7 +332,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         }
 
         // Loading offline is reported under the same Import hotkey action as a normal import.
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Import, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_LoadNetworkState, hotKeyArg.HasValue);
         await _importExportService.LoadOfflineWithFilePicker();
     }
 
@@ -348,7 +348,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
             _teachingTipsService.Accept(TeachingTip.SaveLoadGeneral, TeachingTipAnalyticsBehavior.AsFollowedAction);
         }
 
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Export, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_SaveNetworkState, hotKeyArg.HasValue);
         return await _importExportService.ExportWithFilePicker(_mainAppStateService.IsOnlineMode);
     }
 
@@ -365,7 +365,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     [RelayCommand]
     private void Help(HotKeyCommandArgs? hotKeyArg)
     {
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Help, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_Help, hotKeyArg.HasValue);
         _userGuideService.OpenUserGuide();
     }
 
@@ -383,7 +383,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     [RelayCommand]
     private void ToggleIsMessageCenterOpenedHotKey(HotKeyCommandArgs? hotKeyArg)
     {
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.ToggleMessageCenter, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_EventLogToggle, hotKeyArg.HasValue);
         if (hotKeyArg.HasValue)
         {
             IsMessageCenterOpened = !IsMessageCenterOpened;

@@ -49,6 +49,10 @@ public abstract partial class EventLogMessage : ObservableObject, IDisposable
         _logMessage = logMessage;
         _localizationService = localizationService;
         _devicesService = devicesService;
+        _entityId = logMessage.EntityId;
+        _creationDateTime = logMessage.Timestamp;
+        _logLevel = ToEventLogLevel(logMessage.Level);
+        _message = GetMessageString(logMessage);
 
         // The collection handler is attached before the lookup, so a matching device added later
         // still becomes this entry's device.

@@ -106,9 +106,9 @@ public partial class MessageCenterViewModel : ObservableObject, IMessageCenterVi
         // The factory is built from the message type, so every request it produces carries that
         // type; the log viewer request below is built without it.
         INavigationRequestFactory navigationArgsFactory =
-            NavigationRequest.From(logMessage.BaseMessage.Type, originInfo: null);
+            NavigationRequest.From(logMessage.LogMessage.Type, originInfo: null);
 
-        switch (logMessage.BaseMessage.Type)
+        switch (logMessage.LogMessage.Type)
         {
             case NotificationType.StreamConnectionOffline:
             case NotificationType.StreamConnectionOnline:
@@ -117,7 +117,7 @@ public partial class MessageCenterViewModel : ObservableObject, IMessageCenterVi
             case NotificationType.StreamConnectionPending:
                 // Without a known stream connection there is no page to navigate to.
 
-                StreamConnection? connection1 = logMessage.BaseMessage.Connection;
+                StreamConnection? connection1 = logMessage.LogMessage.Connection;
 
                 if (connection1 == null)
                     break;

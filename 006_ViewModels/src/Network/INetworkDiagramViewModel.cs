@@ -27,7 +27,7 @@ public interface INetworkDiagramViewModel
    IRelayCommand<object?> ConfirmErrorCommand { get; }
 
    /// <summary>
-   /// How the diagram is measured. LegacyLabels sits beside BoundingBox as an alternative mode.
+   /// How the diagram shows cable lengths: off, in meters or in feet.
    /// </summary>
    NetworkDiagramMeasurementMode MeasurementMode { get; }
 
@@ -37,10 +37,4 @@ public interface INetworkDiagramViewModel
    /// Confirms the errors of the selected devices, or all errors when none are selected.
    /// </summary>
    IRelayCommand<HotKeyCommandArgs?> ConfirmSelectedDevicesOrAllErrorCommand { get; }
-}
-
-public enum NetworkDiagramMeasurementMode
-{
-   BoundingBox,
-   LegacyLabels,
 }

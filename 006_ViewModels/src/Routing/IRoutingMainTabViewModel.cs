@@ -8,6 +8,4 @@ namespace ViewModels.Routing;
 /// </summary>
 public interface IRoutingMainTabViewModel : IAppTab, INavigationAware
 {
-   IRoutingDevicesSectionViewModel DevicesSectionViewModel { get; }
-   IRoutingMatrixSectionViewModel MatrixSectionViewModel { get; }
 }

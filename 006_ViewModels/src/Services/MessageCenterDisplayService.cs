@@ -9,7 +9,7 @@ namespace ViewModels.Services
     public class MessageCenterDisplayService : IMessageCenterDisplayService
     {
         // Event sebagai backing field langsung
-        public event EventHandler<MessageCenterStateChangedEventArgs>? OnMessageCenterStateChanged;
+        public event EventHandler<MessageCenterStateChangedEventArgs>? StateChanged;
 
         private readonly IMessageCenterWindowService _messageCenterWindowService;
         private bool _isFloating = false;
@@ -97,7 +97,7 @@ namespace ViewModels.Services
         {
             // Listeners get a snapshot of both flags at the moment of the change, so they never
             // need to read IsOpen and IsFloating again.
-            OnMessageCenterStateChanged?.Invoke(this, new MessageCenterStateChangedEventArgs(_isOpen, _isFloating));
+            StateChanged?.Invoke(this, new MessageCenterStateChangedEventArgs(_isOpen, _isFloating));
         }
     }
 }

@@ -146,7 +146,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
         SelectedDevices = new ObservableCollection<ObservableDevice>(newValue?.CorrespondingDevices ?? []);
     }
 
-    public void OnClosed()
+    public void OnDialogClosed()
     {
         // Unsubscribing first stops service updates from adding items while they are being
         // disposed.

@@ -49,7 +49,7 @@ namespace ViewModels.SystemId
         {
             // Builds a new list each time instead of editing the old one, so the property setter
             // fires and bound views refresh both the list and the count.
-            CorrespondingDevices = [.. e.UpdatedCollection.Select(device => new ObservableDevice(device))];
+            CorrespondingDevices = [.. e.All.Select(device => new ObservableDevice(device))];
         }
 
         public void Dispose()

@@ -34,6 +34,18 @@ namespace ViewModels.MessageCenter.Messages
 
         private IDevice? _talker;
 
+        public ConnectionEventLogMessage(LogMessage logMessage, ILocalizationService localizationService, IDevicesService devicesService)
+            : base(logMessage, localizationService, devicesService)
+        {
+            // As in the talker-lost message: the talker is matched by the logged id, and one that
+            // appears later is picked up from the collection changes.
+            _talkerEntityId = logMessage.Connection.TalkerEntityId;
+            _devicesService.DeviceCollectionChanged += DevicesCollectionChanged;
+            Talker = _devicesService.GetDevice(_talkerEntityId);
+            UpdateDeviceInfo();
+            UpdateMessage();
+        }
+
         #region Properties
 
         public IAvbStream InputAudioStream

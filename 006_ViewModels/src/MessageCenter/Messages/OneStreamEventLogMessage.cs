@@ -50,7 +50,7 @@ namespace ViewModels.MessageCenter.Messages
         {
             // Takes the first input stream that matches me.bny, or null if none does. The message
             // is rebuilt right away so it never shows a stale stream.
-            me.InputAudioStream = me.Device.InputAudioStreams.FirstOrDefault(me.bny);
+            me.InputAudioStream = me.Device.InputAudioStreams.FirstOrDefault(stream => me._logMessage.StreamIndexes.Contains(stream.Index));
             me.UpdateMessage();
             var num3 = me.Device == null ? 0 : 1;
             var num4 = num3 * 1 + 6;

@@ -54,6 +54,6 @@ public class DeviceStreamConnectionsSnapshot
     /// </summary>
     public ISet<StreamConnectionId> GetConnectionIds => InputStreamConnections.Select(
         (pair) => new StreamConnectionId(
-            pair.Key.StreamId,
-            pair.Value?.StreamId ?? new TalkerStreamId(new EntityId(0), 0))).ToHashSet();
+            pair.Key.ControllerStreamId,
+            pair.Value?.GetTalkerStreamId() ?? new TalkerStreamId(new EntityId(0), 0))).ToHashSet();
 }

@@ -4,7 +4,7 @@ using ViewModels.Teaching;
 
 namespace ViewModels.Services.Interfaces;
 
-public class ShownTipsChangedEventArgs : System.EventArgs
+public partial class ShownTipsChangedEventArgs : System.EventArgs
 {
     /// <summary>
     /// Keys are the tips whose shown state changed.

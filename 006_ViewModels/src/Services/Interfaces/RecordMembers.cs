@@ -1,0 +1,46 @@
+using System.ComponentModel;
+
+namespace ViewModels.Services.Interfaces;
+
+// The constructors and properties of the records whose other pieces hold only their fields.
+
+public partial record AppTabErrors
+{
+    public bool Overview { get => _overview; init => _overview = value; }
+
+    public bool Devices { get => _devices; init => _devices = value; }
+
+    public bool Routing { get => _routing; init => _routing = value; }
+
+    public bool Network { get => _network; init => _network = value; }
+}
+
+public sealed partial record ColumnsWidthOption
+{
+    public ColumnsWidthOption(IReadOnlyList<double> values)
+    {
+        _values = values;
+    }
+
+    public IReadOnlyList<double> Values { get => _values; init => _values = value; }
+
+    /// <summary>
+    /// Two options are equal when they hold the same widths in the same order.
+    /// </summary>
+    public bool Equals(ColumnsWidthOption? other) => other is not null && Values.SequenceEqual(other.Values);
+
+    public override int GetHashCode() => Values.Aggregate(0, (hash, width) => hash * 31 + width.GetHashCode());
+}
+
+public partial record SortColumnOption
+{
+    public SortColumnOption(int index, ListSortDirection direction)
+    {
+        _index = index;
+        _direction = direction;
+    }
+
+    public int Index { get => _index; init => _index = value; }
+
+    public ListSortDirection Direction { get => _direction; init => _direction = value; }
+}
