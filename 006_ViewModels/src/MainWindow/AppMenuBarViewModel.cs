@@ -84,7 +84,11 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
 
         // The setting is copied once, then kept in sync through the change event.
         ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
-        appSettingsService.ShowPreviewFeaturesChanged += (_, _) => ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
+        appSettingsService.PropertyChanged += (_, args) =>
+        {
+            if (args.PropertyName == nameof(IAppSettingsService.ShowPreviewFeatures))
+                ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
+        };
 
         // Stream events may be raised off the UI thread, so the flag is recomputed on the
         // dispatcher. The generated setter also re-evaluates whether
@@ -96,7 +100,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         // The updated collection in the event args is used rather than querying again. An empty
         // collection turns the flag off, which disables ExportCommand.
         _onlineDevicesService.DeviceCollectionChanged += (_, args) => _dispatcherService.EnqueueOnUiThread(
-            () => HasAnyOnlineDevices = args.UpdatedCollection.Count > 0);
+            () => HasAnyOnlineDevices = args.All.Count > 0);
         // Seed from the current state because the event only reports later changes. The count is
         // read off the calling thread here, while later updates arrive through the UI dispatcher.
         HasAnyOnlineDevices = _onlineDevicesService.GetDevices().Any();

@@ -54,7 +54,7 @@ public partial class ExportLocalLogsViewModel : ObservableObject, IExportLocalLo
         // The service may raise this off the UI thread, so the bound property is only set through
         // the dispatcher. IsExporting follows the service, not this command, so exports started
         // elsewhere also disable the button.
-        _localLogsService.ExportingStateChanged += e =>
+        _localLogsService.ExportingStateChanged += (_, e) =>
             dispatcherService.EnqueueOnUiThread(() => { IsExporting = e.IsExporting; });
     }
 
@@ -76,8 +76,9 @@ public partial class ExportLocalLogsViewModel : ObservableObject, IExportLocalLo
     {
         try
         {
-            var filePickResult = await _filePickerDialogService.ShowSelectFileDialog(
-                exportLogsFilePickerOptions,
+            var filePickResult = await _filePickerDialogService.ShowSaveDialog(
+                ["zip"],
+                null,
                 windowTag
             );
 
@@ -130,7 +131,7 @@ public partial class ExportLocalLogsViewModel : ObservableObject, IExportLocalLo
             LogsExportingPeriod.Day => TimeSpan.FromDays(1),
             LogsExportingPeriod.Week => TimeSpan.FromDays(7),
             LogsExportingPeriod.Month => TimeSpan.FromDays(30),
-            LogsExportingPeriod.All => TimeSpan.MaxValue,
+            LogsExportingPeriod.AllTimes => TimeSpan.MaxValue,
             _ => throw new ArgumentOutOfRangeException(nameof(logsExportingPeriod), logsExportingPeriod, null)
         };
     }

@@ -77,11 +77,7 @@ public partial class MessageCenterViewModel : ObservableObject, IMessageCenterVi
         // clearing from a clicked message happens without a dialog.
         if (windowTag != null)
         {
-            object? confirmation = await _dialogService.OpenDialogAsync<object>(
-                this,
-                new ConfirmDialogModel(title: Strings.Resources.VM_ConfirmDialogTitle,
-                    message: Strings.Resources.VM_ConfirmCleanUp),
-                windowTag: null);
+            object? confirmation = await _dialogService.ShowDialog<IMessageCenterClearConfirmDialogViewModel>(windowTag);
 
             // Anything other than a boxed true, including null from a dismissed dialog, counts as
             // a refusal and leaves the log untouched.
@@ -154,17 +150,11 @@ public partial class MessageCenterViewModel : ObservableObject, IMessageCenterVi
                 // Clearing goes through the dispatcher because the confirmation-free clear may
                 // touch the bound log collection; the request stays null, so the method returns
                 // after this.
-                _dispatcherService.Invoke(async () => { await ClearLogs(windowTag: null); });
+                _dispatcherService.EnqueueOnUiThread(async () => { await ClearLogs(windowTag: null); });
                 break;
 
+            // Export messages are accepted as clickable but lead nowhere: no tab shows the export.
             case NotificationType.NetLogExportRunning:
-                // This navigates directly on the dispatcher instead of setting the request, so the
-                // shared navigation call at the end is skipped for this case.
-                _dispatcherService.Invoke(() =>
-                    _navigationService.Navigate(new NavigationRequest(NavigationType.Logviewer)));
-                break;
-
-            // An export success message is accepted as clickable but deliberately leads nowhere.
             case NotificationType.NetLogExportSuccess:
                 break;
 

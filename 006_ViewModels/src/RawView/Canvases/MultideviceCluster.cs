@@ -1,3 +1,4 @@
+using ViewModels.ChannelBasedRouting;
 using System;
 using System.Collections.Generic;
 using ViewModels.CommonObservables;

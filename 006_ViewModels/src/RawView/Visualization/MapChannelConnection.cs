@@ -1,3 +1,4 @@
+using ViewModels.ChannelBasedRouting;
 using System;
 using ViewModels.RawView.Canvases;
 using ViewModels.Services.Interfaces;

@@ -8,7 +8,7 @@ namespace ViewModels.Services.Interfaces;
 /// <summary>
 /// Settings that the app holds in memory. Changes are written to disk only when Persist is called.
 /// </summary>
-public interface IAppSettingsService : INotifyPropertyChanged, INotifyPropertyChanging
+public interface IAppSettingsService : INotifyPropertyChanged, INotifyPropertyChanging, ISamplingRateStorageService
 {
     bool ShowPreviewFeatures { get; set; }
     bool UseItalicNamesForVirtualEntities { get; set; }
