@@ -179,7 +179,7 @@ namespace ViewModels.AutoUpdate
                 DialogsAndWindows.AppUpdateDialogResponse.RemindMeLater => UpdatePromptButton.RemindMeLater,
                 DialogsAndWindows.AppUpdateDialogResponse.Download => UpdatePromptButton.Download,
                 DialogsAndWindows.AppUpdateDialogResponse.Skip => UpdatePromptButton.Skip,
-                null => UpdatePromptButton.Dismissed,
+                null => UpdatePromptButton.Close,
             };
 
         /// <summary>

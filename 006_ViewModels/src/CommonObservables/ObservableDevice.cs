@@ -70,6 +70,11 @@ public partial class ObservableDevice : ObservableObject
 
     public bool IsKnown => _coreDevice.IsKnown;
 
+    /// <summary>
+    /// Commands go only to known devices: an unknown one just shows a model that can't be read.
+    /// </summary>
+    public bool IsControllable => _coreDevice.IsKnown;
+
     public bool IsTalker => _coreDevice.IsTalker;
 
     public bool IsListener => _coreDevice.IsListener;

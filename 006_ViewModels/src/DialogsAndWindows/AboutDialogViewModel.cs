@@ -77,8 +77,8 @@ public partial class AboutDialogViewModel : ObservableObject, IAboutDialogViewMo
         // the first press from an unexpected state still lands on a known page.
         State = State switch
         {
-            AboutPageState.Info => AboutPageState.Credits,
-            AboutPageState.Credits => AboutPageState.Info,
+            AboutPageState.About => AboutPageState.Credits,
+            AboutPageState.Credits => AboutPageState.About,
             _ => AboutPageState.Credits
         };
 
@@ -118,7 +118,7 @@ public partial class AboutDialogViewModel : ObservableObject, IAboutDialogViewMo
         // licences and credits text, and on Credits it offers the about text.
         NavigationButtonText = State switch
         {
-            AboutPageState.Info => _localizationService.RetrieveLocalizedRawString(_licensesAndCreditsKey),
+            AboutPageState.About => _localizationService.RetrieveLocalizedRawString(_licensesAndCreditsKey),
             AboutPageState.Credits => _localizationService.ResolveLocalization(
                 _aboutAppKey,
                 new object[] { _localizationService.RetrieveLocalizedRawString(_appNameKey) })

@@ -104,9 +104,9 @@ public partial class AppUpdateDialogViewModel : ObservableObject, IAppUpdateDial
             IsBusy = false;
             HasError = true;
         }
-        else if (!string.IsNullOrEmpty(releaseNotes.ReleaseNotesAsHtml))
+        else if (!string.IsNullOrEmpty(releaseNotes.ReleaseNotes))
         {
-            ReleaseNotesText = releaseNotes.ReleaseNotesAsHtml;
+            ReleaseNotesText = releaseNotes.ReleaseNotes;
         }
         else
         {

@@ -140,13 +140,6 @@ namespace ViewModels.DialogsAndWindows
         /// Properties change
         /// </summary>
         #region On-Properties Changed
-        partial void OnInterfacesChanged(ObservableCollection<ObservableNetworkInterface> value)
-        {
-            // Runs each time Interfaces is assigned, including the first assignment in the
-            // constructor, so the service gets back the same set it provided.
-            _networkInterfaceService.UpdateAvailableInterfaces(value);
-        }
-
         /// <summary>
         /// This method is triggered every time the value of the SelectedPrimaryInterface property changes
         /// When SelectedPrimaryInterface changes, SelectedSecondaryInterface should update accordingly
@@ -162,12 +155,11 @@ namespace ViewModels.DialogsAndWindows
             // Update the available options for both primary and secondary
             UpdateAvailableSecondaryInterfaces();
 
-            // ✅ Update SelectedSecondaryInterface if it is null or matches value.NextHopInterface:
-            // ✅ If SelectedSecondaryInterface is null, set it to value.NextHopInterface.
-            // ✅ If SelectedSecondaryInterface already has the Id of value.NextHopInterface, update it.
-            if (SelectedSecondaryInterface is null || SelectedSecondaryInterface.Id == value.NextHopInterface.Id)
+            // One interface can't be both primary and secondary: a secondary that is missing or
+            // now equals the primary falls back to the "not selected" entry.
+            if (SelectedSecondaryInterface is null || (SelectedSecondaryInterface.Id == value.Id && !value.IsEmptyInterface))
             {
-                SelectedSecondaryInterface = value.NextHopInterface;
+                SelectedSecondaryInterface = Interfaces.FirstOrDefault(networkInterface => networkInterface.IsEmptyInterface);
             }
 
             // The primary list is filtered again against the secondary, which may have just

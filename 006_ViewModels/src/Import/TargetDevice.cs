@@ -21,7 +21,7 @@ public partial class TargetDevice : ImportDevice
     /// <summary>
     /// Sample rate that the device is trying to stream with.
     /// </summary>
-    private readonly SamplingRate.Freq? _samplingRate; 
+    private readonly Model.SamplingRate.Freq? _samplingRate; 
 
     /// <summary>
     /// Current media clock reference info index.

@@ -65,7 +65,7 @@ namespace ViewModels.NetworkInterface
         /// <param name="mainAppStateService">Status-Service des Main-UAP</param>
         /// <param name="interfaceSelectionDialogService">Service für den Schnittstellenauswahl-Dialog</param>
         /// <param name="redundantInfoDialogService">Redundante Gerät nicht gefunden-Dialog Service</param>
-        public NetworkInterfaceStatusViewModel(IAppSettingsService settingsService, IFilteredDevicesService filterDevicesService, IMainAppStateService mainAppStateService, IGenericDialogService<InterfaceSelectionDialogViewModel> interfaceSelectionDialogService, IGenericDialogService<IMissingRedundantControlDialogViewModel> redundantInfoDialogService)
+        public NetworkInterfaceStatusViewModel(IAppSettingsService settingsService, IFilteredDevicesService filterDevicesService, INetworkStateService networkStateService, IMainAppStateService mainAppStateService, IGenericDialogService<InterfaceSelectionDialogViewModel> interfaceSelectionDialogService, IGenericDialogService<IMissingRedundantControlDialogViewModel> redundantInfoDialogService)
         {
             // The flag is read once up front because the subscription below only fires on later
             // changes.
@@ -80,16 +80,21 @@ namespace ViewModels.NetworkInterface
             _mainAppStateService = mainAppStateService;
             _interfaceSelectionDialogService = interfaceSelectionDialogService;
             _redundantInfoDialogService = redundantInfoDialogService;
-            _filteredDevicesService.DevicesCollectionChanged += (object _, DeviceCollectionChangedEventArgs e) =>
+            _filteredDevicesService.DeviceCollectionChanged += (object _, DeviceCollectionChangedEventArgs e) =>
             {
                 // The count always follows the size of the latest collection reported by the
                 // filtered-devices service and is zero only if that collection is empty.
-                DevicesCountWithoutRedundantControl = e.UpdatedCollection.Count;
+                DevicesCountWithoutRedundantControl = e.All.Count;
             };
-            // These subscriptions are never removed, so this instance stays reachable as long as
-            // the filtered-devices service lives.
-            _filteredDevicesService.NetworkInterfaceChanged += FilteredDevices_NetworkInterfaceChanged;
-            _filteredDevicesService.NetworkInterfaceStatusChanged += FilteredDevices_NetworkInterfaceStatusChanged;
+            // The interfaces the controller is on, and whether they are up, come from the network
+            // state; these subscriptions are never removed, so this instance stays reachable as
+            // long as that service lives.
+            PrimaryInterface = new ObservableNetworkInterface(networkStateService.PrimaryInterface);
+            SecondaryInterface = new ObservableNetworkInterface(networkStateService.SecondaryInterface);
+            IsPrimaryInterfaceOnline = networkStateService.IsPrimaryInterfaceOnline;
+            IsSecondaryInterfaceOnline = networkStateService.IsSecondaryInterfaceOnline;
+            networkStateService.InterfaceChanged += FilteredDevices_NetworkInterfaceChanged;
+            networkStateService.InterfaceStatusChanged += FilteredDevices_NetworkInterfaceStatusChanged;
         }
 
         /// <summary>
@@ -101,15 +106,15 @@ namespace ViewModels.NetworkInterface
             // Index 0 is the primary and index 1 the secondary interface; any other index, or a
             // null interface, leaves both properties unchanged. A new observable wrapper is
             // created each time so the property setter raises a change notification.
-            if (e.NewInterface != null)
+            if (e.NetworkInterface != null)
             {
-                if (e.Index == 0)
+                if (e.InterfaceIndex == 0)
                 {
-                    PrimaryInterface = new ObservableNetworkInterface(e.NewInterface);
+                    PrimaryInterface = new ObservableNetworkInterface(e.NetworkInterface);
                 }
-                else if (e.Index == 1)
+                else if (e.InterfaceIndex == 1)
                 {
-                    SecondaryInterface = new ObservableNetworkInterface(e.NewInterface);
+                    SecondaryInterface = new ObservableNetworkInterface(e.NetworkInterface);
                 }
             }
             // The handler is copied to a local first so that an unsubscribe on another thread
@@ -131,13 +136,13 @@ namespace ViewModels.NetworkInterface
         {
             // Only indices 0 and 1 are mapped; status reports for any other interface index are
             // ignored.
-            if (e.InterfaceIndex == 0)
+            if (e.NetworkInterfaceId == 0)
             {
-                IsPrimaryInterfaceOnline = e.IsInterfaceOnline;
+                IsPrimaryInterfaceOnline = e.IsEnabled;
             }
-            else if (e.InterfaceIndex == 1)
+            else if (e.NetworkInterfaceId == 1)
             {
-                IsSecondaryInterfaceOnline = e.IsInterfaceOnline;
+                IsSecondaryInterfaceOnline = e.IsEnabled;
             }
         }
 
@@ -148,13 +153,9 @@ namespace ViewModels.NetworkInterface
         [RelayCommand]
         private async Task ShowInterfaceSelectionDialog(object parameter = null)
         {
-            // PrimaryInterface and SecondaryInterface are only assigned when a
-            // NetworkInterfaceChanged event with index 0 or 1 arrives, so opening the dialog
-            // before both have been reported dereferences null.
-            await _interfaceSelectionDialogService.ShowDialog(new
-            {
-                SettingsViewModel = new InterfaceSelectionDialogViewModel(PrimaryInterface.NetworkInterface, SecondaryInterface.NetworkInterface)
-            });
+            // The dialog's view model is resolved by the dialog service and reads the present
+            // interfaces itself.
+            await _interfaceSelectionDialogService.ShowDialog();
         }
 
         /// <summary>
@@ -164,19 +165,9 @@ namespace ViewModels.NetworkInterface
         [RelayCommand]
         private async Task ShowRedundantInfoDialog(object parameter = null)
         {
-            // The dialog receives anonymous objects, so the dialog service must bind to these
-            // exact member names (ViewModelDataContext, IsOnline, DevicesCount,
-            // ShowPreviewFeatures); renaming any of them here breaks that binding without a
-            // compile error.
-            await _redundantInfoDialogService.ShowDialog(new
-            {
-                ViewModelDataContext = new
-                {
-                    IsOnline = _mainAppStateService.IsOnlineMode,
-                    DevicesCount = _devicesCountWithoutRedundantControl,
-                    ShowPreviewFeatures = _showPreviewFeatures
-                }
-            });
+            // The dialog service takes a window or a window title as owner; the dialog's view
+            // model lists the devices without redundant control itself.
+            await _redundantInfoDialogService.ShowDialog();
         }
     }
 }
