@@ -4,7 +4,7 @@ using Avalonia.Markup.Xaml;
 
 namespace TelbeVo.Controls.MainWindow;
 
-public class AppLogo : UserControl
+public partial class AppLogo : UserControl
 {
     public static readonly StyledProperty<bool> LogoSwappedPropertry = AvaloniaProperty.Register<AppLogo, bool>("LogoSwapped", defaultValue: false);
 
