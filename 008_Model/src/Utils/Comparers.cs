@@ -19,6 +19,8 @@ public static class Comparers
 
     static IComparer<string> GetNaturalSortComparer() => NaturalSortStringComparer.InvariantCultureIgnoreCaseComparer;
 
+    public static readonly IComparer<string> NaturalSortComparer = GetNaturalSortComparer();
+
     public static IEqualityComparer<T> CreateEqualityComparerOf<T>(Func<T, object?> getField)
         => EqualityComparer<T>.Create(
             (item1, item2) => item1 == null || item2 == null
