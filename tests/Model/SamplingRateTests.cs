@@ -89,7 +89,15 @@ public class SamplingRateTests
         Assert.Equal(FormatComparisonResult.FormatMismatch, format.CompareTo(new StreamingFormat(0x0410_6001_0000_BB80ul)));
         Assert.Equal(FormatComparisonResult.Equal,
             format.CompareTo(new[] { new StreamingFormat(Entities.Aaf96k8Ch), new StreamingFormat(Entities.Aaf48k8Ch) }));
-        Assert.True(new StreamingFormat(0x0410_6001_0000_BB80ul).IsCRF);
-        Assert.Equal(Freq.Freq48K, new StreamingFormat(0x0410_6001_0000_BB80ul).Rate);
+        var crf = new StreamingFormat(0x0410_6001_0000_BB80ul);
+        Assert.True(crf.IsCRF);
+        Assert.Equal(Freq.Freq48K, crf.Rate);
+
+        // Only Milan (AAF) formats get channel rows; the others are shown by their name.
+        Assert.True(format.IsMilanSupported);
+        Assert.Equal("AAF 8ch 48kHz", format.FormatName);
+        Assert.False(crf.IsMilanSupported);
+        Assert.Equal("CRF 48kHz", crf.FormatName);
+        Assert.False(StreamingFormat.None.IsMilanSupported);
     }
 }

@@ -68,6 +68,31 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
     public bool IsCRF => CheckIsCRF(_encoding);
 
     /// <summary>
+    /// The empty format (encoding 0).
+    /// </summary>
+    public static StreamingFormat None => new(0ul);
+
+    /// <summary>
+    /// An AAF format with a known sampling rate, channel count and sample format.
+    /// </summary>
+    public bool IsMilanSupported => IsAAF && Rate.HasValue && ChannelsCount > 0 && FormatBytesCount(EncodingFormat) > 0;
+
+    /// <summary>
+    /// Short text of a Milan format, e.g. "AAF 8ch 48kHz".
+    /// </summary>
+    public string CommonName => $"AAF {ChannelsCount}ch {RateText}";
+
+    /// <summary>
+    /// Text of any format: the common name of a Milan format, "CRF 48kHz" for a media clock
+    /// format, otherwise the encoding in hex.
+    /// </summary>
+    public string FormatName => IsMilanSupported ? CommonName
+        : IsCRF && Rate.HasValue ? $"CRF {RateText}"
+        : $"0x{_encoding:X16}";
+
+    private string RateText => $"{Rate.GetValueOrDefault().AsKHz.ToString(System.Globalization.CultureInfo.InvariantCulture)}kHz";
+
+    /// <summary>
     /// Bandwidth of the stream in bits per second.
     /// </summary>
     public ulong Bandwidth => ResolveBandwidth();
