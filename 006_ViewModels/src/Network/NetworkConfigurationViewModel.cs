@@ -11,6 +11,8 @@ public partial class NetworkConfigurationViewModel : ObservableObject, INetworkC
     /// </summary>
     public event EventHandler ViewToggled;
 
+    public string Title => "Network configuration";
+
     [RelayCommand]
     private void ToggleView()
     {

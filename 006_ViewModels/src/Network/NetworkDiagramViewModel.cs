@@ -92,7 +92,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
     _layoutService = layoutService;
     _settingsService = settingsService;
     _navigliDialogService = navigliDialogService;
-    MainAppStateService = mainAppStateService;
+    AppState = mainAppStateService;
 
     _dispatcherService = dispatcherService;
     _analyticsService = analyticsService;
@@ -153,7 +153,9 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
 
   public event EventHandler<RequestedZoomAndPanSettingsEventArgs>? RequestedZoomAndPanSettings;
 
-  public IMainAppStateService MainAppStateService { get; }
+  public IMainAppStateService AppState { get; }
+
+  public string Title => "Network diagram";
 
   /// <summary>
   /// The view supplies these commands. Either may be null, and the callers then do nothing.

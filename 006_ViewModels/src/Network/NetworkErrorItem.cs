@@ -35,6 +35,21 @@ namespace ViewModels.Network
         [NotifyPropertyChangedFor(nameof(PrimaryAffectedAndDeviceErroredDevicesCount))]
         private int _deviceErroredDevicesCount;
 
+        /// <summary>
+        /// The router count is the devices' own errors; the switch count is the primary and the
+        /// link count the secondary count.
+        /// </summary>
+        public NetworkErrorItem(ErrorType errorType, string? displayName, int totalAffectedDevicesCount,
+            int deviceErroredDevicesCount, int secondaryAffectedDevicesCount, int primaryAffectedDevicesCount)
+        {
+            this.errorType = errorType;
+            this.displayName = displayName;
+            _totalAffectedDevicesCount = totalAffectedDevicesCount;
+            _deviceErroredDevicesCount = deviceErroredDevicesCount;
+            _secondaryAffectedDevicesCount = secondaryAffectedDevicesCount;
+            _primaryAffectedDevicesCount = primaryAffectedDevicesCount;
+        }
+
         public string? DisplayName => this.displayName;
 
         public ErrorType ErrorType => this.errorType;

@@ -19,6 +19,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
     /// </summary>
     public event EventHandler? OnFree;
 
+    public event EventHandler? ViewToggled;
+
     private readonly IErrorCountersService _countersService;
     private readonly ILocalizationService _localizationService;
     private readonly IAppSettingsService _settingsService;
@@ -26,6 +28,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
     private readonly INetworkDiagramService _networkDiagramService;
 
     public ObservableCollection<NetworkErrorItem> Errors { get; }
+
+    public int TotalErrorsCount => GetTotalErrorsCount();
 
     [ObservableProperty]
     private ListSortDirection _sortingDirection;
@@ -72,6 +76,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 	private void ToggleView()
 	{
 		_analyticsService.ReportInteraction(InteractionItem.Refresh);
+		ViewToggled?.Invoke(this, EventArgs.Empty);
 	}
 
 	[RelayCommand]
@@ -117,12 +122,13 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 					error.DeviceErroredDevicesCount = typedErrorCount;
 					break;
 				case ErrorContext.Link:
-					error.TotalAffectedLinksCount = typedErrorCount;
+					error.SecondaryAffectedDevicesCount = typedErrorCount;
 					break;
 				case ErrorContext.Switch:
-					error.TotalAffectedSwitchesCount = typedErrorCount;
+					error.PrimaryAffectedDevicesCount = typedErrorCount;
 					break;
 			}
+			OnPropertyChanged(nameof(TotalErrorsCount));
 		}
 	}
 
@@ -137,6 +143,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 		var diagramError = _networkDiagramService.HasInterconnectedNetworkError ? 1 : 0;
 		interconnectedNetworkError.TotalAffectedDevicesCount = diagramError;
 		interconnectedNetworkError.DeviceErroredDevicesCount = diagramError;
+		OnPropertyChanged(nameof(TotalErrorsCount));
 	}
 
 	private void OnTabChanged(object? sender, TabChangedEventArgs e)
@@ -201,17 +208,17 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	private int GetTotalErrorsCount()
 	{
-		return Errors.Sum(item => item.PrimaryAffectedDevicesCount);
+		return Errors.Sum(item => item.TotalAffectedDevicesCount);
 	}
 
 	private int GetPrimaryErrorsCount()
 	{
-		return Errors.Sum(item => item.SecondaryAffectedDevicesCount);
+		return Errors.Sum(item => item.PrimaryAffectedDevicesCount);
 	}
 
 	private int GetSecondaryErrorsCount()
 	{
-		return Errors.Sum(item => item.TotalAffectedDevicesCount);
+		return Errors.Sum(item => item.SecondaryAffectedDevicesCount);
 	}
 
 	private int GetTotalAffectedErroredDevicesCount()

@@ -24,7 +24,18 @@ namespace ViewModels.Network
         private readonly INetworkConfigurationViewModel _networkConfigurationVM;
         private readonly string _tabNameKey;
 
-        public void OnNavigationRequested(NavigationRequestedEventArgs e)
+        public NetworkMainTabViewModel(string tabNameKey, INetworkStatusViewModel networkStatusVM, INetworkConfigurationViewModel networkConfigurationVM)
+        {
+            _tabNameKey = tabNameKey;
+            _networkStatusVM = networkStatusVM;
+            _networkConfigurationVM = networkConfigurationVM;
+            // The status part shows first; either part's toggle switches to the other one.
+            _isStatusVisible = true;
+            _networkStatusVM.ViewToggled += NetworkStatusVM_VisibilityChanged;
+            _networkConfigurationVM.ViewToggled += NetworkStatusVM_VisibilityChanged;
+        }
+
+        public void ProcessNavigation(NavigationRequestedEventArgs e)
         {
             // Any interface value other than Primary or Secondary leaves the diagram showing
             // whichever interface it already had.
@@ -59,5 +70,7 @@ namespace ViewModels.Network
         }
 
         public string TabNameKey => _tabNameKey;
+
+        public string TabName => _tabNameKey;
     }
 }

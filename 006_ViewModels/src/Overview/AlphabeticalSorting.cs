@@ -11,6 +11,10 @@ namespace ViewModels.Overview
         /// </summary>
         private static readonly IComparer<ViewDevice> _comparer = Comparers.Combine(DeviceNameComparer, EntityIdComparer);
         
+        public override string Name => "OverviewMainTab_SortOption_Alphabetical";
+
+        public override string LogName => "Alphabetical";
+
         protected override IComparer<ViewDevice> SpecificComparer => _comparer;
     }
 }

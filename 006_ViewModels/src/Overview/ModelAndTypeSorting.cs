@@ -13,6 +13,10 @@ namespace ViewModels.Overview
         private static readonly IComparer<ViewDevice> _comparer =
             Comparers.Combine(Comparers.CreateComparerOf<ViewDevice>(device => device.VendorAndType), DeviceNameComparer, EntityIdComparer);
         
+        public override string Name => "OverviewMainTab_SortOption_ModelAndType";
+
+        public override string LogName => "ModelAndType";
+
         protected override IComparer<ViewDevice> SpecificComparer => _comparer;
     }
 }

@@ -15,6 +15,10 @@ namespace ViewModels.Overview
             DeviceNameComparer, 
             EntityIdComparer);
         
+        public override string Name => "OverviewMainTab_SortOption_StreamNumber";
+
+        public override string LogName => "StreamNumber";
+
         protected override IComparer<ViewDevice> SpecificComparer => _comparer;
     }
 }

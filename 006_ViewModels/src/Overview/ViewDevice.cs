@@ -20,6 +20,10 @@ public abstract partial class ViewDevice : ObservableDevice {
     private bool _isDistincted;
     public abstract IReadOnlyList<ViewStream> ViewStreams { get; }
 
+    protected ViewDevice(Model.IDevice device) : base(device)
+    {
+    }
+
     /// <summary>
     /// Highlights the device itself or one of its streams; index -1 or any index outside
     /// ViewStreams leaves every stream unhighlighted.

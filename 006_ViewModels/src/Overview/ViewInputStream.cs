@@ -8,7 +8,7 @@ public class ViewInputStream : ViewStream {
     /// <summary>
     /// Hides the base member with the listener-side id, read from the wrapped input stream.
     /// </summary>
-    public new ListenerStreamId StreamId => ((ObservableInputStream) _observableStream).StreamId;
+    public new ListenerStreamId StreamId => ((ObservableInputStream) _observableStream).ControllerStreamId;
 
     public ViewInputStream(ObservableInputStream observableStream) : base(observableStream) {}
 

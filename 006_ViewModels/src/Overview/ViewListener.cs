@@ -1,4 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
+using Model;
 using Model.StreamInfo;
 using ViewModels.CommonObservables;
 using System.Collections.Generic;
@@ -10,6 +11,11 @@ namespace ViewModels.Overview;
 public class ViewListener : ViewDevice {
     private readonly IReadOnlyList<ViewStream> _viewStreams;
     public override IReadOnlyList<ViewStream> ViewStreams => _viewStreams;
+
+    public ViewListener(IDevice device) : base(device)
+    {
+        _viewStreams = InputStreams.Select(stream => new ViewInputStream(stream)).ToList();
+    }
     /// <summary>
     /// Rebuilt on every read as the union of all input streams' formats, so duplicates across
     /// streams count once.

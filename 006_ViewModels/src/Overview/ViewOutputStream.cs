@@ -11,7 +11,7 @@ namespace ViewModels.Overview;
 public class ViewOutputStream : ViewStream {
 
     private readonly ObservableOutputStream _observableOutputStream;
-    public TalkerStreamId StreamId => _observableOutputStream.StreamId;
+    public TalkerStreamId StreamId => _observableOutputStream.GetTalkerStreamId();
 
     public bool SignalingSupported => _observableOutputStream.SignalingSupported;
 
@@ -25,13 +25,13 @@ public class ViewOutputStream : ViewStream {
     public SignalingValue GetSignalingValue(ushort signalingPort)
     {
         if (!SignalingSupported)
-            return SignalingValue.Unknown;
+            return SignalingValue.NotSupported;
 
         bool isMuted = false;
         if (SignalingInfo.TryGetValue(signalingPort, out var signalingValue))
             isMuted = signalingValue;
 
-        return isMuted ? SignalingValue.Mute : SignalingValue.Unmute;
+        return isMuted ? SignalingValue.SignalNotPresent : SignalingValue.SignalPresent;
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class ViewOutputStream : ViewStream {
     {
         // An exact match wins before the looser comparison of the current format against the set.
         if (formats.Contains(CurrentFormat))
-            return FormatComparisonResult.Match;
+            return FormatComparisonResult.Equal;
         return CurrentFormat.CompareTo(formats);
     }
 

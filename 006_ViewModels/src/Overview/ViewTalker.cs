@@ -5,6 +5,7 @@ using System.Linq;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 
+using Model;
 using Model.StreamInfo;
 using Model.SystemId;
 using ViewModels.CommonObservables;
@@ -37,6 +38,18 @@ public partial class ViewTalker: ViewDevice
     public bool IsOnlineMilanForCurrentSystem => IsOnlineAndMilan && !IsFromDifferentSystem;
 
     public IReadOnlyList<ViewOutputStream> ViewOutputStreams => _viewOutputStreams;
+
+    public override IReadOnlyList<ViewStream> ViewStreams => _viewOutputStreams;
+
+    public ViewTalker(IDevice device, IDeviceSystemService deviceSystemService) : base(device)
+    {
+        _deviceSystemService = deviceSystemService;
+        _viewOutputStreams = OutputStreams.Select(stream => new ViewOutputStream(stream, this)).ToList();
+        _isOnlineAndMilan = IsOnline && IsMilan;
+        UpdateIsFromDifferentSystem();
+        _deviceSystemService.SelectedSystemChanged += (_, _) => UpdateIsFromDifferentSystem();
+        PropertyChanged += OnOnlineOrMilanChanged;
+    }
 
     /// <summary>
     /// Builds a fresh set on every read; a format supported by several streams appears once.

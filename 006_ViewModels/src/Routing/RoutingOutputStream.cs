@@ -11,6 +11,8 @@ using System.ComponentModel;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
+using ViewModels.Controls.Factories;
+using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.Routing;
@@ -41,6 +43,42 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
 
     public EntityId EntityId => ParentDevice.CoreDevice.EntityId;
 
+    public RoutingOutputStream(ObservableOutputStream stream, IDispatcherService dispatcherService,
+        IStreamConnectionsService connectionsService, IDevicesService devicesService,
+        Model.SystemId.IDeviceSystemService deviceSystemService, ILocalizationService localizationService,
+        IPresentationTimeControlViewModelFactory presentationTimeControlVMFactory)
+        : base(stream.ParentDevice, stream.Interface, stream.Index, stream.RedundantIndex, stream.IdxInGroup,
+            stream.SupportedFormats, stream.Name, stream.CurrentFormat, stream.CoreStream)
+    {
+        _dispatcherService = dispatcherService;
+        _connectionsService = connectionsService;
+        _devicesService = devicesService;
+        _deviceSystemService = deviceSystemService;
+        _localizationService = localizationService;
+        _presentationTimeViewModel = presentationTimeControlVMFactory.CreateForStream(this, ApplicationPlace.RoutingTab);
+        _listenerStreamPairs = new ObservableCollection<RoutingListenerStreamPair>();
+        // The pairs of the connections that exist already; later ones come through ConnectionUpdated.
+        foreach (var connection in _connectionsService.GetAvailableConnections()
+                     .Where(connection => connection.TalkerEntityId == EntityId && IsIndexOrRedundantIndex(connection.TalkerStreamIndex)))
+        {
+            if (_listenerStreamPairs.Any(pair => pair.Listener.EntityId == connection.ListenerEntityId
+                                                 && pair.ListenerStream.IsIndexOrRedundantIndex(connection.ListenerStreamIndex)))
+            {
+                continue;
+            }
+
+            var pair = TryCreateRoutingListenerStreamPair(connection.ListenerEntityId, connection.ListenerStreamIndex);
+            if (pair != null)
+            {
+                _listenerStreamPairs.Add(pair);
+            }
+        }
+        UpdateStreamChannels();
+        _streamFormatDescription = ResolveFormatDescription(CurrentFormat);
+        PropertyChanged += StreamPropertyChanged;
+        _connectionsService.StreamConnectionUpdated += ConnectionUpdated;
+    }
+
     public bool IsConnected => ListenerStreamPairs.Any();
 
     public bool CanExpand => StreamChannels.Count > 0;
@@ -70,12 +108,12 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
     /// Highlighting the whole stream clears every channel highlight, because -1 matches no channel
     /// index.
     /// </summary>
-    public void Distinct()
+    public void SetDistinction()
     {
         SetDistinction(true, -1);
     }
 
-    public void DistinctChannel(int channelIndex)
+    public void SetDistinction(int channelIndex)
     {
         SetDistinction(false, channelIndex);
     }
@@ -110,6 +148,11 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             // channel is marked.
             channel.IsDistincted = channel.Index == channelIndex;
         }
+    }
+
+    private static string ResolveFormatDescription(StreamingFormat streamingFormat)
+    {
+        return streamingFormat.IsMilanSupported ? streamingFormat.CommonName : $"{streamingFormat.FormatName}";
     }
 
     private void UpdateSignalValues()

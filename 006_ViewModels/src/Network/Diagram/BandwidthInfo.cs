@@ -135,7 +135,7 @@ public partial class BandwidthInfo : ObservableObject, IBandwidthInfo
 			.GroupBy(ci => ci.Talker);
 		foreach (var i in cg)
 		{
-			var talkerName = i.Key.IdentifierNoFav;
+			var talkerName = i.Key.Name;
 			StreamingFormat? talkerFormat = null;
 			foreach (var s in i)
 			{

@@ -22,16 +22,16 @@ public partial class DiagramBandwidthBox : DiagramItem
     public object Label => _label;
 
     /// <summary>
-    /// Bandwidth from CorrespondingSwitch back to UpstreamDevice, the reverse of BandwidthInfo; the
+    /// Bandwidth from DownstreamDevice back to UpstreamDevice, the reverse of BandwidthInfo; the
     /// box shows both directions, so the argument order of GetBandwidthTo matters.
     /// </summary>
     [UsedImplicitly]
-    private IBandwidthInfo InverseBandwidthInfo => CorrespondingSwitch.GetBandwidthTo(UpstreamDevice);
+    private IBandwidthInfo InverseBandwidthInfo => DownstreamDevice.GetBandwidthTo(UpstreamDevice);
 
     /// <summary>
     /// Marked as used implicitly, so it is found by name rather than called in code; renaming it
     /// breaks that lookup.
     /// </summary>
     [UsedImplicitly]
-    private IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(CorrespondingSwitch);
+    private IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(DownstreamDevice);
 }

@@ -107,9 +107,9 @@ public abstract partial class DiagramDevice : DiagramItem
         return _uploadToDevice.GetOrCreate(device);
     }
 
-    public void AddConnection(DiagramDevice device, StreamConnection connection, DiagramEntity source, DiagramEntity destination, StreamInfo.StreamingFormat format)
+    public void AddConnection(DiagramDevice device, StreamConnection connection, DiagramEntity source, DiagramEntity destination, Model.StreamInfo.StreamingFormat format)
     {
-        (GetBandwidthTo(device) as BandwidthInfo).AddConnection(connection, source, destination, format);
+        (GetBandwidthTo(device) as BandwidthInfo).Add(connection, source, destination, format);
         OnBandwidthChanged(device);
     }
 
@@ -118,7 +118,7 @@ public abstract partial class DiagramDevice : DiagramItem
         // Does nothing and raises no event when no bandwidth entry exists for the device.
         if (_uploadToDevice.TryGetValue(device, out var bandwidthInfo))
         {
-            bandwidthInfo.RemoveConnection(connection);
+            bandwidthInfo.Remove(connection);
             OnBandwidthChanged(device);
         }
     }
@@ -128,7 +128,7 @@ public abstract partial class DiagramDevice : DiagramItem
         // Each entry is unsubscribed before the map is cleared.
         foreach (var bandwidthInfo in _uploadToDevice.Values)
         {
-            bandwidthInfo.Unsubscribe();
+            bandwidthInfo.Clear();
         }
         _uploadToDevice.Clear();
         MaxTalkerStreamsPerPort = 0;
@@ -175,7 +175,7 @@ public abstract partial class DiagramDevice : DiagramItem
             if (_uploadToDevice.Count == 0)
                 MaxTalkerStreamsPerPort = 0;
             else
-                MaxTalkerStreamsPerPort = _uploadToDevice.Max(pair => pair.Value.UniqueGlobalTalkerStreamIds.Count);
+                MaxTalkerStreamsPerPort = _uploadToDevice.Max(pair => pair.Value.GetStreamsSet().Count);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Immutable;
+using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
@@ -41,11 +43,13 @@ namespace ViewModels.Network.Diagram
 
         public EntityId EntityId => _device.EntityId;
 
-        public string Vendor => _device.Vendor;
+        public override string Vendor => _device.Vendor;
 
         public string DeviceType => _device.Type;
 
-        public ClockId ClockIdentity { get; }
+        public override ClockId ClockIdentity { get; }
+
+        public override ClockId TopOfAsPathClockId => _lastAsPath.Count > 0 ? _lastAsPath[0] : default;
 
         public ClockId InternalSwitchClockId { get; set; }
 
@@ -58,6 +62,46 @@ namespace ViewModels.Network.Diagram
         public ClockId? SecondClockIdentity => _secondClockIdentity;
 
         public ImmutableList<ClockId> LastAsPath => _lastAsPath;
+
+        public IDevice Device => _device;
+
+        protected DiagramEntity(IDevice device, ushort avbInterfaceIndex, IDeviceSystemService deviceSystemService)
+        {
+            _device = device;
+            _avbInterfaceIndex = avbInterfaceIndex;
+            _deviceSystemService = deviceSystemService;
+            var avbInterface = device.AvbInterfaces.GetValueOrDefault(avbInterfaceIndex);
+            ClockIdentity = avbInterface?.ClockIdentity ?? default;
+            PropagationDelay = new PropagationDelay(avbInterface?.PropagationDelay ?? 0);
+            Update(device);
+            _deviceSystemService.SelectedSystemChanged += SelectedSystemChanged;
+            _device.PropertyChanged += DevicePropertyChanged;
+        }
+
+        /// <summary>
+        /// Reads the device's name, flags and gPTP state of this entity's AVB interface.
+        /// </summary>
+        public void Update(IDevice device)
+        {
+            Name = device.Name;
+            IsVirtual = device.IsVirtual;
+            IsLocked = device.LockingControllerEntityId is not null;
+            var avbInterface = device.AvbInterfaces.GetValueOrDefault(_avbInterfaceIndex);
+            _lastAsPath = avbInterface?.AsPath.ToImmutableList() ?? ImmutableList<ClockId>.Empty;
+            _grandmasterClockId = avbInterface?.GptpGrandLeader ?? default;
+            _secondClockIdentity = device.AvbInterfaces.Where(pair => pair.Key != _avbInterfaceIndex).Select(pair => (ClockId?)pair.Value.ClockIdentity).FirstOrDefault();
+            UpdateIsFromDifferentSystem();
+        }
+
+        private void DevicePropertyChanged(object? sender, DeviceUpdatedEventArgs e)
+        {
+            Update(_device);
+        }
+
+        private void Unsubscribe()
+        {
+            ClearBandwidth();
+        }
 
         /// <summary>
         /// Requires a non-empty LastAsPath; an empty list throws ArgumentOutOfRangeException.

@@ -1,3 +1,6 @@
+using Model;
+using Model.SystemId;
+
 namespace ViewModels.Network.Diagram
 {
 
@@ -9,6 +12,9 @@ namespace ViewModels.Network.Diagram
     /// </remarks>
     public class DiagramListener : DiagramEntity
     {
-
+        public DiagramListener(IDevice device, ushort avbInterfaceIndex, IDeviceSystemService deviceSystemService)
+            : base(device, avbInterfaceIndex, deviceSystemService)
+        {
+        }
     }
 }

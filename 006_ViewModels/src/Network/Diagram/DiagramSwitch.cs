@@ -14,11 +14,13 @@ namespace ViewModels.Network.Diagram
         /// GrandmasterIdentity is not set here; it is only supplied through an object initializer
         /// and keeps its default otherwise.
         /// </summary>
-        public DiagramSwitch(MacAddress macAddress, ClockId clockIdentity, string name)
+        public DiagramSwitch(string vendor, ClockId clockIdentity, ClockId topOfAsPathClockId)
         {
-            MacAddress = macAddress;
+            Vendor = vendor;
+            MacAddress = MacAddress.FromClockId(clockIdentity);
             ClockIdentity = clockIdentity;
-            Name = name;
+            TopOfAsPathClockId = topOfAsPathClockId;
+            Name = vendor;
         }
 
         /// <summary>
@@ -31,14 +33,16 @@ namespace ViewModels.Network.Diagram
         public static bool operator !=(DiagramSwitch? left, DiagramSwitch? right) => !(left == right);
 
         /// <summary>
-        /// Name of switch.
+        /// Vendor of switch, found from its clock identity.
         /// </summary>
-        public string Name { get; }
+        public override string Vendor { get; }
+
+        public override ClockId TopOfAsPathClockId { get; }
 
         /// <summary>
         /// ClockIdentity of switch.
         /// </summary>
-        public ClockId ClockIdentity { get; }
+        public override ClockId ClockIdentity { get; }
 
         /// <summary>
         /// MacAddress of switch.

@@ -1,3 +1,6 @@
+using Model;
+using Model.SystemId;
+
 namespace ViewModels.Network.Diagram
 {
 
@@ -9,6 +12,9 @@ namespace ViewModels.Network.Diagram
     /// </remarks>
     public class DiagramTalker : DiagramEntity
     {
-
+        public DiagramTalker(IDevice device, ushort avbInterfaceIndex, IDeviceSystemService deviceSystemService)
+            : base(device, avbInterfaceIndex, deviceSystemService)
+        {
+        }
     }
 }

@@ -1,3 +1,6 @@
+using Model;
+using Model.SystemId;
+
 namespace ViewModels.Network.Diagram
 {
 
@@ -9,5 +12,9 @@ namespace ViewModels.Network.Diagram
     /// </remarks>
     public class DiagramTalkerListener : DiagramEntity
     {
+        public DiagramTalkerListener(IDevice device, ushort avbInterfaceIndex, IDeviceSystemService deviceSystemService)
+            : base(device, avbInterfaceIndex, deviceSystemService)
+        {
+        }
     }
 }
