@@ -99,11 +99,11 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
 
     // Assigning here runs OnMeasurementModeChanged only when the value differs from the default.
     // The two explicit reports below make sure the starting mode is always reported.
-    MeasurementMode = _settingsService.NetworkDiagramSettings.MeasurementMode;
+    MeasurementMode = _settingsService.NetworkDiagramSettings.Type;
     _analyticsService.ReportNetworkDiagramMeasurementModeChanged(
-      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.MeasurementMode));
+      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.Type));
     _analyticsService.CollectSelectedNetworkDiagramMeasurementMode(
-      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.MeasurementMode));
+      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.Type));
 
     ShowPreviewFeatures = settingsService.ShowPreviewFeatures;
 
@@ -174,7 +174,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
   {
     // Reported on every call. The flag tells whether a hotkey caused it, and the flyout toggles
     // only in that case.
-    _analyticsService.ReportHotkeyInteraction(HotkeyAction.ToggleIsFindDeviceFlyoutOpen, args is not null);
+    _analyticsService.ReportHotkeyInteraction(HotkeyAction.Network_Diagram_Search, args is not null);
 
     if (args is not null)
     {
@@ -196,12 +196,12 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
       return;
     }
 
-    ErrorContext context = DisplaySecondaryInterface ? ErrorContext.Secondary : ErrorContext.Primary;
+    ErrorContext context = DisplaySecondaryInterface ? ErrorContext.SecondaryInterface : ErrorContext.PrimaryInterface;
 
     // The error is confirmed in the shown diagram's context and also in the common context. Counts
     // combine the two contexts, so confirming only one would leave the device counted.
     _errorCountersService.ConfirmError(device.EntityId, errorType.Value, context);
-    _errorCountersService.ConfirmError(device.EntityId, errorType.Value, ErrorContext.Common);
+    _errorCountersService.ConfirmError(device.EntityId, errorType.Value, ErrorContext.Device);
   }
 
   [RelayCommand]
@@ -231,7 +231,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
 
     // Reported after the dialogs close, whether Identify succeeded or failed with one of the
     // handled exceptions.
-    _analyticsService.ReportIdentify(ApplicationPlaceAnalytics.NetworkDiagram, 1);
+    _analyticsService.ReportIdentify(ApplicationPlaceAnalytics.NetworkTab, 1);
   }
 
   [RelayCommand]
@@ -256,7 +256,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
     DiagramLayoutInfo? layout = LayoutDefinition;
     // Case-insensitive substring match against entity names in the current layout. When no layout
     // is shown, it counts as not found.
-    if (layout is null || !layout.ItemsLayout.Any(x => x.Item is DiagramEntity entity && entity.Name.Contains(name, StringComparison.InvariantCultureIgnoreCase)))
+    if (layout is null || !layout.Items.Any(x => x.Item is DiagramEntity entity && entity.Name.Contains(name, StringComparison.InvariantCultureIgnoreCase)))
     {
       IsDeviceNotFoundVisible = true;
       return;
@@ -277,7 +277,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
   [RelayCommand]
   private void ReportZoomToFit(HotKeyCommandArgs? args)
   {
-    _analyticsService.ReportHotkeyInteraction(HotkeyAction.ZoomToFit, args is not null);
+    _analyticsService.ReportHotkeyInteraction(HotkeyAction.Network_Diagram_ZoomToFit, args is not null);
   }
 
   /// <summary>
@@ -286,7 +286,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
   [RelayCommand]
   private void ConfirmSelectedDevicesOrAllError(HotKeyCommandArgs? args)
   {
-    _analyticsService.ReportHotkeyInteraction(HotkeyAction.ConfirmSelectedDevicesOrAllErrors, args is not null);
+    _analyticsService.ReportHotkeyInteraction(HotkeyAction.Network_ClearSelectedError, args is not null);
 
     if (_diagramService.SelectedErrorType is not { } selectedError)
     {
@@ -302,20 +302,20 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
     // context, not just the shown one.
     if (!devices.Any())
     {
-      _errorCountersService.ConfirmErrorType(selectedError, ErrorContext.Common);
-      _errorCountersService.ConfirmErrorType(selectedError, ErrorContext.Primary);
-      _errorCountersService.ConfirmErrorType(selectedError, ErrorContext.Secondary);
+      _errorCountersService.ConfirmErrorType(selectedError, ErrorContext.Device);
+      _errorCountersService.ConfirmErrorType(selectedError, ErrorContext.PrimaryInterface);
+      _errorCountersService.ConfirmErrorType(selectedError, ErrorContext.SecondaryInterface);
     }
     else
     {
-      ErrorContext context = DisplaySecondaryInterface ? ErrorContext.Secondary : ErrorContext.Primary;
+      ErrorContext context = DisplaySecondaryInterface ? ErrorContext.SecondaryInterface : ErrorContext.PrimaryInterface;
 
       // Each device is confirmed both in the context of the shown diagram and in the common
       // context, the same as ConfirmError.
       foreach (EntityId entityId in devices.Select(x => x.EntityId))
       {
         _errorCountersService.ConfirmError(entityId, selectedError, context);
-        _errorCountersService.ConfirmError(entityId, selectedError, ErrorContext.Common);
+        _errorCountersService.ConfirmError(entityId, selectedError, ErrorContext.Device);
       }
     }
   }
@@ -329,7 +329,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
   partial void OnMeasurementModeChanged(NetworkDiagramMeasurementMode value)
   {
     // Written back so the chosen mode is kept in the application settings.
-    _settingsService.NetworkDiagramSettings.MeasurementMode = value;
+    _settingsService.NetworkDiagramSettings.Type = value;
 
     _analyticsService.ReportNetworkDiagramMeasurementModeChanged(ToAnalyticsEnum(value));
     _analyticsService.CollectSelectedNetworkDiagramMeasurementMode(ToAnalyticsEnum(value));
@@ -423,10 +423,17 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
     }
 
     // Each total counts entities with the error in its own context or in the common context.
-    int num1 = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.Primary, ErrorContext.Common);
-    int num2 = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.Secondary, ErrorContext.Common);
+    int num1 = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.PrimaryInterface, ErrorContext.Device);
+    int num2 = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.SecondaryInterface, ErrorContext.Device);
 
     TotalPrimaryErrorsCount = num1;
     TotalSecondaryErrorsCount = num2;
   }
+
+  private static NetworkDiagramMeasurementModeAnalytics ToAnalyticsEnum(NetworkDiagramMeasurementMode mode) => mode switch
+  {
+    NetworkDiagramMeasurementMode.Meters => NetworkDiagramMeasurementModeAnalytics.Meters,
+    NetworkDiagramMeasurementMode.Feet => NetworkDiagramMeasurementModeAnalytics.Feet,
+    _ => NetworkDiagramMeasurementModeAnalytics.Off
+  };
 }

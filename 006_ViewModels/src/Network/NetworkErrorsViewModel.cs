@@ -65,41 +65,37 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 		networkDiagramService.PropertyChanged += UpdateInterconnectedNetworkErrorCounters;
 
-		// Registered through a weak event manager, so this view model is not kept alive by the
-		// counters service; Free still removes the handler explicitly.
-		ErrorForEntityChangedWeakEventManager.AddHandler(
-			_countersService,
-			OnCounterUpdated);
+		// Free removes the handler again.
+		_countersService.ErrorForEntityChanged += OnCounterUpdated;
 	}
 
 	[RelayCommand]
 	private void ToggleView()
 	{
-		_analyticsService.ReportInteraction(InteractionItem.Refresh);
 		ViewToggled?.Invoke(this, EventArgs.Empty);
 	}
 
 	[RelayCommand]
 	private void ClearTotalErrorsCount(HotKeyCommandArgs? args)
 	{
-		_analyticsService.ReportHotkeyInteraction(HotkeyAction.ClearCounters, args != null);
+		_analyticsService.ReportHotkeyInteraction(HotkeyAction.Network_ClearAllErrors, args != null);
 		_countersService.ConfirmAllErrors();
 	}
 
 	[RelayCommand]
 	private void ClearPrimaryErrorsCount(NetworkErrorItem? error)
 	{
-		// Primary counts cover both the Switch and Router contexts, so both are confirmed; the
-		// command expects a non-null item.
-		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.Switch);
-		_countersService.ConfirmErrorType(error.ErrorType, ErrorContext.Router);
+		// Primary counts cover both the primary interface and the device contexts, so both are
+		// confirmed; the command expects a non-null item.
+		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.PrimaryInterface);
+		_countersService.ConfirmErrorType(error.ErrorType, ErrorContext.Device);
 	}
 
 	[RelayCommand]
 	private void ClearSecondaryErrorsCount(NetworkErrorItem? error)
 	{
-		// Secondary counts cover only the Link context; the command expects a non-null item.
-		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.Link);
+		// Secondary counts cover only the secondary interface; the command expects a non-null item.
+		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.SecondaryInterface);
 	}
 
     private void OnCounterUpdated(object? sender, ErrorForEntityChangedEventArgs e)
@@ -114,17 +110,16 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 			// context is refreshed; the other per-context counts keep their last values.
 			error.TotalAffectedDevicesCount = _countersService.GetNumberOfEntitiesWithError(e.ErrorType);
 			var typedErrorCount = _countersService.GetNumberOfEntitiesWithError(e.ErrorType, e.ErrorContext);
-			// The Router context feeds DeviceErroredDevicesCount; any context not listed here
-			// updates only the total.
+			// The Device context feeds DeviceErroredDevicesCount.
 			switch (e.ErrorContext)
 			{
-				case ErrorContext.Router:
+				case ErrorContext.Device:
 					error.DeviceErroredDevicesCount = typedErrorCount;
 					break;
-				case ErrorContext.Link:
+				case ErrorContext.SecondaryInterface:
 					error.SecondaryAffectedDevicesCount = typedErrorCount;
 					break;
-				case ErrorContext.Switch:
+				case ErrorContext.PrimaryInterface:
 					error.PrimaryAffectedDevicesCount = typedErrorCount;
 					break;
 			}
@@ -156,8 +151,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	private ObservableCollection<NetworkErrorItem> GetNetworkErrorItems()
 	{
-		// These aggregate types are excluded from the listed rows.
-		Span<ErrorType> errorTypes = [ErrorType.TotalErrored, ErrorType.TotalSwitchesErrored, ErrorType.TotalTunnelsErrored];
+		// No aggregate type is left out of the listed rows.
+		Span<ErrorType> errorTypes = [];
 
 		var errors = new List<ErrorType>(errorTypes.ToArray());
 		var errorItems = new List<NetworkErrorItem>();
@@ -170,9 +165,9 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 			if (errors.Contains(errorType)) continue;
 
             var totalErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType);
-			var routerErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Router);
-			var linkErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Link);
-			var switchErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Switch);
+			var routerErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Device);
+			var linkErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.SecondaryInterface);
+			var switchErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.PrimaryInterface);
 			errorItems.Add(new NetworkErrorItem(errorType, ResolveErrorTypeName(errorType), totalErrorCount, routerErrorCount, linkErrorCount, switchErrorCount));
         }
 
@@ -202,8 +197,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	private void SaveLoadedSettings()
 	{
-		// Only the direction is chosen by the user; the sort column is always saved as Name.
-		_settingsService.SetNetworkErrorSortingSetting(new SortColumnOption((int)ErrorColumnType.Name, SortingDirection));
+		// Only the direction is chosen by the user; the sort column is always saved as the first, the name.
+		_settingsService.SetNetworkErrorSortingSetting(new SortColumnOption(0, SortingDirection));
 	}
 
 	private int GetTotalErrorsCount()
@@ -238,12 +233,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	public void Free()
 	{
-		ErrorForEntityChangedWeakEventManager.RemoveHandler(
-			_countersService,
-			OnCounterUpdated);
-		// Free also frees the shared settings and diagram services before raising OnFree.
-		_settingsService.Free();
-		_networkDiagramService.Free();
+		_countersService.ErrorForEntityChanged -= OnCounterUpdated;
 		OnFree?.Invoke(this, EventArgs.Empty);
 	}
 }

@@ -9,6 +9,11 @@ namespace ViewModels.Network
     {
         private readonly ZoomAndPanSettings _settings;
 
+        public RequestedZoomAndPanSettingsEventArgs(ZoomAndPanSettings settings)
+        {
+            _settings = settings;
+        }
+
         public ZoomAndPanSettings Settings
         {
             get { return _settings; }

@@ -8,11 +8,26 @@ public partial class DiagramBandwidthBox : DiagramItem
     private readonly object _label;
     private readonly DiagramDevice _upstreamDevice;
 
-    public DiagramBandwidthBox(DiagramDevice downstreamDevice, DiagramDevice upstreamDevice, object label)
+    public DiagramBandwidthBox(DiagramDevice downstreamDevice, DiagramDevice upstreamDevice, object label = null)
     {
         _downstreamDevice = downstreamDevice;
         _upstreamDevice = upstreamDevice;
         _label = label;
+    }
+
+    /// <summary>
+    /// What the layout service built this box for.
+    /// </summary>
+    public object? ExtraData { get; init; }
+
+    /// <summary>
+    /// Reads the bandwidth of both directions again, so the box shows the devices' current
+    /// connections.
+    /// </summary>
+    public void CalculateBandwidth()
+    {
+        OnPropertyChanged(nameof(BandwidthInfo));
+        OnPropertyChanged(nameof(InverseBandwidthInfo));
     }
 
     public DiagramDevice DownstreamDevice => _downstreamDevice;

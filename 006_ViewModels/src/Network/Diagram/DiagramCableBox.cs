@@ -21,6 +21,15 @@ public class DiagramCableBox : DiagramItem
     /// Private but marked as used implicitly, so it is read by name; the lengths are whole
     /// millimetres and whole feet, not rounded values.
     /// </summary>
+    /// <summary>
+    /// The cable length that the propagation delay gives, rounded to 5 m and to 15 ft.
+    /// </summary>
+    public DiagramCableBox(Model.Controller.PropagationDelay propagationDelay)
+    {
+        _lengthMillimeter = (int)(Math.Round(propagationDelay.Meters / _meterRoundingFactor) * _meterRoundingFactor * 1000);
+        _lengthFeet = (int)(Math.Round(propagationDelay.Feet / _feetRoundingFactor) * _feetRoundingFactor);
+    }
+
     [UsedImplicitly]
     private int LengthMillimeter => _lengthMillimeter;
 

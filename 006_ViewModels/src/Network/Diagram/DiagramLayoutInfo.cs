@@ -29,6 +29,20 @@ namespace ViewModels.Network.Diagram
         /// </summary>
         public IReadOnlyList<ItemLayoutInfo> Items { get; }
 
+        public DiagramLayoutInfo(IReadOnlyList<ItemLayoutInfo> items, IReadOnlyList<EdgeLayoutInfo> edges, double width, double height, IReadOnlyList<object>? ignoreBounds = null)
+        {
+            Items = items;
+            Edges = edges;
+            Width = width;
+            Height = height;
+            IgnoreBounds = ignoreBounds ?? [];
+        }
+
+        /// <summary>
+        /// What the layout service built the layout from, kept for debugging.
+        /// </summary>
+        public object? DebugUnits { get; init; }
+
         /// <summary>
         /// All links between all devices.
         /// </summary>

@@ -27,6 +27,13 @@ namespace ViewModels.Network.Diagram
         /// </summary>
         public DiagramDevice CauseDevice => first;
 
+        public EdgeLayoutInfo(DiagramDevice first, DiagramDevice second, ImmutableList<EdgeCoordinates> edgeDefinition)
+        {
+            this.first = first;
+            this.second = second;
+            this.edgeDefinition = edgeDefinition;
+        }
+
         /// <summary>
         /// End device.
         /// </summary>

@@ -37,6 +37,16 @@ namespace ViewModels.Network.Diagram
         /// <summary>
         /// Specifies device.
         /// </summary>
+        public ItemLayoutInfo(DiagramItem item, double left, double top, double width, double height)
+        {
+            _item = item;
+            _left = left;
+            _top = top;
+            _width = width;
+            _height = height;
+            _center = new Coords(left + width / 2, top + height / 2);
+        }
+
         public DiagramItem Item => _item;
 
         /// <summary>
