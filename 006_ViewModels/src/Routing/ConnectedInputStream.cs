@@ -8,6 +8,7 @@ using Model.SystemId;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
+using System.ComponentModel;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
@@ -196,7 +197,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
 
         foreach (var streamCluster in BoundTalker.CoreDevice.OutputClusters.Values)
         {
-            streamCluster.ClusterPropertyChanged -= ClusterPropertyChanged;
+            streamCluster.PropertyChanged -= ClusterPropertyChanged;
         }
     }
 
@@ -219,6 +220,49 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         }
 
         InvalidateIsMediaClockDifferent();
+    }
+
+    /// <summary>
+    /// The listener streams' common name; listeners whose streams are named differently show all
+    /// names, comma separated.
+    /// </summary>
+    private static string ResolveName(IEnumerable<ConnectionData> connectionDatas)
+    {
+        return string.Join(", ", connectionDatas.Select(cd => cd.ListenerStream.CommonName).Distinct());
+    }
+
+    private static ChannelType ResolveChannelTypeBasedOnTalker(ObservableDevice talker)
+    {
+        if (!talker.IsOnline)
+            return ChannelType.Offline;
+
+        return talker.MilanCompliance != default ? ChannelType.OnlineMilan : ChannelType.NonMilan;
+    }
+
+    private void ListenerStream_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        ListenerStreamName = ResolveName(ConnectionDatas);
+        StreamFormatDescription = ResolveFormatDescription(ConnectionDatas.First().ListenerStream.CurrentFormat);
+    }
+
+    private void TalkerPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        InvalidateIsMediaClockDifferent();
+    }
+
+    private void TalkerStreamPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        UpdateOutputChannelsSignal(StreamChannels);
+    }
+
+    private void ListenerPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        InvalidateIsMediaClockDifferent();
+    }
+
+    private void ClusterPropertyChanged(object? sender, EventArgs e)
+    {
+        UpdateOutputChannelsNames(StreamChannels);
     }
 
     private void DeviceSystemChanged(object? sender, SelectedDeviceSystemChangedEventArgs e)
@@ -298,7 +342,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
 
         foreach (var streamCluster in BoundTalker.CoreDevice.OutputClusters.Values)
         {
-            streamCluster.ClusterPropertyChanged += ClusterPropertyChanged;
+            streamCluster.PropertyChanged += ClusterPropertyChanged;
         }
 
         _mappingsService.OutputMappingsUpdated += OutputMappingsUpdated;

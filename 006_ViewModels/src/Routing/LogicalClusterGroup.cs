@@ -34,6 +34,23 @@ public partial class LogicalClusterGroup : ObservableObject
 
     public bool IsAkar => _isAkar;
 
+    public int StartIndex { get; }
+
+    public int EndIndex { get; }
+
+    /// <summary>
+    /// A group of count clusters from startIndex on, cut from the devices' clusters in groups of
+    /// grouping; its channel items are made at once.
+    /// </summary>
+    public LogicalClusterGroup(IAudioClustersService clustersService, IList<ObservableDevice> devices, int startIndex, int count, int grouping, bool isOutput)
+    {
+        _channelItems = new List<ObservableAudioClusterItem>();
+        _isTransmitter = isOutput;
+        StartIndex = startIndex;
+        EndIndex = startIndex + count - 1;
+        CreateChannels(isOutput, StartIndex, EndIndex, clustersService, devices);
+    }
+
     /// <summary>
     /// Both bounds are inclusive, so a group with StartIndex 4 and EndIndex 7 contains 4 through 7.
     /// </summary>
@@ -97,7 +114,7 @@ public partial class LogicalClusterGroup : ObservableObject
 
             {
                 // Outputs are read from the first device only; an empty device list throws here.
-                audioClusterItem = new ObservableAudioOutputClusterItem(devices[0].OutputClusters[(uint)(StartIndex + i)], StartIndex + i);
+                audioClusterItem = new ObservableAudioOutputClusterItem(StartIndex + i, devices[0].OutputClusters[(uint)(StartIndex + i)]);
             }
 
             else
@@ -108,7 +125,7 @@ public partial class LogicalClusterGroup : ObservableObject
                     .InputClusters[(uint)(StartIndex + i)])
                     );
 
-                audioClusterItem = new ObservableAudioInputClusterItem(clustersService, inputCluster, StartIndex + i);
+                audioClusterItem = new ObservableAudioInputClusterItem(StartIndex + i, clustersService, inputCluster);
             }
 
             _channelItems.Add(audioClusterItem);

@@ -28,7 +28,7 @@ public class ObservableAudioInputClusterItem : ObservableAudioClusterItem
         HandleName();
     }
 
-    public bool IsControllable => _inputClusters.Any(x => x.ParentDevice.IsControllable);
+    public bool IsControllable => _inputClusters.Any(x => x.Device.IsControllable);
 
     public override Task ChangeName(string newName)
     {
@@ -37,7 +37,7 @@ public class ObservableAudioInputClusterItem : ObservableAudioClusterItem
             return Task.CompletedTask;
         // Sends one rename for every device in the group, with the index narrowed to ushort; a
         // null name is sent as empty.
-        return _audioClustersService.SetInputAudioClusterName(_inputClusters.Select(x => x.ParentDevice.EntityId)
+        return _audioClustersService.SetInputAudioClusterName(_inputClusters.Select(x => x.Device.EntityId)
             .ToList(), (ushort)Index, newName ?? string.Empty);
     }
 

@@ -16,13 +16,13 @@ public class ObservableAudioOutputClusterItem : ObservableAudioClusterItem
         HandleName();
     }
 
-    public bool IsControllable => _outputCluster.ParentDevice.IsControllable;
+    public bool IsControllable => _outputCluster.Device.IsControllable;
 
     public override Task ChangeName(string newName)
     {
         // Only forwards a rename that differs from the shown name.
         if (newName != Name)
-            return _outputCluster.ChangeName(newName);
+            return _outputCluster.ChangeNameHidden(newName);
         return Task.CompletedTask;
     }
 

@@ -23,6 +23,15 @@ namespace ViewModels.Routing
 
         private bool _isSubscribed;
 
+        public RoutingListenerStreamPair(ObservableDevice listener, ObservableInputStream listenerStream, IDeviceSystemService deviceSystemService)
+        {
+            _listener = listener;
+            _listenerStream = listenerStream;
+            _deviceSystemService = deviceSystemService;
+            _isFromDifferentSystem = !_deviceSystemService.IsSelectedSystemContainsSystem(listener.SystemInfo);
+            UpdateName();
+        }
+
         public ObservableDevice Listener => _listener;
 
         public ObservableInputStream ListenerStream => _listenerStream;
@@ -46,6 +55,7 @@ namespace ViewModels.Routing
             _isSubscribed = true;
             Listener.PropertyChanged += ViewListener_PropertyChanged;
             ListenerStream.PropertyChanged += ViewInputStream_PropertyChanged;
+            _deviceSystemService.SelectedSystemChanged += DeviceSystemService_SelectedSystemChanged;
             // Changes made before subscribing were not observed, so the name is rebuilt once here.
             UpdateName();
         }
@@ -86,6 +96,14 @@ namespace ViewModels.Routing
         public override int GetHashCode()
         {
             return HashCode.Combine(Listener, ListenerStream);
+        }
+
+        /// <summary>
+        /// The listener's name with the stream's name, e.g. "Stage box: Input 1".
+        /// </summary>
+        private void UpdateName()
+        {
+            Name = $"{Listener.Name}: {ListenerStream.CommonName}";
         }
 
         private void ViewListener_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -212,37 +212,37 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             // list goes between empty and non-empty.
             var wasConnected = IsConnected;
 
-            if (e.Connection.TalkerEntityId != EntityId)
+            if (e.StreamConnection.TalkerEntityId != EntityId)
             {
                 return;
             }
 
             // A connection on either the primary or the redundant index belongs to this stream.
-            if (!IsIndexOrRedundantIndex(e.Connection.TalkerStreamIndex))
+            if (!IsIndexOrRedundantIndex(e.StreamConnection.TalkerStreamIndex))
             {
                 return;
             }
 
-            if (e.Type == StreamConnectionUpdatedType.Added)
+            if (e.UpdatedPropertyType == StreamConnectionUpdatedType.Added)
             {
                 // A redundant pair brings two Added events for one listener stream, and this check
                 // keeps it to one pair.
-                if (ListenerStreamPairs.Any(pair => pair.Listener.EntityId == e.Connection.ListenerEntityId
-                                                    && pair.ListenerStream.IsIndexOrRedundantIndex(e.Connection.ListenerStreamIndex)))
+                if (ListenerStreamPairs.Any(pair => pair.Listener.EntityId == e.StreamConnection.ListenerEntityId
+                                                    && pair.ListenerStream.IsIndexOrRedundantIndex(e.StreamConnection.ListenerStreamIndex)))
                 {
                     return;
                 }
 
-                var newPair = TryCreateRoutingListenerStreamPair(e.Connection.ListenerEntityId, e.Connection.ListenerStreamIndex);
+                var newPair = TryCreateRoutingListenerStreamPair(e.StreamConnection.ListenerEntityId, e.StreamConnection.ListenerStreamIndex);
                 if (newPair != null)
                 {
                     ListenerStreamPairs.Add(newPair);
                 }
             }
-            else if (e.Type == StreamConnectionUpdatedType.Removed)
+            else if (e.UpdatedPropertyType == StreamConnectionUpdatedType.Removed)
             {
-                var existingPair = ListenerStreamPairs.FirstOrDefault(pair => pair.Listener.EntityId == e.Connection.ListenerEntityId
-                                                                              && pair.ListenerStream.IsIndexOrRedundantIndex(e.Connection.ListenerStreamIndex));
+                var existingPair = ListenerStreamPairs.FirstOrDefault(pair => pair.Listener.EntityId == e.StreamConnection.ListenerEntityId
+                                                                              && pair.ListenerStream.IsIndexOrRedundantIndex(e.StreamConnection.ListenerStreamIndex));
                 if (existingPair != null)
                 {
                     // Both lists hold every index of the stream, e.g. Index 0 with RedundantIndex
@@ -278,7 +278,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
     {
         // Only online Milan devices are looked up. If the listener is unknown or its input stream
         // is not found, no pair is added.
-        var device = _devicesService.GetDevice(listenerEntityId, DevicesFilter.OnlineMilan);
+        var device = _devicesService.GetDevice(DevicesFilter.OnlineMilan, listenerEntityId);
         if (device == null)
         {
             return null;

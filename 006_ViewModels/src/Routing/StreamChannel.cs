@@ -26,4 +26,18 @@ public partial class StreamChannel : ObservableObject
     private SignalingValue _signalingValue;
     private readonly int raiseId;
 
+    public StreamChannel(string name, int index, ChannelType type = default)
+    {
+        _name = name;
+        raiseId = index;
+        this.type = type;
+    }
+
+    /// <summary>
+    /// The channel's index in its stream.
+    /// </summary>
+    public int Index => raiseId;
+
+    public ChannelType Type => type;
+
 }

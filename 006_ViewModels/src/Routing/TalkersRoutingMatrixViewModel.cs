@@ -415,7 +415,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         }
 
         var targetChannel = args.TargetTalkerChannel.Value;
-        var group = ChannelGroups.FirstOrDefault(g => g.HasIndex(targetChannel));
+        var group = ChannelGroups.FirstOrDefault(g => g.ContainsIndex(targetChannel));
         var channelItem = group?.ChannelItems.FirstOrDefault(c => c.Index == args.TargetTalkerChannel);
 
         // A missing group still raises the scroll request, with null group and channel so the view
