@@ -19,6 +19,21 @@ public class ChannelMappingMultiSet
 
     private readonly Dictionary<EntityId, HashSet<ChannelMapping>> _mappings = [];
 
+    public ChannelMappingMultiSet()
+    {
+    }
+
+    /// <summary>
+    /// The mappings of the given devices; a device without mappings gets an empty set.
+    /// </summary>
+    public ChannelMappingMultiSet(IDictionary<EntityId, HashSet<ChannelMapping>> mappings, IList<ObservableDevice> devices)
+    {
+        foreach (var device in devices)
+        {
+            _mappings[device.EntityId] = mappings.TryGetValue(device.EntityId, out var deviceMappings) ? deviceMappings : [];
+        }
+    }
+
     public bool IsComplete(IList<ObservableDevice> selectedDevices, int channelLength, int clusterStart, int clusterLength)
     {
         // Each selected device needs an entry here; with none selected, Min below throws on the

@@ -12,10 +12,17 @@ namespace ViewModels.Routing
         private readonly LogicalClusterGroup _logicalGroup;
         private readonly ObservableAudioClusterItem _observableItem;
 
-        public IStreamItem Item => _item;
+        public RoutingTabTalkerScrollToItemRequestEventArgs(IStreamItem item, LogicalClusterGroup logicalGroup, ObservableAudioClusterItem observableItem)
+        {
+            _item = item;
+            _logicalGroup = logicalGroup;
+            _observableItem = observableItem;
+        }
 
-        public LogicalClusterGroup LogicalGroup => _logicalGroup;
+        public IStreamItem Stream => _item;
 
-        public ObservableAudioClusterItem ObservableItem => _observableItem;
+        public LogicalClusterGroup ChannelGroup => _logicalGroup;
+
+        public ObservableAudioClusterItem Channel => _observableItem;
     }
 }

@@ -41,7 +41,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
     private readonly INavigationService     _navigationService;
     private readonly RoutingMatrixStateContainer _matrixStateContainer;
     private readonly IPresentationTimeControlViewModelFactory _presentationTimeControlVMFactory;
-    public event EventHandler<RoutingTabTalkerScrollToItemRequestEventArgs>?    ScrollToItemRequested;
+    public event EventHandler<RoutingTabTalkerScrollToItemRequestEventArgs>?    ScrollRequest;
     
     [ObservableProperty] [NotifyPropertyChangedFor(nameof(IsMappingsEditSupported))]
     private ObservableDevice?       _selectedDevice;
@@ -55,9 +55,68 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
     [ObservableProperty] private ChannelMappingMultiSet              _outputChannelMappings;
     [ObservableProperty] private bool                                _showPreviewFeatures;
 
-    public IMainAppStateService MainAppStateService => _mainAppStateService;
+    public IMainAppStateService AppState => _mainAppStateService;
+
+    public TalkersRoutingMatrixViewModel(IAudioClustersService audioClustersService, IDevicesService devicesService,
+        IStreamConnectionsService connectionsService, IMainAppStateService mainAppStateService,
+        IDispatcherService dispatcherService, IAnalyticsService analyticsService, IDynamicMappingsService mappingsService,
+        IDeviceSystemService deviceSystemService, INavigliDialogService navigliDialogService,
+        ILocalizationService localizationService, INavigationService navigationService,
+        IPresentationTimeControlViewModelFactory presentationTimeControlVMFactory, IAppSettingsService settingsService)
+    {
+        _audioClustersService = audioClustersService;
+        _devicesService = devicesService;
+        _connectionsService = connectionsService;
+        _mainAppStateService = mainAppStateService;
+        _dispatcherService = dispatcherService;
+        _analyticsService = analyticsService;
+        _mappingsService = mappingsService;
+        _deviceSystemService = deviceSystemService;
+        _navigliDialogService = navigliDialogService;
+        _localizationService = localizationService;
+        _navigationService = navigationService;
+        _presentationTimeControlVMFactory = presentationTimeControlVMFactory;
+        _matrixStateContainer = new RoutingMatrixStateContainer();
+        _hashCode = Guid.NewGuid().GetHashCode();
+        _channelGroups = Array.Empty<LogicalClusterGroup>();
+        _streamOutputs = new ObservableCollection<IStreamItem>();
+        _outputChannelMappings = new ChannelMappingMultiSet();
+        _showPreviewFeatures = settingsService.ShowPreviewFeatures;
+
+        _devicesService.DeviceCollectionChanged += (_, e) => OnDevicesCollectionChanged(e);
+        _mainAppStateService.OnlineModeChange += (_, e) => OnAppModeChanging(e);
+        // Mappings of the selected device are read again when they change, unless the user is
+        // editing them.
+        _mappingsService.OutputMappingsUpdated += (_, e) => _dispatcherService.EnqueueOnUiThread(() =>
+        {
+            if (!IsEditChecked && SelectedDevice?.EntityId == e.EntityId)
+            {
+                UpdateOutputChannelMappings();
+            }
+        });
+    }
+
+    /// <summary>
+    /// The matrix left the screen: an edit in progress is dropped and the exclusive access given
+    /// back.
+    /// </summary>
+    public void NotifyViewModelInvisible() => ExitEditMode();
+
+    partial void OnSelectedDeviceChanging(ObservableDevice? value) => ExitEditMode();
+
+    partial void OnSelectedDeviceChanged(ObservableDevice? value)
+    {
+        UpdateChannelGroups();
+        UpdateStreamOutputs();
+        UpdateOutputChannelMappings();
+    }
 
     public bool ShowDeviceCommands => SelectedDevice is not null;
+
+    /// <summary>
+    /// How many output clusters one channel group of the matrix holds.
+    /// </summary>
+    public int SelectedChannelsGrouping { get; } = 8;
 
     public bool IsMappingsEditSupported => SelectedDevice is not null && SelectedDevice.CoreDevice.DynamicOutputMappingSupported;
 
@@ -68,14 +127,14 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
     [RelayCommand]
     private async Task RenameTalkerStream(object? args)
     {
-        if (args is not NameChangedCommandArgs nameArgs || nameArgs.DataContext is not RoutingOutputStream stream)
+        if (args is not NameChangedCommandArgs nameArgs || nameArgs.Sender is not RoutingOutputStream stream)
         {
             return;
         }
         try
         {
-            _analyticsService.ReportOutputStreamNameChanged(1, ApplicationPlaceAnalytics.RoutingTabTalkersStreams);
-            await stream.ChangeName(nameArgs.NewName ?? string.Empty);
+            _analyticsService.ReportOutputStreamNameChanged(1, ApplicationPlaceAnalytics.RoutingTabTalkers);
+            await stream.ChangeName(nameArgs.Name ?? string.Empty);
         }
         catch (CommunicationException)
         {
@@ -99,19 +158,19 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
             return;
         }
         _navigationService.Navigate(NavigationRequest.From(ApplicationPlace.RoutingTabTalkers, null)
-            .ToListenerStream(pair.ListenerStream.StreamId));
+            .ToListenerStream(pair.ListenerStream.ControllerStreamId));
     }
     [RelayCommand]
     private async Task ChangeClusterName(object? args)
     {
-        if (args is not NameChangedCommandArgs nameArgs || nameArgs.DataContext is not ObservableAudioClusterItem clusterItem)
+        if (args is not NameChangedCommandArgs nameArgs || nameArgs.Sender is not ObservableAudioClusterItem clusterItem)
         {
             return;
         }
         try
         {
-            _analyticsService.ReportOutputClusterNameChanged(1, ApplicationPlaceAnalytics.RoutingTabTalkersClusters);
-            await clusterItem.ChangeName(nameArgs.NewName ?? string.Empty);
+            _analyticsService.ReportOutputClusterNameChanged(1, ApplicationPlaceAnalytics.RoutingTabTalkers);
+            await clusterItem.ChangeName(nameArgs.Name ?? string.Empty);
         }
         catch (CommunicationException)
         {
@@ -122,7 +181,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
     [RelayCommand]
     private void ExpandCollapse(HotKeyCommandArgs? hotKeyCommandArgs)
     {
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.ExpandCollapseMatrix, hotKeyCommandArgs is not null);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Routing_Talkers_ExpandCollapse, hotKeyCommandArgs is not null);
 
         // One expanded stream or group is enough to treat the matrix as expanded, so the toggle
         // collapses everything; it expands everything only when nothing is open.
@@ -155,7 +214,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         var entityId = SelectedDevice!.CoreDevice.EntityId;
         try
         {
-            await _mappingsService.SetDynamicOutputMappings(entityId, OutputChannelMappings.Mappings[entityId]);
+            await _mappingsService.SetDynamicOutputMappings(entityId, OutputChannelMappings.GetMappings()[entityId]);
         }
         catch (CommunicationException ex)
         {
@@ -190,7 +249,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         {
             foreach (var mapping in unmappedMappings)
             {
-                OutputChannelMappings.AddMapping(mapping);
+                OutputChannelMappings.AddAndRemove(mapping);
                 AssignMirroring(mapping);
             }
         }
@@ -198,7 +257,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         {
             foreach (var mapping in args.SelectedMappings)
             {
-                OutputChannelMappings.RemoveMapping(mapping);
+                OutputChannelMappings.ReleaseMapping(mapping);
                 // AssignMirroring does not check that the mapping still exists, so after a removal
                 // it can set the stream channel's ChannelItem again until the mappings are
                 // refreshed.
@@ -280,7 +339,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         OutputChannelMappings = new ChannelMappingMultiSet(mappings, [SelectedDevice]);
 
         // A device with no mapping entry gives an empty set, so no channel gets a ChannelItem.
-        foreach (var mapping in OutputChannelMappings.Mappings.GetValueOrDefault(SelectedDevice.CoreDevice.EntityId, new HashSet<ChannelMapping>()))
+        foreach (var mapping in OutputChannelMappings.GetMappings().GetValueOrDefault(SelectedDevice.CoreDevice.EntityId, new HashSet<ChannelMapping>()))
         {
             AssignMirroring(mapping);
         }
@@ -368,6 +427,14 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         _matrixStateContainer.ObserveStreamsExpandState(SelectedDevice, streams);
     }
 
+    private void StreamOutput_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName == nameof(IStreamItem.IsConnected))
+        {
+            OnPropertyChanged(nameof(IsAnyStreamOutputConnected));
+        }
+    }
+
     private void OnDevicesCollectionChanged(DeviceCollectionChangedEventArgs e)
     {
         // The removal is queued on the UI thread because the collection-changed event may arrive
@@ -384,7 +451,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         }
     }
 
-    private void OnNavigationRequested(NavigationRequestedEventArgs args)
+    public void ProcessNavigation(NavigationRequestedEventArgs args)
     {
         if (args.TargetPlace != ApplicationPlace.RoutingTabTalkers)
         {
@@ -410,7 +477,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         // With no target channel, only the stream is scrolled to and no group is expanded.
         if (!args.TargetTalkerChannel.HasValue)
         {
-            ScrollToItemRequested?.Invoke(this, new RoutingTabTalkerScrollToItemRequestEventArgs(stream, null, null));
+            ScrollRequest?.Invoke(this, new RoutingTabTalkerScrollToItemRequestEventArgs(stream, null, null));
             return;
         }
 
@@ -425,6 +492,6 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
             group.IsExpanded = true;
         }
 
-        ScrollToItemRequested?.Invoke(this, new RoutingTabTalkerScrollToItemRequestEventArgs(stream, group, channelItem));
+        ScrollRequest?.Invoke(this, new RoutingTabTalkerScrollToItemRequestEventArgs(stream, group, channelItem));
     }
 }
