@@ -82,14 +82,14 @@ namespace ViewModels.Routing {
             _navigliDialogService = navigliDialogService;
             _dispatcherService = dispatcherService;
             _analyticsService = analyticsService;
-            MainAppStateService = mainAppStateService;
+            AppState = mainAppStateService;
             _settingsService = settingsService;
             _teachingTipsService = teachingTipsService;
             _selectionGroupsService = selectionGroupsService;
-            _onlineForCurrentSystemDevicesService = devicesService.OnlineForCurrentSystemDevices;
+            _onlineForCurrentSystemDevicesService = devicesService.CreateFilteredDevicesService(DevicesFilter.OnlineForCurrentSystem);
             _requestedSelectedListeners = ImmutableHashSet.Create<DeviceUniqueKey>();
 
-            IReadOnlyList<IDevice> devices = _onlineForCurrentSystemDevicesService.Devices;
+            IReadOnlyList<IDevice> devices = _onlineForCurrentSystemDevicesService.GetDevices();
             // The initial lists are filled straight from the service. Later changes arrive through
             // DeviceCollectionChanged.
             _listeners = [.. devices.Where(d => d.IsListener).Select(d => new ObservableDevice(d))];
@@ -114,7 +114,7 @@ namespace ViewModels.Routing {
                 _teachingTipsService.Dismiss(TeachingTip.RoutingListenersSelectionGroups, TeachingTipAnalyticsBehavior.Silent);
             }
             _teachingTipsService.TipsToShowChanged += (sender, e) => {
-                if (e.IsTipChanged(TeachingTip.RoutingListenersSelectionGroups)) {
+                if (e.ContainsTip(TeachingTip.RoutingListenersSelectionGroups)) {
                     InvalidateShownTeachingTips();
                 }
             };
@@ -122,7 +122,7 @@ namespace ViewModels.Routing {
             SetupDataTableSorting();
         }
 
-        public IMainAppStateService MainAppStateService { get; }
+        public IMainAppStateService AppState { get; }
 
         public ObservableCollection<ObservableDevice> Talkers => _talkers;
 
@@ -132,7 +132,7 @@ namespace ViewModels.Routing {
 
         public ObservableCollection<IDeviceSelectionGroup> SelectionGroups => _selectionGroups;
 
-        public void OnNavigationRequested(NavigationRequestedEventArgs args) {
+        public void ProcessNavigation(NavigationRequestedEventArgs args) {
             ApplicationPlace targetPlace = args.TargetPlace;
             if (targetPlace == ApplicationPlace.RoutingTabTalkers) {
                 ShowTalkerFromNavigationRequest(args);
@@ -416,7 +416,7 @@ namespace ViewModels.Routing {
         private void ToggleIsAddSelectionGroupFlyoutOpenHotKey(HotKeyCommandArgs? args) {
             // The report records whether the command came from a hotkey, shown by non-null args.
             // The flyout is toggled only in that case.
-            _analyticsService.ReportHotkeyInteraction(HotkeyAction.AddSelectionGroup, args != null);
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Routing_QuickSelectGroup_Create, args != null);
 
             if (args != null) {
                 IsAddSelectionGroupFlyoutOpen = !IsAddSelectionGroupFlyoutOpen;
@@ -428,7 +428,7 @@ namespace ViewModels.Routing {
 
         [RelayCommand]
         private void ToggleIsFilterOpenHotKey(HotKeyCommandArgs? args) {
-            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Filter, args != null);
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Routing_Filter, args != null);
             if (args != null) {
                 IsFilterOpen = !IsFilterOpen;
             }
