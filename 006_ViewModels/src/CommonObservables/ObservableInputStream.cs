@@ -50,7 +50,8 @@ public partial class ObservableInputStream : ObservableStream
 
     public ObservableInputStream(ObservableDevice parentDevice, InterfaceType avbInterface, int streamIndex, int? redundantStreamIndex, int? effectiveInputsIndex, ICollection<StreamingFormat> supportedFormats, string name, StreamingFormat streamFormat, IAvbInputStream coreStream) : base(parentDevice, avbInterface, streamIndex, redundantStreamIndex, effectiveInputsIndex, coreStream)
     {
-        _mappings = BuildMappings(coreStream.Mappings);
+        // The model holds no mappings until the device first reports them.
+        _mappings = coreStream.Mappings is null ? new Dictionary<uint, IReadOnlySet<ObservableInputCluster>>().AsReadOnly() : BuildMappings(coreStream.Mappings);
         _msrpAccumulatedLatency = coreStream.DynamicInfo?.MsrpAccumulatedLatency;
         _hasMsrpOverLatency = coreStream.DynamicInfo?.HasMrspOverLatency ?? false;
         coreStream.PropertyChanged += CoreStreamPropertyChanged;

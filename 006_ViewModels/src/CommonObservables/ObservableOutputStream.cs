@@ -35,7 +35,8 @@ namespace ViewModels.CommonObservables
             : base(parentDevice, avbInterface, streamIndex, redundantStreamIndex, effectiveOutputsIndex, coreStream)
         {
             _signalingInfo = coreStream.SignalingInfo ?? new Dictionary<ushort, bool>();
-            _mappings = BuildMappings();
+            // The model holds no mappings until the device first reports them.
+            _mappings = coreStream.Mappings is null ? ImmutableDictionary<uint, ObservableOutputCluster>.Empty : BuildMappings();
             _presentationTime = coreStream.DynamicInfo?.PresentationTime;
             coreStream.PropertyChanged += CurrentStreamPropertyChanged;
         }
@@ -163,7 +164,7 @@ namespace ViewModels.CommonObservables
         /// with 8 channels only keys 0 to 7 remain.
         /// </summary>
         private ImmutableDictionary<uint, ObservableOutputCluster> BuildMappings()
-            => CoreStream.Mappings
+            => (CoreStream.Mappings ?? ImmutableDictionary<uint, IAudioOutputCluster>.Empty)
                 .Where(kvp => kvp.Key < CurrentFormat.ChannelsCount)
                 .ToDictionary(kvp => kvp.Key, kvp => ParentDevice.OutputClusters[kvp.Value.Index])
                 .ToImmutableDictionary();
