@@ -1,0 +1,151 @@
+using System.Net;
+using System.Net.Sockets;
+using GrpcAdapters;
+using MilanManager;
+using Model;
+using Model.Analytics;
+using Model.AudioClusters;
+using Model.Controller;
+using Model.DynamicMappings;
+using Model.MessageCenter;
+using Model.OnlineMode;
+using Model.StreamConnections;
+using Model.StreamInfo;
+using Model.SystemId;
+
+namespace Tests.Jobs;
+
+/// <summary>
+/// The two halves of the program joined as its start joins them: the controller service
+/// (RootServiceContainer) on a free localhost port, the gRPC adapters and their manager on a channel
+/// to it, and the model services over the adapters, started in order; then offline mode, where the
+/// jobs run on virtual devices.
+/// </summary>
+internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
+{
+    private readonly RootServiceContainer _container = new();
+
+    private ProgramChain(string address)
+    {
+        Adapters = new GrpcAdaptersManager(
+            new GrpcControllerNetworkStateAdapter(address), new GrpcNetworkInterfaceAdapter(address),
+            new GrpcControllerAdapter(), new GrpcStreamConnectionsAdapter(),
+            new GrpcStreamInputNameAdapter(), new GrpcStreamOutputNameAdapter(),
+            new GrpcStreamInputFormatAdapter(), new GrpcStreamOutputFormatAdapter(),
+            new GrpcMessageCenterAdapter(), new GrpcInputAudioClusterAdapter(), new GrpcOutputAudioClusterAdapter(),
+            new GrpcInputMappingsAdapter(), new GrpcOutputMappingsAdapter(),
+            new GrpcInputStreamCountersAdapter(), new GrpcStreamOutputSignalingInfoAdapter(),
+            new GrpcEntityCountersAdapter(), new GrpcStreamOutputDynamicInfoAdapter(),
+            new GrpcStreamInputDynamicInfoAdapter(), new GrpcPendingOperationsAdapter(),
+            new GrpcRemoteControllersAdapter(), new GrpcSystemsIdAdapter(), new GrpcFeatureFlagsAdapter(address),
+            string.Empty);
+
+        var analytics = new LogAnalyticsService();
+        DeviceSystems = new DeviceSystemService(Adapters.SystemsIdAdapter);
+        StreamInfo = new StreamInfoService(Adapters.StreamInputNameAdapter, Adapters.StreamOutputNameAdapter,
+            Adapters.StreamInputFormatAdapter, Adapters.StreamOutputFormatAdapter, Adapters.StreamInputDynamicInfoAdapter,
+            Adapters.StreamOutputDynamicInfoAdapter, Adapters.OutputStreamSignalingAdapter, analytics);
+        AudioClusters = new AudioClustersService(Adapters.InputAudioClusterAdapter, Adapters.OutputAudioClusterAdapter, analytics);
+        DynamicMappings = new DynamicMappingsService(Adapters.DynamicInputMappingsAdapter, Adapters.DynamicOutputMappingsAdapter, analytics);
+        var filtered = new FilteredDevicesServiceProvider(this, DeviceSystems);
+        Controller = new global::Model.Controller.ControllerService(Adapters.ControllerAdapter, analytics, this);
+        Devices = new DevicesService(Adapters.ControllerAdapter, Adapters.RemoteControllersAdapter, StreamInfo,
+            AudioClusters, DynamicMappings, analytics, Controller, filtered);
+        PendingOperations = new PendingOperationService(Adapters.PendingOperationsAdapter);
+        ChangeTracking = new ChangeTrackingService(Devices, PendingOperations);
+        StreamConnections = new StreamConnectionsService(Adapters.StreamConnectionsAdapter,
+            filtered.CreateFilteredDevicesService(DevicesFilter.OnlineMilan), Controller, analytics);
+        MessageCenter = new MessageCenterService(Adapters.MessageCenterAdapter, analytics);
+        ServicesManager = new StartableServicesManager(new IStartableService[]
+        {
+            DeviceSystems, StreamInfo, AudioClusters, DynamicMappings, PendingOperations, Devices,
+            StreamConnections, ChangeTracking, MessageCenter
+        });
+        OnlineMode = new OnlineModeStateService(ServicesManager, Adapters);
+    }
+
+    public GrpcAdaptersManager Adapters { get; }
+    public DeviceSystemService DeviceSystems { get; }
+    public StreamInfoService StreamInfo { get; }
+    public AudioClustersService AudioClusters { get; }
+    public DynamicMappingsService DynamicMappings { get; }
+    public global::Model.Controller.ControllerService Controller { get; }
+    public DevicesService Devices { get; }
+    public PendingOperationService PendingOperations { get; }
+    public ChangeTrackingService ChangeTracking { get; }
+    public StreamConnectionsService StreamConnections { get; }
+    public MessageCenterService MessageCenter { get; }
+    public StartableServicesManager ServicesManager { get; }
+    public OnlineModeStateService OnlineMode { get; }
+
+    IDevicesService IDevicesServiceProvider.GetService() => Devices;
+
+    /// <summary>
+    /// Starts the whole program's chain on a free port and switches it to offline mode.
+    /// </summary>
+    public static async Task<ProgramChain> StartOffline()
+    {
+        int port = FreePort();
+        string address = $"http://localhost:{port}";
+        var chain = new ProgramChain(address);
+        await chain._container.StartServices("localhost", port);
+        chain.Adapters.CreateGrpcChannel(address);
+        chain.ServicesManager.Start();
+        await chain.OnlineMode.SetOfflineMode(false);
+        return chain;
+    }
+
+    /// <summary>
+    /// One of the entity-model files that ship beside the program.
+    /// </summary>
+    public static string EntityModel(string name) => Path.Combine(RepositoryFolder("007_TelbeVo", "EntityModels"), name);
+
+    private static string RepositoryFolder(params string[] parts)
+    {
+        var directory = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine([directory!.FullName, .. parts])))
+            directory = directory.Parent;
+        return Path.Combine([directory.FullName, .. parts]);
+    }
+
+    /// <summary>
+    /// Adds virtual devices from an entity model, as the entity-model picker does, and waits until
+    /// they are in the device list.
+    /// </summary>
+    public async Task<IReadOnlyList<IDevice>> AddVirtualDevices(string model, string name, uint count)
+    {
+        int before = Devices.GetDevices().Count;
+        await Devices.LoadVirtualEntityModel(EntityModel(model), name, count);
+        await Until(() => Devices.GetDevices().Count >= before + count);
+        return Devices.GetDevices().Where(device => device.Name.StartsWith(name)).OrderBy(device => device.Name).ToList();
+    }
+
+    /// <summary>
+    /// Waits until the condition holds, as a change comes back through the observers.
+    /// </summary>
+    public static async Task Until(Func<bool> condition, int seconds = 10)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(seconds);
+        while (!condition())
+        {
+            if (DateTime.UtcNow > deadline)
+                throw new TimeoutException("The change did not come back through the observers");
+            await Task.Delay(50);
+        }
+    }
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    public void Dispose()
+    {
+        ServicesManager.Stop();
+        _container.Dispose();
+    }
+}
