@@ -8,4 +8,5 @@ namespace ViewModels.Routing;
 /// </summary>
 public interface IRoutingMainTabViewModel : IAppTab, INavigationAware
 {
+    IRoutingDevicesSectionViewModel DevicesSectionViewModel { get; }
 }

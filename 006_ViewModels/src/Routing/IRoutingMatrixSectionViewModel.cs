@@ -10,8 +10,8 @@ namespace ViewModels.Routing
     /// </summary>
     public interface IRoutingMatrixSectionViewModel : Navigation.INavigationAware
     {
-        IListenersRoutingMatrixViewModel ListenersMatrixViewModel { get; }
-        ITalkersRoutingMatrixViewModel TalkersMatrixViewModel { get; }
+        IListenersRoutingMatrixViewModel ListenersMatrix { get; }
+        ITalkersRoutingMatrixViewModel TalkersMatrix { get; }
 
         ObservableDevice? SelectedTalker { get; set; }
         IList<ObservableDevice> SelectedListeners { get; set; }

@@ -25,7 +25,7 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
     private bool _connectStreamIsEnabled;
 
     [ObservableProperty]
-    private IDeviceSelectionGroup _selectedSelectionGroup;
+    private IDeviceSelectionGroup? _selectedSelectionGroup;
 
     [ObservableProperty]
     private ListSortDirection _connectStreamTableSortingDirection;
@@ -36,5 +36,5 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
     /// <summary>
     /// Raised for the view to scroll the listening table to an item.
     /// </summary>
-    public event EventHandler<RoutingTabListenerScrollToItemRequestEventArgs> ScrollToItemRequested;
+    public event EventHandler<RoutingTabListenerScrollToItemRequestEventArgs>? ScrollToStreamRequested;
 }

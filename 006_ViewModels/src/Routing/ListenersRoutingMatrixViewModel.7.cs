@@ -35,16 +35,12 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
 
             // The output stream index is narrowed to ushort, so the controller only receives
             // values in the 0 to 65535 range.
-            await _controllerService.BindFirstCommonStreamOfListeners(selectedDevices,
+            await _controllerService.BindFirstCommonStreamOfListeners(selectedDevices.Select(device => device.EntityId).ToList(),
                 outputStream.ParentDevice.EntityId, (ushort)outputStream.Index);
         }
         catch (CommunicationException ex)
         {
-            await _navigliDialogService.ShowDialog(builder => builder.CreateNegativeNotificationDialog(
-                $"""
-                 Ошибка контроллера {ex.ExceptionMessage.Message}
-                 """)
-            );
+            await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(ex).Build());
         }
     }
 
@@ -52,28 +48,27 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
     /// Accepts only event args whose data context carries a cluster item; anything else returns
     /// silently.
     /// </summary>
-    public async Task ChangeInputClusterName(object args)
+    [RelayCommand]
+    private async Task ChangeClusterName(object? args)
     {
-        if (args is not EventCommandArgs { DataContext: NameChangedCommandArgs eventCommandArgs })
+        if (args is not NameChangedCommandArgs eventCommandArgs)
             return;
 
-        if (eventCommandArgs.DataContext is not ObservableAudioInputClusterItem item)
+        if (eventCommandArgs.Sender is not ObservableAudioInputClusterItem item)
             return;
 
         try
         {
             // The rename is reported to analytics before the controller call, so it is counted
             // even when the rename fails.
-            _analyticsService.ReportInputClusterNameChanged(item.DevicesCount, ApplicationPlaceAnalytics.Routing);
+            _analyticsService.ReportInputClusterNameChanged(item.DevicesCount, ApplicationPlaceAnalytics.RoutingTabListeners);
 
             // A null new name is sent as an empty string.
-            await item.ChangeName(eventCommandArgs.NewName ?? string.Empty);
+            await item.ChangeName(eventCommandArgs.Name ?? string.Empty);
         }
-        catch (CommunicationException)
+        catch (CommunicationException ex)
         {
-            await _navigliDialogService.ShowDialog(builder => builder.CreateNegativeNotificationDialog(
-                "Ошибка контроллера")
-            );
+            await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(ex).Build());
         }
     }
 }

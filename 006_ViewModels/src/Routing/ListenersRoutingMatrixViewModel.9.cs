@@ -14,29 +14,8 @@ namespace ViewModels.Routing;
 
 public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListenersRoutingMatrixViewModel, INavigationAware
 {
-    public async Task OpenRoutingMatrixElementClickedDialog(RoutingMatrixElementClickedCommandArgs args)
-    {
-        // The dialog is marked open and the args stored before any prompt, so the view can show
-        // the clicked cell while the confirmation is pending.
-        IsRoutingMatrixElementClickedDialogOpen = true;
-        RoutingMatrixElementClickedArgs = args;
-
-        if (args.SelectedMappings.Count == 1
-            && MappingsForChannel is [{ IsEndpointMapping: true }])
-        {
-            // Only prompts when exactly one endpoint mapping exists; answering no closes the
-            // dialog again and leaves the mappings untouched.
-            if (MappingsForChannel.Count > 0 && await _torvimexDialogService.ShowDialog<IYesNoDialogViewModel>(ViewService.YesNoDialog, postConfig: d => d.WithMessage("The display is currently being controlled by Vintage. If you change this configuration, Vintage will not be able to control the display anymore. Change configuration?")) == false)
-            {
-                IsRoutingMatrixElementClickedDialogOpen = false;
-                return;
-            }
-            await MappingService.DeleteMappingsForChannel(MappingsForChannel.Select(m => m.EntityId).ToList());
-        }
-    }
-
     [RelayCommand]
-    public async Task RenameInputStream(object? args)
+    public async Task RenameListenerStream(object? args)
     {
         // Bound from the view as object; any other argument type or data context is ignored
         // without feedback.
@@ -45,23 +24,23 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
             return;
         }
 
-        if (nameChanged.DataContext is not ConnectedInputStream inputStream)
+        if (nameChanged.Sender is not ConnectedInputStream inputStream)
         {
             return;
         }
 
         try
         {
-            _analyticsService.ReportInputStreamNameChanged(inputStream.ConnectionDatas.Count, ApplicationPlaceAnalytics.RoutingMatrix);
+            _analyticsService.ReportInputStreamNameChanged(inputStream.ConnectionDatas.Count, ApplicationPlaceAnalytics.RoutingTabListeners);
 
             // All connections are renamed concurrently; if any rename throws a
             // CommunicationException, one error dialog is shown, while renames that already
             // succeeded stay applied.
-            await Task.WhenAll(inputStream.ConnectionDatas.Select(connectionData => connectionData.Rename(nameChanged.NewName)));
+            await Task.WhenAll(inputStream.ConnectionDatas.Select(connectionData => connectionData.ListenerStream.ChangeName(nameChanged.Name)));
         }
-        catch (CommunicationException)
+        catch (CommunicationException ex)
         {
-            await _torvimexDialogService.ShowDialog(builder => builder.ErrorDialog(Language.ChangingRoutingNameFailedMessage), null);
+            await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(ex).Build());
         }
     }
 
@@ -80,7 +59,7 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
             }
             catch (CommunicationException ex)
             {
-                await _torvimexDialogService.ShowDialog(builder => builder.ErrorDialog(ex.Message), null);
+                await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(ex).Build());
             }
 
             // Runs even when the unbind above failed, so expand states are dropped for every

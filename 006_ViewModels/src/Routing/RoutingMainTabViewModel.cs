@@ -11,7 +11,7 @@ public partial class RoutingMainTabViewModel : ObservableObject, IRoutingMainTab
 	private readonly string _tabNameKey;
 	private INotifyCollectionChanged? _subscribedListeners;
 
-	public string TabName { get; }
+	public string TabName => _tabNameKey;
 
 	[ObservableProperty] private bool _isTabSelected;
 	[ObservableProperty] private bool _isTabSelectable;
@@ -64,10 +64,15 @@ public partial class RoutingMainTabViewModel : ObservableObject, IRoutingMainTab
 		_tabNameKey = tabNameKey;
 		DevicesSectionViewModel = devicesSectionViewModel;
 		MatrixSectionViewModel = matrixSectionViewModel;
+		SubscribeToSelectedListeners();
 
-		// Any property change on the devices section re-copies the selection group, not only
-		// changes to that property.
+		// Any property change on the devices section re-copies the selection group, the selected
+		// talker and which matrix shows, not only changes to those properties.
 		devicesSectionViewModel.PropertyChanged += (_, _) =>
+		{
 			matrixSectionViewModel.SelectedSelectionGroup = devicesSectionViewModel.SelectedSelectionGroup;
+			matrixSectionViewModel.SelectedTalker = devicesSectionViewModel.SelectedTalker;
+			matrixSectionViewModel.ShowTalkers = devicesSectionViewModel.ShowTalkers;
+		};
 	}
 }

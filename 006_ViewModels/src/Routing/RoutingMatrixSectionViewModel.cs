@@ -12,21 +12,28 @@ public partial class RoutingMatrixSectionViewModel : ObservableObject, IRoutingM
 	[ObservableProperty] private IList<ObservableDevice> _selectedListeners;
 	[ObservableProperty] private IDeviceSelectionGroup? _selectedSelectionGroup;
 
-	public IListenersRoutingMatrixViewModel ListenersMatrixViewModel { get; }
-	public ITalkersRoutingMatrixViewModel TalkersMatrixViewModel { get; }
+	public IListenersRoutingMatrixViewModel ListenersMatrix { get; }
+	public ITalkersRoutingMatrixViewModel TalkersMatrix { get; }
+
+	public RoutingMatrixSectionViewModel(IListenersRoutingMatrixViewModel listenersMatrix, ITalkersRoutingMatrixViewModel talkersMatrix)
+	{
+		ListenersMatrix = listenersMatrix;
+		TalkersMatrix = talkersMatrix;
+		_selectedListeners = [];
+	}
 
 	partial void OnShowTalkersChanged(bool value)
 	{
 		// Only hiding is forwarded; showing the talkers matrix again sends nothing to it.
 		if (!value)
 		{
-			TalkersMatrixViewModel.NotifyViewModelInvisible();
+			TalkersMatrix.NotifyViewModelInvisible();
 		}
 	}
 
 	partial void OnSelectedTalkerChanged(ObservableDevice? value)
 	{
-		TalkersMatrixViewModel.SelectedDevice = value;
+		TalkersMatrix.SelectedDevice = value;
 	}
 
 	/// <summary>
@@ -35,12 +42,12 @@ public partial class RoutingMatrixSectionViewModel : ObservableObject, IRoutingM
 	/// </summary>
 	partial void OnSelectedListenersChanged(IList<ObservableDevice> value)
 	{
-		ListenersMatrixViewModel.SelectedDevices = value;
+		ListenersMatrix.SelectedDevices = value;
 	}
 
 	partial void OnSelectedSelectionGroupChanged(IDeviceSelectionGroup? value)
 	{
-		ListenersMatrixViewModel.SelectedSelectionGroup = value;
+		ListenersMatrix.SelectedSelectionGroup = value;
 	}
 
 	public void ProcessNavigation(NavigationRequestedEventArgs navigationRequestedEventArgs)
@@ -48,11 +55,11 @@ public partial class RoutingMatrixSectionViewModel : ObservableObject, IRoutingM
 		// Requests for any other place are ignored by both matrices.
 		if (navigationRequestedEventArgs.TargetPlace == ApplicationPlace.RoutingTabTalkers)
 		{
-			TalkersMatrixViewModel.ProcessNavigation(navigationRequestedEventArgs);
+			TalkersMatrix.ProcessNavigation(navigationRequestedEventArgs);
 		}
 		else if (navigationRequestedEventArgs.TargetPlace == ApplicationPlace.RoutingTabListeners)
 		{
-			ListenersMatrixViewModel.ProcessNavigation(navigationRequestedEventArgs);
+			ListenersMatrix.ProcessNavigation(navigationRequestedEventArgs);
 		}
 	}
 }

@@ -40,6 +40,26 @@ internal sealed class RoutingMatrixStateContainer
     }
 
     /// <summary>
+    /// Takes the expanded streams as they are shown now as the device's stream states.
+    /// </summary>
+    public void CoerceStreamsExpandState(ObservableDevice device, IEnumerable<IStreamItem> streams)
+    {
+        if (!_states.TryGetValue(device.EntityId, out var states))
+        {
+            states = new ExpandedStates();
+            _states[device.EntityId] = states;
+        }
+
+        states.Streams.Clear();
+        states.Streams.UnionWith(streams.Where(stream => stream.IsExpanded).Select(stream => stream.Index));
+    }
+
+    public void ClearExpandStatesForStream(EntityId entityId, int streamIndex)
+    {
+        _states.GetValueOrDefault(entityId)?.Streams.Remove(streamIndex);
+    }
+
+    /// <summary>
     /// Devices that left the network are forgotten.
     /// </summary>
     public void NotifyDevicesRemoved(IEnumerable<IDevice> devices)

@@ -9,6 +9,11 @@ namespace ViewModels.Routing
     {
         private readonly IStreamItem _item;
 
+        public RoutingTabListenerScrollToItemRequestEventArgs(IStreamItem item)
+        {
+            _item = item;
+        }
+
         public IStreamItem Item => _item;
     }
 }
