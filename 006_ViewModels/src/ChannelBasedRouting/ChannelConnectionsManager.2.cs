@@ -1,3 +1,4 @@
+using ViewModels.RawView.Canvases;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 #pragma warning disable S1168
 
+using ViewModels.RawView.Canvases;
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 using Model.Controller;

@@ -1,3 +1,4 @@
+using ViewModels.RawView.Canvases;
 using Model.Controller;
 using Model.DynamicMappings;
 using Model.StreamInfo;

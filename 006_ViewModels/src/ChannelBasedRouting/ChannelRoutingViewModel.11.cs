@@ -1,3 +1,5 @@
+using ViewModels.RawView.Canvases;
+using ViewModels.RawView.Visualization;
 using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.Analytics;

@@ -1,3 +1,4 @@
+using ViewModels.RawView.Visualization;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 

@@ -1,3 +1,4 @@
+using ViewModels.RawView.Visualization;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.DynamicMappings;
 using System.Collections.Concurrent;

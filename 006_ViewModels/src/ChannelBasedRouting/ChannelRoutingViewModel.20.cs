@@ -1,5 +1,6 @@
 namespace ViewModels.ChannelBasedRouting;
 
+using ViewModels.RawView.Canvases;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,5 @@
+using ViewModels.RawView.Canvases;
+using ViewModels.RawView.Visualization;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,6 @@
 #nullable enable
+using ViewModels.RawView.Canvases;
+using ViewModels.RawView.Visualization;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.ComponentModel.__Internals;
 using CommunityToolkit.Mvvm.Input;

@@ -1,3 +1,4 @@
+using ViewModels.RawView.Visualization;
 using static ViewModels.CommonObservables.ObservableDevice;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

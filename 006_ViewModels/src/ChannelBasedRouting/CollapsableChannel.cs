@@ -1,3 +1,4 @@
+using ViewModels.RawView.Canvases;
 using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ViewModels.Services.Interfaces;

@@ -1,3 +1,4 @@
+using ViewModels.RawView.Canvases;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using ViewModels.RawView.Canvases;
 using ViewModels.CommonObservables;
 
 namespace ViewModels.ChannelBasedRouting
