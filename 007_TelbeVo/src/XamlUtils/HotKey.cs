@@ -575,7 +575,6 @@ namespace TelbeVo.XamlUtils
 
         private sealed partial class AttachedHotKeyDefinition : HotKeyDefinition, IDisposable
         {
-            static AttachedHotKeyDefinition() => EnableEnumCategoriesFlags();
 
             private readonly Visual _parent;
             private static nint[] _stateTable;

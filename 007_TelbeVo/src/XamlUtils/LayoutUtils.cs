@@ -244,4 +244,21 @@ namespace TelbeVo.XamlUtils
             }
         }
     }
+
+    /// <summary>
+    /// The items of a LogicallyAttachedList that were attached to, or detached from, the logical tree
+    /// of the list's associated object.
+    /// </summary>
+    public class LogicalAvaloniaListAttachementEventArgs<T> : EventArgs
+    {
+        public LogicalAvaloniaListAttachementEventArgs(Visual? associatedObject, IReadOnlyList<T> items)
+        {
+            AssociatedObject = associatedObject;
+            Items = items;
+        }
+
+        public Visual? AssociatedObject { get; }
+
+        public IReadOnlyList<T> Items { get; }
+    }
 }

@@ -67,7 +67,7 @@ public class EnterEscTextBox : TextBox
         set => SetValue(CanStartEditProperty, value);
     }
 
-    protected override void OnLostFocus(FocusChangedEventArgs e)
+    protected override void OnLostFocus(RoutedEventArgs e)
     {
         base.OnLostFocus(e);
         Text = SourceText;
@@ -78,7 +78,7 @@ public class EnterEscTextBox : TextBox
         IsEnabled = CanStartEdit;
     }
 
-    protected override void OnGotFocus(FocusChangedEventArgs e)
+    protected override void OnGotFocus(GotFocusEventArgs e)
     {
         base.OnGotFocus(e);
         if (ClearTextOnFocus)

@@ -1,3 +1,4 @@
+using Avalonia.VisualTree;
 using System;
 using Avalonia;
 using Avalonia.Controls;
@@ -78,6 +79,12 @@ namespace TelbeVo.Controls.Common
         /// </summary>
         protected override void OnPointerReleased(PointerReleasedEventArgs e)
         {
+            // Avalonia 11 selects the released item in the base handler: the command decides first.
+            if (!e.Handled && (e.Source as Visual)?.FindAncestorOfType<ComboBoxItem>(true) is { } item
+                && !ShouldTriggerSelection(item, e))
+                e.Handled = true;
+            if (!e.Handled)
+                base.OnPointerReleased(e);
             if (e.Handled && PseudoClasses.Contains(":pressed"))
             {
                 PseudoClasses.Remove(":pressed");
@@ -97,23 +104,25 @@ namespace TelbeVo.Controls.Common
                 return;
             }
 
+            if (IsDropDownOpen && e.Key is Key.Enter or Key.Space
+                && (e.Source as Visual)?.FindAncestorOfType<ComboBoxItem>(true) is { } item
+                && !ShouldTriggerSelection(item, e))
+            {
+                e.Handled = true;
+                return;
+            }
+
             base.OnKeyDown(e);
         }
 
-        protected override bool ShouldTriggerSelection(Visual selectable, PointerEventArgs eventArgs)
+        private bool ShouldTriggerSelection(Visual selectable, PointerEventArgs eventArgs)
         {
-            if (base.ShouldTriggerSelection(selectable, eventArgs))
-                return ExecuteCommand(selectable, eventArgs);
-
-            return false;
+            return ExecuteCommand(selectable, eventArgs);
         }
 
-        protected override bool ShouldTriggerSelection(Visual selectable, KeyEventArgs eventArgs)
+        private bool ShouldTriggerSelection(Visual selectable, KeyEventArgs eventArgs)
         {
-            if (base.ShouldTriggerSelection(selectable, eventArgs))
-                return ExecuteCommand(selectable, eventArgs);
-
-            return false;
+            return ExecuteCommand(selectable, eventArgs);
         }
 
         /// <summary>

@@ -187,7 +187,7 @@ public class NavigliFlyout : Flyout
     /// Runs once per opening: every path unsubscribes, so only the first focus change after opening
     /// can select text, and a non-TextBox first focus gives up the selection for that opening.
     /// </summary>
-    private void PopupGotFocus(object sender, FocusChangedEventArgs e)
+    private void PopupGotFocus(object? sender, GotFocusEventArgs e)
     {
         if (e.Source is not TextBox box)
         {

@@ -8,7 +8,7 @@ using Avalonia.Media;
 
 namespace TelbeVo.Controls.Common;
 
-public class RoundedLabel : UserControl
+public partial class RoundedLabel : UserControl
 {
     public RoundedLabel()
     {

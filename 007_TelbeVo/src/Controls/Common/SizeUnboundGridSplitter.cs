@@ -94,7 +94,7 @@ public class SizeUnboundGridSplitter : GridSplitter
         newDefinition.Width = new GridLength(newColumnWidth, GridUnitType.Pixel);
     }
 
-    protected override void OnLostFocus(FocusChangedEventArgs e)
+    protected override void OnLostFocus(RoutedEventArgs e)
     {
         base.OnLostFocus(e);
         _editedDefinition = null;

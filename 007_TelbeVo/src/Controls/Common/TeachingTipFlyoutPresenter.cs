@@ -3,6 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
 using Avalonia.Media;
+using Path = Avalonia.Controls.Shapes.Path;
 
 namespace TelbeVo.Controls.Common;
 
