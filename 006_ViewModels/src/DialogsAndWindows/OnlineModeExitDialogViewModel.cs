@@ -1,3 +1,4 @@
+using ViewModels.Services.Interfaces.Dialogs;
 using System;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -11,7 +11,7 @@ public class AppSettingsFileService : IAppSettingsFileService
 {
     #region Constants
 
-    private static readonly string _settingsDir = Path.Combine(PathUtils.ExecutionDir, AppDomain.CurrentDomain.FriendlyName);
+    private static readonly string _settingsDir = Path.Combine(AppContext.BaseDirectory, AppDomain.CurrentDomain.FriendlyName);
 
     private static readonly string _settings_file_name = Path.Combine(_settingsDir, "AppSettings.json");
 
@@ -19,13 +19,13 @@ public class AppSettingsFileService : IAppSettingsFileService
     /// Process names ending in "_Debug" use a per-token JSON file in the same directory instead of
     /// AppSettings.json.
     /// </summary>
-    private static readonly string _settingsPath = AppDomain.CurrentDomain.FriendlyName.EndsWith("_Debug") ? Path.Combine(_settingsDir, AppVersionUtils.GetCurrentToken() + ".json") : _settings_file_name;
+    private static readonly string _settingsPath = AppDomain.CurrentDomain.FriendlyName.EndsWith("_Debug") ? Path.Combine(_settingsDir, AppVersionUtils.CurrentFormattedString + ".json") : _settings_file_name;
 
     #endregion
 
     #region IAppSettingsFileService Implementation
 
-    public void DeleteSettings()
+    public void RemoveSettingsFile()
     {
         if (File.Exists(_settingsPath))
             File.Delete(_settingsPath);
@@ -46,7 +46,7 @@ public class AppSettingsFileService : IAppSettingsFileService
 
             settings = settingsString == null
                 ? new AppSettings()
-                : AppSettings.FromJson(settingsString) ?? new AppSettings();
+                : AppSettings.Deserialize(settingsString);
         }
         catch (Exception)
         {
@@ -59,11 +59,11 @@ public class AppSettingsFileService : IAppSettingsFileService
     /// <summary>
     /// Creates the settings directory first so the write does not fail on a first save.
     /// </summary>
-    public Task SaveSettingsAsync(AppSettings settings)
+    public Task SaveSettings(AppSettings settings)
     {
         if (!Directory.Exists(_settingsDir))
             Directory.CreateDirectory(_settingsDir);
-        return File.WriteAllTextAsync(_settingsPath, settings.ToJson());
+        return File.WriteAllTextAsync(_settingsPath, settings.Serialize());
     }
 
     #endregion

@@ -15,7 +15,7 @@ namespace ViewModels.Services;
 /// </summary>
 /// <remarks>Use distinct tags for each data table to avoid unintended conflicts or data loss when reading or
 /// writing settings.</remarks>
-public class AppSettingsService : ObservableObject, IAppSettingsService
+public partial class AppSettingsService : ObservableObject, IAppSettingsService
 {
     #region Data table settings tags
     

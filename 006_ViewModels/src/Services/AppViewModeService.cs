@@ -16,6 +16,12 @@ public class AppViewModeService : IAppViewModeService
 
     public event EventHandler<AppViewModeChangedEventArgs>? AppViewModeChanged;
 
+    public AppViewMode AppViewMode
+    {
+        get => GetViewMode();
+        set => SetViewMode(value);
+    }
+
     public void SetViewMode(AppViewMode viewMode)
     {
         // The setting is saved first, so GetViewMode returns the new mode even inside
@@ -32,12 +38,12 @@ public class AppViewModeService : IAppViewModeService
 
     private AppViewModeAnalytics ToAnalyticsEnum(AppViewMode defaultViewMode)
     {
-        // Only Mono and Channels are mapped; any other value throws before analytics or the event
+        // Only Matrix and Channels are mapped; any other value throws before analytics or the event
         // are reached, but after the setting was already stored.
         return defaultViewMode switch
         {
-            AppViewMode.Mono => AppViewModeAnalytics.Mono,
-            AppViewMode.Channels => AppViewModeAnalytics.Multi,
+            AppViewMode.Matrix => AppViewModeAnalytics.Matrix,
+            AppViewMode.Channels => AppViewModeAnalytics.Channels,
             _ => throw new ArgumentOutOfRangeException(nameof(defaultViewMode), defaultViewMode, null)
         };
     }

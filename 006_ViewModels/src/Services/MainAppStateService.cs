@@ -27,9 +27,9 @@ public partial class MainAppStateService(
     IAnalyticsService analyticsService)
     : ObservableObject, IMainAppStateService
 {
-    private static readonly string _offlineModeErrorMessageKey = LocalizationKeys.OfflineErrorBodyOnline;
-    private static readonly string _offlineModeErrorMessageOkKey = LocalizationKeys.OKISH;
-    private static readonly string _offlineModeErrorMessageHelpKey = LocalizationKeys.Trouble;
+    private static readonly string _offlineModeErrorMessageKey = "OfflineMode_Error_Content";
+    private static readonly string _offlineModeErrorMessageOkKey = "Dialog_Ok";
+    private static readonly string _offlineModeErrorMessageHelpKey = "OfflineMode_Error_Troubleshooting";
 
     /// <summary>
     /// Lower bound on how long IsProcessingInService stays true after processing starts, so short
@@ -49,9 +49,14 @@ public partial class MainAppStateService(
     private DateTime _pendingOperationDeadline;
     private CancellationTokenSource _pendingOperationDurationCancellationTokenSrc = new();
 
-    public event EventHandler<AppModeChangingEventArgs>? AppModeChanging;
+    public event EventHandler<AppModeChangingEventArgs>? OnlineModeChange;
 
-    public event EventHandler<AppProcessingChangedEventArgs>? AppProcessingChanged;
+    public event EventHandler<AppProcessingChangedEventArgs>? IsProcessingChanged;
+
+    /// <summary>
+    /// Set by the start from --debug.
+    /// </summary>
+    public bool IsDebug { get; init; }
 
     public bool ReportAppProcessingChangedEvents { get; set; }
 
@@ -171,10 +176,10 @@ public partial class MainAppStateService(
                 // While a change is in progress the current mode is reported as the default
                 // OperationMode; once it ends, the mode reported by the service is used.
                 OperationMode currentMode = IsOperationModeChangeInProgress ? default : OperationModeInService;
-                AppModeChanging?.Invoke(this, new AppModeChangingEventArgs(currentMode, _desiredState));
+                OnlineModeChange?.Invoke(this, new AppModeChangingEventArgs(currentMode, _desiredState));
                 break;
             case nameof(IsProcessing):
-                AppProcessingChanged?.Invoke(this, new AppProcessingChangedEventArgs(IsProcessing));
+                IsProcessingChanged?.Invoke(this, new AppProcessingChangedEventArgs(IsProcessing));
                 break;
         }
     }
@@ -206,20 +211,27 @@ public partial class MainAppStateService(
         {
             await _navigliDialogService.ShowDialog(
                 builder => builder
-                    .UseDialogTemplate(
-                        (_, localizationService) => localizationService.ResolveLocalization(_offlineModeErrorMessageKey, [ex.PortNumber]),
-                        _offlineModeErrorMessageOkKey,
-                        _offlineModeErrorMessageHelpKey)
-                    .WithDialogHyperlink(_offlineModeErrorMessageHelpKey, OpenUserGuideToTroubleShooting)
-                    .WithDialogCommand(
-                        _offlineModeErrorMessageOkKey,
-                        dvm => dvm.CloseDialogWithResult(null))
+                    .SetContent((_, localizationService) => localizationService.ResolveLocalization(_offlineModeErrorMessageKey, [ex.PortNumber]))
+                    .SetPrimaryButtonResourceKey(_offlineModeErrorMessageOkKey)
+                    .SetSecondaryButtonResourceKey(_offlineModeErrorMessageHelpKey)
+                    .SetSecondaryButtonCommand(_ => OpenUserGuideToTroubleShooting())
                     .Build());
 
             // When the offline service cannot be created, the app falls back to online mode
             // without prompting.
             await GoToOnlineMode(true);
         }
+    }
+
+    public Task ToggleOnlineModeAsync() => ToggleOnlineModeAsync(true);
+
+    /// <summary>
+    /// Following the teaching tip enters online mode, whatever the mode is now.
+    /// </summary>
+    public async Task TeachingEnterOnlineModeAsync()
+    {
+        if (!IsOnlineMode)
+            await GoToOnlineMode(false);
     }
 
     public Task ToggleOnlineModeWithDialogOptionsAsync() => ToggleOnlineModeAsync(true);

@@ -54,7 +54,7 @@ namespace ViewModels.Services
                 OpenMessageCenter();
         }
 
-        public void ToggleFloating()
+        public void DetachOrAttach()
         {
             if (_isFloating)
             {

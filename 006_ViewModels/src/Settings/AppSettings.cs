@@ -38,13 +38,13 @@ namespace ViewModels.Settings
 
         private readonly object _devicesListLock;
 
-        public bool ShowPageHeader
+        public bool ShowPreviewFeatures
         {
             get => _showPageHeader;
             set => _showPageHeader = value;
         }
 
-        public bool DevicesGoingToMonitor
+        public bool UseItalicNamesForVirtualEntities
         {
             get => _devicesGoingToMonitor;
             set => _devicesGoingToMonitor = value;

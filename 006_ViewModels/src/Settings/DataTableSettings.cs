@@ -5,7 +5,7 @@ namespace ViewModels.Settings
 {
     public record DataTableSettings
     {
-        public Dictionary<string, DataTableDisplaySettings> Headers
+        public Dictionary<string, DataTableDisplaySettings> Settings
         {
             get => _headers;
             set => _headers = value;

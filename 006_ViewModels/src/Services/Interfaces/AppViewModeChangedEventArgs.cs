@@ -9,5 +9,10 @@ public class AppViewModeChangedEventArgs : EventArgs
 {
     private readonly AppViewMode _mode;
 
+    public AppViewModeChangedEventArgs(AppViewMode mode)
+    {
+        _mode = mode;
+    }
+
     public AppViewMode Mode => _mode;
 }
