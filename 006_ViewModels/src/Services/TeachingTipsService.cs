@@ -182,13 +182,13 @@ namespace ViewModels.Services
         {
             // A tip that belongs to a lesson dismisses the whole lesson, not just itself.
             if (DismissCore(FindLessonFor(tip) ?? ImmutableHashSet.Create(tip)))
-                SendAnalytics(tip, TeachingTipActionAnalytics.Dismissed, analyticsBehavior);
+                SendAnalytics(tip, TeachingTipActionAnalytics.Dismiss, analyticsBehavior);
         }
 
         public void RemindLater(TeachingTip tip, TeachingTipAnalyticsBehavior analyticsBehavior)
         {
             if (RemindLaterCore(FindLessonFor(tip) ?? ImmutableHashSet.Create(tip)))
-                SendAnalytics(tip, TeachingTipActionAnalytics.RemindLater, analyticsBehavior);
+                SendAnalytics(tip, TeachingTipActionAnalytics.Remind_Later, analyticsBehavior);
         }
 
         public void Accept(TeachingTip tip, TeachingTipAnalyticsBehavior analyticsBehavior)
@@ -201,7 +201,7 @@ namespace ViewModels.Services
                 changed = DismissCore([tip]);
 
             if (changed)
-                SendAnalytics(tip, TeachingTipActionAnalytics.Next, analyticsBehavior);
+                SendAnalytics(tip, TeachingTipActionAnalytics.Accept, analyticsBehavior);
         }
 
         public void RemindLater(TeachingTip tip) => RemindLaterCore([tip]);
@@ -244,8 +244,8 @@ namespace ViewModels.Services
 
         public void Restore(TeachingTip tip)
         {
-            Persisted = Persisted.Restore(tip);
-            Session = Session.Restore(tip);
+            Persisted = Persisted.WithoutDismissed(tip);
+            Session = Session.WithoutDismissed(tip);
             Invalidate();
         }
 
@@ -291,7 +291,7 @@ namespace ViewModels.Services
             foreach (var byTipsAreaGroup in byTipsAreaGroups)
             {
                 // Starts as true while an operation mode change is in progress, so no tip in any
-                // area becomes Visible during it, but Dismissed and Postponed states are still
+                // area becomes Visible during it, but Dismissed and RemindLater states are still
                 // updated.
                 bool visibleTipFound = _mainAppState.IsOperationModeChangeInProgress;
 
@@ -348,7 +348,7 @@ namespace ViewModels.Services
                 return TeachingTipState.Dismissed;
 
             if (Session.IsDismissed(tip))
-                return TeachingTipState.Postponed;
+                return TeachingTipState.RemindLater;
 
             return TeachingTipState.Active;
         }
