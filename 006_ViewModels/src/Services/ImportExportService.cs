@@ -31,9 +31,27 @@ namespace ViewModels.Services
         private readonly IControllerService _controllerService;
         private readonly IChangeTrackingService _changeTrackingService;
 
-        public async Task<Uri?> ExportSettings(bool isOnline, string parentWindowTag)
+        public ImportExportService(IDevicesService devicesService, ILocalizationService localizationService, IFilePickerDialogService filePickerDialogService,
+            IImportDialogService importDialogService, ILoadOfflineNetworkStateDialogService loadOfflineNetworkStateDialogService,
+            INavigliDialogService navigliDialogService, IExportingProgressDialogService exportingProgressDialogService,
+            IAnalyticsService analyticsService, IControllerService controllerService, IChangeTrackingService changeTrackingService)
         {
-            var fileDestination = await _filePickerDialogService.ShowOpenDialog(CreateImportExtensions(), parentWindowTag);
+            _logger = LogManager.GetCurrentClassLogger();
+            _devicesService = devicesService;
+            _localizationService = localizationService;
+            _filePickerDialogService = filePickerDialogService;
+            _importDialogService = importDialogService;
+            _loadOfflineNetworkStateDialogService = loadOfflineNetworkStateDialogService;
+            _navigliDialogService = navigliDialogService;
+            _exportingProgressDialogService = exportingProgressDialogService;
+            _analyticsService = analyticsService;
+            _controllerService = controllerService;
+            _changeTrackingService = changeTrackingService;
+        }
+
+        public async Task<Uri?> ExportWithFilePicker(bool isOnline, string? parentWindowTag = null)
+        {
+            var fileDestination = await _filePickerDialogService.ShowSaveDialog(CreateImportExtensions(), null, parentWindowTag);
 
             if (fileDestination is null)
                 return null;
@@ -48,7 +66,7 @@ namespace ViewModels.Services
 
                 // The export runs on a thread-pool thread so the UI stays responsive; the token
                 // source is never cancelled, so the export always runs to completion.
-                await Task.Run(() => _controllerService.Export(fileDestinationPath), cancellationTokenSource.Token);
+                await Task.Run(() => _controllerService.ExportNetworkState(fileDestinationPath, true, cancellationTokenSource.Token), cancellationTokenSource.Token);
 
                 // Statistics and the saved-changes mark are recorded only after the export
                 // finishes without throwing.
@@ -67,7 +85,7 @@ namespace ViewModels.Services
             }
         }
 
-        public async Task LoadSettings(string parentWindowTag)
+        public async Task ImportWithFilePicker(string? parentWindowTag = null)
         {
             var sourceFile = await _filePickerDialogService.ShowOpenDialog(CreateImportExtensions(), parentWindowTag);
 
@@ -84,9 +102,9 @@ namespace ViewModels.Services
             }
         }
 
-        public async Task<Uri?> ExportLocalDatabase(string sourceFilePath, string parentWindowTag)
+        public async Task<Uri?> CopyTempFileWithFilePicker(string sourceFilePath, string? parentWindowTag = null)
         {
-            var fileDestination = await _filePickerDialogService.ShowOpenDialog(CreateImportExtensions(), parentWindowTag);
+            var fileDestination = await _filePickerDialogService.ShowSaveDialog(CreateImportExtensions(), null, parentWindowTag);
 
             if (fileDestination is null)
                 return null;
@@ -114,7 +132,7 @@ namespace ViewModels.Services
             }
         }
 
-        public async Task LoadDatabase(string parentWindowTag)
+        public async Task LoadOfflineWithFilePicker(string? parentWindowTag = null)
         {
             var sourceFile = await _filePickerDialogService.ShowOpenDialog(CreateImportExtensions(), parentWindowTag);
 
@@ -131,11 +149,9 @@ namespace ViewModels.Services
             }
         }
 
-        private IImportExtension[] CreateImportExtensions()
-        {
-            return new IImportExtension[] {
-                new NavigliExtension()
-            };
-        }
+        /// <summary>
+        /// Network states are saved to and loaded from .nav files.
+        /// </summary>
+        private static string[] CreateImportExtensions() => ["nav"];
     }
 }
