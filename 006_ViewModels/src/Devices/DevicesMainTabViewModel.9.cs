@@ -13,7 +13,6 @@ using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
 using Model.SamplingRate;
 using Sentry;
-using ViewModels.Services.Dialog_Services; // Needed to get the necessary name-based ctor's
 
 namespace ViewModels.Devices
 {
