@@ -11,9 +11,11 @@ public partial class OrganiseDevicesDialogViewModel
     /// </summary>
     private void DeviceSystemsUpdated(object? sender, DeviceSystemsCollectionChanged e)
     {
-        OrganisedItems.AddRange(e.AddedSystems.Select(system => new OrganisedSystemItem(system, _devicesService, _localizationService)));
+        var addedSystems = e.NewDeviceSystems.Where(system => e.OldDeviceSystems.All(old => old.Id != system.Id));
+        foreach (var system in addedSystems)
+            OrganisedItems.Add(new OrganisedSystemItem(system, _devicesService, _localizationService));
             
-        foreach (DeviceSystem removedSystem in e.RemovedSystems)
+        foreach (DeviceSystem removedSystem in e.OldDeviceSystems.Where(system => e.NewDeviceSystems.All(current => current.Id != system.Id)))
         {
             OrganisedSystemItem? systemItem = OrganisedItems.FirstOrDefault(item => item.System?.Id == removedSystem.Id);
             // A removed system with no matching item is skipped; a matched item is taken out of

@@ -137,9 +137,9 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
     partial void OnSelectedItemChanged(OrganisedSystemItem? oldValue, OrganisedSystemItem? newValue)
     {
         if (oldValue is not null)
-            oldValue.CorrespondingDevices.CollectionChanged -= UpdateSelectedDevices;
+            oldValue.PropertyChanged -= UpdateSelectedDevices;
         if (newValue is not null)
-            newValue.CorrespondingDevices.CollectionChanged += UpdateSelectedDevices;
+            newValue.PropertyChanged += UpdateSelectedDevices;
         
         // A copy is taken so later edits to SelectedDevices never change the item's own device
         // collection.
