@@ -99,11 +99,11 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
 
     // Assigning here runs OnMeasurementModeChanged only when the value differs from the default.
     // The two explicit reports below make sure the starting mode is always reported.
-    MeasurementMode = _settingsService.NetworkDiagramSettings.MeasurementMode;
+    MeasurementMode = _settingsService.NetworkDiagramSettings.Type;
     _analyticsService.ReportNetworkDiagramMeasurementModeChanged(
-      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.MeasurementMode));
+      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.Type));
     _analyticsService.CollectSelectedNetworkDiagramMeasurementMode(
-      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.MeasurementMode));
+      ToAnalyticsEnum(_settingsService.NetworkDiagramSettings.Type));
 
     ShowPreviewFeatures = settingsService.ShowPreviewFeatures;
 
@@ -329,7 +329,7 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
   partial void OnMeasurementModeChanged(NetworkDiagramMeasurementMode value)
   {
     // Written back so the chosen mode is kept in the application settings.
-    _settingsService.NetworkDiagramSettings.MeasurementMode = value;
+    _settingsService.NetworkDiagramSettings.Type = value;
 
     _analyticsService.ReportNetworkDiagramMeasurementModeChanged(ToAnalyticsEnum(value));
     _analyticsService.CollectSelectedNetworkDiagramMeasurementMode(ToAnalyticsEnum(value));
