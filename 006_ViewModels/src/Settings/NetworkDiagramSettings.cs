@@ -8,5 +8,5 @@ public record NetworkDiagramSettings
     /// <summary>
     /// 種類の設定を取得または設定します。
     /// </summary>
-    public ViewModels.Network.NetworkDiagramMeasurementMode MeasurementMode { get; set; }
+    public ViewModels.Network.NetworkDiagramMeasurementMode Type { get; set; }
 }
