@@ -392,7 +392,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
             .Where(mapping => mapping.StreamIndex == boundTalkerStream.Index)
             .ToDictionary(
                 mapping => (int)mapping.StreamChannel,
-                mapping => boundTalkerStream.GetSignalingValue((ushort)mapping.StreamChannel));
+                mapping => boundTalkerStream.SetSignalingProperty((ushort)mapping.StreamChannel));
 
         foreach (var streamChannel in streamChannels)
         {

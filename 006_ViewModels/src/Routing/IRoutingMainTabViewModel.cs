@@ -9,4 +9,6 @@ namespace ViewModels.Routing;
 public interface IRoutingMainTabViewModel : IAppTab, INavigationAware
 {
     IRoutingDevicesSectionViewModel DevicesSectionViewModel { get; }
+
+    IRoutingMatrixSectionViewModel MatrixSectionViewModel { get; }
 }

@@ -142,7 +142,7 @@ namespace ViewModels.Routing
             }
 
             var stream = ConnectedStreamInputs.OfType<ConnectedInputStream>().FirstOrDefault(s => s.ConnectionDatas.Any(
-                data => data.Listener.EntityId == target.EntityId && data.ListenerStream.IsIndexOrRedundantIndex(target.StreamIndex)));
+                data => data.Listener.EntityId == target.EntityId && data.ListenerStream.HasIndex(target.StreamIndex)));
             if (stream is null)
             {
                 return;

@@ -59,10 +59,10 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
         _listenerStreamPairs = new ObservableCollection<RoutingListenerStreamPair>();
         // The pairs of the connections that exist already; later ones come through ConnectionUpdated.
         foreach (var connection in _connectionsService.GetAvailableConnections()
-                     .Where(connection => connection.TalkerEntityId == EntityId && IsIndexOrRedundantIndex(connection.TalkerStreamIndex)))
+                     .Where(connection => connection.TalkerEntityId == EntityId && HasIndex(connection.TalkerStreamIndex)))
         {
             if (_listenerStreamPairs.Any(pair => pair.Listener.EntityId == connection.ListenerEntityId
-                                                 && pair.ListenerStream.IsIndexOrRedundantIndex(connection.ListenerStreamIndex)))
+                                                 && pair.ListenerStream.HasIndex(connection.ListenerStreamIndex)))
             {
                 continue;
             }
@@ -159,7 +159,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
     {
         foreach (var channel in StreamChannels)
         {
-            channel.SignalingValue = GetSignalingValue(channel.Index);
+            channel.SignalingValue = SetSignalingProperty(channel.Index);
         }
     }
 
@@ -176,7 +176,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             {
                 var channel = new StreamChannel(string.Empty, index)
                 {
-                    SignalingValue = GetSignalingValue(index)
+                    SignalingValue = SetSignalingProperty(index)
                 };
                 channels.Add(channel);
             }
@@ -218,7 +218,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             }
 
             // A connection on either the primary or the redundant index belongs to this stream.
-            if (!IsIndexOrRedundantIndex(e.StreamConnection.TalkerStreamIndex))
+            if (!HasIndex(e.StreamConnection.TalkerStreamIndex))
             {
                 return;
             }
@@ -228,7 +228,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
                 // A redundant pair brings two Added events for one listener stream, and this check
                 // keeps it to one pair.
                 if (ListenerStreamPairs.Any(pair => pair.Listener.EntityId == e.StreamConnection.ListenerEntityId
-                                                    && pair.ListenerStream.IsIndexOrRedundantIndex(e.StreamConnection.ListenerStreamIndex)))
+                                                    && pair.ListenerStream.HasIndex(e.StreamConnection.ListenerStreamIndex)))
                 {
                     return;
                 }
@@ -242,7 +242,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             else if (e.UpdatedPropertyType == StreamConnectionUpdatedType.Removed)
             {
                 var existingPair = ListenerStreamPairs.FirstOrDefault(pair => pair.Listener.EntityId == e.StreamConnection.ListenerEntityId
-                                                                              && pair.ListenerStream.IsIndexOrRedundantIndex(e.StreamConnection.ListenerStreamIndex));
+                                                                              && pair.ListenerStream.HasIndex(e.StreamConnection.ListenerStreamIndex));
                 if (existingPair != null)
                 {
                     // Both lists hold every index of the stream, e.g. Index 0 with RedundantIndex
@@ -285,7 +285,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
         }
 
         var observableDevice = new ObservableDevice(device);
-        var inputStream = observableDevice.InputStreams.FirstOrDefault(stream => stream.IsIndexOrRedundantIndex(streamIndex));
+        var inputStream = observableDevice.InputStreams.FirstOrDefault(stream => stream.HasIndex(streamIndex));
         if (inputStream == null)
         {
             return null;
