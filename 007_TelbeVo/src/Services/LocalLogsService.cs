@@ -137,7 +137,7 @@ public class LocalLogsService : ILocalLogsService
     {
         StaticInfo staticInfo = new()
         {
-            AppInfo = new AppInfo { Version = AppVersionUtils.VersionString },
+            AppInfo = new AppInfo { Version = AppVersionUtils.CurrentFormattedString },
             RuntimeInfo = new RuntimeInfo { ClrVersion = Environment.Version.ToString() },
             SystemInfo = new SystemInfo
             {

@@ -21,7 +21,7 @@ public static class EulaUtils
     /// Acceptance is per app version: a new version string needs a fresh acceptance.
     /// </summary>
     public static bool IsEulaAccepted() =>
-        GetSavedContent().ContainsKey(AppVersionUtils.VersionString);
+        GetSavedContent().ContainsKey(AppVersionUtils.CurrentFormattedString);
 
     /// <summary>
     /// Missing, unreadable or malformed files all count as no acceptances, so a corrupt file makes
@@ -49,7 +49,7 @@ public static class EulaUtils
         // Existing entries are read back first so acceptances for other versions are kept when
         // this one is added.
         var saveData = GetSavedContent();
-        saveData[AppVersionUtils.VersionString] = DateTimeOffset.Now;
+        saveData[AppVersionUtils.CurrentFormattedString] = DateTimeOffset.Now;
         
         if(!Directory.Exists(Consts.SettingsDir))
             Directory.CreateDirectory(Consts.SettingsDir);

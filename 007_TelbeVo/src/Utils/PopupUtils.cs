@@ -27,10 +27,11 @@ namespace TelbeVo.Utils
         private static readonly Lazy<PopupOffsetData> _defaultFlyoutOffsets = new Lazy<PopupOffsetData>(() =>
             new PopupOffsetData(_defaultFlyoutMainOffset.Value, _defaultFlyoutSideOffset.Value));
 
-        private static double DefaultShadowMargin => _defaultShadowMargin.Value;
+        public static double DefaultShadowMargin => _defaultShadowMargin.Value;
         private static double DefaultMainOffset => _defaultFlyoutMainOffset.Value;
         private static double DefaultSideOffset => _defaultFlyoutSideOffset.Value;
-        private static PopupOffsetData DefaultOffsets => _defaultFlyoutOffsets.Value;
+        public static PopupOffsetData DefaultOffsets => _defaultFlyoutOffsets.Value;
+        public static PopupOffsetData ZeroOffsets => new(0d, 0d);
 
         /// <summary>
         /// Applies the placement offsets and updates the popup positioning, if necessary
@@ -101,6 +102,44 @@ namespace TelbeVo.Utils
         public static PlacementMode ResolveActualPlacement(this Popup popup)
         {
             return ResolveActualPlacement(popup, DefaultShadowMargin);
+        }
+
+        /// <summary>
+        /// The requested placement, flipped to the other side of the target when the opened popup
+        /// (less its shadow margin) lies there because the screen had no room.
+        /// </summary>
+        public static PlacementMode ResolveActualPlacement(this Popup popup, double shadowMargin)
+        {
+            var placement = popup.Placement;
+            if (popup.Child is not Visual child || popup.PlacementTarget is not Visual target
+                || TopLevel.GetTopLevel(child) == null || TopLevel.GetTopLevel(target) == null)
+                return placement;
+
+            var childOrigin = child.PointToScreen(default);
+            var targetOrigin = target.PointToScreen(default);
+
+            var scaling = TopLevel.GetTopLevel(target)?.RenderScaling ?? 1d;
+            var childTop = childOrigin.Y / scaling + shadowMargin;
+            var childLeft = childOrigin.X / scaling + shadowMargin;
+            var targetTop = targetOrigin.Y / scaling;
+            var targetLeft = targetOrigin.X / scaling;
+            var isAbove = childTop < targetTop;
+            var isLeft = childLeft < targetLeft;
+
+            return placement switch
+            {
+                PlacementMode.Bottom or PlacementMode.Top => isAbove ? PlacementMode.Top : PlacementMode.Bottom,
+                PlacementMode.BottomEdgeAlignedLeft or PlacementMode.TopEdgeAlignedLeft =>
+                    isAbove ? PlacementMode.TopEdgeAlignedLeft : PlacementMode.BottomEdgeAlignedLeft,
+                PlacementMode.BottomEdgeAlignedRight or PlacementMode.TopEdgeAlignedRight =>
+                    isAbove ? PlacementMode.TopEdgeAlignedRight : PlacementMode.BottomEdgeAlignedRight,
+                PlacementMode.Left or PlacementMode.Right => isLeft ? PlacementMode.Left : PlacementMode.Right,
+                PlacementMode.LeftEdgeAlignedTop or PlacementMode.RightEdgeAlignedTop =>
+                    isLeft ? PlacementMode.LeftEdgeAlignedTop : PlacementMode.RightEdgeAlignedTop,
+                PlacementMode.LeftEdgeAlignedBottom or PlacementMode.RightEdgeAlignedBottom =>
+                    isLeft ? PlacementMode.LeftEdgeAlignedBottom : PlacementMode.RightEdgeAlignedBottom,
+                _ => placement
+            };
         }
     }
 }

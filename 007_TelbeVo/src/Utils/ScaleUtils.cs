@@ -5,7 +5,7 @@ using Avalonia.Layout;
 namespace TelbeVo.Utils;
 public static class ScaleUtils
 {
-    public static double GetLayoutScale(this Visual visual)
+    public static double ResolveLayoutScaleForControlBasedOnOS(this Visual visual)
     {
         // On macOS the layout scale is always reported as 1.0, regardless of the visual.
         if (OperatingSystem.IsMacOS())

@@ -11,5 +11,5 @@ public class AppNameWithVersionExtension : MarkupExtension
     /// format syntax.
     /// </summary>
     public override object ProvideValue(IServiceProvider serviceProvider)
-        => string.Format(Properties.Resources.AppName + " " + Properties.Resources.AppVersion, AppVersionUtils.VersionString);
+        => string.Format(Properties.Resources.AppName + " " + Properties.Resources.AppVersion, AppVersionUtils.CurrentFormattedString);
 }

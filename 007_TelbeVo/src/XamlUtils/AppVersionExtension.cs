@@ -11,5 +11,5 @@ public class AppVersionExtension : MarkupExtension
     /// string.
     /// </summary>
     public override object ProvideValue(IServiceProvider serviceProvider)
-        => string.Format(Properties.Resources.AppVersion, AppVersionUtils.VersionString);
+        => string.Format(Properties.Resources.AppVersion, AppVersionUtils.CurrentFormattedString);
 }

@@ -90,7 +90,7 @@ namespace TelbeVo.XamlUtils
             get => _attachToLogicalTree;
             init => _attachToLogicalTree = value;
         }
-        private readonly bool _attachToLogicalTree;
+        private readonly bool _attachToLogicalTree = true;
 
         /// <summary>
         /// When this is true, the compiler treats AssociatedObject as non-null.
@@ -241,6 +241,51 @@ namespace TelbeVo.XamlUtils
                     newWindow.PropertyChanged += OnWindowPropertyChanged;
 
                 AssociatedWindow = newWindow;
+            }
+        }
+    }
+
+    public partial class LogicallyAttachedList<T>
+    {
+        public LogicallyAttachedList()
+        {
+            _attachedItems = new HashSet<T>();
+            CollectionChanged += OnCollectionChanged;
+        }
+
+        // While the associated object is in the logical tree every item counts as attached;
+        // otherwise none does. Only the difference to the last pass is raised.
+        private void InvalidateAttachedItems()
+        {
+            var current = IsAttachedToLogicalTree ? this.ToHashSet() : new HashSet<T>();
+            var detached = _attachedItems.Where(item => !current.Contains(item)).ToList();
+            var attached = current.Where(item => !_attachedItems.Contains(item)).ToList();
+
+            if (detached.Count is not 0)
+            {
+                OnItemsDetachedFromLogicalTree(detached);
+                SetItemsAttachedLogically(detached, false);
+                _attachedItems.ExceptWith(detached);
+            }
+
+            if (attached.Count is not 0)
+            {
+                _attachedItems.UnionWith(attached);
+                SetItemsAttachedLogically(attached, true);
+                OnItemsAttachedToLogicalTree(attached);
+            }
+        }
+
+        // With AttachItemsLogically the items become logical children of the associated object.
+        private void SetItemsAttachedLogically(IEnumerable<T> items, bool attach)
+        {
+            if (!_attachToLogicalTree)
+                return;
+
+            foreach (var item in items)
+            {
+                if (item is ISetLogicalParent logical)
+                    logical.SetParent(attach ? AssociatedObject : null);
             }
         }
     }

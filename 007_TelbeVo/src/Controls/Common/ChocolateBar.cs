@@ -380,14 +380,14 @@ public class ChocolateBar : Control
     {
         // It throws off the UI thread. The _bindingResetPending flag is not synchronized, so it is
         // only valid on the dispatcher thread.
-        Dispatcher.VerifyAccess();
+        Dispatcher.UIThread.VerifyAccess();
         if (_bindingResetPending)
             return;
 
         _bindingResetPending = true;
         // Several collection or property changes in one frame are merged into a single rebind,
         // which is posted at Render priority.
-        Dispatcher.Post(() => BindItemObservers(ItemsSource, ItemIsSelectedBinding), DispatcherPriority.Render);
+        Dispatcher.UIThread.Post(() => BindItemObservers(ItemsSource, ItemIsSelectedBinding), DispatcherPriority.Render);
     }
 
     private void UnbindItemObservers()

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Linq;
 using Avalonia.LogicalTree;
 using Avalonia.Media;
+using Avalonia.Threading;
 using TelbeVo.Utils;
 using ViewModels.CommandArgs;
 
@@ -88,7 +89,7 @@ public class EnterEscTextBox : TextBox
 
         // Deferred because selecting inside the focus handler is overridden by the click or caret
         // placement that follows it.
-        Dispatcher.Post(() =>
+        Dispatcher.UIThread.Post(() =>
         {
             // With ClearTextOnFocus set, there is nothing to select.
             if (Text == null)
@@ -120,9 +121,9 @@ public class EnterEscTextBox : TextBox
         {
             // Moving focus away triggers OnLostFocus, which restores SourceText, so Escape
             // discards the edit.
-            Dispatcher.Post(() =>
+            Dispatcher.UIThread.Post(() =>
             {
-                topLevel.FocusManager?.Focus(FirstFocusableParent());
+                FirstFocusableParent()?.Focus();
             });
             e.Handled = true;
         }
@@ -136,9 +137,9 @@ public class EnterEscTextBox : TextBox
             // The command receives the edited text and the bound item. SourceText is not changed
             // here, and focus loss resets the box to whatever SourceText then holds.
             Command.Execute(new NameChangedCommandArgs(Text!, DataContext!));
-            Dispatcher.Post(() =>
+            Dispatcher.UIThread.Post(() =>
             {
-                topLevel.FocusManager?.Focus(FirstFocusableParent());
+                FirstFocusableParent()?.Focus();
             });
             e.Handled = true;
         }
@@ -147,7 +148,7 @@ public class EnterEscTextBox : TextBox
     private IInputElement? FirstFocusableParent()
     {
         return this.GetLogicalAncestors().OfType<InputElement>()
-            .FirstOrDefault(x => x.IsEffectivelyFocusable());
+            .FirstOrDefault(x => x.Focusable && x.IsEffectivelyEnabled && x.IsEffectivelyVisible);
     }
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs e)

@@ -22,6 +22,11 @@ public class NavigliFlyoutPresenter : FlyoutPresenter
     private Control _foundGrip;
     private Thumb _gripDragDefault;
     
+    public NavigliFlyoutPresenter(Popup parentPopup)
+    {
+        _parentPopup = parentPopup;
+    }
+
     public static readonly StyledProperty<bool> CanResizeProperty =
         AvaloniaProperty.Register<NavigliFlyoutPresenter, bool>(nameof(CanResize));
 

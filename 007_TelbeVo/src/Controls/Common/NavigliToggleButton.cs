@@ -14,6 +14,9 @@ namespace TelbeVo.Controls.Common
     [PseudoClasses(":hasIcon", ":hasContent")]
     public partial class NavigliToggleButton : ToggleButton
     {
+        private const string _hasIconClass = ":hasIcon";
+        private const string _hasContentClass = ":hasContent";
+
         public static readonly StyledProperty<string> IconPathProperty =
             NavigliButton.IconPathProperty.AddOwner<NavigliToggleButton>();
 

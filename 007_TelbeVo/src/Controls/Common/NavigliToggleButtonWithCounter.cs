@@ -15,6 +15,8 @@ namespace TelbeVo.Controls.Common
     [PseudoClasses(":hasCounter")]
     public partial class NavigliToggleButtonWithCounter : NavigliToggleButton
     {
+        private const string _hasCounterClass = ":hasCounter";
+
         public static readonly StyledProperty<object> CounterProperty =
             NavigliButtonWithCounter.CounterProperty.AddOwner<NavigliButtonWithCounter>();
 

@@ -21,6 +21,9 @@ namespace TelbeVo.Controls.Common
     [TemplatePart("PART_MovingKnobs", typeof(Panel), IsRequired = true)]
     public partial class NavigliToggleSwitch : ToggleButton
     {
+        private Panel? _switchKnob;
+        private Panel? _knobsPanel;
+
         public static readonly StyledProperty<IBrush> ForegroundAccentBrushProperty =
             AvaloniaProperty.Register<NavigliToggleSwitch, IBrush>(nameof(ForegroundAccentBrush));
 

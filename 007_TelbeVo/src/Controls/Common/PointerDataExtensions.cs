@@ -17,7 +17,7 @@ namespace TelbeVo.Controls.Common
         /// <param name="e">The pointer event.</param>
         /// <param name="relativeTo">The visual to which the point data should be transformed.</param>
         public static PointerData For(this PointerData pointerData, PointerEventArgs e, Visual? relativeTo) =>
-            new(new(e.GetPosition(relativeTo)), e.KeyModifiers);
+            new(e.GetPosition(relativeTo), e.KeyModifiers);
 
         /// <summary>
         /// Gets whether a <see cref="PointerData"/> is inside a rectangle.

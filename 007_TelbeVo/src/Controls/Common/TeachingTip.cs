@@ -25,9 +25,9 @@ namespace TelbeVo.Controls.Common
             // Both the default and the coercion are None, so any placement adjustment set by
             // styles or callers is ignored and the tip always keeps its requested side.
             PlacementConstraintAdjustmentProperty.OverrideMetadata<TeachingTip>(
-                new StyledPropertyMetadata<PopupPositioning.PopupPositionerConstraintAdjustment>(
-                    PopupPositioning.PopupPositionerConstraintAdjustment.None,
-                    coerce: (o, v) => PopupPositioning.PopupPositionerConstraintAdjustment.None));
+                new StyledPropertyMetadata<Avalonia.Controls.Primitives.PopupPositioning.PopupPositionerConstraintAdjustment>(
+                    Avalonia.Controls.Primitives.PopupPositioning.PopupPositionerConstraintAdjustment.None,
+                    coerce: (o, v) => Avalonia.Controls.Primitives.PopupPositioning.PopupPositionerConstraintAdjustment.None));
         }
 
         protected override bool ShowAtCore(Control placementTarget, bool showAtPosition = false)

@@ -359,6 +359,6 @@ public class SparkleUpdateService : IUpdateService
 
         public string AssemblyProduct => _name;
 
-        public string AssemblyVersion => AppVersionUtils.VersionString;
+        public string AssemblyVersion => AppVersionUtils.CurrentFormattedString;
     }
 }
