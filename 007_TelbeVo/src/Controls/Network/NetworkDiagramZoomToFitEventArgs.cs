@@ -16,12 +16,14 @@ namespace TelbeVo.Controls.Network
             return result;
         }
 
-        /// <summary>
-        /// Runs once per type, before first use of any static member or instance.
-        /// </summary>
-        static NetworkDiagramZoomToFitEventArgs()
+        public NetworkDiagramZoomToFitEventArgs(bool isFromHotkey)
         {
-            DefaultKeySetEnvironmentStringExpressionSet();
+            value = isFromHotkey;
         }
+
+        /// <summary>
+        /// True when the zoom to fit came from the hot key.
+        /// </summary>
+        public bool IsFromHotkey => value;
     }
 }

@@ -6,7 +6,7 @@ using ViewModels.Network.Diagram;
 
 namespace TelbeVo.Controls.Network.DiagramBoxes;
 
-public class BandwidthBox : UserControl
+public partial class BandwidthBox : UserControl
 {
     public BandwidthBox() : base()
     {
@@ -22,11 +22,5 @@ public class BandwidthBox : UserControl
         // click doing nothing.
         if (sender is Control control && control.DataContext is IBandwidthInfo info && info.ConnectionsInfoText?.Length > 0)
             FlyoutBase.ShowAttachedFlyout(control);
-    }
-
-    private void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-            AvaloniaXamlLoader.Load(this);
     }
 }
