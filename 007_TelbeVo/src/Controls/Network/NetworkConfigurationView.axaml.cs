@@ -1,7 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
 using TelbeVo.Controls.Common;
-using TelbeVo.Controls.Devices;
 using TelbeVo.Properties;
 using ViewModels.Devices;
 using ViewModels.Network;
