@@ -15,6 +15,14 @@ namespace Model
 
         static Consts()
         {
+            // The program's settings live in its own folder under the user's local application
+            // data; on macOS the resources sit in the bundle's Contents/Resources, beside
+            // Contents/MacOS that holds the program.
+            SettingsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TelbeVo");
+            _macOsResourcesDir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "Resources"));
+            _devEnv_file_name = "dev.env";
+            _countlyEnvironmentVariableName = "TELBEVO_ANALYTICS_DEV_ENV";
+
             // Prefers the macOS bundle folder when it exists, otherwise the application folder.
             ResourcesDir = Path.Exists(_macOsResourcesDir) ? _macOsResourcesDir : AppContext.BaseDirectory;
 
