@@ -1,4 +1,6 @@
+using Model;
 using Model.Controller;
+using Model.StreamConnections;
 using Tests.ControllerGrpc;
 using Xunit;
 
@@ -11,17 +13,90 @@ namespace Tests.Jobs;
 [Collection(ControllerServicePortCollection.Name)]
 public class SaveLoadJobsTests
 {
+    /// <summary>
+    /// Two renamed devices, the second listening to the first, saved to a file.
+    /// </summary>
+    private static async Task<string> SaveTwoConnectedDevices(ProgramChain chain)
+    {
+        var devices = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
+        await devices[0].ChangeName("Front of house");
+        await devices[1].ChangeName("Monitor");
+        var connection = new StreamConnectionId(new ListenerStreamId(devices[1].EntityId, 0), new TalkerStreamId(devices[0].EntityId, 0));
+        await chain.Controller.BindStreams([connection]);
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Any(d => d.Name == "Monitor")
+                                       && chain.StreamConnections.GetAvailableConnections().Any(c => c.Id == connection && c.IsConnected));
+        var file = Path.GetTempFileName();
+        await chain.Controller.ExportNetworkState(file, false);
+        return file;
+    }
+
     [Fact]
     public async Task J6_Save_WritesTheRenamedDevicesToTheFile()
     {
         using var chain = await ProgramChain.StartOffline();
-        var devices = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
-        await devices[0].ChangeName("Front of house");
-        await ProgramChain.Until(() => chain.Devices.GetDevices().Any(d => d.Name == "Front of house"));
-        var file = "/tmp/chain_dump.json";
+        await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1);
+        Assert.True(chain.ChangeTracking.HasUnsavedChanges);
 
-        await chain.Controller.ExportNetworkState(file, false);
+        var file = await SaveTwoConnectedDevices(chain);
+        chain.ChangeTracking.NotifySaveChanges();
 
         Assert.Contains("Front of house", File.ReadAllText(file));
+        Assert.False(chain.ChangeTracking.HasUnsavedChanges);
+    }
+
+    [Fact]
+    public async Task J8_LoadOffline_BringsBackTheSavedDevicesNamesAndConnections()
+    {
+        string file;
+        using (var first = await ProgramChain.StartOffline())
+            file = await SaveTwoConnectedDevices(first);
+        using var chain = await ProgramChain.StartOffline();
+
+        var preview = await chain.Controller.PreloadNetworkState(file);
+        await chain.Devices.UnloadAllVirtualEntities();
+        await chain.Devices.LoadVirtualEntities(file);
+
+        Assert.Equal(["Front of house", "Monitor"], preview.Select(d => d.Name).Order());
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 2
+                                       && chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
+        var talker = chain.Devices.GetDevices().Single(d => d.Name == "Front of house");
+        var listener = chain.Devices.GetDevices().Single(d => d.Name == "Monitor");
+        var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.IsConnected);
+        Assert.Equal((talker.EntityId, listener.EntityId), (connection.TalkerEntityId, connection.ListenerEntityId));
+    }
+
+    [Fact]
+    public async Task J8_LoadOffline_OfATextFile_PreviewsNoDevice()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, "not a network state");
+
+        var preview = await chain.Controller.PreloadNetworkState(file);
+
+        Assert.Empty(preview);
+    }
+
+    [Fact]
+    public async Task J7_Import_AppliesTheSavedNamesAndConnectionsToTheMatchedDevices()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var file = await SaveTwoConnectedDevices(chain);
+        var saved = await chain.Controller.PreloadNetworkState(file);
+        await chain.Devices.UnloadAllVirtualEntities();
+        var present = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Other", 2);
+
+        var matches = new Dictionary<EntityId, EntityId>
+        {
+            [present[0].EntityId] = new(saved.Single(d => d.Name == "Front of house").Id),
+            [present[1].EntityId] = new(saved.Single(d => d.Name == "Monitor").Id),
+        };
+        await chain.Controller.SubmitLoadNetworkState(File.ReadAllBytes(file), matches);
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(present[1].EntityId)?.Name == "Monitor"
+                                       && chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
+        Assert.Equal("Front of house", chain.Devices.GetDevice(present[0].EntityId)!.Name);
+        var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.IsConnected);
+        Assert.Equal((present[0].EntityId, present[1].EntityId), (connection.TalkerEntityId, connection.ListenerEntityId));
     }
 }
