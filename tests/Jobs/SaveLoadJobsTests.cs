@@ -99,4 +99,20 @@ public class SaveLoadJobsTests
         var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.IsConnected);
         Assert.Equal((present[0].EntityId, present[1].EntityId), (connection.TalkerEntityId, connection.ListenerEntityId));
     }
+
+    [Fact]
+    public async Task J9_SupportBundle_TheEventLogAndTheNetworkDumpHoldTheDevice()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var device = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        await ProgramChain.Until(() => chain.MessageCenter.Messages.Any(m => m.EntityId == device.EntityId));
+        var folder = Directory.CreateTempSubdirectory().FullName;
+
+        await chain.Controller.ExportNetworkState(Path.Combine(folder, "NetworkDump.mmns"), true);
+        await chain.MessageCenter.SaveMessages(new Uri(Path.Combine(folder, "EventLog.csv")));
+
+        Assert.Contains(device.Name, File.ReadAllText(Path.Combine(folder, "NetworkDump.mmns")));
+        var eventLog = File.ReadAllLines(Path.Combine(folder, "EventLog.csv"));
+        Assert.Contains(eventLog.Skip(1), line => line.Contains(device.EntityId.ToString()!));
+    }
 }
