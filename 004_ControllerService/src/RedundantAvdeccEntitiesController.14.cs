@@ -697,15 +697,16 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
     }
 
     /// <summary>
-    /// Every stream of the entities is unbound and their configurations are dropped, so they go
-    /// back to what the devices hold by themselves.
+    /// Every stream of the entities is unbound and each takes the reset configuration that
+    /// PreloadEntityDataFactory builds for it with the options (the name too, when asked).
     /// </summary>
     public void ResetMilanConfiguration(IEnumerable<ulong> entitiesId, ResetPreloadEntityDataOptions resetOptions)
     {
         foreach (var entityId in entitiesId)
         {
             PerformActionForDiscoveredEntity(entityId, (controller, entity) => controller.UnbindAllStreams(entityId));
-            AutomationLayer.ResetEntityConfiguration(entityId);
+            var entity = GetEntity(entityId) ?? throw new EntityNotFoundException(entityId);
+            SetEntityConfiguration(entityId, PreloadEntityDataFactory.GetResetPreloadEntityData(entity, resetOptions, _audioClusterDataStore, null).EntityConfiguration);
         }
     }
 

@@ -237,7 +237,7 @@ namespace DrasaZa
             var entityConfiguration =
                 new ControllerServiceModel.Datastore.Model.EntityConfiguration(Convert(localEntityID, EntityConfigurationHandler.listenerConfiguration), Convert(EntityConfigurationHandler.talkerConfiguration))
                 {
-                    EntityName = EntityConfigurationHandler.entityName.toString(),
+                    EntityName = EntityConfigurationHandler.entityName?.toString(),
                     ClockSource = GetClockSource(EntityConfigurationHandler.clockSource),
                     ClusterNames = new Dictionary<ushort, string>(),
                 };

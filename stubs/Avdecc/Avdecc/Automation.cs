@@ -117,7 +117,8 @@ namespace la.atdeccAutomation
             public StreamFormatMap disconnectedStreamFormats { get; set; } = new();
         }
 
-        public AvdeccFixedString entityName { get; set; } = new();
+        /// <summary>Null leaves the entity's name as it is; an empty name clears it.</summary>
+        public AvdeccFixedString? entityName { get; set; }
         public ClockSource? clockSource { get; set; }
         public StreamNames clusterNames { get; set; } = new();
         public SystemUniqueInfo? systemUniqueInfo { get; set; }
@@ -343,8 +344,8 @@ namespace la.atdeccAutomation
 
             var configurationIndex = entity.getCurrentConfigurationIndex();
             var node = entity.getCurrentConfigurationNode();
-            if (!configuration.entityName.empty() && !configuration.entityName.Equals(entity.getEntityNode().dynamicModel.entityName))
-                controller.setEntityName(entityID, configuration.entityName, Check);
+            if (configuration.entityName is { } entityName && !entityName.Equals(entity.getEntityNode().dynamicModel.entityName))
+                controller.setEntityName(entityID, entityName, Check);
             if (configuration.clockSource is { } clockSource && node.clockDomains.Count > 0)
             {
                 var wanted = ClockSourceIndexOf(node, clockSource);

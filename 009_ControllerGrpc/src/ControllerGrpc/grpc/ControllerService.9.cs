@@ -81,34 +81,47 @@ namespace ControllerGrpc.grpc
         }
 
         /// <summary>
-        /// The returned task completes when PerformFirmwareUpgrade completes, and progress values
-        /// are copied from each report unchanged.
+        /// The returned task completes when PerformFirmwareUpgrade and the progress writes it
+        /// reported complete; progress values are copied from each report unchanged.
         /// </summary>
-        public override Task UploadFirmwareUpgrade(FirmwareUpgradeRequest request,
+        public override async Task UploadFirmwareUpgrade(FirmwareUpgradeRequest request,
             IServerStreamWriter<FirmwareUpgradeResponse> responseStream, ServerCallContext context)
         {
-            return _controllerManager.RedundantAvdeccEntitiesController.PerformFirmwareUpgrade(
+            // The response stream takes one write at a time, and the call context is gone once
+            // the call ends: each report's write is chained after the one before, and the token
+            // is read while the call is alive.
+            var cancellationToken = context.CancellationToken;
+            var writes = Task.CompletedTask;
+            await _controllerManager.RedundantAvdeccEntitiesController.PerformFirmwareUpgrade(
                 request.EntityId,
                 request.Content.ToByteArray(),
-                new Progress<FirmwareUpgradeProgressData>(async progressData =>
+                new OrderedProgress<FirmwareUpgradeProgressData>(progressData =>
                 {
-                    // Stops writing progress once the call is cancelled, because writing to the
-                    // response stream of a cancelled call fails. Each report runs as a
-                    // fire-and-forget async lambda, so an exception thrown here never reaches
-                    // PerformFirmwareUpgrade.
-                    if (context.CancellationToken.IsCancellationRequested)
-                    {
-                        return;
-                    }
-
-                    await responseStream.WriteAsync(new FirmwareUpgradeResponse
-                    {
-                        EntityId = request.EntityId,
-                        Progress = (uint)progressData.Progress,
-                        State = MapProgressState(progressData.State)
-                    });
+                    lock (request)
+                        writes = writes.ContinueWith(_ =>
+                        {
+                            // Stops writing progress once the call is cancelled, because writing
+                            // to the response stream of a cancelled call fails.
+                            if (cancellationToken.IsCancellationRequested)
+                                return Task.CompletedTask;
+                            return responseStream.WriteAsync(new FirmwareUpgradeResponse
+                            {
+                                EntityId = request.EntityId,
+                                Progress = (uint)progressData.Progress,
+                                State = MapProgressState(progressData.State)
+                            });
+                        }, TaskScheduler.Default).Unwrap();
                 }),
-                context.CancellationToken);
+                cancellationToken);
+            await writes;
+        }
+
+        /// <summary>
+        /// Hands each report on at once, on the reporting thread, so reports keep their order.
+        /// </summary>
+        private sealed class OrderedProgress<T>(Action<T> report) : IProgress<T>
+        {
+            public void Report(T value) => report(value);
         }
 
         public override Task<ResetEntityStateResponse> ResetEntityState(ResetEntityStateRequest request,
