@@ -16,6 +16,23 @@ public class AppThemeService : IAppThemeService
 
     private readonly IAnalyticsService _analyticsService;
 
+    public AppThemeService(IAppSettingsService settings, IAnalyticsService analyticsService)
+    {
+        _settings = settings;
+        _analyticsService = analyticsService;
+    }
+
+    /// <summary>
+    /// Applies the saved colour mode and follows the system's colour changes from then on.
+    /// </summary>
+    public void Init()
+    {
+        RequestTheme(ColorMode);
+        UpdateAppResources();
+        if (App.Current.PlatformSettings is { } platformSettings)
+            platformSettings.ColorValuesChanged += UpdateTheme;
+    }
+
 
 
     public void UpdateAppResources()
@@ -46,12 +63,12 @@ public class AppThemeService : IAppThemeService
 
     {
 
-        // System resolves to a concrete Light or Dark variant once, at the time of the request.
+        // Auto resolves to a concrete Light or Dark variant once, at the time of the request.
         var requestedVariant = mode switch
 
         {
 
-            ColorMode.System => GetVariantBasedOnSystem(),
+            ColorMode.Auto => GetVariantBasedOnSystem(),
 
             ColorMode.Light => ThemeVariant.Light,
 
@@ -69,7 +86,7 @@ public class AppThemeService : IAppThemeService
 
 
 
-        // Records the requested mode, not the resolved variant, so System is logged as System.
+        // Records the requested mode, not the resolved variant, so Auto is logged as Auto.
         _analyticsService.CollectSelectedColorMode(ToAnalyticsEnum(mode));
 
     }
@@ -82,7 +99,7 @@ public class AppThemeService : IAppThemeService
 
         {
 
-            ColorMode.System => ColorModeAnalytics.System,
+            ColorMode.Auto => ColorModeAnalytics.Auto,
 
             ColorMode.Light => ColorModeAnalytics.Light,
 
@@ -102,7 +119,7 @@ public class AppThemeService : IAppThemeService
 
     {
 
-        if (App.Current.MainWindow?.GetPlatformSettings()?.GetColorValues().ThemeVariant == PlatformThemeVariant.Light)
+        if (App.Current.MainWindow?.PlatformSettings?.GetColorValues().ThemeVariant == PlatformThemeVariant.Light)
 
             return ThemeVariant.Light;
 
@@ -112,7 +129,7 @@ public class AppThemeService : IAppThemeService
 
 
 
-    public ColorMode ColorMode => _settings.ColorModeSettings;
+    public ColorMode ColorMode { get => _settings.ColorModeSettings; set => ChangeTheme(value); }
 
 
 

@@ -11,6 +11,8 @@ public class DebugWindowService : IDebugWindowService
 {
     private IServiceProvider _serviceProvider;
 
+    public DebugWindowService(IServiceProvider serviceProvider) => _serviceProvider = serviceProvider;
+
     private DebugWindow? _debugWindow;
 
     public void Close()
@@ -22,7 +24,7 @@ public class DebugWindowService : IDebugWindowService
     /// <summary>
     /// Only in debug builds. Reuses an open window, or creates a new one after the last was closed.
     /// </summary>
-    public void ShowWindow()
+    public void ShowDebugWindow()
     {
         if (!App.Current.IsDebug)
             return;

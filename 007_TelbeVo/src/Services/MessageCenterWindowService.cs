@@ -69,7 +69,7 @@ namespace TelbeVo.Services
 		  this._serviceProvider = serviceProvider;
 	  }
 
-	  public object? GetWindowInstanceOrNull()
+	  public object GetWindow()
 	  {
 		  return this._messageCenterWindow;
 	  }
@@ -80,7 +80,7 @@ namespace TelbeVo.Services
 		/// Creates a new window on every call, replacing any reference already held; the previous
 		/// position is reused if one was captured.
 		/// </summary>
-		public void ShowWindow()
+		public void OpenWindow()
 		{
 			this._messageCenterWindow = new Dialogs.MessageCenterWindow();
 			var viewModel = this._serviceProvider.GetRequiredService<IMessageCenterWindowViewModel>();
@@ -119,7 +119,9 @@ namespace TelbeVo.Services
 		/// Does nothing when no window exists or it is hidden; otherwise the main window is
 		/// restored and brought to the front.
 		/// </summary>
-		public void CloseWindow()
+		public void CloseWindow() => this._messageCenterWindow?.Close();
+
+		public void CloseAndReturnToMainWindow()
 		{
 			if (!this.IsVisible)
 				return;
