@@ -49,6 +49,32 @@ public partial class PresentationTimeControlViewModel : ObservableObject, IPrese
 
     public ApplicationPlace OriginPlace { get; }
 
+    public PresentationTimeControlViewModel(ObservableOutputStream stream, ApplicationPlace originPlace, IPresentationTimeService presentationTimeService,
+        IMainAppStateService appStateService, IDispatcherService dispatcherService, INavigliDialogService dialogService, IAnalyticsService analyticsService)
+    {
+        _stream = stream;
+        _parentDevice = stream.ParentDevice;
+        OriginPlace = originPlace;
+        _presentationTimeService = presentationTimeService;
+        _appStateService = appStateService;
+        _dispatcherService = dispatcherService;
+        _dialogService = dialogService;
+        _analyticsService = analyticsService;
+        LockingTooltip = string.Empty;
+        PresentationTimeChangedDelegate = PresentationTimeChanged;
+
+        Presets = GeneratePresetList(_presentationTimeService.ObservePresentationTimeStateForStream(stream.CoreStream, ObservedStreamPresentationTimeStateChanged));
+        _stream.PropertyChanged += TalkerStreamPropertyChanged;
+        _parentDevice.PropertyChanged += ParentDevicePropertyChanged;
+        _appStateService.IsProcessingChanged += IsProcessingChanged;
+        UpdateState();
+    }
+
+    // The service and the app state may report off the UI thread; the state is refreshed on it.
+    private void IsProcessingChanged(object? sender, AppProcessingChangedEventArgs e) => _dispatcherService.EnqueueOnUiThread(UpdateState);
+
+    private void ObservedStreamPresentationTimeStateChanged(object? sender, StreamPresentationTimeStateUpdatedEventArgs e) => _dispatcherService.EnqueueOnUiThread(UpdateState);
+
     static PresentationTimeControlViewModel()
     {
         // Presets are in ascending order, shared by all instances and never changed.
@@ -132,7 +158,7 @@ public partial class PresentationTimeControlViewModel : ObservableObject, IPrese
             _analyticsService.ReportPresentationTimeChanged(presentationTimeItem.PresentationTime, OriginPlace.ToAnalytics());
             try
             {
-                await _stream.SetPresentationTime(presentationTimeItem.PresentationTime);
+                await _stream.SetPresentationTimeInternal(presentationTimeItem.PresentationTime);
             }
             catch (CommunicationException ex)
             {

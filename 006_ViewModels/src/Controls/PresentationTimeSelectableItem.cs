@@ -16,5 +16,10 @@ public partial class PresentationTimeSelectableItem : ObservableObject
     [ObservableProperty]
     private bool _isChecked;
 
+    public PresentationTimeSelectableItem(PresentationTime presentationTime)
+    {
+        _presentationTime = presentationTime;
+    }
+
     public PresentationTime PresentationTime => _presentationTime;
 }

@@ -10,6 +10,13 @@ public class PresentationTimeService : IPresentationTimeService
     private readonly IRedundantConnectionsService _redundantConnectionsService;
     private readonly Dictionary<IAvbOutputStream, List<EventHandler<StreamPresentationTimeStateUpdatedEventArgs>>> _handlers;
 
+    public PresentationTimeService(IRedundantConnectionsService redundantConnectionsService)
+    {
+        _redundantConnectionsService = redundantConnectionsService;
+        _handlers = new Dictionary<IAvbOutputStream, List<EventHandler<StreamPresentationTimeStateUpdatedEventArgs>>>();
+        _redundantConnectionsService.ConnectionsChanged += RedundantConnectionsServiceOnConnectionsListChanged;
+    }
+
     private void RedundantConnectionsServiceOnConnectionsListChanged(object? sender, RedundantConnectionsConnectionsListChangedEventArgs args)
     {
         if (_handlers.Count == 0)
@@ -38,25 +45,25 @@ public class PresentationTimeService : IPresentationTimeService
         // redundant index.
         var latencies = _redundantConnectionsService.Connections
                                                     .Where(c => c.Talker.EntityId == stream.ParentDevice.EntityId
-                                                                && c.TalkerStream.IsIndexOrRedundantIndex((int)stream.Index))
+                                                                && c.TalkerStream.HasIndex((int)stream.Index))
                                                     .Select(c => c.ListenerStream.MaxRedundantAccumulatedLatency);
         // The highest listener latency sets the earliest valid time; with no listeners it falls
         // back to the default latency and reports not streaming.
         return latencies.Any()
-                   ? new(PresentationTime.FromLatency(latencies.Max()), true)
-                   : new(PresentationTime.FromLatency(default));
+                   ? new(PresentationTime.FromMsrpLatency(latencies.Max()), true)
+                   : new(PresentationTime.FromMsrpLatency(default));
     }
 
     /// <summary>
     /// Registers the handler and returns the current state at once.
     /// </summary>
-    public StreamPresentationTimeState OnStatePossiblyChangedForStream(IAvbOutputStream stream, EventHandler<StreamPresentationTimeStateUpdatedEventArgs> handler)
+    public StreamPresentationTimeState ObservePresentationTimeStateForStream(IAvbOutputStream stream, EventHandler<StreamPresentationTimeStateUpdatedEventArgs> handler)
     {
         _handlers.AddToList(stream, handler, false);
         return ResolveStateForStream(stream);
     }
 
-    public void OnStatePossiblyUpdatedForStream(IAvbOutputStream stream, EventHandler<StreamPresentationTimeStateUpdatedEventArgs> handler)
+    public void UnobservePresentationTimeStateForStream(IAvbOutputStream stream, EventHandler<StreamPresentationTimeStateUpdatedEventArgs> handler)
     {
         _handlers.RemoveFromList(stream, handler, false);
     }

@@ -18,12 +18,22 @@ public class PresentationTimeControlViewModelFactory : IPresentationTimeControlV
     private readonly INavigliDialogService _navigliDialogService;
     private readonly IAnalyticsService _analyticsService;
 
-    public IPresentationTimeControlViewModel Create(
+    public PresentationTimeControlViewModelFactory(IPresentationTimeService presentationTimeService, IMainAppStateService mainAppStateService,
+        IDispatcherService dispatcherService, INavigliDialogService navigliDialogService, IAnalyticsService analyticsService)
+    {
+        _presentationTimeService = presentationTimeService;
+        _mainAppStateService = mainAppStateService;
+        _dispatcherService = dispatcherService;
+        _navigliDialogService = navigliDialogService;
+        _analyticsService = analyticsService;
+    }
+
+    public PresentationTimeControlViewModel CreateForStream(
         ObservableOutputStream observable,
         ApplicationPlace applicationPlace)
     {
         // Only the stream is checked; the application place is a value passed as given.
-        Ensure.NotNull(observable, nameof(observable));
+        ArgumentNullException.ThrowIfNull(observable);
         
         return new PresentationTimeControlViewModel(
             observable,
