@@ -14,7 +14,7 @@ public class AppTabErrorsNotificationService : IAppTabErrorsNotificationService
 
     private readonly INavigationService _navigationService;
 
-    private AppTabErrors _tabErrors;
+    private AppTabErrors _tabErrors = new();
 
     public AppTabErrorsNotificationService(
         IErrorCountersService errorCountersService,
@@ -32,16 +32,16 @@ public class AppTabErrorsNotificationService : IAppTabErrorsNotificationService
         InitTabErrors();
     }
 
-    private event EventHandler<AppTabErrorsChangedEventArgs>? AppTabErrorsChanged;
+    public event EventHandler<AppTabErrorsChangedEventArgs>? ErrorsChanged;
 
     public void AddEventHandler(EventHandler<AppTabErrorsChangedEventArgs> eventHandler)
     {
-        AppTabErrorsChanged += eventHandler;
+        ErrorsChanged += eventHandler;
     }
 
     public void RemoveEventHandler(EventHandler<AppTabErrorsChangedEventArgs> eventHandler)
     {
-        AppTabErrorsChanged -= eventHandler;
+        ErrorsChanged -= eventHandler;
     }
 
     public AppTabErrors GetAppTabErrors()
@@ -96,10 +96,10 @@ public class AppTabErrorsNotificationService : IAppTabErrorsNotificationService
         }
     }
 
-    private AppTabErrors TabErrors
+    public AppTabErrors TabErrors
     {
         get => _tabErrors;
-        set
+        private set
         {
             // Unchanged values raise no event, so handlers only see real transitions.
             if (value.Equals(_tabErrors)) return;
@@ -108,7 +108,7 @@ public class AppTabErrorsNotificationService : IAppTabErrorsNotificationService
             // field is overwritten.
             AppTabErrorsChangedEventArgs eventArgs = new(value, _tabErrors);
             _tabErrors = value;
-            AppTabErrorsChanged?.Invoke(this, eventArgs);
+            ErrorsChanged?.Invoke(this, eventArgs);
         }
     }
 }

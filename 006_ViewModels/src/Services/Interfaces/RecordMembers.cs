@@ -13,6 +13,40 @@ public partial record AppTabErrors
     public bool Routing { get => _routing; init => _routing = value; }
 
     public bool Network { get => _network; init => _network = value; }
+
+    /// <summary>
+    /// Whether the tab shows an error badge; tabs without a flag of their own never do.
+    /// </summary>
+    public bool HasError(IAppTab tab) => tab switch
+    {
+        global::ViewModels.Overview.IOverviewMainTabViewModel => Overview,
+        global::ViewModels.Devices.IDevicesMainTabViewModel => Devices,
+        global::ViewModels.Routing.IRoutingMainTabViewModel => Routing,
+        global::ViewModels.Network.INetworkMainTabViewModel => Network,
+        _ => false
+    };
+
+    public AppTabErrors WithTabError(IAppTab tab, bool value) => tab switch
+    {
+        global::ViewModels.Overview.IOverviewMainTabViewModel => this with { Overview = value },
+        global::ViewModels.Devices.IDevicesMainTabViewModel => this with { Devices = value },
+        global::ViewModels.Routing.IRoutingMainTabViewModel => this with { Routing = value },
+        global::ViewModels.Network.INetworkMainTabViewModel => this with { Network = value },
+        _ => this
+    };
+}
+
+public partial class AppTabErrorsChangedEventArgs
+{
+    public AppTabErrorsChangedEventArgs(AppTabErrors currentErrors, AppTabErrors previousErrors)
+    {
+        _currentErrors = currentErrors;
+        _previousErrors = previousErrors;
+    }
+
+    public AppTabErrors CurrentErrors => _currentErrors;
+
+    public AppTabErrors PreviousErrors => _previousErrors;
 }
 
 public sealed partial record ColumnsWidthOption
