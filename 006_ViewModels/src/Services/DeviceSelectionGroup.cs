@@ -22,9 +22,15 @@ public sealed partial class DeviceSelectionGroup : ObservableObject, IDeviceSele
 
     public IImmutableSet<DeviceUniqueKey> SelectedDevices => _selectedDevices;
 
-    public int SelectedDevicesCount => SelectedDevices.Count;
+    public DeviceSelectionGroup(string name, IImmutableSet<DeviceUniqueKey> selectedDevices)
+    {
+        this.name = name;
+        _selectedDevices = selectedDevices;
+    }
 
-    public bool HasSameDevices(IImmutableSet<DeviceUniqueKey>? devices)
+    public int Size => SelectedDevices.Count;
+
+    public bool Matches(IImmutableSet<DeviceUniqueKey>? devices)
     {
         // A null set never matches, even when this group is empty.
         if (devices == null)
@@ -45,7 +51,7 @@ public sealed partial class DeviceSelectionGroup : ObservableObject, IDeviceSele
     {
         var hash = new System.HashCode();
         hash.Add(Name);
-        hash.AddRange(SelectedDevices);
+        foreach (var device in SelectedDevices) hash.Add(device);
         return hash.ToHashCode();
     }
 }

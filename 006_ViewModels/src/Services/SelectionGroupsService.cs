@@ -25,7 +25,8 @@ namespace ViewModels.Services
 			IAppSettingsService settingsService,
 			IDispatcherService dispatcherService,
 			IAnalyticsService analyticsService,
-			IDevicesService devicesService)
+			IDevicesService devicesService,
+			ILocalizationService localizationService)
 		{
 			_settingsService = settingsService;
 			_dispatcherService = dispatcherService;
@@ -41,7 +42,7 @@ namespace ViewModels.Services
 			// AddNewGroup.
 			if(_selectionGroups.Count == 0)
 			{
-				AddNewGroup(new DeviceSelectionGroup(Localization.Resources.Main_DevicesGroup_AllDevicesGroupName, ImmutableHashSet<DeviceUniqueKey>.Empty));
+				AddNewGroup(new DeviceSelectionGroup(localizationService.RetrieveLocalizedRawString("Main_DevicesGroup_AllDevicesGroupName"), ImmutableHashSet<DeviceUniqueKey>.Empty));
 			}
 		}
 
@@ -68,7 +69,7 @@ namespace ViewModels.Services
 			return newGroup;
 		}
 
-		public void DeleteGroup(IDeviceSelectionGroup devicesGroup)
+		public void RemoveGroup(IDeviceSelectionGroup devicesGroup)
 		{
 			// Deletion is reported and saved even when the group was not in the list.
 			_selectionGroups.Remove(devicesGroup);
@@ -81,7 +82,7 @@ namespace ViewModels.Services
 		{
 			_settingsService.SelectionGroupsSettings = new SelectionGroupsSettings
 			{
-				Groups = _selectionGroups.Select(sg => new SelectionGroupSettingItem(sg.Name, sg.SelectedDevices)).ToImmutableList()
+				Groups = _selectionGroups.Select(sg => new SelectionGroupSettingItem { Name = sg.Name, SelectedDevices = sg.SelectedDevices }).ToImmutableList()
 			};
 		}
 
@@ -94,7 +95,7 @@ namespace ViewModels.Services
 		{
 			_dispatcherService.EnqueueOnUiThread(() =>
 			{
-				HashSet<DeviceUniqueKey> currentDevicesSet = [.. e.UpdatedCollection.Select(d => d.DeviceUniqueKey)];
+				HashSet<DeviceUniqueKey> currentDevicesSet = [.. e.All.Select(d => d.DeviceUniqueKey)];
 
 				foreach(var group in _selectionGroups)
 				{
@@ -115,7 +116,7 @@ namespace ViewModels.Services
 			// The new group is merged and resorted by natural name order, then the bound
 			// collection is updated in place.
 			List<IDeviceSelectionGroup> groups = [.. _selectionGroups, newGroup];
-			groups.Sort((first, second) => NaturalSortComparer.Compare(first.Name, second.Name));
+			groups.Sort((first, second) => NaturalSortStringComparer.CurrentCultureIgnoreCaseComparer.Compare(first.Name, second.Name));
 			_selectionGroups.UpdateWith(groups, true);
 
 			SaveGroups();
