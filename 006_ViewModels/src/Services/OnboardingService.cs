@@ -16,7 +16,13 @@ public class OnboardingService : IOnboardingService
     private readonly IDispatcherService _dispatcherService;
     private bool _interfaceSelectionOnboardingHandled;
 
-    public Task ProcessOnboarding(INetworkInterfaceStatusViewModel networkInterfacesVM)
+    public OnboardingService(IGenericDialogService<InterfaceSelectionDialogViewModel> interfaceSelectionDialogService, IDispatcherService dispatcherService)
+    {
+        _interfaceSelectionDialogService = interfaceSelectionDialogService;
+        _dispatcherService = dispatcherService;
+    }
+
+    public Task HandleOnboardingForInterfaceSelectionDialog(INetworkInterfaceStatusViewModel networkInterfacesVM)
     {
         // Fast path off the UI thread; the flag is checked again on the UI thread because two
         // calls can both pass here before either sets it.
