@@ -15,6 +15,7 @@ using ViewModels.CommonObservables;
 using ViewModels.MessageCenter;
 using ViewModels.MessageCenter.Messages;
 using ViewModels.Navigation;
+using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Utils;
 using Xunit;
@@ -112,25 +113,46 @@ public class ViewModelsTests
     }
 
     [Fact]
-    public void MessageCenterEntryTakesTheLogsLevelTimeAndTarget()
+    public void MessageCenterListsEachMessageWithItsLevelAndCountsUntilReset()
     {
         var devicesService = Fake<IDevicesService>.Create().Object;
         var localization = Fake<ILocalizationService>.Create();
         localization.Returns = (method, args) => method.Name == nameof(ILocalizationService.ResolveEventLogMessageLocalization) ? $"{args[0]}" : null;
+        var dispatcher = Fake<IDispatcherService>.Create();
+        dispatcher.Returns = (method, args) =>
+        {
+            if (method.Name == nameof(IDispatcherService.EnqueueOnUiThread))
+                ((Action)args[0]!).Invoke();
+            return null;
+        };
+        var messageCenter = Fake<IMessageCenterService>.Create();
+        messageCenter.Returns = (method, _) => method.Name == "get_Messages" ? new List<LogMessage>() : null;
+        var service = new EventLogMessagesService(messageCenter.Object, localization.Object, devicesService, dispatcher.Object);
         var timestamp = new DateTimeOffset(2026, 12, 13, 18, 0, 0, TimeSpan.Zero);
 
-        var general = EventLogMessage.Create(new LogMessage(Guid.NewGuid(), timestamp, NotificationType.General, NotificationLogLevel.Warning, new HashSet<Guid>()),
-            localization.Object, devicesService);
-        var aboutDevice = EventLogMessage.Create(new LogMessage(Guid.NewGuid(), timestamp, NotificationType.General, NotificationLogLevel.Critical, new HashSet<Guid>())
-            { EntityId = new EntityId(0x10) }, localization.Object, devicesService);
+        messageCenter.Raise("MessageReceived", new MessageCenterMessageReceivedEventArgs(
+            new LogMessage(Guid.NewGuid(), timestamp, NotificationType.General, NotificationLogLevel.Warning, new HashSet<Guid>()) { Countable = true }));
+        messageCenter.Raise("MessageReceived", new MessageCenterMessageReceivedEventArgs(
+            new LogMessage(Guid.NewGuid(), timestamp, NotificationType.General, NotificationLogLevel.Critical, new HashSet<Guid>())
+                { Countable = true, EntityId = new EntityId(0x10) }));
 
-        Assert.IsType<DefaultEventLogMessage>(general);
-        Assert.Equal(EventLogLevel.Warning, general.LogLevel);
-        Assert.Equal(timestamp, general.CreationDateTime);
-        Assert.Equal(nameof(NotificationType.General), general.Message);
-        Assert.False(general.Clickable);
+        // Newest first; a critical message ranks as an error.
+        Assert.Equal(2, service.Logs.Count);
+        var aboutDevice = service.Logs[0];
+        Assert.IsType<DefaultEventLogMessage>(aboutDevice);
         Assert.Equal(EventLogLevel.Error, aboutDevice.LogLevel);
         Assert.True(aboutDevice.Clickable);
+        Assert.False(service.Logs[1].Clickable);
+        Assert.Equal(timestamp, service.Logs[1].CreationDateTime);
+        Assert.Equal(nameof(NotificationType.General), service.Logs[1].Message);
+        Assert.Equal(2, service.MessageCounter);
+        Assert.Equal(EventLogLevel.Error, service.HighestMessageLevel);
+
+        service.ResetMessageCounter();
+
+        Assert.Equal(0, service.MessageCounter);
+        Assert.Null(service.HighestMessageLevel);
+        Assert.Equal(2, service.Logs.Count);
     }
 
     private class Provider : IDevicesServiceProvider
