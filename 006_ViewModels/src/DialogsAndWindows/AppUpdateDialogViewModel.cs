@@ -41,6 +41,13 @@ public partial class AppUpdateDialogViewModel : ObservableObject, IAppUpdateDial
     [NotifyPropertyChangedFor(nameof(HasReleaseNotes))]
     private string? _releaseNotesText;
 
+    public AppUpdateDialogViewModel(IGenericDialogService<IAppUpdateDialogViewModel, object, AppUpdateDialogResponse?> dialogService,
+        Model.AutoUpdate.IUpdateService updateService)
+    {
+        _dialogService = dialogService;
+        _updateService = updateService;
+    }
+
     public bool HasReleaseNotes => !string.IsNullOrEmpty(ReleaseNotesText);
 
     public AppUpdateDialogResponse? DialogResult => _response;

@@ -8,6 +8,11 @@ namespace ViewModels.DialogsAndWindows {
         private readonly IDifferentClockDomainsDialogService _dialogService;
         [ObservableProperty] private bool _isDontShowAgainChecked;
 
+        public DifferentClockDomainsDialogViewModel(IDifferentClockDomainsDialogService dialogService)
+        {
+            _dialogService = dialogService;
+        }
+
         /// <summary>
         /// Both commands close the dialog and pass the checkbox state, so "don't show again" is
         /// kept whether the user confirms or cancels.

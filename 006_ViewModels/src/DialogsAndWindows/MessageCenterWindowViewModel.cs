@@ -16,6 +16,14 @@ public sealed partial class MessageCenterWindowViewModel : IMessageCenterWindowV
   private readonly IAnalyticsService _analyticsService;
   private readonly IFloatingMessageCenterViewModel _messageCenterVM;
 
+  public MessageCenterWindowViewModel(IMessageCenterWindowService windowService, IAnalyticsService analyticsService, IMessageCenterViewModel dockedMessageCenter)
+  {
+    _windowService = windowService;
+    _analyticsService = analyticsService;
+    // The window shows the docked message center's state with column widths of its own.
+    _messageCenterVM = new FloatingMessageCenterViewModel(dockedMessageCenter);
+  }
+
   public IFloatingMessageCenterViewModel MessageCenterVM => _messageCenterVM;
 
   [RelayCommand]

@@ -31,6 +31,21 @@ public sealed partial class MissingRedundantControlDialogViewModel : ObservableO
 
   private readonly ObservableCollection<ObservableDevice> _devices = new();
 
+  public MissingRedundantControlDialogViewModel(IDevicesService devicesService, IDispatcherService dispatcherService,
+    IGenericDialogService<IMissingRedundantControlDialogViewModel> dialogService)
+  {
+    _dispatcherService = dispatcherService;
+    _dialogService = dialogService;
+    // The online devices that can't be controlled on both networks.
+    _filteredDevicesService = devicesService.CreateFilteredDevicesService(DevicesFilter.AllOnlineDevices with { SupportsRedundantControl = false });
+    foreach (var device in _filteredDevicesService.GetDevices())
+    {
+      _devices.Add(new ObservableDevice(device));
+    }
+
+    _filteredDevicesService.DeviceCollectionChanged += (_, e) => OnDeviceCollectionChanged(e);
+  }
+
   public ObservableCollection<ObservableDevice> Devices => _devices;
 
   private void OnDeviceCollectionChanged(DeviceCollectionChangedEventArgs e)
