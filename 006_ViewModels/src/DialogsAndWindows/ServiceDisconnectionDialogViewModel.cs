@@ -1,3 +1,4 @@
+using ViewModels.Services.Interfaces.Dialogs;
 using CommunityToolkit.Mvvm.Input;
 using ViewModels.Services.Interfaces;
 using ViewModels.DialogsAndWindows.Interfaces;
@@ -10,6 +11,14 @@ public partial class ServiceDisconnectionDialogViewModel : NavigliDialogViewMode
     private readonly IAppLifecycleService _appLifecycleService;
     private readonly IProcessLaunchService _processLaunchService;
     private readonly string _contactAddress;
+
+    public ServiceDisconnectionDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService,
+        IAppLifecycleService appLifecycleService, IProcessLaunchService processLaunchService)
+        : base(navigliDialogService, localizationService)
+    {
+        _appLifecycleService = appLifecycleService;
+        _processLaunchService = processLaunchService;
+    }
 
     [RelayCommand]
     private void Cancel()
@@ -29,9 +38,8 @@ public partial class ServiceDisconnectionDialogViewModel : NavigliDialogViewMode
     private void ContactSupport()
     {
         // Sends feedback through Sentry and leaves the dialog open.
-        Sentry.SentrySdk.CaptureUserFeedback(
-            Sentry.SentryId.Empty,
-            "User Email",
-            "This is a test feedback bla bla bla.");
+        Sentry.SentrySdk.CaptureFeedback(
+            "This is a test feedback bla bla bla.",
+            "User Email");
     }
 }
