@@ -4,7 +4,7 @@ using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.VisualTree;
-using TelbeVo.ViewModels.Utils;
+using ViewModels.Utils;
 
 #nullable enable
 
