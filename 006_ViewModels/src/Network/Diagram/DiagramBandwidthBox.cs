@@ -41,12 +41,12 @@ public partial class DiagramBandwidthBox : DiagramItem
     /// box shows both directions, so the argument order of GetBandwidthTo matters.
     /// </summary>
     [UsedImplicitly]
-    private IBandwidthInfo InverseBandwidthInfo => DownstreamDevice.GetBandwidthTo(UpstreamDevice);
+    public IBandwidthInfo InverseBandwidthInfo => DownstreamDevice.GetBandwidthTo(UpstreamDevice);
 
     /// <summary>
     /// Marked as used implicitly, so it is found by name rather than called in code; renaming it
     /// breaks that lookup.
     /// </summary>
     [UsedImplicitly]
-    private IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(DownstreamDevice);
+    public IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(DownstreamDevice);
 }

@@ -38,9 +38,22 @@ public abstract partial class DiagramDevice : DiagramItem
     [ObservableProperty]
     private bool _interconnected;
     [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(HasError))]
     private string _errorMessage;
     [ObservableProperty]
     private int _maxTalkerStreamsPerPort;
+
+    public bool HasError => !string.IsNullOrEmpty(ErrorMessage);
+
+    /// <summary>
+    /// The device is the gPTP grandmaster of its network: its clock is the grandmaster clock.
+    /// </summary>
+    public bool IsGrandMaster => this switch
+    {
+        DiagramEntity entity => entity.ClockIdentity == entity.GrandmasterClockId,
+        DiagramSwitch diagramSwitch => diagramSwitch.ClockIdentity == diagramSwitch.GrandmasterIdentity,
+        _ => false
+    };
 
     public abstract string Vendor { get; }
     public abstract ClockId ClockIdentity { get; }

@@ -89,6 +89,7 @@ namespace ViewModels.Network.Diagram
             var avbInterface = device.AvbInterfaces.GetValueOrDefault(_avbInterfaceIndex);
             _lastAsPath = avbInterface?.AsPath.ToImmutableList() ?? ImmutableList<ClockId>.Empty;
             _grandmasterClockId = avbInterface?.GptpGrandLeader ?? default;
+            OnPropertyChanged(nameof(IsGrandMaster));
             _secondClockIdentity = device.AvbInterfaces.Where(pair => pair.Key != _avbInterfaceIndex).Select(pair => (ClockId?)pair.Value.ClockIdentity).FirstOrDefault();
             UpdateIsFromDifferentSystem();
         }
