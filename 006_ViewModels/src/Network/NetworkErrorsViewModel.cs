@@ -19,6 +19,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
     /// </summary>
     public event EventHandler? OnFree;
 
+    public event EventHandler? ViewToggled;
+
     private readonly IErrorCountersService _countersService;
     private readonly ILocalizationService _localizationService;
     private readonly IAppSettingsService _settingsService;
@@ -26,6 +28,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
     private readonly INetworkDiagramService _networkDiagramService;
 
     public ObservableCollection<NetworkErrorItem> Errors { get; }
+
+    public int TotalErrorsCount => GetTotalErrorsCount();
 
     [ObservableProperty]
     private ListSortDirection _sortingDirection;
@@ -61,40 +65,37 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 		networkDiagramService.PropertyChanged += UpdateInterconnectedNetworkErrorCounters;
 
-		// Registered through a weak event manager, so this view model is not kept alive by the
-		// counters service; Free still removes the handler explicitly.
-		ErrorForEntityChangedWeakEventManager.AddHandler(
-			_countersService,
-			OnCounterUpdated);
+		// Free removes the handler again.
+		_countersService.ErrorForEntityChanged += OnCounterUpdated;
 	}
 
 	[RelayCommand]
 	private void ToggleView()
 	{
-		_analyticsService.ReportInteraction(InteractionItem.Refresh);
+		ViewToggled?.Invoke(this, EventArgs.Empty);
 	}
 
 	[RelayCommand]
 	private void ClearTotalErrorsCount(HotKeyCommandArgs? args)
 	{
-		_analyticsService.ReportHotkeyInteraction(HotkeyAction.ClearCounters, args != null);
+		_analyticsService.ReportHotkeyInteraction(HotkeyAction.Network_ClearAllErrors, args != null);
 		_countersService.ConfirmAllErrors();
 	}
 
 	[RelayCommand]
 	private void ClearPrimaryErrorsCount(NetworkErrorItem? error)
 	{
-		// Primary counts cover both the Switch and Router contexts, so both are confirmed; the
-		// command expects a non-null item.
-		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.Switch);
-		_countersService.ConfirmErrorType(error.ErrorType, ErrorContext.Router);
+		// Primary counts cover both the primary interface and the device contexts, so both are
+		// confirmed; the command expects a non-null item.
+		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.PrimaryInterface);
+		_countersService.ConfirmErrorType(error.ErrorType, ErrorContext.Device);
 	}
 
 	[RelayCommand]
 	private void ClearSecondaryErrorsCount(NetworkErrorItem? error)
 	{
-		// Secondary counts cover only the Link context; the command expects a non-null item.
-		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.Link);
+		// Secondary counts cover only the secondary interface; the command expects a non-null item.
+		_countersService.ConfirmErrorType(error!.ErrorType, ErrorContext.SecondaryInterface);
 	}
 
     private void OnCounterUpdated(object? sender, ErrorForEntityChangedEventArgs e)
@@ -109,20 +110,20 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 			// context is refreshed; the other per-context counts keep their last values.
 			error.TotalAffectedDevicesCount = _countersService.GetNumberOfEntitiesWithError(e.ErrorType);
 			var typedErrorCount = _countersService.GetNumberOfEntitiesWithError(e.ErrorType, e.ErrorContext);
-			// The Router context feeds DeviceErroredDevicesCount; any context not listed here
-			// updates only the total.
+			// The Device context feeds DeviceErroredDevicesCount.
 			switch (e.ErrorContext)
 			{
-				case ErrorContext.Router:
+				case ErrorContext.Device:
 					error.DeviceErroredDevicesCount = typedErrorCount;
 					break;
-				case ErrorContext.Link:
-					error.TotalAffectedLinksCount = typedErrorCount;
+				case ErrorContext.SecondaryInterface:
+					error.SecondaryAffectedDevicesCount = typedErrorCount;
 					break;
-				case ErrorContext.Switch:
-					error.TotalAffectedSwitchesCount = typedErrorCount;
+				case ErrorContext.PrimaryInterface:
+					error.PrimaryAffectedDevicesCount = typedErrorCount;
 					break;
 			}
+			OnPropertyChanged(nameof(TotalErrorsCount));
 		}
 	}
 
@@ -137,6 +138,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 		var diagramError = _networkDiagramService.HasInterconnectedNetworkError ? 1 : 0;
 		interconnectedNetworkError.TotalAffectedDevicesCount = diagramError;
 		interconnectedNetworkError.DeviceErroredDevicesCount = diagramError;
+		OnPropertyChanged(nameof(TotalErrorsCount));
 	}
 
 	private void OnTabChanged(object? sender, TabChangedEventArgs e)
@@ -149,8 +151,8 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	private ObservableCollection<NetworkErrorItem> GetNetworkErrorItems()
 	{
-		// These aggregate types are excluded from the listed rows.
-		Span<ErrorType> errorTypes = [ErrorType.TotalErrored, ErrorType.TotalSwitchesErrored, ErrorType.TotalTunnelsErrored];
+		// No aggregate type is left out of the listed rows.
+		Span<ErrorType> errorTypes = [];
 
 		var errors = new List<ErrorType>(errorTypes.ToArray());
 		var errorItems = new List<NetworkErrorItem>();
@@ -163,9 +165,9 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 			if (errors.Contains(errorType)) continue;
 
             var totalErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType);
-			var routerErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Router);
-			var linkErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Link);
-			var switchErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Switch);
+			var routerErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.Device);
+			var linkErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.SecondaryInterface);
+			var switchErrorCount = _countersService.GetNumberOfEntitiesWithError(errorType, ErrorContext.PrimaryInterface);
 			errorItems.Add(new NetworkErrorItem(errorType, ResolveErrorTypeName(errorType), totalErrorCount, routerErrorCount, linkErrorCount, switchErrorCount));
         }
 
@@ -195,23 +197,23 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	private void SaveLoadedSettings()
 	{
-		// Only the direction is chosen by the user; the sort column is always saved as Name.
-		_settingsService.SetNetworkErrorSortingSetting(new SortColumnOption((int)ErrorColumnType.Name, SortingDirection));
+		// Only the direction is chosen by the user; the sort column is always saved as the first, the name.
+		_settingsService.SetNetworkErrorSortingSetting(new SortColumnOption(0, SortingDirection));
 	}
 
 	private int GetTotalErrorsCount()
 	{
-		return Errors.Sum(item => item.PrimaryAffectedDevicesCount);
+		return Errors.Sum(item => item.TotalAffectedDevicesCount);
 	}
 
 	private int GetPrimaryErrorsCount()
 	{
-		return Errors.Sum(item => item.SecondaryAffectedDevicesCount);
+		return Errors.Sum(item => item.PrimaryAffectedDevicesCount);
 	}
 
 	private int GetSecondaryErrorsCount()
 	{
-		return Errors.Sum(item => item.TotalAffectedDevicesCount);
+		return Errors.Sum(item => item.SecondaryAffectedDevicesCount);
 	}
 
 	private int GetTotalAffectedErroredDevicesCount()
@@ -231,12 +233,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 	public void Free()
 	{
-		ErrorForEntityChangedWeakEventManager.RemoveHandler(
-			_countersService,
-			OnCounterUpdated);
-		// Free also frees the shared settings and diagram services before raising OnFree.
-		_settingsService.Free();
-		_networkDiagramService.Free();
+		_countersService.ErrorForEntityChanged -= OnCounterUpdated;
 		OnFree?.Invoke(this, EventArgs.Empty);
 	}
 }
