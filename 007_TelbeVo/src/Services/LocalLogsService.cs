@@ -66,7 +66,7 @@ public class LocalLogsService : ILocalLogsService
         return logFile;
     }
 
-    public string? GetLogsDirectory()
+    public string? GetCurrentLogsFolder()
     {
         return Path.GetDirectoryName(GetCurrentLoggingFile(_ => true));
     }
@@ -133,7 +133,7 @@ public class LocalLogsService : ILocalLogsService
         return backendFiles;
     }
     
-    private async Task<StaticInfo> GetStaticInfo()
+    public async Task<StaticInfo> GetStaticInfo()
     {
         StaticInfo staticInfo = new()
         {
@@ -176,13 +176,13 @@ public class LocalLogsService : ILocalLogsService
                     Width = screen.WorkingArea.Size.Width,
                     Height = screen.WorkingArea.Size.Height,
                 },
-                Scaling = screen.PixelDensity,
+                Scaling = screen.Scaling,
                 IsPrimary = screen.IsPrimary,
             }).ToList() ?? new List<ScreenInfo>()
         };
     }
 
-    public Task ExportLocalLogs(TimeSpan period, ExportLocalLogsDetails exportDetails, string path)
+    public Task ExportToZipFile(string path, TimeSpan period, ExportLocalLogsDetails exportDetails)
     {
         // The whole export runs on a thread-pool thread so file copying and zipping stay off the
         // UI thread; the exporting flag is raised first and always cleared in finally.
@@ -212,7 +212,7 @@ public class LocalLogsService : ILocalLogsService
                 if (exportDetails.ShouldExportNetworkDump)
                 {
                     var filePath = Path.Combine(tempDirectory, "NetworkDump.mmns");
-                    await _controllerService.ExportNetworkState(filePath, includeSessionId:true);
+                    await _controllerService.ExportNetworkState(filePath, true);
                 }
 
                 if (exportDetails.ShouldExportEventLogs)
@@ -331,7 +331,7 @@ public class LocalLogsService : ILocalLogsService
     /// <summary>
     /// Every set raises ExportingStateChanged, even when the value does not change.
     /// </summary>
-    public bool IsExporting
+    public bool IsCurrentlyExporting
     {
         get => _isExporting;
         set
@@ -343,6 +343,6 @@ public class LocalLogsService : ILocalLogsService
 
     private void OnExportingStateChanged(bool state)
     {
-        IsExporting = state;
+        IsCurrentlyExporting = state;
     }
 }

@@ -15,12 +15,18 @@ namespace TelbeVo.XamlUtils
 
         private readonly string? _hotKey;
 
-        private readonly string? _macOS;
+        private string? _macOS;
+
+        public HotKeyToolTipExtension(string toolTip, string hotKey)
+        {
+            _toolTip = toolTip;
+            _hotKey = hotKey;
+        }
 
         public string? macOS
         {
             get => _macOS;
-            init => _macOS = value;
+            set => _macOS = value;
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)

@@ -24,6 +24,9 @@ namespace TelbeVo.Controls.Common
         /// </summary>
         /// <param name="pointerData">The pointer data.</param>
         /// <param name="rect">The rectangle.</param>
+        public static bool HasAnySupportedModifier(this PointerData pointerData) =>
+            pointerData.HasControlOrCommandModifier || pointerData.HasShiftModifier;
+
         public static bool IsInRect(this PointerData pointerData, Rect rect) =>
             pointerData.Point.HasValue && rect.Contains(pointerData.Point.Value);
     }
