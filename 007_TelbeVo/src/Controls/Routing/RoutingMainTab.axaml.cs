@@ -1,8 +1,5 @@
 using Avalonia.Controls;
-using TelbeVo.Controls.Common.NetworkCoreSection;
 using TelbeVo.Controls.Routing;
-using TelbeVo.Tools;
-using TelbeVo.ViewModels.Routing;
 
 namespace TelbeVo.Controls.Routing;
 
