@@ -143,6 +143,38 @@ namespace Model.Utils
         }
 
         /// <summary>
+        /// The counterpart of AddToList: removes the value from the list of the key, and the key
+        /// itself once its list is empty unless keepEmptyList is set.
+        /// </summary>
+        /// <returns>True if the value was in the list</returns>
+        public static bool RemoveFromList<TKey, TList, TValue>(this IDictionary<TKey, TList> self, TKey key,
+          TValue value, bool keepEmptyList) where TList : ICollection<TValue>
+        {
+            if (!self.TryGetValue(key, out var list) || !list.Remove(value))
+            {
+                return false;
+            }
+
+            if (list.Count == 0 && !keepEmptyList)
+            {
+                self.Remove(key);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Every key paired with each value of its list. With copy set the pairs are gathered
+        /// first, so the dictionary may change while the caller walks them.
+        /// </summary>
+        public static IEnumerable<(TKey, TValue)> FlattenPairs<TKey, TValue>(this IDictionary<TKey, List<TValue>> self,
+          bool copy)
+        {
+            var pairs = self.SelectMany(kvp => kvp.Value.Select(value => (kvp.Key, value)));
+            return copy ? pairs.ToList() : pairs;
+        }
+
+        /// <summary>
         /// Adds if not present, replaces if already there
         /// If the item is already there, and the same as you're trying to add, returns false
         /// otherwise returns true on add
