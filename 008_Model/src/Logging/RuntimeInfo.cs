@@ -3,8 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 namespace Model.Logging;
 
 /// <summary>
-/// Record equality compares Path by value; with-expressions copy it into new instances.
+/// The runtime the program runs on; record equality compares ClrVersion by value.
 /// </summary>
 public record RuntimeInfo : IEquatable<RuntimeInfo> {
-    public string Path { get; init; }
+    public string ClrVersion { get; init; }
 }

@@ -3,12 +3,11 @@ using System.Diagnostics.CodeAnalysis;
 namespace Model.Logging;
 
 /// <summary>
-/// Equal only when all five members match; null bezel differs from zero.
+/// One screen of the machine; equal only when all four members match.
 /// </summary>
 public record ScreenInfo : IEquatable<ScreenInfo> {
-    public string Path { get; init; }
-    public bool? IndependentFileChoices { get; init; }
-    public double? BezelThickness { get; init; }
-    public string SignedBy { get; init; }
-    public string InvalidProcessor { get; init; }
+    public Rectangle Bounds { get; init; }
+    public Rectangle WorkingArea { get; init; }
+    public double Scaling { get; init; }
+    public bool IsPrimary { get; init; }
 }

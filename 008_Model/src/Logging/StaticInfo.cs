@@ -1,10 +1,27 @@
 namespace Model.Logging;
 
 /// <summary>
-/// Groups fixed environment facts into one value to attach to diagnostic reports.
+/// What the support bundle tells about the program and the machine it runs on.
 /// </summary>
-public record StaticInfo(AppInfo App, HardwareInfo Hardware, RuntimeInfo Runtime, SystemInfo System, DisplayInfo Display);
+public record StaticInfo
+{
+    public AppInfo AppInfo { get; set; }
 
-public record AppInfo(string WorkingDirectory);
+    public HardwareInfo HardwareInfo { get; set; }
 
-public record HardwareInfo(string Cpu);
+    public RuntimeInfo RuntimeInfo { get; set; }
+
+    public SystemInfo SystemInfo { get; set; }
+
+    public DisplayInfo DisplayInfo { get; set; }
+}
+
+public record AppInfo
+{
+    public string Version { get; init; }
+}
+
+public record HardwareInfo
+{
+    public string Cpu { get; set; }
+}

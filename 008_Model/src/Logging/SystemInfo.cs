@@ -3,9 +3,9 @@ using System.Diagnostics.CodeAnalysis;
 namespace Model.Logging;
 
 /// <summary>
-/// Two instances are equal only when both Path and IndependentFileChoices match.
+/// The operating system; two instances are equal only when both Is64Bit and OsVersion match.
 /// </summary>
 public record SystemInfo : IEquatable<SystemInfo> {
-    public string Path { get; init; }
-    public bool? IndependentFileChoices { get; init; }
+    public bool Is64Bit { get; init; }
+    public string OsVersion { get; init; }
 }
