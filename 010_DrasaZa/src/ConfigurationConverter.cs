@@ -215,9 +215,8 @@ namespace DrasaZa
                 }
             }
 
-            // The system ID is sent only when marked supported. SystemId must then have a value,
-            // or .Value throws.
-            if (toConvert.DeviceSystemId?.IsSupported == true)
+            // The system ID is sent only when supported and known; an entity in no system sends none.
+            if (toConvert.DeviceSystemId?.IsSupported == true && toConvert.DeviceSystemId.SystemId.HasValue)
             {
                 entityConfiguration.systemUniqueInfo = new SystemUniqueInfo(new UniqueIdentifier(toConvert.DeviceSystemId.SystemId.Value), new AvdeccFixedString(toConvert.DeviceSystemId.Name));
             }
@@ -238,7 +237,7 @@ namespace DrasaZa
             var entityConfiguration =
                 new ControllerServiceModel.Datastore.Model.EntityConfiguration(Convert(localEntityID, EntityConfigurationHandler.listenerConfiguration), Convert(EntityConfigurationHandler.talkerConfiguration))
                 {
-                    EntityName = EntityConfigurationHandler.entityName.toString(),
+                    EntityName = EntityConfigurationHandler.entityName?.toString(),
                     ClockSource = GetClockSource(EntityConfigurationHandler.clockSource),
                     ClusterNames = new Dictionary<ushort, string>(),
                 };

@@ -84,7 +84,11 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
 
         // The setting is copied once, then kept in sync through the change event.
         ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
-        appSettingsService.ShowPreviewFeaturesChanged += (_, _) => ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
+        appSettingsService.PropertyChanged += (_, args) =>
+        {
+            if (args.PropertyName == nameof(IAppSettingsService.ShowPreviewFeatures))
+                ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
+        };
 
         // Stream events may be raised off the UI thread, so the flag is recomputed on the
         // dispatcher. The generated setter also re-evaluates whether
@@ -96,7 +100,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         // The updated collection in the event args is used rather than querying again. An empty
         // collection turns the flag off, which disables ExportCommand.
         _onlineDevicesService.DeviceCollectionChanged += (_, args) => _dispatcherService.EnqueueOnUiThread(
-            () => HasAnyOnlineDevices = args.UpdatedCollection.Count > 0);
+            () => HasAnyOnlineDevices = args.All.Count > 0);
         // Seed from the current state because the event only reports later changes. The count is
         // read off the calling thread here, while later updates arrive through the UI dispatcher.
         HasAnyOnlineDevices = _onlineDevicesService.GetDevices().Any();
@@ -105,17 +109,17 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         // its own. Each tip raises PropertyChanged only when its own entry changed.
         _teachingTipsService.TipsToShowChanged += (_, args) =>
         {
-            if (args.IsTipChanged(TeachingTip.SaveLoadGeneral))
+            if (args.ContainsTip(TeachingTip.SaveLoadGeneral))
             {
                 OnPropertyChanged(nameof(TeachingTipSaveLoadGeneralIsVisible));
             }
 
-            if (args.IsTipChanged(TeachingTip.CbrMode))
+            if (args.ContainsTip(TeachingTip.CbrMode))
             {
                 OnPropertyChanged(nameof(TeachingTipCbrModeIsVisible));
             }
 
-            if (args.IsTipChanged(TeachingTip.OfflineSwitchMode))
+            if (args.ContainsTip(TeachingTip.OfflineSwitchMode))
             {
                 OnPropertyChanged(nameof(TeachingTipOfflineSwitchModeIsVisible));
             }
@@ -319,7 +323,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         }
 
         // Hotkey use is reported as whether a hotkey argument was passed. Menu clicks pass null.
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Import, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_LoadNetworkState, hotKeyArg.HasValue);
         await _importExportService.ImportWithFilePicker();
     }
 
@@ -332,7 +336,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         }
 
         // Loading offline is reported under the same Import hotkey action as a normal import.
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Import, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_LoadNetworkState, hotKeyArg.HasValue);
         await _importExportService.LoadOfflineWithFilePicker();
     }
 
@@ -348,7 +352,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
             _teachingTipsService.Accept(TeachingTip.SaveLoadGeneral, TeachingTipAnalyticsBehavior.AsFollowedAction);
         }
 
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Export, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_SaveNetworkState, hotKeyArg.HasValue);
         return await _importExportService.ExportWithFilePicker(_mainAppStateService.IsOnlineMode);
     }
 
@@ -365,7 +369,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     [RelayCommand]
     private void Help(HotKeyCommandArgs? hotKeyArg)
     {
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Help, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Menu_Help, hotKeyArg.HasValue);
         _userGuideService.OpenUserGuide();
     }
 
@@ -383,7 +387,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     [RelayCommand]
     private void ToggleIsMessageCenterOpenedHotKey(HotKeyCommandArgs? hotKeyArg)
     {
-        _analyticsService.ReportHotkeyInteraction(HotkeyAction.ToggleMessageCenter, hotKeyArg.HasValue);
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Main_EventLogToggle, hotKeyArg.HasValue);
         if (hotKeyArg.HasValue)
         {
             IsMessageCenterOpened = !IsMessageCenterOpened;

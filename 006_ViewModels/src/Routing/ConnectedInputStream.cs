@@ -8,6 +8,7 @@ using Model.SystemId;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
+using System.ComponentModel;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
@@ -69,6 +70,10 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         // hold at least one entry.
         talker = connectionDatasArray[0].Talker;
         talkerStream = connectionDatasArray[0].TalkerStream;
+        streamIndex = connectionDatasArray[0].ListenerStream.Index;
+        talkerIndex = talkerStream?.Index ?? -1;
+        _devicesCount = listenerStreams.Count;
+        connectionStatusVM = connectionsStatusVMFactory.CreateForStreams(listenerStreams);
 
         for (int devIndex = 0; devIndex < connectionDatasArray.Length; devIndex++)
         {
@@ -100,6 +105,12 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
     public IConnectionsStatusViewModel ConnectionStatusVM => connectionStatusVM;
 
     public int StreamIndex => streamIndex;
+
+    public int Index => streamIndex;
+
+    public int? RedundantIndex => _connectionDatas.First().ListenerStream.RedundantIndex;
+
+    public bool IsConnected => talker != null;
 
     public int TalkerIndex => talkerIndex;
 
@@ -137,12 +148,12 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         return _connectionDatas.SetEquals(connectionDatas);
     }
 
-    public void Distinct()
+    public void SetDistinction()
     {
         SetDistinction(true, -1);
     }
 
-    public void ResetDistinction()
+    public void ClearDistinction()
     {
         SetDistinction(false, -1);
     }
@@ -150,7 +161,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
     /// <summary>
     /// Highlighting a single channel clears the distinction of the stream as a whole.
     /// </summary>
-    public void DistinctChannel(int channelIndex)
+    public void SetDistinction(int channelIndex)
     {
         SetDistinction(false, channelIndex);
     }
@@ -186,7 +197,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
 
         foreach (var streamCluster in BoundTalker.CoreDevice.OutputClusters.Values)
         {
-            streamCluster.ClusterPropertyChanged -= ClusterPropertyChanged;
+            streamCluster.PropertyChanged -= ClusterPropertyChanged;
         }
     }
 
@@ -209,6 +220,49 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         }
 
         InvalidateIsMediaClockDifferent();
+    }
+
+    /// <summary>
+    /// The listener streams' common name; listeners whose streams are named differently show all
+    /// names, comma separated.
+    /// </summary>
+    private static string ResolveName(IEnumerable<ConnectionData> connectionDatas)
+    {
+        return string.Join(", ", connectionDatas.Select(cd => cd.ListenerStream.CommonName).Distinct());
+    }
+
+    private static ChannelType ResolveChannelTypeBasedOnTalker(ObservableDevice talker)
+    {
+        if (!talker.IsOnline)
+            return ChannelType.Offline;
+
+        return talker.MilanCompliance != default ? ChannelType.OnlineMilan : ChannelType.NonMilan;
+    }
+
+    private void ListenerStream_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        ListenerStreamName = ResolveName(ConnectionDatas);
+        StreamFormatDescription = ResolveFormatDescription(ConnectionDatas.First().ListenerStream.CurrentFormat);
+    }
+
+    private void TalkerPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        InvalidateIsMediaClockDifferent();
+    }
+
+    private void TalkerStreamPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        UpdateOutputChannelsSignal(StreamChannels);
+    }
+
+    private void ListenerPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        InvalidateIsMediaClockDifferent();
+    }
+
+    private void ClusterPropertyChanged(object? sender, EventArgs e)
+    {
+        UpdateOutputChannelsNames(StreamChannels);
     }
 
     private void DeviceSystemChanged(object? sender, SelectedDeviceSystemChangedEventArgs e)
@@ -288,7 +342,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
 
         foreach (var streamCluster in BoundTalker.CoreDevice.OutputClusters.Values)
         {
-            streamCluster.ClusterPropertyChanged += ClusterPropertyChanged;
+            streamCluster.PropertyChanged += ClusterPropertyChanged;
         }
 
         _mappingsService.OutputMappingsUpdated += OutputMappingsUpdated;
@@ -338,7 +392,7 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
             .Where(mapping => mapping.StreamIndex == boundTalkerStream.Index)
             .ToDictionary(
                 mapping => (int)mapping.StreamChannel,
-                mapping => boundTalkerStream.GetSignalingValue((ushort)mapping.StreamChannel));
+                mapping => boundTalkerStream.SetSignalingProperty((ushort)mapping.StreamChannel));
 
         foreach (var streamChannel in streamChannels)
         {

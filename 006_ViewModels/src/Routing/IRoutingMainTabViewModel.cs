@@ -8,6 +8,7 @@ namespace ViewModels.Routing;
 /// </summary>
 public interface IRoutingMainTabViewModel : IAppTab, INavigationAware
 {
-   IRoutingDevicesSectionViewModel DevicesSectionViewModel { get; }
-   IRoutingMatrixSectionViewModel MatrixSectionViewModel { get; }
+    IRoutingDevicesSectionViewModel DevicesSectionViewModel { get; }
+
+    IRoutingMatrixSectionViewModel MatrixSectionViewModel { get; }
 }

@@ -11,6 +11,8 @@ using System.ComponentModel;
 using System.Linq;
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
+using ViewModels.Controls.Factories;
+using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 
 namespace ViewModels.Routing;
@@ -41,6 +43,42 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
 
     public EntityId EntityId => ParentDevice.CoreDevice.EntityId;
 
+    public RoutingOutputStream(ObservableOutputStream stream, IDispatcherService dispatcherService,
+        IStreamConnectionsService connectionsService, IDevicesService devicesService,
+        Model.SystemId.IDeviceSystemService deviceSystemService, ILocalizationService localizationService,
+        IPresentationTimeControlViewModelFactory presentationTimeControlVMFactory)
+        : base(stream.ParentDevice, stream.Interface, stream.Index, stream.RedundantIndex, stream.IdxInGroup,
+            stream.SupportedFormats, stream.Name, stream.CurrentFormat, stream.CoreStream)
+    {
+        _dispatcherService = dispatcherService;
+        _connectionsService = connectionsService;
+        _devicesService = devicesService;
+        _deviceSystemService = deviceSystemService;
+        _localizationService = localizationService;
+        _presentationTimeViewModel = presentationTimeControlVMFactory.CreateForStream(this, ApplicationPlace.RoutingTab);
+        _listenerStreamPairs = new ObservableCollection<RoutingListenerStreamPair>();
+        // The pairs of the connections that exist already; later ones come through ConnectionUpdated.
+        foreach (var connection in _connectionsService.GetAvailableConnections()
+                     .Where(connection => connection.TalkerEntityId == EntityId && HasIndex(connection.TalkerStreamIndex)))
+        {
+            if (_listenerStreamPairs.Any(pair => pair.Listener.EntityId == connection.ListenerEntityId
+                                                 && pair.ListenerStream.HasIndex(connection.ListenerStreamIndex)))
+            {
+                continue;
+            }
+
+            var pair = TryCreateRoutingListenerStreamPair(connection.ListenerEntityId, connection.ListenerStreamIndex);
+            if (pair != null)
+            {
+                _listenerStreamPairs.Add(pair);
+            }
+        }
+        UpdateStreamChannels();
+        _streamFormatDescription = ResolveFormatDescription(CurrentFormat);
+        PropertyChanged += StreamPropertyChanged;
+        _connectionsService.StreamConnectionUpdated += ConnectionUpdated;
+    }
+
     public bool IsConnected => ListenerStreamPairs.Any();
 
     public bool CanExpand => StreamChannels.Count > 0;
@@ -70,12 +108,12 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
     /// Highlighting the whole stream clears every channel highlight, because -1 matches no channel
     /// index.
     /// </summary>
-    public void Distinct()
+    public void SetDistinction()
     {
         SetDistinction(true, -1);
     }
 
-    public void DistinctChannel(int channelIndex)
+    public void SetDistinction(int channelIndex)
     {
         SetDistinction(false, channelIndex);
     }
@@ -112,11 +150,16 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
         }
     }
 
+    private static string ResolveFormatDescription(StreamingFormat streamingFormat)
+    {
+        return streamingFormat.IsMilanSupported ? streamingFormat.CommonName : $"{streamingFormat.FormatName}";
+    }
+
     private void UpdateSignalValues()
     {
         foreach (var channel in StreamChannels)
         {
-            channel.SignalingValue = GetSignalingValue(channel.Index);
+            channel.SignalingValue = SetSignalingProperty(channel.Index);
         }
     }
 
@@ -133,7 +176,7 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             {
                 var channel = new StreamChannel(string.Empty, index)
                 {
-                    SignalingValue = GetSignalingValue(index)
+                    SignalingValue = SetSignalingProperty(index)
                 };
                 channels.Add(channel);
             }
@@ -169,37 +212,37 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
             // list goes between empty and non-empty.
             var wasConnected = IsConnected;
 
-            if (e.Connection.TalkerEntityId != EntityId)
+            if (e.StreamConnection.TalkerEntityId != EntityId)
             {
                 return;
             }
 
             // A connection on either the primary or the redundant index belongs to this stream.
-            if (!IsIndexOrRedundantIndex(e.Connection.TalkerStreamIndex))
+            if (!HasIndex(e.StreamConnection.TalkerStreamIndex))
             {
                 return;
             }
 
-            if (e.Type == StreamConnectionUpdatedType.Added)
+            if (e.UpdatedPropertyType == StreamConnectionUpdatedType.Added)
             {
                 // A redundant pair brings two Added events for one listener stream, and this check
                 // keeps it to one pair.
-                if (ListenerStreamPairs.Any(pair => pair.Listener.EntityId == e.Connection.ListenerEntityId
-                                                    && pair.ListenerStream.IsIndexOrRedundantIndex(e.Connection.ListenerStreamIndex)))
+                if (ListenerStreamPairs.Any(pair => pair.Listener.EntityId == e.StreamConnection.ListenerEntityId
+                                                    && pair.ListenerStream.HasIndex(e.StreamConnection.ListenerStreamIndex)))
                 {
                     return;
                 }
 
-                var newPair = TryCreateRoutingListenerStreamPair(e.Connection.ListenerEntityId, e.Connection.ListenerStreamIndex);
+                var newPair = TryCreateRoutingListenerStreamPair(e.StreamConnection.ListenerEntityId, e.StreamConnection.ListenerStreamIndex);
                 if (newPair != null)
                 {
                     ListenerStreamPairs.Add(newPair);
                 }
             }
-            else if (e.Type == StreamConnectionUpdatedType.Removed)
+            else if (e.UpdatedPropertyType == StreamConnectionUpdatedType.Removed)
             {
-                var existingPair = ListenerStreamPairs.FirstOrDefault(pair => pair.Listener.EntityId == e.Connection.ListenerEntityId
-                                                                              && pair.ListenerStream.IsIndexOrRedundantIndex(e.Connection.ListenerStreamIndex));
+                var existingPair = ListenerStreamPairs.FirstOrDefault(pair => pair.Listener.EntityId == e.StreamConnection.ListenerEntityId
+                                                                              && pair.ListenerStream.HasIndex(e.StreamConnection.ListenerStreamIndex));
                 if (existingPair != null)
                 {
                     // Both lists hold every index of the stream, e.g. Index 0 with RedundantIndex
@@ -235,14 +278,14 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
     {
         // Only online Milan devices are looked up. If the listener is unknown or its input stream
         // is not found, no pair is added.
-        var device = _devicesService.GetDevice(listenerEntityId, DevicesFilter.OnlineMilan);
+        var device = _devicesService.GetDevice(DevicesFilter.OnlineMilan, listenerEntityId);
         if (device == null)
         {
             return null;
         }
 
         var observableDevice = new ObservableDevice(device);
-        var inputStream = observableDevice.InputStreams.FirstOrDefault(stream => stream.IsIndexOrRedundantIndex(streamIndex));
+        var inputStream = observableDevice.InputStreams.FirstOrDefault(stream => stream.HasIndex(streamIndex));
         if (inputStream == null)
         {
             return null;

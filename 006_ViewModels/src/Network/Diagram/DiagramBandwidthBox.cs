@@ -8,11 +8,26 @@ public partial class DiagramBandwidthBox : DiagramItem
     private readonly object _label;
     private readonly DiagramDevice _upstreamDevice;
 
-    public DiagramBandwidthBox(DiagramDevice downstreamDevice, DiagramDevice upstreamDevice, object label)
+    public DiagramBandwidthBox(DiagramDevice downstreamDevice, DiagramDevice upstreamDevice, object label = null)
     {
         _downstreamDevice = downstreamDevice;
         _upstreamDevice = upstreamDevice;
         _label = label;
+    }
+
+    /// <summary>
+    /// What the layout service built this box for.
+    /// </summary>
+    public object? ExtraData { get; init; }
+
+    /// <summary>
+    /// Reads the bandwidth of both directions again, so the box shows the devices' current
+    /// connections.
+    /// </summary>
+    public void CalculateBandwidth()
+    {
+        OnPropertyChanged(nameof(BandwidthInfo));
+        OnPropertyChanged(nameof(InverseBandwidthInfo));
     }
 
     public DiagramDevice DownstreamDevice => _downstreamDevice;
@@ -22,16 +37,16 @@ public partial class DiagramBandwidthBox : DiagramItem
     public object Label => _label;
 
     /// <summary>
-    /// Bandwidth from CorrespondingSwitch back to UpstreamDevice, the reverse of BandwidthInfo; the
+    /// Bandwidth from DownstreamDevice back to UpstreamDevice, the reverse of BandwidthInfo; the
     /// box shows both directions, so the argument order of GetBandwidthTo matters.
     /// </summary>
     [UsedImplicitly]
-    private IBandwidthInfo InverseBandwidthInfo => CorrespondingSwitch.GetBandwidthTo(UpstreamDevice);
+    private IBandwidthInfo InverseBandwidthInfo => DownstreamDevice.GetBandwidthTo(UpstreamDevice);
 
     /// <summary>
     /// Marked as used implicitly, so it is found by name rather than called in code; renaming it
     /// breaks that lookup.
     /// </summary>
     [UsedImplicitly]
-    private IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(CorrespondingSwitch);
+    private IBandwidthInfo BandwidthInfo => UpstreamDevice.GetBandwidthTo(DownstreamDevice);
 }
