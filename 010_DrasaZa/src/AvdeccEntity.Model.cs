@@ -266,18 +266,22 @@ namespace DrasaZa
 
         /// <summary>
         /// Follows the clock domain's media clock chain: the entity that ends it is the domain's
-        /// clock reference. Tells whether the domain's state changed.
+        /// clock reference. Tells whether the domain's reference or state changed.
         /// </summary>
         public bool UpdateMediaClockReference(ushort clockDomainIndex, MediaClockChainDeque mediaClockChain, ControlledEntity entity)
         {
             if (mediaClockChain.empty())
                 return false;
             var last = mediaClockChain.back();
+            var clockDomain = _clockDomains?.FirstOrDefault(domain => domain.Index == clockDomainIndex);
+            var referenceChanged = clockDomain != null && clockDomain.MediaClockReference != last.entityID.getValue();
+            if (referenceChanged)
+                clockDomain!.MediaClockReference = last.entityID.getValue();
             var isLockedToStream = mediaClockChain.Count > 1 && last.status == MediaClockChainNode.Status.Active;
             var leaderState = last.entityID.getValue() == EntityId ? ClockDomainLeaderState.CanBeALeader : ClockDomainLeaderState.CannotBeALeader;
             var state = new ClockDomainState(DebugInformation_CurrentSourceSignalName ?? string.Empty, leaderState, isLockedToStream);
             if (state.Equals(ClockDomainState))
-                return false;
+                return referenceChanged;
             ClockDomainState = state;
             DebugInformation_ActiveClockDomain = state;
             return true;

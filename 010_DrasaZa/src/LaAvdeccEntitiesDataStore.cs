@@ -588,6 +588,17 @@ namespace DrasaZa
             }
         }
 
+        /// <summary>
+        /// The entity that now ends the domain's media clock chain is its clock reference.
+        /// </summary>
+        protected override void OnMediaClockChainChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, la.avdecc.controller.model.MediaClockChainDeque mediaClockChain)
+        {
+            if (GetEntity(GetEntityId(entity)) is AvdeccEntity avdeccEntity && avdeccEntity.UpdateMediaClockReference(clockDomainIndex, mediaClockChain, entity))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avdeccEntity, string.Empty));
+            }
+        }
+
         protected override void OnStreamIdentificationChanged(Controller controller, ControlledEntity entity, StreamType streamType, ushort streamIndex, AvdeccFixedString sid)
         {
             var entityId = GetEntityId(entity);

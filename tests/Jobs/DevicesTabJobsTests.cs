@@ -80,16 +80,21 @@ public class DevicesTabJobsTests
     }
 
     [Fact]
-    public async Task J15_FirmwareUpgrade_ReportsProgressToTheEnd()
+    public async Task J15_FirmwareUpgrade_ReportsProgressToItsEnd()
     {
         using var chain = await ProgramChain.StartOffline();
         var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
         var steps = new List<FirmwareUpdateProgressData>();
 
-        await device.FirmwareUpgrade(new byte[100_000], new SynchronousProgress(steps.Add));
+        // A virtual device's upgrade is simulated (30 s) and fails while storing one run in three.
+        var error = await Record.ExceptionAsync(() => device.FirmwareUpgrade(new byte[100_000], new SynchronousProgress(steps.Add)));
 
-        Assert.Equal(FirmwareUpdateProgressState.Complete, steps.Last().State);
         Assert.Contains(steps, step => step.State == FirmwareUpdateProgressState.Uploading && step.Progress > 0 && step.Progress < 100);
+        Assert.Contains(steps, step => step.State == FirmwareUpdateProgressState.Uploading && step.Progress == 100);
+        if (error is null)
+            Assert.Equal(FirmwareUpdateProgressState.Complete, steps.Last().State);
+        else
+            Assert.Equal(FirmwareUpdateProgressState.StoreError, steps.Last().State);
     }
 
     [Fact]

@@ -92,28 +92,35 @@ namespace ControllerGrpc.grpc
             // is read while the call is alive.
             var cancellationToken = context.CancellationToken;
             var writes = Task.CompletedTask;
-            await _controllerManager.RedundantAvdeccEntitiesController.PerformFirmwareUpgrade(
-                request.EntityId,
-                request.Content.ToByteArray(),
-                new OrderedProgress<FirmwareUpgradeProgressData>(progressData =>
-                {
-                    lock (request)
-                        writes = writes.ContinueWith(_ =>
-                        {
-                            // Stops writing progress once the call is cancelled, because writing
-                            // to the response stream of a cancelled call fails.
-                            if (cancellationToken.IsCancellationRequested)
-                                return Task.CompletedTask;
-                            return responseStream.WriteAsync(new FirmwareUpgradeResponse
+            try
+            {
+                await _controllerManager.RedundantAvdeccEntitiesController.PerformFirmwareUpgrade(
+                    request.EntityId,
+                    request.Content.ToByteArray(),
+                    new OrderedProgress<FirmwareUpgradeProgressData>(progressData =>
+                    {
+                        lock (request)
+                            writes = writes.ContinueWith(_ =>
                             {
-                                EntityId = request.EntityId,
-                                Progress = (uint)progressData.Progress,
-                                State = MapProgressState(progressData.State)
-                            });
-                        }, TaskScheduler.Default).Unwrap();
-                }),
-                cancellationToken);
-            await writes;
+                                // Stops writing progress once the call is cancelled, because writing
+                                // to the response stream of a cancelled call fails.
+                                if (cancellationToken.IsCancellationRequested)
+                                    return Task.CompletedTask;
+                                return responseStream.WriteAsync(new FirmwareUpgradeResponse
+                                {
+                                    EntityId = request.EntityId,
+                                    Progress = (uint)progressData.Progress,
+                                    State = MapProgressState(progressData.State)
+                                });
+                            }, TaskScheduler.Default).Unwrap();
+                    }),
+                    cancellationToken);
+            }
+            finally
+            {
+                // A failed upgrade still sends the progress it reported (its error state) first.
+                await writes;
+            }
         }
 
         /// <summary>
