@@ -43,6 +43,25 @@ public class DevicesTabJobsTests
     }
 
     [Fact]
+    public async Task J12_SelectConfiguration_TheOtherConfigurationBecomesCurrent()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        // The shipped models have one configuration: this one gets a second, a copy of the first.
+        var model = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(ProgramChain.EntityModel("VirtualAmplifier4.json")))!;
+        model["configurationTrees"]!["1"] = model["configurationTrees"]!["0"]!.DeepClone();
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, model.ToJsonString());
+        await chain.Devices.LoadVirtualEntityModel(file, "Amp");
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1);
+        var device = chain.Devices.GetDevices().Single();
+        Assert.Equal(2, device.Configurations.Count);
+
+        await device.SelectConfiguration(device.Configurations.Values.Single(configuration => !configuration.IsSelected));
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.Single(configuration => configuration.IsSelected).Index == 1);
+    }
+
+    [Fact]
     public async Task J13_ClockSource_TheSelectedSourceComesBack()
     {
         using var chain = await ProgramChain.StartOffline();
