@@ -164,6 +164,7 @@ namespace DrasaZa
     protected virtual void OnAvbInterfaceLinkDown(Controller controller, ControlledEntity entity, ushort avbInterfaceIndex) { }
     protected virtual void OnAvbInterfaceInfoChanged(Controller controller, ControlledEntity entity, ushort avbInterfaceIndex, AvbInterfaceInfo info) { }
     protected virtual void OnStreamInputInfoChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamInfo info) { }
+    protected virtual void OnSystemUniqueIDChanged(Controller controller, ControlledEntity entity, la.avdecc.UniqueIdentifier systemUniqueID, AvdeccFixedString systemName) { }
     protected virtual void OnMediaClockChainChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, la.avdecc.controller.model.MediaClockChainDeque mediaClockChain) { }
     protected virtual void OnStreamOutputInfoChanged(Controller controller, ControlledEntity entity, ushort streamIndex, StreamInfo info) { }
     protected virtual void OnStreamOutputStarted(Controller controller, ControlledEntity entity, ushort streamIndex) { }
@@ -232,6 +233,8 @@ namespace DrasaZa
     public override void onAudioUnitSamplingRateChanged(Controller controller, ControlledEntity entity, ushort audioUnitIndex, SamplingRate samplingRate) => OnAudioUnitSamplingRateChanged(controller, entity, audioUnitIndex, samplingRate);
 
     public override void onClockSourceChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, ushort clockSourceIndex) => OnClockSourceChanged(controller, entity, clockDomainIndex, clockSourceIndex);
+
+    public override void onSystemUniqueIDChanged(Controller controller, ControlledEntity entity, la.avdecc.UniqueIdentifier systemUniqueID, AvdeccFixedString systemName) => OnSystemUniqueIDChanged(controller, entity, systemUniqueID, systemName);
 
     public override void onMediaClockChainChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, la.avdecc.controller.model.MediaClockChainDeque mediaClockChain) => OnMediaClockChainChanged(controller, entity, clockDomainIndex, mediaClockChain);
 

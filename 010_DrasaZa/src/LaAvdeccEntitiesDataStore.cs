@@ -589,6 +589,19 @@ namespace DrasaZa
         }
 
         /// <summary>
+        /// The entity joined another device system.
+        /// </summary>
+        protected override void OnSystemUniqueIDChanged(Controller controller, ControlledEntity entity, UniqueIdentifier systemUniqueID, AvdeccFixedString systemName)
+        {
+            if (GetEntity(GetEntityId(entity)) is AvdeccEntity avdeccEntity)
+            {
+                avdeccEntity.DeviceSystemId = new ControllerService.Datastore.Model.DeviceSystemId(true,
+                    systemUniqueID.isValid() ? systemUniqueID.getValue() : null, systemName.toString());
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avdeccEntity, string.Empty));
+            }
+        }
+
+        /// <summary>
         /// The entity that now ends the domain's media clock chain is its clock reference.
         /// </summary>
         protected override void OnMediaClockChainChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, la.avdecc.controller.model.MediaClockChainDeque mediaClockChain)

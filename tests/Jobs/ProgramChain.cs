@@ -8,6 +8,7 @@ using Model.AudioClusters;
 using Model.Controller;
 using Model.DynamicMappings;
 using Model.MessageCenter;
+using Model.NetworkInterfaces;
 using Model.OnlineMode;
 using Model.StreamConnections;
 using Model.StreamInfo;
@@ -56,10 +57,12 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         StreamConnections = new StreamConnectionsService(Adapters.StreamConnectionsAdapter,
             filtered.CreateFilteredDevicesService(DevicesFilter.OnlineMilan), Controller, analytics);
         MessageCenter = new MessageCenterService(Adapters.MessageCenterAdapter, analytics);
+        NetworkInterfaces = new NetworkInterfaceService(Adapters.NetworkInterfaceAdapter);
+        NetworkState = new NetworkStateService(NetworkInterfaces, Adapters.ControllerNetworkStateAdapter, MessageCenter);
         ServicesManager = new StartableServicesManager(new IStartableService[]
         {
             DeviceSystems, StreamInfo, AudioClusters, DynamicMappings, PendingOperations, Devices,
-            StreamConnections, ChangeTracking, MessageCenter
+            StreamConnections, ChangeTracking, MessageCenter, NetworkInterfaces, NetworkState
         });
         OnlineMode = new OnlineModeStateService(ServicesManager, Adapters);
     }
@@ -75,15 +78,17 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     public ChangeTrackingService ChangeTracking { get; }
     public StreamConnectionsService StreamConnections { get; }
     public MessageCenterService MessageCenter { get; }
+    public NetworkInterfaceService NetworkInterfaces { get; }
+    public NetworkStateService NetworkState { get; }
     public StartableServicesManager ServicesManager { get; }
     public OnlineModeStateService OnlineMode { get; }
 
     IDevicesService IDevicesServiceProvider.GetService() => Devices;
 
     /// <summary>
-    /// Starts the whole program's chain on a free port and switches it to offline mode.
+    /// Starts the whole program's chain on a free port, online as the program starts.
     /// </summary>
-    public static async Task<ProgramChain> StartOffline()
+    public static async Task<ProgramChain> StartOnline()
     {
         int port = FreePort();
         string address = $"http://localhost:{port}";
@@ -91,6 +96,15 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         await chain._container.StartServices("localhost", port);
         chain.Adapters.CreateGrpcChannel(address);
         chain.ServicesManager.Start();
+        return chain;
+    }
+
+    /// <summary>
+    /// Starts the whole program's chain and switches it to offline mode.
+    /// </summary>
+    public static async Task<ProgramChain> StartOffline()
+    {
+        var chain = await StartOnline();
         await chain.OnlineMode.SetOfflineMode(false);
         return chain;
     }

@@ -1,0 +1,76 @@
+using Model.Controller;
+using Model.NetworkInterfaces;
+using Model.OnlineMode;
+using Tests.ControllerGrpc;
+using Xunit;
+
+namespace Tests.Jobs;
+
+/// <summary>
+/// Online/offline, network interfaces, the live device list and device systems (J2-J5) from the
+/// model services down to the AVDECC stand-in and back.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class NetworkAndDevicesJobsTests
+{
+    [Fact]
+    public async Task J2_OfflineAndBack_TheVirtualDevicesStayInOfflineMode()
+    {
+        using var chain = await ProgramChain.StartOnline();
+        var modes = new List<OperationMode>();
+        chain.OnlineMode.OperationModeChanged += (_, e) => modes.Add(e.NewState);
+
+        await chain.OnlineMode.SetOfflineMode(false);
+        await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1);
+        await chain.OnlineMode.SetOnlineMode();
+
+        Assert.Equal([OperationMode.Indeterminate, OperationMode.Offline, OperationMode.Indeterminate, OperationMode.Online], modes);
+        Assert.Empty(chain.Devices.GetDevices());
+    }
+
+    [Fact]
+    public async Task J3_ChooseTheInterface_TheControllerGoesOnlineOnIt()
+    {
+        using var chain = await ProgramChain.StartOnline();
+        await ProgramChain.Until(() => chain.NetworkInterfaces.AvailableInterfaces.Any(i => i.Id != NetworkInterface.NotSelected.Id));
+        var chosen = chain.NetworkInterfaces.AvailableInterfaces.First(i => i.Id != NetworkInterface.NotSelected.Id);
+
+        chain.NetworkState.SetNetworkInterfaces(chosen, NetworkInterface.NotSelected);
+
+        await ProgramChain.Until(() => chain.NetworkState.PrimaryInterface.Id == chosen.Id && chain.NetworkState.IsPrimaryInterfaceOnline);
+    }
+
+    [Fact]
+    public async Task J4_AVirtualDeviceShowsItsDetails()
+    {
+        using var chain = await ProgramChain.StartOffline();
+
+        var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+
+        Assert.True(device.IsOnline);
+        Assert.NotEmpty(device.Type);
+        Assert.NotEmpty(device.AudioUnits[0].SupportedSamplingRates);
+        Assert.Equal(2, device.InputAudioStreams.Count + device.InputClockStreams.Count);
+        Assert.Equal(8, device.InputClusters.Count);
+        Assert.Equal(8, device.OutputClusters.Count);
+        Assert.NotEmpty(device.DefaultClockDomain.ClockSources);
+    }
+
+    [Fact]
+    public async Task J5_ASystemHoldsTheDevicesMovedIntoIt_AndSelectingItFiltersTheDevices()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var devices = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 3);
+        var filtered = chain.Devices.CreateFilteredDevicesService(DevicesFilter.OnlineForCurrentSystem);
+
+        await chain.DeviceSystems.AddSystem("Stage");
+        await ProgramChain.Until(() => chain.DeviceSystems.AvailableSystems.Any(s => s.Name == "Stage"));
+        var stage = chain.DeviceSystems.AvailableSystems.Single(s => s.Name == "Stage");
+        await chain.DeviceSystems.AssignToSystem(stage, devices.Take(2).ToList());
+        await ProgramChain.Until(() => devices.Take(2).All(d => chain.Devices.GetDevice(d.EntityId)!.SystemInfo.Id == stage.Id));
+        chain.DeviceSystems.SelectSystem(stage);
+
+        await ProgramChain.Until(() => filtered.GetDevices().Count == 2);
+        Assert.Equal(devices.Take(2).Select(d => d.EntityId).Order(), filtered.GetDevices().Select(d => d.EntityId).Order());
+    }
+}
