@@ -240,6 +240,9 @@ namespace DrasaZa
                 var entityId = GetEntityId(entity);
                 // X16 prints the id as 16 hex digits, so 0x1 becomes 0000000000000001.
                 _logger.Debug($"Max transit time changed for entity {entityId:X16}, stream output {streamIndex}: {maxTransitTime}");
+                // The talker's max transit time is its stream's presentation time.
+                if (maxTransitTime != null)
+                    OutputStreamDynamicInfoChanged?.Invoke(this, new StreamOutputDynamicInfoChangedEvent(entityId, streamIndex, new StreamOutputDynamicInfo((uint)maxTransitTime.count())));
             }
         }
 
