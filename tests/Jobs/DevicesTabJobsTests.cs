@@ -51,14 +51,15 @@ public class DevicesTabJobsTests
         model["configurationTrees"]!["1"] = model["configurationTrees"]!["0"]!.DeepClone();
         var file = Path.GetTempFileName();
         File.WriteAllText(file, model.ToJsonString());
-        await chain.Devices.LoadVirtualEntityModel(file, "Amp");
+        // Added on its second configuration, as the entity-model picker offers.
+        await chain.Devices.LoadVirtualEntityModel(file, "Amp", configurationIndex: 1);
         await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1);
         var device = chain.Devices.GetDevices().Single();
-        Assert.Equal(2, device.Configurations.Count);
+        Assert.Equal(1u, device.Configurations.Values.Single(configuration => configuration.IsSelected).Index);
 
         await device.SelectConfiguration(device.Configurations.Values.Single(configuration => !configuration.IsSelected));
 
-        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.Single(configuration => configuration.IsSelected).Index == 1);
+        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.Single(configuration => configuration.IsSelected).Index == 0);
     }
 
     [Fact]

@@ -29,6 +29,21 @@ public class NetworkAndDevicesJobsTests
     }
 
     [Fact]
+    public async Task J2_OfflineWithCopy_BringsTheOnlineDevicesIntoOfflineMode()
+    {
+        using var chain = await ProgramChain.StartOnline();
+        await ProgramChain.Until(() => chain.NetworkInterfaces.AvailableInterfaces.Any(i => i.Id != NetworkInterface.NotSelected.Id));
+        chain.NetworkState.SetNetworkInterfaces(chain.NetworkInterfaces.AvailableInterfaces.First(i => i.Id != NetworkInterface.NotSelected.Id), NetworkInterface.NotSelected);
+        await ProgramChain.Until(() => chain.NetworkState.IsPrimaryInterfaceOnline);
+        var online = await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 2);
+
+        await chain.OnlineMode.SetOfflineMode(true);
+
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 2);
+        Assert.Equal(online.Select(d => d.Name).Order(), chain.Devices.GetDevices().Select(d => d.Name).Order());
+    }
+
+    [Fact]
     public async Task J3_ChooseTheInterface_TheControllerGoesOnlineOnIt()
     {
         using var chain = await ProgramChain.StartOnline();
