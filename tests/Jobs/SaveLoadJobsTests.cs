@@ -1,5 +1,6 @@
 using Model;
 using Model.Controller;
+using Model.SamplingRate;
 using Model.StreamConnections;
 using Tests.ControllerGrpc;
 using Xunit;
@@ -114,5 +115,33 @@ public class SaveLoadJobsTests
         Assert.Contains(device.Name, File.ReadAllText(Path.Combine(folder, "NetworkDump.mmns")));
         var eventLog = File.ReadAllLines(Path.Combine(folder, "EventLog.csv"));
         Assert.Contains(eventLog.Skip(1), line => line.Contains(device.EntityId.ToString()!));
+    }
+
+    [Fact]
+    public async Task J8_LoadOffline_KeepsTheRenamedStreamsAndClustersAndTheRate()
+    {
+        string file;
+        using (var first = await ProgramChain.StartOffline())
+        {
+            var device = (await first.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+            await device.InputAudioStreams.First().ChangeName("From desk");
+            await device.OutputAudioStreams.First().ChangeName("To desk");
+            await first.AudioClusters.SetInputAudioClusterName([device.EntityId], (ushort)device.InputClusters.Values.First().Index, "Kick");
+            await first.Controller.SetSamplingRate(Freq.Freq48K, [device.EntityId]);
+            await ProgramChain.Until(() => first.Devices.GetDevice(device.EntityId) is { } d && d.InputClusters.Values.First().Name == "Kick"
+                                           && d.OutputAudioStreams.First().Name == "To desk" && d.AudioUnits[0].CurrentSamplingRate.Frequency == 48000);
+            file = Path.GetTempFileName();
+            await first.Controller.ExportNetworkState(file, false);
+        }
+        using var chain = await ProgramChain.StartOffline();
+
+        await chain.Devices.LoadVirtualEntities(file);
+
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1);
+        var loaded = chain.Devices.GetDevices().Single();
+        await ProgramChain.Until(() => loaded.InputClusters.Values.First().Name == "Kick");
+        Assert.Equal("From desk", loaded.InputAudioStreams.First().Name);
+        Assert.Equal("To desk", loaded.OutputAudioStreams.First().Name);
+        Assert.Equal(48000u, loaded.AudioUnits[0].CurrentSamplingRate.Frequency);
     }
 }
