@@ -43,6 +43,26 @@ public class DevicesTabJobsTests
     }
 
     [Fact]
+    public async Task J12_SelectConfiguration_TheOtherConfigurationBecomesCurrent()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        // The shipped models have one configuration: this one gets a second, a copy of the first.
+        var model = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(ProgramChain.EntityModel("VirtualAmplifier4.json")))!;
+        model["configurationTrees"]!["1"] = model["configurationTrees"]!["0"]!.DeepClone();
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, model.ToJsonString());
+        // Added on its second configuration, as the entity-model picker offers.
+        await chain.Devices.LoadVirtualEntityModel(file, "Amp", configurationIndex: 1);
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1);
+        var device = chain.Devices.GetDevices().Single();
+        Assert.Equal(1u, device.Configurations.Values.Single(configuration => configuration.IsSelected).Index);
+
+        await device.SelectConfiguration(device.Configurations.Values.Single(configuration => !configuration.IsSelected));
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.Single(configuration => configuration.IsSelected).Index == 0);
+    }
+
+    [Fact]
     public async Task J13_ClockSource_TheSelectedSourceComesBack()
     {
         using var chain = await ProgramChain.StartOffline();
@@ -80,16 +100,21 @@ public class DevicesTabJobsTests
     }
 
     [Fact]
-    public async Task J15_FirmwareUpgrade_ReportsProgressToTheEnd()
+    public async Task J15_FirmwareUpgrade_ReportsProgressToItsEnd()
     {
         using var chain = await ProgramChain.StartOffline();
         var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
         var steps = new List<FirmwareUpdateProgressData>();
 
-        await device.FirmwareUpgrade(new byte[100_000], new SynchronousProgress(steps.Add));
+        // A virtual device's upgrade is simulated (30 s) and fails while storing one run in three.
+        var error = await Record.ExceptionAsync(() => device.FirmwareUpgrade(new byte[100_000], new SynchronousProgress(steps.Add)));
 
-        Assert.Equal(FirmwareUpdateProgressState.Complete, steps.Last().State);
         Assert.Contains(steps, step => step.State == FirmwareUpdateProgressState.Uploading && step.Progress > 0 && step.Progress < 100);
+        Assert.Contains(steps, step => step.State == FirmwareUpdateProgressState.Uploading && step.Progress == 100);
+        if (error is null)
+            Assert.Equal(FirmwareUpdateProgressState.Complete, steps.Last().State);
+        else
+            Assert.Equal(FirmwareUpdateProgressState.StoreError, steps.Last().State);
     }
 
     [Fact]
