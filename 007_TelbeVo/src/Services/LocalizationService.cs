@@ -4,8 +4,8 @@ using System.Resources;
 using System.Threading;
 using Communication.Interfaces.Controller;
 using Communication.Interfaces.MessageCenter;
+using Model;
 using Model.Counters;
-using Model.Entities;
 using ViewModels.ChannelBasedRouting;
 using ViewModels.Services.Interfaces;
 
@@ -19,25 +19,21 @@ namespace TelbeVo.Services
         private static readonly string _networkErrorTypeResourcePrefix = "NetworkError_";
         private static readonly string _networkErrorDescriptionResourcePrefix = "NetworkErrorDesc_";
         private static readonly string _fileExtensionNamePrefix = "FileExtension_";
+        private static readonly string _streamConnectionErrorResourcePrefix = "StreamConnectionError_";
 
-        public string GetLocalizedNotificationMessage(Notification notification)
-        {
-            return ResolveLocalization(ResolveIdFromNotificationType(notification.Type), notification.ReplaceablesList.ToArray());
-        }
-
-        public string ResolveLocalizationForNotificationType(NotificationType notificationType, params object[] replaceables)
+        public string ResolveEventLogMessageLocalization(NotificationType notificationType, params object?[] replaceables)
         {
             string id = ResolveIdFromNotificationType(notificationType);
             return ResolveLocalization(id, replaceables);
         }
 
-        public string ResolveUnknownEventLogMessage()
+        public string ResolveUnknownEventLogMessageLocalization(NotificationType notificationType)
         {
             string id = _eventLogMessageUnknownId;
             return ResolveLocalization(id);
         }
 
-        public string ResolveLocalization(string id, params object[] replaceables)
+        public string ResolveLocalization(string id, params object?[] replaceables)
         {
             var rawString = RetrieveLocalizedRawString(id);
 
@@ -84,14 +80,14 @@ namespace TelbeVo.Services
 
         public string EventLogMessageUnknownId => _eventLogMessageUnknownId;
 
-        public string ResolveIdFromNetworkErrorType(NetworkErrorType networkErrorType)
+        public string ResolveNetworkErrorNameLocalization(ErrorType networkErrorType)
         {
-            return _networkErrorTypeResourcePrefix + networkErrorType.ToString();
+            return ResolveLocalization(_networkErrorTypeResourcePrefix + networkErrorType.ToString());
         }
 
-        public string ResolveIdFromNetworkErrorDescriptionType(NetworkErrorDescriptionType networkErrorDescriptionType)
+        public string ResolveNetworkErrorDescriptionLocalization(ErrorType networkErrorDescriptionType)
         {
-            return _networkErrorDescriptionResourcePrefix + networkErrorDescriptionType.ToString();
+            return ResolveLocalization(_networkErrorDescriptionResourcePrefix + networkErrorDescriptionType.ToString());
         }
 
         public string GetSupportedLanguage(string languageCode)
@@ -113,14 +109,16 @@ namespace TelbeVo.Services
             return Properties.Resources.SupportedLanguages.GetString($"_{languageCode}").Trim();
         }
 
-        public string ResolveIdFromDeviceErrorType(Model.DeviceErrorType deviceErrorType)
+        /// <summary>
+        /// A stream connection's error under the stream-connection-error prefix; no error gives an
+        /// empty text.
+        /// </summary>
+        public string ResolveStreamConnectionErrorLocalization(StreamConnectionErrorType? errorType)
         {
-            // Device errors share the event log prefix with notification types, so a device error
-            // and a notification type with the same enum name resolve to the same resource key.
-            return _eventLogMessageResourcePrefix + deviceErrorType.ToString();
+            return errorType == null ? string.Empty : ResolveLocalization(_streamConnectionErrorResourcePrefix + errorType);
         }
 
-        public string ResolveLocalizationForFileExtension(string fileExtension)
+        public string ResolveFileExtensionName(string fileExtension)
         {
             string key = _fileExtensionNamePrefix + fileExtension;
             string localization = RetrieveLocalizedRawString(key);
@@ -135,7 +133,7 @@ namespace TelbeVo.Services
             return localization;
         }
 
-        public string ResolveLocalizationForFirmwareUpdateProgress(FirmwareUpdateProgressData firmwareUpgradeProgress)
+        public string ResolveFirmwareUpdateProgressDataLocalization(FirmwareUpdateProgressData firmwareUpgradeProgress)
         {
             FirmwareUpdateProgressState state = firmwareUpgradeProgress.State;
             string result;
@@ -180,7 +178,7 @@ namespace TelbeVo.Services
             return result;
         }
 
-        public string ResolveLocalizationForDeviceSnapshotApplyFailureReason(DeviceSnapshotApplyFailureReason failureReason)
+        public string ResolveCopyPasteFailureReasonLocalization(DeviceSnapshotApplyFailureReason failureReason)
         {
             string result;
             switch (failureReason)
