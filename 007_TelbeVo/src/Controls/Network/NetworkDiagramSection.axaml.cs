@@ -9,6 +9,11 @@ namespace TelbeVo.Controls.Network
     
     public partial class NetworkDiagramSection : UserControl
     {
+        public NetworkDiagramSection()
+        {
+            InitializeComponent();
+        }
+
         
         /// <summary>
         /// The section's bindings and the diagram box templates read this property through $parent,

@@ -9,6 +9,11 @@ namespace TelbeVo.Controls.Network.DiagramBoxes;
 /// </summary>
 public partial class TalkerListenerBox : UserControl
 {
+    public TalkerListenerBox()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Error circle command property.
     /// </summary>
