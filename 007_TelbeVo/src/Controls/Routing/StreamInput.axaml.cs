@@ -9,6 +9,10 @@ using TelbeVo.Controls.Common;
 namespace TelbeVo.Controls.Routing;
 
 public partial class StreamInput : UserControl {
+    public StreamInput() {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Each command is an Avalonia styled property, so a host can bind it from XAML and a style can
     /// set it. Nothing is registered as a default, so an unbound command stays null until a host
