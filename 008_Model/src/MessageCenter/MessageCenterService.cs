@@ -98,9 +98,8 @@ namespace Model.MessageCenter
 
             csv.Context.TypeConverterCache.AddConverter(typeof(EntityId), new EntityIdConverter());
 
-            // Writes the live list, so changes to the log during the await are not guarded
-            // against.
-            await csv.WriteRecordsAsync(_messages);
+            // Writes a copy of the list, so messages arriving during the await do not disturb it.
+            await csv.WriteRecordsAsync(SnapshotMessages());
 
             _countlyInfoService.ReportSaveMessageLogs();
         }
@@ -120,7 +119,8 @@ namespace Model.MessageCenter
         public void ClearMessages()
         {
             // Listeners of MessagesCleared are raised after the list is emptied.
-            _messages.Clear();
+            lock (_messages)
+                _messages.Clear();
             MessagesCleared?.Invoke(this, new EventArgs());
             _countlyInfoService.ReportClearMessageLogs();
         }
@@ -281,7 +281,7 @@ namespace Model.MessageCenter
         /// </summary>
         public void RequestPrecedentLogs(DateTimeOffset allLogsSince)
         {
-            foreach (var message in _messages.Where(message => message.Timestamp >= allLogsSince).ToList())
+            foreach (var message in SnapshotMessages().Where(message => message.Timestamp >= allLogsSince))
                 MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
         }
 
@@ -290,7 +290,7 @@ namespace Model.MessageCenter
         /// </summary>
         public void RequestPrecedentLogs(int numberOfRequestingLogs)
         {
-            foreach (var message in _messages.TakeLast(numberOfRequestingLogs).ToList())
+            foreach (var message in SnapshotMessages().TakeLast(numberOfRequestingLogs))
                 MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
         }
 
@@ -299,7 +299,16 @@ namespace Model.MessageCenter
         /// <summary>
         /// This is a read-only view over the live list, not a snapshot.
         /// </summary>
-        public IReadOnlyList<LogMessage> Messages => _messages.AsReadOnly();
+        public IReadOnlyList<LogMessage> Messages => SnapshotMessages();
+
+        /// <summary>
+        /// Messages arrive on the adapter's thread while the window reads them, so readers get a copy.
+        /// </summary>
+        private LogMessage[] SnapshotMessages()
+        {
+            lock (_messages)
+                return _messages.ToArray();
+        }
 
         public void AddMessage(LogMessage message)
         {
@@ -308,7 +317,8 @@ namespace Model.MessageCenter
             if (message.Level == Communication.Interfaces.MessageCenter.NotificationLogLevel.Trace && !_processTraceLogs)
                 return;
 
-            _messages.Add(message);
+            lock (_messages)
+                _messages.Add(message);
 
             MessageReceived?.Invoke(this, new MessageCenterMessageReceivedEventArgs(message));
         }
