@@ -105,8 +105,10 @@ public class SaveLoadJobsTests
     public async Task J9_SupportBundle_TheEventLogAndTheNetworkDumpHoldTheDevice()
     {
         using var chain = await ProgramChain.StartOffline();
+        var told = new System.Collections.Concurrent.ConcurrentBag<EntityId?>();
+        chain.MessageCenter.MessageReceived += (_, e) => told.Add(e.Message.EntityId);
         var device = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
-        await ProgramChain.Until(() => chain.MessageCenter.Messages.Any(m => m.EntityId == device.EntityId));
+        await ProgramChain.Until(() => told.Contains(device.EntityId));
         var folder = Directory.CreateTempSubdirectory().FullName;
 
         await chain.Controller.ExportNetworkState(Path.Combine(folder, "NetworkDump.mmns"), true);
