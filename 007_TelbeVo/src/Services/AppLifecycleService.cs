@@ -7,7 +7,7 @@ public class AppLifecycleService : ViewModels.Services.Interfaces.IAppLifecycleS
 
 {
 
-    public void ShutdownOnUi()
+    public void Exit()
 
     {
 
@@ -23,7 +23,7 @@ public class AppLifecycleService : ViewModels.Services.Interfaces.IAppLifecycleS
     /// Starts a new copy of this executable with the same arguments, then shuts this one down. Does
     /// nothing outside the classic desktop lifetime.
     /// </summary>
-    public void RestartAsAdmin()
+    public void Restart()
 
     {
 

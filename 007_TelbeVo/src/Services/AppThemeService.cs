@@ -16,6 +16,12 @@ public class AppThemeService : IAppThemeService
 
     private readonly IAnalyticsService _analyticsService;
 
+    public AppThemeService(IAppSettingsService settings, IAnalyticsService analyticsService)
+    {
+        _settings = settings;
+        _analyticsService = analyticsService;
+    }
+
 
 
     public void UpdateAppResources()
@@ -112,7 +118,22 @@ public class AppThemeService : IAppThemeService
 
 
 
-    public ColorMode ColorMode => _settings.ColorModeSettings;
+    public ColorMode ColorMode
+    {
+        get => _settings.ColorModeSettings;
+        set => ChangeTheme(value);
+    }
+
+    /// <summary>
+    /// Applies the stored mode and the common resources, and follows the platform colours from now on.
+    /// </summary>
+    public void Init()
+    {
+        UpdateAppResources();
+        RequestTheme(ColorMode);
+        if (App.Current.PlatformSettings is { } platformSettings)
+            platformSettings.ColorValuesChanged += UpdateTheme;
+    }
 
 
 

@@ -13,6 +13,11 @@ public class DebugWindowService : IDebugWindowService
 
     private DebugWindow? _debugWindow;
 
+    public DebugWindowService(IServiceProvider serviceProvider)
+    {
+        _serviceProvider = serviceProvider;
+    }
+
     public void Close()
     {
         // Dropping the reference makes the next ShowWindow build a fresh window.
@@ -22,7 +27,7 @@ public class DebugWindowService : IDebugWindowService
     /// <summary>
     /// Only in debug builds. Reuses an open window, or creates a new one after the last was closed.
     /// </summary>
-    public void ShowWindow()
+    public void ShowDebugWindow()
     {
         if (!App.Current.IsDebug)
             return;

@@ -5,7 +5,7 @@ namespace TelbeVo.Services;
 
 public class DispatcherService : IDispatcherService
 {
-    public void Invoke(Action function)
+    public void RunOnUiThread(Action function)
     {
         // Runs inline on the UI thread; from other threads it blocks until the action has run.
         if (!IsUiThread())
@@ -18,10 +18,10 @@ public class DispatcherService : IDispatcherService
         }
     }
 
-    public Task InvokeAsync(Action function)
+    public Task RunOnUiThreadAsync(Action function)
         => Dispatcher.UIThread.InvokeAsync(function).GetTask();
 
-    public Task InvokeAsync(Func<Task> function)
+    public Task RunOnUiThreadAsync(Func<Task> function)
         => Dispatcher.UIThread.InvokeAsync(function);
 
     public bool IsUiThread()
@@ -30,6 +30,6 @@ public class DispatcherService : IDispatcherService
     /// <summary>
     /// Queues the action without waiting, even when already on the UI thread.
     /// </summary>
-    public void Post(Action function)
+    public void EnqueueOnUiThread(Action function)
         => Dispatcher.UIThread.Post(function);
 }

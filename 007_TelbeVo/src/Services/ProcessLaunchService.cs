@@ -20,7 +20,7 @@ public class ProcessLaunchService : IProcessLaunchService
     /// Only paths under the application base directory are opened; web links passed here are joined
     /// as file paths and fail the existence check.
     /// </summary>
-    public bool OpenFileOrWebLink(string filenameResourceOrWebLink)
+    public bool OpenRelativeToExec(string filenameResourceOrWebLink)
     {
         // File packaged as an application resource:
         string path = Path.Join(AppContext.BaseDirectory ?? "", filenameResourceOrWebLink);
@@ -37,7 +37,7 @@ public class ProcessLaunchService : IProcessLaunchService
     /// Shell execution is required for the OS to pick the default program; without it,
     /// non-executable files cannot be started.
     /// </summary>
-    private bool Open(string pathOrUrl)
+    public bool Open(string pathOrUrl)
     {
         // https://github.com/dotnet/runtime/issues/17938
 

@@ -17,7 +17,7 @@ public class WindowPositionService: IWindowPositionService
     /// <summary>
     /// Gets the window position and dimensions from the settings and puts it on the main window.
     /// </summary>
-    public void SetWindowPosition(WindowPositionSettings windowPositionSettings)
+    public void ApplyWindowPosition(WindowPositionSettings windowPositionSettings)
     {
         SetWindowPosition(App.Current.MainWindow, windowPositionSettings);
     }
