@@ -57,7 +57,7 @@ public class AppThemeService : IAppThemeService
 
         {
 
-            ColorMode.System => GetVariantBasedOnSystem(),
+            ColorMode.Auto => GetVariantBasedOnSystem(),
 
             ColorMode.Light => ThemeVariant.Light,
 
@@ -88,7 +88,7 @@ public class AppThemeService : IAppThemeService
 
         {
 
-            ColorMode.System => ColorModeAnalytics.System,
+            ColorMode.Auto => ColorModeAnalytics.Auto,
 
             ColorMode.Light => ColorModeAnalytics.Light,
 
@@ -108,7 +108,7 @@ public class AppThemeService : IAppThemeService
 
     {
 
-        if (App.Current.MainWindow?.GetPlatformSettings()?.GetColorValues().ThemeVariant == PlatformThemeVariant.Light)
+        if (App.Current.MainWindow?.PlatformSettings?.GetColorValues().ThemeVariant == PlatformThemeVariant.Light)
 
             return ThemeVariant.Light;
 

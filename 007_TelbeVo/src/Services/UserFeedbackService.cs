@@ -31,7 +31,7 @@ public class UserFeedbackService : IUserFeedbackService
     }
 
 
-    public Task SendUserFeedbackViaFeedbackApi(SentryFeedback sentryFeedback)
+    public Task ReportFeedback(SentryFeedback sentryFeedback)
     {
         // A message event is captured first so the feedback can be linked to its id.
         sentryFeedback.AssociatedEventId = SentrySdk.CaptureMessage("New user feedback is available", SentryLevel.Info);
