@@ -15,6 +15,11 @@ public class DebugWindowService : IDebugWindowService
 
     private DebugWindow? _debugWindow;
 
+    public DebugWindowService(IServiceProvider serviceProvider)
+    {
+        _serviceProvider = serviceProvider;
+    }
+
     public void Close()
     {
         // Dropping the reference makes the next ShowWindow build a fresh window.
