@@ -56,7 +56,7 @@ public class GrpcSystemsIdAdapterTests
             lock (announced)
             {
                 announced.AddRange(e.Available);
-                if (announced.Count == 2) twoAnnounced.TrySetResult();
+                if (announced.Count >= 2) twoAnnounced.TrySetResult();
             }
         };
         _ = adapter.StartListening();
