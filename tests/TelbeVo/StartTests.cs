@@ -1,0 +1,33 @@
+using Microsoft.Extensions.DependencyInjection;
+using Model.NetworkInterfaces;
+using TelbeVo;
+using Xunit;
+
+namespace Tests.TelbeVo;
+
+/// <summary>
+/// The start (J1): the controller service comes up on localhost:60061 and the window's services,
+/// built by the composition root over the gRPC adapters, receive its state.
+/// </summary>
+public class StartTests
+{
+    [Fact]
+    public async Task TheWindowsServicesReachTheControllerServiceThatTheStartRuns()
+    {
+        var app = new App();
+        await app.StartAsync(["--debug", "--loopback"]);
+        try
+        {
+            var interfaces = app.Services.GetRequiredService<INetworkInterfaceService>();
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (interfaces.AvailableInterfaces.Count == 0 && DateTime.UtcNow < deadline)
+                await Task.Delay(50);
+
+            Assert.NotEmpty(interfaces.AvailableInterfaces);
+        }
+        finally
+        {
+            app.Stop();
+        }
+    }
+}
