@@ -11,8 +11,6 @@ public class DebugWindowService : IDebugWindowService
 {
     private IServiceProvider _serviceProvider;
 
-    public DebugWindowService(IServiceProvider serviceProvider) => _serviceProvider = serviceProvider;
-
     private DebugWindow? _debugWindow;
 
     public DebugWindowService(IServiceProvider serviceProvider)
@@ -22,7 +20,7 @@ public class DebugWindowService : IDebugWindowService
 
     public void Close()
     {
-        // Dropping the reference makes the next ShowWindow build a fresh window.
+        // Dropping the reference makes the next ShowDebugWindow build a fresh window.
         _debugWindow = null;
     }
 
