@@ -71,7 +71,7 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
             _cts?.Dispose();
             _cts = new CancellationTokenSource();
             IsRunning = true;
-            _analyticsService.ReportDeviceFirmwareUpgrade(FirmwareUpgradeAnalyticsEvent.Started);
+            _analyticsService.ReportDeviceFirmwareUpgrade(FirmwareUpgradeAnalyticsEvent.Start);
             try
             {
                 await Device.FirmwareUpgrade(updateBytes, new Progress<FirmwareUpdateProgressData>(ReportProgress),
@@ -151,10 +151,10 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
             // Complete takes priority, so an abort that arrives after the device reported Complete
             // is still reported as Completed.
             var analyticsEvent = state == FirmwareUpdateState.Complete
-                ? FirmwareUpgradeAnalyticsEvent.Completed
+                ? FirmwareUpgradeAnalyticsEvent.Success
                 : _isAborted
-                    ? FirmwareUpgradeAnalyticsEvent.Aborted
-                    : FirmwareUpgradeAnalyticsEvent.Failed;
+                    ? FirmwareUpgradeAnalyticsEvent.Abort
+                    : FirmwareUpgradeAnalyticsEvent.Failure;
             _analyticsService.ReportDeviceFirmwareUpgrade(analyticsEvent);
         }
 
@@ -183,9 +183,9 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
         }
     }
 
-    public FirmwareUpgradeDialogViewModel(string updateFilePath, IFirmwareUpgradeDialogService firmwareUpgradeDialogService,
-        INavigliDialogService torvimexDialogService, IPendingOperationService pendingOperationService,
-        IAnalyticsService analyticsService, IDispatcherService dispatcherService, INativeSystemFunctionsService nativeSystemService, ILocalizationService localizationService)
+    public FirmwareUpgradeDialogViewModel(ICollection<ObservableDevice> devices, string updateFilePath, byte[] content,
+        IFirmwareUpgradeDialogService firmwareUpgradeDialogService, ILocalizationService localizationService, IAnalyticsService analyticsService,
+        IPendingOperationService pendingOperationService, IDispatcherService dispatcherService, INavigliDialogService torvimexDialogService, INativeSystemFunctionsService nativeSystemService)
     {
         _pendingOperationService = pendingOperationService;
         _analyticsService = analyticsService;
@@ -196,10 +196,9 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
         _dispatcherService = dispatcherService;
 
         _nativeSystemService = nativeSystemService;
-        // The whole file is read once here and every device gets the same bytes, so a read failure
-        // throws from the constructor before any item exists.
-        _content = File.ReadAllBytes(updateFilePath);
-        UpdateItems = pendingOperationService.GetProcessedBaseStations().Select(device =>
+        // The file is read once by the caller and every device gets the same bytes.
+        _content = content;
+        UpdateItems = devices.Select(device =>
             new DeviceFirmwareUpdateItem(device.CoreDevice, _localizationService, _analyticsService)).ToList();
         SubscribeUpdateItemsStateChanged();
     }
@@ -325,6 +324,24 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
     [RelayCommand]
     public Task Abort() => TryAbort();
 
+    private async Task<object?> ShowAbortConfirmationDialogAsync()
+    {
+        // Kept while open so a state change can close it (see SetStateAndNotify).
+        _abortConfirmationDialogVM = _torvimexDialogService.GetViewModelBuilder()
+            .SetTitleResourceKey("FirmwareUpgrade_DialogTitle")
+            .SetPrimaryButtonResourceKey("FirmwareUpgrade_Abort")
+            .SetCancelButtonResourceKey("FirmwareUpgrade_Cancel")
+            .Build();
+        try
+        {
+            return await _torvimexDialogService.ShowDialog(_abortConfirmationDialogVM);
+        }
+        finally
+        {
+            _abortConfirmationDialogVM = null;
+        }
+    }
+
     public async Task<bool> TryAbort()
     {
         var result = await ShowAbortConfirmationDialogAsync();
@@ -340,7 +357,7 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
         return result is bool aborted && aborted;
     }
 
-    public async void OnClosing(CancelEventArgs e)
+    public async void OnClosing(object? sender, CancelEventArgs e)
     {
         // The window close is always cancelled here. The window goes away only through
         // CloseDialog, and only after a confirmed abort while running.

@@ -28,6 +28,24 @@ namespace ViewModels.DialogsAndWindows
 		private readonly INativeSystemFunctionsService _nativeSystemService;
 
 		private static nint[] NotSupportedKeyCollectionSetLeftAltPressed;
+
+		public FirmwareUpgradeDialogViewModelFactory(ILocalizationService localizationService, IAnalyticsService analyticsService,
+			IPendingOperationService pendingOperationService, IDispatcherService dispatcherService,
+			INavigliDialogService navigliDialogService, INativeSystemFunctionsService nativeSystemService)
+		{
+			_localizationService = localizationService;
+			_analyticsService = analyticsService;
+			_pendingOperationService = pendingOperationService;
+			_dispatcherService = dispatcherService;
+			_navigliDialogService = navigliDialogService;
+			_nativeSystemService = nativeSystemService;
+		}
+
+		public IFirmwareUpgradeDialogViewModel Create(IFirmwareUpgradeDialogService firmwareUpgradeDialogService, ICollection<ObservableDevice> devices, string path, byte[] content)
+		{
+			int intKey = 0, keyd = 0, num = 0;
+			return countEncodingTable(ref intKey, ref keyd, ref num, devices, path, content, firmwareUpgradeDialogService, this);
+		}
 		
 		/// <summary>
 		/// Builds a firmware upgrade view model for the given devices, server address and encrypted
