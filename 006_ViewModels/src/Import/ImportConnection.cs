@@ -11,6 +11,17 @@ namespace ViewModels.Import
         [ObservableProperty]
         private bool _isError;
 
+        public ImportConnection(SavedDevice savedDevice, TargetDevice targetDevice)
+        {
+            _savedDevice = savedDevice;
+            _targetDevice = targetDevice;
+            _savedDevice.PropertyChanged += OnDevicePropertyChanged;
+            _targetDevice.PropertyChanged += OnDevicePropertyChanged;
+            SavedDevice.SetConnectedTo(this);
+            TargetDevice.NotifyConnectionChanged(this);
+            UpdateState();
+        }
+
         public SavedDevice SavedDevice => _savedDevice;
 
         public TargetDevice TargetDevice => _targetDevice;
@@ -19,7 +30,7 @@ namespace ViewModels.Import
         {
             // Both sides are told with null so each device drops this pairing; the connection
             // itself keeps its references.
-            SavedDevice.NotifyConnectionChanged(null);
+            SavedDevice.SetConnectedTo(null);
             TargetDevice.NotifyConnectionChanged(null);
         }
 

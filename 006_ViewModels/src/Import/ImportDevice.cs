@@ -27,6 +27,17 @@ namespace ViewModels.Import
 
         public ImportDevice? Counterpart => _counterpart;
 
+        public string Vendor { get; init; }
+        public string Type { get; init; }
+        public string VendorAndType => $"{Vendor} {Type}";
+        public bool IsRedundant { get; init; }
+        public ulong EntityModelId { get; init; }
+
+        public IReadOnlyDictionary<uint, ImportStreamInfo> InputStreamInfos { get; init; }
+        public IReadOnlyDictionary<uint, ImportStreamInfo> OutputStreamInfos { get; init; }
+
+        public bool IsError => !string.IsNullOrEmpty(ErrorText);
+
         [ObservableProperty]
         private string? _name;
 
@@ -46,6 +57,13 @@ namespace ViewModels.Import
         /// Protected so derived saved and target devices can track the connection they belong to.
         /// </summary>
         protected ImportConnection? _matching;
+
+        protected ImportDevice(EntityId entityId)
+        {
+            _entityId = entityId;
+        }
+
+        partial void OnErrorTextChanged(string? value) => OnPropertyChanged(nameof(IsError));
 
         public bool SetCounterpart(ImportDevice counterpart)
         {

@@ -18,8 +18,14 @@ namespace ViewModels.Import
         [ObservableProperty]
         private bool _isDragged;
 
-        public SavedDevice(PreloadEntityDto preloadEntity)
+        public SavedDevice(PreloadEntityDto preloadEntity) : base(new EntityId(preloadEntity.Id))
         {
+            Name = preloadEntity.Name;
+            Vendor = preloadEntity.Vendor;
+            Type = preloadEntity.Model;
+            MacAddress = new MacAddress(preloadEntity.MacAddress);
+            IsRedundant = preloadEntity.IsRedundant;
+            EntityModelId = preloadEntity.EntityModelId;
             BoundTalkersId = new HashSet<EntityId>(preloadEntity.BoundTalkersId.Select(static id => new EntityId(id)));
             AudioUnitSamplingRate = new Freq(preloadEntity.AudioUnitSamplingRate);
             ConfigurationIndex = preloadEntity.ConfigurationIndex;
@@ -51,6 +57,22 @@ namespace ViewModels.Import
         public IReadOnlyDictionary<uint, PreloadConnectionDto> Connections { get; private set; }
 
         public bool HasUnboundTalkersIds => _hasUnboundTalkerIds;
+
+        public TargetDevice? MatchingTarget => _matching?.TargetDevice;
+
+        /// <summary>
+        /// True when matched to an online target of the same model, type and redundancy.
+        /// </summary>
+        public bool MatchingStatus => IsTargetOnline && !IsRedundantModelMismatch && !IsTargetModelIdMismatch && !IsDeviceTypeMismatch;
+
+        /// <summary>
+        /// True when the matched target's bound talkers or state changed since the match.
+        /// </summary>
+        public bool ActionInfo => _hasUnboundTalkerIds;
+
+        public bool CanAutomaticallyMatch => _matching is null;
+
+        public bool CanGateApply => _matching is not null && HasSameCapabilities(_matching.TargetDevice);
 
         public bool IsMatchedToAnyDevice => _matching is not null;
 

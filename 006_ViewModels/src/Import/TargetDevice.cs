@@ -44,4 +44,54 @@ public partial class TargetDevice : ImportDevice
     /// checked separately.
     /// </summary>
     private readonly IReadOnlySet<uint> _unusedMacAddresses; 
+
+    public TargetDevice(EntityId entityId) : base(entityId)
+    {
+    }
+
+    public TargetDevice(IDevice device) : base(device.EntityId)
+    {
+        _device = device;
+        _isOnline = device.IsOnline;
+        _isIdentifying = device.IsIdentifying;
+        Name = device.Name;
+        Vendor = device.Vendor;
+        Type = device.Type;
+        IsRedundant = device.IsRedundant;
+        EntityModelId = device.EntityModelId;
+        // The device's property events keep the online state and the name current.
+        device.PropertyChanged += (_, _) =>
+        {
+            Name = device.Name;
+            IsIdentifying = device.IsIdentifying;
+            if (_isOnline != device.IsOnline)
+            {
+                _isOnline = device.IsOnline;
+                OnPropertyChanged(nameof(IsOnline));
+            }
+        };
+    }
+
+    public IDevice? Device => _device;
+
+    public bool IsOnline => _isOnline;
+
+    public ulong ConfigurationIndex { get; init; }
+
+    public IReadOnlySet<uint> InputClusterIndexes { get; init; } = new HashSet<uint>();
+
+    public IReadOnlySet<uint> OutputClusterIndexes { get; init; } = new HashSet<uint>();
+
+    public HashSet<EntityId> BoundTalkersId { get; init; } = new();
+
+    /// <summary>
+    /// The matched saved device and this one disagree on redundancy.
+    /// </summary>
+    public bool IsRedundantModelMismatch => _matching is not null && _matching.SavedDevice.IsRedundant != IsRedundant;
+
+    public void NotifyConnectionChanged(ImportConnection? connection)
+    {
+        _matching = connection;
+        OnPropertyChanged(nameof(IsRedundantModelMismatch));
+    }
 }
