@@ -15,6 +15,22 @@ public partial class SelectClockSourceCommandArgs
 
 	private static nint[]? handles;
 
+	public SelectClockSourceCommandArgs(ObservableDevice device, ClockSource clockSource)
+	{
+		this.device = device;
+		this.clockSource = clockSource;
+	}
+
+	public ObservableDevice Device
+	{
+		get { int index = 0, state = 0, token = 0; return GetDevice(ref index, ref state, ref token, this); }
+	}
+
+	public ClockSource ClockSource
+	{
+		get { int index = 0, state = 0, token = 0; return GetClockSource(ref index, ref state, ref token, this); }
+	}
+
 	private static ObservableDevice GetDevice(ref int index, ref int state, ref int token, SelectClockSourceCommandArgs instance)
 	{
 		ObservableDevice result = instance.device;

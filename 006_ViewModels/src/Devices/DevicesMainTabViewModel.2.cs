@@ -86,21 +86,21 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         // The empty placeholder is dropped as soon as a real rate arrives, so the list never
         // offers it beside actual rates. An empty current rate leaves the list unchanged apart
         // from a possible insert.
-        if (e.CurrentSamplingRate != Freq.Empty)
+        if (e.Frequency != Freq.Empty)
         {
             AvailableSamplingRates.Remove(Freq.Empty);
         }
 
-        if (!AvailableSamplingRates.Contains(e.CurrentSamplingRate))
+        if (!AvailableSamplingRates.Contains(e.Frequency))
         {
-            InsertAvailableSamplingRate([e.CurrentSamplingRate]);
+            InsertAvailableSamplingRate([e.Frequency]);
         }
 
         // Current and selected rates are set only after the list holds the rate, so the selection
         // always has a matching entry.
-        CurrentSamplingRate = e.CurrentSamplingRate;
-        SelectedSamplingRate = e.CurrentSamplingRate;
-        IsAnyDeviceNotCompliant = ResolveNonCompliantDevices(e.CurrentSamplingRate).Count > 0;
+        CurrentSamplingRate = e.Frequency;
+        SelectedSamplingRate = e.Frequency;
+        IsAnyDeviceNotCompliant = ResolveNonCompliantDevices(e.Frequency).Count > 0;
     }
 
     /// <summary>

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Model;
+using Model.Analytics;
+using Model.Controller;
+using Model.SamplingRate;
+using ViewModels.CommandArgs;
+using ViewModels.CommonObservables;
+using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using ViewModels.Teaching;
+using ViewModels.Utils;
+
+namespace ViewModels.Devices;
+
+/// <summary>
+/// The devices tab's state, constructor and the commands IDevicesMainTabViewModel names, over this
+/// program's model services (the other pieces of this class hold the table settings and the
+/// sampling-rate list).
+/// </summary>
+public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTabViewModel, IAppTab
+{
+    private readonly IDevicesService _devicesService;
+    private readonly ISamplingRateService _samplingRateService;
+    private readonly IAppSettingsService _appSettingsService;
+    private readonly IMainAppStateService _mainAppStateService;
+    private readonly ITeachingTipsService _teachingTipsService;
+    private readonly IDispatcherService _dispatcherService;
+    private readonly IFilePickerDialogService _filePickerDialogService;
+    private readonly IFirmwareUpgradeDialogService _firmwareUpgradeDialogService;
+    private readonly IGenericDialogService<IEntityModelPickerDialogViewModel> _entityModelPickerDialogService;
+    private readonly IAnalyticsService _analyticsService;
+    private readonly string _tabNameKey;
+
+    [ObservableProperty] private bool _isTabSelected;
+    [ObservableProperty] private Freq _currentSamplingRate;
+    [ObservableProperty] private bool _isAnyDeviceNotCompliant;
+    [ObservableProperty] private bool _teachingTipOfflineAddDevicesIsVisible;
+    [ObservableProperty] private List<double> _columnsWidth;
+    [ObservableProperty] private int _sortingIndex = 1;
+
+    public DevicesMainTabViewModel(string tabNameKey, IDevicesService devicesService, ISamplingRateService samplingRateService,
+        IAppSettingsService appSettingsService, IMainAppStateService mainAppStateService,
+        ITeachingTipsService teachingTipsService, IDispatcherService dispatcherService,
+        IFilePickerDialogService filePickerDialogService, IFirmwareUpgradeDialogService firmwareUpgradeDialogService,
+        IGenericDialogService<IEntityModelPickerDialogViewModel> entityModelPickerDialogService,
+        IAnalyticsService analyticsService)
+    {
+        _devicesService = devicesService;
+        _samplingRateService = samplingRateService;
+        _appSettingsService = appSettingsService;
+        _mainAppStateService = mainAppStateService;
+        _teachingTipsService = teachingTipsService;
+        _dispatcherService = dispatcherService;
+        _filePickerDialogService = filePickerDialogService;
+        _firmwareUpgradeDialogService = firmwareUpgradeDialogService;
+        _entityModelPickerDialogService = entityModelPickerDialogService;
+        _analyticsService = analyticsService;
+        _tabNameKey = tabNameKey;
+        _isTabSelectable = true;
+        _isTabVisible = true;
+        _isOnlineMode = _mainAppStateService.IsOnlineMode;
+
+        LoadTableSettings();
+        _samplingRateService.GeneralSamplingRateChanged += OnSamplingRateService_GeneralSamplingRateChanged;
+        _devicesService.DeviceCollectionChanged += (_, e) => _dispatcherService.EnqueueOnUiThread(() => UpdateDevices(e));
+        _mainAppStateService.OnlineModeChange += (_, e) => IsOnlineMode = e.DesiredState == Model.OnlineMode.OperationMode.Online;
+        _teachingTipsService.TipsToShowChanged += (_, _) =>
+            TeachingTipOfflineAddDevicesIsVisible = _teachingTipsService.ShouldShow(TeachingTip.OfflineAddDevices);
+        PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName is nameof(SortingIndex) or nameof(SortingDirection))
+                _appSettingsService.SetDevicesTabSortingSetting(new SortColumnOption(SortingIndex, SortingDirection));
+        };
+        UpdateDevices(null);
+    }
+
+    public string TabName => _tabNameKey;
+
+    public IMainAppStateService AppState => _mainAppStateService;
+
+    public ObservableCollection<DevicesTabObservableDevice> Devices { get; } = new();
+
+    public ObservableCollection<Freq> AvailableSamplingRates { get; } = new();
+
+    /// <summary>
+    /// Column 1 sorts by name, 2 by vendor and type, 3 by firmware, 4 by entity id.
+    /// </summary>
+    public Func<object, object, int, ListSortDirection, int?, int> SortingDelegate { get; } = (first, second, column, direction, _) =>
+    {
+        if (first is not ObservableDevice a || second is not ObservableDevice b)
+            return 0;
+        var result = column switch
+        {
+            2 => string.Compare(a.Vendor + a.Type, b.Vendor + b.Type, StringComparison.CurrentCultureIgnoreCase),
+            3 => string.Compare(a.Firmware, b.Firmware, StringComparison.CurrentCultureIgnoreCase),
+            4 => a.EntityId.CompareTo(b.EntityId),
+            _ => string.Compare(a.Name, b.Name, StringComparison.CurrentCultureIgnoreCase)
+        };
+        return direction == ListSortDirection.Ascending ? result : -result;
+    };
+
+    /// <summary>
+    /// With null, the list is filled from the service; otherwise the event's devices come and go.
+    /// </summary>
+    private void UpdateDevices(DeviceCollectionChangedEventArgs? e)
+    {
+        var removed = e?.RemovedDevices ?? Enumerable.Empty<IDevice>();
+        var added = e?.AddedDevices ?? _devicesService.GetDevices();
+        foreach (var device in Devices.Where(item => removed.Contains(item.CoreDevice)).ToList())
+        {
+            Devices.Remove(device);
+            device.Dispose();
+        }
+        foreach (var device in added.Where(device => Devices.All(item => !item.CoreDevice.Equals(device))))
+        {
+            var item = new DevicesTabObservableDevice(device, _samplingRateService);
+            Devices.Add(item);
+            InsertAvailableSamplingRate(device.AudioUnits.Count > 0
+                ? device.AudioUnits[0].SupportedSamplingRates.Except(AvailableSamplingRates).Order()
+                : []);
+        }
+        IsAnyDeviceNotCompliant = ResolveNonCompliantDevices(SelectedSamplingRate).Count > 0;
+    }
+
+    /// <summary>
+    /// Devices whose audio unit cannot run at the given rate.
+    /// </summary>
+    private List<DevicesTabObservableDevice> ResolveNonCompliantDevices(Freq samplingRate) =>
+        samplingRate == Freq.Empty
+            ? []
+            : Devices.Where(device => device.CoreDevice.AudioUnits.Count > 0
+                                      && !device.CoreDevice.AudioUnits[0].SupportedSamplingRates.Contains(samplingRate)).ToList();
+
+    /// <summary>
+    /// The selected devices, or the clicked one when it is not among them.
+    /// </summary>
+    private List<DevicesTabObservableDevice> ResolveTargets(object? clicked)
+    {
+        var selected = Devices.Where(device => device.IsSelected).ToList();
+        if (clicked is DevicesTabObservableDevice device && !selected.Contains(device))
+            return [device];
+        return selected;
+    }
+
+    [RelayCommand]
+    private void TeachingTipOfflineAddDevicesAccept() =>
+        _teachingTipsService.Accept(TeachingTip.OfflineAddDevices, TeachingTipAnalyticsBehavior.Default);
+
+    [RelayCommand]
+    private void TeachingTipOfflineAddDevicesRemindLater() =>
+        _teachingTipsService.RemindLater(TeachingTip.OfflineAddDevices, TeachingTipAnalyticsBehavior.Default);
+
+    [RelayCommand]
+    private void ToggleIsFilterOpenHotKey(HotKeyCommandArgs? args) => IsFilterOpen = !IsFilterOpen;
+
+    [RelayCommand]
+    private async Task ChangeDeviceName(NameChangedCommandArgs args)
+    {
+        if (args.Sender is ObservableDevice device)
+            await device.ChangeName(args.Name);
+    }
+
+    [RelayCommand]
+    private async Task ConfigurationChanged(object? obj)
+    {
+        if (obj is DeviceConfigurationChangedCommandArgs args)
+            await args.Device.CoreDevice.SelectConfiguration(args.Configuration);
+    }
+
+    [RelayCommand]
+    private async Task SelectClockDomainLeader(object? obj)
+    {
+        if (obj is ObservableDevice device)
+            await device.CoreDevice.SelectAsClockDomainLeader(CurrentSamplingRate == Freq.Empty ? SelectedSamplingRate : CurrentSamplingRate);
+    }
+
+    [RelayCommand]
+    private async Task Identify(object? obj)
+    {
+        await Task.WhenAll(ResolveTargets(obj).Select(device => device.CoreDevice.Identify()));
+    }
+
+    [RelayCommand]
+    private async Task SelectClockSource(object? obj)
+    {
+        if (obj is SelectClockSourceCommandArgs args)
+            await args.Device.CoreDevice.SelectClockSource(args.ClockSource);
+    }
+
+    [RelayCommand]
+    private async Task SetGlobalSamplingRate(Freq samplingRate)
+    {
+        SelectedSamplingRate = samplingRate;
+        await _samplingRateService.SetGeneralSamplingRate(samplingRate, Devices.Select(device => device.CoreDevice));
+    }
+
+    [RelayCommand]
+    private async Task FirmwareUpgrade(object? obj)
+    {
+        var file = await _filePickerDialogService.ShowOpenDialog(["*"]);
+        if (file is null)
+            return;
+        var path = file.LocalPath;
+        await _firmwareUpgradeDialogService.ShowDialog(ResolveTargets(obj).Cast<ObservableDevice>().ToList(), path,
+            await File.ReadAllBytesAsync(path));
+    }
+
+    [RelayCommand]
+    private async Task AddVirtualDevice()
+    {
+        if (TeachingTipOfflineAddDevicesIsVisible)
+            _teachingTipsService.Accept(TeachingTip.OfflineAddDevices, TeachingTipAnalyticsBehavior.AsFollowedAction);
+        _analyticsService.ReportOpenEntityModelPickerDialog();
+        await _entityModelPickerDialogService.ShowDialog();
+    }
+
+    [RelayCommand]
+    private async Task UnloadEntity(object? obj)
+    {
+        var virtualDevices = ResolveTargets(obj).Where(device => device.IsVirtual).Select(device => device.EntityId).ToList();
+        if (virtualDevices.Count > 0)
+            await _devicesService.UnloadVirtualEntities(virtualDevices, true);
+    }
+}
