@@ -23,6 +23,9 @@ public sealed partial class DevicesTabObservableDevice : ObservableDevice, IDisp
 	protected override void OnUpdate()
 	{
 		base.OnUpdate();
+		// The base constructor updates before this class has its service; the constructor below
+		// updates again once it is set.
+		if (_samplingRateService is null) return;
 		SamplingRateState = ResolveSamplingRateState();
 		HasCRFMatchingGeneralSamplingRate = CanBeALeaderForSamplingRate(_samplingRateService.GeneralSamplingRate);
 	}
