@@ -4,11 +4,7 @@ using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.VisualTree;
-using Controls.Common.Menu;
 using TelbeVo.Controls.Common;
-using TelbeVo.Controls.LogDisplayWindow;
-using TelbeVo.Helpers;
-using TelbeVo.ViewModels;
 using ViewModels;
 using System;
 using System.Linq;
@@ -20,7 +16,7 @@ public partial class AppMenuBar : UserControl, ICustomKeyboardNavigation
     #region ICustomKeyboardNavigation
 
     /// <inheritdoc/>
-    (bool Handled, IInputElement? NextTabStop) ICustomKeyboardNavigation.GetNext(IInputElement element, NavigationDirection direction)
+    (bool handled, IInputElement? next) ICustomKeyboardNavigation.GetNext(IInputElement element, NavigationDirection direction)
     {
         // Only Tab and Shift+Tab are handled here. Arrow keys and other directions return
         // unhandled, so the default navigation still applies.
