@@ -588,6 +588,30 @@ namespace DrasaZa
             }
         }
 
+        /// <summary>
+        /// The entity joined another device system.
+        /// </summary>
+        protected override void OnSystemUniqueIDChanged(Controller controller, ControlledEntity entity, UniqueIdentifier systemUniqueID, AvdeccFixedString systemName)
+        {
+            if (GetEntity(GetEntityId(entity)) is AvdeccEntity avdeccEntity)
+            {
+                avdeccEntity.DeviceSystemId = new ControllerService.Datastore.Model.DeviceSystemId(true,
+                    systemUniqueID.isValid() ? systemUniqueID.getValue() : null, systemName.toString());
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avdeccEntity, string.Empty));
+            }
+        }
+
+        /// <summary>
+        /// The entity that now ends the domain's media clock chain is its clock reference.
+        /// </summary>
+        protected override void OnMediaClockChainChanged(Controller controller, ControlledEntity entity, ushort clockDomainIndex, la.avdecc.controller.model.MediaClockChainDeque mediaClockChain)
+        {
+            if (GetEntity(GetEntityId(entity)) is AvdeccEntity avdeccEntity && avdeccEntity.UpdateMediaClockReference(clockDomainIndex, mediaClockChain, entity))
+            {
+                entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avdeccEntity, string.Empty));
+            }
+        }
+
         protected override void OnStreamIdentificationChanged(Controller controller, ControlledEntity entity, StreamType streamType, ushort streamIndex, AvdeccFixedString sid)
         {
             var entityId = GetEntityId(entity);

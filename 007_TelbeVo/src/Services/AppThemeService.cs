@@ -22,6 +22,17 @@ public class AppThemeService : IAppThemeService
         _analyticsService = analyticsService;
     }
 
+    /// <summary>
+    /// Applies the saved colour mode and follows the system's colour changes from then on.
+    /// </summary>
+    public void Init()
+    {
+        RequestTheme(ColorMode);
+        UpdateAppResources();
+        if (App.Current.PlatformSettings is { } platformSettings)
+            platformSettings.ColorValuesChanged += UpdateTheme;
+    }
+
 
 
     public void UpdateAppResources()
@@ -52,7 +63,7 @@ public class AppThemeService : IAppThemeService
 
     {
 
-        // System resolves to a concrete Light or Dark variant once, at the time of the request.
+        // Auto resolves to a concrete Light or Dark variant once, at the time of the request.
         var requestedVariant = mode switch
 
         {
@@ -75,7 +86,7 @@ public class AppThemeService : IAppThemeService
 
 
 
-        // Records the requested mode, not the resolved variant, so System is logged as System.
+        // Records the requested mode, not the resolved variant, so Auto is logged as Auto.
         _analyticsService.CollectSelectedColorMode(ToAnalyticsEnum(mode));
 
     }
@@ -118,22 +129,7 @@ public class AppThemeService : IAppThemeService
 
 
 
-    public ColorMode ColorMode
-    {
-        get => _settings.ColorModeSettings;
-        set => ChangeTheme(value);
-    }
-
-    /// <summary>
-    /// Applies the stored mode and the common resources, and follows the platform colours from now on.
-    /// </summary>
-    public void Init()
-    {
-        UpdateAppResources();
-        RequestTheme(ColorMode);
-        if (App.Current.PlatformSettings is { } platformSettings)
-            platformSettings.ColorValuesChanged += UpdateTheme;
-    }
+    public ColorMode ColorMode { get => _settings.ColorModeSettings; set => ChangeTheme(value); }
 
 
 

@@ -20,7 +20,7 @@ public class DebugWindowService : IDebugWindowService
 
     public void Close()
     {
-        // Dropping the reference makes the next ShowWindow build a fresh window.
+        // Dropping the reference makes the next ShowDebugWindow build a fresh window.
         _debugWindow = null;
     }
 
