@@ -12,7 +12,7 @@ using Avalonia.Markup.Xaml;
 /// Represents a line used to mark the mapping of an origin to a target
 /// </summary>
 [PseudoClasses(":isSourceHovered", ":isTargetHovered", ":isSourceSelected", ":isTargetSelected")]
-public class MappingLine : Path {
+public partial class MappingLine : Path {
     /// <summary>
     /// Context of the origin end of the line
     /// </summary>
@@ -43,10 +43,6 @@ public class MappingLine : Path {
         // Loads the markup, which declares only a bare Path, so geometry and styling come from
         // whoever places the line.
         InitializeComponent();
-    }
-
-    private void InitializeComponent () {
-        AvaloniaXamlLoader.Load(this);
     }
 
     /// <summary>
