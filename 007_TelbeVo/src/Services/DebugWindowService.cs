@@ -11,13 +11,16 @@ public class DebugWindowService : IDebugWindowService
 {
     private IServiceProvider _serviceProvider;
 
-    public DebugWindowService(IServiceProvider serviceProvider) => _serviceProvider = serviceProvider;
-
     private DebugWindow? _debugWindow;
+
+    public DebugWindowService(IServiceProvider serviceProvider)
+    {
+        _serviceProvider = serviceProvider;
+    }
 
     public void Close()
     {
-        // Dropping the reference makes the next ShowWindow build a fresh window.
+        // Dropping the reference makes the next ShowDebugWindow build a fresh window.
         _debugWindow = null;
     }
 
