@@ -90,10 +90,11 @@ public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEv
         }
         catch (RpcException e)
         {
-            // Cancelled is rethrown untouched so stopping a call is not reported as a failure.
+            // A cancelled call reaches the callers as a cancellation, so stopping a call is not
+            // reported as a failure.
             if (e.StatusCode is StatusCode.Cancelled)
             {
-                throw;
+                throw new OperationCanceledException(e.Status.Detail, e);
             }
 
             if (e.StatusCode is StatusCode.FailedPrecondition)
