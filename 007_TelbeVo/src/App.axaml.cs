@@ -56,7 +56,7 @@ public partial class App : Application
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
             StartAsync(args).GetAwaiter().GetResult();
-            desktop.MainWindow = new Window { Title = Properties.Resources.AppName, DataContext = Services.GetRequiredService<ViewModels.DialogsAndWindows.MainWindowViewModel>() };
+            desktop.MainWindow = new Window { Title = Properties.Resources.AppName };
             desktop.Exit += (_, _) => Stop();
         }
 
