@@ -36,9 +36,11 @@ public class SaveLoadJobsTests
     {
         using var chain = await ProgramChain.StartOffline();
         await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1);
-        Assert.True(chain.ChangeTracking.HasUnsavedChanges);
+        await ProgramChain.Until(() => chain.ChangeTracking.HasUnsavedChanges);
 
         var file = await SaveTwoConnectedDevices(chain);
+        // Saved once no command is pending, so no late pending report marks the state changed again.
+        await ProgramChain.Until(() => !((IPendingOperationService)chain.PendingOperations).IsProcessing);
         chain.ChangeTracking.NotifySaveChanges();
 
         Assert.Contains("Front of house", File.ReadAllText(file));
