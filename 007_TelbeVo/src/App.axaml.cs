@@ -11,8 +11,13 @@ using GrpcAdapters;
 using MilanManager;
 using Microsoft.Extensions.DependencyInjection;
 using Model;
+using Model.Analytics;
 using Model.Controller;
+using Model.OnlineMode;
 using NLog;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.Utils;
 
 namespace TelbeVo;
@@ -73,7 +78,7 @@ public partial class App : Application
         await _rootServiceContainer.StartServices(args);
 
         string address = $"http://{RootServiceContainer.DEFAULT_ADDRESS}:{RootServiceContainer.DEFAULT_PORT}";
-        Services = BuildServices(address);
+        Services = BuildServices(address, IsDebug);
         Services.GetRequiredService<GrpcAdaptersManager>().CreateGrpcChannel(address);
         Services.GetRequiredService<IServicesManager>().Start();
         _logger.Info("Window services connected to the controller service");
@@ -87,7 +92,8 @@ public partial class App : Application
     }
 
     /// <param name="address">The controller service's address, for the adapters that take it.</param>
-    private static IServiceProvider BuildServices(string address)
+    /// <param name="isDebug">Whether the program started with --debug, which the app state tells.</param>
+    private static IServiceProvider BuildServices(string address, bool isDebug)
     {
         var services = new ServiceCollection();
         services.AddSingleton(LogManager.GetLogger(nameof(TelbeVo)));
@@ -104,6 +110,12 @@ public partial class App : Application
         services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
         services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
+        services.AddSingleton(provider => new MainAppStateService(
+            provider.GetRequiredService<IDevicesService>(), provider.GetRequiredService<IOnlineModeStateService>(),
+            provider.GetRequiredService<IDispatcherService>(), provider.GetRequiredService<IImportExportService>(),
+            provider.GetRequiredService<INavigliDialogService>(), provider.GetRequiredService<IUserGuideService>(),
+            provider.GetRequiredService<IAnalyticsService>()) { IsDebug = isDebug });
+        services.AddSingleton<IMainAppStateService>(provider => provider.GetRequiredService<MainAppStateService>());
         return services.BuildServiceProvider();
     }
 
