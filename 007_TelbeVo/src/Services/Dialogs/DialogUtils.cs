@@ -6,7 +6,7 @@ namespace TelbeVo.Services.Dialogs
 {
     public static class DialogUtils
     {
-        private static Window GetDialogParent(string tag)
+        public static Window ResolveParentWindow(string? tag)
         {
             var DefaultParent = App.Current.MainWindow;
             var parent = App.Current.AllWindows.FirstOrDefault(w =>

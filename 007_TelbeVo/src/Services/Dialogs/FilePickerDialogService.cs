@@ -21,20 +21,20 @@ namespace TelbeVo.Services.Dialogs
         public Task<Uri?> SaveFile(string[] fileExtensions, string parentWindowTag)
         {
             // An empty string is passed as the suggested file name.
-            return SaveFile(fileExtensions, "", parentWindowTag);
+            return ShowSaveDialog(fileExtensions, "", parentWindowTag);
         }
 
-        public Task<Uri?> SaveFile(string[] fileExtensions, string? suggestedFileName, string parentWindowTag)
+        public Task<Uri?> ShowSaveDialog(string[] fileExtensions, string? suggestedFileName = null, string? parentWindowTag = null)
         {
             return ShowSaveDialog(CreateFileExtensions(fileExtensions), suggestedFileName, parentWindowTag);
         }
         
-        public Task<Uri?> OpenFile(string[] fileExtensions, string parentWindowTag)
+        public Task<Uri?> ShowOpenDialog(string[] fileExtensions, string? parentWindowTag = null)
         {
             return ShowOpenDialog(CreateFileExtensions(fileExtensions), parentWindowTag);
         }
 
-        public event EventHandler<bool>? PickerIsOpenChanged;
+        public event EventHandler<bool>? IsPickerOpenChanged;
 
         private DialogFileExtension[] CreateFileExtensions(string[] filter)
         {
@@ -46,7 +46,7 @@ namespace TelbeVo.Services.Dialogs
                 .ToArray();
         }
 
-        private bool PickerIsOpen
+        public bool IsPickerOpen
         {
             get
             {
@@ -55,7 +55,7 @@ namespace TelbeVo.Services.Dialogs
             set
             {
                 _pickerIsOpen = value;
-                PickerIsOpenChanged?.Invoke(this, value);
+                IsPickerOpenChanged?.Invoke(this, value);
             }
         }
 
@@ -64,18 +64,18 @@ namespace TelbeVo.Services.Dialogs
             // Listeners hear true before the dialog is shown and false once it closes, and the
             // finally block raises false even when the picker throws, so the open flag cannot stay
             // set.
-            PickerIsOpen = true;
+            IsPickerOpen = true;
             try
             {
                 return await pickerImpl();
             }
             finally
             {
-                PickerIsOpen = false;
+                IsPickerOpen = false;
             }
         }
 
-        private async Task<Uri?> ShowSaveDialog(DialogFileExtension[] fileExtensions, string? suggestedFileName, string parentWindowTag)
+        public async Task<Uri?> ShowSaveDialog(DialogFileExtension[] fileExtensions, string? suggestedFileName = null, string? parentWindowTag = null)
         { 
             var topLevel = TopLevel.GetTopLevel(DialogUtils.ResolveParentWindow(parentWindowTag));
             // Without a top level there is no storage provider, so the call returns null just as a
@@ -94,7 +94,7 @@ namespace TelbeVo.Services.Dialogs
                 DefaultExtension = fileExtensions.ElementAtOrDefault(0)?.Extensions.ElementAtOrDefault(0),
                 FileTypeChoices = fileExtensions
                             .Select(filter =>
-                                new FilePickerFileType(filter.Name)
+                                new FilePickerFileType(filter.Description)
                                 {
                                     Patterns = filter.Extensions.Select((extension => $"*.{extension}")).ToList()
                                 }
@@ -104,7 +104,7 @@ namespace TelbeVo.Services.Dialogs
             return x?.Path;
         }
 
-        private async Task<Uri?> ShowOpenDialog(DialogFileExtension[] fileExtensions, string parentWindowTag)
+        public async Task<Uri?> ShowOpenDialog(DialogFileExtension[] fileExtensions, string? parentWindowTag = null)
         {
             var topLevel = TopLevel.GetTopLevel(DialogUtils.ResolveParentWindow(parentWindowTag));
             if (topLevel == null)
@@ -117,7 +117,7 @@ namespace TelbeVo.Services.Dialogs
                 AllowMultiple = false,
                 FileTypeFilter = fileExtensions
                             .Select(filter =>
-                                new FilePickerFileType(filter.Name)
+                                new FilePickerFileType(filter.Description)
                                 {
                                     Patterns = filter.Extensions.Select((extension => $"*.{extension}")).ToList()
                                 }
