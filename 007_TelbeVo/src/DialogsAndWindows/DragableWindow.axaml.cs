@@ -10,20 +10,10 @@ using Avalonia.LogicalTree;
 using Avalonia.Markup.Xaml;
 using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Messaging;
-using EntityModels.Entities.MeasureConfigurations;
 using Microsoft.Extensions.Logging;
 using TelbeVo.Controls.Common;
-using TelbeVo.Controls.Common.AddRemoveDialog;
-using TelbeVo.Controls.Common.LangPaths;
-using TelbeVo.Controls.Common.StackEditPanel;
-using TelbeVo.Controls.Common.Utils;
-using TelbeVo.Controls.Common.AddRemoveDialog.Factories;
-using TelbeVo.Controls.StackPointsPanel;
-using TelbeVo.Controls.Utils;
 using Model;
 using TelbeVo.Converters;
-using TelbeVo.Messages;
-using EntityModels;
 using Communication;
 
 namespace TelbeVo.DialogsAndWindows;
@@ -35,14 +25,9 @@ public partial class DragableWindow : FocusableWindow
         PropertyChanged += OnPropertyChanged;
     }
     
-    public DragableWindow(string someId, ServiceContext serviceContext) : base(someId, serviceContext)
-    {
-        PropertyChanged += OnPropertyChanged;
-    }
-
     private void OnPropertyChanged(object? sender, AvaloniaPropertyChangedEventArgs e)
     {
-        if (e.Property == WindowDecorationsProperty)
+        if (e.Property == SystemDecorationsProperty)
         {
             // Decorations can change after load, so the margin is recomputed on every change
             // rather than once.
@@ -59,19 +44,30 @@ public partial class DragableWindow : FocusableWindow
 
         // Full decorations provide a system title bar, so no inset; any other mode gets a 16,8
         // inset for the custom title area.
-        DialogRoot.TitleBarControl.Margin = WindowDecorations switch
+        DialogRoot.TitleBarControl.Margin = SystemDecorations switch
         {
-            WindowDecorations.Full => new Thickness(0, 0, 0, 0),
+            SystemDecorations.Full => new Thickness(0, 0, 0, 0),
             _ => new Thickness(16, 8, 0, 0),
         };
     }
 
-    private void DragableWindow_OnLoaded(object? sender, RoutedEventArgs e)
+    private DialogRoot? DialogRoot => Content as DialogRoot;
+
+    /// <summary>
+    /// The title bar of the dialog root, else the element named "TitleBar" in the window.
+    /// </summary>
+    private Control GetDragableElement()
+    {
+        return DialogRoot?.TitleBarControl ?? this.FindControl<Control>("TitleBar")
+            ?? throw new NoDragableElementException($"{GetType().Name} has no title bar to drag the window by.");
+    }
+
+    protected override void OnLoaded(RoutedEventArgs e)
     {
         base.OnLoaded(e);
         // Every press on the element starts a move drag, whichever pointer button is pressed.
         GetDragableElement().PointerPressed += (s, e) => BeginMoveDrag(e);
-        if (OperatingSystem.IsWindows() && WindowDecorations == WindowDecorations.BorderOnly)
+        if (OperatingSystem.IsWindows() && SystemDecorations == SystemDecorations.BorderOnly)
         {
             // Only Windows with border-only decorations gets the class, so styles keyed on it
             // affect no other platform or mode.

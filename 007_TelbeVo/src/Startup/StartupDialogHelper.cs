@@ -97,7 +97,7 @@ public static class StartupDialogHelper
     /// <summary>
     /// Accepting records consent and restarts the app; rejecting runs the caller's command.
     /// </summary>
-    private static INavigliDialogViewModel CreateEulaDialog(ICommand rejectCommand)
+    public static INavigliDialogViewModel CreateEulaDialogVM(ICommand rejectCommand)
     {
         // The EULA text is read synchronously from the resources folder when the dialog is built,
         // so a missing or unreadable file throws here rather than when the dialog is shown.
@@ -118,7 +118,7 @@ public static class StartupDialogHelper
             {
                 // Consent is recorded before the restart; reversing the order would restart
                 // without the acceptance saved and show this dialog again.
-                await EulaUtils.MarkAsAccepted();
+                await EulaUtils.SaveEulaAccepted();
 
                 // Restart so that everything gets (re)initalized correctly
                 new AppLifecycleService().Restart();
@@ -158,7 +158,7 @@ public static class StartupDialogHelper
         private readonly double maxWidth = 800;
         private readonly double minHeight;
         private readonly double maxHeight = 900;
-        private string title;
+        private object title;
         private bool isPrimaryButtonEnabled = true;
         private bool isSecondaryButtonEnabled = true;
         private bool isCancelButtonEnabled = true;
@@ -184,11 +184,18 @@ public static class StartupDialogHelper
         public double MaxWidth { get => maxWidth; init => maxWidth = value; }
         public double MinHeight { get => minHeight; init => minHeight = value; }
         public double MaxHeight { get => maxHeight; init => maxHeight = value; }
-        public string Title { get => title; set => title = value; }
+        public object Title { get => title; set => title = value; }
         public bool IsPrimaryButtonEnabled { get => isPrimaryButtonEnabled; set => isPrimaryButtonEnabled = value; }
         public bool IsSecondaryButtonEnabled { get => isSecondaryButtonEnabled; set => isSecondaryButtonEnabled = value; }
         public bool IsCancelButtonEnabled { get => isCancelButtonEnabled; set => isCancelButtonEnabled = value; }
         public object Content { get => content; set => content = value; }
         public bool CanBeClosedByClickingOutside { get => canBeClosedByClickingOutside; set => canBeClosedByClickingOutside = value; }
+        public bool HasTextBox { get; set; }
+        public string TextBoxContent { get; set; }
+        public bool IsClosingAllowed { get; set; } = true;
+        public object DebugContent { get; set; }
+        public bool ForceDisplayDebugContent { get; set; }
+        public object Result { get; set; }
+        public object Tag { get; set; }
     }
 }

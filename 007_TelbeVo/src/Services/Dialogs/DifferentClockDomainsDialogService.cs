@@ -19,14 +19,14 @@ public class DifferentClockDomainsDialogService : IDifferentClockDomainsDialogSe
     private bool _isDontShowAgain = false;
     private bool _triedToOpenWhileSuppressed = false;
 
-    public event EventHandler<EventArgs>? StateChanged;
+    public event EventHandler<EventArgs>? DialogOpenRequest;
 
     public DifferentClockDomainsDialogService(IServiceProvider serviceProvider)
     {
         _serviceProvider = serviceProvider;
     }
 
-    public async Task<bool?> ShowDontShowAgainResultAsync()
+    public async Task<bool?> ShowDialog()
     {
         // A dialog is already open, so no second one is shown; null tells the caller nothing was
         // decided.
@@ -45,7 +45,7 @@ public class DifferentClockDomainsDialogService : IDifferentClockDomainsDialogSe
         return result;
     }
 
-    public void SetDontShowAgainResult(bool isDontShowAgain, bool result)
+    public void Close(bool result, bool isDontShowAgain)
     {
         _isDontShowAgain = isDontShowAgain;
 
@@ -96,8 +96,8 @@ public class DifferentClockDomainsDialogService : IDifferentClockDomainsDialogSe
             return false;
         }
         
-        // This method does not open the dialog itself; it only raises StateChanged.
-        StateChanged?.Invoke(this, new EventArgs());
+        // This method does not open the dialog itself; it only raises DialogOpenRequest.
+        DialogOpenRequest?.Invoke(this, new EventArgs());
         return true;
     }
 }

@@ -13,9 +13,14 @@ namespace TelbeVo.Services.Dialogs
     public class ExportingProgressDialogService : IExportingProgressDialogService
     {
         private readonly INavigliDialogService _dialogService;
-        private Window? _dialog;
+        private INavigliDialogViewModel? _dialog;
 
-        public async Task ShowExportingProgressDialog(string path, Task exportTask, CancellationTokenSource cancellationTokenSource, string? parentWindowTag = null)
+        public ExportingProgressDialogService(INavigliDialogService dialogService)
+        {
+            _dialogService = dialogService;
+        }
+
+        public async Task ShowDialog(string path, Task exportTask, CancellationTokenSource cancellationTokenSource, string? parentWindowTag = null)
         {
             // Only one progress dialog per service instance; a second call while _dialog is set
             // throws.
@@ -41,6 +46,7 @@ namespace TelbeVo.Services.Dialogs
                 .SetCancelButtonHotKeyDisabled()
                 .SetContent(new ExportingProgressDialogContent(path))
                 .PreventClosing().Build();
+            _dialog = dialogViewModel;
 
             var parentWindow = DialogUtils.ResolveParentWindow(parentWindowTag);
             Task dialogTask;
@@ -75,6 +81,15 @@ namespace TelbeVo.Services.Dialogs
                 await dialogTask;
                 _dialog = null;
             }
+        }
+
+        public void CloseDialog()
+        {
+            if (_dialog == null)
+                return;
+
+            _dialog.IsClosingAllowed = true;
+            _dialogService.CloseDialog(_dialog);
         }
     }
 }

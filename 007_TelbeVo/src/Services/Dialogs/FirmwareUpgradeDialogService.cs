@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using TelbeVo.DialogsAndWindows;
+using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
 
@@ -8,6 +11,17 @@ namespace TelbeVo.Services.Dialogs
     {
         private readonly IFirmwareUpgradeDialogViewModelFactory _viewModelFactory;
         private FirmwareUpgradeDialog? _dialog;
+
+        public FirmwareUpgradeDialogService(IFirmwareUpgradeDialogViewModelFactory viewModelFactory)
+        {
+            _viewModelFactory = viewModelFactory;
+        }
+
+        public Task ShowDialog(ICollection<ObservableDevice> devices, string path, byte[] content)
+        {
+            _dialog = new FirmwareUpgradeDialog { DataContext = _viewModelFactory.Create(this, devices, path, content) };
+            return _dialog.ShowDialog(App.Current.MainWindow!);
+        }
 
         public void CloseDialog()
         {

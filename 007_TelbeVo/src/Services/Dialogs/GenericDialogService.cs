@@ -17,6 +17,11 @@ namespace TelbeVo.Services.Dialogs
         private readonly IServiceProvider _serviceProvider;
         private TDialog? _dialog;
 
+        public GenericDialogService(IServiceProvider serviceProvider)
+        {
+            _serviceProvider = serviceProvider;
+        }
+
         public Task ShowDialog()
         {
             return ShowDialog(App.Current.MainWindow);
@@ -69,6 +74,11 @@ namespace TelbeVo.Services.Dialogs
     {
         private readonly IServiceProvider _serviceProvider;
         private TDialog? _dialog;
+
+        public GenericDialogService(IServiceProvider serviceProvider)
+        {
+            _serviceProvider = serviceProvider;
+        }
 
         public async Task<TResult> ShowDialog(object owner, TParam param)
         {

@@ -28,7 +28,15 @@ namespace TelbeVo.Services.Dialogs
         private ImportDialog? _importDialog;
         private bool _isShown;
 
-        public Task ShowDialogForFile(Uri filePath) => ShowDialogForFileCore(filePath);
+        public ImportDialogService(IServiceProvider serviceProvider, IControllerService controllerService, INavigliDialogService wrongFileDialogService, IAnalyticsService analyticsService)
+        {
+            _serviceProvider = serviceProvider;
+            _controllerService = controllerService;
+            _wrongFileDialogService = wrongFileDialogService;
+            _analyticsService = analyticsService;
+        }
+
+        public Task ShowDialog(Uri filePath) => ShowDialogForFileCore(filePath);
         
         public async Task ShowDialogForFileCore(Uri filePath)
         {

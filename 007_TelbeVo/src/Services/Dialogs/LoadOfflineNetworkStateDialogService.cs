@@ -22,6 +22,14 @@ public class LoadOfflineNetworkStateDialogService : ILoadOfflineNetworkStateDial
     private readonly IAnalyticsService _analyticsService;
     private readonly IAppSettingsService _settingsService;
 
+    public LoadOfflineNetworkStateDialogService(IDevicesService devicesService, IControllerService controllerService, IAnalyticsService analyticsService, IAppSettingsService settingsService)
+    {
+        _devicesService = devicesService;
+        _controllerService = controllerService;
+        _analyticsService = analyticsService;
+        _settingsService = settingsService;
+    }
+
     public async Task ShowDialog(Uri filePath)
     {
         // AbsolutePath keeps percent-escapes such as %20, so it is unescaped to give the
@@ -34,10 +42,12 @@ public class LoadOfflineNetworkStateDialogService : ILoadOfflineNetworkStateDial
 
     private Task ShowDialog(NetworkStateData loadedData)
     {
+        var viewModel = new LoadOfflineNetworkStateViewModel(this, _devicesService,
+            _analyticsService, _settingsService, loadedData.Path);
+        viewModel.LoadDevices(loadedData);
         _dialog = new LoadOfflineNetworkStateDialog
         {
-            DataContext = new LoadOfflineNetworkStateViewModel(loadedData, this, _devicesService,
-                _analyticsService, _settingsService)
+            DataContext = viewModel
         };
         
         // Returns the task of the modal dialog, which completes only once the dialog closes; the

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.DialogsAndWindows.Interfaces.Hosts;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
 
@@ -193,7 +192,7 @@ namespace TelbeVo.Services.Dialogs
                 _localizationService = localizationService;
             }
 
-            public INavigliDialogBuilder SetTitleText(string value)
+            public INavigliDialogBuilder SetTitle(string value)
             {
                 _titleText = value;
                 _titleResourceKey = null;
@@ -211,7 +210,7 @@ namespace TelbeVo.Services.Dialogs
             /// A factory wins over a resource key, and a resource key wins over fixed content. Each
             /// setter also clears the other two, so only one source is ever set.
             /// </summary>
-            public INavigliDialogBuilder SetContentFactoryDelegate(Func<NavigliDialogViewModel, ILocalizationService, object?>? value)
+            public INavigliDialogBuilder SetContent(Func<NavigliDialogViewModel, ILocalizationService, object?>? value)
             {
                 _contentFactoryDelegate = value;
                 _content = null;
@@ -334,13 +333,13 @@ namespace TelbeVo.Services.Dialogs
                 return this;
             }
 
-            public INavigliDialogBuilder DisablePrimaryButtonHotkey()
+            public INavigliDialogBuilder SetPrimaryButtonHotKeyDisabled()
             {
                 _isPrimaryButtonHotKeyDisabled = true;
                 return this;
             }
 
-            public INavigliDialogBuilder DisableCancelButtonHotkey()
+            public INavigliDialogBuilder SetCancelButtonHotKeyDisabled()
             {
                 _isCancelButtonHotKeyDisabled = true;
                 return this;
@@ -376,40 +375,40 @@ namespace TelbeVo.Services.Dialogs
                 return this;
             }
 
-            public INavigliDialogBuilder SetPrimaryButtonAsyncCommand(Func<NavigliDialogViewModel, Task> value)
+            public INavigliDialogBuilder SetPrimaryButtonCommand(Func<NavigliDialogViewModel, Task> value)
             {
                 _primaryAsyncAction = value;
                 _primaryAction = null;
                 return this;
             }
 
-            public INavigliDialogBuilder SetSecondaryButtonAsyncCommand(Func<NavigliDialogViewModel, Task> value)
+            public INavigliDialogBuilder SetSecondaryButtonCommand(Func<NavigliDialogViewModel, Task> value)
             {
                 _secondaryAsyncAction = value;
                 _secondaryAction = null;
                 return this;
             }
 
-            public INavigliDialogBuilder SetCancelButtonAsyncCommand(Func<NavigliDialogViewModel, Task> value)
+            public INavigliDialogBuilder SetCancelButtonCommand(Func<NavigliDialogViewModel, Task> value)
             {
                 _cancelAsyncAction = value;
                 _cancelAction = null;
                 return this;
             }
 
-            public INavigliDialogBuilder DisablePrimaryButton()
+            public INavigliDialogBuilder SetPrimaryButtonDisabled()
             {
                 _isPrimaryButtonEnabled = false;
                 return this;
             }
 
-            public INavigliDialogBuilder DisableSecondaryButton()
+            public INavigliDialogBuilder SetSecondaryButtonDisabled()
             {
                 _isSecondaryButtonEnabled = false;
                 return this;
             }
 
-            public INavigliDialogBuilder DisableCancelButton()
+            public INavigliDialogBuilder SetCancelButtonDisabled()
             {
                 _isCancelButtonEnabled = false;
                 return this;
@@ -421,7 +420,7 @@ namespace TelbeVo.Services.Dialogs
                 return this;
             }
 
-            public INavigliDialogBuilder EnableTextBox()
+            public INavigliDialogBuilder SetTextBox()
             {
                 _showTextBox = true;
                 return this;
@@ -430,14 +429,14 @@ namespace TelbeVo.Services.Dialogs
             /// <summary>
             /// Setting content also turns the text box on, so EnableTextBox is not needed as well.
             /// </summary>
-            public INavigliDialogBuilder SetTextBoxContent(Func<NavigliDialogViewModel, ILocalizationService, string?> value)
+            public INavigliDialogBuilder SetTextBox(Func<NavigliDialogViewModel, ILocalizationService, string?> value)
             {
                 _showTextBox = true;
                 _textBoxContentBuilder = value;
                 return this;
             }
 
-            public INavigliDialogBuilder OnTextBoxTextChanged(Action<NavigliDialogViewModel, string?> value)
+            public INavigliDialogBuilder SetTextBoxHandler(Action<NavigliDialogViewModel, string?> value)
             {
                 _textBoxTextChangedHandler = value;
                 return this;
@@ -447,7 +446,7 @@ namespace TelbeVo.Services.Dialogs
             /// Build turns this into IsClosingAllowed = false, so even CloseDialog cannot close the
             /// window until the view model allows it.
             /// </summary>
-            public INavigliDialogBuilder PreventClosingOnNonUserAction()
+            public INavigliDialogBuilder PreventClosing()
             {
                 _preventClosing = true;
                 return this;
@@ -467,11 +466,13 @@ namespace TelbeVo.Services.Dialogs
                     .SetPrimaryButtonCommand(static viewModel => viewModel.CloseDialogWithResult(null));
             }
 
+            public INavigliDialogBuilder UseOperationFailedDialogTemplate(Exception exception, bool forceDetails = false) => UseGenericExceptionDialogTemplate(exception, forceDetails);
+
             /// <summary>
             /// The primary button confirms and closes the dialog with a null result. No cancel
             /// button text is set.
             /// </summary>
-            public INavigliDialogBuilder UseGenericMissingPermissionsDialogTemplate()
+            public INavigliDialogBuilder UseEntityLockedDialogTemplate()
             {
                 return SetTitleResourceKey("InfoDialog_Header")
                     .SetContentResourceKey("EntityLockedException_ErrorMessage")
@@ -483,7 +484,7 @@ namespace TelbeVo.Services.Dialogs
             /// Each call makes a new view model from the current builder state, so one builder can
             /// produce several independent dialogs.
             /// </summary>
-            public NavigliDialogViewModel Build()
+            public INavigliDialogViewModel Build()
             {
                 var viewModel = new NavigliDialogViewModel(_dialogService, _localizationService)
                 {
@@ -553,7 +554,7 @@ namespace TelbeVo.Services.Dialogs
                 CommonDialogButtons.Apply => "Dialog_Apply",
                 CommonDialogButtons.Yes => "Text_Yes",
                 CommonDialogButtons.No => "Text_No",
-                CommonDialogButtons.OK => "Dialog_Ok",
+                CommonDialogButtons.Ok => "Dialog_Ok",
                 CommonDialogButtons.Cancel => "Dialog_Cancel",
                 _ => throw new ArgumentOutOfRangeException(nameof(button), button, null)
             };
