@@ -165,7 +165,12 @@ public static class Resources
     public static string MainMenuBar_SystemId_OrganiseDevices => ResourceManager.GetString("MainMenuBar_SystemId_OrganiseDevices", Culture)!;
     public static string MainStatusBar_PrimaryInterfaceHeader => ResourceManager.GetString("MainStatusBar_PrimaryInterfaceHeader", Culture)!;
     public static string MainStatusBar_SecondaryInterfaceHeader => ResourceManager.GetString("MainStatusBar_SecondaryInterfaceHeader", Culture)!;
+    public static string MainTabItem_ChannelBasedRouting => ResourceManager.GetString("MainTabItem_ChannelBasedRouting", Culture)!;
+    public static string MainTabItem_Devices => ResourceManager.GetString("MainTabItem_Devices", Culture)!;
+    public static string MainTabItem_Network => ResourceManager.GetString("MainTabItem_Network", Culture)!;
     public static string MainTabItem_Network_DisabledHint => ResourceManager.GetString("MainTabItem_Network_DisabledHint", Culture)!;
+    public static string MainTabItem_Overview => ResourceManager.GetString("MainTabItem_Overview", Culture)!;
+    public static string MainTabItem_Routing => ResourceManager.GetString("MainTabItem_Routing", Culture)!;
     public static string MessageCenter_Ack_Events_ToolTip => ResourceManager.GetString("MessageCenter_Ack_Events_ToolTip", Culture)!;
     public static string MessageCenter_Header => ResourceManager.GetString("MessageCenter_Header", Culture)!;
     public static string MessageCenter_MainButton_Close => ResourceManager.GetString("MessageCenter_MainButton_Close", Culture)!;

@@ -129,6 +129,7 @@ public partial class App : Application
         object?[] arguments = constructor.GetParameters().Select(parameter => parameter.ParameterType switch
         {
             Type t when t == typeof(string) && type.Assembly == typeof(GrpcAdaptersManager).Assembly => address,
+            Type t when t == typeof(string) && parameter.Name == "tabNameKey" => TabNameKeyFor(type),
             Type t when t == typeof(IFilteredDevicesService) => provider.GetRequiredService<IFilteredDevicesServicesProvider>()
                 .CreateFilteredDevicesService(FilterFor(parameter.Name!)),
             Type t when parameter.HasDefaultValue => provider.GetService(t) ?? parameter.DefaultValue,
@@ -136,6 +137,9 @@ public partial class App : Application
         }).ToArray();
         return constructor.Invoke(arguments);
     }
+
+    /// <summary>The resource key of a main tab's name: MainTabItem_ and the tab's view-model name without MainTabViewModel.</summary>
+    private static string TabNameKeyFor(Type tabViewModel) => "MainTabItem_" + tabViewModel.Name.Replace("MainTabViewModel", string.Empty);
 
     private static DevicesFilter FilterFor(string parameterName) => parameterName switch
     {
