@@ -42,7 +42,7 @@ public partial class App : Application
 
     public bool IsDebug { get; private set; }
 
-    public Window? MainWindow => (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.MainWindow;
+    public MainWindow? MainWindow => (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.MainWindow as MainWindow;
 
     public IEnumerable<Window> AllWindows =>
         (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.Windows ?? Enumerable.Empty<Window>();
@@ -61,7 +61,7 @@ public partial class App : Application
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
             StartAsync(args).GetAwaiter().GetResult();
-            desktop.MainWindow = new Window { Title = Properties.Resources.AppName };
+            desktop.MainWindow = new MainWindow();
             desktop.Exit += (_, _) => Stop();
         }
 

@@ -8,9 +8,9 @@ public record WindowPositionSettings
 
     public int WindowWidth { get; set; }
 
-    public int WindowX { get; set; }
+    public int LeftOffset { get; set; }
 
-    public int WindowY { get; set; }
+    public int TopOffset { get; set; }
 
     public bool IsWindowMaximized { get; set; }
 

@@ -28,7 +28,7 @@ public class WindowPositionService: IWindowPositionService
     public void SetWindowPosition(Window window, WindowPositionSettings windowPositionSettings)
     {
         // Invalid settings leave the window unchanged.
-        if (!windowPositionSettings.IsValid)
+        if (!windowPositionSettings.IsValid())
             return;
 
         // A maximized window reports a position slightly outside its screen; shifting by 8 moves
