@@ -6,8 +6,7 @@ public partial class DifferentClockDomainsDialog : DragableWindow
 {
     public DifferentClockDomainsDialog()
     {
-        // Loads the XAML markup; bindings are uncompiled, so commands resolve from the DataContext
-        // at runtime.
+        // Loads the XAML markup; its bindings are compiled against DifferentClockDomainsDialogViewModel.
         InitializeComponent();
     }
 }

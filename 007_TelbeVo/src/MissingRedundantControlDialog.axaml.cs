@@ -2,14 +2,9 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media;
-using TelbeVo.Communication;
-using TelbeVo.Communication.DeviceInformation;
 using TelbeVo.Controls.Common.DataTable;
 using TelbeVo.DialogsAndWindows;
 using TelbeVo.Properties;
-using TelbeVo.Tools;
-using TelbeVo.ViewModels;
-using TelbeVo.ViewModels.ControlCockpitViewModels;
 using NLog;
 
 namespace TelbeVo
@@ -20,6 +15,11 @@ namespace TelbeVo
     /// </summary>
     public class MissingRedundantControlDialog : DragableWindow
     {
+        public MissingRedundantControlDialog()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Loads the matching axaml markup; the dialog has no content until this runs.
         /// </summary>

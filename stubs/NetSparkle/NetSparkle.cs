@@ -80,6 +80,16 @@ namespace NetSparkleUpdater
         }
     }
 
+    /// <summary>A version string read as its numeric version, without a "-suffix" or "+build".</summary>
+    public class SemVerLike
+    {
+        private SemVerLike(Version version) => Version = version;
+
+        public Version Version { get; }
+
+        public static SemVerLike Parse(string? input) => new(SparkleUpdater.ParseVersion(input));
+    }
+
     public class SparkleUpdater
     {
         private readonly string _appCastUrl;

@@ -21,7 +21,6 @@ using TelbeVo.Properties;
 using Avalonia.Controls.Primitives;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Local;
 using Model.Controller;
 using ViewModels.NetworkInterface;
 
@@ -34,8 +33,11 @@ namespace TelbeVo.Dialogs;
 /// non-null, yet the secondary picker shows only in debug builds, so elsewhere OK depends on
 /// SelectedSecondaryInterface being non-null without user input.
 /// </summary>
-public class InterfaceSelectionDialog :  
+public partial class InterfaceSelectionDialog :  
     DragableWindow
 {
-
+    public InterfaceSelectionDialog()
+    {
+        InitializeComponent();
+    }
 }

@@ -48,8 +48,8 @@ public class SparkleUpdateService : IUpdateService
     private string? _downloadPath;
 
     private bool _isCheckingUpdate;
-    public event EventHandler? CheckingUpdateStarted;
-    public event EventHandler? CheckingUpdateFinished;
+    public event EventHandler? BackgroundCheckStarted;
+    public event EventHandler? BackgroundCheckPerformed;
 
     /// <summary>
     /// Service responsible for checking and running updates
@@ -76,21 +76,21 @@ public class SparkleUpdateService : IUpdateService
     {
         _logger.Info("Update background check started...");
         _isCheckingUpdate = true;
-        CheckingUpdateStarted?.Invoke(this, EventArgs.Empty);
+        BackgroundCheckStarted?.Invoke(this, EventArgs.Empty);
     }
 
     private void OnUpdateCheckFinished(object sender, UpdateStatus status)
     {
         _logger.Info("Update background check finished.");
         _isCheckingUpdate = false;
-        CheckingUpdateFinished?.Invoke(this, EventArgs.Empty);
+        BackgroundCheckPerformed?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
     /// A check already running, whether background or manual, makes this return at once with a
     /// false result instead of starting a second one.
     /// </summary>
-    public async Task<UpdateCheckResult> DoUpdateCheck()
+    public async Task<UpdateCheckResult> CheckUpdates()
     {
         _logger.Info("Manual update check requested...");
 
@@ -138,14 +138,14 @@ public class SparkleUpdateService : IUpdateService
         _downloadPath = await _sparkle.GetDownloadPathForAppCastItem(e.LatestVersion);
     }
 
-    public bool RequestStartingUpdate()
+    public bool IsInstallerAvailable
     {
         // File.Exists returns false for a null path, so this is false before any update was
         // detected.
-        return System.IO.File.Exists(_downloadPath);
+        get => System.IO.File.Exists(_downloadPath);
     }
 
-    private Task<string?> TryDownloadUpdate(IProgress<UpdateDownloadProgress>? progress,
+    public Task<string?> TryDownloadUpdate(IProgress<UpdateDownloadProgress>? progress,
         CancellationToken cancellationToken)
     {
         if (_lastUpdateDetectedEventArgs == null)
@@ -224,7 +224,7 @@ public class SparkleUpdateService : IUpdateService
         }
     }
 
-    public void SkipNewVersion()
+    public void SkipAvailableVersion()
     {
         string? version = _lastUpdateDetectedEventArgs?.LatestVersion.Version;
         if (version == null) return;
@@ -236,7 +236,7 @@ public class SparkleUpdateService : IUpdateService
         _lastUpdateDetectedEventArgs = null;
     }
 
-    public async Task<ReleaseNotesDownloadResult> DownloadReleaseNotes(UpdateVersionInfo versionInfo,
+    public async Task<ReleaseNotesDownloadResult> TryDownloadReleaseNotes(UpdateVersionInfo versionInfo,
         bool useMostRecentIfNoVersionFound)
     {
         List<AppCastItem>? appCastItems = _lastUpdateDetectedEventArgs?.AppCastItems;
@@ -277,12 +277,12 @@ public class SparkleUpdateService : IUpdateService
         }
     }
 
-    public Task<string?> DownloadUpdate()
+    public Task<string?> TryDownloadUpdate()
     {
         return TryDownloadUpdate(null, default);
     }
 
-    public void RunUpdate()
+    public void ScheduleUpdateOnClose()
     {
         if (_sparkle == null || _lastUpdateDetectedEventArgs == null)
         {
@@ -313,21 +313,21 @@ public class SparkleUpdateService : IUpdateService
         };
     }
 
-    public Version GetCurrentVersion()
+    public Version CurrentVersion
     {
         // A missing installed version is reported as 0.0.0.
-        return new Version(_sparkle.Configuration.InstalledVersion ?? _defaultVersionString);
+        get => new Version(_sparkle.Configuration.InstalledVersion ?? _defaultVersionString);
     }
 
-    public UpdateVersionInfo? GetNewAvailableVersion()
+    public UpdateVersionInfo? AvailableVersion
     {
-        return _lastUpdateDetectedEventArgs?.LatestVersion?.Version == null ? null : new UpdateVersionInfo(_lastUpdateDetectedEventArgs.LatestVersion.Version);
+        get => _lastUpdateDetectedEventArgs?.LatestVersion?.Version == null ? null : new UpdateVersionInfo(_lastUpdateDetectedEventArgs.LatestVersion.Version);
     }
 
     /// <summary>
     /// Both true flags start the loop with an immediate check, then repeat every 30 minutes.
     /// </summary>
-    public void StartLoopingUpdates()
+    public void StartBackgroundCheck()
     {
         if (_sparkle.IsUpdateLoopRunning) return;
 
@@ -336,7 +336,7 @@ public class SparkleUpdateService : IUpdateService
 
     public bool IsCheckingUpdate => _isCheckingUpdate;
 
-    public void StopLoopingUpdates()
+    public void StopBackgroundCheck()
     {
         if (!_sparkle.IsUpdateLoopRunning) return;
 
