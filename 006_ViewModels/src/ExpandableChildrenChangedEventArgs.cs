@@ -10,5 +10,15 @@ namespace ViewModels
     {
         private readonly ExpandableChildrenChangedEventType type;
         private readonly NotifyCollectionChangedEventArgs arg;
+
+        public ExpandableChildrenChangedEventArgs(ExpandableChildrenChangedEventType type, NotifyCollectionChangedEventArgs arg)
+        {
+            this.type = type;
+            this.arg = arg;
+        }
+
+        public ExpandableChildrenChangedEventType ChangeType => type;
+
+        public NotifyCollectionChangedEventArgs AlterData => arg;
     }
 }

@@ -14,6 +14,7 @@ using Model;
 using Model.Analytics;
 using Model.Controller;
 using Model.OnlineMode;
+using Model.Utils;
 using NLog;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
@@ -109,6 +110,8 @@ public partial class App : Application
         // The adapters manager takes the system id of the window as its last argument.
         services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
         services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
+        // Each service that queues commands gets its own queue.
+        services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
         services.AddSingleton(provider => new MainAppStateService(
             provider.GetRequiredService<IDevicesService>(), provider.GetRequiredService<IOnlineModeStateService>(),

@@ -36,4 +36,5 @@ public enum HotkeyAction
 	CBR_ToggleRoutingOpen = 21,
 	CBR_ToggleDevicesFilter = 22,
 	CBR_ToggleChannelAndStreamsFilter = 23,
+	Escape = 24,
 }
