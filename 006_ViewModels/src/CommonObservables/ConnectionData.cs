@@ -21,6 +21,20 @@ public class ConnectionData
     /// </summary>
     private static readonly IEqualityComparer<ConnectionData> Comparer = new ConnectionDataStatelessComparer();
 
+    /// <summary>
+    /// The devices are the streams' parents. A listener stream with no redundant partner has no
+    /// secondary path, which shows as unavailable.
+    /// </summary>
+    public ConnectionData(ObservableOutputStream talkerStream, ObservableInputStream listenerStream, ConnectionState state, Model.StreamConnectionErrorType? error = null)
+    {
+        _talker = talkerStream.ParentDevice;
+        _talkerStream = talkerStream;
+        _listener = listenerStream.ParentDevice;
+        _listenerStream = listenerStream;
+        _state = new RedundantConnectionState(state, error,
+            listenerStream.RedundantIndex.HasValue ? state : ConnectionState.Unavailable, listenerStream.RedundantIndex.HasValue ? error : null);
+    }
+
     public ObservableDevice Talker => _talker;
 
     public ObservableOutputStream TalkerStream => _talkerStream;

@@ -66,7 +66,7 @@ namespace ViewModels.Services
 
                 // The export runs on a thread-pool thread so the UI stays responsive; the token
                 // source is never cancelled, so the export always runs to completion.
-                await Task.Run(() => _controllerService.ExportNetworkState(fileDestinationPath, true, cancellationTokenSource.Token), cancellationTokenSource.Token);
+                await Task.Run(() => _controllerService.ExportNetworkState(fileDestinationPath, false, cancellationTokenSource.Token), cancellationTokenSource.Token);
 
                 // Statistics and the saved-changes mark are recorded only after the export
                 // finishes without throwing.

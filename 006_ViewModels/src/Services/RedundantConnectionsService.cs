@@ -19,11 +19,17 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
     private readonly IDevicesService _devicesService;
 
+    /// <summary>
+    /// The devices online in the current system: only these take part in the connections.
+    /// </summary>
+    private readonly IFilteredDevicesService _onlineDevicesService;
+
     private readonly IStreamConnectionsService _streamConnectionsService;
 
     private readonly ICommandQueue _commandQueue;
 
     private readonly List<EventArgs> _pendingEvents = [];
+    private readonly object _eventsLock = new();
 
     private readonly ConcurrentDictionary<EntityId, ObservableDevice> _listeners = new();
     private readonly ConcurrentDictionary<EntityId, ObservableDevice> _talkers = new();
@@ -41,11 +47,38 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         _streamConnectionsService = streamConnectionsService;
         _commandQueue = commandQueue;
 
-        _streamConnectionsService.DevicesService.AvailableDeviceAdded += OnNewDeviceAdded;
-        _streamConnectionsService.DevicesService.AvailableDeviceUpdated += OnDeviceUpdated;
-        _streamConnectionsService.DevicesService.AvailableDeviceRemoved += OnDeviceRemoved;
+        _onlineDevicesService = devicesService.CreateFilteredDevicesService(DevicesFilter.OnlineForCurrentSystem);
 
-        _streamConnectionsService.StreamConnectionUpdated += OnStreamConnectionsUpdated;
+        // Every change is handled on the command queue, one at a time and in the order it came.
+        _onlineDevicesService.DeviceCollectionChanged += (_, e) => _commandQueue.Run(() =>
+        {
+            foreach (Model.IDevice device in e.RemovedDevices)
+            {
+                OnDeviceRemoved(this, device);
+            }
+
+            foreach (Model.IDevice device in e.AddedDevices)
+            {
+                OnNewDeviceAdded(this, device);
+            }
+        });
+        _onlineDevicesService.DevicesUpdated += (_, e) => _commandQueue.Run(() =>
+        {
+            foreach (DeviceUpdatedEventArgs update in e.EntityUpdatesDictionary.Values.SelectMany(updates => updates))
+            {
+                OnDeviceUpdated(this, update);
+            }
+        });
+        _streamConnectionsService.StreamConnectionUpdated += (_, e) => _commandQueue.Run(() => OnStreamConnectionsUpdated(this, e));
+
+        // The devices already online are taken in as if they had just come.
+        _commandQueue.Run(() =>
+        {
+            foreach (Model.IDevice device in _onlineDevicesService.GetDevices())
+            {
+                OnNewDeviceAdded(this, device);
+            }
+        });
     }
 
     /// <summary>
@@ -58,15 +91,18 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
     public IReadOnlyCollection<ConnectionData> Connections => _connections.Values.ToList().AsReadOnly();
 
-    public event EventHandler<RedundantConnectionsDeviceListChangedEventArgs>? DevicesChanged
+    public event EventHandler<RedundantConnectionsDeviceListChangedEventArgs>? DevicesCollectionChanged
     {
         // Adding a device-list handler discards every held event, including held connection
         // events, and replays none of them. Device-list events are never held in the first place.
         add
         {
-            RedundantConnectionsDeviceListChanged += value;
-            // clear pending events that could be added before adding listener
-            _pendingEvents.Clear();
+            lock (_eventsLock)
+            {
+                RedundantConnectionsDeviceListChanged += value;
+                // clear pending events that could be added before adding listener
+                _pendingEvents.Clear();
+            }
         }
 
         remove => RedundantConnectionsDeviceListChanged -= value;
@@ -78,17 +114,20 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         // already subscribed. The list is then emptied, so a later subscriber gets no replay.
         add
         {
-            RedundantConnectionsConnectionsListChanged += value;
-            // pending events matter only for lister added at once
-            foreach (EventArgs pendingEvent in _pendingEvents)
+            lock (_eventsLock)
             {
-                if (pendingEvent is RedundantConnectionsConnectionsListChangedEventArgs pendingArgs)
+                RedundantConnectionsConnectionsListChanged += value;
+                // pending events matter only for lister added at once
+                foreach (EventArgs pendingEvent in _pendingEvents)
                 {
-                    value?.Invoke(this, pendingArgs);
+                    if (pendingEvent is RedundantConnectionsConnectionsListChangedEventArgs pendingArgs)
+                    {
+                        value?.Invoke(this, pendingArgs);
+                    }
                 }
-            }
 
-            _pendingEvents.Clear();
+                _pendingEvents.Clear();
+            }
         }
 
         remove => RedundantConnectionsConnectionsListChanged -= value;
@@ -101,20 +140,41 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
     public Task WaitForWorkerTask() => ((ICommandQueueTestHelper)(_commandQueue)).GetWorkerTask() ??
                                        Task.CompletedTask;
 
+    public Task FlushAsync() => WaitForWorkerTask();
+
+    /// <summary>
+    /// Each input stream of the device with the talker stream that feeds it now, or null.
+    /// </summary>
+    public DeviceStreamConnectionsSnapshot GetConnectionsDefinition(ObservableDevice device)
+    {
+        ConnectionData[] connections = Connections.Where(c => c.Listener.EntityId == device.EntityId).ToArray();
+        return new DeviceStreamConnectionsSnapshot(device, device.InputStreams.ToDictionary(
+            stream => stream,
+            stream => connections.FirstOrDefault(c => c.ListenerStream.Index == stream.Index && c.State.Primary == ConnectionState.Connected)?.TalkerStream!));
+    }
+
     /// <summary>
     /// Folds the update into one state: connected wins; otherwise no error means Disconnected and
     /// any error means Error.
     /// </summary>
     private void OnStreamConnectionsUpdated(object? sender, StreamConnectionUpdatedEventArgs args)
     {
+        StreamConnection connection = args.StreamConnection;
+        if (connection.StreamType != StreamConnectionType.Audio)
+        {
+            return;
+        }
+
+        // A removed connection is reported as disconnected, which takes it out of the list.
         SetNewConnectionState(
-            args.ListenerId,
-            args.ListenerStreamIndex,
-            args.TalkerId,
-            args.TalkerStreamIndex,
-            args.Connected ? ConnectionState.Connected :
-                args.ConnectionError == null ? ConnectionState.Disconnected : ConnectionState.Error,
-            args.ConnectionError);
+            connection.ListenerEntityId,
+            connection.ListenerStreamIndex,
+            connection.TalkerEntityId,
+            connection.TalkerStreamIndex,
+            args.UpdatedPropertyType == StreamConnectionUpdatedType.Removed ? ConnectionState.Disconnected :
+            connection.IsConnected ? ConnectionState.Connected :
+                connection.Error == null ? ConnectionState.Disconnected : ConnectionState.Error,
+            connection.Error);
     }
 
     /// <summary>
@@ -128,7 +188,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         _listeners.TryAdd(listener.EntityId, listener);
 
         foreach (StreamConnection availableConnection in
-                 _streamConnectionsService.GetAvailableConnectionsForListener(device.EntityId, StreamConnectionType.Redundant))
+                 _streamConnectionsService.GetAvailableConnectionsForListener(device.EntityId, StreamConnectionType.Audio))
         {
             SetNewConnectionState(
                 availableConnection.ListenerEntityId,
@@ -163,7 +223,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         _talkers.TryAdd(talker.EntityId, talker);
 
         EnqueueDeviceCollectionChangedEvent(
-            new RedundantConnectionsDeviceListChangedEventArgs { AddedTalkers = [talker] });
+            new RedundantConnectionsDeviceListChangedEventArgs([], [], [talker], []));
 
         // Connections are re-read for every listener after the talker is stored. Those met while
         // the talker was unknown were skipped by AddConnectionState and would otherwise never
@@ -179,24 +239,22 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
         if (_talkers.TryRemove(entityId, out ObservableDevice? talker))
         {
-            // A device that is both talker and listener also loses its listener entry here. Its
-            // redundant connections are removed from the stream connections service itself, with
-            // one Removed event each.
+            // A device that is both talker and listener also loses its listener entry here, with
+            // one Removed event for each of its connections.
             if (_listeners.TryRemove(entityId, out _))
             {
                 StreamConnection[] availableConnections =
                     _streamConnectionsService
-                        .GetAvailableConnectionsForListener(entityId, StreamConnectionType.Redundant)
+                        .GetAvailableConnectionsForListener(entityId, StreamConnectionType.Audio)
                         .ToArray();
 
                 foreach (StreamConnection availableConnection in availableConnections)
                 {
-                    _streamConnectionsService.RemoveConnection(availableConnection.ConnectionId);
-
-                    _connections.TryRemove(availableConnection.ConnectionId, out ConnectionData? data);
-
-                    EnqueueConnectionsChangedEvent(
-                        new RedundantConnectionsConnectionsListChangedEventArgs { Removed = [data] });
+                    if (_connections.TryRemove(availableConnection.Id, out ConnectionData? data))
+                    {
+                        EnqueueConnectionsChangedEvent(
+                            new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = [data] });
+                    }
                 }
             }
 
@@ -212,18 +270,17 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             if (removed.Length > 0)
             {
                 EnqueueConnectionsChangedEvent(
-                    new RedundantConnectionsConnectionsListChangedEventArgs { Removed = removed });
+                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = removed });
             }
 
             EnqueueDeviceCollectionChangedEvent(
-                new RedundantConnectionsDeviceListChangedEventArgs { RemovedTalkers = [talker] });
+                new RedundantConnectionsDeviceListChangedEventArgs([], [], [], [talker]));
         }
     }
 
     private void RemoveTalkerConnection(EntityId talkerId)
     {
         List<ConnectionData> removed = new();
-        HashSet<ObservableDevice> updated = new();
 
         // This iterates a snapshot, so removing entries from _connections inside the loop is
         // allowed.
@@ -232,29 +289,6 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             if (connection.Talker.EntityId == talkerId)
             {
                 removed.Add(connection);
-            }
-            else if (connection.ListenerStream.InterfaceIndexesMapping.ContainsValue(talkerId))
-            {
-                // The matching pairs are copied with ToArray first, because removing from the
-                // mapping while enumerating it would throw.
-                KeyValuePair<int, EntityId>[] mapping =
-                    connection.ListenerStream.InterfaceIndexesMapping.Where(pair => pair.Value == talkerId).ToArray();
-
-                foreach (KeyValuePair<int, EntityId> pair in mapping)
-                {
-                    connection.ListenerStream.InterfaceIndexesMapping.Remove(pair.Key);
-                }
-
-                // The listener is reported as updated only once no interface still maps to this
-                // talker.
-                if (!connection.ListenerStream.InterfaceIndexesMapping.ContainsValue(talkerId))
-                {
-                    updated.Add(connection.Listener);
-                }
-            }
-            else if (connection.AllowedTalkers.Any(t => t.EntityId == talkerId))
-            {
-                updated.Add(connection.Listener);
             }
         }
 
@@ -266,14 +300,32 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             }
 
             EnqueueConnectionsChangedEvent(
-                new RedundantConnectionsConnectionsListChangedEventArgs { Removed = removed });
+                new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = removed });
         }
+    }
 
-        // No Updated event is raised once every connection is gone.
-        if (updated.Count > 0 && _connections.Count > 0)
+    /// <summary>
+    /// Mirror of RemoveTalker for the listener side: its connections go first, then its entry.
+    /// </summary>
+    private void RemoveListener(EntityId entityId)
+    {
+        if (_listeners.TryRemove(entityId, out ObservableDevice? listener))
         {
-            EnqueueConnectionsChangedEvent(
-                new RedundantConnectionsConnectionsListChangedEventArgs { Updated = [.. updated] });
+            ConnectionData[] removed = _connections.Values.Where(d => d.Listener.EntityId == entityId).ToArray();
+
+            foreach (ConnectionData data in removed)
+            {
+                _connections.TryRemove(data.AsStreamConnectionId, out _);
+            }
+
+            if (removed.Length > 0)
+            {
+                EnqueueConnectionsChangedEvent(
+                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = removed });
+            }
+
+            EnqueueDeviceCollectionChangedEvent(
+                new RedundantConnectionsDeviceListChangedEventArgs([], [listener], [], []));
         }
     }
 
@@ -288,40 +340,44 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
     private void OnDeviceUpdated(object? sender, DeviceUpdatedEventArgs e)
     {
-        // Changes inside a device's collections do not rebuild its entries; only other change
-        // types do.
-        if (e.CollectionChangeType == CollectionChangeType.ChangesInCollection)
+        Model.IDevice device = e.UpdatedDevice;
+
+        // An ObservableDevice follows its device's values itself; its entries are rebuilt only
+        // when the device's streams changed in number.
+        ObservableDevice? known = _listeners.GetValueOrDefault(device.EntityId) ?? _talkers.GetValueOrDefault(device.EntityId);
+        if (known == null
+            || (known.InputStreams.Count == device.InputAudioStreams.Count && known.OutputStreams.Count == device.OutputAudioStreams.Count))
         {
             return;
         }
 
         // Updates for devices that are not online for the current system are ignored, so they are
         // neither re-added nor removed.
-        if (_devicesService.GetDevice(e.Device.EntityId, DevicesFilter.OnlineForCurrentSystem) == null)
+        if (_onlineDevicesService.GetDevice(device.EntityId) == null)
         {
             return;
         }
 
         // A known listener or talker is rebuilt by removal and re-adding, so its streams and
         // connections are read again from the updated device.
-        if (_listeners.GetValueOrDefault(e.Device.EntityId) != null)
+        if (_listeners.GetValueOrDefault(device.EntityId) != null)
         {
-            RemoveListener(e.Device.EntityId);
+            RemoveListener(device.EntityId);
 
-            AddListener(e.Device);
+            AddListener(device);
         }
 
-        if (_talkers.GetValueOrDefault(e.Device.EntityId) != null)
+        if (_talkers.GetValueOrDefault(device.EntityId) != null)
         {
-            RemoveTalker(e.Device.EntityId);
+            RemoveTalker(device.EntityId);
 
-            AddTalker(e.Device);
+            AddTalker(device);
         }
     }
 
     private void OnNewDeviceAdded(object? sender, Model.IDevice device)
     {
-        if (_devicesService.GetDevice(device.EntityId, DevicesFilter.OnlineForCurrentSystem) == null)
+        if (_onlineDevicesService.GetDevice(device.EntityId) == null)
         {
             return;
         }
@@ -335,7 +391,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
         // A talker is tracked only when its AVS device exists and has at least one redundant
         // stream. A null AvsDevice makes the comparison false.
-        if (device.IsTalker && device.AvsDevice?.Streams.Redundant.Values.Count > 0)
+        if (device.IsTalker)
         {
             AddTalker(device);
         }
@@ -354,7 +410,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
                 {
                     IEnumerable<StreamConnection> connections =
                         _streamConnectionsService.GetAvailableConnectionsForListener(listener.EntityId,
-                            StreamConnectionType.Redundant);
+                            StreamConnectionType.Audio);
 
                     foreach (StreamConnection connection in connections)
                     {
@@ -389,10 +445,8 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         StreamConnectionErrorType? streamConnectionError)
     {
         ConnectionData? connection = Connections.FirstOrDefault(c => c.AsStreamConnectionId ==
-                                                                     new StreamConnectionId(listenerId,
-                                                                         listenerStreamIndex,
-                                                                         talkerId,
-                                                                         talkerStreamIndex));
+                                                                     new StreamConnectionId(new ListenerStreamId(listenerId, listenerStreamIndex),
+                                                                         new TalkerStreamId(talkerId, talkerStreamIndex)));
 
         if (connection == null)
         {
@@ -406,14 +460,15 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             ConnectionData changedConnection = new(
                 connection.TalkerStream,
                 connection.ListenerStream,
-                connectionState);
+                connectionState,
+                streamConnectionError);
 
             if (ShouldRemoveConnection(connectionState, connection.State))
             {
                 _connections.TryRemove(connection.AsStreamConnectionId, out _);
 
                 EnqueueConnectionsChangedEvent(
-                    new RedundantConnectionsConnectionsListChangedEventArgs { Removed = [connection] });
+                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = [connection] });
             }
             else
             {
@@ -422,22 +477,28 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
                 _connections.TryRemove(connection.AsStreamConnectionId, out _);
 
                 EnqueueConnectionsChangedEvent(
-                    new RedundantConnectionsConnectionsListChangedEventArgs { Removed = [connection] });
+                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = [connection] });
 
                 _connections.TryAdd(changedConnection.AsStreamConnectionId, changedConnection);
 
                 EnqueueConnectionsChangedEvent(
-                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [changedConnection] });
+                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [changedConnection], Removed = [] });
             }
         }
     }
+
+    /// <summary>
+    /// A stream that is no longer connected and has no fault to show has no entry.
+    /// </summary>
+    private static bool ShouldRemoveConnection(ConnectionState newState, RedundantConnectionState oldState) =>
+        newState == ConnectionState.Disconnected;
 
     private void AddConnectionState(
         EntityId listenerId, ushort listenerStreamIndex,
         EntityId talkerId, ushort talkerStreamIndex, ConnectionState state,
         StreamConnectionErrorType? streamConnectionError)
     {
-        StreamConnectionId connectionLocalId = new(listenerId, listenerStreamIndex, talkerId, talkerStreamIndex);
+        StreamConnectionId connectionLocalId = new(new ListenerStreamId(listenerId, listenerStreamIndex), new TalkerStreamId(talkerId, talkerStreamIndex));
 
         // If either end is not tracked yet, the connection is dropped with no log. A later refresh
         // or device add brings it back.
@@ -455,27 +516,27 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         {
             // An index outside the stream lists throws and is logged by the catch below. A null
             // talker stream is skipped silently.
-            ObservableInputStream? listenerStream = listener.DataListenInputStreams?[listenerStreamIndex];
+            ObservableInputStream? listenerStream = listener.InputStreams.FirstOrDefault(stream => stream.Index == listenerStreamIndex);
 
             if (listenerStream != null)
             {
-                ObservableOutputStream? talkerStream = talker.AvsDeviceTalkerWrappers[StreamConnectionType.Redundant]?[talkerStreamIndex];
+                ObservableOutputStream? talkerStream = talker.OutputStreams.FirstOrDefault(stream => stream.Index == talkerStreamIndex);
 
                 if (talkerStream != null)
                 {
-                    ConnectionData connection = new(talkerStream, listenerStream, state);
+                    ConnectionData connection = new(talkerStream, listenerStream, state, streamConnectionError);
 
                     _connections.TryAdd(connection.AsStreamConnectionId, connection);
 
                     EnqueueConnectionsChangedEvent(
-                        new RedundantConnectionsConnectionsListChangedEventArgs { Added = [connection] });
+                        new RedundantConnectionsConnectionsListChangedEventArgs { Added = [connection], Removed = [] });
                 }
             }
             else
             {
                 _logger.Error($"No input stream {listenerStreamIndex} on the listener " +
-                              $"{listener.GetLoggableText()} for a " +
-                              $"potentially new connection with talker {talker.GetLoggableText()}!");
+                              $"{listener.Name} for a " +
+                              $"potentially new connection with talker {talker.Name}!");
             }
         }
         catch (Exception e)
@@ -489,17 +550,19 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
     {
         // The handler is copied to a local so that an unsubscribe between the null check and the
         // call cannot make it null.
-        EventHandler<RedundantConnectionsConnectionsListChangedEventArgs>? copy = RedundantConnectionsConnectionsListChanged;
-        if (copy == null)
+        EventHandler<RedundantConnectionsConnectionsListChangedEventArgs>? copy;
+        lock (_eventsLock)
         {
-            // Events are held only while no connection handler is subscribed. They are delivered
-            // when the next handler is added through ConnectionsChanged.
-            _pendingEvents.Add(args);
+            copy = RedundantConnectionsConnectionsListChanged;
+            if (copy == null)
+            {
+                // Events are held only while no connection handler is subscribed. They are delivered
+                // when the next handler is added through ConnectionsChanged.
+                _pendingEvents.Add(args);
+            }
         }
-        else
-        {
-            copy(this, args);
-        }
+
+        copy?.Invoke(this, args);
     }
 
     private void EnqueueDeviceCollectionChangedEvent(RedundantConnectionsDeviceListChangedEventArgs args)

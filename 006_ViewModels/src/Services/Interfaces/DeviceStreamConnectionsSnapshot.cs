@@ -20,6 +20,18 @@ public class DeviceStreamConnectionsSnapshot
     private readonly IReadOnlyDictionary<ObservableInputStream, IReadOnlyCollection<StreamingFormat>>
         _supportedFormats;
 
+    /// <summary>
+    /// The formats are read from each connected input stream as it is now.
+    /// </summary>
+    public DeviceStreamConnectionsSnapshot(ObservableDevice device,
+        IReadOnlyDictionary<ObservableInputStream, ObservableOutputStream> inputStreamConnections)
+    {
+        _device = device;
+        _inputStreamConnections = inputStreamConnections;
+        _currentFormats = inputStreamConnections.Keys.ToDictionary(stream => stream, getCurrentFormatForInputStream);
+        _supportedFormats = inputStreamConnections.Keys.ToDictionary(stream => stream, getSupportedFormatsForInputStream);
+    }
+
     public ObservableDevice Device => _device;
 
     public IReadOnlyDictionary<ObservableInputStream, ObservableOutputStream> InputStreamConnections =>

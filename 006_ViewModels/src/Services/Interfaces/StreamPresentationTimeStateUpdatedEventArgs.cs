@@ -9,5 +9,7 @@ public class StreamPresentationTimeStateUpdatedEventArgs : EventArgs
 {
     private readonly StreamPresentationTimeState _state;
 
+    public StreamPresentationTimeStateUpdatedEventArgs(StreamPresentationTimeState state) => _state = state;
+
     public StreamPresentationTimeState State => _state;
 }
