@@ -216,11 +216,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         removedTalkers = collected;
         // A new event object is built so neither input event is changed by the merge, though the
         // sets it holds are the ones collected here.
-        var result = new RedundantConnectionsDeviceListChangedEventArgs();
-        result.AddedListeners = addedListeners;
-        result.RemovedListeners = removedListeners;
-        result.AddedTalkers = addedTalkers;
-        result.RemovedTalkers = removedTalkers;
+        var result = new RedundantConnectionsDeviceListChangedEventArgs(addedListeners, removedListeners, addedTalkers, removedTalkers);
         // Exit code 65 goes with the finished result; every other device step returns null.
         nextState = 65;
         return result;
@@ -737,9 +733,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         // A connection this event adds back is not reported as removed; for example, removed {A,
         // B} and re-added {B} gives removed {A}.
         removed.ExceptWith(args.Added);
-        var result = new RedundantConnectionsConnectionsListChangedEventArgs();
-        result.Added = added;
-        result.Removed = removed;
+        var result = new RedundantConnectionsConnectionsListChangedEventArgs { Added = added, Removed = removed };
         // Exit code 0 goes with the finished connections result.
         nextState = 0;
         return result;
@@ -792,7 +786,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// it is.
     /// </summary>
     private static RedundantConnectionsConnectionsListChangedEventArgs ReceivePrepareDelegate(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
-        var result = RedundantConnectionsConnectionsListChangedEventArgs.Clear;
+        var result = RedundantConnectionsConnectionsListChangedEventArgs.Clear();
         nextState = 0;
         return result;
     }
