@@ -33,7 +33,7 @@ namespace ViewModels.Overview
         /// <summary>
         /// Wraps the comparison as a Comparison delegate for the chosen direction.
         /// </summary>
-        private Comparison<ViewDevice> Compare(bool ascending)
+        public Comparison<ViewDevice> Compare(bool ascending)
         {
             return (a, b) =>
             {

@@ -35,6 +35,7 @@ public partial class OverviewMainTabViewModel : ObservableObject, IOverviewMainT
         // Reports the direction after the flip, so analytics records the new state, paired with
         // the sort that is currently selected.
         _analyticsService.ReportOverviewSortingChange(SelectedSorting.LogName, SortingAscending);
+        UpdateTalkersAndListeners();
     }
 
     [RelayCommand]

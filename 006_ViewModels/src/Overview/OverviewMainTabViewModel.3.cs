@@ -16,12 +16,14 @@ namespace ViewModels.Overview;
 
 public partial class OverviewMainTabViewModel : ObservableObject, IOverviewMainTabViewModel, IAppTab
 {
-    public OverviewMainTabViewModel(IControllerService controllerService, IMainAppStateService mainAppStateService,
+    public OverviewMainTabViewModel(string tabNameKey, IControllerService controllerService, IMainAppStateService mainAppStateService,
         IRedundantConnectionsService redundantConnectionsService, IAppSettingsService appSettingsService,
         INavigliDialogService dialogService, INavigationService navigationService, IAnalyticsService analyticsService,
         ILocalizationService localizationService, IDeviceSystemService deviceSystemService,
-        IDispatcherService dispatcherService, IDevicesService DevicesService)
+        IDispatcherService dispatcherService, IDevicesService DevicesService,
+        IDifferentClockDomainsDialogService differentClockDomainsDialogService)
     {
+        _tabNameKey = tabNameKey;
         _controllerService = controllerService;
         _mainAppStateService = mainAppStateService;
         _redundantConnectionsService = redundantConnectionsService;
@@ -33,22 +35,22 @@ public partial class OverviewMainTabViewModel : ObservableObject, IOverviewMainT
         _deviceSystemService = deviceSystemService;
         _dispatcherService = dispatcherService;
         _devicesService = DevicesService;
+        _differentClockDomainsDialogService = differentClockDomainsDialogService;
+        _viewDevicesContainer = new ViewDevicesContainer(deviceSystemService);
 
-        _hideFaultyTalkers = appSettingsService.HideFaultyTalkers;
-        _hideNotConnectedDevices = appSettingsService.HideNotConnectedDevices;
-        _talkerFilterRaw = appSettingsService.TalkerFilter;
-        _listenerFilterRaw = appSettingsService.ListenerFilter;
-
-        // Throws InvalidOperationException if the saved sorting setting matches none of
-        // SortingOptions, so every stored Sorting value must have an option.
-        _selectedSorting = SortingOptions.First(option => option.Setting == appSettingsService.Sorting);
+        // The first option, ascending, until the user picks another.
+        _selectedSorting = SortingOptions.First();
+        _selectedSorting.IsSelected = true;
+        _sortingAscending = true;
+        _talkers = [];
+        _listeners = [];
 
         // Subscribe before UpdateTalkersAndListeners runs so property changes from the first set
         // of view devices are already relayed.
         _viewDevicesContainer.ViewDevicePropertyChanged += ViewDevicePropertyChanged;
 
-        ConnectionsMap = new ConnectionsMap(_redundantConnectionsService);
-        ConnectionsMap.StateChanged += OnConnectionsMapStateChanged;
+        ConnectionsMap = new ConnectionsMap();
+        ConnectionsMap.ConnectionsChanged += OnConnectionsMapStateChanged;
 
         SetupRedundantConnectionsService_Listeners();
 
@@ -85,6 +87,15 @@ public partial class OverviewMainTabViewModel : ObservableObject, IOverviewMainT
         private readonly Dictionary<EntityId, ViewTalker> _talkers;
 
         public event PropertyChangedEventHandler? ViewDevicePropertyChanged;
+
+        public ViewDevicesContainer(IDeviceSystemService deviceSystemService)
+        {
+            _deviceSystemService = deviceSystemService;
+            _listeners = new Dictionary<EntityId, ViewListener>();
+            _expandedListeners = new HashSet<EntityId>();
+            _expandedTalkers = new HashSet<EntityId>();
+            _talkers = new Dictionary<EntityId, ViewTalker>();
+        }
 
         /// <summary>
         /// Reuses the cached ViewTalker only while it wraps the same CoreDevice; a new core object

@@ -45,26 +45,6 @@ public partial class OverviewMainTabViewModel
             }
         }
 
-        private void RemoveTalkers(IEnumerable<EntityId> ids)
-        {
-            foreach (var id in ids)
-            {
-                // Unsubscribing stops a removed entry from still changing the expanded sets. The
-                // remembered expanded id itself is kept.
-                if (_talkers.Remove(id, out var talker))
-                    talker.PropertyChanged -= Talker_PropertyChanged;
-            }
-        }
-
-        private void RemoveListeners(IEnumerable<EntityId> ids)
-        {
-            foreach (var id in ids)
-            {
-                if (_listeners.Remove(id, out var listener))
-                    listener.PropertyChanged -= Listener_PropertyChanged;
-            }
-        }
-
         private void AddDevices(IReadOnlyCollection<ObservableDevice> devices)
         {
             // Every device gets both a talker entry and a listener entry.
@@ -75,26 +55,7 @@ public partial class OverviewMainTabViewModel
                 GetOrCreateViewListener(device);
         }
 
-        private ViewTalker GetOrCreateViewTalker(ObservableDevice device)
-        {
-            // A talker entry is always rebuilt, never reused. Its expanded state carries over only
-            // through _expandedTalkers.
-            if (_talkers.Remove(device.EntityId, out var oldTalker))
-                oldTalker.PropertyChanged -= Talker_PropertyChanged;
-
-            // IsExpanded is set before the handler is attached, so this initial value does not go
-            // back through the expanded set.
-            var talker = new ViewTalker(device.CoreDevice, _deviceSystemService)
-            {
-                IsExpanded = _expandedTalkers.Contains(device.EntityId)
-            };
-
-            _talkers.Add(device.EntityId, talker);
-            talker.PropertyChanged += Talker_PropertyChanged;
-            return talker;
-        }
-
-        private ViewListener GetOrCreateViewListener(ObservableDevice device)
+        public ViewListener GetOrCreateViewListener(ObservableDevice device)
         {
             // Unlike talkers, an existing listener entry is returned as is, with its current
             // expanded state.
@@ -121,7 +82,7 @@ public partial class OverviewMainTabViewModel
         {
             // The change is forwarded before the set is updated, and this runs for every property
             // change, not only IsExpanded.
-            PropertyChanged?.Invoke(sender, e);
+            ViewDevicePropertyChanged?.Invoke(sender, e);
 
             if (sender is ViewDevice {IsExpanded: true} viewDevice)
                 expandedSet.Add(viewDevice.EntityId);

@@ -12,24 +12,24 @@ namespace ViewModels.Overview
     public partial class OverviewMainTabViewModel : ObservableObject, IOverviewMainTabViewModel, IAppTab
     {
         /// <summary>
-        /// Selecting an unselected cell moves its listener streams to this talker; clicking a
-        /// selected cell only disconnects them.
+        /// Clicking a cell that is not (fully) connected moves its listener streams to this talker;
+        /// clicking a connected cell only disconnects them.
         /// </summary>
         public async Task HandleMatrixElementClicked(OverviewMatrixElementClickedCommandArgs args)
         {
             try
             {
-                if (!args.Stream.IsSelected)
+                if (args.Connections.Values.Any(state => state?.Primary != ConnectionState.Connected))
                 {
                     // All connections of a destination element need to be unbinded first (for redundancy reasons), before they can be bound to another destination element.
-                    await _controllerService.UnbindStreams(args.Connections.Select(pair => pair.Key.ListenerStream));
+                    await _controllerService.UnbindStreams(args.Connections.Select(pair => pair.Key.Listener));
                     await _controllerService.BindStreams(args.Connections.Select(pair => pair.Key));
                 }
                 else
                 {
                     // Clicking an already selected cell disconnects the listeners without binding
                     // them elsewhere.
-                    await _controllerService.UnbindStreams(args.Connections.Select(pair => pair.Key.ListenerStream));
+                    await _controllerService.UnbindStreams(args.Connections.Select(pair => pair.Key.Listener));
                 }
             }
             catch (CommunicationException e)
@@ -37,7 +37,7 @@ namespace ViewModels.Overview
                 // A communication failure is reported to the user in a yes/no dialog instead of
                 // propagating out of the click handler.
                 await this._navigliDialogService.ShowDialog(
-                    (builder => builder.ForYesNoTextBox(e.OverviewCommunicationExceptionYesNoInfo)));
+                    (builder => builder.UseOperationFailedDialogTemplate(e, false).Build()));
             }
         }
     }

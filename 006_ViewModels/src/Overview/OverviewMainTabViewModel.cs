@@ -5,11 +5,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Communication.Exceptions;
 using Model.Analytics;
 using Model.Controller;
 using Model.SystemId;
 using NLog;
 using ViewModels.CommandArgs;
+using ViewModels.CommonObservables;
 using ViewModels.Navigation;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -21,23 +23,9 @@ namespace ViewModels.Overview
     {
         private readonly string _tabNameKey;
 
-        private readonly string _sortingOptionTag;
-
-        /// <summary>
-        /// Shared by every instance: counts Milan devices in other systems, excluding private
-        /// devices, with no requirement that RD be enabled.
-        /// </summary>
-        private static readonly DevicesFilter _milanInOtherSystemsFilter = new()
-        {
-            DevicePrivateFilter = DevicePrivateFilter.ExcludePrivateDevices,
-            IncludeMilanDevices = true,
-            IncludeOnlyRdEnabledDevices = false
-        };
-
         private readonly IControllerService _controllerService;
 
-        private readonly IFilteredDevicesService _allOnlineDevicesService;
-        private readonly IFilteredDevicesService _milanInOtherSystemsDevicesService;
+        private readonly IDevicesService _devicesService;
         private readonly IMainAppStateService _mainAppStateService;
         private readonly INavigliDialogService _navigliDialogService;
         private readonly INavigationService _navigationService;
@@ -47,8 +35,9 @@ namespace ViewModels.Overview
         private readonly ILocalizationService _localizationService;
         private readonly IDispatcherService _dispatcherService;
         private readonly IDeviceSystemService _deviceSystemService;
+        private readonly IDifferentClockDomainsDialogService _differentClockDomainsDialogService;
 
-        private static readonly NLog.Logger _logger = AppLogger.Logger;
+        private static readonly NLog.Logger _logger = LogManager.GetCurrentClassLogger();
 
         private readonly ViewDevicesContainer _viewDevicesContainer;
 
@@ -58,24 +47,26 @@ namespace ViewModels.Overview
         private bool _isTabSelected;
 
         [ObservableProperty]
-        private bool _isTabSelectable;
+        private bool _isTabSelectable = true;
 
         [ObservableProperty]
-        private bool _isTabVisible;
+        private bool _isTabVisible = true;
 
         [ObservableProperty]
         private bool _isFilteringFlyoutOpen;
 
         [ObservableProperty]
+        [NotifyPropertyChangedFor(nameof(TalkerFilterTrimmed))]
         private string _talkerFilterRaw;
 
         [ObservableProperty]
+        [NotifyPropertyChangedFor(nameof(ListenerFilterTrimmed))]
         private string _listenerFilterRaw;
 
         [ObservableProperty]
         private bool _hideNotConnectedDevices;
 
-        private List<OverviewMainTabSorting> _sortingOptions;
+        private List<OverviewMainTabSorting> _sortingOptions = [new AlphabeticalSorting(), new ModelAndTypeSorting(), new StreamNumberSorting()];
 
         [ObservableProperty]
         private string _emptyContent;
@@ -101,32 +92,56 @@ namespace ViewModels.Overview
         [ObservableProperty]
         private bool _hasMilanDevicesInOtherSystems;
 
-        private readonly ConnectionsMap _connectionsMap;
+        public string TabName => _tabNameKey;
 
+        /// <summary>
+        /// The edited stream is the text box's data context; the rename goes to the device.
+        /// </summary>
         [RelayCommand]
-        private async Task ChangeStreamName(object streamDeviceId)
+        private async Task ChangeStreamName(NameChangedCommandArgs args)
         {
-            // The command parameter must be a DeviceId; any other type throws InvalidCastException
-            // before the dialog opens.
-            var deviceId = (DeviceId)streamDeviceId;
-            await _navigliDialogService.OpenStreamRenameDialog(deviceId);
+            if (args.Sender is not ViewStream stream)
+            {
+                return;
+            }
+
+            if (stream is ViewInputStream)
+            {
+                _analyticsService.ReportInputStreamNameChanged(1, ApplicationPlaceAnalytics.OverviewTab);
+            }
+            else
+            {
+                _analyticsService.ReportOutputStreamNameChanged(1, ApplicationPlaceAnalytics.OverviewTab);
+            }
+
+            try
+            {
+                await stream.ChangeName(args.Name ?? string.Empty);
+            }
+            catch (CommunicationException e)
+            {
+                await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(e, false).Build());
+            }
         }
 
         [RelayCommand]
-        private async Task Identify(object deviceId) => await _controllerService.IdentifyDevice((DeviceId)deviceId);
-
-        [RelayCommand]
-        private void ShowTalkerStream(object viewSomethingData)
+        private async Task Identify(object device)
         {
-            // Parameters of any other type are ignored silently, with neither analytics nor
-            // navigation.
-            if (viewSomethingData is ViewOutputStream viewOutputStream)
+            if (device is not ObservableDevice observableDevice)
             {
-                _analyticsService.ReportDeviceInteraction(DeviceAction2.ShowTalkerStream);
-                _navigationService.Navigate(NavigationRequest
-                    .From(this, null)
-                    .ToTalkerStream(viewOutputStream.StreamId));
+                return;
             }
+
+            try
+            {
+                await observableDevice.Identify();
+            }
+            catch (CommunicationException e)
+            {
+                await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(e, false).Build());
+            }
+
+            _analyticsService.ReportIdentify(ApplicationPlaceAnalytics.OverviewTab, 1);
         }
 
         [RelayCommand]
@@ -134,7 +149,6 @@ namespace ViewModels.Overview
         {
             if (viewSomethingData is ViewInputStream viewInputStream)
             {
-                _analyticsService.ReportDeviceInteraction(DeviceAction2.ShowListenerStream);
                 _navigationService.Navigate(NavigationRequest
                     .From(this, null)
                     .ToListenerStream(viewInputStream.StreamId));
@@ -144,117 +158,12 @@ namespace ViewModels.Overview
         [RelayCommand]
         private void ShowDevicesTab() => _navigationService.Navigate(NavigationRequest.From(this).ToDevicesTab());
 
+        /// <summary>
+        /// A click on the matrix connects the clicked streams, or disconnects them when they are
+        /// connected already.
+        /// </summary>
         [RelayCommand]
-        private async Task UpdateStreamBindings(OverviewMatrixElementClickedCommandArgs args)
-        {
-            ViewOutputStream talker = args.Talker;
-            ViewInputStream listener = args.Listener;
-            bool connect = args.Connect;
-
-            string canDisconnectWarning = null;
-            // The warning text is prepared only for disconnects of a redundant connection and only
-            // when both streams are given; in every other case null is passed on and no checkbox
-            // text is shown.
-            if (!connect
-                && talker != null && listener != null
-                && _redundantConnectionsService.IsRedundantRedundantConnection(new ConnectionBase(talker.StreamId, listener.StreamId)))
-            {
-                canDisconnectWarning = _localizationService.RetrieveLocalizedRawString(LocalizationKeyNames.OverviewTab_RedundandBreakWarningCheckbox);
-            }
-
-            // Always false here, so the dialog branch below is reached whenever a Milan connection
-            // is possible; it only becomes true after the user accepts the warning.
-            bool confirmMilanNonMilan = false;
-            // The mixed-network check runs for both connect and disconnect requests, so a
-            // disconnect can also raise the warning dialog.
-            bool milanOverAvb = await _redundantConnectionsService.IsMilanConnectionPossible(talker, listener);
-            // The warning is raised only when at least one panel reports a non-Milan switch type;
-            // panels without a type count as Milan.
-            if (milanOverAvb && !confirmMilanNonMilan)
-            {
-                bool avbSwitchExists = false;
-                List<ViewController?> controllers = _deviceSystemService.GetViewPanels();
-                // The scan stops at the first non-Milan panel, so at most one AVB entry is logged
-                // per request.
-                foreach (ViewController viewController in controllers)
-                {
-                    // The list type allows null entries; skipping them keeps the BbtType access
-                    // below from throwing.
-                    if (viewController is null) continue;
-                    if (viewController.BbtType is null)
-                    {
-                        _logger.Debug("Device has no aggr ID. Assuming milan.");
-                        continue;
-                    }
-                    if (viewController.BbtType == BbtSwitchIdentifier.GenericMilan)
-                    {
-                        _logger.Debug($"Is Milan: {viewController.Name}.");
-                        continue;
-                    }
-                    _logger.Debug($"Is AVB: {viewController.Name}, {viewController.BbtType.Id}.");
-                    avbSwitchExists = true;
-                    break;
-                }
-                if (avbSwitchExists)
-                {
-                    // Cancel aborts the whole request, so no connect or disconnect is sent and no
-                    // analytics are reported.
-                    if (await _navigliDialogService.ShowBbtMilanWarningAsNeeded() == ButtonResult.Cancel)
-                    {
-                        return;
-                    }
-
-                    confirmMilanNonMilan = true;
-                }
-            }
-
-            // Analytics are reported only when the service reports success; a false result leaves
-            // no trace here.
-            if (await _redundantConnectionsService.CreateDisconnect(talker, listener, connect, canDisconnectWarning))
-            {
-                _analyticsService.ReportDeviceInteraction(DeviceAction2.UpdateStreamBindings);
-            }
-        }
-
-        public OverviewMainTabViewModel(string tabNameKey, string sortingOptionTag, IControllerService controllerService, IFilteredDevicesService allOnlineDevicesService, IFilteredDevicesService milanInOtherSystemsDevicesService, IMainAppStateService mainAppStateService, INavigliDialogService navigliDialogService, INavigationService navigationService, IRedundantConnectionsService redundantConnectionsService, IAppSettingsService settingsService, IAnalyticsService analyticsService, ILocalizationService localizationService, IDispatcherService dispatcherService, IDeviceSystemService deviceSystemService)
-        {
-            _tabNameKey = tabNameKey;
-            _sortingOptionTag = sortingOptionTag;
-            _controllerService = controllerService;
-            _allOnlineDevicesService = allOnlineDevicesService;
-            _milanInOtherSystemsDevicesService = milanInOtherSystemsDevicesService;
-            _mainAppStateService = mainAppStateService;
-            _navigliDialogService = navigliDialogService;
-            _navigationService = navigationService;
-            _redundantConnectionsService = redundantConnectionsService;
-            _settingsService = settingsService;
-            _analyticsService = analyticsService;
-            _localizationService = localizationService;
-            _dispatcherService = dispatcherService;
-            _deviceSystemService = deviceSystemService;
-            _viewDevicesContainer = new ViewDevicesContainer();
-
-            // Every option starts ascending; the first entry is the fallback when no sorting has
-            // been selected.
-            _sortingOptions = new List<OverviewMainTabSorting>()
-            {
-                new OverviewMainTabSorting { Localization = LocalizationKeys.NameAndSerial, Descending = false },
-                new OverviewMainTabSorting { Localization = LocalizationKeys.NetworkAddress, Descending = false },
-                new OverviewMainTabSorting { Localization = LocalizationKeys.RedundancyPartner, Descending = false },
-                new OverviewMainTabSorting { Localization = LocalizationKeys.Registration, Descending = false },
-                new OverviewMainTabSorting { Localization = LocalizationKeys.VendorModel, Descending = false },
-            };
-            _connectionsMap = new ConnectionsMap();
-            // The handler stays subscribed for the lifetime of the service, which keeps this view
-            // model reachable from it.
-            _redundantConnectionsService.DevicesCollectionChanged += OnRedundantConnectionsDevicesCollectionChanged;
-        }
-
-        [RelayCommand]
-        private void ClearListenerFilter() => ListenerFilterRaw = "";
-
-        [RelayCommand]
-        private void ClearTalkerFilter() => TalkerFilterRaw = "";
+        private Task UpdateStreamBindings(OverviewMatrixElementClickedCommandArgs args) => HandleMatrixElementClicked(args);
 
         [RelayCommand]
         private void TrimFilters()
@@ -272,25 +181,25 @@ namespace ViewModels.Overview
         {
             // The flag tells a hotkey trigger (argument present) apart from a button trigger
             // (null).
-            _analyticsService.ReportHotkeyInteraction(HotkeyAction.ExpandCollapse, hotkeyArg.HasValue);
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Overview_ExpandCollapse, hotkeyArg.HasValue);
 
             // Listeners come first; the lazy sequence is enumerated again by Any and by each loop,
             // so it reflects the collections as they are at that moment.
-            IEnumerable<ViewDevice> enumerable = Listeners.Concat(Talkers);
+            IEnumerable<ViewDevice> enumerable = Listeners.Concat<ViewDevice>(Talkers);
             // If even one device is expanded, everything collapses; everything expands only when
             // all are already collapsed. Two expanded and three collapsed gives five collapsed.
             // With no devices, the expand loop runs over nothing.
-            if (enumerable.Any(device => !device.Collapsed))
+            if (enumerable.Any(device => device.IsExpanded))
             {
                 foreach (ViewDevice device in enumerable)
                 {
-                    device.Collapsed = true;
+                    device.IsExpanded = false;
                 }
                 return;
             }
             foreach (ViewDevice device in enumerable)
             {
-                device.Collapsed = false;
+                device.IsExpanded = true;
             }
         }
 
@@ -300,19 +209,105 @@ namespace ViewModels.Overview
         [RelayCommand]
         private void SelectSortingOption()
         {
-            // Keeps an existing choice and falls back to the first option only when none has been
-            // selected, then rebuilds the lists with that sorting.
-            SelectedSorting = SelectedSorting ?? _sortingOptions.First();
+            // Takes the option that the user checked and falls back to the first option only when
+            // none has been selected, then rebuilds the lists with that sorting.
+            SelectedSorting = _sortingOptions.FirstOrDefault(option => option.IsSelected) ?? _sortingOptions.First();
             UpdateTalkersAndListeners();
         }
 
-        [RelayCommand]
-        private void ChangeSortingOrder()
+        partial void OnTalkerFilterRawChanged(string value) => UpdateTalkersAndListeners();
+
+        partial void OnListenerFilterRawChanged(string value) => UpdateTalkersAndListeners();
+
+        partial void OnHideNotConnectedDevicesChanged(bool value) => UpdateTalkersAndListeners();
+
+        /// <summary>
+        /// The connections reach the map on the UI thread, where the matrix reads it; a bind
+        /// that joins devices of different clock domains brings up that warning.
+        /// </summary>
+        private void SetupRedundantConnectionsService_Listeners()
         {
-            // Flipping the order rebuilds the lists right away instead of waiting for the next
-            // device update.
-            SortingAscending = !SortingAscending;
-            UpdateTalkersAndListeners();
+            _redundantConnectionsService.DevicesCollectionChanged += OnRedundantConnectionsDevicesCollectionChanged;
+            // Adding the handler replays the connections that the service found before.
+            _redundantConnectionsService.ConnectionsChanged += (sender, e) =>
+                _dispatcherService.EnqueueOnUiThread(() => ConnectionsMap.OnRedundantConnectionsListChanged(sender!, e));
+            _controllerService.PreviewBind += OnControllerPreviewBind;
         }
+
+        private void OnControllerPreviewBind(object? sender, PreviewBindEventArgs e)
+        {
+            if (e.IsCanceled)
+            {
+                _dispatcherService.EnqueueOnUiThread(() => _differentClockDomainsDialogService.TryShowDialog());
+            }
+        }
+
+        private void OnRedundantConnectionsDevicesCollectionChanged(object? sender, RedundantConnectionsDeviceListChangedEventArgs e)
+        {
+            _dispatcherService.EnqueueOnUiThread(() =>
+            {
+                _viewDevicesContainer.RemoveTalkers(e.RemovedTalkers.Select(device => device.EntityId));
+                _viewDevicesContainer.RemoveListeners(e.RemovedListeners.Select(device => device.EntityId));
+                UpdateTalkersAndListeners();
+            });
+        }
+
+        /// <summary>
+        /// The matrix is drawn again from the map; with not connected devices hidden, the lists
+        /// change too.
+        /// </summary>
+        private void OnConnectionsMapStateChanged(object? sender, EventArgs e)
+        {
+            OnPropertyChanged(nameof(ConnectionsMap));
+            if (HideNotConnectedDevices)
+            {
+                UpdateTalkersAndListeners();
+            }
+        }
+
+        /// <summary>
+        /// A renamed device may take another place in the sorted lists.
+        /// </summary>
+        private void ViewDevicePropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(ObservableDevice.Name))
+            {
+                UpdateTalkersAndListeners();
+            }
+        }
+
+        /// <summary>
+        /// Builds both lists from the service's talkers and listeners: filtered by name (the
+        /// device's or one of its streams'), without the not connected devices when they are
+        /// hidden, and sorted by the selected option.
+        /// </summary>
+        private void UpdateTalkersAndListeners()
+        {
+            Comparison<ViewDevice> comparison = SelectedSorting.Compare(SortingAscending);
+
+            List<ViewTalker> talkers = _redundantConnectionsService.Talkers
+                .Select(_viewDevicesContainer.GetOrCreateViewTalker)
+                .Where(talker => MatchesFilter(talker, TalkerFilterTrimmed)
+                                 && (!HideNotConnectedDevices || ConnectionsMap.TalkerIsConnected(talker)))
+                .ToList();
+            talkers.Sort(comparison);
+
+            List<ViewListener> listeners = _redundantConnectionsService.Listeners
+                .Select(_viewDevicesContainer.GetOrCreateViewListener)
+                .Where(listener => MatchesFilter(listener, ListenerFilterTrimmed)
+                                   && (!HideNotConnectedDevices || ConnectionsMap.ListenerIsConnected(listener)))
+                .ToList();
+            listeners.Sort(comparison);
+
+            Talkers = new ObservableCollection<ViewTalker>(talkers);
+            Listeners = new ObservableCollection<ViewListener>(listeners);
+            NonMilanDevicesCount = talkers.Count(talker => !talker.IsMilan);
+            HasMilanDevicesInOtherSystems = talkers.Any(talker => talker.IsMilan && talker.IsFromDifferentSystem);
+        }
+
+        private static bool MatchesFilter(ViewDevice device, string? filter) =>
+            string.IsNullOrEmpty(filter)
+            || device.Name?.Contains(filter, StringComparison.OrdinalIgnoreCase) == true
+            || device.ViewStreams.Any(stream => stream.CurrentName.Contains(filter, StringComparison.OrdinalIgnoreCase));
     }
 }
