@@ -187,6 +187,9 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
         _listeners.TryAdd(listener.EntityId, listener);
 
+        EnqueueDeviceCollectionChangedEvent(
+            new RedundantConnectionsDeviceListChangedEventArgs([listener], [], [], []));
+
         foreach (StreamConnection availableConnection in
                  _streamConnectionsService.GetAvailableConnectionsForListener(device.EntityId, StreamConnectionType.Audio))
         {
