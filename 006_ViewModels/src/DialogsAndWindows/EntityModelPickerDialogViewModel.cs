@@ -22,7 +22,7 @@ namespace ViewModels.DialogsAndWindows;
 /// </summary>
 public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogViewModelCore
 {
-    private readonly NLog.Logger _logger = GlobalLogger.GlobalLog;
+    private readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
     private readonly IDevicesService _devicesService;
     private readonly IGenericDialogService<IEntityModelPickerDialogViewModel> _entityModelPickerDialogService;
     private readonly ILocalizationService _localizationService;
@@ -31,6 +31,7 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
     private readonly INavigliDialogService _navigliDialogService;
     private readonly IChangeTrackingService _changeTrackingService;
     private readonly IAnalyticsService _analyticsService;
+    private readonly IFilePickerDialogService _filePickerDialogService;
 
     private IEntityModelSource? _builtInSource;
 
@@ -45,8 +46,9 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
         IEntityModelSourceProviderService entityModelSourceProviderService,
         INavigliDialogService navigliDialogService,
         IChangeTrackingService changeTrackingService,
-        IAnalyticsService analyticsService
-    ) : base(mainAppStateService, entityModelSourceProviderService, changeTrackingService)
+        IAnalyticsService analyticsService,
+        IFilePickerDialogService filePickerDialogService
+    )
     {
         _devicesService = devicesService;
         _localizationService = localizationService;
@@ -56,6 +58,10 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
         _navigliDialogService = navigliDialogService;
         _changeTrackingService = changeTrackingService;
         _analyticsService = analyticsService;
+        _filePickerDialogService = filePickerDialogService;
+        _builtInSource = entityModelSourceProviderService.EmbeddedSource;
+        _mainAppStateService.IsProcessingChanged += (_, _) => NotifyCommandsCanExecuteChanged();
+        UpdateSource();
     }
 
     /// <summary>
@@ -76,8 +82,7 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
     /// <summary>
     ///     Close the dialog
     /// </summary>
-    [RelayCommand]
-    private void Close()
+    protected override void Close()
     {
         _entityModelPickerDialogService.CloseDialog();
     }
@@ -90,8 +95,7 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
     /// <summary>
     /// Whether loading is allowed is decided by CanLoadConfigurations, not by this method.
     /// </summary>
-    [RelayCommand(CanExecute = nameof(CanLoadConfigurations))]
-    private async Task LoadConfiguration()
+    protected override async Task AddSelectedEntityModel()
     {
         try
         {
@@ -138,6 +142,20 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
         await Task.Delay(150);
     }
 
+    /// <summary>
+    ///     Lists the entity models of a file that the user picks.
+    /// </summary>
+    protected override async Task SelectSource()
+    {
+        var file = await _filePickerDialogService.ShowOpenDialog(["json"]);
+        if (file is null)
+            return;
+        await WaitForDialogAsync();
+        DataSource = _entityModelSourceProviderService.FromFile(file.LocalPath);
+    }
+
+    protected override void ResetSource() => UpdateSource();
+
     protected override void UpdateSource()
     {
         DataSource = _builtInSource;
@@ -146,6 +164,11 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
     protected override IEntityModelSource? GetBuiltInSource()
     {
         return _builtInSource;
+    }
+
+    protected override void OnToggleIsFilterOpenedHotKey(HotKeyCommandArgs? args)
+    {
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Devices_EntityPicker_Filter, args.HasValue);
     }
 
     [RelayCommand]

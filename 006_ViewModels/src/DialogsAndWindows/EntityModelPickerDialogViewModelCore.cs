@@ -9,6 +9,7 @@ using ViewModels.EntityModelPicker;
 using ViewModels.Utils;
 using ViewModels.Services.Interfaces;
 using System.Linq;
+using DynamicData;
 
 namespace ViewModels.DialogsAndWindows;
 
@@ -79,12 +80,27 @@ public abstract partial class EntityModelPickerDialogViewModelCore : ObservableO
     [RelayCommand]
     protected abstract void ResetSource();
         
-    protected abstract IEntityModelSource DefaultSource { get; }
+    protected IEntityModelSource DefaultSource => GetBuiltInSource();
 
     [RelayCommand]
     protected abstract Task AddSelectedEntityModel();
 
-    public abstract IMainAppStateService AppState { get; }
+    public IMainAppStateService AppState => GetMainAppStateService();
+
+    protected abstract IMainAppStateService GetMainAppStateService();
+
+    protected abstract IEntityModelSource? GetBuiltInSource();
+
+    /// <summary>
+    /// Shows the built-in source again each time the dialog opens.
+    /// </summary>
+    public virtual void OnLoaded() => UpdateSource();
+
+    protected abstract void UpdateSource();
+
+    protected abstract void NotifyCommandsCanExecuteChanged();
+
+    protected virtual void OnToggleIsFilterOpenedHotKey(HotKeyCommandArgs? args) { }
 
     [RelayCommand]
     private void ToggleIsFilterOpenedHotKey(HotKeyCommandArgs? args)
@@ -127,5 +143,7 @@ public abstract partial class EntityModelPickerDialogViewModelCore : ObservableO
     {
         DeviceName = string.Empty;
         Configurations.Clear();
+        Configurations.AddRange(value?.Configurations ?? []);
+        SelectedConfiguration = Configurations.FirstOrDefault();
     }
 }

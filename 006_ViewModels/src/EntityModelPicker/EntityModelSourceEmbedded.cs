@@ -1,33 +1,63 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
+using ViewModels.Services.Interfaces;
 
 namespace ViewModels.EntityModelPicker;
 
 public class EntityModelSourceEmbedded : IEntityModelSource
 {
-    /// <summary>
-    /// Debug client builds climb five directories from the application path to reach the source
-    /// EntityModels folder; other builds use the EntityModels folder beside the application.
-    /// </summary>
-    private static readonly string _entityModelsDir = (Utility.IsClientDebug ? Path.Join(Utility.GetApplicationPath(), "..", "..", "..", "..", "..", "EntityModels").NormalizePathSeparators() : Path.Join(Utility.GetApplicationPath(), $"{nameof(EntityModels)}"));
     public readonly string EntitiesPath;
-    private readonly string _avdeccConfigurationXml;
-    private readonly string _coreConfigurationXml;
     private readonly IEnumerable<EntityModelEntry> _products;
 
-    public EntityModelEntry Load(string id, bool isCore)
+    /// <summary>
+    /// Reads the entity model files of the EntityModels folder under the given directory (the one
+    /// that ships beside the program), or the one file that the path names.
+    /// </summary>
+    public EntityModelSourceEmbedded(string path, ILocalizationService localizationService)
     {
-        // First throws when no entry matches, so an unknown id is an error rather than null;
-        // isCore chooses whether CoreId or AvdeccId is compared.
-        return _products.First(x => isCore ? x.CoreId == id : x.AvdeccId == id);
+        var isFile = File.Exists(path);
+        EntitiesPath = isFile ? path : Path.Join(path, "EntityModels");
+        Name = isFile ? Path.GetFileName(path) : localizationService.RetrieveLocalizedRawString("AppName");
+        Hint = EntitiesPath;
+        var files = isFile ? [path] : Directory.Exists(EntitiesPath) ? Directory.GetFiles(EntitiesPath, "*.json") : [];
+        _products = files.Order().Select(ReadEntry).OfType<EntityModelEntry>().ToList();
     }
 
+    public string Name { get; }
+    public string Hint { get; }
+    public IEnumerable<EntityModelEntry> Entries => _products;
+
     /// <summary>
-    /// Both arguments are ignored; every call returns the same XML.
+    /// Vendor and model name come from the first configuration's strings, each configuration's name
+    /// from its own; a file that is not an entity model gives no entry.
     /// </summary>
-    public string AemConfigurationXml(ControllerType controllerType, string filter) => _avdeccConfigurationXml;
-    public string CoreAemConfigurationXml(string filter) => _coreConfigurationXml;
+    private static EntityModelEntry? ReadEntry(string file)
+    {
+        try
+        {
+            var model = JObject.Parse(File.ReadAllText(file));
+            if (model["configurationTrees"] is not JObject configurations || !configurations.HasValues)
+                return null;
+            var first = (JObject)configurations.Properties().First().Value;
+            var entries = configurations.Properties().Select(configuration => new EntityModelConfigEntry(
+                uint.Parse(configuration.Name),
+                LocalizedString((JObject)configuration.Value, configuration.Value["staticModel"]?["localizedDescription"]) ?? configuration.Name,
+                null, file)).ToList();
+            return new EntityModelEntry(
+                LocalizedString(first, model["staticModel"]?["vendorNameString"]) ?? string.Empty,
+                LocalizedString(first, model["staticModel"]?["modelNameString"]) ?? Path.GetFileNameWithoutExtension(file),
+                entries);
+        }
+        catch (Exception e) when (e is IOException or Newtonsoft.Json.JsonException or System.FormatException or System.InvalidCastException)
+        {
+            return null;
+        }
+    }
+
+    private static string? LocalizedString(JObject configuration, JToken? index) =>
+        index is null ? null : configuration["localizedStrings"]?[index.ToString()]?.ToString();
 
     /// <summary>
     /// Distinct before ordering, so a vendor shared by many products is listed once, sorted by
