@@ -4,8 +4,8 @@ namespace ViewModels.CommandArgs;
 /// Raised when a map drag ends; the items are null when nothing was hit.
 /// </summary>
 public record ImportConnectionEstablishedCommandArgs(
-    TorvimexMapInputActionType ActionType,
+    NavigliMapInputActionType ActionType,
     object? SourceItem,
     object? TargetItem,
     bool IsValidConnection,
-    TorvimexMapDraggingStrategy DraggingStrategy);
+    NavigliMapDraggingStrategy DraggingStrategy);

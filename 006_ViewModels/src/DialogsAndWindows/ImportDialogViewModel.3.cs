@@ -6,7 +6,7 @@ using ViewModels.NetworkInterface;
 namespace ViewModels.DialogsAndWindows;
 
 public partial class ImportDialogViewModel : ObservableObject, IImportDialogViewModel, IDisposable {
-  public INetworkInterfaceStatusViewModel NetworkInterfaceStatus => cbr;
+  public INetworkInterfaceStatusViewModel NetworkInterfaceStatus => _networkInterfaceStatusViewModel;
 
   /// <summary>
   /// Unsubscribes before disposing the discovery service, so its handlers are released before the

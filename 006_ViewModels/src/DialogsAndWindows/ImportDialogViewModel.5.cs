@@ -30,20 +30,15 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         await this._samplingRateService.SetGeneralSamplingRate(general, Array.Empty<IDevice>());
 
         try{
-            // Keys are CreateOrImportController ids; duplicate ids make ToDictionary throw, which
-            // the catch does not handle.
-            await this._controllerService.SubmitLoadNetworkState(arr, this.Matchings.ToDictionary(m => m.CreateOrImportController.Id, m => m.ProvidedController.Id));
+            // Keys are the present (target) devices' ids, each given the configuration of its
+            // saved device.
+            await this._controllerService.SubmitLoadNetworkState(arr, this.Matchings.ToDictionary(m => m.TargetDevice.Id, m => m.SavedDevice.Id));
             this.IsApplied = true;
             this.Close();
         } catch (CommunicationException ex) {
-            await this._torvimexDialogService.ShowDialog(builder =>
-            {
-                builder.Title = this._localizationService["Warning"];
-                // The exception message follows the localized text so the device error stays
-                // visible.
-                builder.Description = this._localizationService["ImportProblemDescription"] + Environment.NewLine + ex.Message;
-                return builder.Build();
-            }, null);
+            await this._navigliDialogService.ShowDialog(builder => builder
+                .UseOperationFailedDialogTemplate(ex, false)
+                .Build(), null);
         }
     }
 }

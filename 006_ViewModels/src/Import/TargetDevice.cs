@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model;
 using Model.Controller;
@@ -59,6 +60,12 @@ public partial class TargetDevice : ImportDevice
         Type = device.Type;
         IsRedundant = device.IsRedundant;
         EntityModelId = device.EntityModelId;
+        // What HasSameCapabilities compares with a saved device: configuration, clusters, streams.
+        ConfigurationIndex = device.Configurations.Values.FirstOrDefault(configuration => configuration.IsSelected)?.Index ?? 0u;
+        InputClusterIndexes = device.InputClusters.Values.Select(cluster => cluster.AvbDescriptorIndex).ToHashSet();
+        OutputClusterIndexes = device.OutputClusters.Values.Select(cluster => cluster.AvbDescriptorIndex).ToHashSet();
+        InputStreamInfos = device.InputAudioStreams.Concat(device.InputClockStreams).ToDictionary(stream => stream.Index, StreamInfo);
+        OutputStreamInfos = device.OutputAudioStreams.Concat(device.OutputClockStreams).ToDictionary(stream => stream.Index, StreamInfo);
         // The device's property events keep the online state and the name current.
         device.PropertyChanged += (_, _) =>
         {
@@ -71,6 +78,10 @@ public partial class TargetDevice : ImportDevice
             }
         };
     }
+
+    private static ImportStreamInfo StreamInfo(IAvbStream stream) =>
+        new(stream.CurrentFormat.Format, stream.SupportedFormats.Select(format => format.Format).ToList(),
+            stream.AvbInterface, stream.RedundantStreamIndexes.ToList());
 
     public IDevice? Device => _device;
 
