@@ -199,7 +199,7 @@ namespace ViewModels.DialogsAndWindows
         /// Im Caller-Code z.B. evaluiert werden.
         /// </summary>
         /// <param name="result">bool? oder jedes beliebige Object.</param>
-        private void CloseDialogWithResult(object? result)
+        public void CloseDialogWithResult(object? result)
         {
             // Result is set before CloseDialog, so the service and the caller already see the
             // outcome when the dialog is closed.
