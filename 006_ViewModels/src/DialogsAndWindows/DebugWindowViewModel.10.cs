@@ -46,7 +46,7 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
             // Only a CommunicationException is caught here, and it is shown as an error dialog on
             // the parent window.
             await _navigliDialogService.ShowDialog(x =>
-                x.ConfigureErrorDialog(_taskArtifactFactory.CreateErrorArtifact(ex)), _parentWindowTag);
+                x.UseOperationFailedDialogTemplate(ex).Build(), _parentWindowTag);
         }
 
         // Reached after a successful save or after the error dialog's task completes.

@@ -13,7 +13,7 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
 {
     public async Task ChooseFolder()
     {
-        var path = await OpenBrowseDialog();
+        var path = await OpenBrowseDialog([]);
 
         if (path == null) return;
 
@@ -23,8 +23,8 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
     private async Task ComingSoonAsync(string? path)
     {
         await _navigliDialogService.ShowDialog(diag => diag
-            .WithTitle("Coming Soon")
-                .WithMessage(path)
+            .SetTitle("Coming Soon")
+                .SetContent(path ?? string.Empty)
                 .Build(), _parentWindowTag);
     }
 
@@ -39,8 +39,8 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
         catch (CommunicationException cex)
         {
             await _navigliDialogService.ShowDialog(diag => diag
-                .WithTitle("Error")
-                .WithMessage(cex.Message)
+                .SetTitle("Error")
+                .SetContent(cex.Message)
                 .Build(), _parentWindowTag);
         }
     }
