@@ -10,7 +10,10 @@ namespace ViewModels.DialogsAndWindows {
         public string Name { get; set; }
 
         public event EventHandler? GroupedCountChanged;
-        public event EventHandler<ExpandableChildrenChangedEventArgs>? ChildrenCountChanged;
+        public event EventHandler<ExpandableChildrenChangedEventArgs>? ChildrenChanged;
+        public event EventHandler? IsExpandedChanged;
+
+        public object? Determinant => Key;
 
         public IEnumerable Children {
             get => _children;
@@ -36,5 +39,9 @@ namespace ViewModels.DialogsAndWindows {
         public string DisplayName => Name;
 
         private void RaiseGroupedCountChanged() => GroupedCountChanged?.Invoke(this, EventArgs.Empty);
+
+        private void OnChildrenCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e) => RaiseGroupedCountChanged();
+
+        partial void OnIsExpandedChanged(bool value) => IsExpandedChanged?.Invoke(this, EventArgs.Empty);
     }
 }
