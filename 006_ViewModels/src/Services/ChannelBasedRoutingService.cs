@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
+using System.Threading.Tasks;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
 
@@ -15,6 +16,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 	private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
 	private readonly IControllerService _controllerService;
+	private readonly IDynamicMappingsService _dynamicMappingsService;
 	private readonly Dictionary<EntityId, HashSet<ChannelConnection>> _channelConnectionsForListeners = new();
 	private readonly Dictionary<EntityId, Dictionary<uint, ConnectionData>> _connectionsForListeners = new();
 	private readonly Dictionary<EntityId, HashSet<ConnectionData>> _connectionsForTalker = new();
@@ -30,9 +32,21 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 	public ChannelBasedRoutingService(IControllerService controllerService, IRedundantConnectionsService redundantConnectionsService, IDynamicMappingsService dynamicMappingsService)
 	{
 		_controllerService = controllerService;
+		_dynamicMappingsService = dynamicMappingsService;
+		redundantConnectionsService.ConnectionsChanged += (_, e) => OnConnectionsListChanged(e);
+		dynamicMappingsService.InputMappingsUpdated += (_, e) => OnInputMappingsUpdated(e);
+		dynamicMappingsService.OutputMappingsUpdated += (_, e) => OnOutputMappingsUpdated(e);
+		// Connections already known when the service is built are taken in as added.
+		OnConnectionsListChanged(new RedundantConnectionsConnectionsListChangedEventArgs { Added = redundantConnectionsService.Connections.ToList(), Removed = [] });
 	}
 
-	public IReadOnlyList<ChannelConnection> GetChannelConnectionsForListener(EntityId listenerId)
+	public Task CreateChannelConnections(EntityId talker, IEnumerable<EntityId> listeners, IDictionary<int, int> listenerClustersToTalkerClustersConnections) =>
+		_controllerService.CreateChannelConnections(talker, listeners, listenerClustersToTalkerClustersConnections.ToDictionary(x => (uint)x.Key, x => (uint)x.Value));
+
+	public Task RemoveChannelConnections(IEnumerable<EntityId> listeners, IEnumerable<int> clusterIndexes) =>
+		_controllerService.RemoveChannelConnections(listeners, clusterIndexes.Where(x => x >= 0).Select(x => (uint)x));
+
+	public IReadOnlyList<ChannelConnection> GetConnectionsForListener(EntityId listenerId)
 	{
 		lock (_lock)
 		{
@@ -61,12 +75,12 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 		if (!_inputMappings.TryGetValue(connection.Listener.EntityId, out var inputMappings))
 			return channelConnections;
 
-		foreach (var outputMapping in outputMappings)
+		foreach (var outputMapping in outputMappings.Where(x => x.StreamIndex == connection.TalkerStream.Index))
 		{
 			if (!connection.Talker.OutputClusters.TryGetValue(outputMapping.ClusterIndex, out var outputCluster))
 				continue;
 
-			foreach (var inputMapping in inputMappings.Where(x => x.StreamChannel == outputMapping.StreamChannel))
+			foreach (var inputMapping in inputMappings.Where(x => x.StreamIndex == connection.ListenerStream.Index && x.StreamChannel == outputMapping.StreamChannel))
 			{
 				if (!connection.Listener.InputClusters.TryGetValue(inputMapping.ClusterIndex, out var inputCluster))
 					continue;
@@ -87,15 +101,16 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 		{
 			// The whole snapshot is replaced, not merged. Later pairing sees exactly the device's
 			// current mappings.
-			_outputMappings[e.EntityId] = ImmutableHashSet.Create(e.CurrentMappings.ToArray());
+			var previousMappings = _outputMappings.GetValueOrDefault(e.EntityId, ImmutableHashSet<ChannelMapping>.Empty);
+			_outputMappings[e.EntityId] = ImmutableHashSet.Create(e.ChangedMappings.ToArray());
 
 			if (!_connectionsForTalker.TryGetValue(e.EntityId, out var connections))
 				connections = [];
 
 			// Removed mappings are handled before added ones. If a mapping appears in both lists,
 			// its channel connections are removed and then re-created, so they end up present.
-			foreach (var removedMapping in e.RemovedMappings)
-			foreach (var connection in connections)
+			foreach (var removedMapping in previousMappings.Except(e.ChangedMappings))
+			foreach (var connection in connections.Where(x => x.TalkerStream.Index == removedMapping.StreamIndex))
 			{
 				if (!connection.Talker.OutputClusters.TryGetValue(removedMapping.ClusterIndex, out var outputCluster))
 					continue;
@@ -106,7 +121,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 				if (!_channelConnectionsForListeners.TryGetValue(connection.Listener.EntityId, out var channelConnections))
 					continue;
 
-				foreach (var inputMapping in inputMappings.Where(x => x.StreamChannel == removedMapping.StreamChannel))
+				foreach (var inputMapping in inputMappings.Where(x => x.StreamIndex == connection.ListenerStream.Index && x.StreamChannel == removedMapping.StreamChannel))
 				{
 					if (!connection.Listener.InputClusters.TryGetValue(inputMapping.ClusterIndex, out var inputCluster))
 						continue;
@@ -120,8 +135,8 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 				}
 			}
 
-			foreach (var addedMapping in e.AddedMappings)
-			foreach (var connection in connections)
+			foreach (var addedMapping in e.ChangedMappings.Except(previousMappings))
+			foreach (var connection in connections.Where(x => x.TalkerStream.Index == addedMapping.StreamIndex))
 			{
 				if (!connection.Talker.OutputClusters.TryGetValue(addedMapping.ClusterIndex, out var outputCluster))
 					continue;
@@ -134,7 +149,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 				_channelConnectionsForListeners.TryAdd(connection.Listener.EntityId, []);
 				var channelConnections = _channelConnectionsForListeners[connection.Listener.EntityId];
 
-				foreach (var inputMapping in inputMappings.Where(x => x.StreamChannel == addedMapping.StreamChannel))
+				foreach (var inputMapping in inputMappings.Where(x => x.StreamIndex == connection.ListenerStream.Index && x.StreamChannel == addedMapping.StreamChannel))
 				{
 					if (!connection.Listener.InputClusters.TryGetValue(inputMapping.ClusterIndex, out var inputCluster))
 						continue;
@@ -160,7 +175,8 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 
 		lock (_lock)
 		{
-			_inputMappings[e.EntityId] = ImmutableHashSet.Create(e.CurrentMappings.ToArray());
+			var previousMappings = _inputMappings.GetValueOrDefault(e.EntityId, ImmutableHashSet<ChannelMapping>.Empty);
+			_inputMappings[e.EntityId] = ImmutableHashSet.Create(e.ChangedMappings.ToArray());
 
 			// Connections are indexed by talker only, so finding the ones that end at this
 			// listener needs a scan over every talker.
@@ -171,8 +187,8 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 			_channelConnectionsForListeners.TryAdd(e.EntityId, []);
 			var channelConnections = _channelConnectionsForListeners[e.EntityId];
 
-			foreach (var removedMapping in e.RemovedMappings)
-			foreach (var connection in connections)
+			foreach (var removedMapping in previousMappings.Except(e.ChangedMappings))
+			foreach (var connection in connections.Where(x => x.ListenerStream.Index == removedMapping.StreamIndex))
 			{
 				if (!connection.Listener.InputClusters.TryGetValue(removedMapping.ClusterIndex, out var inputCluster))
 					continue;
@@ -180,7 +196,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 				if (!_outputMappings.TryGetValue(connection.Talker.EntityId, out var outputMapping))
 					continue;
 
-				var matchedOutputMappings = outputMapping.Where(x => x.StreamChannel == removedMapping.StreamChannel);
+				var matchedOutputMappings = outputMapping.Where(x => x.StreamIndex == connection.TalkerStream.Index && x.StreamChannel == removedMapping.StreamChannel);
 				if (!matchedOutputMappings.Any())
 					continue;
 
@@ -192,8 +208,8 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 					removedChannelConnections.Add(channelConnection);
 			}
 
-			foreach (var addedMapping in e.AddedMappings)
-			foreach (var connection in connections)
+			foreach (var addedMapping in e.ChangedMappings.Except(previousMappings))
+			foreach (var connection in connections.Where(x => x.ListenerStream.Index == addedMapping.StreamIndex))
 			{
 				if (!connection.Listener.InputClusters.TryGetValue(addedMapping.ClusterIndex, out var inputCluster))
 					continue;
@@ -201,7 +217,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 				if (!_outputMappings.TryGetValue(connection.Talker.EntityId, out var outputMapping))
 					continue;
 
-				var matchedOutputMappings = outputMapping.Where(x => x.StreamChannel == addedMapping.StreamChannel);
+				var matchedOutputMappings = outputMapping.Where(x => x.StreamIndex == connection.TalkerStream.Index && x.StreamChannel == addedMapping.StreamChannel);
 				if (!matchedOutputMappings.Any())
 					continue;
 
@@ -224,53 +240,51 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 
 		lock (_lock)
 		{
-			// Only one branch runs. If both AddedConnection and RemovedConnection are set, only
-			// the addition is processed.
-			switch (e)
+			// A cleared list drops every channel connection.
+			if (e.Cleared)
 			{
-				case { AddedConnection: not null }:
+				removedChannelConnections.AddRange(_channelConnectionsForListeners.Values.SelectMany(x => x));
+				_channelConnectionsForListeners.Clear();
+				_connectionsForTalker.Clear();
+			}
+
+			// Removals are handled before additions, so a connection whose state changed (removed
+			// in its old state, added in its new one) ends up present.
+			foreach (var removedConnection in e.Removed ?? [])
+			{
+				if (_channelConnectionsForListeners.TryGetValue(removedConnection.Listener.EntityId, out var channelConnections))
 				{
-					// Single throws unless exactly one connected controller has this id, so both
-					// endpoints must be connected when a connection is added.
-					var listenerMappings = _controllerService.ConnectedControllers.Values.Single(x => x.Id == e.AddedConnection.Listener.EntityId).DynamicMappings;
-					var talkerMappings = _controllerService.ConnectedControllers.Values.Single(x => x.Id == e.AddedConnection.Talker.EntityId).DynamicMappings;
-					// The cached mappings are overwritten with the controller's current state, so
-					// pairing uses up-to-date mappings even if no mapping event was seen for the
-					// device.
-					_inputMappings[e.AddedConnection.Listener.EntityId] = listenerMappings.CurrentInputMappings;
-					_outputMappings[e.AddedConnection.Talker.EntityId] = talkerMappings.CurrentOutputMappings;
-
-					_connectionsForTalker.TryAdd(e.AddedConnection.Talker.EntityId, []);
-					_connectionsForTalker[e.AddedConnection.Talker.EntityId].Add(e.AddedConnection);
-
-					_channelConnectionsForListeners.TryAdd(e.AddedConnection.Listener.EntityId, []);
-
-					foreach (var channelConnection in CreateChannelConnections(e.AddedConnection))
+					// Pairs are rebuilt from the currently cached mappings. Only channel
+					// connections that match those mappings are removed from the listener's
+					// set.
+					foreach (var channelConnection in CreateChannelConnections(removedConnection))
 					{
-						if (_channelConnectionsForListeners[e.AddedConnection.Listener.EntityId].Add(channelConnection))
-							addedChannelConnections.Add(channelConnection);
+						if (channelConnections.Remove(channelConnection))
+							removedChannelConnections.Add(channelConnection);
 					}
-
-					break;
 				}
-				case { RemovedConnection: not null }:
+
+				if (_connectionsForTalker.TryGetValue(removedConnection.Talker.EntityId, out var talkerConnections))
+					talkerConnections.Remove(removedConnection);
+			}
+
+			foreach (var addedConnection in e.Added ?? [])
+			{
+				// The cached mappings are overwritten with the model's current state, so
+				// pairing uses up-to-date mappings even if no mapping event was seen for the
+				// device.
+				_inputMappings[addedConnection.Listener.EntityId] = _dynamicMappingsService.GetDynamicInputMappings(addedConnection.Listener.EntityId).ToImmutableHashSet();
+				_outputMappings[addedConnection.Talker.EntityId] = _dynamicMappingsService.GetDynamicOutputMappings(addedConnection.Talker.EntityId).ToImmutableHashSet();
+
+				_connectionsForTalker.TryAdd(addedConnection.Talker.EntityId, []);
+				_connectionsForTalker[addedConnection.Talker.EntityId].Add(addedConnection);
+
+				_channelConnectionsForListeners.TryAdd(addedConnection.Listener.EntityId, []);
+
+				foreach (var channelConnection in CreateChannelConnections(addedConnection))
 				{
-					if (_channelConnectionsForListeners.TryGetValue(e.RemovedConnection.Listener.EntityId, out var channelConnections))
-					{
-						// Pairs are rebuilt from the currently cached mappings. Only channel
-						// connections that match those mappings are removed from the listener's
-						// set.
-						foreach (var channelConnection in CreateChannelConnections(e.RemovedConnection))
-						{
-							if (channelConnections.Remove(channelConnection))
-								removedChannelConnections.Add(channelConnection);
-						}
-					}
-
-					if (_connectionsForTalker.TryGetValue(e.RemovedConnection.Talker.EntityId, out var talkerConnections))
-						talkerConnections.Remove(e.RemovedConnection);
-
-					break;
+					if (_channelConnectionsForListeners[addedConnection.Listener.EntityId].Add(channelConnection))
+						addedChannelConnections.Add(channelConnection);
 				}
 			}
 		}
