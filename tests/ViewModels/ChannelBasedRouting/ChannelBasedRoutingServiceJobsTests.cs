@@ -1,0 +1,39 @@
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using ViewModels.CommonObservables;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using Xunit;
+
+namespace Tests.ViewModels.ChannelBasedRouting;
+
+/// <summary>
+/// J27 route and unroute a channel: the channel-based routing service over the model's controller
+/// and dynamic-mappings services, down to the AVDECC stand-in, in offline mode on virtual devices.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class ChannelBasedRoutingServiceJobsTests
+{
+    private static bool IsConnected(ProgramChain chain, global::Model.IDevice talker, global::Model.IDevice listener) =>
+        chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId);
+
+    [Fact]
+    public async Task J27_ChannelRoutedThenUnrouted_TheStreamConnectionAndTheMappingComeThenTheConnectionGoes()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
+        var connections = Fake<IRedundantConnectionsService>.Create();
+        connections.Returns = (method, _) => method.Name == "get_Connections" ? Array.Empty<ConnectionData>() : null;
+        var service = new ChannelBasedRoutingService(chain.Controller, connections.Object, chain.DynamicMappings);
+        uint listenerCluster = listener.InputClusters.Keys.Min(), talkerCluster = talker.OutputClusters.Keys.Min();
+
+        await service.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<int, int> { [(int)listenerCluster] = (int)talkerCluster });
+
+        await ProgramChain.Until(() => IsConnected(chain, talker, listener)
+                                       && chain.DynamicMappings.GetDynamicInputMappings(listener.EntityId).Any(m => m.ClusterIndex == listenerCluster));
+        await service.RemoveChannelConnections([listener.EntityId], [(int)listenerCluster]);
+        await ProgramChain.Until(() => !IsConnected(chain, talker, listener));
+    }
+}
