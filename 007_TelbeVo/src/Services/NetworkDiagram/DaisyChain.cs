@@ -14,6 +14,34 @@ public sealed partial class DaisyChain
 
     public ImmutableList<DiagramDevice> Devices => _devices;
 
+    /// <summary>
+    /// The device of the chain that is linked to the switch.
+    /// </summary>
+    public DiagramDevice SourceDevice => _root;
+
+    /// <summary>
+    /// The other devices of the chain, from the one next to the source device to the far end.
+    /// </summary>
+    public ImmutableList<DiagramDevice> RemoteDevices => _devices.Remove(_root).Reverse();
+
+    /// <param name="devices">The chain's devices from its far end (a leaf) to the device next to the switch.</param>
+    private DaisyChain(IEnumerable<DiagramDevice> devices)
+    {
+        _devices = devices.ToImmutableList();
+        _root = _devices.Last();
+    }
+
+    /// <summary>
+    /// The chain that ends in device, and the switch that owns it; both null when the walk from
+    /// device meets no switch.
+    /// </summary>
+    public static DaisyChain FromDevice(DiagramDevice device, out DiagramDevice owner)
+    {
+        DaisyChain chain = Execute(device);
+        owner = chain?.Root.Neighbors.FirstOrDefault(neighbor => neighbor.IsActingLikeSwitch);
+        return chain;
+    }
+
     public static DaisyChain Execute(DiagramDevice device)
     {
         if (!device.IsLeaf)

@@ -22,7 +22,7 @@ public class MsaglNetworkDiagramLayoutService : INetworkDiagramLayoutService
     private double _totalWidth;
     private double _totalHeight;
 
-    public DiagramLayoutInfo ArrangeItems(List<DiagramDevice> devices)
+    public DiagramLayoutInfo Arrange(List<DiagramDevice> devices)
     {
         _itemsLayout = new List<ItemLayoutInfo>();
         _edgesLayout = new List<EdgeLayoutInfo>();
@@ -71,9 +71,9 @@ public class MsaglNetworkDiagramLayoutService : INetworkDiagramLayoutService
     private void ArrangeStandaloneUnits(List<DiagramDevice> devices, GeometryGraph graph,
         out ImmutableList<StandaloneUnit> units)
     {
-        units = StandaloneUnit.Factory.FromDeviceCollection(devices);
+        units = StandaloneUnit.Factory.CreateStandaloneNetwork(devices);
 
-        units.ForEach(it => graph.Nodes.Add(it.CreateInitialLayoutNode()));
+        units.ForEach(it => graph.Nodes.Add(it.CreateRootNode()));
         _units = units.ToList();
     }
 
@@ -149,16 +149,16 @@ public class MsaglNetworkDiagramLayoutService : INetworkDiagramLayoutService
     private void PostprocessInitialLayout(ImmutableList<StandaloneUnit> units, out Dictionary<StandaloneUnit, int> depths)
     {
         // The returned depths also decide, later, which units get a final edge to their peer.
-        depths = NetworkDiagramHelper.Postprocess(units);
+        depths = NetworkDiagramHelper.SqrtRecursive(units);
         foreach (StandaloneUnit unit in units)
         {
-            unit.SetUpstreamUnit(depths);
+            unit.AssignUpstreamUnit(depths);
         }
     }
 
     private static void UpdateStandaloneUnitsSize(ImmutableList<StandaloneUnit> units)
     {
-        units.ForEach(it => it.ScaleRootNode());
+        units.ForEach(it => it.PlaceRootNode());
     }
 
     private static void AddDependentNodesAndEdgesToStandaloneUnits(GeometryGraph graph,
@@ -170,7 +170,7 @@ public class MsaglNetworkDiagramLayoutService : INetworkDiagramLayoutService
         List<EdgeLayoutInfo> dependentEdgesTemp = new();
         foreach (StandaloneUnit unit in units)
         {
-            ImmutableList<Node> dependentNodes = unit.CreateDependentNodesWithEdges(out ImmutableList<EdgeLayoutInfo> dependentEdgesForNodes);
+            ImmutableList<Node> dependentNodes = unit.CreateLayoutNodes(out ImmutableList<EdgeLayoutInfo> dependentEdgesForNodes);
             dependentEdgesTemp.AddRange(dependentEdgesForNodes);
 
             foreach (Node dependentNode in dependentNodes)
@@ -186,7 +186,7 @@ public class MsaglNetworkDiagramLayoutService : INetworkDiagramLayoutService
     {
         foreach (StandaloneUnit unit in depths.Keys)
         {
-            Edge edge = unit.CreateEdgeWithPeer(depths);
+            Edge edge = unit.CreatePeerEdge(depths);
             if (edge != null)
             {
                 graph.Edges.Add(edge);
@@ -264,7 +264,7 @@ public class MsaglNetworkDiagramLayoutService : INetworkDiagramLayoutService
 
             AddLineFromEdgeToCenterOfBandwidthBox(msaglEdge, coordinates);
 
-            _edgesLayout.Add(new EdgeLayoutInfo(beginDevice, endDevice, coordinates));
+            _edgesLayout.Add(new EdgeLayoutInfo(beginDevice, endDevice, [.. coordinates]));
         }
 
         // Dependent edges were built with their own coordinates and are appended unchanged, after

@@ -5,7 +5,68 @@ namespace TelbeVo.Services.NetworkDiagram
 
         static readonly nint[] etwLogsetAutoFlush;
 
-        static NetworkDiagramExtensions() => ControlThreadDnsName();
+        public static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToTopLeft(this Microsoft.Msagl.Core.Geometry.Rectangle source, double width, double height)
+        {
+            int state = 0, index = 0, next = 0;
+            return LdlenLineNumberInfo(ref state, ref index, ref next, ref source, height, width);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToCenter(this Microsoft.Msagl.Core.Geometry.Rectangle source, double width, double height)
+        {
+            int state = 0, index = 0, next = 0;
+            return SerializedStreamHeaderGetUIntArray(ref state, ref index, ref next, width, height, ref source);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle AlignCenterWith(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
+        {
+            int state = 0, index = 0, next = 0;
+            return ObjectNullMultiplegetLargestWindowHeight(ref state, ref index, ref next, ref source, ref other);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveAbove(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
+        {
+            int state = 0, index = 0, next = 0;
+            return IIDIManifestInformationApplicationName(ref state, ref index, ref next, ref source, ref other);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveBelow(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
+        {
+            int state = 0, index = 0, next = 0;
+            return CheckAccessOnOverrideRoot(ref state, ref index, ref next, ref source, ref other);
+        }
+
+        /// <summary>
+        /// Places source, keeping its size and vertical span, against the left edge of other.
+        /// </summary>
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveBefore(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
+        {
+            int state = 0, index = 0, next = 0;
+            return dwHighDateTimeSingleOffset(ref state, ref index, ref next, ref other, ref source);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveUp(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
+        {
+            int state = 0, index = 0, next = 0;
+            return SafeCompressedStackHandleOrdinal(ref state, ref index, ref next, ref source, offset);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveDown(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
+        {
+            int state = 0, index = 0, next = 0;
+            return SetSafeWaitHandleBeginInvoke(ref state, ref index, ref next, ref source, offset);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveLeft(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
+        {
+            int state = 0, index = 0, next = 0;
+            return IEnumSTORECATEGORYgetMonitoringSurvivedMemorySize(ref state, ref index, ref next, ref source, offset);
+        }
+
+        public static Microsoft.Msagl.Core.Geometry.Rectangle MoveRight(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
+        {
+            int state = 0, index = 0, next = 0;
+            return getDeploymentIdValueTypeFixupInfo(ref state, ref index, ref next, ref source, offset);
+        }
 
         /// <summary>
         /// Builds a strip in the top-right corner of source: rawSkip wide, reaching skipValue down

@@ -27,6 +27,16 @@ namespace TelbeVo.Services.NetworkDiagram
         private double _width;
         private double _height;
 
+        private StandaloneUnit(DiagramDevice coreDevice, IEnumerable<DiagramDevice> children, IEnumerable<DaisyChain> daisyChains)
+        {
+            _coreDevice = coreDevice;
+            _daisyChains = daisyChains.ToImmutableList();
+            // A daisy chain hangs under the unit from the device linked to the switch, so that
+            // device is one of the children.
+            _children = children.Concat(_daisyChains.Select(chain => chain.SourceDevice)).ToImmutableList();
+            _dependentNodes = ImmutableList<Node>.Empty;
+        }
+
         public static class Factory
         {
             public static ImmutableList<StandaloneUnit> CreateStandaloneNetwork(ICollection<DiagramDevice> connectedDevices)
@@ -115,23 +125,23 @@ namespace TelbeVo.Services.NetworkDiagram
                 _width += DiagramDimensions.BandwidthBoxes.Width;
             }
 
-            _height += DiagramDimensions.FromType(_coreDevice).Height;
-            _width = Math.Max(_width, DiagramDimensions.FromType(_coreDevice).Width);
+            _height += DiagramDimensions.GetDimension(_coreDevice).Height;
+            _width = Math.Max(_width, DiagramDimensions.GetDimension(_coreDevice).Width);
 
             var hasDaisyChain = false;
             var childrenWidth = 0d;
             foreach (var child in _children)
             {
                 _height += DiagramDimensions.ChildrenVerticalOffset;
-                _height += DiagramDimensions.FromType(child).Height;
-                var childWidth = DiagramDimensions.FromType(child).Width;
+                _height += DiagramDimensions.GetDimension(child).Height;
+                var childWidth = DiagramDimensions.GetDimension(child).Width;
                 var daisyChain = TryGetDaisyChain(child);
                 if (daisyChain is not null)
                 {
                     foreach (var remoteDevice in daisyChain.RemoteDevices)
                     {
                         _height += DiagramDimensions.DaisyChainVerticalOffset;
-                        _height += DiagramDimensions.FromType(remoteDevice).Height;
+                        _height += DiagramDimensions.GetDimension(remoteDevice).Height;
                         // Each chained remote device widens the column by one step. For example, a
                         // child 80 wide with two remotes and a step of 20 needs 120.
                         childWidth += DiagramDimensions.DaisyChainHorizontalOffset;
@@ -167,7 +177,7 @@ namespace TelbeVo.Services.NetworkDiagram
             var horizontalOffset = HasAnyChildrenWithCableLength()
                 ? DiagramDimensions.CableLengthsBoxes.Width + DiagramDimensions.CableBoxOffset - DiagramDimensions.ChildrenHorizontalOffset
                 : 0d;
-            var coreDimension = DiagramDimensions.FromType(_coreDevice);
+            var coreDimension = DiagramDimensions.GetDimension(_coreDevice);
             // The node starts as the whole unit. It is cut to the core device size at its
             // top-left, then moved right past the cable boxes and down below the bandwidth box.
             _rootNode.BoundingBox = _rootNode.BoundingBox
@@ -254,6 +264,68 @@ namespace TelbeVo.Services.NetworkDiagram
             // box center.
             edges.Add(new EdgeLayoutInfo(CoreDevice, UpstreamUnit.CoreDevice,
                 [new EdgeCoordinates(PointToCoords(RootNode.Center), PointToCoords(BandwidthBoxNode.Center))]));
+        }
+
+        /// <summary>
+        /// Places the children one under another below the root node, indented from it, each
+        /// followed by the remote devices of its daisy chain, further indented step by step, with
+        /// a cable-length box left of each child entity when the unit shows cable lengths, and the
+        /// lines that link them.
+        /// </summary>
+        private void CreateDependentNodes(List<Node> nodes, List<EdgeLayoutInfo> edges)
+        {
+            var rootBox = _rootNode.BoundingBox;
+            var showCableLengths = HasAnyChildrenWithCableLength();
+            var bottom = rootBox.Bottom;
+            foreach (var child in _children)
+            {
+                var left = rootBox.Left + DiagramDimensions.ChildrenHorizontalOffset;
+                bottom -= DiagramDimensions.ChildrenVerticalOffset;
+                var childNode = CreateDependentNode(nodes, child, left, ref bottom);
+                edges.Add(CreateDependentEdge(CoreDevice, rootBox, child, childNode.BoundingBox,
+                    DiagramDimensions.ChildrenHorizontalOffset / 2));
+                if (showCableLengths && child is DiagramEntity entity)
+                {
+                    CreateCableLengthBox(nodes, childNode, entity);
+                }
+
+                var previousDevice = child;
+                var previousBox = childNode.BoundingBox;
+                foreach (var remoteDevice in TryGetDaisyChain(child)?.RemoteDevices ?? ImmutableList<DiagramDevice>.Empty)
+                {
+                    left += DiagramDimensions.DaisyChainHorizontalOffset;
+                    bottom -= DiagramDimensions.DaisyChainVerticalOffset;
+                    var remoteNode = CreateDependentNode(nodes, remoteDevice, left, ref bottom);
+                    edges.Add(CreateDependentEdge(previousDevice, previousBox, remoteDevice, remoteNode.BoundingBox,
+                        DiagramDimensions.DaisyChainHorizontalOffset / 2));
+                    previousDevice = remoteDevice;
+                    previousBox = remoteNode.BoundingBox;
+                }
+            }
+        }
+
+        private static Node CreateDependentNode(List<Node> nodes, DiagramDevice device, double left, ref double bottom)
+        {
+            var dimension = DiagramDimensions.GetDimension(device);
+            bottom -= dimension.Height;
+            var node = new Node(CurveFactory.CreateRectangle(new Rectangle(left, bottom, new Point(dimension.Width, dimension.Height))), device);
+            nodes.Add(node);
+            return node;
+        }
+
+        /// <summary>
+        /// A line down from the upper box, lineOffset in from its left edge, to the middle of the
+        /// lower box's height, then across to the lower box's left edge.
+        /// </summary>
+        private static EdgeLayoutInfo CreateDependentEdge(DiagramDevice upperDevice, Rectangle upperBox,
+            DiagramDevice lowerDevice, Rectangle lowerBox, double lineOffset)
+        {
+            var corner = new Coords(upperBox.Left + lineOffset, lowerBox.Center.Y);
+            return new EdgeLayoutInfo(upperDevice, lowerDevice,
+            [
+                new EdgeCoordinates(new Coords(corner.X, upperBox.Bottom), corner),
+                new EdgeCoordinates(corner, new Coords(lowerBox.Left, corner.Y))
+            ]);
         }
 
         private static void CreateCableLengthBox(List<Node> nodes, Node parentNode, DiagramEntity entity)

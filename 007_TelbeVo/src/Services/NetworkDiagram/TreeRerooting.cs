@@ -5,7 +5,7 @@ namespace TelbeVo.Services.NetworkDiagram
     // 木構造かつ、グラフは無向グラフを想定
     public partial class TreeRerooting<T>
     {
-        private readonly Dictionary<T, List<T>> _graph;
+        private readonly Dictionary<T, List<T>> _graph = new();
 
         // あるノードから隣接するノードのIDを取得
         public List<T> GetEdges(T node)
@@ -98,5 +98,41 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Runs a full BFS on each call.
         /// </summary>
         public Dictionary<T, T> GetParents(T rootNode) => BFS(rootNode).Parents;
+
+        /// <summary>
+        /// Breadth-first walk from start: the node farthest from it, that distance, and the node
+        /// each reached node was first reached from (start itself has no entry).
+        /// </summary>
+        private BFSResult<T> BFS(T start)
+        {
+            var distances = new Dictionary<T, int> { [start] = 0 };
+            var parents = new Dictionary<T, T>();
+            var queue = new Queue<T>();
+            queue.Enqueue(start);
+            var farestNode = start;
+            var longestDistance = 0;
+
+            while (queue.Count > 0)
+            {
+                var node = queue.Dequeue();
+                foreach (var neighbor in GetEdges(node))
+                {
+                    if (distances.ContainsKey(neighbor))
+                        continue;
+
+                    distances[neighbor] = distances[node] + 1;
+                    parents[neighbor] = node;
+                    if (distances[neighbor] > longestDistance)
+                    {
+                        longestDistance = distances[neighbor];
+                        farestNode = neighbor;
+                    }
+
+                    queue.Enqueue(neighbor);
+                }
+            }
+
+            return new BFSResult<T>(farestNode, longestDistance, parents);
+        }
     }
 }
