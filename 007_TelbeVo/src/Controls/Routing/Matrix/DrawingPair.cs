@@ -15,6 +15,25 @@ public sealed class DrawingPair
 
     private DrawingSquare? _hoveredSquare;
 
+    public DrawingPair(DrawingChannelGroup drawingGroup, DrawingStreamItem drawingStreamItem,
+        RoutingMatrixControlData controlData)
+    {
+        _controlData = controlData;
+        _styleData = controlData.StyleData;
+        _dimensions = controlData.Dimensions;
+        _isEditable = controlData.IsEditable;
+        DrawingGroup = drawingGroup;
+        DrawingStreamItem = drawingStreamItem;
+        // The pair spans its group's columns and its stream's rows.
+        Bounds = new Rect(new Point(drawingGroup.MinimumX, drawingStreamItem.MinimumX),
+            new Point(drawingGroup.MaximumX, drawingStreamItem.MaximumX));
+        IsPointerOver = controlData.PointerData.IsInRect(Bounds);
+        AreMappingsDifferent = CalculateAreMappingsDifferent(controlData.Mappings, drawingStreamItem, drawingGroup);
+        Squares = CreateSquares(controlData.PointerData);
+    }
+
+    public bool IsPointerOver { get; }
+
     /// <summary>
     /// Specifies the area available on the matrix drawing surface associated with the
     /// current DrawingPair, instance.
@@ -27,13 +46,13 @@ public sealed class DrawingPair
 
     private bool IsExpandedHorizontally => DrawingGroup.IsExpanded;
 
-    private bool IsExpandedVertically => DrawingStreamItem.IsExpanded;
+    private bool IsExpandedVertically => DrawingStreamItem.Expanded;
 
     private int StreamChannelsCount => DrawingStreamItem.CoreStreamItem.StreamChannels.Count;
 
-    private DrawingChannelGroup DrawingGroup { get; }
-    private DrawingStreamItem DrawingStreamItem { get; }
-    private List<DrawingSquare> Squares { get; }
+    public DrawingChannelGroup DrawingGroup { get; }
+    public DrawingStreamItem DrawingStreamItem { get; }
+    public List<DrawingSquare> Squares { get; }
 
     private int GroupChannelsCount => DrawingGroup.CoreGroup.ChannelItems.Count;
 
@@ -44,11 +63,9 @@ public sealed class DrawingPair
     private static bool CalculateAreMappingsDifferent(ChannelMappingMultiSet mappings,
         DrawingStreamItem streamItem, DrawingChannelGroup group)
     {
-        var hasEqualMappings = false;
-
-        if (!mappings.HasAnyMappings(streamItem.CoreStreamItem.Index, 0,
+        if (!mappings.GetMappingsSet(streamItem.CoreStreamItem.Index, 0,
                 streamItem.CoreStreamItem.StreamChannels.Count, group.CoreGroup.StartIndex,
-                group.CoreGroup.ChannelItems.Count, ref hasEqualMappings))
+                group.CoreGroup.ChannelItems.Count, out var hasEqualMappings))
         {
             // A block with no mappings is never flagged as different.
             return false;
@@ -81,7 +98,7 @@ public sealed class DrawingPair
                  ; streamChannel < rowsCount
                  ; streamChannel++)
             {
-                var square = new DrawingSquare(this, groupChannel, streamChannel, _controlData);
+                var square = CreateSquare(groupChannel, streamChannel, pointerData);
 
                 squares.Add(square);
 
@@ -103,19 +120,52 @@ public sealed class DrawingPair
             return squares;
         }
 
-        var isInputGroup = !DrawingGroup.CoreGroup.IsOutput;
+        var isInputGroup = !DrawingGroup.CoreGroup.IsTransmitter;
 
         // Shift only widens the selection for input groups; output groups always pass false.
         foreach (var index in BaseMatrix.CalculateMultiSelection(columnsCount, rowsCount,
                      hoveredIndex, isInputGroup && pointerData.HasShiftModifier))
         {
-            squares[index].SetIsGroupPointerOver();
+            squares[index].SetGroupPointerOver();
         }
 
         return squares;
     }
 
-    public void Render(DrawingContext context)
+    /// <summary>
+    /// The square of a column and row of this pair: on an expanded axis it stands for one stream
+    /// channel or one cluster, on a collapsed one for all of them.
+    /// </summary>
+    private DrawingSquare CreateSquare(int column, int row, PointerData pointerData)
+    {
+        var stream = DrawingStreamItem.CoreStreamItem;
+        var group = DrawingGroup.CoreGroup;
+        DrawingSquare Create(bool isPointerOver) => new DrawingSquare(
+            _controlData.Mappings,
+            _styleData,
+            _dimensions,
+            this,
+            column,
+            row,
+            stream.Index,
+            IsExpandedVertically ? stream.StreamChannels[row].Index : 0,
+            StreamChannelsCount,
+            IsExpandedHorizontally ? group.ChannelItems[column].Index : group.StartIndex,
+            group.StartIndex,
+            GroupChannelsCount,
+            GroupChannelsCount,
+            IsExpandedHorizontally,
+            IsExpandedVertically,
+            isPointerOver,
+            _isEditable,
+            _dimensions.MappingOverviewSquareLength);
+
+        // The square works out its own bounds, so the pointer is checked against them.
+        var square = Create(false);
+        return pointerData.IsInRect(square.Bounds) ? Create(true) : square;
+    }
+
+    public void Draw(DrawingContext context)
     {
         var brush = _styleData.CollapsedItemBrush;
 
@@ -147,7 +197,7 @@ public sealed class DrawingPair
 
         foreach (var square in Squares)
         {
-            square.Render(context);
+            square.Draw(context);
         }
 
         if (AreMappingsDifferent)
@@ -156,7 +206,7 @@ public sealed class DrawingPair
         }
     }
 
-    public void RenderConnectionLines(DrawingContext context)
+    public void DrawConnectionLines(DrawingContext context)
     {
         DrawingSquare? hoveredSquare = null;
 
@@ -169,7 +219,7 @@ public sealed class DrawingPair
                 continue;
             }
 
-            square.RenderConnectionLines(context);
+            square.DrawConnectionLines(context);
         }
 
         // In a fully expanded read-only block the hovered cell's lines are skipped; in every other
@@ -179,7 +229,7 @@ public sealed class DrawingPair
             return;
         }
 
-        hoveredSquare?.RenderConnectionLines(context);
+        hoveredSquare?.DrawConnectionLines(context);
     }
 
     private void HandleVerticalLines(DrawingContext context, IPen pen)
@@ -200,11 +250,11 @@ public sealed class DrawingPair
             context.DrawLine(pen,
                 new Point(Bounds.Left + _dimensions.ChannelGroupItemWidth * groupChannel +
                     _dimensions.ChannelGroupItemSpacing * (groupChannel - 1) + 1 +
-                    (DrawingGroup.CoreGroup.IsOutput ? 0 : 1),
+                    (DrawingGroup.CoreGroup.IsTransmitter ? 0 : 1),
                         Bounds.Top),
                 new Point(Bounds.Left + _dimensions.ChannelGroupItemWidth * groupChannel +
                     _dimensions.ChannelGroupItemSpacing * (groupChannel - 1) +
-                        1 + (DrawingGroup.CoreGroup.IsOutput ? 0 : 1),
+                        1 + (DrawingGroup.CoreGroup.IsTransmitter ? 0 : 1),
                             Bounds.Bottom));
         }
     }

@@ -66,6 +66,8 @@ public sealed class DrawingSquare
         _dimensions = dimensions;
 
         this.Parent = pair;
+        this.LocalHorizontalIndex = column;
+        this.LocalVerticalIndex = row;
         this.StreamIndex = streamIndex;
         this.StreamChannelIndex = streamChannelIndex;
         this.StreamChannelsCount = streamChannelsCount;
@@ -109,7 +111,14 @@ public sealed class DrawingSquare
     /// <summary>
     /// Die Bounds für dieses Element.
     /// </summary>
-    private Rect Bounds { get; }
+    public Rect Bounds { get; }
+
+    /// <summary>
+    /// The column and row of this square within its pair.
+    /// </summary>
+    public int LocalHorizontalIndex { get; }
+
+    public int LocalVerticalIndex { get; }
 
     public int StreamIndex { get; }
 
@@ -432,7 +441,10 @@ public sealed class DrawingSquare
     {
         // The first argument is passed on as the channel index, and the second is added to
         // ClusterStartIndex to form an absolute cluster index.
-        return _mappings.HasMapping(StreamIndex, channelIndex, ClusterStartIndex + clusterOffset, out isShared);
+        // A mapping that only some of the devices hold is the shared (different) one.
+        bool hasMapping = _mappings.HasMapping(StreamIndex, channelIndex, ClusterStartIndex + clusterOffset, out bool allHaveMapping);
+        isShared = !allHaveMapping;
+        return hasMapping;
     }
 
     /// <summary>
@@ -447,7 +459,7 @@ public sealed class DrawingSquare
             ? _dimensions.StreamInputItemHeight
             : _dimensions.StreamInputCollapsedItemHeight;
         // Non-output groups shift expanded squares one extra pixel to the right.
-        double offset = !Parent.DrawingGroup.CoreGroup.IsOutput ? 1 : 0;
+        double offset = !Parent.DrawingGroup.CoreGroup.IsTransmitter ? 1 : 0;
         // Expanded squares add one pixel per preceding column (and, below, per preceding row) as a
         // separator. For example, with width 40, column 2 and an input group: left = X + 80 + 2 +
         // 1 = X + 83. Collapsed squares are packed without gaps.
@@ -469,7 +481,9 @@ public sealed class DrawingSquare
         // pair; every other combination summarizes a block.
         if (IsExpandedHorizontally && IsExpandedVertically)
         {
-            if (_mappings.HasMapping(StreamIndex, StreamChannelIndex, ClusterIndex, out _isShared))
+            bool hasMapping = _mappings.HasMapping(StreamIndex, StreamChannelIndex, ClusterIndex, out bool allHaveMapping);
+            _isShared = !allHaveMapping;
+            if (hasMapping)
             {
                 State = SquareState.ExpandedMapped;
             }
@@ -484,8 +498,10 @@ public sealed class DrawingSquare
             // only along the expanded axis, starting at this square's indices.
             int channelCount = IsExpandedVertically ? StreamChannelsCount : 1;
             int clusterCount = IsExpandedHorizontally ? ClusterCount : 1;
-            if (_mappings.HasAnyMappings(StreamIndex, StreamChannelIndex, channelCount, ClusterIndex, clusterCount,
-                    out _isShared))
+            bool hasMappings = _mappings.GetMappingsSet(StreamIndex, StreamChannelIndex, channelCount, ClusterIndex, clusterCount,
+                out bool allShareSame);
+            _isShared = !allShareSame;
+            if (hasMappings)
             {
                 State = SquareState.CollapsedOverview;
             }

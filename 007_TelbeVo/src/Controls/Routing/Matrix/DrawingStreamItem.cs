@@ -12,6 +12,15 @@ namespace TelbeVo.Controls.Routing.Matrix
         private readonly double streamLeftBound;
         private readonly double listenerRightBound;
 
+        /// <param name="top">Where the stream starts on the matrix's y axis.</param>
+        /// <param name="bottom">Where it ends.</param>
+        public DrawingStreamItem(IStreamItem streamItem, double top, double bottom)
+        {
+            this.streamItem = streamItem;
+            streamLeftBound = top;
+            streamRightBound = bottom;
+        }
+
         /// <summary>
         /// Reads the wrapped item's flag on each access, so this value follows later changes to the
         /// item's expanded state.

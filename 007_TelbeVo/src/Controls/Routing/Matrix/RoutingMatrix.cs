@@ -117,14 +117,14 @@ public sealed class RoutingMatrix : BaseMatrix
 
                 // A read-only matrix ignores clicks on fully expanded cells. Clicks on collapsed
                 // cells still ask for an expand.
-                if (!IsEditable && square.IsFullyExpanded()) return;
+                if (!IsEditable && square.IsExpanded) return;
 
                 var stream = pair.DrawingStreamItem.CoreStreamItem;
                 var group = pair.DrawingGroup.CoreGroup;
 
                 // Only a fully expanded cell maps one stream channel to one output channel, so
                 // only such a cell can produce a remap request.
-                if (square.IsFullyExpanded())
+                if (square.IsExpanded)
                 {
                     // The clicked square comes first in the list, followed by every square flagged
                     // as part of the hovered group. Each square becomes one mapping of stream
@@ -160,7 +160,7 @@ public sealed class RoutingMatrix : BaseMatrix
     /// </summary>
     public override void Render(DrawingContext context)
     {
-        foreach (var pair in _drawingPairs) pair.Render(context);
+        foreach (var pair in _drawingPairs) pair.Draw(context);
 
         // The hovered pair's connection lines are held back and drawn last so that they sit on top
         // of all the others.
@@ -172,11 +172,11 @@ public sealed class RoutingMatrix : BaseMatrix
                 hoveredPair = pair;
                 continue;
             }
-            pair.RenderConnectionLines(context);
+            pair.DrawConnectionLines(context);
         }
 
         // When no pair is under the pointer, nothing extra is drawn here.
-        hoveredPair?.RenderConnectionLines(context);
+        hoveredPair?.DrawConnectionLines(context);
     }
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs e)
@@ -195,6 +195,7 @@ public sealed class RoutingMatrix : BaseMatrix
     protected override void UpdateDrawingPairs(PointerData pointerData)
     {
         if (InputStreams is null || ChannelGroups is null) return;
+        Dimensions.ControlBounds = Bounds;
 
         var channelGroupsFittingViewport = GetChannelsGroupsFittingViewport();
         var streamInputsFittingViewport = GetStreamInputsFittingViewport();
@@ -214,7 +215,7 @@ public sealed class RoutingMatrix : BaseMatrix
                         IsEditable: IsEditable,
                         StyleData: _styleData,
                         Dimensions: Dimensions,
-                        InputChannelMappings: InputChannelMappings,
+                        Mappings: InputChannelMappings,
                         PointerData: pointerData
                     ));
                 _drawingPairs.Add(pair);
@@ -289,9 +290,9 @@ public sealed class RoutingMatrix : BaseMatrix
             // A horizontally expanded square highlights one cluster. Otherwise the whole group is
             // highlighted.
             if (hoveredSquare!.IsExpandedHorizontally)
-                group.SetDistinction(hoveredSquare.ClusterIndex);
+                group.DistinctChannel(hoveredSquare.ClusterIndex);
             else
-                group.SetDistinction();
+                group.DistinctGroup();
         }
     }
 
@@ -346,7 +347,7 @@ public sealed class RoutingMatrix : BaseMatrix
         var y = Dimensions.StreamInputHeaderHeight + Dimensions.VerticalDrawingOffset;
         foreach (var streamInput in InputStreams!)
         {
-            var streamInputHeight = Dimensions.GetStreamInputsHeight(streamInput);
+            var streamInputHeight = Dimensions.GetStreamInputHeight(streamInput);
             var streamBottomEdgeY = y + streamInputHeight;
             var streamIsInViewport = IsInViewport(
                 drawingStart: y,

@@ -20,6 +20,12 @@ public abstract class RoutingMatrixDimensions
         set => _highlightRect = value;
     }
 
+    /// <summary>
+    /// The bounds of the matrix control that draws with these dimensions; the matrix sets it on
+    /// each update.
+    /// </summary>
+    public Rect ControlBounds { get; set; }
+
     public abstract double HorizontalDrawingOffset { get; }
 
     public abstract double GetChannelGroupWidth(ViewModels.Routing.LogicalClusterGroup group);

@@ -49,6 +49,81 @@ public class RoutingMatrixStyleData
     private readonly Media.IPen _streamInputCollapsedStrokePen;
     private readonly Media.IPen _streamInputHeaderStrokePen;
 
+    /// <summary>
+    /// The brushes of a routing matrix; a brush that is not set draws nothing (transparent). The
+    /// pens are 1 wide and drawn with the matching line brush.
+    /// </summary>
+    public RoutingMatrixStyleData(
+        Media.IBrush? collapsedItemCuttingLineBrush = null,
+        Media.IBrush? expandedItemCuttingLineBrush = null,
+        Media.IBrush? connectionLineBrush = null,
+        Media.IBrush? hoveredConnectionLineBrush = null,
+        Media.IBrush? mappingsOverviewCuttingLineBrush = null,
+        Media.IBrush? collapsedItemBrush = null,
+        Media.IBrush? expandedItemBrush = null,
+        Media.IBrush? mappingMarkerBrush = null,
+        Media.IBrush? hoveredMappingMarkerBrush = null,
+        Media.IBrush? hoveredMappingBrush = null,
+        Media.IBrush? collapsedMappingsPlaceholderBrush = null,
+        Media.IBrush? differentMappingBrush = null,
+        Media.IBrush? background = null)
+    {
+        CollapsedItemCuttingLineBrush = collapsedItemCuttingLineBrush ?? _defaultBrush;
+        ExpandedItemCuttingLineBrush = expandedItemCuttingLineBrush ?? _defaultBrush;
+        ConnectionLineBrush = connectionLineBrush ?? _defaultBrush;
+        HoveredConnectionLineBrush = hoveredConnectionLineBrush ?? _defaultBrush;
+        MappingsOverviewCuttingLineBrush = mappingsOverviewCuttingLineBrush ?? _defaultBrush;
+        CollapsedItemBrush = collapsedItemBrush ?? _defaultBrush;
+        ExpandedItemBrush = expandedItemBrush ?? _defaultBrush;
+        MappingMarkerBrush = mappingMarkerBrush ?? _defaultBrush;
+        HoveredMappingMarkerBrush = hoveredMappingMarkerBrush ?? _defaultBrush;
+        HoveredMappingBrush = hoveredMappingBrush ?? _defaultBrush;
+        CollapsedMappingsPlaceholderBrush = collapsedMappingsPlaceholderBrush ?? _defaultBrush;
+        DifferentMappingBrush = differentMappingBrush ?? _defaultBrush;
+        Background = background ?? _defaultBrush;
+        CollapsedItemCuttingLinePen = new Media.Pen(CollapsedItemCuttingLineBrush);
+        ExpandedItemCuttingLinePen = new Media.Pen(ExpandedItemCuttingLineBrush);
+        ConnectionLinePen = new Media.Pen(ConnectionLineBrush);
+        HoveredConnectionLinePen = new Media.Pen(HoveredConnectionLineBrush);
+        DifferentMappingPen = new Media.Pen(DifferentMappingBrush);
+    }
+
+    public Media.IBrush CollapsedItemCuttingLineBrush { get; }
+
+    public Media.IBrush ExpandedItemCuttingLineBrush { get; }
+
+    public Media.IBrush ConnectionLineBrush { get; }
+
+    public Media.IBrush HoveredConnectionLineBrush { get; }
+
+    public Media.IBrush MappingsOverviewCuttingLineBrush { get; }
+
+    public Media.IBrush CollapsedItemBrush { get; }
+
+    public Media.IBrush ExpandedItemBrush { get; }
+
+    public Media.IBrush MappingMarkerBrush { get; }
+
+    public Media.IBrush HoveredMappingMarkerBrush { get; }
+
+    public Media.IBrush HoveredMappingBrush { get; }
+
+    public Media.IBrush CollapsedMappingsPlaceholderBrush { get; }
+
+    public Media.IBrush DifferentMappingBrush { get; }
+
+    public Media.IBrush Background { get; }
+
+    public Media.IPen CollapsedItemCuttingLinePen { get; }
+
+    public Media.IPen ExpandedItemCuttingLinePen { get; }
+
+    public Media.IPen ConnectionLinePen { get; }
+
+    public Media.IPen HoveredConnectionLinePen { get; }
+
+    public Media.IPen DifferentMappingPen { get; }
+
     public Media.IBrush StreamChannelSignalActiveBrush => _streamChannelSignalActiveBrush;
 
     public Media.IBrush StreamChannelSignalActiveButUnusedBrush => _streamChannelSignalActiveButUnusedBrush;

@@ -22,6 +22,28 @@ public sealed class TalkersMatrixDimensions : RoutingMatrixDimensions
     private readonly double _channelGroupItemSpacing;
     private readonly double _channelGroupSpacing;
 
+    /// <summary>
+    /// The sizes match the RoutingTalkers* resources that the talker views are laid out with.
+    /// </summary>
+    public TalkersMatrixDimensions()
+    {
+        _mappingOverviewSquareLength = 6;
+        _mappingOverviewSquareSpacing = 2;
+        _streamInputCollapsedItemHeight = 32;
+        _streamInputsSpacing = 8;
+        _streamInputItemHeight = 24;
+        _streamInputItemSpacing = 2;
+        _horizontalDrawingOffset = 0;
+        _verticalDrawingOffset = 0;
+        _streamInputHeaderHeight = 40;
+        _expandedMappingMarginValue = 4;
+        _connectionLineOffset = 4;
+        _channelGroupCollapsedWidth = 32;
+        _channelGroupItemWidth = 24;
+        _channelGroupItemSpacing = 2;
+        _channelGroupSpacing = 8;
+    }
+
     public override double MappingOverviewSquareLength => _mappingOverviewSquareLength;
 
     public override double MappingOverviewSquareSpacing => _mappingOverviewSquareSpacing;
