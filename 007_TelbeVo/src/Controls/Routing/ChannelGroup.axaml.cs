@@ -28,6 +28,11 @@ public partial class ChannelGroup : UserControl
     }
 
     /// <summary>
+    /// The expander that shows the group's channels.
+    /// </summary>
+    public NavigliExpander Expander => xe_NavigliExpander;
+
+    /// <summary>
     /// Defines the <see cref="ChangeClusterNameCommand"/> property.
     /// </summary>
     public static readonly StyledProperty<ICommand?> ChangeClusterNameCommandProperty =

@@ -56,7 +56,7 @@ public partial class TalkersRoutingMatrix : UserControl, IRoutingMatrix
         // Post the actual scroll and expanding action onto the ui thread because when new content is selected we also use ScrollToView() but
         // ScrollToView() gets called from a setter in the middle of loading the new content
         // By using Post() we can wait until loading the new content is finished
-        this.Dispatcher.Post(() =>
+        Dispatcher.UIThread.Post(() =>
         {
             if (e.Stream != null)
             {
@@ -80,7 +80,7 @@ public partial class TalkersRoutingMatrix : UserControl, IRoutingMatrix
             {
                 // Without a target group, the channel is looked up in the first group, so
                 // ChannelGroups must hold at least one group when only a channel is requested.
-                var group = e.ChannelGroup ?? ViewModel?.ChannelGroups[0];
+                var group = e.ChannelGroup ?? (ViewModel as TalkersRoutingMatrixViewModel)?.ChannelGroups[0];
                 var groupContainer = xe_ChannelsItems.ContainerFromItem(group);
                 var expander = groupContainer?.GetSelfAndLogicalDescendants().OfType<ChannelGroup>().First().Expander;
                 expander?.Expand();

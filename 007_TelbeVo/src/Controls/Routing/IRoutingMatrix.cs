@@ -1,0 +1,8 @@
+namespace TelbeVo.Controls.Routing;
+
+/// <summary>
+/// Marks the views of the Routing tab's matrices (talkers, listeners).
+/// </summary>
+public interface IRoutingMatrix
+{
+}
