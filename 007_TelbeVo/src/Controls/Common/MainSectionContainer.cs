@@ -64,6 +64,13 @@ public class MainSectionContainer : ContentControl
         AvaloniaProperty.Register<MainSectionContainer, IDataTemplate>(nameof(FooterTemplate));
     
 
+    public MainSectionContainer()
+    {
+        _actionControls = new Avalonia.Controls.Controls();
+        _actionControls.CollectionChanged += (_, _) => UpdateEmptyActionsPseudoClass();
+        UpdateEmptyActionsPseudoClass();
+    }
+
     public object Header
     {
         get => GetValue(HeaderProperty);

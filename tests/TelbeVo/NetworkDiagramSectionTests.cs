@@ -1,0 +1,57 @@
+using System.Linq;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.VisualTree;
+using Model.Analytics;
+using Model.Controller;
+using Model.Counters;
+using Tests.Model;
+using TelbeVo.Controls.Network;
+using TelbeVo.Controls.Network.DiagramBoxes;
+using ViewModels.Network;
+using ViewModels.Network.Diagram;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using ViewModels.Settings;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The network tab's diagram (J29): the section shows each device of the view model's layout
+/// through its box, and a zoom to fit by hot key reaches the view model's report.
+/// </summary>
+public class NetworkDiagramSectionTests
+{
+    [AvaloniaFact]
+    public void DiagramShowsTheLaidOutDevices_AndReportsAZoomToFitByHotKey()
+    {
+        var settings = Fake<IAppSettingsService>.Create();
+        settings.Returns = (method, _) => method.Name == "get_NetworkDiagramSettings" ? new NetworkDiagramSettings() : null;
+        var analytics = Fake<IAnalyticsService>.Create();
+        var viewModel = new NetworkDiagramViewModel(Fake<INetworkDiagramService>.Create().Object,
+            Fake<IErrorCountersService>.Create().Object, Fake<INetworkDiagramLayoutService>.Create().Object,
+            settings.Object, Fake<INavigliDialogService>.Create().Object, Fake<IMainAppStateService>.Create().Object,
+            Fake<IDispatcherService>.Create().Object, analytics.Object);
+        var first = new DiagramSwitch("Vendor A", new ClockId(1), new ClockId(1));
+        var second = new DiagramSwitch("Vendor B", new ClockId(2), new ClockId(1));
+        viewModel.LayoutDefinition = new DiagramLayoutInfo(
+            [new ItemLayoutInfo(first, 0, 0, 178, 60), new ItemLayoutInfo(second, 300, 0, 178, 60)], [], 480, 60);
+
+        var section = new NetworkDiagramSection { ViewModel = viewModel };
+        var window = new Window { Content = section, Width = 800, Height = 600 };
+        window.Show();
+
+        var boxes = section.GetVisualDescendants().OfType<SwitchBox>().ToList();
+        Assert.Equal(2, boxes.Count);
+        var texts = section.GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text).ToList();
+        Assert.Contains("Vendor A", texts);
+        Assert.Contains("Vendor B", texts);
+
+        var diagram = section.GetVisualDescendants().OfType<NetworkDiagram>().Single();
+        diagram.ZoomToFitByHotKey.Execute(null);
+        var report = Assert.Single(analytics.CallsTo(nameof(IAnalyticsService.ReportHotkeyInteraction)));
+        Assert.Equal(HotkeyAction.Network_Diagram_ZoomToFit, report[0]);
+        Assert.Equal(true, report[1]);
+    }
+}
