@@ -11,6 +11,8 @@ namespace TelbeVo.Controls.Common.DataTable;
 public abstract class BaseItem : ObservableObject {
     public object CoreItem { get; }
 
+    protected BaseItem(object coreItem) => CoreItem = coreItem;
+
     public override bool Equals(object? obj)
         => obj is BaseItem other && CoreItem.Equals(other.CoreItem);
     
@@ -20,11 +22,15 @@ public abstract class BaseItem : ObservableObject {
 
 public class ItemData : BaseItem
 {
-    
+    public ItemData(object coreItem) : base(coreItem) { }
 }
 
 public class GroupItemData : BaseItem {
+    public GroupItemData(IExpandable coreItem) : base(coreItem) { }
+
     protected new IExpandable CoreItem => (IExpandable)base.CoreItem;
+
+    public string Determinant => CoreItem.Determinant?.ToString();
 
     /// <summary>
     /// Null children count as zero; the collection is enumerated to count it.
@@ -35,6 +41,8 @@ public class GroupItemData : BaseItem {
 
 public class NestedItemData : BaseItem {
     private GroupItemData _groupItem;
+
+    public NestedItemData(object coreItem, GroupItemData groupItem) : base(coreItem) => _groupItem = groupItem;
 
     protected string Determinant => _groupItem.Determinant;
     

@@ -107,16 +107,11 @@ public partial class DataTable : TemplatedControl
 		return value;
 	}
 	
-	private static void BadSignatureAllowTrailingSign(ref int state, ref int flow, ref int resume, ref DataTable.gy scope, ref DispatcherPriority dispatcherPriority, DataTable table, object sender, PropertyChangedEventArgs args){
-		DataTable.gy created = new DataTable.gy();
-		scope = created;
-		scope.bne = table;
-		scope.sender = sender;
-		scope.e = args;
+	private static void BadSignatureAllowTrailingSign(ref int state, ref int flow, ref int resume, ref DispatcherPriority dispatcherPriority, DataTable table, object sender, PropertyChangedEventArgs args){
 		Dispatcher uIThread = Dispatcher.UIThread;
-		Action action = scope.bnh;
-		// Passes the default DispatcherPriority explicitly. The handler captures table, sender and
-		// args in the scope object, so the work runs later on the UI thread instead of on the
+		Action action = () => table.RefreshAfterItemChange(args);
+		// Passes the default DispatcherPriority explicitly. The lambda captures table and args,
+		// so the work runs later on the UI thread instead of on the
 		// thread that raised PropertyChanged.
 		dispatcherPriority = default(DispatcherPriority);
 		Action action2 = action;
@@ -375,7 +370,7 @@ public partial class DataTable : TemplatedControl
 	private static void ToSBytesetLevel(ref int state, ref int flow, ref int resume, DataTable table, int columnIndex, double delta){
 		// The resolver computes the full width list from the drag delta, and the result replaces
 		// ColumnsWidth as a whole.
-		table.ColumnsWidth = DataTableColumnsWidthResolver.HandleDrag(table, columnIndex, delta);
+		table.ColumnsWidth = DataTableColumnsWidthResolver.OffsetNext(table, columnIndex, delta);
 		flow = 0;
 	}
 	
@@ -414,16 +409,13 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static bool getDomainIdentityUrlAttribute(ref int state, ref int flow, ref int resume, ref DataTable.gw scope, object item, DataTable table)
+	private static bool getDomainIdentityUrlAttribute(ref int state, ref int flow, ref int resume, object item, DataTable table)
 	{
-		DataTable.gw created = new DataTable.gw();
-		scope = created;
-		scope.item = item;
 		// The item passes only when every column that has a filter accepts it. With no filtered
 		// columns, All returns true, so the item is kept.
 		bool result = System.Linq.Enumerable.All(from o in table.Columns
 			where o.HasFilter
-			select o, scope.bnc);
+			select o, column => table.FilterDelegate(new Dictionary<string, object> { [column.FilteringMemberPath ?? column.SortingMemberPath] = column.Filter }, item));
 		flow = 0;
 		return result;
 	}
@@ -471,12 +463,12 @@ public partial class DataTable : TemplatedControl
 	}
 	
 	private static IDataTemplate CkfinitegetLocalizationResources(ref int state, ref int flow, ref int resume, DataTable table){
-		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>(table.bky);
+		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>((_, _) => LoadContextsetPermitOnlySetInstance(table));
 		flow = 0;
 		return funcDataTemplate;
 	}
 	
-	private static void getOperandTypeBeginRead(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref gr scope, ref gs innerScope, ref IDisposable disposable, ref gt itemScope, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
+	private static void getOperandTypeBeginRead(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
 	{
 		flow = 3;
 	}
@@ -753,7 +745,7 @@ public partial class DataTable : TemplatedControl
 	}
 	
 	private static IDataTemplate INVOCATIONFLAGSUNKNOWNIsThreadPoolThread(ref int state, ref int flow, ref int resume, DataTable table){
-		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>(table.bla);
+		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>((_, _) => table.CreateHeaderCellsPresenter());
 		flow = 0;
 		return funcDataTemplate;
 	}
@@ -763,7 +755,7 @@ public partial class DataTable : TemplatedControl
 		state = 287;
 	}
 	
-	private static void getEntryCachedData(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref gr scope, ref gs innerScope, ref IDisposable disposable, ref gt itemScope, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
+	private static void getEntryCachedData(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
 	{
 		flow = 4;
 		resume = 384;
@@ -788,12 +780,12 @@ public partial class DataTable : TemplatedControl
 		flow = 4;
 	}
 	
-	private static void nameInlineSwitch(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref gx scope, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
+	private static void nameInlineSwitch(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
 	{
 		flow = 0;
 	}
 	
-	private static void EventListenergetOaepHashAlgorithm(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref gx scope, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
+	private static void EventListenergetOaepHashAlgorithm(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
 	{
 		flow = 1;
 	}
@@ -833,7 +825,7 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void LeaseManagerGregorianEra(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref gr scope, ref gs innerScope, ref IDisposable disposable, ref gt itemScope, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
+	private static void LeaseManagerGregorianEra(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
 	{
 		state = 379;
 	}

@@ -291,7 +291,7 @@ public partial class DataTable : TemplatedControl
 
     private static Control GCCollectionModesetAllInternalsVisible(DataTableColumn column, DataTable context)
     {
-        return column.CreateHeaderContainer(context.CommonColumnHeaderTemplate);
+        return column.CreateHeaderControl(context.CommonColumnHeaderTemplate);
     }
 
     private static void NameNotFoundIsTypeVisibleFromCom(DataTable context, IDataTemplate value)

@@ -31,78 +31,6 @@ namespace TelbeVo.Controls.Common.DataTable
 {
     public partial class DataTable : TemplatedControl
     {
-        public static readonly DirectProperty<DataTable, ObservableCollection<BaseItem>> DataItemsProperty =
-            AvaloniaProperty.RegisterDirect<DataTable, ObservableCollection<BaseItem>>(nameof(DataItems), o => o.DataItems);
-
-        public static readonly DirectProperty<DataTable, DataGridCollectionView> ProcessedItemsProperty =
-            AvaloniaProperty.RegisterDirect<DataTable, DataGridCollectionView>(nameof(ProcessedItems), o => o.ProcessedItems);
-
-        public static readonly StyledProperty<IEnumerable> ItemsSourceProperty =
-            AvaloniaProperty.Register<DataTable, IEnumerable>(nameof(ItemsSource));
-
-        public static readonly StyledProperty<DataTableSelectionMode> SelectionModeProperty =
-            AvaloniaProperty.Register<DataTable, DataTableSelectionMode>(nameof(SelectionMode), DataTableSelectionMode.Single);
-
-        public static readonly StyledProperty<object> SelectedItemProperty =
-            AvaloniaProperty.Register<DataTable, object>(nameof(SelectedItem), defaultBindingMode: BindingMode.TwoWay);
-
-        public static readonly StyledProperty<IList> SelectedItemsProperty =
-            AvaloniaProperty.Register<DataTable, IList>(nameof(SelectedItems), defaultBindingMode: BindingMode.TwoWay);
-
-        public static readonly StyledProperty<IDataTemplate> HeaderTemplateProperty =
-            AvaloniaProperty.Register<DataTable, IDataTemplate>(nameof(HeaderTemplate));
-
-        public static readonly StyledProperty<IDataTemplate> CommonColumnHeaderTemplateProperty =
-            AvaloniaProperty.Register<DataTable, IDataTemplate>(nameof(CommonColumnHeaderTemplate));
-
-        public static readonly StyledProperty<IDataTemplate> ItemTemplateProperty =
-            AvaloniaProperty.Register<DataTable, IDataTemplate>(nameof(ItemTemplate));
-
-        public static readonly StyledProperty<IDataTemplate> GroupItemTemplateProperty =
-            AvaloniaProperty.Register<DataTable, IDataTemplate>(nameof(GroupItemTemplate));
-
-        public static readonly StyledProperty<IDataTemplate> NestedItemTemplateProperty =
-            AvaloniaProperty.Register<DataTable, IDataTemplate>(nameof(NestedItemTemplate));
-
-        public static readonly StyledProperty<IControlTemplate> ChevronTemplateProperty =
-            AvaloniaProperty.Register<DataTable, IControlTemplate>(nameof(ChevronTemplate));
-
-        public static readonly StyledProperty<List<object>> ColumnsDefinitionProperty =
-            AvaloniaProperty.Register<DataTable, List<object>>(nameof(ColumnsDefinition));
-
-        public static readonly StyledProperty<IList<double>> ColumnsWidthProperty =
-            AvaloniaProperty.Register<DataTable, IList<double>>(nameof(ColumnsWidth), defaultBindingMode: BindingMode.TwoWay);
-
-        public static readonly StyledProperty<bool> ShowFiltersProperty =
-            AvaloniaProperty.Register<DataTable, bool>(nameof(ShowFilters));
-
-        public static readonly StyledProperty<bool> UseManualProcessingProperty =
-            AvaloniaProperty.Register<DataTable, bool>(nameof(UseManualProcessing));
-
-        public static readonly StyledProperty<Func<IDictionary<string, object>, object, bool>> FilterDelegateProperty =
-            AvaloniaProperty.Register<DataTable, Func<IDictionary<string, object>, object, bool>>(nameof(FilterDelegate));
-
-        public static readonly StyledProperty<ListSortDirection> SortingDirectionProperty =
-            AvaloniaProperty.Register<DataTable, ListSortDirection>(nameof(SortingDirection), ListSortDirection.Ascending, defaultBindingMode: BindingMode.TwoWay);
-
-        public static readonly StyledProperty<int> SortingIndexProperty =
-            AvaloniaProperty.Register<DataTable, int>(nameof(SortingIndex), -1, defaultBindingMode: BindingMode.TwoWay);
-
-        public static readonly StyledProperty<bool> UseDefaultSortingValueProperty =
-            AvaloniaProperty.Register<DataTable, bool>(nameof(UseDefaultSortingValue));
-
-        public static readonly StyledProperty<Func<object, object, int, ListSortDirection, int?, int>> SortingDelegateProperty =
-            AvaloniaProperty.Register<DataTable, Func<object, object, int, ListSortDirection, int?, int>>(nameof(SortingDelegate));
-
-        public static readonly StyledProperty<double> PreferedRowHeightProperty =
-            AvaloniaProperty.Register<DataTable, double>(nameof(PreferedRowHeight), 44d);
-
-        public static readonly StyledProperty<FlyoutBase> ItemContextFlyoutProperty =
-            AvaloniaProperty.Register<DataTable, FlyoutBase>(nameof(ItemContextFlyout));
-
-        public static readonly StyledProperty<bool> UseDefaultVirtualizationProperty =
-            AvaloniaProperty.Register<DataTable, bool>(nameof(UseDefaultVirtualization));
-
         /// <summary>
         /// Gets or sets the delegate used for sorting.
         /// </summary>
@@ -155,15 +83,6 @@ namespace TelbeVo.Controls.Common.DataTable
         {
             get => GetValue(PreferedRowHeightProperty);
             set => SetValue(PreferedRowHeightProperty, value);
-        }
-
-        /// <summary>
-        /// Gets or sets the context flyout of the items.
-        /// </summary>
-        public FlyoutBase ItemContextFlyout
-        {
-            get => GetValue(ItemContextFlyoutProperty);
-            set => SetValue(ItemContextFlyoutProperty, value);
         }
 
         /// <summary>
@@ -286,7 +205,7 @@ namespace TelbeVo.Controls.Common.DataTable
             // top of any existing ones. The index must be a valid position in _columns or this
             // throws.
             ProcessedItems.SortDescriptions.Add(DataGridSortDescription.FromComparer(
-                new DefaultDataTableComparer(_comparerColumnName, index, direction, SortingDelegate, UseDefaultSortingValue, _columns[index].SortingMemberPathConverter), direction));
+                new DefaultDataTableComparer(_columns[index].SortingMemberPath, index, direction, SortingDelegate, UseDefaultSortingValue, _columns[index].SortingMemberPathConverter), direction));
         }
 
         /// <summary>

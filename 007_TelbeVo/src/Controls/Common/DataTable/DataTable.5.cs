@@ -163,7 +163,7 @@ public partial class DataTable : TemplatedControl
         ref DispatcherPriority priority, DataTable table)
     {
         var dispatcher = Dispatcher.UIThread;
-        var action = new Action(table.bld);
+        var action = new Action(() => table.ProcessedItems?.Refresh());
         // The refresh is posted at the default DispatcherPriority, not run inline, so it happens
         // after the current UI work finishes.
         priority = default;
@@ -210,7 +210,7 @@ public partial class DataTable : TemplatedControl
     private static void ContinueSelectionSync(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref DataTableListBox? listBox, ref IList? selectedItems, ref IEnumerator selectedItemsEnumerator,
-        ref gx? capture, ref BaseItem? correspondingItem, ref IDisposable? selectedItemsEnumeratorDisposable,
+        ref BaseItem? correspondingItem, ref IDisposable? selectedItemsEnumeratorDisposable,
         DataTable table)
     {
         nextState = 161;
@@ -438,7 +438,7 @@ public partial class DataTable : TemplatedControl
     {
         // The handler is removed from the old collection first, so a replaced source can no longer
         // push changes into this table.
-        collection.CollectionChanged -= table.ble;
+        collection.CollectionChanged -= table.SelectedItemsCollectionChanged;
         var newList = args.NewValue as IList;
         list = newList;
         int isMissing;
@@ -476,8 +476,7 @@ public partial class DataTable : TemplatedControl
     }
 
     private static void MoveNextColumn(ref int nextState, ref int exitState, ref int resumeState, Exception error,
-        ref ImmutableList<DataTableColumn>.Enumerator enumerator,
-        ref DataTable.gv capture, DataTable dataTable)
+        ref ImmutableList<DataTableColumn>.Enumerator enumerator, DataTable dataTable)
     {
         // Another column gives 123; the end of the column list gives 125.
         var state = (enumerator.MoveNext()
@@ -488,16 +487,12 @@ public partial class DataTable : TemplatedControl
     }
 
     private static Control? FindAlternateItemTemplate(ref int nextState, ref int exitState, ref int resumeState,
-        ref gu capture,
         ref IDataTemplate? alternateItemTemplate,
         object? host, DataTable table)
     {
-        var closure = new gu();
-        capture = closure;
-        capture.host = host;
         // The first alternate template whose predicate accepts the host wins, so the order of
         // _alternateTemplates decides the outcome when several match.
-        var template = table._alternateTemplates.FirstOrDefault(capture.bmz);
+        var template = table._alternateTemplates.FirstOrDefault(template => template.Match(host));
         alternateItemTemplate = template;
         int isMissing;
         if (alternateItemTemplate != null) isMissing = 0;
@@ -518,17 +513,12 @@ public partial class DataTable : TemplatedControl
     private static void MatchAddedSelectedItem(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref DataTableListBox? listBox, ref IList? selectedItems,
-        ref IEnumerator selectedItemsEnumerator, ref gr itemCapture, ref gs matchCapture,
-        ref IDisposable? selectedItemsEnumeratorDisposable, ref gt removedCapture,
+        ref IEnumerator selectedItemsEnumerator,
+        ref IDisposable? selectedItemsEnumeratorDisposable,
         ref BaseItem? correspondingItem, DataTable table,
         NotifyCollectionChangedEventArgs e)
     {
-        var itemClosure = new gr();
-        itemCapture = itemClosure;
-        itemCapture.item = selectedItemsEnumerator.Current;
-        var matchClosure = new gs();
-        matchCapture = matchClosure;
-        var match = matchCapture;
+        var item = selectedItemsEnumerator.Current;
         var processedItems = table.ProcessedItems;
         BaseItem? found;
         // A null ProcessedItems means no row can match, so the item is treated as absent and not
@@ -537,13 +527,14 @@ public partial class DataTable : TemplatedControl
         {
             found = null;
         }
-        else found = processedItems.Cast<BaseItem>().FirstOrDefault(itemCapture.bmw);
+        else found = processedItems.Cast<BaseItem>().FirstOrDefault(row => Equals(row.CoreItem, item));
 
-        match.correspondingItem = found;
+        correspondingItem = found;
+        var match = found;
         // An item that is already in the list box selection gives 370; otherwise 369.
         var state = (table._listBox!.SelectedItems!
                          .Cast<object>()
-                         .Any(matchCapture.bmx)
+                         .Any(selected => selected == match)
                         ? 1
                         : 0) * 1 +
                     369;
@@ -631,8 +622,8 @@ public partial class DataTable : TemplatedControl
         BeginAddedItemsSync(ref int nextState, ref int exitState, ref int resumeState,
             Exception error,
             ref DataTableListBox? listBox, ref IList? selectedItems, ref IEnumerator selectedItemsEnumerator,
-            ref gr itemCapture, ref gs matchCapture, ref IDisposable? selectedItemsEnumeratorDisposable,
-            ref gt removedCapture, ref BaseItem? correspondingItem, DataTable table,
+            ref IDisposable? selectedItemsEnumeratorDisposable,
+            ref BaseItem? correspondingItem, DataTable table,
             NotifyCollectionChangedEventArgs e)
     {
         // Changes to the selection collection are blocked while the list box is synced, so updates
@@ -666,19 +657,17 @@ public partial class DataTable : TemplatedControl
     private static void MatchSelectedItem(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref DataTableListBox? listBox, ref IList? selectedItems, ref IEnumerator selectedItemsEnumerator,
-        ref gx? capture, ref BaseItem? correspondingItem, ref IDisposable? selectedItemsEnumeratorDisposable,
+        ref BaseItem? correspondingItem, ref IDisposable? selectedItemsEnumeratorDisposable,
         DataTable table)
     {
-        var closure = new gx();
-        capture = closure;
-        capture.item = selectedItemsEnumerator.Current;
+        var item = selectedItemsEnumerator.Current;
         var processedItems = table.ProcessedItems;
         BaseItem? found;
         if (processedItems == null)
         {
             found = null;
         }
-        else found = processedItems.Cast<BaseItem>().FirstOrDefault(capture.bnd);
+        else found = processedItems.Cast<BaseItem>().FirstOrDefault(row => Equals(row.CoreItem, item));
 
         var match = found;
         correspondingItem = match;
@@ -769,8 +758,8 @@ public partial class DataTable : TemplatedControl
     private static void MoveNextAddedItem(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref DataTableListBox? listBox, ref IList? selectedItems,
-        ref IEnumerator selectedItemsEnumerator, ref gr itemCapture, ref gs matchCapture,
-        ref IDisposable? selectedItemsEnumeratorDisposable, ref gt removedCapture,
+        ref IEnumerator selectedItemsEnumerator,
+        ref IDisposable? selectedItemsEnumeratorDisposable,
         ref BaseItem? correspondingItem, DataTable table, NotifyCollectionChangedEventArgs e)
     {
         // MoveNext true gives 1 * -3 + 380 = 377; false gives 380.
@@ -802,20 +791,18 @@ public partial class DataTable : TemplatedControl
     private static void MatchRemovedSelectedItem(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref DataTableListBox? listBox, ref IList? selectedItems, ref IEnumerator selectedItemsEnumerator,
-        ref gr itemCapture, ref gs matchCapture, ref IDisposable? selectedItemsEnumeratorDisposable,
-        ref gt removedCapture, ref BaseItem? correspondingItem, DataTable table,
+        ref IDisposable? selectedItemsEnumeratorDisposable,
+        ref BaseItem? correspondingItem, DataTable table,
         NotifyCollectionChangedEventArgs e)
     {
-        var closure = new gt();
-        removedCapture = closure;
-        removedCapture.item = selectedItemsEnumerator.Current;
+        var item = selectedItemsEnumerator.Current;
         var processedItems = table.ProcessedItems;
         BaseItem? found;
         if (processedItems == null)
         {
             found = null;
         }
-        else found = processedItems.Cast<BaseItem>().FirstOrDefault(removedCapture.bmy);
+        else found = processedItems.Cast<BaseItem>().FirstOrDefault(row => Equals(row.CoreItem, item));
 
         var match = found;
         correspondingItem = match;
@@ -847,7 +834,7 @@ public partial class DataTable : TemplatedControl
 
         // The wrapped rows are projected back to their source objects before Contains, so the item
         // is compared as a source object and not as a row.
-        var notSelected = !selectedItems.Cast<BaseItem>().Select(gq.blj.bmr).Contains(item);
+        var notSelected = !selectedItems.Cast<BaseItem>().Select(i => i.CoreItem).Contains(item);
         exitState = 0;
         return notSelected;
     }
@@ -926,7 +913,7 @@ public partial class DataTable : TemplatedControl
     {
         // Multiple selection is set on the list box itself; the table's own SelectionMode value is
         // not changed here.
-        table._listBox!.SelectionMode = SelectionMode.Multiple;
+        table._listBox!.SelectionMode = Avalonia.Controls.SelectionMode.Multiple;
         exitState = 0;
     }
 
@@ -995,8 +982,8 @@ public partial class DataTable : TemplatedControl
     private static void ResetListBoxSelection(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref DataTableListBox? listBox, ref IList? selectedItems, ref IEnumerator selectedItemsEnumerator,
-        ref gr itemCapture, ref gs matchCapture, ref IDisposable? selectedItemsEnumeratorDisposable,
-        ref gt removedCapture, ref BaseItem? correspondingItem, DataTable table,
+        ref IDisposable? selectedItemsEnumeratorDisposable,
+        ref BaseItem? correspondingItem, DataTable table,
         NotifyCollectionChangedEventArgs e)
     {
         // The list box selection is cleared before the lock is lifted, so clearing does not count
@@ -1008,7 +995,7 @@ public partial class DataTable : TemplatedControl
 
     private static void DisposeColumnEnumerator(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref ImmutableList<DataTableColumn>.Enumerator enumerator, ref DataTable.gv capture,
+        ref ImmutableList<DataTableColumn>.Enumerator enumerator,
         DataTable dataTable)
     {
         // The column enumerator is a struct held by reference, so it is disposed in place.

@@ -30,7 +30,7 @@ namespace TelbeVo.Controls.Common.DataTable
             nextState = num2;
         }
 
-        private static void SyncSelectionCheckListBoxStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref SelectionClosure closure, ref BaseItem item, ref IDisposable disposable, DataTable table)
+        private static void SyncSelectionCheckListBoxStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref BaseItem item, ref IDisposable disposable, DataTable table)
         {
             // Without a list box there is nothing to sync, so the state becomes 153. Otherwise it
             // is 152.
@@ -152,7 +152,7 @@ namespace TelbeVo.Controls.Common.DataTable
             nextState = num;
         }
 
-        private static void SelectionChangedGetListBoxStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedGetListBoxStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             DataTableListBox currentListBox = table._listBox;
             listBox = currentListBox;
@@ -170,7 +170,7 @@ namespace TelbeVo.Controls.Common.DataTable
             nextState = num;
         }
 
-        private static void SelectionChangedDisposeStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedDisposeStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             disposable.Dispose();
             exitMode = 3;
@@ -184,12 +184,12 @@ namespace TelbeVo.Controls.Common.DataTable
             exitMode = 0;
         }
 
-        private static void SelectionChangedJumpStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedJumpStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             nextState = 370;
         }
 
-        private static void SelectionChangedAllowModificationStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedAllowModificationStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             // This flag is set when the selection-changed handling finishes, so the bound
             // selection collection can be modified again.
@@ -209,14 +209,14 @@ namespace TelbeVo.Controls.Common.DataTable
             exitMode = 0;
         }
 
-        private static void SelectionChangedLeaveStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedLeaveStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             // Leaving here resumes at state 375.
             exitMode = 4;
             leaveState = 375;
         }
 
-        private static void SyncSelectionCheckCountStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref SelectionClosure closure, ref BaseItem item, ref IDisposable disposable, DataTable table)
+        private static void SyncSelectionCheckCountStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref BaseItem item, ref IDisposable disposable, DataTable table)
         {
             // The expression is 0 when SelectedItems has any entries and 11 when it is empty. So a
             // non-empty selection goes to 155, and an empty one skips ahead to 166, the same state
@@ -296,7 +296,7 @@ namespace TelbeVo.Controls.Common.DataTable
             nextState = num;
         }
 
-        private static void SyncSelectionLeaveStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref SelectionClosure closure, ref BaseItem item, ref IDisposable disposable, DataTable table)
+        private static void SyncSelectionLeaveStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref BaseItem item, ref IDisposable disposable, DataTable table)
         {
             // Leaving here resumes at 166, the state reached when there is no selection.
             exitMode = 4;
@@ -331,7 +331,7 @@ namespace TelbeVo.Controls.Common.DataTable
             exitMode = 4;
         }
 
-        private static void SelectionChangedExitStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedExitStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             exitMode = 0;
         }
@@ -358,14 +358,14 @@ namespace TelbeVo.Controls.Common.DataTable
             nextState = num;
         }
 
-        private static void SelectionChangedMoveNextStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedMoveNextStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             // A true MoveNext gives 368 and a false one gives 371, a 3-state step back.
             int num = (enumerator.MoveNext() ? 1 : 0) * -3 + 371;
             nextState = num;
         }
 
-        private static void SelectionChangedGetDisposableStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref ChildClosure childClosure, ref DataItemClosure itemClosure, ref IDisposable disposable, ref ItemsClosure enumeratorClosure, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
+        private static void SelectionChangedGetDisposableStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList selection, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem item, DataTable table, NotifyCollectionChangedEventArgs e)
         {
             IDisposable disposable2 = enumerator as IDisposable;
             disposable = disposable2;
@@ -395,7 +395,7 @@ namespace TelbeVo.Controls.Common.DataTable
 
         private static void AttachColumnStep(ref int nextState, ref int exitMode, ref int leaveState, DataTableColumn column, DataTable table)
         {
-            column.ObserveParentDataTable(table);
+            column.AttachToTable(table);
             exitMode = 0;
         }
 
@@ -409,7 +409,7 @@ namespace TelbeVo.Controls.Common.DataTable
             return null;
         }
 
-        private static void SyncSelectionMoveNextStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref SelectionClosure closure, ref BaseItem item, ref IDisposable disposable, DataTable table)
+        private static void SyncSelectionMoveNextStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref BaseItem item, ref IDisposable disposable, DataTable table)
         {
             // A true MoveNext gives 159 and a false one gives 162.
             int num = (enumerator.MoveNext() ? 1 : 0) * -3 + 162;
@@ -533,7 +533,7 @@ namespace TelbeVo.Controls.Common.DataTable
             exitMode = 3;
         }
 
-        private static void SyncSelectionClearStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref SelectionClosure closure, ref BaseItem item, ref IDisposable disposable, DataTable table)
+        private static void SyncSelectionClearStep(ref int nextState, ref int exitMode, ref int leaveState, Exception exception, ref DataTableListBox listBox, ref IList listSelection, ref IEnumerator enumerator, ref BaseItem item, ref IDisposable disposable, DataTable table)
         {
             // The list box selection is cleared first and then rebuilt from SelectedItems.
             // Clearing first stops stale entries from surviving. Both the list box and
@@ -547,7 +547,7 @@ namespace TelbeVo.Controls.Common.DataTable
         private static void CheckSelectionModeStep(ref int nextState, ref int exitMode, ref int leaveState, DataTable table)
         {
             // Any mode other than Single goes to 172, and Single goes to 170.
-            int num = ((table.SelectionMode != SelectionMode.Single) ? 1 : 0) * 2 + 170;
+            int num = ((table.SelectionMode != DataTableSelectionMode.Single) ? 1 : 0) * 2 + 170;
             nextState = num;
         }
 
@@ -600,7 +600,7 @@ namespace TelbeVo.Controls.Common.DataTable
             nextState = 313;
         }
 
-        private static Control? BuildTemplateStep(ref int nextState, ref int exitMode, ref int leaveState, ref TemplateClosure closure, ref IDataTemplate template, object data, DataTable table)
+        private static Control? BuildTemplateStep(ref int nextState, ref int exitMode, ref int leaveState, ref IDataTemplate template, object data, DataTable table)
         {
             // The template is built with a null parameter, so the data passed to this step is not
             // forwarded to Build.

@@ -6,7 +6,6 @@ using Avalonia.Data.Converters;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Threading;
-using Model.Utils.Comparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +20,7 @@ namespace TelbeVo.Controls.Common.DataTable
 
         private sealed partial class DefaultDataTableComparer : IComparer
         {
-            private static readonly IComparer<string> _defaultComparer = Model.Utils.Comparers.NaturalSortComparer.Instance;
+            private static readonly IComparer<string> _defaultComparer = Model.Utils.Comparers.NaturalSortComparer;
 
             private readonly string _memberPath;
             private readonly ListSortDirection _sortDirection;
@@ -29,6 +28,31 @@ namespace TelbeVo.Controls.Common.DataTable
             private readonly IValueConverter? _converter;
             private readonly Func<object?, object?, int, ListSortDirection, int?, int>? _sortingDelegate;
             private readonly int _index;
+
+            public DefaultDataTableComparer(string memberPath, int index, ListSortDirection sortDirection,
+                Func<object?, object?, int, ListSortDirection, int?, int>? sortingDelegate, bool useDefaultValue, IValueConverter? converter)
+            {
+                _memberPath = memberPath;
+                _index = index;
+                _sortDirection = sortDirection;
+                _sortingDelegate = sortingDelegate;
+                _useDefaultValue = useDefaultValue;
+                _converter = converter;
+            }
+
+            /// <summary>
+            /// Compares the two rows' values at the column's member path, each passed through the
+            /// column's converter when it has one.
+            /// </summary>
+            private int CompareCore(object? x, object? y) => CompareObjects(ValueOf(x), ValueOf(y));
+
+            private object? ValueOf(object? row)
+            {
+                object? value = (row as BaseItem)?.CoreItem;
+                if (value is not null && !string.IsNullOrEmpty(_memberPath))
+                    value = GetPropertyValue(_memberPath, value);
+                return _converter is null ? value : _converter.Convert(value, typeof(object), null, System.Globalization.CultureInfo.CurrentCulture);
+            }
 
             public int Compare(object? x, object? y)
             {

@@ -103,6 +103,12 @@ namespace TelbeVo.Controls.Common.DataTable
             _parentTable.PropertyChanged += ParentTablePropertyChanged;
         }
 
+        private void ThrowIfColumnAlreadyHasParent()
+        {
+            if (_parentTable != null)
+                throw new InvalidOperationException("The column already belongs to a table.");
+        }
+
         internal void DetachFromTable()
         {
             // Detaching twice, or without attaching, is a no-op.
@@ -219,6 +225,13 @@ namespace TelbeVo.Controls.Common.DataTable
         }
         #region Public Properties
         public double LastVisibleWidth => _lastVisibleWidth;
+
+        /// <summary>
+        /// The column filters the rows while its filter is shown and holds a value.
+        /// </summary>
+        public bool HasFilter => IsFilterVisible && Filter is not null and not "";
+
+        public double ActualWidth => _headerContainer?.Bounds.Width ?? 0;
 
         public bool IsSorted
         {

@@ -3,8 +3,11 @@ using System;
 namespace TelbeVo.Controls.Common.DataTable;
 
 /// <summary>
-/// Carries no message or data of its own; callers can only tell it apart by type.
+/// A fault inside the table that is reported, not thrown to the user.
 /// </summary>
 public class DataTableException : Exception
 {
+    public DataTableException(string message, Exception innerException) : base(message, innerException)
+    {
+    }
 }

@@ -5,17 +5,21 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Templates;
 using Avalonia.Interactivity;
-using TelbeVo.ViewModels.Common;
 
 namespace TelbeVo.Controls.Common.DataTable;
 
 public class DataTableListBox : ListBox
 {
-    private readonly DataTemplates _alternateTemplates;
+    private readonly DataTemplates _alternateTemplates = new();
 
     public DataTemplates AlternateTemplates => _alternateTemplates;
 
     public bool UseDefaultVirtualization { get; set; }
+
+    /// <summary>
+    /// The scroll viewer that the table's header scrolls with.
+    /// </summary>
+    public new ScrollViewer? Scroll { get; set; }
 
     protected override Type StyleKeyOverride => typeof(ListBox);
 

@@ -1,0 +1,10 @@
+namespace TelbeVo.Controls.Common.DataTable;
+
+/// <summary>
+/// How many rows of a <see cref="DataTable"/> can be selected at once.
+/// </summary>
+public enum DataTableSelectionMode
+{
+    Single,
+    Multiple,
+}
