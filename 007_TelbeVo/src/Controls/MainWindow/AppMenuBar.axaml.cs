@@ -33,10 +33,12 @@ public partial class AppMenuBar : UserControl, ICustomKeyboardNavigation
 
     #endregion //ICustomKeyboardNavigation
    
+    /// <summary>
+    /// Markup is built by InitializeComponent; bindings expect an AppMenuBarViewModel DataContext.
+    /// </summary>
     public AppMenuBar()
     {
         InitializeComponent();
-        AvaloniaXamlLoader.Load(this);
     }
 
     /// <inheritdoc/>
@@ -45,20 +47,6 @@ public partial class AppMenuBar : UserControl, ICustomKeyboardNavigation
         base.OnLoaded(e);
     }
 
-    /// <inheritdoc/>
-    protected override void OnDataContextChanged(EventArgs e)
-    {
-        // The view model is read from the online-mode button's data context, not from this
-        // control's.
-        if (xe_OnlineModeButton.DataContext is MainWindowViewModel vm)
-        {
-            // The event-log counter is set only while it is still null, so later data-context
-            // changes keep the first source.
-            ToggleButton_EventLog.Counter ??= vm.ApplicationViewModel.MsgDisplayViewModel;
-        }
-
-        base.OnDataContextChanged(e);
-    }
 
 
 }
