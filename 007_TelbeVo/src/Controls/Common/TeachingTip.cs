@@ -55,6 +55,7 @@ namespace TelbeVo.Controls.Common
             set => SetValue(IsTipChevronVisibleProperty, value);
         }
 
+        [Avalonia.Metadata.Content]
         public object Content
         {
             get => GetValue<object>(ContentProperty);
