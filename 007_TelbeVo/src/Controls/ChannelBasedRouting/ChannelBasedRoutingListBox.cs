@@ -71,7 +71,7 @@ public class ChannelBasedRoutingListBox : ListBox
         }
     }
 
-    public override bool UpdateSelectionFromEvent(Control container, RoutedEventArgs eventArgs)
+    public bool UpdateSelectionFromEvent(Control container, RoutedEventArgs eventArgs)
     {
         if (eventArgs.Handled)
         {
@@ -87,8 +87,7 @@ public class ChannelBasedRoutingListBox : ListBox
         var shouldUpdate = eventArgs switch
         {
             PointerEventArgs pointerEvent => ShouldTriggerSelection(container, pointerEvent),
-            KeyEventArgs keyEvent => ShouldTriggerSelection(container, keyEvent),
-            FocusChangedEventArgs => true,
+            GotFocusEventArgs => true,
             _ => false
         };
 
@@ -105,15 +104,15 @@ public class ChannelBasedRoutingListBox : ListBox
             ItemSelectionEventTriggers.HasRangeSelectionModifier(container, eventArgs),
             ItemSelectionEventTriggers.HasToggleSelectionModifier(container, eventArgs),
             pointerArgs is not null && pointerArgs.Properties.IsRightButtonPressed,
-            eventArgs is FocusChangedEventArgs);
+            eventArgs is GotFocusEventArgs);
         // Marking the event handled stops base handling from applying a second selection change.
         eventArgs.Handled = true;
         return true;
     }
 
-    protected override bool ShouldTriggerSelection(Visual selectable, PointerEventArgs eventArgs)
+    protected bool ShouldTriggerSelection(Visual selectable, PointerEventArgs eventArgs)
     {
-        if (!base.ShouldTriggerSelection(selectable, eventArgs))
+        if (eventArgs.GetCurrentPoint(selectable).Properties.PointerUpdateKind is not (PointerUpdateKind.LeftButtonPressed or PointerUpdateKind.RightButtonPressed))
         {
             return false;
         }
@@ -147,7 +146,7 @@ public class ChannelBasedRoutingListBox : ListBox
             return;
         }
 
-        if (scroll.CanVerticallyScroll && scroll.Extent.Height - scroll.Viewport.Height > 0d)
+        if (scroll.Extent.Height - scroll.Viewport.Height > 0d)
         {
             // The entry's top within the panel becomes the vertical offset; the horizontal offset
             // is reset to zero.
@@ -322,4 +321,52 @@ public class ChannelBasedRoutingListBox : ListBox
             .Where(dataContext => dataContext != null)
             .ToList();
     }
+}
+
+/// <summary>
+/// The entry control that <see cref="ChannelBasedRoutingListBox"/> creates for each item: it shows
+/// its DataContext, so the view's data templates pick the item view by type.
+/// </summary>
+public class ChannelBasedRoutingListBoxItem : ListBoxItem
+{
+    protected override Type StyleKeyOverride => typeof(ListBoxItem);
+
+    public ChannelBasedRoutingListBoxItem()
+    {
+        this[!ContentProperty] = new Avalonia.Data.Binding();
+    }
+
+    /// <summary>
+    /// The list applies its own selection rules to a press on an entry.
+    /// </summary>
+    protected override void OnPointerPressed(PointerPressedEventArgs e)
+    {
+        if (ItemsControl.ItemsControlFromItemContaner(this) is ChannelBasedRoutingListBox owner)
+            owner.UpdateSelectionFromEvent(this, e);
+        else
+            base.OnPointerPressed(e);
+    }
+}
+
+/// <summary>
+/// The selection modifiers of a pointer or key event: Shift selects a range, the platform's
+/// command modifier (Ctrl, Cmd on macOS) toggles an entry.
+/// </summary>
+internal static class ItemSelectionEventTriggers
+{
+    public static bool HasRangeSelectionModifier(Visual source, RoutedEventArgs eventArgs)
+        => Modifiers(eventArgs).HasFlag(KeyModifiers.Shift);
+
+    public static bool HasToggleSelectionModifier(Visual source, RoutedEventArgs eventArgs)
+    {
+        var toggle = TopLevel.GetTopLevel(source)?.PlatformSettings?.HotkeyConfiguration.CommandModifiers ?? KeyModifiers.Control;
+        return Modifiers(eventArgs).HasFlag(toggle);
+    }
+
+    private static KeyModifiers Modifiers(RoutedEventArgs eventArgs) => eventArgs switch
+    {
+        PointerEventArgs pointerEvent => pointerEvent.KeyModifiers,
+        KeyEventArgs keyEvent => keyEvent.KeyModifiers,
+        _ => KeyModifiers.None
+    };
 }
