@@ -2,7 +2,7 @@ using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Threading;
-using TelbeVo.DialogsAndWindows.DialogViewModels.UserFeedback;
+using ViewModels.DialogsAndWindows;
 
 namespace TelbeVo.DialogsAndWindows;
 
@@ -26,16 +26,16 @@ public partial class UserFeedbackDialog : DragableWindow
                 {
                     // CanExecute is checked first so Enter respects the same blocks as the
                     // disabled Send button, such as a missing description or no connection.
-                    if (((UserFeedbackDialogViewModel)DataContext!).ButtonPrimaryCommand!.CanExecute(null))
-                        ((UserFeedbackDialogViewModel)DataContext!).ButtonPrimaryCommand!.Execute(null);
+                    if (((UserFeedbackDialogViewModel)DataContext!).SendFeedbackCommand!.CanExecute(null))
+                        ((UserFeedbackDialogViewModel)DataContext!).SendFeedbackCommand!.Execute(null);
                 }, DispatcherPriority.MaxValue);
                 e.Handled = true;
                 break;
             case Avalonia.Input.Key.Escape:
                 Dispatcher.UIThread.Post(() =>
                 {
-                    if (((UserFeedbackDialogViewModel)DataContext!).ButtonCancelCommand!.CanExecute(null))
-                        ((UserFeedbackDialogViewModel)DataContext!).ButtonCancelCommand!.Execute(null);
+                    if (((UserFeedbackDialogViewModel)DataContext!).CloseCommand!.CanExecute(null))
+                        ((UserFeedbackDialogViewModel)DataContext!).CloseCommand!.Execute(null);
                 }, DispatcherPriority.MaxValue);
                 e.Handled = true;
                 break;

@@ -8,11 +8,12 @@ namespace TelbeVo.Services.ProcessCommunication
 		[CLSCompliant(true)]
     public class InterprocessCommunicationMessageReceivedEventArgs : EventArgs
     {
-        /// <summary>
-        /// Never assigned here, so Message is always null.
-        /// </summary>
         private readonly string _message;
-    
+
+        public InterprocessCommunicationMessageReceivedEventArgs(string message)
+        {
+            _message = message;
+        }
     
         public string Message => this._message;
     }
