@@ -1,52 +1,27 @@
+using System;
 using Avalonia;
-using Avalonia.Controls;
-using Avalonia.Controls.Presenters;
-using Avalonia.Controls.Primitives;
-using Avalonia.Controls.Templates;
 using Avalonia.Headless;
-using Avalonia.Media;
-using Avalonia.Styling;
+using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Themes.Fluent;
-using TelbeVo.Controls.Common;
 
 [assembly: AvaloniaTestApplication(typeof(Tests.TelbeVoViews.TestAppBuilder))]
 
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// The application the headless view tests run in: the Fluent theme, none of the program's start
-/// (services, controller service, main window). The program has no application resources yet, so
-/// this holds the two that the network views read and the plainest control theme for the section
-/// container: the header over the content.
+/// The application the headless view tests run in: the Fluent theme and the program's own
+/// application resources (the dictionary that App.axaml merges), none of the program's start
+/// (services, controller service, main window).
 /// </summary>
 public class TestApp : Application
 {
     public override void Initialize()
     {
         Styles.Add(new FluentTheme());
-        Resources["DefaultFontFamily"] = FontFamily.Default;
-        Resources["DefaultSectionHeaderButtonsSpacing"] = 8d;
-        Resources[typeof(MainSectionContainer)] = new ControlTheme(typeof(MainSectionContainer))
+        Resources.MergedDictionaries.Add(new ResourceInclude(new Uri("avares://TelbeVo/"))
         {
-            Setters =
-            {
-                new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<MainSectionContainer>((container, scope) =>
-                {
-                    var header = new ContentPresenter
-                    {
-                        Name = "PART_MainSectionHeaderContainer",
-                        [!ContentPresenter.ContentProperty] = container[!MainSectionContainer.HeaderProperty],
-                    }.RegisterInNameScope(scope);
-                    DockPanel.SetDock(header, Dock.Top);
-                    var content = new ContentPresenter
-                    {
-                        Name = "PART_ContentPresenter",
-                        [!ContentPresenter.ContentProperty] = container[!ContentControl.ContentProperty],
-                    }.RegisterInNameScope(scope);
-                    return new DockPanel { Children = { header, content } };
-                })),
-            },
-        };
+            Source = new Uri("avares://TelbeVo/src/XamlUtils/AppResources.axaml"),
+        });
     }
 }
 
