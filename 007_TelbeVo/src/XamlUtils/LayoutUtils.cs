@@ -54,12 +54,12 @@ namespace TelbeVo.XamlUtils
             l.InvalidateMeasure();
         }
 
-        private static bool GetInvalidateOnContextChange(AvaloniaObject b)
+        public static bool GetInvalidateOnContextChange(AvaloniaObject b)
         {
             return b.GetValue(InvalidateOnContextChangeProperty);
         }
 
-        private static void SetInvalidateOnContextChange(AvaloniaObject b, bool value)
+        public static void SetInvalidateOnContextChange(AvaloniaObject b, bool value)
         {
             b.SetValue(InvalidateOnContextChangeProperty, value);
         }

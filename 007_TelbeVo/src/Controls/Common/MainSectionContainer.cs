@@ -103,6 +103,8 @@ public class MainSectionContainer : ContentControl
     
     public Avalonia.Controls.Controls ActionControls => _actionControls;
 
+    public Control HeaderContainer => _headerContainer;
+
 
     public object Footer
     {

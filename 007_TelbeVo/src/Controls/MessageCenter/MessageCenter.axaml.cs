@@ -29,7 +29,7 @@ public partial class MessageCenter : UserControl
     /// ViewModel.MessageClickCommand the same way.
     /// </summary>
     public static readonly StyledProperty<IMessageCenterViewModel> ViewModelProperty =
-            AvaloniaProperty.Register<ExportLocalLogs, IMessageCenterViewModel>(nameof(ViewModel));
+            AvaloniaProperty.Register<MessageCenter, IMessageCenterViewModel>(nameof(ViewModel));
 
     public IMessageCenterViewModel ViewModel
     {

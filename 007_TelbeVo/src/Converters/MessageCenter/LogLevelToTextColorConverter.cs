@@ -27,9 +27,8 @@ public class LogLevelToTextColorConverter : IValueConverter
             EventLogLevel.Debug => Current.FindResource("Purple4Brush"),
             EventLogLevel.Trace => Current.FindResource("Purple4Brush"),
             EventLogLevel.Info => Current.FindResource("Purple4Brush"),
-            EventLogLevel.Warn => Current.FindResource("Orange4Brush"),
+            EventLogLevel.Warning => Current.FindResource("Orange4Brush"),
             EventLogLevel.Error => Current.FindResource("Red4Brush"),
-            EventLogLevel.Off => new SolidColorBrush(Colors.Transparent, 1),
             _ => throw new NotImplementedException()
         };
     }

@@ -19,11 +19,10 @@ namespace TelbeVo.Converters.MessageCenter
             // match no named member fall through to "undetermined".
             var postfix = period switch
             {
-                LogsExportingPeriod.Hour => Resources.ExportLocalLogs_Period_Hour,
                 LogsExportingPeriod.Day => Resources.ExportLocalLogs_Period_Day,
                 LogsExportingPeriod.Week => Resources.ExportLocalLogs_Period_Week,
                 LogsExportingPeriod.Month => Resources.ExportLocalLogs_Period_Month,
-                >= LogsExportingPeriod.AllTime => Resources.ExportLocalLogs_Period_AllTime,
+                LogsExportingPeriod.AllTimes => Resources.ExportLocalLogs_Period_AllTime,
                 _ => "undetermined"
             };
 
@@ -34,12 +33,11 @@ namespace TelbeVo.Converters.MessageCenter
                 bool or null => postfix,
                 LogsExportingPeriod converterParameter => converterParameter switch
                 {
-                    < LogsExportingPeriod.AllTime => (int)period - (int)converterParameter * 8 + 1,
+                    > LogsExportingPeriod.AllTimes => (int)period - (int)converterParameter * 8 + 1,
                     _ => postfix
                 },
                 _ => ConverterException.CreateForInvalidParameter(this, parameter,
                 true,
-                LogsExportingPeriod.Hour,
                 LogsExportingPeriod.Day,
                 LogsExportingPeriod.Week,
                 LogsExportingPeriod.Month)
