@@ -342,9 +342,15 @@ public partial class DataTable : TemplatedControl
             ResolveColumnsWidth();
     }
 
+    /// <summary>
+    /// Widths not yet held for every column start from the declared fixed widths (others 0).
+    /// </summary>
     private void ResolveColumnsWidth()
     {
-        if (this.TryResolveWidth(ColumnsWidth ?? new List<double>(), out var widths))
+        IList<double> oldWidths = ColumnsWidth?.Count == _columns.Count
+            ? ColumnsWidth
+            : _columns.Select(column => column.Width.IsAbsolute ? column.Width.Value : 0d).ToList();
+        if (this.TryResolveWidth(oldWidths, out var widths))
             ColumnsWidth = widths;
     }
 
