@@ -3,7 +3,7 @@ using Avalonia.Controls;
 namespace TelbeVo.Utils;
 public static class WindowExtensions
 {
-    public static void Restore(this Window w)
+    public static void UndoMinimizedState(this Window w)
     {
         // Only acts on minimized windows; maximized or fullscreen states are left as they are.
         if (w.WindowState != WindowState.Minimized)

@@ -218,7 +218,7 @@ namespace TelbeVo.Controls.Common
         /// Exposed to subclasses so they can attach behaviour such as dragging to the title bar.
         /// Callers must handle null, since the lookup can find nothing.
         /// </summary>
-        protected Control TitleBarControl => _titleBarControl;
+        public Control TitleBarControl => _titleBarControl;
 
         protected override void OnApplyTemplate(TemplateAppliedEventArgs e)
         {
