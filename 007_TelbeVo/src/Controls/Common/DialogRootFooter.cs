@@ -206,4 +206,64 @@ public class DialogRootFooter : ContentControl
 		status = 0;
 		return result;
 	}
+
+	public ICommand ButtonPrimaryCommand
+	{
+		get => GetValue(ButtonPrimaryCommandProperty);
+		set => SetValue(ButtonPrimaryCommandProperty, value);
+	}
+
+	public ICommand ButtonCancelCommand
+	{
+		get => GetValue(ButtonCancelCommandProperty);
+		set => SetValue(ButtonCancelCommandProperty, value);
+	}
+
+	public object ButtonPrimaryContent
+	{
+		get => GetValue(ButtonPrimaryContentProperty);
+		set => SetValue(ButtonPrimaryContentProperty, value);
+	}
+
+	public bool ButtonPrimaryEnabled
+	{
+		get => GetValue(ButtonPrimaryEnabledProperty);
+		set => SetValue(ButtonPrimaryEnabledProperty, value);
+	}
+
+	public bool ButtonPrimaryHotkeyEnabled
+	{
+		get => GetValue(ButtonPrimaryHotkeyEnabledProperty);
+		set => SetValue(ButtonPrimaryHotkeyEnabledProperty, value);
+	}
+
+	public object ButtonCancelContent
+	{
+		get => GetValue(ButtonCancelContentProperty);
+		set => SetValue(ButtonCancelContentProperty, value);
+	}
+
+	public bool ButtonCancelEnabled
+	{
+		get => GetValue(ButtonCancelEnabledProperty);
+		set => SetValue(ButtonCancelEnabledProperty, value);
+	}
+
+	public bool ButtonCancelHotkeyEnabled
+	{
+		get => GetValue(ButtonCancelHotkeyEnabledProperty);
+		set => SetValue(ButtonCancelHotkeyEnabledProperty, value);
+	}
+
+	public bool CloseFlyoutOnPrimaryInvoked
+	{
+		get => GetValue(CloseFlyoutOnPrimaryInvokedProperty);
+		set => SetValue(CloseFlyoutOnPrimaryInvokedProperty, value);
+	}
+
+	public bool CloseFlyoutOnCancelInvoked
+	{
+		get => GetValue(CloseFlyoutOnCancelInvokedProperty);
+		set => SetValue(CloseFlyoutOnCancelInvokedProperty, value);
+	}
 }
