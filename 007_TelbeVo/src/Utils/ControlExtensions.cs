@@ -75,4 +75,17 @@ public static class ControlExtensions
     {
         return element.Focusable && element.IsEffectivelyVisible && element.IsEffectivelyEnabled;
     }
+
+    /// <summary>
+    /// Scrolls the viewer at once so that the child's top is at the top of its viewport; a null
+    /// child, or one outside the viewer's content, leaves it where it is.
+    /// </summary>
+    public static void ScrollToChildNow(this ScrollViewer scrollViewer, Control? child)
+    {
+        if (child == null || scrollViewer.Content is not Visual content)
+            return;
+
+        if (child.TranslatePoint(new Point(0, 0), content) is { } position)
+            scrollViewer.Offset = new Vector(scrollViewer.Offset.X, position.Y);
+    }
 }

@@ -13,6 +13,13 @@ public class NavigliExpander : Expander
 {
   private Control? _headerContainer;
 
+  /// <summary>
+  /// The header's toggle button of the applied template; null before the template is applied.
+  /// </summary>
+  public Control? HeaderContainer => _headerContainer;
+
+  public void Expand() => IsExpanded = true;
+
   public static readonly StyledProperty<object?> CollapsedContentProperty =
     AvaloniaProperty.Register<NavigliExpander, object?>(nameof(CollapsedContent));
 
