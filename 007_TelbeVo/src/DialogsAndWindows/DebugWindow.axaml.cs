@@ -6,6 +6,11 @@ namespace TelbeVo.DialogsAndWindows;
 
 public partial class DebugWindow : Window
 {
+	public DebugWindow()
+	{
+		InitializeComponent();
+	}
+
 	private void ToggleHotKeyTestMarker()
 	{
 		bool wasMarked = xe_Border_hotkeyTest.Tag != null;
