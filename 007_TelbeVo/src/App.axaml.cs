@@ -87,6 +87,8 @@ public partial class App : Application
 
     public void Stop()
     {
+        // Settings reach the disk only when persisted.
+        Services?.GetService<IAppSettingsService>()?.Persist().GetAwaiter().GetResult();
         (Services as IDisposable)?.Dispose();
         _rootServiceContainer?.Dispose();
         _rootServiceContainer = null;
@@ -147,6 +149,8 @@ public partial class App : Application
     private static DevicesFilter FilterFor(string parameterName) => parameterName switch
     {
         _ when parameterName.StartsWith("all", StringComparison.Ordinal) => DevicesFilter.AllOnlineDevices,
+        _ when parameterName.Contains("NonMilan", StringComparison.Ordinal) => DevicesFilter.AllOnlineDevices with { MilanCompliance = AllowedMilanCompliance.NonMilan },
+        _ when parameterName.Contains("InOtherSystems", StringComparison.Ordinal) => DevicesFilter.OnlineMilan with { IsInCurrentSystem = false },
         _ when parameterName.StartsWith("online", StringComparison.Ordinal) => DevicesFilter.OnlineMilan,
         _ => DevicesFilter.OnlineForCurrentSystem,
     };
