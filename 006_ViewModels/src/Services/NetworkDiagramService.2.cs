@@ -15,15 +15,15 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
     {
         // Max throws on an empty sequence, so this needs at least one primary device; only the
         // secondary network is guarded.
-        int primaryMaxConnections = _primaryDiagramDevices.Values.Max(x => x.ForwardingTable.switchClockIdForwardingTable.Count);
+        int primaryMaxConnections = _primaryDiagramDevices.Values.Max(x => x.Neighbors.Count);
         int secondaryMaxConnections = 0;
 
         // The secondary network may have no devices, and then zero is reported.
         if (_secondaryDiagramDevices.Count > 0)
         {
-            // Each device counts its forwarding-table entries, and the largest count is reported.
-            // For example, devices with 3, 7 and 5 entries report 7.
-            secondaryMaxConnections = _secondaryDiagramDevices.Values.Max(x => x.ForwardingTable.switchClockIdForwardingTable.Count);
+            // Each device counts its links, and the largest count is reported.
+            // For example, devices with 3, 7 and 5 links report 7.
+            secondaryMaxConnections = _secondaryDiagramDevices.Values.Max(x => x.Neighbors.Count);
         }
 
         _analyticsService.CollectPrimaryNetworkConnectionsPerPort(primaryMaxConnections);
@@ -33,8 +33,8 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
 
     private void UpdateErrorCounters()
     {
-        SetErrorCounters(PrimaryDiagramDevices, ErrorContext.Primary);
-        SetErrorCounters(SecondaryDiagramDevices, ErrorContext.Secondary);
+        SetErrorCounters(PrimaryDiagramDevices, ErrorContext.PrimaryInterface);
+        SetErrorCounters(SecondaryDiagramDevices, ErrorContext.SecondaryInterface);
     }
 
 
@@ -42,12 +42,12 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
     {
         foreach (DiagramDevice device in _primaryDiagramDevices.Values)
         {
-            device.Unsubscribe();
+            (device as DiagramEntity)?.Cleanup();
         }
 
         foreach (DiagramDevice device in _secondaryDiagramDevices.Values)
         {
-            device.Unsubscribe();
+            (device as DiagramEntity)?.Cleanup();
         }
     }
 }

@@ -35,7 +35,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
 
         // Unknown vendors get an empty name.
         var vendorName = await MapClockIdentityToVendorName(peerId) ?? string.Empty;
-        var diagramSwitch = new DiagramSwitch(vendorName, peerId, asPath.First());
+        var diagramSwitch = new DiagramSwitch(vendorName, peerId, asPath.First()) { GrandmasterIdentity = asPath.First() };
         // Registered before recursing so a repeated id further down the path reuses this node.
         devices[peerId] = diagramSwitch;
         diagramSwitch.Peer = await GetPeerOrCreateSwitchAsync(asPath, index - 1, devices, devicesOnOtherInterface);
