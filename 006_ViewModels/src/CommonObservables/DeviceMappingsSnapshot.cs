@@ -13,11 +13,18 @@ public class DeviceMappingsSnapshot
    private readonly ObservableDevice device;
    private readonly IReadOnlyDictionary<ObservableInputStream, IReadOnlyDictionary<uint, IReadOnlySet<ObservableInputCluster>>> inputMappings;
 
+   public DeviceMappingsSnapshot(ObservableDevice device,
+      IReadOnlyDictionary<ObservableInputStream, IReadOnlyDictionary<uint, IReadOnlySet<ObservableInputCluster>>> inputMappings)
+   {
+      this.device = device;
+      this.inputMappings = inputMappings;
+   }
+
    public ObservableDevice Device => this.device;
 
    public IReadOnlyDictionary<ObservableInputStream, IReadOnlyDictionary<uint, IReadOnlySet<ObservableInputCluster>>> InputMappings => this.inputMappings;
 
-   private ISet<ChannelMapping> ToChannelMappings()
+   public ISet<ChannelMapping> ToChannelMappings()
    {
       var channelMappings = new HashSet<ChannelMapping>();
       foreach (var (stream, channels) in this.InputMappings)

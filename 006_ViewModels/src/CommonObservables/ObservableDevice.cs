@@ -128,6 +128,13 @@ public partial class ObservableDevice : ObservableObject
     public Task Identify() => _coreDevice.Identify();
 
     /// <summary>
+    /// The device's input mappings as they are now: stream, then stream channel, then clusters.
+    /// </summary>
+    public DeviceMappingsSnapshot GetMappingsDefinition() => new(this, _inputStreams.ToDictionary(
+        stream => stream,
+        stream => (IReadOnlyDictionary<uint, IReadOnlySet<ObservableInputCluster>>)stream.BuildMappings(((IAvbInputStream)stream.CoreStream).Mappings)));
+
+    /// <summary>
     /// Reads the model device's state again.
     /// </summary>
     public void Update()

@@ -39,6 +39,11 @@ public partial class LogicalClusterGroup : ObservableObject
     public int EndIndex { get; }
 
     /// <summary>
+    /// A group of one cluster: its header shows one number instead of a range.
+    /// </summary>
+    public bool IsSingleChannel => StartIndex == EndIndex;
+
+    /// <summary>
     /// A group of count clusters from startIndex on, cut from the devices' clusters in groups of
     /// grouping; its channel items are made at once.
     /// </summary>

@@ -43,7 +43,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
     private readonly IPresentationTimeControlViewModelFactory _presentationTimeControlVMFactory;
     public event EventHandler<RoutingTabTalkerScrollToItemRequestEventArgs>?    ScrollRequest;
     
-    [ObservableProperty] [NotifyPropertyChangedFor(nameof(IsMappingsEditSupported))]
+    [ObservableProperty] [NotifyPropertyChangedFor(nameof(IsMappingsEditSupported))] [NotifyPropertyChangedFor(nameof(ShowDeviceCommands))]
     private ObservableDevice?       _selectedDevice;
 
     [ObservableProperty] 

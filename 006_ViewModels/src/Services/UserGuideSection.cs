@@ -20,6 +20,10 @@ namespace ViewModels.Services
         /// <summary>
         /// Members are used by name, so renaming one changes its meaning in the guide.
         /// </summary>
-        Trobuleshooting
+        Trobuleshooting,
+        /// <summary>
+        /// How to report a bug: the start-up error dialog's help button opens it.
+        /// </summary>
+        ReportBugSection
     }
 }

@@ -31,6 +31,6 @@ public partial class UserGuideService
     /// <summary>
     /// The introduction is the guide's first page; every other section is an anchor on it.
     /// </summary>
-    private static string PathToSection(UserGuideSection section)
+    public static string PathToSection(UserGuideSection section)
         => section == UserGuideSection.Introduction ? _corePath : $"{_corePath}#{section}";
 }

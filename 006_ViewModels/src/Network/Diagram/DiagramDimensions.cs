@@ -42,6 +42,35 @@ namespace ViewModels.Network.Diagram
         public static double VerticalSpacing => 24;
 
         /// <summary>
+        /// Spacing of the layered layout's nodes and of units that are not connected.
+        /// </summary>
+        public static double NodeSeparation => HorizontalSpacing;
+
+        /// <summary>
+        /// Padding around the items for the routed edges.
+        /// </summary>
+        public static double EdgeMargin => ItemMargin;
+
+        /// <summary>
+        /// Gap between a switch and its bandwidth box.
+        /// </summary>
+        public static double BandwidthBoxOffset => ItemMargin;
+
+        /// <summary>
+        /// Indent and vertical gap of a switch's child devices under it.
+        /// </summary>
+        public static double ChildrenHorizontalOffset => HorizontalSpacing;
+
+        public static double ChildrenVerticalOffset => VerticalSpacing / 2;
+
+        /// <summary>
+        /// Indent step and vertical gap of each further device of a daisy chain.
+        /// </summary>
+        public static double DaisyChainHorizontalOffset => HorizontalSpacing;
+
+        public static double DaisyChainVerticalOffset => VerticalSpacing / 2;
+
+        /// <summary>
         /// Half the switch height plus one, so with a height of 45 the connector sits at 23.5.
         /// </summary>
         public static double SwitchConnectorOffset =>

@@ -49,6 +49,23 @@ namespace ViewModels.Network.Diagram
         /// For <see cref="DiagramSwitch"/> always defined, center of ellipse.
         /// For <see cref="DiagramEntity"/> always defined, center of React.
         /// </remarks>
+        /// <summary>
+        /// A straight edge: no bend points.
+        /// </summary>
+        public EdgeCoordinates(Coords p0, Coords p1)
+        {
+            _p0 = p0;
+            _p1 = p1;
+        }
+
+        public EdgeCoordinates(Coords p0, Coords p1, Coords p2, Coords p3)
+        {
+            _p0 = p0;
+            _p1 = p1;
+            _p2 = p2;
+            _p3 = p3;
+        }
+
         public Coords P0 => _p0;
 
         /// <summary>
