@@ -263,37 +263,23 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
             // This catches any connections for this talker that are still left after
             // RemoveTalkerConnection.
-            ConnectionData[] removed = _connections.Values.Where(d => d.Talker.EntityId == entityId).ToArray();
-
-            foreach (ConnectionData data in removed)
-            {
-                _connections.TryRemove(data.AsStreamConnectionId, out _);
-            }
-
-            if (removed.Length > 0)
-            {
-                EnqueueConnectionsChangedEvent(
-                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = removed });
-            }
+            RemoveTalkerConnection(entityId);
 
             EnqueueDeviceCollectionChangedEvent(
                 new RedundantConnectionsDeviceListChangedEventArgs([], [], [], [talker]));
         }
     }
 
-    private void RemoveTalkerConnection(EntityId talkerId)
-    {
-        List<ConnectionData> removed = new();
+    private void RemoveTalkerConnection(EntityId talkerId) => RemoveConnectionsWhere(connection => connection.Talker.EntityId == talkerId);
 
+    /// <summary>
+    /// Takes out the connections that match, with one Removed event for them all.
+    /// </summary>
+    private void RemoveConnectionsWhere(Func<ConnectionData, bool> predicate)
+    {
         // This iterates a snapshot, so removing entries from _connections inside the loop is
         // allowed.
-        foreach (ConnectionData connection in Connections)
-        {
-            if (connection.Talker.EntityId == talkerId)
-            {
-                removed.Add(connection);
-            }
-        }
+        List<ConnectionData> removed = Connections.Where(predicate).ToList();
 
         if (removed.Count > 0)
         {
@@ -314,18 +300,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
     {
         if (_listeners.TryRemove(entityId, out ObservableDevice? listener))
         {
-            ConnectionData[] removed = _connections.Values.Where(d => d.Listener.EntityId == entityId).ToArray();
-
-            foreach (ConnectionData data in removed)
-            {
-                _connections.TryRemove(data.AsStreamConnectionId, out _);
-            }
-
-            if (removed.Length > 0)
-            {
-                EnqueueConnectionsChangedEvent(
-                    new RedundantConnectionsConnectionsListChangedEventArgs { Added = [], Removed = removed });
-            }
+            RemoveConnectionsWhere(connection => connection.Listener.EntityId == entityId);
 
             EnqueueDeviceCollectionChangedEvent(
                 new RedundantConnectionsDeviceListChangedEventArgs([], [listener], [], []));
