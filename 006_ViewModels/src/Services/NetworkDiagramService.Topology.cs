@@ -3,6 +3,8 @@ using Model;
 using Model.Analytics;
 using Model.Controller;
 using Model.Counters;
+using Model.StreamConnections;
+using Model.StreamInfo;
 using Model.SystemId;
 using ViewModels.Network.Diagram;
 using ViewModels.Services.Interfaces;
@@ -13,7 +15,7 @@ namespace ViewModels.Services;
 /// The gPTP topology of each AVB interface (index 0 primary, 1 secondary): one diagram entity for
 /// every online device that has the interface, linked to its peer along the interface's 802.1AS
 /// path towards the grand leader; a clock identity of the path that is no device here becomes a
-/// switch.
+/// switch. Each streaming connection adds its bandwidth to every link of its way through the tree.
 /// </summary>
 public partial class NetworkDiagramService : ObservableObject, INetworkDiagramService
 {
@@ -24,6 +26,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
 
     private readonly IFilteredDevicesService _onlineMilanDevicesService;
     private readonly IErrorCountersService _errorCountersService;
+    private readonly IStreamConnectionsService _connectionsService;
     private readonly IDispatcherService _dispatcherService;
     private readonly IDeviceSystemService _deviceSystemService;
     private readonly IAnalyticsService _analyticsService;
@@ -43,8 +46,10 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
     private bool _hasInterconnectedNetworkError;
 
     public NetworkDiagramService(IFilteredDevicesService onlineMilanDevicesService, IErrorCountersService errorCountersService,
-        IDispatcherService dispatcherService, IDeviceSystemService deviceSystemService, IAnalyticsService analyticsService)
+        IStreamConnectionsService connectionsService, IDispatcherService dispatcherService, IDeviceSystemService deviceSystemService,
+        IAnalyticsService analyticsService)
     {
+        _connectionsService = connectionsService;
         _analyticsService = analyticsService;
         _onlineMilanDevicesService = onlineMilanDevicesService;
         _errorCountersService = errorCountersService;
@@ -59,6 +64,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                 RequestRebuild();
             }
         };
+        _connectionsService.OnlineStreamConnectionUpdated += (_, _) => RequestRebuild();
         _errorCountersService.ErrorForEntityChanged += (_, e) =>
         {
             if (e.ErrorType == SelectedErrorType)
@@ -149,7 +155,54 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             }
         }
 
+        AddBandwidth(entities, avbInterfaceIndex);
         return diagramDevices;
+    }
+
+    /// <summary>
+    /// A streaming connection of this interface goes up from its talker towards the grand leader
+    /// to the first device that the listener's way up also passes, and down from there to the
+    /// listener; every link on the way carries it.
+    /// </summary>
+    private void AddBandwidth(List<DiagramEntity> entities, ushort avbInterfaceIndex)
+    {
+        foreach (OnlineStreamConnection connection in _connectionsService.GetOnlineStreamConnections()
+                     .Where(connection => connection.IsStreaming && connection.AvbInterface == avbInterfaceIndex))
+        {
+            DiagramEntity? source = entities.FirstOrDefault(entity => entity.EntityId == connection.Talker.EntityId);
+            DiagramEntity? destination = entities.FirstOrDefault(entity => entity.EntityId == connection.Listener.EntityId);
+            if (source is null || destination is null || connection.TalkerStream is not { } talkerStream)
+            {
+                continue;
+            }
+
+            List<DiagramDevice> up = WayToGrandLeader(source);
+            List<DiagramDevice> down = WayToGrandLeader(destination);
+            DiagramDevice? common = up.FirstOrDefault(device => down.Any(other => ReferenceEquals(other, device)));
+            if (common is null)
+            {
+                continue;
+            }
+
+            List<DiagramDevice> route = [.. up.TakeWhile(device => !ReferenceEquals(device, common)), common,
+                .. down.TakeWhile(device => !ReferenceEquals(device, common)).Reverse()];
+            StreamingFormat format = talkerStream.CurrentFormat;
+            for (int i = 0; i + 1 < route.Count; i++)
+            {
+                route[i].AddConnection(route[i + 1], connection.Core, source, destination, format);
+            }
+        }
+    }
+
+    private static List<DiagramDevice> WayToGrandLeader(DiagramDevice device)
+    {
+        var way = new List<DiagramDevice>();
+        for (DiagramDevice? current = device; current is not null && !way.Any(known => ReferenceEquals(known, current)); current = current.Peer)
+        {
+            way.Add(current);
+        }
+
+        return way;
     }
 
     /// <summary>
