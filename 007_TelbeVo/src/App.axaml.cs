@@ -14,6 +14,7 @@ using Model;
 using Model.Analytics;
 using Model.Controller;
 using Model.OnlineMode;
+using Model.Utils;
 using NLog;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
@@ -42,7 +43,7 @@ public partial class App : Application
 
     public bool IsDebug { get; private set; }
 
-    public Window? MainWindow => (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.MainWindow;
+    public MainWindow? MainWindow => (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.MainWindow as MainWindow;
 
     public IEnumerable<Window> AllWindows =>
         (ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.Windows ?? Enumerable.Empty<Window>();
@@ -61,7 +62,7 @@ public partial class App : Application
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
             StartAsync(args).GetAwaiter().GetResult();
-            desktop.MainWindow = new Window { Title = Properties.Resources.AppName };
+            desktop.MainWindow = new MainWindow();
             desktop.Exit += (_, _) => Stop();
         }
 
@@ -109,6 +110,8 @@ public partial class App : Application
         // The adapters manager takes the system id of the window as its last argument.
         services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
         services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
+        // Each service that queues commands gets its own queue.
+        services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
         services.AddSingleton(provider => new MainAppStateService(
             provider.GetRequiredService<IDevicesService>(), provider.GetRequiredService<IOnlineModeStateService>(),
