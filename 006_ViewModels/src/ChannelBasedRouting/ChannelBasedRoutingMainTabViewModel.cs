@@ -20,13 +20,12 @@ using Model.SystemId;
 using ViewModels.Controls.Factories;
 using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.Utils;
+using ViewModels.Teaching;
 using Model.Utils;
 
 namespace ViewModels.ChannelBasedRouting;
 public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, IChannelBasedRoutingMainTabViewModel, IAppTab, INavigationAware
 {
-    private static readonly string _tabNameKey = LocalizationKeys.CHANNELBASED;
-
     private static readonly int _maxDataTableColumnIndex = 14;
     private readonly IDevicesService _devicesService;
     private readonly IRedundantConnectionsService _redundantConnectionsService;
@@ -214,7 +213,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
             // An invalid name closes the flyout without adding anything.
             if (IsValidNewSelectionGroupName)
             {
-                _selectionGroupsService.AddSelectionGroup(NewSelectionGroupName);
+                SelectedGroup = _selectionGroupsService.CreateGroup(NewSelectionGroupName!, _selectedListeners.Select(l => l.DeviceUniqueKey));
 
                 UpdateSelectionGroups();
             }
@@ -238,7 +237,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
             // by finally.
             if (SelectedGroup is null) return;
 
-            _selectionGroupsService.RemoveSelectionGroup(SelectedGroup);
+            _selectionGroupsService.RemoveGroup(SelectedGroup);
 
             UpdateSelectionGroups();
             IsRemoveSelectionGroupFlyoutOpen = false;
@@ -252,8 +251,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     [RelayCommand]
     private void ShowDevicesTab()
     {
-        var args = new NavigationRequestedEventArgs(this, LocalizationKeys.DEVICES, loadRemainingScreensAfterStartup: false);
-        _navigationService.NavigateTo(args);
+        _navigationService.Navigate(NavigationRequest.From(this).ToDevicesTab());
     }
 
     [RelayCommand]
@@ -268,7 +266,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
         TeachingTipRoutingListenersSelectionGroupsIsVisible = false;
         // Accepting the tip records it as shown. Remind-later only hides it, so it can appear
         // again.
-        _settingsService.SetTeachingTipShown(_settingsService.Settings.Id, IAppSettings.TeachingTips.ROUTING_LISTENERS_SELECTION_GROUPS_CHANNEL_BASED);
+        _teachingTipsService.Accept(TeachingTip.RoutingListenersSelectionGroups);
     }
 
     [RelayCommand]
@@ -289,7 +287,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
             TalkersSortColumnIndex = columnIndex;
             // When both column and direction change, this raises a second Changed callback, so the
             // settings save and the list update run twice.
-            TalkerColumnSortDirection = Talkers.DefaultSortDirection;
+            TalkerColumnSortDirection = ListSortDirection.Ascending;
         }
     }
 
@@ -307,7 +305,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
         {
             // apply default sort direction for column
             ListenersSortColumnIndex = columnIndex;
-            ListenerColumnSortDirection = Listeners.DefaultSortDirection;
+            ListenerColumnSortDirection = ListSortDirection.Ascending;
         }
     }
 
@@ -378,7 +376,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     partial void OnFilteredTalkersChanged(NavigliObservableCollection<ObservableDevice> value)
     {
         value.CollectionChanged += OnFilteredTalkersCollectionChanged;
-        value.NotifyCollectionReset();
+        value.Reset(value.ToList());
 
         DisplayTalkersPlaceholderContent();
     }
@@ -389,13 +387,6 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     /// </summary>
     partial void OnTalkersNameFilterChanged(string? value)
     {
-        // reset evently, so it is reset after replacing with negative list entries
-        if (IsTalkerRoutingFiltered)
-        {
-            FilteredTalkers.EndBatchChangeEvents();
-            FilteredTalkers.BeginBatchChangeEvents();
-        }
-
         UpdateFilteredTalkers();
     }
 
@@ -431,7 +422,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     partial void OnFilteredListenersChanged(NavigliObservableCollection<ObservableCBRListener> value)
     {
         value.CollectionChanged += OnFilteredListenersCollectionChanged;
-        value.NotifyCollectionReset();
+        value.Reset(value.ToList());
 
         DisplayListenersPlaceholderContent();
     }
@@ -442,13 +433,6 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     /// </summary>
     partial void OnListenersNameFilterChanged(string? value)
     {
-        // reset evently, so it is reset after replacing with negative list entries
-        if (IsListenerRoutingFiltered || IsKnownListenersRoutingFiltered)
-        {
-            FilteredListeners.EndBatchChangeEvents();
-            FilteredListeners.BeginBatchChangeEvents();
-        }
-
         UpdateFilteredListeners();
     }
 
@@ -483,14 +467,14 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     {
 
         // A device that is already selected is never enlightened.
-        if (!TalkerSelection.IsSelected(talker))
+        if (SelectedTalker != talker)
             EnlightenedTalker = talker;
     }
 
     [RelayCommand]
     private void EnlightenListener(ObservableCBRListener listener)
     {
-        if (!ListenerSelection.IsSelected(listener))
+        if (!_selectedListeners.Contains(listener))
             EnlightenedListener = listener;
     }
 
@@ -516,17 +500,15 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
             // Gathers devices from the clicked source, the selection on the opposite side, and the
             // enlightened devices. It runs Distinct so a device reached through several of these
             // is identified only once. Null enlightened entries are handled by ConcatSelfIfNull.
-            var devices =
-                IsListenerSelection
-                    ? GetSelectedDevicesFromSource(source).Concat(SelectedTalkers).ConcatSelfIfNull(EnlightenedListener).ConcatSelfIfNull(EnlightenedTalker).Distinct()
-                    : GetSelectedDevicesFromSource(source).Concat(SelectedListeners).ConcatSelfIfNull(EnlightenedTalker).ConcatSelfIfNull(EnlightenedListener).Distinct();
+            var devices = GetSelectedDevicesFromSource(source).Concat(_selectedListeners)
+                .Concat(new ObservableDevice?[] { SelectedTalker, EnlightenedTalker, EnlightenedListener }.OfType<ObservableDevice>()).Distinct();
 
             // Identify commands are sent in parallel off the UI thread. IsProcessing stays true
             // until every send returns, because the finally block runs after the await.
             await Task.Run(() =>
             {
                 devices.AsParallel()
-                    .ForAll(l => l.SendIdentifyCommand());
+                    .ForAll(l => l.Identify().Wait());
             });
         }
         finally
@@ -538,43 +520,13 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     #region context menu
 
     [RelayCommand]
-    private void ListenerContextMenuOpened()
-    {
-        // The menu is rebuilt from scratch every time it opens, so enabled states reflect the
-        // selection and paste state at that moment.
-        var items = _channelRoutingVM.ListenerRouting;
-
-        items.ClearMenuItems();
-
-        items.AddMenuItem(new Utils.MenuItem(_localizationService.ResolveCopyPasteMenuItemLocalization(CopyPasteActionType.COPY), CopyDeviceConnectionsCommand, SelectedListener));
-        // Paste is enabled only when something was copied and connections can be controlled. The
-        // tooltip names the copied source device.
-        items.AddMenuItem(new Utils.MenuItem(_localizationService.ResolveCopyPasteMenuItemLocalization(CopyPasteActionType.PASTE), PasteDeviceConnectionsCommand, SelectedListener) { IsEnabled = CanPasteConnections && _redundantConnectionsService.CanControlConnections(), Button = CanPasteConnections ? PasteConnectionsToolTip : null });
-        items.AddMenuSeparator();
-        items.AddMenuItem(IsLeafSelection ?
-            new Utils.MenuItem(_localizationService[LocalizationKeys.DISABLE_ROUTING], ToggleDeviceRoutingCommand)
-            : new Utils.MenuItem(_localizationService[LocalizationKeys.ENABLE_ROUTING], ToggleDeviceRoutingCommand));
-        items.AddMenuItem(new Utils.MenuItem(_localizationService[LocalizationKeys.REMOVE_UNRESPONSIVE_CONNECTIONS], RemoveDeadConnectionsCommand, SelectedListeners));
-        items.AddMenuSeparator();
-        items.AddMenuItem(new Utils.MenuItem(_localizationService[LocalizationKeys.IDENTIFY_DEVICE], IdentifyCommand, SelectedListeners, []));
-
-        // Group entries appear only when at least one selection group exists.
-        if (_channelRoutingVM.SelectionGroupGroups.Any())
-        {
-            items.AddMenuSeparator();
-            items.AddMenuItem(new Utils.MenuItem(_localizationService[LocalizationKeys.ADD_TO_GROUP]) { IsEnabled = IsLeafSelection && IsSelectionGroupRoutingEnabled && CanCreateSelectionGroup });
-            items.AddMenuItem(new Utils.MenuItem(_localizationService[LocalizationKeys.REMOVE_FROM_GROUP]) { IsEnabled = IsLeafSelection });
-        }
-    }
-
-    [RelayCommand]
     private void CopyDeviceConnections(ObservableCBRListener listener)
     {
         // The snapshot is taken at copy time. Later changes on the source listener are not
         // reflected when it is pasted.
-        _copiedDeviceConnectionSnapshot = new DeviceConnectionsSnapshot(listener);
+        _copiedDeviceConnectionSnapshot = DeviceConnectionsSnapshot.FromDevice(listener, _redundantConnectionsService);
         CanPasteConnections = true;
-        PasteConnectionsToolTip = _localizationService.ResolveCopyPasteMenuItemLocalizationWithAppendix(CopyPasteActionType.PASTE, _copiedDeviceConnectionSnapshot.SourceDevice.Device.Name);
+        PasteConnectionsToolTip = listener.Name;
     }
 
     [RelayCommand(CanExecute = nameof(CanPasteConnections))]
@@ -585,20 +537,10 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
             IsProcessing = true;
 
             // The early return still passes through finally, so IsProcessing is always cleared.
-            // Pasting needs both a copied snapshot and permission to control connections.
-            if (_copiedDeviceConnectionSnapshot is null || !_redundantConnectionsService.CanControlConnections()) return;
-            await Task.Run(() =>
-            {
-                // Only the first error is shown, briefly, as a teaching tip. Any other errors are
-                // dropped.
-                var errors = _copiedDeviceConnectionSnapshot.ApplyTo(SelectedListeners);
-
-                if (errors.Any())
-                {
-                    var failureText = _localizationService.ResolveCopyPasteFailureReasonLocalization(errors[0].Error);
-                    _teachingTipsService.ShowTeachingTipForOneSecond(failureText);
-                }
-            });
+            if (_copiedDeviceConnectionSnapshot is null) return;
+            // Only the listeners that the snapshot can be applied to take it.
+            var listeners = _selectedListeners.Where(l => _copiedDeviceConnectionSnapshot.CanApplySnapshot(l, _redundantConnectionsService, out _));
+            await _copiedDeviceConnectionSnapshot.ApplyChangesTo(listeners.Select(l => l.EntityId).ToList(), _controllerService);
         }
         finally
         {
@@ -608,78 +550,6 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
 
     #endregion context menu
 
-    public void OnNavigation(NavigationRequestedEventArgs args)
-    {
-        // A drag of listeners from the header within the channel-based tabs only triggers
-        // validation and never reloads the tab.
-        if (args is {
-            Tab: ListeningViewChannelBasedViewModel or ChannelBasedRoutingMainTabViewModel,
-            ControlTelemetryType: HeaderControlTelemetryType.Header,
-                DragState: DragSoutce.Listeners
-        })
-        {
-            ValidateHasNoConnectionsFromHeader();
-            return;
-        }
-
-        // Reloads only when the navigation comes from the header toward a different target while
-        // this tab is visible.
-        if (args.Target == _tabNameKey || args.ControlTelemetryType != HeaderControlTelemetryType.Header || !IsTabVisible)
-            return;
-
-        // Keeps the page transparent until loading finishes. The load is fire-and-forget, so its
-        // exceptions are not observed here.
-        _navigationService.KeepTransparentUntilPageLoaded();
-        _ = LoadOrUpdateAsync();
-    }
-
-    #region Message receiver
-
-    private void OnRedundantConnectionsDeviceListChanged(RedundantConnectionsDeviceListChangedEventArgs e)
-    {
-        // Device list events can arrive off the UI thread. All collection updates are marshalled
-        // onto the UI thread.
-        _dispatcherService.EnqueueOnUiThread(() =>
-        {
-            bool hasTalkerConnections = e.CbrEvents.TryGetValue(RoutingReceiverType.Talker, out var _);
-            bool hasListenerConnections = e.CbrEvents.TryGetValue(RoutingReceiverType.Listener, out var _);
-
-            // Events with no channel-based talker or listener entries are ignored entirely.
-            if (!hasTalkerConnections && !hasListenerConnections)
-                return;
-
-            if (hasTalkerConnections)
-            {
-                // Replaces the whole collection instead of editing it. This fires
-                // OnFilteredTalkersChanging and OnFilteredTalkersChanged only if the filtered list
-                // is derived from it elsewhere.
-                Talkers = _channelRoutingVM.Talkers.ToNavigliObservableCollection();
-            }
-
-            if (hasListenerConnections)
-            {
-                Listeners = _channelRoutingVM.Listeners.ToNavigliObservableCollection();
-            }
-
-            // Both selections are marked for a count refresh, even when only one side changed.
-            UpdateListenerRoutingIssues();
-            (TalkerSelection.IsFilteredCountUpdateRequired, ListenerSelection.IsFilteredCountUpdateRequired) = (true, true);
-
-            // Tells enlightened connections that pending device tasks have finished, now that
-            // fresh device lists are in place.
-            foreach (var enlightened in EnlightenedListenerConnections)
-            {
-                enlightened.DmpTasksFinished();
-            }
-            foreach (var enlightened in EnlightenedTalkerConnections)
-            {
-                enlightened.DmpTasksFinished();
-            }
-        });
-    }
-
-    #endregion Message receiver
-
     /// <summary>
     /// The header always shares the same collection instance as Connections.
     /// </summary>
@@ -687,37 +557,6 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     {
         HeaderConnections = Connections;
     }
-
-    private void OnMainAppStateChanged(MainAppState mainAppState)
-    {
-        // Pushes the device-system state only when it differs, which avoids redundant change
-        // notifications on the routing view-model.
-        var isDS = DeviceSystem is not null;
-        if (_channelRoutingVM.IsDs != isDS)
-        {
-            _channelRoutingVM.IsDs = isDS;
-        }
-
-        // If the app connects while this tab is hidden, the routing hint is marked as shown
-        // without being displayed.
-        if (mainAppState == MainAppState.Connecting && !IsTabVisible && !_settingsService.ChannelRoutingHintHasBeenShown)
-        {
-            _settingsService.ChannelRoutingHintHasBeenShown = true;
-        }
-    }
-
-    /// <summary>
-    /// Syncs the filter flag only on a difference, for the same reason.
-    /// </summary>
-    private void UpdateRoutingFilterState()
-    {
-        if (_channelRoutingVM.IsRoutingFiltered != IsRoutingFiltered)
-        {
-            _channelRoutingVM.IsRoutingFiltered = IsRoutingFiltered;
-        }
-    }
-
-    private void OnKnownListenersFilterChanged(bool e) => OnPropertyChanged(nameof(IsKnownListenersRoutingFiltered));
 
     #region Tap Switche
 

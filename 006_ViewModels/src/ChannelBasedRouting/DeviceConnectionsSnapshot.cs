@@ -37,8 +37,8 @@ public class DeviceConnectionsSnapshot
   /// </summary>
   public async Task ApplyChangesTo(IEnumerable<EntityId> listeners, IControllerService controllerService)
   {
-    await controllerService.SetListenersSnapshot(listeners, _streamConnectionsSnapshot.GetRawInputConnections(),
-      _mappingsSnapshot.GetRawInputMappings(), _streamConnectionsSnapshot.GetRawStreamFormats());
+    await controllerService.SetListenersSnapshot(listeners, _streamConnectionsSnapshot.GetConnectionIds,
+      _mappingsSnapshot.ToChannelMappings(), _streamConnectionsSnapshot.CurrentFormatsByIndex);
   }
 
   public bool CanApplySnapshot(
@@ -93,7 +93,7 @@ public class DeviceConnectionsSnapshot
            _streamConnectionsSnapshot.SupportedFormats.Count &&
            snapshot._streamConnectionsSnapshot.CurrentFormats.Zip(_streamConnectionsSnapshot.SupportedFormats)
              .Select(static pair => (Current: pair.First.Value, Supported: pair.Second.Value))
-             .All(static pair => pair.Supported.Any(format => format.CompareTo(pair.Current) == FormatComparisonResult.Match));
+             .All(static pair => pair.Supported.Any(format => format.CompareTo(pair.Current) == FormatComparisonResult.Equal));
   }
 
   /// <summary>
@@ -119,12 +119,12 @@ public class DeviceConnectionsSnapshot
 
   private bool HasEqualState(DeviceConnectionsSnapshot other)
   {
-    var rawInputMappings = _mappingsSnapshot.GetRawInputMappings();
-    var otherRawInputMappings = other._mappingsSnapshot.GetRawInputMappings();
+    var rawInputMappings = _mappingsSnapshot.ToChannelMappings();
+    var otherRawInputMappings = other._mappingsSnapshot.ToChannelMappings();
     var hasEqualMappings = rawInputMappings.SetEquals(otherRawInputMappings);
 
-    var rawInputConnections = _streamConnectionsSnapshot.GetRawInputConnections();
-    var otherRawInputConnections = other._streamConnectionsSnapshot.GetRawInputConnections();
+    var rawInputConnections = _streamConnectionsSnapshot.GetConnectionIds;
+    var otherRawInputConnections = other._streamConnectionsSnapshot.GetConnectionIds;
     // Connections are compared by talker and listener stream index only, ignoring the listener
     // device, so the same routing on two different devices counts as equal.
     var cleanedConnections = new HashSet<StreamConnectionId>(rawInputConnections,
@@ -137,7 +137,7 @@ public class DeviceConnectionsSnapshot
     return hasEqualMappings && hasEqualConnections;
   }
 
-  private static DeviceConnectionsSnapshot FromDevice(
+  public static DeviceConnectionsSnapshot FromDevice(
     ObservableDevice observableDevice,
     IRedundantConnectionsService redundantConnectionsService)
   {

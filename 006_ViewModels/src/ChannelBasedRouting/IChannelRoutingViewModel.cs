@@ -11,14 +11,6 @@ using ViewModels.Utils;
 namespace ViewModels.ChannelBasedRouting;
 
 /// <summary>
-/// Carries the items the view should scroll into view.
-/// </summary>
-public class ChannelRoutingScrollToItemRequestEventArgs(IEnumerable<IRoutingItem> routingItems) : EventArgs
-{
-   public IEnumerable<IRoutingItem> RoutingItems { get; } = routingItems;
-}
-
-/// <summary>
 /// Channel-based routing view model. It raises requests the view must handle, such as validation
 /// and scrolling.
 /// </summary>

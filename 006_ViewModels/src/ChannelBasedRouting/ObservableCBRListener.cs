@@ -1,12 +1,15 @@
 using ViewModels.CommonObservables;
 using ViewModels.Controls;
+using ViewModels.Controls.Factories;
 
 namespace ViewModels.ChannelBasedRouting;
 
-public class ObservableCBRListener(DeviceConnectionStatusViewModel vm) : 
-    ObservableDevice, IDisposable
+public class ObservableCBRListener(ObservableDevice device, IConnectionsStatusViewModelFactory connectionsStatusVMFactory) : 
+    ObservableDevice(device.CoreDevice), IDisposable
 {
-    public DeviceConnectionStatusViewModel ConnectionStatusVM { get; } = vm;
+    public ObservableDevice Device { get; } = device;
+
+    public DeviceConnectionStatusViewModel ConnectionStatusVM { get; } = connectionsStatusVMFactory.CreateForDevice(device);
 
     /// <summary>
     /// Disposing the listener also disposes its connection status view model, so that view model
