@@ -1,6 +1,6 @@
 using Tests.ControllerGrpc;
 using Tests.Jobs;
-using Tests.Model;
+using Model.Utils;
 using ViewModels.CommonObservables;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
@@ -19,21 +19,24 @@ public class ChannelBasedRoutingServiceJobsTests
         chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId);
 
     [Fact]
-    public async Task J27_ChannelRoutedThenUnrouted_TheStreamConnectionAndTheMappingComeThenTheConnectionGoes()
+    public async Task J27_ChannelRoutedThenUnrouted_TheStreamConnectionMappingAndChannelStatusComeThenGo()
     {
+        using var queue = new CommandQueue();
         using var chain = await ProgramChain.StartOffline();
         var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
         var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
-        var connections = Fake<IRedundantConnectionsService>.Create();
-        connections.Returns = (method, _) => method.Name == "get_Connections" ? Array.Empty<ConnectionData>() : null;
-        var service = new ChannelBasedRoutingService(chain.Controller, connections.Object, chain.DynamicMappings);
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
         uint listenerCluster = listener.InputClusters.Keys.Min(), talkerCluster = talker.OutputClusters.Keys.Min();
 
         await service.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<int, int> { [(int)listenerCluster] = (int)talkerCluster });
 
         await ProgramChain.Until(() => IsConnected(chain, talker, listener)
                                        && chain.DynamicMappings.GetDynamicInputMappings(listener.EntityId).Any(m => m.ClusterIndex == listenerCluster));
+        // The per-channel status: the listener's cluster shows the talker's cluster feeding it.
+        await ProgramChain.Until(() => service.GetConnectionsForListener(listener.EntityId)
+            .Any(c => c.ListenerCluster.Index == listenerCluster && c.TalkerCluster.Index == talkerCluster && c.Connection.Talker.EntityId == talker.EntityId));
         await service.RemoveChannelConnections([listener.EntityId], [(int)listenerCluster]);
-        await ProgramChain.Until(() => !IsConnected(chain, talker, listener));
+        await ProgramChain.Until(() => !IsConnected(chain, talker, listener) && service.GetConnectionsForListener(listener.EntityId).Count == 0);
     }
 }
