@@ -23,9 +23,9 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         var nonCompliantDevices = ResolveNonCompliantDevices(newValue);
         SelectedSamplingRate = newValue;
 
-        if (_samplingRateService.ResolveInterruptedDevices(Devices.Select(device => device.Device), newValue).Any())
+        if (_samplingRateService.ResolveInterruptedDevices(Devices.Select(device => device.CoreDevice), newValue).Any())
         {
-            var result = await _torvimexDialogService.ShowDialogAsync(BuildInterruptedDevicesDialog());
+            var result = await _navigliDialogService.ShowDialog(BuildInterruptedDevicesDialog());
             // A null or non-bool dialog result counts as a refusal, the same as false.
             if (result is not bool confirmed || !confirmed)
             {
@@ -36,7 +36,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
 
         if (nonCompliantDevices.Any())
         {
-            var result = await _torvimexDialogService.ShowDialogAsync(BuildNonCompliantDevicesDialog(nonCompliantDevices));
+            var result = await _navigliDialogService.ShowDialog(BuildNonCompliantDevicesDialog(nonCompliantDevices));
             if (result is not bool confirmed || !confirmed)
             {
                 SelectedSamplingRate = previousSamplingRate;
@@ -49,26 +49,22 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
 
         try
         {
-            await _samplingRateService.SetGeneralSamplingRate(newValue, Devices.Select(device => device.Device));
+            await _samplingRateService.SetGeneralSamplingRate(newValue, Devices.Select(device => device.CoreDevice));
         }
         catch (EntityLockedException ex)
         {
-            await _torvimexDialogService.ShowDialogAsync(_torvimexDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build());
+            await _navigliDialogService.ShowDialog(_navigliDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build());
         }
         catch (StreamIsRunningException ex)
         {
-            // The failure dialog is only shown when the reported device is one of this tab's
-            // devices.
-            var device = Devices.FirstOrDefault(observableDevice => observableDevice.Device.Equals(ex.Device));
-            var dialog = _torvimexDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build();
-            if (device is not null)
-            {
-                await _torvimexDialogService.ShowDialogAsync(dialog);
-            }
+            // The exception names no device here, so the failure dialog is shown as for the other
+            // communication errors.
+            var dialog = _navigliDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build();
+            await _navigliDialogService.ShowDialog(dialog);
         }
         catch (CommunicationException ex)
         {
-            await _torvimexDialogService.ShowDialogAsync(_torvimexDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build());
+            await _navigliDialogService.ShowDialog(_navigliDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build());
         }
     }
 

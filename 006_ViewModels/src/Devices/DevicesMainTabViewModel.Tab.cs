@@ -13,6 +13,7 @@ using Model.Controller;
 using Model.SamplingRate;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
+using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -38,6 +39,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
     private readonly IFirmwareUpgradeDialogService _firmwareUpgradeDialogService;
     private readonly IGenericDialogService<IEntityModelPickerDialogViewModel> _entityModelPickerDialogService;
     private readonly IAnalyticsService _analyticsService;
+    private readonly INavigliDialogService _navigliDialogService;
     private readonly string _tabNameKey;
 
     [ObservableProperty] private bool _isTabSelected;
@@ -52,7 +54,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         ITeachingTipsService teachingTipsService, IDispatcherService dispatcherService,
         IFilePickerDialogService filePickerDialogService, IFirmwareUpgradeDialogService firmwareUpgradeDialogService,
         IGenericDialogService<IEntityModelPickerDialogViewModel> entityModelPickerDialogService,
-        IAnalyticsService analyticsService)
+        IAnalyticsService analyticsService, INavigliDialogService navigliDialogService)
     {
         _devicesService = devicesService;
         _samplingRateService = samplingRateService;
@@ -64,6 +66,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         _firmwareUpgradeDialogService = firmwareUpgradeDialogService;
         _entityModelPickerDialogService = entityModelPickerDialogService;
         _analyticsService = analyticsService;
+        _navigliDialogService = navigliDialogService;
         _tabNameKey = tabNameKey;
         _isTabSelectable = true;
         _isTabVisible = true;
@@ -197,11 +200,30 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
     }
 
     [RelayCommand]
-    private async Task SetGlobalSamplingRate(Freq samplingRate)
-    {
-        SelectedSamplingRate = samplingRate;
-        await _samplingRateService.SetGeneralSamplingRate(samplingRate, Devices.Select(device => device.CoreDevice));
-    }
+    private Task SetGlobalSamplingRate(Freq samplingRate) => ChangeSamplingRateAsync(samplingRate);
+
+    /// <summary>
+    /// Asks whether to go on although streams of the devices will be interrupted (primary button:
+    /// true).
+    /// </summary>
+    private INavigliDialogViewModel BuildInterruptedDevicesDialog() =>
+        _navigliDialogService.GetViewModelBuilder()
+            .SetTitleResourceKey("DevicesTab_SamplingRate_InterruptedDialog_Title")
+            .SetContentResourceKey("DevicesTab_SamplingRate_InterruptedDialog_Content")
+            .SetPrimaryButtonText(CommonDialogButtons.Ok)
+            .SetCancelButtonText(CommonDialogButtons.Cancel)
+            .Build();
+
+    /// <summary>
+    /// Lists the devices that cannot run at the selected rate and asks whether to go on.
+    /// </summary>
+    private INavigliDialogViewModel BuildNonCompliantDevicesDialog(List<DevicesTabObservableDevice> devices) =>
+        _navigliDialogService.GetViewModelBuilder()
+            .SetTitleResourceKey("DevicesTab_SamplingRate_NotCompliantDialog_Title")
+            .SetContent(new NavigliDialogSamplingRateNotCompliantContent(devices, SelectedSamplingRate))
+            .SetPrimaryButtonText(CommonDialogButtons.Ok)
+            .SetCancelButtonText(CommonDialogButtons.Cancel)
+            .Build();
 
     [RelayCommand]
     private async Task FirmwareUpgrade(object? obj)

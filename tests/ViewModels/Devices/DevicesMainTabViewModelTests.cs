@@ -1,4 +1,6 @@
 using Model.Analytics;
+using Model.Controller;
+using Model.StreamConnections;
 using Model.SamplingRate;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
@@ -18,12 +20,14 @@ namespace Tests.ViewModels.Devices;
 [Collection(ControllerServicePortCollection.Name)]
 public class DevicesMainTabViewModelTests
 {
-    private static DevicesMainTabViewModel CreateTab(ProgramChain chain) =>
-        new("Devices", chain.Devices, Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
+    private static DevicesMainTabViewModel CreateTab(ProgramChain chain, ISamplingRateService? samplingRate = null,
+        INavigliDialogService? dialogs = null) =>
+        new("Devices", chain.Devices, samplingRate ?? Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
             Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
             Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
             Fake<IFirmwareUpgradeDialogService>.Create().Object,
-            Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService());
+            Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
+            dialogs ?? Fake<INavigliDialogService>.Create().Object);
 
     [Fact]
     public async Task J10_RenameFromTheTable_RenamesTheDevice()
@@ -50,5 +54,36 @@ public class DevicesMainTabViewModelTests
 
         await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1);
         Assert.DoesNotContain(chain.Devices.GetDevices(), device => device.EntityId == tab.Devices[0].EntityId);
+    }
+
+    [Fact]
+    public async Task J14_GlobalSamplingRate_AskedFirstWhenConnectedDevicesWouldBeInterrupted()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var devices = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
+        await chain.Controller.BindStreams([new StreamConnectionId(new ListenerStreamId(devices[1].EntityId, 0), new TalkerStreamId(devices[0].EntityId, 0))]);
+        await ProgramChain.Until(() => chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
+        var samplingRate = new SamplingRateService(Fake<ISamplingRateStorageService>.Create().Object, chain.Controller,
+            chain.StreamInfo, chain.StreamConnections);
+        var answer = false;
+        var builder = Fake<INavigliDialogBuilder>.Create();
+        builder.Returns = (method, _) => method.ReturnType == typeof(INavigliDialogBuilder) ? builder.Object : null;
+        var dialogs = Fake<INavigliDialogService>.Create();
+        dialogs.Returns = (method, _) => method.Name switch
+        {
+            nameof(INavigliDialogService.GetViewModelBuilder) => builder.Object,
+            nameof(INavigliDialogService.ShowDialog) => Task.FromResult<object?>(answer),
+            _ => null
+        };
+        var tab = CreateTab(chain, samplingRate, dialogs.Object);
+        var rate = devices[0].AudioUnits[0].CurrentSamplingRate == Freq.Freq48K ? Freq.Freq96K : Freq.Freq48K;
+
+        await tab.SetGlobalSamplingRateCommand.ExecuteAsync(rate);
+        Assert.Single(dialogs.CallsTo(nameof(INavigliDialogService.ShowDialog)));
+        Assert.NotEqual(rate, tab.SelectedSamplingRate);
+        answer = true;
+        await tab.SetGlobalSamplingRateCommand.ExecuteAsync(rate);
+
+        await ProgramChain.Until(() => devices.All(d => chain.Devices.GetDevice(d.EntityId)!.AudioUnits[0].CurrentSamplingRate == rate));
     }
 }
