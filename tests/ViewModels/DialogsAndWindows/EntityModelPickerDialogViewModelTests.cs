@@ -1,0 +1,42 @@
+using Model.Analytics;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using ViewModels.DialogsAndWindows;
+using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.ViewModels.DialogsAndWindows;
+
+/// <summary>
+/// J17 through the entity-model picker's view model, over the EntityModels folder that ships beside
+/// the program and the whole program chain in offline mode.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class EntityModelPickerDialogViewModelTests
+{
+    [Fact]
+    public async Task J17_Picker_ListsTheShippedModelsAndAddsTheChosenCountOfDevices()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var localization = Fake<ILocalizationService>.Create();
+        var viewModel = new EntityModelPickerDialogViewModel(chain.Devices, localization.Object,
+            Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object,
+            Fake<IMainAppStateService>.Create().Object, new EntityModelSourceProviderService(localization.Object),
+            Fake<INavigliDialogService>.Create().Object, chain.ChangeTracking, new LogAnalyticsService(),
+            Fake<IFilePickerDialogService>.Create().Object);
+
+        viewModel.Selected = Assert.Single(viewModel.Entries, entry => entry.Type == "Virtual Stagebox 8x8");
+        Assert.Equal("Default configuration", viewModel.SelectedConfiguration.Name);
+        viewModel.SelectedCount = 2;
+        viewModel.DeviceName = "Box";
+        await viewModel.AddSelectedEntityModelCommand.ExecuteAsync(null);
+
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Count(device => device.Name.StartsWith("Box")) == 2);
+        Assert.All(chain.Devices.GetDevices(), device => Assert.True(device.IsVirtual));
+        Assert.Equal(1, viewModel.SelectedCount);
+    }
+}
