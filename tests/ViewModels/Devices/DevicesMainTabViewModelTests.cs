@@ -86,4 +86,17 @@ public class DevicesMainTabViewModelTests
 
         await ProgramChain.Until(() => devices.All(d => chain.Devices.GetDevice(d.EntityId)!.AudioUnits[0].CurrentSamplingRate == rate));
     }
+
+    [Fact]
+    public async Task J13_ClockDomainLeaderFromTheTable_TheOtherDeviceFollowsIt()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var devices = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
+        var tab = CreateTab(chain);
+        var leader = tab.Devices.Single(row => row.EntityId == devices[0].EntityId);
+
+        await tab.SelectClockDomainLeaderCommand.ExecuteAsync(leader);
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(devices[1].EntityId)!.DefaultClockDomain.MasterClockDomain == devices[0].EntityId);
+    }
 }
