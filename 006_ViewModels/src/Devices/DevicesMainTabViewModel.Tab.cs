@@ -40,6 +40,8 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
     private readonly IGenericDialogService<IEntityModelPickerDialogViewModel> _entityModelPickerDialogService;
     private readonly IAnalyticsService _analyticsService;
     private readonly INavigliDialogService _navigliDialogService;
+    private readonly IControllerService _controllerService;
+    private readonly ILocalizationService _localizationService;
     private readonly string _tabNameKey;
 
     [ObservableProperty] private bool _isTabSelected;
@@ -54,7 +56,8 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         ITeachingTipsService teachingTipsService, IDispatcherService dispatcherService,
         IFilePickerDialogService filePickerDialogService, IFirmwareUpgradeDialogService firmwareUpgradeDialogService,
         IGenericDialogService<IEntityModelPickerDialogViewModel> entityModelPickerDialogService,
-        IAnalyticsService analyticsService, INavigliDialogService navigliDialogService)
+        IAnalyticsService analyticsService, INavigliDialogService navigliDialogService,
+        IControllerService controllerService, ILocalizationService localizationService)
     {
         _devicesService = devicesService;
         _samplingRateService = samplingRateService;
@@ -67,6 +70,8 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         _entityModelPickerDialogService = entityModelPickerDialogService;
         _analyticsService = analyticsService;
         _navigliDialogService = navigliDialogService;
+        _controllerService = controllerService;
+        _localizationService = localizationService;
         _tabNameKey = tabNameKey;
         _isTabSelectable = true;
         _isTabVisible = true;
@@ -243,6 +248,32 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
             _teachingTipsService.Accept(TeachingTip.OfflineAddDevices, TeachingTipAnalyticsBehavior.AsFollowedAction);
         _analyticsService.ReportOpenEntityModelPickerDialog();
         await _entityModelPickerDialogService.ShowDialog();
+    }
+
+    /// <summary>
+    /// Resets the configuration of the clicked device (or the selected ones) once confirmed; the
+    /// dialog's check box says whether the names are reset too.
+    /// </summary>
+    [RelayCommand]
+    private async Task ResetConfiguration(object? obj)
+    {
+        var entityIds = ResolveTargets(obj).Select(device => device.EntityId).Distinct().ToList();
+        if (entityIds.Count == 0)
+            return;
+        var content = new NavigliDialogCheckBoxContent
+        {
+            Message = _localizationService.RetrieveLocalizedRawString("DevicesTab_ResetConfigurationDialog_Content"),
+            CheckBoxText = _localizationService.RetrieveLocalizedRawString("DevicesTab_ResetConfigurationDialog_ResetName"),
+            IsCheckBoxEnabled = true
+        };
+        var result = await _navigliDialogService.ShowDialog(builder => builder
+            .SetTitleResourceKey("DevicesTab_ResetConfigurationDialog_Title")
+            .SetContent(content)
+            .SetPrimaryButtonText(CommonDialogButtons.Ok)
+            .SetCancelButtonText(CommonDialogButtons.Cancel)
+            .Build());
+        if (result is true)
+            await _controllerService.ResetEntityState(entityIds, content.IsChecked);
     }
 
     [RelayCommand]

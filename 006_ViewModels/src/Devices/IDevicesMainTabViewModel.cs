@@ -59,4 +59,5 @@ public interface IDevicesMainTabViewModel : IAppTab
    IAsyncRelayCommand<object?> FirmwareUpgradeCommand { get; }
    IAsyncRelayCommand AddVirtualDeviceCommand { get; }
    IAsyncRelayCommand<object?> UnloadEntityCommand { get; }
+   IAsyncRelayCommand<object?> ResetConfigurationCommand { get; }
 }

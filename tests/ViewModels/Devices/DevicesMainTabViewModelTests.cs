@@ -7,6 +7,7 @@ using Tests.Jobs;
 using Tests.Model;
 using ViewModels.CommandArgs;
 using ViewModels.Devices;
+using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -27,7 +28,7 @@ public class DevicesMainTabViewModelTests
             Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
             Fake<IFirmwareUpgradeDialogService>.Create().Object,
             Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
-            dialogs ?? Fake<INavigliDialogService>.Create().Object);
+            dialogs ?? Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
 
     [Fact]
     public async Task J10_RenameFromTheTable_RenamesTheDevice()
@@ -98,5 +99,31 @@ public class DevicesMainTabViewModelTests
         await tab.SelectClockDomainLeaderCommand.ExecuteAsync(leader);
 
         await ProgramChain.Until(() => chain.Devices.GetDevice(devices[1].EntityId)!.DefaultClockDomain.MasterClockDomain == devices[0].EntityId);
+    }
+
+    [Fact]
+    public async Task J16_ResetConfigurationConfirmedWithTheNameBox_ClearsTheName()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var device = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
+        await device.ChangeName("Renamed");
+        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Name == "Renamed");
+        var builder = Fake<INavigliDialogBuilder>.Create();
+        builder.Returns = (method, _) => method.ReturnType == typeof(INavigliDialogBuilder) ? builder.Object : null;
+        var dialogs = Fake<INavigliDialogService>.Create();
+        // The user ticks the check box of the dialog's content and confirms.
+        dialogs.Returns = (method, args) =>
+        {
+            if (method.Name != nameof(INavigliDialogService.ShowDialog))
+                return null;
+            ((Func<INavigliDialogBuilder, INavigliDialogViewModel>)args[0]!)(builder.Object);
+            ((NavigliDialogCheckBoxContent)builder.CallsTo(nameof(INavigliDialogBuilder.SetContent)).Single()[0]!).IsChecked = true;
+            return Task.FromResult<object?>(true);
+        };
+        var tab = CreateTab(chain, dialogs: dialogs.Object);
+
+        await tab.ResetConfigurationCommand.ExecuteAsync(Assert.Single(tab.Devices));
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Name == string.Empty);
     }
 }
