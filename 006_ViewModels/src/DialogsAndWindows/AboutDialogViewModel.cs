@@ -14,10 +14,10 @@ public partial class AboutDialogViewModel : ObservableObject, IAboutDialogViewMo
 {
     #region Private static fields
 
-    private static readonly string _licensesAndCreditsKey;
-    private static readonly string _aboutAppKey;
-    private static readonly string _appNameKey;
-    private static readonly string _appLicenseKey;
+    private static readonly string _licensesAndCreditsKey = "AboutDialog_LicensesAndCredits";
+    private static readonly string _aboutAppKey = "AboutDialog_AboutApp";
+    private static readonly string _appNameKey = "AppName";
+    private static readonly string _appLicenseKey = "AboutDialog_AppLicense";
     private static readonly string _thirdPartyLicensesKey;
 
     #endregion
@@ -30,6 +30,25 @@ public partial class AboutDialogViewModel : ObservableObject, IAboutDialogViewMo
     private readonly ObservableCollection<AboutDialogLinkItem> _licenseLinkItems;
 
     #endregion
+
+    /// <summary>
+    /// Opens on the about page; the licence list holds the program's licence agreement, which
+    /// ships beside the program (docs/EULA.html).
+    /// </summary>
+    public AboutDialogViewModel(IGenericDialogService<IAboutDialogViewModel> aboutDialogService,
+        ILocalizationService localizationService, IProcessLaunchService processLaunchService)
+    {
+        _aboutDialogService = aboutDialogService;
+        _localizationService = localizationService;
+        _processLaunchService = processLaunchService;
+        _licenseLinkItems =
+        [
+            new AboutDialogLinkItem(localizationService.RetrieveLocalizedRawString(_appLicenseKey),
+                System.IO.Path.Join(Model.Consts.ResourcesDir, "docs", "EULA.html"))
+        ];
+        _state = AboutPageState.About;
+        HandleButtonText();
+    }
 
     #region Observable properties
 

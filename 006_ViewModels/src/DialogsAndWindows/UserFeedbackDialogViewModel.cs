@@ -13,8 +13,8 @@ namespace ViewModels.DialogsAndWindows;
 
 public sealed partial class UserFeedbackDialogViewModel : ObservableObject, IUserFeedbackDialogViewModel, IDisposable
 {
-    private static readonly string _sentryPingAddress;
-    private static readonly TimeSpan _networkCheckInterval;
+    private static readonly string _sentryPingAddress = "sentry.io";
+    private static readonly TimeSpan _networkCheckInterval = TimeSpan.FromSeconds(10);
 
     private readonly IGenericDialogService<IUserFeedbackDialogViewModel> _dialogService;
     private readonly IUserFeedbackService _userFeedbackService;
@@ -34,6 +34,16 @@ public sealed partial class UserFeedbackDialogViewModel : ObservableObject, IUse
     [NotifyPropertyChangedFor(nameof(IsDescriptionProvided))]        // notify when string is not null or whitespace
     [NotifyCanExecuteChangedFor(nameof(SendFeedbackCommand))]    // notify CanSendFeedback that it should re-check itself
     private string? _userDescription;
+
+    public UserFeedbackDialogViewModel(IGenericDialogService<IUserFeedbackDialogViewModel> dialogService,
+        IUserFeedbackService userFeedbackService, IAnalyticsService analyticsService, IDispatcherService dispatcherService)
+    {
+        _dialogService = dialogService;
+        _userFeedbackService = userFeedbackService;
+        _analyticsService = analyticsService;
+        _dispatcherService = dispatcherService;
+        NetworkChange.NetworkAvailabilityChanged += NetworkAvailabilityChanged;
+    }
 
     public bool IsDescriptionProvided => !string.IsNullOrWhiteSpace(UserDescription);
 
