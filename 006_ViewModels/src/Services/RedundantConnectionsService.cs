@@ -428,8 +428,12 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
         if (connection == null)
         {
-            AddConnectionState(listenerId, listenerStreamIndex, talkerId, talkerStreamIndex, connectionState,
-                streamConnectionError);
+            // A connection that is gone (a removal reported for one not held) gets no entry.
+            if (!ShouldRemoveConnection(connectionState, default))
+            {
+                AddConnectionState(listenerId, listenerStreamIndex, talkerId, talkerStreamIndex, connectionState,
+                    streamConnectionError);
+            }
         }
         else
         {

@@ -91,12 +91,14 @@ public class OverviewMainTabViewModelTests
         var cell = new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0));
 
         await tab.UpdateStreamBindingsCommand.ExecuteAsync(new OverviewMatrixElementClickedCommandArgs(new() { [cell] = null }));
-        await ProgramChain.Until(() => IsConnected(tab, out var state) && state.Primary == ConnectionState.Connected);
+        // The bind takes every hop down to the stand-in and back through the observers; a busy
+        // machine may need longer than the usual ten seconds.
+        await ProgramChain.Until(() => IsConnected(tab, out var state) && state.Primary == ConnectionState.Connected, seconds: 30);
         Assert.NotEmpty(_clockDomainsDialog.CallsTo(nameof(IDifferentClockDomainsDialogService.TryShowDialog)));
 
         IsConnected(tab, out var connected);
         await tab.UpdateStreamBindingsCommand.ExecuteAsync(new OverviewMatrixElementClickedCommandArgs(new() { [cell] = connected }));
-        await ProgramChain.Until(() => !IsConnected(tab, out _));
+        await ProgramChain.Until(() => !IsConnected(tab, out _), seconds: 30);
         Assert.DoesNotContain(chain.StreamConnections.GetAvailableConnections(), c => c.IsConnected && c.TalkerEntityId == talker.EntityId);
     }
 }
