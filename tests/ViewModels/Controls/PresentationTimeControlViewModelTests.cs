@@ -26,17 +26,10 @@ public class PresentationTimeControlViewModelTests
     {
         using var chain = await ProgramChain.StartOffline();
         var device = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
-        var dispatcher = Fake<IDispatcherService>.Create();
-        dispatcher.Returns = (method, args) => args[0] switch
-        {
-            Action action => Invoke(action),
-            Func<Task> asyncAction => asyncAction(),
-            _ => null,
-        };
         var stream = new ObservableDevice(device).OutputStreams[0];
         var presentationTimes = new PresentationTimeService(new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue()));
         using var control = new PresentationTimeControlViewModel(stream, ApplicationPlace.RoutingTab, presentationTimes,
-            Fake<IMainAppStateService>.Create().Object, dispatcher.Object, Fake<INavigliDialogService>.Create().Object, new LogAnalyticsService());
+            Fake<IMainAppStateService>.Create().Object, InlineDispatcher.Create(), Fake<INavigliDialogService>.Create().Object, new LogAnalyticsService());
         var preset = control.Presets.First(item => item.PresentationTime != stream.PresentationTime && item.IsEnabled);
 
         preset.IsChecked = true;
@@ -44,11 +37,5 @@ public class PresentationTimeControlViewModelTests
         await ProgramChain.Until(() => stream.PresentationTime == preset.PresentationTime);
         Assert.Equal($"{preset.PresentationTime.Nanoseconds / 1_000_000d:0.000} ms", control.FormattedPresentationTime);
         Assert.Single(control.Presets, item => item.IsChecked);
-    }
-
-    private static object? Invoke(Action action)
-    {
-        action();
-        return null;
     }
 }

@@ -24,15 +24,8 @@ public class NetworkDiagramServiceTests
     {
         using var chain = await ProgramChain.StartOffline();
         var devices = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
-        var dispatcher = Fake<IDispatcherService>.Create();
-        dispatcher.Returns = (method, args) =>
-        {
-            if (method.Name == nameof(IDispatcherService.EnqueueOnUiThread))
-                ((Action)args[0]!).Invoke();
-            return null;
-        };
         var service = new NetworkDiagramService(chain.Devices.CreateFilteredDevicesService(DevicesFilter.OnlineMilan),
-            Fake<IErrorCountersService>.Create().Object, chain.StreamConnections, dispatcher.Object, chain.DeviceSystems, new LogAnalyticsService());
+            Fake<IErrorCountersService>.Create().Object, chain.StreamConnections, InlineDispatcher.Create(), chain.DeviceSystems, new LogAnalyticsService());
 
         var grandLeader = devices[0].AvbInterfaces[0].GptpGrandLeader;
         var diagram = service.PrimaryDiagramDevices;

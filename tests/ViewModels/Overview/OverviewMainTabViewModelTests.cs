@@ -28,18 +28,11 @@ public class OverviewMainTabViewModelTests
 
     private OverviewMainTabViewModel CreateTab(ProgramChain chain)
     {
-        var dispatcher = Fake<IDispatcherService>.Create();
-        dispatcher.Returns = (method, args) =>
-        {
-            if (method.Name == nameof(IDispatcherService.EnqueueOnUiThread))
-                ((Action)args[0]!).Invoke();
-            return null;
-        };
         _clockDomainsDialog.Returns = (method, _) => method.Name == nameof(IDifferentClockDomainsDialogService.TryShowDialog) ? true : null;
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue());
         return new OverviewMainTabViewModel("Overview", chain.Controller, Fake<IMainAppStateService>.Create().Object, connections,
             Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object, _navigation.Object,
-            new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object, chain.DeviceSystems, dispatcher.Object,
+            new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object, chain.DeviceSystems, InlineDispatcher.Create(),
             chain.Devices, _clockDomainsDialog.Object);
     }
 
