@@ -337,19 +337,23 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         }
 
         // A known listener or talker is rebuilt by removal and re-adding, so its streams and
-        // connections are read again from the updated device.
-        if (_listeners.GetValueOrDefault(device.EntityId) != null)
-        {
-            RemoveListener(device.EntityId);
+        // connections are read again from the updated device. Both roles are taken first:
+        // removing the talker of a device that is both drops its listener entry too.
+        bool isListener = _listeners.GetValueOrDefault(device.EntityId) != null;
+        bool isTalker = _talkers.GetValueOrDefault(device.EntityId) != null;
 
-            AddListener(device);
-        }
-
-        if (_talkers.GetValueOrDefault(device.EntityId) != null)
+        if (isTalker)
         {
             RemoveTalker(device.EntityId);
 
             AddTalker(device);
+        }
+
+        if (isListener)
+        {
+            RemoveListener(device.EntityId);
+
+            AddListener(device);
         }
     }
 
