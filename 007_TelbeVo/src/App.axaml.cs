@@ -63,7 +63,12 @@ public partial class App : Application
             IsDebug = args.Contains(ARG_DEBUG);
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
-            desktop.Exit += (_, _) => Stop();
+            desktop.Exit += (_, _) =>
+            {
+                // Settings reach the disk only when persisted.
+                Services.GetRequiredService<IAppSettingsService>().Persist().GetAwaiter().GetResult();
+                Stop();
+            };
         }
 
         base.OnFrameworkInitializationCompleted();
@@ -87,8 +92,6 @@ public partial class App : Application
 
     public void Stop()
     {
-        // Settings reach the disk only when persisted.
-        Services?.GetService<IAppSettingsService>()?.Persist().GetAwaiter().GetResult();
         (Services as IDisposable)?.Dispose();
         _rootServiceContainer?.Dispose();
         _rootServiceContainer = null;
