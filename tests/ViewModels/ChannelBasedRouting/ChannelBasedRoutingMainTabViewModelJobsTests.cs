@@ -1,0 +1,65 @@
+using Model;
+using Model.Analytics;
+using Model.Controller;
+using Model.StreamConnections;
+using Model.SystemId;
+using Model.Utils;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using ViewModels.ChannelBasedRouting;
+using ViewModels.CommonObservables;
+using ViewModels.Controls.Factories;
+using ViewModels.Navigation;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.ViewModels.ChannelBasedRouting;
+
+/// <summary>
+/// J28 copy a device's connections and paste them onto another: the channel-based routing tab's
+/// commands over the redundant-connections service and the model, down to the AVDECC stand-in, in
+/// offline mode on virtual devices.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class ChannelBasedRoutingMainTabViewModelJobsTests
+{
+    private static bool IsConnected(ProgramChain chain, IDevice talker, IDevice listener) =>
+        chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId);
+
+    [Fact]
+    public async Task J28_ConnectionsCopiedFromOneListener_PastedOntoAnother()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listeners = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2);
+        await chain.Controller.CreateChannelConnections(talker.EntityId, [listeners[0].EntityId], new Dictionary<uint, uint> { [0] = 0 });
+        await ProgramChain.Until(() => IsConnected(chain, talker, listeners[0]) && chain.DynamicMappings.GetDynamicInputMappings(listeners[0].EntityId).Count > 0);
+
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        await ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == listeners[0].EntityId) && connections.Listeners.Count == 2);
+        var dispatcher = Fake<IDispatcherService>.Create();
+        dispatcher.Returns = (method, args) => { if (method.Name == "EnqueueOnUiThread") ((Action)args[0]!)(); return null; };
+        var tips = Fake<ITeachingTipsService>.Create();
+        var selectionGroups = Fake<ISelectionGroupsService>.Create();
+        selectionGroups.Returns = (method, _) => method.Name == "get_SelectionGroups" ? new System.Collections.ObjectModel.ObservableCollection<IDeviceSelectionGroup>() : null;
+        var viewModel = new ChannelBasedRoutingMainTabViewModel("MainTabItem_ChannelBasedRouting", chain.Devices, connections, chain.DynamicMappings,
+            chain.Controller, dispatcher.Object, Fake<IChannelRoutingViewModel>.Create().Object, selectionGroups.Object,
+            Fake<IAnalyticsService>.Create().Object, Fake<IAppSettingsService>.Create().Object, Fake<IMainAppStateService>.Create().Object,
+            Fake<IDeviceSystemService>.Create().Object, Fake<ILocalizationService>.Create().Object, Fake<INavigationService>.Create().Object,
+            Fake<INavigliDialogService>.Create().Object, tips.Object, Fake<IConnectionsStatusViewModelFactory>.Create().Object,
+            Fake<IFilteredDevicesService>.Create().Object, Fake<IFilteredDevicesService>.Create().Object);
+        var source = viewModel.Listeners.Single(l => l.EntityId == listeners[0].EntityId);
+        var target = viewModel.Listeners.Single(l => l.EntityId == listeners[1].EntityId);
+
+        viewModel.CopyDeviceConnectionsCommand.Execute(source);
+        viewModel.SelectedListeners.Add(target);
+        await viewModel.PasteDeviceConnectionsCommand.ExecuteAsync(null);
+
+        await ProgramChain.Until(() => IsConnected(chain, talker, listeners[1])
+                                       && chain.DynamicMappings.GetDynamicInputMappings(listeners[1].EntityId).SetEquals(chain.DynamicMappings.GetDynamicInputMappings(listeners[0].EntityId)));
+    }
+}
