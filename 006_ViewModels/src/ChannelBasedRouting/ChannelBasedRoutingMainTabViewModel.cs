@@ -164,6 +164,7 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     private DeviceConnectionsSnapshot? _copiedDeviceConnectionSnapshot;
 
     [ObservableProperty]
+    [NotifyCanExecuteChangedFor(nameof(PasteDeviceConnectionsCommand))]
     private bool _canPasteConnections;
 
     [ObservableProperty]
