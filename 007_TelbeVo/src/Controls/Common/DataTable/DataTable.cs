@@ -644,9 +644,9 @@ public partial class DataTable : TemplatedControl
     {
         if (_listBox == null)
             return;
-        _listBox.SelectionMode = SelectionMode == DataTableSelectionMode.Single
-            ? Avalonia.Controls.SelectionMode.Single
-            : Avalonia.Controls.SelectionMode.Multiple;
+        _listBox.SelectionMode = SelectionMode == DataTableSelectionMode.Multiple
+            ? Avalonia.Controls.SelectionMode.Multiple
+            : Avalonia.Controls.SelectionMode.Single;
     }
 
     private bool IsSelectedItemMatch(BaseItem item) => item is not GroupItemData && Equals(item.CoreItem, SelectedItem);
@@ -674,6 +674,12 @@ public partial class DataTable : TemplatedControl
 
     private void CoreCollectionSelectionChanged(object sender, SelectionChangedEventArgs e)
     {
+        if (SelectionMode == DataTableSelectionMode.None && _listBox.SelectedItem != null)
+        {
+            _listBox.SelectedItem = null;
+            return;
+        }
+
         if (!_canModifySelectionCollection)
             return;
         AssignSelectedItems();

@@ -7,4 +7,9 @@ public enum DataTableSelectionMode
 {
     Single,
     Multiple,
+
+    /// <summary>
+    /// No row can be selected; rows act through their own controls.
+    /// </summary>
+    None,
 }
