@@ -13,7 +13,7 @@ namespace TelbeVo
     /// The markup binds Devices and CloseCommand, so the DataContext must supply both for the table
     /// and buttons to work.
     /// </summary>
-    public class MissingRedundantControlDialog : DragableWindow
+    public partial class MissingRedundantControlDialog : DragableWindow
     {
         public MissingRedundantControlDialog()
         {

@@ -1,7 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
-using ViewModels.Dialogs;
 using ViewModels.Import;
 
 namespace TelbeVo.DialogsAndWindows;
@@ -9,7 +8,7 @@ namespace TelbeVo.DialogsAndWindows;
 /// <summary>
 /// Layout, styles and bindings live in the paired XAML; this class only loads it.
 /// </summary>
-public class LoadOfflineNetworkStateDialog : DragableWindow
+public partial class LoadOfflineNetworkStateDialog : DragableWindow
 {
     public LoadOfflineNetworkStateDialog()
     {
