@@ -15,6 +15,8 @@ namespace TelbeVo
         public EntityModelPickerDialog ()
         {
             InitializeComponent ();
+            // The view model lives on between showings; each showing starts from the built-in models.
+            Loaded += (_, _) => (DataContext as ViewModels.DialogsAndWindows.EntityModelPickerDialogViewModelCore)?.OnLoaded ();
         }
 
         private void HandleNotNumericInputTextChanged (object sender, TextChangedEventArgs e)

@@ -1,0 +1,90 @@
+using System.Linq;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using CommunityToolkit.Mvvm.Input;
+using Model;
+using Model.Analytics;
+using Model.Controller;
+using Model.Import;
+using TelbeVo.Controls.Common;
+using TelbeVo.DialogsAndWindows;
+using TelbeVo.Properties;
+using TelbeVo.Services.Dialogs;
+using TelbeVo.Startup;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using ViewModels.DialogsAndWindows;
+using ViewModels.Services.Interfaces;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The dialogs as the program shows them: each view over the view model that its service gives it.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class DialogsTests
+{
+    /// <summary>
+    /// J1: the EULA gate's dialog shows the licence with its accept and reject buttons, and reject
+    /// runs the command that the start hands in.
+    /// </summary>
+    [AvaloniaFact]
+    public void J1_EulaDialog_ShowsTheLicence_AndRejectRunsTheStartsCommand()
+    {
+        bool rejected = false;
+        var dialog = new NavigliDialog
+        {
+            DataContext = StartupDialogHelper.CreateEulaDialogVM(new RelayCommand(() => rejected = true)),
+        };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        Assert.Contains(dialog.GetVisualDescendants().OfType<NavigliHtmlLabel>(), label => !string.IsNullOrWhiteSpace(label.Text));
+        var buttons = dialog.GetVisualDescendants().OfType<NavigliButton>().Where(button => button.IsEffectivelyVisible).ToList();
+        Assert.Contains(buttons, button => Equals(button.Content, Resources.EulaDialog_AcceptButton));
+        buttons.Single(button => Equals(button.Content, Resources.EulaDialog_RejectButton)).Command!.Execute(null);
+
+        Assert.True(rejected);
+        dialog.Close();
+    }
+
+    /// <summary>
+    /// J8: the load-offline dialog lists the devices of a saved network-state file.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task J8_LoadOfflineDialog_ListsTheDevicesOfTheFile()
+    {
+        var file = Path.GetTempFileName();
+        // The program chain runs off the UI thread, as the window's services do.
+        var (devices, preview) = await Task.Run(async () =>
+        {
+            using (var first = await ProgramChain.StartOffline())
+            {
+                var saved = await first.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1);
+                await saved[0].ChangeName("Front of house");
+                await ProgramChain.Until(() => first.Devices.GetDevices().Any(d => d.Name == "Front of house"));
+                await first.Controller.ExportNetworkState(file, false);
+            }
+            using var chain = await ProgramChain.StartOffline();
+            return ((IDevicesService)chain.Devices, await chain.Controller.PreloadNetworkState(file));
+        });
+        var service = new LoadOfflineNetworkStateDialogService(devices, Fake<IControllerService>.Create().Object,
+            new LogAnalyticsService(), Fake<IAppSettingsService>.Create().Object);
+        // As the service builds its dialog for the file (ShowDialog(Uri) shows it over the main window).
+        var viewModel = new LoadOfflineNetworkStateViewModel(service, devices, new LogAnalyticsService(),
+            Fake<IAppSettingsService>.Create().Object, file);
+        viewModel.LoadDevices(new NetworkStateData(preview, file));
+
+        var dialog = new LoadOfflineNetworkStateDialog { DataContext = viewModel };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+        dialog.UpdateLayout();
+
+        Assert.Contains("Front of house", dialog.GetVisualDescendants().OfType<TextBlock>().Select(text => text.Text));
+        dialog.Close();
+    }
+}
