@@ -52,10 +52,10 @@ public partial class ChannelBasedRoutingMainTab : UserControl
     private void ViewModelPropertyChanged(object? pSender, PropertyChangedEventArgs pArgs)
     {
         // Only IsRoutingMode changes rebuild the columns; all other property changes are ignored.
-        if(pArgs.PropertyName != nameof(ChannelBasedRoutingMainTabViewModel.IsRoutingMode)) return;
+        if(pArgs.PropertyName != nameof(ChannelBasedRoutingMainTabViewModel.IsRoutingOpen)) return;
         // A sender that is not this view model, or is null, is treated as not routing and gets the
         // normal layout with the wide centre column.
-        config_SubType_TimeBasedChannelRouting((pSender as ChannelBasedRoutingMainTabViewModel)?.IsRoutingMode == true);
+        config_SubType_TimeBasedChannelRouting((pSender as ChannelBasedRoutingMainTabViewModel)?.IsRoutingOpen == true);
     }
 
     private void config_SubType_TimeBasedChannelRouting(bool pIsRoutingMode)
@@ -142,7 +142,7 @@ public partial class ChannelBasedRoutingMainTab : UserControl
             IconHeight = 18,
             IconPath = "/Assets/Icons/tab_close.svg"
         };
-        item.Bind(MenuItem.CommandProperty, new Binding("ClearSelectedTalkerCommand"));
+        item.Bind(MenuItem.CommandProperty, new Binding("ClearTalkerSelectionCommand"));
         // The clear command is enabled only while a talker is selected.
         item.Bind(InputElement.IsEnabledProperty, new Binding("SelectedTalker") { Converter = ObjectConverters.IsNotNull });
 
@@ -169,7 +169,7 @@ public partial class ChannelBasedRoutingMainTab : UserControl
         item.IconWidth = 18;
         item.IconHeight = 18;
         item.IconPath = "/Assets/Icons/tab_close.svg";
-        item.Bind(MenuItem.CommandProperty, new Binding("ClearSelectedListenersCommand"));
+        item.Bind(MenuItem.CommandProperty, new Binding("ClearListenerSelectionCommand"));
         // The double negation turns the count into a bool, so a count of zero disables the item.
         item.Bind(InputElement.IsEnabledProperty, new Binding("!!SelectedListeners.Count"));
 
