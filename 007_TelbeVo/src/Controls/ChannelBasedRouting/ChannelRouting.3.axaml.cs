@@ -17,59 +17,7 @@ public partial class ChannelRouting : UserControl
 	public ChannelRouting()
 	{
 		InitializeComponent();
-	}
-
-	protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
-	{
-		base.OnPropertyChanged(change);
-
-		if (change.Property == ViewModelProperty)
-		{
-			if (ViewModel != null)
-			{
-				if (change.NewValue is ChannelRoutingViewModel viewModel)
-				{
-					// Only the new view model is subscribed, and the old one keeps its handler.
-					viewModel.PropertyChanged += OnViewModelPropertyChanged;
-				}
-
-				// The column layout depends on ShowStreams, so it must be rebuilt whenever the
-				// view model is replaced.
-				RefreshColumns();
-			}
-		}
-		else if (change.Property == SelectedTalkerProperty)
-		{
-			if (ViewModel != null)
-			{
-				ViewModel.SelectedTalker = SelectedTalker;
-			}
-		}
-		else if (change.Property == SelectedListenersProperty)
-		{
-			if (ViewModel != null)
-			{
-				// A value that is not a sequence of ObservableDevice, including null, becomes an
-				// empty list, so the view model never gets null here.
-				ViewModel.SelectedListeners = (SelectedListeners as IEnumerable<ObservableDevice> ?? Array.Empty<ObservableDevice>()).ToList();
-			}
-
-			// A new handler is attached each time the property changes and the previous collection
-			// is never unsubscribed, so old collections can keep pushing into the view model.
-			if (change.NewValue is INotifyCollectionChanged selectedCbrListeners)
-			{
-				selectedCbrListeners.CollectionChanged += OnSelectedListenerChannelsCollectionChanged;
-			}
-		}
-		else if (change.Property == IsVisibleProperty)
-		{
-			// Rebuilt when the view becomes visible, since ShowStreams may have changed while it
-			// was hidden.
-			if (change.NewValue is true)
-			{
-				RefreshColumns();
-			}
-		}
+		_scrollViewerCoordinator = new ScrollViewerCoordinator(this);
 	}
 
 	private void OnSelectedListenerChannelsCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
@@ -78,35 +26,6 @@ public partial class ChannelRouting : UserControl
 		{
 			ViewModel.SelectedListeners = (sender as IEnumerable<ObservableDevice> ?? Array.Empty<ObservableDevice>()).ToList();
 		}
-	}
-
-	private void OnViewModelPropertyChanged(object? sender, PropertyChangedEventArgs e)
-	{
-		switch (e.PropertyName)
-		{
-			// The column layout follows a change of AreFiltersOpen but still reads ShowStreams,
-			// not the filter flag itself.
-			case nameof(ChannelRoutingViewModel.AreFiltersOpen):
-			{
-				if (ViewModel is null)
-				{
-					return;
-				}
-
-				UpdateColumnDefinitions(ViewModel.ShowStreams);
-				break;
-			}
-		}
-	}
-
-	private void RefreshColumns()
-	{
-		if (ViewModel is not { } vm)
-		{
-			return;
-		}
-
-		UpdateColumnDefinitions(vm.ShowStreams);
 	}
 
 	private void UpdateColumnDefinitions(bool showStreams)
@@ -187,36 +106,18 @@ public partial class ChannelRouting : UserControl
 		}
 	}
 
-	public IChannelRoutingViewModel? ViewModel => GetValue(ViewModelProperty);
-
-	public ICommand? CloseViewCommand
-	{
-		get => GetValue(CloseViewCommandProperty);
-		set => SetValue(CloseViewCommandProperty, value);
-	}
-
-	public ObservableDevice? SelectedTalker
-	{
-		get => GetValue(SelectedTalkerProperty);
-		set => SetValue(SelectedTalkerProperty, value);
-	}
-
-	public ICollection<ObservableCBRListener>? SelectedListeners
-	{
-		get => GetValue(SelectedListenersProperty);
-		set => SetValue(SelectedListenersProperty, value);
-	}
-
-	private partial class ScrollViewerCoordinator(
+	private class ScrollViewerCoordinator(
 		ChannelRouting ParentView) : IScrollViewerCoordinator<double>
 	{
 		private readonly ChannelRouting _parentView = ParentView;
+
+		public event EventHandler<ScrollViewerCoordinatorOffsetChangedEventArgs<double>>? OffsetChanged;
 
 		/// <summary>
 		/// Maps a column tag to the vertical offset of its list; an unknown or null tag, or a list
 		/// that has no scroll viewer yet, gives 0.
 		/// </summary>
-		public double GetOffset(object? columnTag)
+		public double GetOffsetData(object? columnTag)
 		{
 			if (columnTag?.Equals(ChannelRoutingViewModel.TalkerChannelsColumnTag) == true)
 			{
@@ -245,7 +146,7 @@ public partial class ChannelRouting : UserControl
 		/// Only the Y offset changes, so horizontal scroll is kept, and an unknown tag or a list
 		/// without a scroll viewer is ignored.
 		/// </summary>
-		public void SetOffset(object? columnTag, double offset)
+		public void RequestOffsetChange(object? columnTag, double offset)
 		{
 			if (columnTag?.Equals(ChannelRoutingViewModel.TalkerChannelsColumnTag) == true
 				&& _parentView.xe_TalkerChannelsListBox.Scroll is { } talkerChannelsScroll)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Input;
 using Avalonia.Controls;
 using Avalonia.Controls.Mixins;
@@ -18,10 +20,14 @@ namespace TelbeVo.Controls.ChannelBasedRouting
     public partial class ChannelRouting : UserControl
     {
         private readonly ScrollViewerCoordinator _scrollViewerCoordinator;
-        public static readonly StyledProperty<ChannelRoutingViewModel> ViewModelProperty;
-        public static readonly StyledProperty<ObservableDevice> SelectedTalkerProperty;
-        public static readonly StyledProperty<ICollection<ObservableCBRListener>> SelectedListenersProperty;
-        public static readonly StyledProperty<ICommand> CloseViewCommandProperty;
+        public static readonly StyledProperty<IChannelRoutingViewModel> ViewModelProperty =
+            AvaloniaProperty.Register<ChannelRouting, IChannelRoutingViewModel>(nameof(ViewModel));
+        public static readonly StyledProperty<ObservableDevice> SelectedTalkerProperty =
+            AvaloniaProperty.Register<ChannelRouting, ObservableDevice>(nameof(SelectedTalker));
+        public static readonly StyledProperty<ICollection<ObservableCBRListener>> SelectedListenersProperty =
+            AvaloniaProperty.Register<ChannelRouting, ICollection<ObservableCBRListener>>(nameof(SelectedListeners));
+        public static readonly StyledProperty<ICommand> CloseViewCommandProperty =
+            AvaloniaProperty.Register<ChannelRouting, ICommand>(nameof(CloseViewCommand));
 
         public IChannelRoutingViewModel ViewModel
         {
@@ -73,9 +79,12 @@ namespace TelbeVo.Controls.ChannelBasedRouting
             }
             // Unlike the talker branch this has no null check, so SelectedListeners must not be
             // set before ViewModel.
-            if (change.Property == SelectedListenersProperty) 
+            if (change.Property == SelectedListenersProperty && ViewModel != null) 
             {
-                ViewModel.SelectedListeners = SelectedListeners;
+                ViewModel.SelectedListeners = (SelectedListeners as IEnumerable<ObservableDevice> ?? Array.Empty<ObservableDevice>()).ToList();
+                // The selection is a live collection: its later changes reach the view model too.
+                if (change.NewValue is INotifyCollectionChanged selectedCbrListeners)
+                    selectedCbrListeners.CollectionChanged += OnSelectedListenerChannelsCollectionChanged;
             }
             if (change.Property == IsVisibleProperty)
             {
@@ -85,9 +94,7 @@ namespace TelbeVo.Controls.ChannelBasedRouting
         }
         private void ViewModelPropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
-            // ShowStreams is only tracked for the concrete ChannelRoutingViewModel; other
-            // IChannelRoutingViewModel implementations never update the columns after assignment.
-            var viewModel = ViewModel as ChannelRoutingViewModel;
+            var viewModel = ViewModel;
             if (viewModel != null)
             {
                 if (e.PropertyName == nameof(viewModel.ShowStreams))
@@ -103,6 +110,18 @@ namespace TelbeVo.Controls.ChannelBasedRouting
         private void ValidateInputsRequested(object? sender, EventArgs e)
         {
             xe_NavigliGraph.ValidateConnectionInputs();
+        }
+
+        /// <summary>
+        /// Brings each requested item to the top of the column that holds it.
+        /// </summary>
+        private void ScrollToItemsRequested(object? sender, ChannelRoutingScrollToItemRequestEventArgs e)
+        {
+            var columns = new[] { xe_TalkerChannelsListBox, xe_TalkerStreamsListBox, xe_ListenerStreamsListBox, xe_ListenerChannelsListBox };
+            foreach (var item in new[] { e.Source, e.SourceDestination, e.Target, e.TargetDestination })
+                foreach (var column in columns)
+                    if (item != null && column.ItemsSource?.Cast<object>().Contains(item) == true)
+                        column.ScrollItemToTop(item);
         }
     }
 }
