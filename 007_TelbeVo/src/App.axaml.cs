@@ -63,7 +63,12 @@ public partial class App : Application
             IsDebug = args.Contains(ARG_DEBUG);
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
-            desktop.Exit += (_, _) => Stop();
+            desktop.Exit += (_, _) =>
+            {
+                // Settings reach the disk only when persisted.
+                Services.GetRequiredService<IAppSettingsService>().Persist().GetAwaiter().GetResult();
+                Stop();
+            };
         }
 
         base.OnFrameworkInitializationCompleted();
@@ -147,6 +152,8 @@ public partial class App : Application
     private static DevicesFilter FilterFor(string parameterName) => parameterName switch
     {
         _ when parameterName.StartsWith("all", StringComparison.Ordinal) => DevicesFilter.AllOnlineDevices,
+        _ when parameterName.Contains("NonMilan", StringComparison.Ordinal) => DevicesFilter.AllOnlineDevices with { MilanCompliance = AllowedMilanCompliance.NonMilan },
+        _ when parameterName.Contains("InOtherSystems", StringComparison.Ordinal) => DevicesFilter.OnlineMilan with { IsInCurrentSystem = false },
         _ when parameterName.StartsWith("online", StringComparison.Ordinal) => DevicesFilter.OnlineMilan,
         _ => DevicesFilter.OnlineForCurrentSystem,
     };

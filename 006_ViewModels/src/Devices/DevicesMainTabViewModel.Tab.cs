@@ -13,6 +13,7 @@ using Model.Controller;
 using Model.SamplingRate;
 using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
+using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -38,6 +39,9 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
     private readonly IFirmwareUpgradeDialogService _firmwareUpgradeDialogService;
     private readonly IGenericDialogService<IEntityModelPickerDialogViewModel> _entityModelPickerDialogService;
     private readonly IAnalyticsService _analyticsService;
+    private readonly INavigliDialogService _navigliDialogService;
+    private readonly IControllerService _controllerService;
+    private readonly ILocalizationService _localizationService;
     private readonly string _tabNameKey;
 
     [ObservableProperty] private bool _isTabSelected;
@@ -52,7 +56,8 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         ITeachingTipsService teachingTipsService, IDispatcherService dispatcherService,
         IFilePickerDialogService filePickerDialogService, IFirmwareUpgradeDialogService firmwareUpgradeDialogService,
         IGenericDialogService<IEntityModelPickerDialogViewModel> entityModelPickerDialogService,
-        IAnalyticsService analyticsService)
+        IAnalyticsService analyticsService, INavigliDialogService navigliDialogService,
+        IControllerService controllerService, ILocalizationService localizationService)
     {
         _devicesService = devicesService;
         _samplingRateService = samplingRateService;
@@ -64,6 +69,9 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         _firmwareUpgradeDialogService = firmwareUpgradeDialogService;
         _entityModelPickerDialogService = entityModelPickerDialogService;
         _analyticsService = analyticsService;
+        _navigliDialogService = navigliDialogService;
+        _controllerService = controllerService;
+        _localizationService = localizationService;
         _tabNameKey = tabNameKey;
         _isTabSelectable = true;
         _isTabVisible = true;
@@ -197,11 +205,30 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
     }
 
     [RelayCommand]
-    private async Task SetGlobalSamplingRate(Freq samplingRate)
-    {
-        SelectedSamplingRate = samplingRate;
-        await _samplingRateService.SetGeneralSamplingRate(samplingRate, Devices.Select(device => device.CoreDevice));
-    }
+    private Task SetGlobalSamplingRate(Freq samplingRate) => ChangeSamplingRateAsync(samplingRate);
+
+    /// <summary>
+    /// Asks whether to go on although streams of the devices will be interrupted (primary button:
+    /// true).
+    /// </summary>
+    private INavigliDialogViewModel BuildInterruptedDevicesDialog() =>
+        _navigliDialogService.GetViewModelBuilder()
+            .SetTitleResourceKey("DevicesTab_SamplingRate_InterruptedDialog_Title")
+            .SetContentResourceKey("DevicesTab_SamplingRate_InterruptedDialog_Content")
+            .SetPrimaryButtonText(CommonDialogButtons.Ok)
+            .SetCancelButtonText(CommonDialogButtons.Cancel)
+            .Build();
+
+    /// <summary>
+    /// Lists the devices that cannot run at the selected rate and asks whether to go on.
+    /// </summary>
+    private INavigliDialogViewModel BuildNonCompliantDevicesDialog(List<DevicesTabObservableDevice> devices) =>
+        _navigliDialogService.GetViewModelBuilder()
+            .SetTitleResourceKey("DevicesTab_SamplingRate_NotCompliantDialog_Title")
+            .SetContent(new NavigliDialogSamplingRateNotCompliantContent(devices, SelectedSamplingRate))
+            .SetPrimaryButtonText(CommonDialogButtons.Ok)
+            .SetCancelButtonText(CommonDialogButtons.Cancel)
+            .Build();
 
     [RelayCommand]
     private async Task FirmwareUpgrade(object? obj)
@@ -221,6 +248,32 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
             _teachingTipsService.Accept(TeachingTip.OfflineAddDevices, TeachingTipAnalyticsBehavior.AsFollowedAction);
         _analyticsService.ReportOpenEntityModelPickerDialog();
         await _entityModelPickerDialogService.ShowDialog();
+    }
+
+    /// <summary>
+    /// Resets the configuration of the clicked device (or the selected ones) once confirmed; the
+    /// dialog's check box says whether the names are reset too.
+    /// </summary>
+    [RelayCommand]
+    private async Task ResetConfiguration(object? obj)
+    {
+        var entityIds = ResolveTargets(obj).Select(device => device.EntityId).Distinct().ToList();
+        if (entityIds.Count == 0)
+            return;
+        var content = new NavigliDialogCheckBoxContent
+        {
+            Message = _localizationService.RetrieveLocalizedRawString("DevicesTab_ResetConfigurationDialog_Content"),
+            CheckBoxText = _localizationService.RetrieveLocalizedRawString("DevicesTab_ResetConfigurationDialog_ResetName"),
+            IsCheckBoxEnabled = true
+        };
+        var result = await _navigliDialogService.ShowDialog(builder => builder
+            .SetTitleResourceKey("DevicesTab_ResetConfigurationDialog_Title")
+            .SetContent(content)
+            .SetPrimaryButtonText(CommonDialogButtons.Ok)
+            .SetCancelButtonText(CommonDialogButtons.Cancel)
+            .Build());
+        if (result is true)
+            await _controllerService.ResetEntityState(entityIds, content.IsChecked);
     }
 
     [RelayCommand]
