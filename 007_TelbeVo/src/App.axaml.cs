@@ -16,6 +16,9 @@ using Model.Controller;
 using Model.OnlineMode;
 using Model.Utils;
 using NLog;
+using TelbeVo.Services.Dialogs;
+using ViewModels.DialogsAndWindows;
+using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -115,6 +118,10 @@ public partial class App : Application
         // The adapters manager takes the system id of the window as its last argument.
         services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
         services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
+        // The dialogs that a generic dialog service shows, each with its view model.
+        services.AddSingleton<IGenericDialogService<InterfaceSelectionDialogViewModel>, GenericDialogService<Dialogs.InterfaceSelectionDialog, InterfaceSelectionDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IUserFeedbackDialogViewModel>, GenericDialogService<DialogsAndWindows.UserFeedbackDialog, IUserFeedbackDialogViewModel>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
