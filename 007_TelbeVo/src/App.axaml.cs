@@ -38,6 +38,21 @@ public partial class App : Application
     private static readonly string[] _registeredSuffixes =
         ["Adapter", "Service", "Manager", "ViewModel", "Router", "Factory", "Container", "Provider", "Messages"];
 
+    /// <summary>The resource keys of the update section's texts, by the name of its constructor's parameter.</summary>
+    private static readonly Dictionary<string, string> _updateSectionKeys = new()
+    {
+        ["buttonDownloadingKey"] = "AppUpdate_Button_Downloading",
+        ["buttonInstallKey"] = "AppUpdate_Button_Install",
+        ["buttonAvailablekKey"] = "AppUpdate_Button_Available",
+        ["dialogUpToDateTitleKey"] = "AppUpdate_UpToDate_Title",
+        ["dialogErrorTitleKey"] = "AppUpdate_Error_Title",
+        ["dialogUpToDateContentKey"] = "AppUpdate_UpToDate_Content",
+        ["dialogCouldntConnectContentKey"] = "AppUpdate_CouldntConnect_Content",
+        ["dialogDownloadFailedContentKey"] = "AppUpdate_DownloadFailed_Content",
+        ["dialogOkKey"] = "Dialog_Ok",
+        ["appNameKey"] = "AppName",
+    };
+
     private RootServiceContainer? _rootServiceContainer;
 
     public static new App Current => (App)Application.Current!;
@@ -145,6 +160,7 @@ public partial class App : Application
         {
             Type t when t == typeof(string) && type.Assembly == typeof(GrpcAdaptersManager).Assembly => address,
             Type t when t == typeof(string) && parameter.Name == "tabNameKey" => TabNameKeyFor(type),
+            Type t when t == typeof(string) && _updateSectionKeys.ContainsKey(parameter.Name!) => _updateSectionKeys[parameter.Name!],
             Type t when t == typeof(IFilteredDevicesService) => provider.GetRequiredService<IFilteredDevicesServicesProvider>()
                 .CreateFilteredDevicesService(FilterFor(parameter.Name!)),
             Type t when parameter.HasDefaultValue => provider.GetService(t) ?? parameter.DefaultValue,
