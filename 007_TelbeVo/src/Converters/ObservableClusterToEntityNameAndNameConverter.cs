@@ -13,7 +13,7 @@ public class ObservableClusterToEntityNameAndNameConverter : Avalonia.Data.Conve
 
         // Produces "<device name> - <cluster name>"; a null value or any non-cluster value yields
         // null rather than an error.
-        return cluster.ParentDevice.Name + " - " + cluster.Name;
+        return cluster.Device.Name + " - " + cluster.Name;
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

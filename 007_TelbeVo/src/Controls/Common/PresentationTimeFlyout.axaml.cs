@@ -23,7 +23,7 @@ public partial class PresentationTimeFlyout : NavigliFlyout
     
     public PresentationTimeFlyout()
     {
-        InitializeComponent();
+        AvaloniaXamlLoader.Load(this);
     }
 
     protected override Control? CreatePresenter()
@@ -31,7 +31,7 @@ public partial class PresentationTimeFlyout : NavigliFlyout
         var result = base.CreatePresenter()!;
         // The popup content is created apart from this flyout, so its DataContext is bound to
         // ViewModel here; without it the compiled bindings in the XAML have no source.
-        result[!DataContextProperty] = this[!ViewModelProperty];
+        result[!StyledElement.DataContextProperty] = this[!ViewModelProperty];
         return result;
     }
 }
