@@ -36,6 +36,12 @@ public class LocalLogsService : ILocalLogsService
     private bool _isExporting;
     public event EventHandler<LocalLogsExportingStateChangedEventArgs>? ExportingStateChanged;
 
+    public LocalLogsService(IMessageCenterService messageCenterService, IControllerService controllerService)
+    {
+        _messageCenterService = messageCenterService;
+        _controllerService = controllerService;
+    }
+
     private static List<string> GetLogsFiles(Predicate<string> isLogFileName)
     {
         // The folder is taken from the first NLog file target, so all log files are expected to
