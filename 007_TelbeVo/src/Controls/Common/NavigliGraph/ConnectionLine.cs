@@ -13,7 +13,7 @@ using System.Linq;
 namespace TelbeVo.Controls.Common.NavigliGraph
 {
     [PseudoClasses(":isSourceHovered", ":isTargetHovered", ":isSourceSelected", ":isTargetSelected")]
-    public partial class ConnectionLine : Path
+    public partial class ConnectionLine : Avalonia.Controls.Shapes.Path
     {
         /// <summary>
         /// Arrowhead side length in device-independent units, and the half-angle between each side
