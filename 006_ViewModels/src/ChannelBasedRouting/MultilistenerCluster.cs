@@ -18,6 +18,12 @@ public class MultilistenerCluster : MultideviceCluster, IDisposable
 {
     private readonly ChannelsConnectionStatusViewModel _channelsConnectionStatusViewModel;
 
+    public MultilistenerCluster(List<ObservableDevice> devices, List<ObservableCluster> clusters, int index, ChannelsConnectionStatusViewModel channelsConnectionStatusViewModel)
+        : base(devices, clusters, index)
+    {
+        _channelsConnectionStatusViewModel = channelsConnectionStatusViewModel;
+    }
+
     public override ChannelsConnectionStatusViewModel ConnectionStatusVM => _channelsConnectionStatusViewModel;
 
     protected override ObservableCluster GetCluster(ObservableDevice device, int clusterIndex)

@@ -3,7 +3,7 @@ using ViewModels.CommonObservables;
 
 namespace ViewModels.ChannelBasedRouting
 {
-    public class MultitalkerCluster(ObservableDevice device) : MultideviceCluster(device)
+    public class MultitalkerCluster(List<ObservableDevice> devices, List<ObservableCluster> clusters, int index) : MultideviceCluster(devices, clusters, index)
     {
         /// <summary>
         /// Copies the device's output clusters into a new read-only map; later changes to the

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ViewModels.CommonObservables;
 using ViewModels.Services.Interfaces;
 using CommunityToolkit.Mvvm.ComponentModel;
+using ViewModels.Controls;
 
 namespace ViewModels.RawView.Canvases;
 
@@ -39,13 +40,22 @@ public abstract partial class MultideviceCluster : ObservableObject, IRoutingIte
 
     protected abstract IReadOnlyDictionary<uint, ObservableCluster> GetClusters(ObservableDevice device);
 
-    protected abstract ObservableCluster GetClusterAtIndex(ObservableDevice device, int index);
+    protected abstract ObservableCluster GetCluster(ObservableDevice device, int index);
+
+    /// <summary>
+    /// The per-channel connection status; only listener clusters have one.
+    /// </summary>
+    public virtual IConnectionsStatusViewModel? ConnectionStatusVM => null;
+
+    public virtual void Dispose()
+    {
+    }
 
     /// <summary>
     /// A read-only view over the stored list, not a copy.
     /// </summary>
-    protected IReadOnlyList<ObservableDevice> Devices => _devices;
-    protected IReadOnlyList<ObservableCluster> Clusters => _clusters;
+    public IReadOnlyList<ObservableDevice> Devices => _devices;
+    public IReadOnlyList<ObservableCluster> Clusters => _clusters;
 
-    protected int Index => _index;
+    public int Index => _index;
 }

@@ -1,0 +1,274 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using ViewModels.CommonObservables;
+using ViewModels.Controls.Factories;
+using ViewModels.Navigation;
+using ViewModels.RawView.Canvases;
+using ViewModels.RawView.Visualization;
+using ViewModels.Services.Interfaces;
+using ViewModels.Utils;
+
+namespace ViewModels.ChannelBasedRouting;
+
+/// <summary>
+/// The channels of the selected talker and listeners, the channel connections between them, and
+/// the routing of a talker channel onto a listener channel (drag and drop) or its removal.
+/// </summary>
+public partial class ChannelRoutingViewModel : ObservableObject, IChannelRoutingViewModel, IScrollViewerAware<double>
+{
+    public static readonly string TalkerChannelsColumnTag = "TalkerChannels";
+    public static readonly string TalkerStreamsColumnTag = "TalkerStreams";
+    public static readonly string ListenerChannelsColumnTag = "ListenerChannels";
+    public static readonly string ListenerStreamsColumnTag = "ListenerStreams";
+
+    private readonly IChannelBasedRoutingService _channelBasedRoutingService;
+    private readonly IDispatcherService _dispatcherService;
+    private readonly IConnectionsStatusViewModelFactory _connectionsStatusVMFactory;
+    private IScrollViewerCoordinator<double>? _scrollOffsetCoordinator;
+    private bool _isViewVisible = true;
+
+    public event EventHandler? ValidateInputsRequested;
+    public event EventHandler<ChannelRoutingScrollToItemRequestEventArgs>? ScrollToItemsRequested;
+
+    [ObservableProperty] private bool _isProcessing;
+    [ObservableProperty] private ChannelRoutingState _state = ChannelRoutingState.NoDeviceSelected;
+    [ObservableProperty] private bool _showStreams;
+    [ObservableProperty] private bool _areFiltersOpen;
+    [ObservableProperty] private string? _talkerChannelFilter;
+    [ObservableProperty] private string? _listenerChannelFilter;
+    [ObservableProperty] private ObservableDevice? _selectedTalker;
+    [ObservableProperty] private List<ObservableDevice> _selectedListeners = [];
+    [ObservableProperty] private int _draggingCount;
+    [ObservableProperty] private bool _isIndicatorValid;
+
+    [ObservableProperty] private bool _teachingTipCbrStreamsWelcomeIsVisible = true;
+    [ObservableProperty] private bool _teachingTipCbrStreamsTalkerChannelIsVisible;
+    [ObservableProperty] private bool _teachingTipCbrStreamsStreamConnectionIsVisible = true;
+    [ObservableProperty] private bool _teachingTipCbrStreamsListenerChannelIsVisible;
+
+    private List<IRoutingItem> _allTalkerChannels = [];
+    private List<IRoutingItem> _allListenerChannels = [];
+
+    public ChannelRoutingViewModel(
+        IChannelBasedRoutingService channelBasedRoutingService,
+        IDispatcherService dispatcherService,
+        IConnectionsStatusViewModelFactory connectionsStatusVMFactory)
+    {
+        _channelBasedRoutingService = channelBasedRoutingService;
+        _dispatcherService = dispatcherService;
+        _connectionsStatusVMFactory = connectionsStatusVMFactory;
+        _channelBasedRoutingService.ChannelConnectionsChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(UpdateConnections);
+    }
+
+    public NavigliObservableCollection<IRoutingItem> TalkerChannels { get; } = new();
+    public NavigliObservableCollection<IRoutingItem> ListenerChannels { get; } = new();
+    public NavigliObservableCollection<IRoutingItem> TalkerStreams { get; } = new();
+    public NavigliObservableCollection<IRoutingItem> ListenerStreams { get; } = new();
+    public NavigliObservableCollection<MapChannelConnection> MapConnections { get; } = new();
+    public NavigliObservableCollection<ChannelConnection> ChannelConnections { get; } = new();
+
+    public void SetIsViewVisible(bool value)
+    {
+        _isViewVisible = value;
+        if (value)
+        {
+            ValidateInputsRequested?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public void AssignScrollViewerCoordinator(IScrollViewerCoordinator<double> scrollViewerCoordinator) => _scrollOffsetCoordinator = scrollViewerCoordinator;
+
+    /// <summary>
+    /// A navigation to a talker or listener stream channel scrolls to the channel items that the
+    /// channel connections carrying it join.
+    /// </summary>
+    public void ProcessNavigation(NavigationRequestedEventArgs args)
+    {
+        var connection = ChannelConnections.FirstOrDefault(c =>
+            (args.TargetTalkerStream is { } t && args.TargetTalkerChannel == c.StreamChannel && c.Connection.Talker.EntityId == t.EntityId && c.Connection.TalkerStream.Index == t.StreamIndex)
+            || (args.TargetListenerStream is { } l && args.TargetListenerChannel == c.StreamChannel && c.Connection.Listener.EntityId == l.EntityId && c.Connection.ListenerStream.Index == l.StreamIndex));
+        if (connection is null)
+        {
+            return;
+        }
+
+        var talker = _allTalkerChannels.OfType<MultideviceCluster>().FirstOrDefault(i => i.Clusters.Any(c => IsSameCluster(c, connection.TalkerCluster)));
+        var listener = _allListenerChannels.OfType<MultideviceCluster>().FirstOrDefault(i => i.Clusters.Any(c => IsSameCluster(c, connection.ListenerCluster)));
+        ScrollToItemsRequested?.Invoke(this, new ChannelRoutingScrollToItemRequestEventArgs(talker, null, listener, null));
+    }
+
+    partial void OnSelectedTalkerChanged(ObservableDevice? value) => RebuildItems();
+
+    partial void OnSelectedListenersChanged(List<ObservableDevice> value) => RebuildItems();
+
+    partial void OnTalkerChannelFilterChanged(string? value) => TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, value)));
+
+    partial void OnListenerChannelFilterChanged(string? value) => ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, value)));
+
+    /// <summary>
+    /// One talker item a cluster of the selected talker; one listener item a cluster index that all
+    /// the selected listeners have, spanning their clusters of that index.
+    /// </summary>
+    private void RebuildItems()
+    {
+        foreach (var item in _allListenerChannels.OfType<MultideviceCluster>())
+        {
+            item.Dispose();
+        }
+
+        var talker = SelectedTalker;
+        var listeners = SelectedListeners ?? [];
+        State = talker is null || listeners.Count == 0 ? ChannelRoutingState.NoDeviceSelected
+            : listeners.Any(l => l.EntityId == talker.EntityId) ? ChannelRoutingState.SameDeviceSelected
+            : listeners.Select(l => l.InputClusters.Count).Distinct().Count() > 1 ? ChannelRoutingState.DifferentNumberOfClustersOrStreams
+            : ChannelRoutingState.Normal;
+
+        _allTalkerChannels = talker is null
+            ? []
+            : talker.OutputClusters.OrderBy(c => c.Key)
+                .Select(c => (IRoutingItem)new MultitalkerCluster([talker], [c.Value], (int)c.Key))
+                .ToList();
+
+        var commonIndexes = listeners.Count == 0
+            ? []
+            : listeners.Select(l => l.InputClusters.Keys).Aggregate((a, b) => a.Intersect(b)).Order().ToList();
+        _allListenerChannels = commonIndexes
+            .Select(index =>
+            {
+                var clusters = listeners.Select(l => l.InputClusters[index]).ToList();
+                return (IRoutingItem)new MultilistenerCluster([.. listeners], [.. clusters], (int)index, _connectionsStatusVMFactory.CreateForClusters(clusters));
+            })
+            .ToList();
+
+        TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, TalkerChannelFilter)));
+        ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, ListenerChannelFilter)));
+        UpdateConnections();
+    }
+
+    /// <summary>
+    /// The channel connections of the selected listeners, and a line from each talker item to each
+    /// listener item that one of its clusters listens to; the line is shared when only some of the
+    /// listener item's clusters listen to it.
+    /// </summary>
+    private void UpdateConnections()
+    {
+        var connections = (SelectedListeners ?? []).SelectMany(l => _channelBasedRoutingService.GetConnectionsForListener(l.EntityId)).ToList();
+        ChannelConnections.Reset(connections);
+
+        var lines = new List<MapChannelConnection>();
+        foreach (var listenerItem in _allListenerChannels.OfType<MultilistenerCluster>())
+        {
+            var fed = connections.Where(c => listenerItem.Clusters.Any(cl => IsSameCluster(cl, c.ListenerCluster))).ToList();
+            listenerItem.ConnectionsToNotSelected = fed.Where(c => c.TalkerCluster.Device.EntityId != SelectedTalker?.EntityId).ToList();
+            foreach (var talkerItem in _allTalkerChannels.OfType<MultitalkerCluster>())
+            {
+                var listening = fed.Where(c => IsSameCluster(talkerItem.Clusters[0], c.TalkerCluster))
+                    .Select(c => c.ListenerCluster.Device.EntityId).Distinct().Count();
+                if (listening > 0)
+                {
+                    lines.Add(new MapChannelConnection(talkerItem, listenerItem, listening < listenerItem.Clusters.Count));
+                }
+            }
+        }
+
+        MapConnections.Reset(lines);
+    }
+
+    private static bool IsSameCluster(ObservableCluster a, ObservableCluster b) => a.Device.EntityId == b.Device.EntityId && a.Index == b.Index;
+
+    /// <summary>
+    /// A talker channel dropped on a listener channel (either way round) routes it on every
+    /// listener of that item.
+    /// </summary>
+    [RelayCommand]
+    private async Task DragSubmitted(object[] routingItems)
+    {
+        if (routingItems is not [IRoutingItem source, IRoutingItem target])
+        {
+            return;
+        }
+
+        var (talkerItem, listenerItem) = source is MultilistenerCluster ? (target as MultitalkerCluster, source as MultilistenerCluster) : (source as MultitalkerCluster, target as MultilistenerCluster);
+        if (talkerItem is null || listenerItem is null || State != ChannelRoutingState.Normal)
+        {
+            target.IsDropInvalid = true;
+            return;
+        }
+
+        await Process(() => _channelBasedRoutingService.CreateChannelConnections(
+            talkerItem.Devices[0].EntityId,
+            listenerItem.Devices.Select(d => d.EntityId),
+            new Dictionary<int, int> { [listenerItem.Index] = talkerItem.Index }));
+    }
+
+    /// <summary>
+    /// Unroutes a listener channel on all its listeners, or a talker channel from every selected
+    /// listener channel that listens to it.
+    /// </summary>
+    [RelayCommand]
+    private Task RemoveConnection(IRoutingItem item) => item switch
+    {
+        MultilistenerCluster listenerItem => Process(() => _channelBasedRoutingService.RemoveChannelConnections(listenerItem.Devices.Select(d => d.EntityId), [listenerItem.Index])),
+        MultitalkerCluster talkerItem => RemoveListenerClusters(ChannelConnections.Where(c => IsSameCluster(talkerItem.Clusters[0], c.TalkerCluster))),
+        _ => Task.CompletedTask
+    };
+
+    [RelayCommand]
+    private Task DisconnectChannelsFromSelectedTalker() =>
+        RemoveListenerClusters(ChannelConnections.Where(c => c.TalkerCluster.Device.EntityId == SelectedTalker?.EntityId));
+
+    [RelayCommand]
+    private Task DisconnectChannelsFromConnectedTalkers() => RemoveListenerClusters(ChannelConnections);
+
+    private Task RemoveListenerClusters(IEnumerable<ChannelConnection> connections)
+    {
+        var byListener = connections.ToList().GroupBy(c => c.ListenerCluster.Device.EntityId).ToList();
+        return Process(async () =>
+        {
+            foreach (var listener in byListener)
+            {
+                await _channelBasedRoutingService.RemoveChannelConnections([listener.Key], listener.Select(c => (int)c.ListenerCluster.Index).Distinct());
+            }
+        });
+    }
+
+    private async Task Process(Func<Task> operation)
+    {
+        IsProcessing = true;
+        try
+        {
+            await operation();
+        }
+        finally
+        {
+            IsProcessing = false;
+        }
+    }
+
+    [RelayCommand]
+    private void ToggleItem(CollapsableItem? item) => item?.Toggle();
+
+    [RelayCommand]
+    private void ToggleFilterOpenHotkey(HotKeyCommandArgs? parameter) => AreFiltersOpen = !AreFiltersOpen;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsWelcomeDismiss() => TeachingTipCbrStreamsWelcomeIsVisible = false;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsWelcomeAccept() => TeachingTipCbrStreamsWelcomeIsVisible = false;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsTalkerChannelDismiss() => TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsTalkerChannelAccept() => TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsStreamConnectionDismiss() => TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsStreamConnectionAccept() => TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+
+    [RelayCommand]
+    private void TeachingTipCbrStreamsListenerChannelAccept() => TeachingTipCbrStreamsListenerChannelIsVisible = false;
+}
