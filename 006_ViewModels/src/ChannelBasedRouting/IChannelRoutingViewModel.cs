@@ -25,6 +25,10 @@ public interface IChannelRoutingViewModel : INavigationAware
    event PropertyChangedEventHandler PropertyChanged;
    bool ShowStreams { get; set; }
    bool AreFiltersOpen { get; }
+   /// <summary>
+   /// True while a routing change is on its way to the devices.
+   /// </summary>
+   bool IsProcessing { get; }
 
    NavigliObservableCollection<IRoutingItem> TalkerChannels { get; }
    NavigliObservableCollection<IRoutingItem> ListenerChannels { get; }
@@ -44,6 +48,10 @@ public interface IChannelRoutingViewModel : INavigationAware
    void SetIsViewVisible(bool value);
 
    IRelayCommand<CollapsableItem?> ToggleItemCommand { get; }
+   /// <summary>
+   /// A drag from one channel item onto another: { source, target }.
+   /// </summary>
+   IAsyncRelayCommand<object[]> DragSubmittedCommand { get; }
    IRelayCommand<HotKeyCommandArgs?> ToggleFilterOpenHotkeyCommand { get; }
 
    /// <summary>

@@ -1,0 +1,62 @@
+using Model;
+using Model.Utils;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using ViewModels.ChannelBasedRouting;
+using ViewModels.Controls.Factories;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using Xunit;
+
+namespace Tests.ViewModels.ChannelBasedRouting;
+
+/// <summary>
+/// J27 through the routing view: a talker channel dragged onto a listener channel that spans two
+/// selected listeners, then unrouted from that channel, over the services and the model down to
+/// the AVDECC stand-in, in offline mode on virtual devices.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class ChannelRoutingViewModelJobsTests
+{
+    private static bool IsConnected(ProgramChain chain, IDevice talker, IDevice listener) =>
+        chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId);
+
+    [Fact]
+    public async Task J27_TalkerChannelDraggedOntoListenerChannel_BothListenersConnectedThenUnrouted()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listeners = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2);
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId) && connections.Listeners.Count == 2);
+        var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+        var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+        var viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory)
+        {
+            SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId),
+            SelectedListeners = connections.Listeners.ToList(),
+        };
+        Assert.Equal(talker.OutputClusters.Count, viewModel.TalkerChannels.Count);
+        var listenerChannel = (MultilistenerCluster)viewModel.ListenerChannels[0];
+
+        await viewModel.DragSubmittedCommand.ExecuteAsync([viewModel.TalkerChannels[0], listenerChannel]);
+
+        await ProgramChain.Until(() => listeners.All(l => IsConnected(chain, talker, l))
+                                       && viewModel.ChannelConnections.Count == 2
+                                       && viewModel.MapConnections.Count == 1 && !viewModel.MapConnections[0].IsShared);
+        Assert.Same(listenerChannel, viewModel.MapConnections[0].ListenerItem);
+        // The per-channel status is one device's: with one listener selected its channel shows connected.
+        viewModel.SelectedListeners = [viewModel.SelectedListeners[0]];
+        var statusVM = ((MultilistenerCluster)viewModel.ListenerChannels[0]).ConnectionStatusVM;
+        Assert.True(statusVM.IsPrimaryConnected && statusVM.IsPrimaryOnline);
+        viewModel.SelectedListeners = connections.Listeners.ToList();
+        listenerChannel = (MultilistenerCluster)viewModel.ListenerChannels[0];
+
+        await viewModel.RemoveConnectionCommand.ExecuteAsync(listenerChannel);
+
+        await ProgramChain.Until(() => listeners.All(l => !IsConnected(chain, talker, l))
+                                       && viewModel.ChannelConnections.Count == 0 && viewModel.MapConnections.Count == 0);
+    }
+}
