@@ -20,14 +20,7 @@ namespace Tests.ControllerGrpc;
 [Collection(ControllerServicePortCollection.Name)]
 public class ControllerServiceHostTests
 {
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
+    private static int FreePort() => Tests.Jobs.ProgramChain.FreePort();
 
     private static GrpcChannel Channel(int port) => GrpcChannel.ForAddress($"http://localhost:{port}");
 
@@ -46,24 +39,33 @@ public class ControllerServiceHostTests
     public async Task StartServices_ServesTheControllerOnTheDefaultPort_AndDisposeStopsIt()
     {
         var container = new RootServiceContainer();
-        await container.StartServices([]);
-        using var channel = Channel(RootServiceContainer.DEFAULT_PORT);
-        var client = new SystemIdService.SystemIdServiceClient(channel);
-        var response = await client.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Stage" });
-        Assert.Equal("Stage", response.CreatedSystemId.Name);
+        try
+        {
+            await container.StartServices([]);
+            using var channel = Channel(RootServiceContainer.DEFAULT_PORT);
+            var client = new SystemIdService.SystemIdServiceClient(channel);
+            var response = await client.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Stage" });
+            Assert.Equal("Stage", response.CreatedSystemId.Name);
 
-        await Assert.ThrowsAsync<InvalidOperationException>(() => container.StartServices([]));
+            await Assert.ThrowsAsync<InvalidOperationException>(() => container.StartServices([]));
 
-        // An observer still open must not hold the shutdown back.
-        using var observer = client.ObserveSystemIds(new ObserveSystemIdsRequest());
-        Assert.True(await observer.ResponseStream.MoveNext(CancellationToken.None));
-        var stopwatch = System.Diagnostics.Stopwatch.StartNew();
-        container.Dispose();
-        Assert.True(stopwatch.Elapsed < TimeSpan.FromSeconds(10));
-        using var closedChannel = Channel(RootServiceContainer.DEFAULT_PORT);
-        var closedClient = new SystemIdService.SystemIdServiceClient(closedChannel);
-        var error = await Assert.ThrowsAsync<RpcException>(async () => await closedClient.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Late" }));
-        Assert.Equal(StatusCode.Unavailable, error.StatusCode);
+            // An observer still open must not hold the shutdown back.
+            using var observer = client.ObserveSystemIds(new ObserveSystemIdsRequest());
+            Assert.True(await observer.ResponseStream.MoveNext(CancellationToken.None));
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+            container.Dispose();
+            container = null;
+            Assert.True(stopwatch.Elapsed < TimeSpan.FromSeconds(10));
+            using var closedChannel = Channel(RootServiceContainer.DEFAULT_PORT);
+            var closedClient = new SystemIdService.SystemIdServiceClient(closedChannel);
+            var error = await Assert.ThrowsAsync<RpcException>(async () => await closedClient.AddNewSystemIdAsync(new AddNewSystemIdRequest { Name = "Late" }));
+            Assert.Equal(StatusCode.Unavailable, error.StatusCode);
+        }
+        finally
+        {
+            // A failed step must not leave the default port held for the tests after it.
+            container?.Dispose();
+        }
     }
 
     [Fact]

@@ -93,10 +93,18 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         int port = FreePort();
         string address = $"http://localhost:{port}";
         var chain = new ProgramChain(address);
-        await chain._container.StartServices("localhost", port);
-        chain.Adapters.CreateGrpcChannel(address);
-        chain.ServicesManager.Start();
-        return chain;
+        try
+        {
+            await chain._container.StartServices("localhost", port);
+            chain.Adapters.CreateGrpcChannel(address);
+            chain.ServicesManager.Start();
+            return chain;
+        }
+        catch
+        {
+            chain.Dispose();
+            throw;
+        }
     }
 
     /// <summary>
@@ -105,8 +113,16 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     public static async Task<ProgramChain> StartOffline()
     {
         var chain = await StartOnline();
-        await chain.OnlineMode.SetOfflineMode(false);
-        return chain;
+        try
+        {
+            await chain.OnlineMode.SetOfflineMode(false);
+            return chain;
+        }
+        catch
+        {
+            chain.Dispose();
+            throw;
+        }
     }
 
     /// <summary>
@@ -148,13 +164,35 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         }
     }
 
-    private static int FreePort()
+    /// <summary>
+    /// A port for the controller service whose next ports, where its offline endpoints open (port + 1
+    /// + program id), are free too. It lies below the ephemeral range, where no outgoing connection of
+    /// this machine takes its local port, as it does with the even port after one that the system hands
+    /// out for listening.
+    /// </summary>
+    internal static int FreePort()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        while (true)
+        {
+            int port = Random.Shared.Next(20000, 32000);
+            if (Enumerable.Range(port, 4).All(IsFree))
+                return port;
+        }
+    }
+
+    private static bool IsFree(int port)
+    {
+        try
+        {
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            listener.Stop();
+            return true;
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
     }
 
     public void Dispose()

@@ -15,9 +15,10 @@ public class StartTests
     public async Task TheWindowsServicesReachTheControllerServiceThatTheStartRuns()
     {
         var app = new App();
-        await app.StartAsync(["--debug", "--loopback"]);
         try
         {
+            // Inside the try: a start that fails after the controller service is up still stops it.
+            await app.StartAsync(["--debug", "--loopback"]);
             var interfaces = app.Services.GetRequiredService<INetworkInterfaceService>();
             var deadline = DateTime.UtcNow.AddSeconds(10);
             while (interfaces.AvailableInterfaces.Count == 0 && DateTime.UtcNow < deadline)

@@ -91,13 +91,14 @@ namespace ControllerGrpc.grpc
             return _app.StartAsync(default);
         }
 
-        public Task Stop()
+        public async Task Stop()
         {
             // The services stop first, which ends their open streams; then the offline servers and
             // the web host stop at the same time, and the returned task finishes only once both
-            // have stopped.
+            // have stopped and the host has released what it holds (its configuration file watchers).
             StopServicesAsync().Wait();
-            return Task.WhenAll(_offlineServersManager.StopAllAsync(), _app.StopAsync(default));
+            await Task.WhenAll(_offlineServersManager.StopAllAsync(), _app.StopAsync(default));
+            await _app.DisposeAsync();
         }
 
         public async Task StopServicesAsync()
