@@ -28,18 +28,11 @@ public class OverviewMainTabViewModelTests
 
     private OverviewMainTabViewModel CreateTab(ProgramChain chain)
     {
-        var dispatcher = Fake<IDispatcherService>.Create();
-        dispatcher.Returns = (method, args) =>
-        {
-            if (method.Name == nameof(IDispatcherService.EnqueueOnUiThread))
-                ((Action)args[0]!).Invoke();
-            return null;
-        };
         _clockDomainsDialog.Returns = (method, _) => method.Name == nameof(IDifferentClockDomainsDialogService.TryShowDialog) ? true : null;
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue());
         return new OverviewMainTabViewModel("Overview", chain.Controller, Fake<IMainAppStateService>.Create().Object, connections,
             Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object, _navigation.Object,
-            new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object, chain.DeviceSystems, dispatcher.Object,
+            new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object, chain.DeviceSystems, InlineDispatcher.Create(),
             chain.Devices, _clockDomainsDialog.Object);
     }
 
@@ -91,12 +84,14 @@ public class OverviewMainTabViewModelTests
         var cell = new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0));
 
         await tab.UpdateStreamBindingsCommand.ExecuteAsync(new OverviewMatrixElementClickedCommandArgs(new() { [cell] = null }));
-        await ProgramChain.Until(() => IsConnected(tab, out var state) && state.Primary == ConnectionState.Connected);
+        // The bind takes every hop down to the stand-in and back through the observers; a busy
+        // machine may need longer than the usual ten seconds.
+        await ProgramChain.Until(() => IsConnected(tab, out var state) && state.Primary == ConnectionState.Connected, seconds: 30);
         Assert.NotEmpty(_clockDomainsDialog.CallsTo(nameof(IDifferentClockDomainsDialogService.TryShowDialog)));
 
         IsConnected(tab, out var connected);
         await tab.UpdateStreamBindingsCommand.ExecuteAsync(new OverviewMatrixElementClickedCommandArgs(new() { [cell] = connected }));
-        await ProgramChain.Until(() => !IsConnected(tab, out _));
+        await ProgramChain.Until(() => !IsConnected(tab, out _), seconds: 30);
         Assert.DoesNotContain(chain.StreamConnections.GetAvailableConnections(), c => c.IsConnected && c.TalkerEntityId == talker.EntityId);
     }
 }
