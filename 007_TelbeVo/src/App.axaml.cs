@@ -137,6 +137,7 @@ public partial class App : Application
         services.AddSingleton<IGenericDialogService<InterfaceSelectionDialogViewModel>, GenericDialogService<Dialogs.InterfaceSelectionDialog, InterfaceSelectionDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IUserFeedbackDialogViewModel>, GenericDialogService<DialogsAndWindows.UserFeedbackDialog, IUserFeedbackDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IMissingRedundantControlDialogViewModel>, GenericDialogService<MissingRedundantControlDialog, IMissingRedundantControlDialogViewModel>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));

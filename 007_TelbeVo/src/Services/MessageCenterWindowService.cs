@@ -82,7 +82,7 @@ namespace TelbeVo.Services
 		/// </summary>
 		public void OpenWindow()
 		{
-			this._messageCenterWindow = new Dialogs.MessageCenterWindow();
+			this._messageCenterWindow = new TelbeVo.Dialogs.MessageCenterWindow();
 			var viewModel = this._serviceProvider.GetRequiredService<IMessageCenterWindowViewModel>();
 			this._messageCenterWindow.DataContext = viewModel;
 			// Subscribers are notified before the view model is disposed and the reference is
