@@ -7,6 +7,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using CommunityToolkit.Mvvm.Input;
 using GrpcAdapters;
 using MilanManager;
 using Microsoft.Extensions.DependencyInjection;
@@ -17,6 +18,7 @@ using Model.OnlineMode;
 using Model.Utils;
 using NLog;
 using TelbeVo.Services.Dialogs;
+using TelbeVo.Utils;
 using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services;
@@ -79,6 +81,17 @@ public partial class App : Application
         {
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
+            if (!EulaUtils.IsEulaAccepted())
+            {
+                // Nothing starts before the licence is accepted; accepting saves it and restarts the program.
+                desktop.MainWindow = new DialogsAndWindows.NavigliDialog
+                {
+                    DataContext = Startup.StartupDialogHelper.CreateEulaDialogVM(new RelayCommand(() => desktop.Shutdown())),
+                };
+                base.OnFrameworkInitializationCompleted();
+                return;
+            }
+
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
             desktop.Exit += (_, _) =>
@@ -98,6 +111,9 @@ public partial class App : Application
     /// </summary>
     public async Task StartAsync(string[] args)
     {
+        if (!EulaUtils.IsEulaAccepted())
+            throw EulaUtils.CreateEulaNotAcceptedException();
+
         _rootServiceContainer = new RootServiceContainer();
         await _rootServiceContainer.StartServices(args);
 

@@ -1,13 +1,14 @@
 using Microsoft.Extensions.DependencyInjection;
 using Model.NetworkInterfaces;
 using TelbeVo;
+using TelbeVo.Utils;
 using Xunit;
 
 namespace Tests.TelbeVo;
 
 /// <summary>
 /// The start (J1): the controller service comes up on localhost:60061 and the window's services,
-/// built by the composition root over the gRPC adapters, receive its state.
+/// built by the composition root over the gRPC adapters, receive its state, once the licence is accepted.
 /// </summary>
 public class StartTests
 {
@@ -17,6 +18,13 @@ public class StartTests
         var app = new App();
         try
         {
+            // The start waits behind the licence until it is accepted, as the licence dialog's Accept does.
+            if (!EulaUtils.IsEulaAccepted())
+            {
+                await Assert.ThrowsAsync<UnauthorizedAccessException>(() => app.StartAsync(["--debug", "--loopback"]));
+                await EulaUtils.SaveEulaAccepted();
+            }
+
             // Inside the try: a start that fails after the controller service is up still stops it.
             await app.StartAsync(["--debug", "--loopback"]);
             var interfaces = app.Services.GetRequiredService<INetworkInterfaceService>();
