@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.Controls.Factories;
 using ViewModels.Navigation;
@@ -243,6 +244,21 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         {
             IsProcessing = false;
         }
+    }
+
+    /// <summary>
+    /// Applies a name change to every cluster of a multi-device cluster.
+    /// </summary>
+    [RelayCommand]
+    private async Task ChangeClusterName(NameChangedCommandArgs? args)
+    {
+        if (args?.Sender is not MultideviceCluster item || args.Name == item.Name)
+        {
+            return;
+        }
+
+        await Process(() => Task.WhenAll(item.Clusters.Select(cluster => cluster.ChangeNameHidden(args.Name))));
+        item.Name = args.Name;
     }
 
     [RelayCommand]
