@@ -59,4 +59,31 @@ public class ChannelRoutingViewModelJobsTests
         await ProgramChain.Until(() => listeners.All(l => !IsConnected(chain, talker, l))
                                        && viewModel.ChannelConnections.Count == 0 && viewModel.MapConnections.Count == 0);
     }
+
+    [Fact]
+    public async Task J27_DropsThatTheSelectionRefuses_MarkTheTargetInvalidAndRouteNothing()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var box = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == box.EntityId) && connections.Listeners.Any(l => l.EntityId == box.EntityId));
+        var service = Fake<IChannelBasedRoutingService>.Create();
+        service.Returns = (method, _) => method.Name == nameof(IChannelBasedRoutingService.GetConnectionsForListener) ? new List<ChannelConnection>() : Task.CompletedTask;
+        var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service.Object);
+        var viewModel = new ChannelRoutingViewModel(service.Object, InlineDispatcher.Create(), factory)
+        {
+            SelectedTalker = connections.Talkers.Single(t => t.EntityId == box.EntityId),
+            SelectedListeners = connections.Listeners.Where(l => l.EntityId == box.EntityId).ToList(),
+        };
+
+        // The same device as talker and listener: its channels show, but no drop routes them.
+        Assert.Equal(ChannelRoutingState.SameDeviceSelected, viewModel.State);
+        await viewModel.DragSubmittedCommand.ExecuteAsync([viewModel.TalkerChannels[0], viewModel.ListenerChannels[0]]);
+        // A talker channel onto another talker channel is no route either.
+        await viewModel.DragSubmittedCommand.ExecuteAsync([viewModel.TalkerChannels[0], viewModel.TalkerChannels[1]]);
+
+        Assert.True(viewModel.ListenerChannels[0].IsDropInvalid && viewModel.TalkerChannels[1].IsDropInvalid);
+        Assert.Empty(service.CallsTo(nameof(IChannelBasedRoutingService.CreateChannelConnections)));
+    }
 }
