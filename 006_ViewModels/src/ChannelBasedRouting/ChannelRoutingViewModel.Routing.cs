@@ -7,6 +7,7 @@ using ViewModels.Navigation;
 using ViewModels.RawView.Canvases;
 using ViewModels.RawView.Visualization;
 using ViewModels.Services.Interfaces;
+using ViewModels.Teaching;
 using ViewModels.Utils;
 
 namespace ViewModels.ChannelBasedRouting;
@@ -25,6 +26,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     private readonly IChannelBasedRoutingService _channelBasedRoutingService;
     private readonly IDispatcherService _dispatcherService;
     private readonly IConnectionsStatusViewModelFactory _connectionsStatusVMFactory;
+    private readonly ITeachingTipsService _teachingTipsService;
     private IScrollViewerCoordinator<double>? _scrollOffsetCoordinator;
     private bool _isViewVisible = true;
 
@@ -42,9 +44,9 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     [ObservableProperty] private int _draggingCount;
     [ObservableProperty] private bool _isIndicatorValid;
 
-    [ObservableProperty] private bool _teachingTipCbrStreamsWelcomeIsVisible = true;
+    [ObservableProperty] private bool _teachingTipCbrStreamsWelcomeIsVisible;
     [ObservableProperty] private bool _teachingTipCbrStreamsTalkerChannelIsVisible;
-    [ObservableProperty] private bool _teachingTipCbrStreamsStreamConnectionIsVisible = true;
+    [ObservableProperty] private bool _teachingTipCbrStreamsStreamConnectionIsVisible;
     [ObservableProperty] private bool _teachingTipCbrStreamsListenerChannelIsVisible;
 
     private List<IRoutingItem> _allTalkerChannels = [];
@@ -53,12 +55,27 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     public ChannelRoutingViewModel(
         IChannelBasedRoutingService channelBasedRoutingService,
         IDispatcherService dispatcherService,
-        IConnectionsStatusViewModelFactory connectionsStatusVMFactory)
+        IConnectionsStatusViewModelFactory connectionsStatusVMFactory,
+        ITeachingTipsService teachingTipsService)
     {
         _channelBasedRoutingService = channelBasedRoutingService;
         _dispatcherService = dispatcherService;
         _connectionsStatusVMFactory = connectionsStatusVMFactory;
+        _teachingTipsService = teachingTipsService;
         _channelBasedRoutingService.ChannelConnectionsChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(UpdateConnections);
+        _teachingTipsService.TipsToShowChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(UpdateTeachingTips);
+        UpdateTeachingTips();
+    }
+
+    /// <summary>
+    /// The streams lesson's tips show until each is accepted or dismissed (kept in the settings).
+    /// </summary>
+    private void UpdateTeachingTips()
+    {
+        TeachingTipCbrStreamsWelcomeIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsWelcome);
+        TeachingTipCbrStreamsTalkerChannelIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsTalkerChannel);
+        TeachingTipCbrStreamsStreamConnectionIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsStreamConnection);
+        TeachingTipCbrStreamsListenerChannelIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsListenerChannel);
     }
 
     public NavigliObservableCollection<IRoutingItem> TalkerChannels { get; } = new();
@@ -268,23 +285,51 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     private void ToggleFilterOpenHotkey(HotKeyCommandArgs? parameter) => AreFiltersOpen = !AreFiltersOpen;
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsWelcomeDismiss() => TeachingTipCbrStreamsWelcomeIsVisible = false;
+    private void TeachingTipCbrStreamsWelcomeDismiss()
+    {
+        TeachingTipCbrStreamsWelcomeIsVisible = false;
+        _teachingTipsService.Dismiss(TeachingTip.CbrStreamsWelcome);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsWelcomeAccept() => TeachingTipCbrStreamsWelcomeIsVisible = false;
+    private void TeachingTipCbrStreamsWelcomeAccept()
+    {
+        TeachingTipCbrStreamsWelcomeIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsWelcome);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsTalkerChannelDismiss() => TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+    private void TeachingTipCbrStreamsTalkerChannelDismiss()
+    {
+        TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+        _teachingTipsService.Dismiss(TeachingTip.CbrStreamsTalkerChannel);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsTalkerChannelAccept() => TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+    private void TeachingTipCbrStreamsTalkerChannelAccept()
+    {
+        TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsTalkerChannel);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsStreamConnectionDismiss() => TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+    private void TeachingTipCbrStreamsStreamConnectionDismiss()
+    {
+        TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+        _teachingTipsService.Dismiss(TeachingTip.CbrStreamsStreamConnection);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsStreamConnectionAccept() => TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+    private void TeachingTipCbrStreamsStreamConnectionAccept()
+    {
+        TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsStreamConnection);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsListenerChannelAccept() => TeachingTipCbrStreamsListenerChannelIsVisible = false;
+    private void TeachingTipCbrStreamsListenerChannelAccept()
+    {
+        TeachingTipCbrStreamsListenerChannelIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsListenerChannel);
+    }
 }

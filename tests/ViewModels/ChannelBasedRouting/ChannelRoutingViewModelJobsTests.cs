@@ -33,7 +33,7 @@ public class ChannelRoutingViewModelJobsTests
         await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId) && connections.Listeners.Count == 2);
         var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-        var viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory)
+        var viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object)
         {
             SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId),
             SelectedListeners = connections.Listeners.ToList(),
@@ -71,7 +71,7 @@ public class ChannelRoutingViewModelJobsTests
         var service = Fake<IChannelBasedRoutingService>.Create();
         service.Returns = (method, _) => method.Name == nameof(IChannelBasedRoutingService.GetConnectionsForListener) ? new List<ChannelConnection>() : Task.CompletedTask;
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service.Object);
-        var viewModel = new ChannelRoutingViewModel(service.Object, InlineDispatcher.Create(), factory)
+        var viewModel = new ChannelRoutingViewModel(service.Object, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object)
         {
             SelectedTalker = connections.Talkers.Single(t => t.EntityId == box.EntityId),
             SelectedListeners = connections.Listeners.Where(l => l.EntityId == box.EntityId).ToList(),
