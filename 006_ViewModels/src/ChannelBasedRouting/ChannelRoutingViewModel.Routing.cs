@@ -88,7 +88,15 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     public void SetIsViewVisible(bool value)
     {
         _isViewVisible = value;
-        if (value)
+        ValidateConnectionInputs();
+    }
+
+    /// <summary>
+    /// Asks a visible view to check its connection lines against the items that it shows now.
+    /// </summary>
+    private void ValidateConnectionInputs()
+    {
+        if (_isViewVisible)
         {
             ValidateInputsRequested?.Invoke(this, EventArgs.Empty);
         }
@@ -119,9 +127,16 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
 
     partial void OnSelectedListenersChanged(List<ObservableDevice> value) => RebuildItems();
 
-    partial void OnTalkerChannelFilterChanged(string? value) => TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, value)));
+    partial void OnTalkerChannelFilterChanged(string? value) => ApplyFilters();
 
-    partial void OnListenerChannelFilterChanged(string? value) => ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, value)));
+    partial void OnListenerChannelFilterChanged(string? value) => ApplyFilters();
+
+    private void ApplyFilters()
+    {
+        TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, TalkerChannelFilter)));
+        ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, ListenerChannelFilter)));
+        ValidateConnectionInputs();
+    }
 
     /// <summary>
     /// One talker item a cluster of the selected talker; one listener item a cluster index that all
@@ -158,8 +173,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
             })
             .ToList();
 
-        TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, TalkerChannelFilter)));
-        ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, ListenerChannelFilter)));
+        ApplyFilters();
         UpdateConnections();
     }
 
@@ -190,6 +204,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         }
 
         MapConnections.Reset(lines);
+        ValidateConnectionInputs();
     }
 
     private static bool IsSameCluster(ObservableCluster a, ObservableCluster b) => a.Device.EntityId == b.Device.EntityId && a.Index == b.Index;
