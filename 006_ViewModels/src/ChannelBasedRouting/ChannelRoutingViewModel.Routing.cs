@@ -1,11 +1,13 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.Controls.Factories;
 using ViewModels.Navigation;
 using ViewModels.RawView.Canvases;
 using ViewModels.RawView.Visualization;
 using ViewModels.Services.Interfaces;
+using ViewModels.Teaching;
 using ViewModels.Utils;
 
 namespace ViewModels.ChannelBasedRouting;
@@ -24,6 +26,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     private readonly IChannelBasedRoutingService _channelBasedRoutingService;
     private readonly IDispatcherService _dispatcherService;
     private readonly IConnectionsStatusViewModelFactory _connectionsStatusVMFactory;
+    private readonly ITeachingTipsService _teachingTipsService;
     private IScrollViewerCoordinator<double>? _scrollOffsetCoordinator;
     private bool _isViewVisible = true;
 
@@ -41,9 +44,9 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     [ObservableProperty] private int _draggingCount;
     [ObservableProperty] private bool _isIndicatorValid;
 
-    [ObservableProperty] private bool _teachingTipCbrStreamsWelcomeIsVisible = true;
+    [ObservableProperty] private bool _teachingTipCbrStreamsWelcomeIsVisible;
     [ObservableProperty] private bool _teachingTipCbrStreamsTalkerChannelIsVisible;
-    [ObservableProperty] private bool _teachingTipCbrStreamsStreamConnectionIsVisible = true;
+    [ObservableProperty] private bool _teachingTipCbrStreamsStreamConnectionIsVisible;
     [ObservableProperty] private bool _teachingTipCbrStreamsListenerChannelIsVisible;
 
     private List<IRoutingItem> _allTalkerChannels = [];
@@ -52,12 +55,27 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     public ChannelRoutingViewModel(
         IChannelBasedRoutingService channelBasedRoutingService,
         IDispatcherService dispatcherService,
-        IConnectionsStatusViewModelFactory connectionsStatusVMFactory)
+        IConnectionsStatusViewModelFactory connectionsStatusVMFactory,
+        ITeachingTipsService teachingTipsService)
     {
         _channelBasedRoutingService = channelBasedRoutingService;
         _dispatcherService = dispatcherService;
         _connectionsStatusVMFactory = connectionsStatusVMFactory;
+        _teachingTipsService = teachingTipsService;
         _channelBasedRoutingService.ChannelConnectionsChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(UpdateConnections);
+        _teachingTipsService.TipsToShowChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(UpdateTeachingTips);
+        UpdateTeachingTips();
+    }
+
+    /// <summary>
+    /// The streams lesson's tips show until each is accepted or dismissed (kept in the settings).
+    /// </summary>
+    private void UpdateTeachingTips()
+    {
+        TeachingTipCbrStreamsWelcomeIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsWelcome);
+        TeachingTipCbrStreamsTalkerChannelIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsTalkerChannel);
+        TeachingTipCbrStreamsStreamConnectionIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsStreamConnection);
+        TeachingTipCbrStreamsListenerChannelIsVisible = _teachingTipsService.ShouldShow(TeachingTip.CbrStreamsListenerChannel);
     }
 
     public NavigliObservableCollection<IRoutingItem> TalkerChannels { get; } = new();
@@ -70,7 +88,15 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     public void SetIsViewVisible(bool value)
     {
         _isViewVisible = value;
-        if (value)
+        ValidateConnectionInputs();
+    }
+
+    /// <summary>
+    /// Asks a visible view to check its connection lines against the items that it shows now.
+    /// </summary>
+    private void ValidateConnectionInputs()
+    {
+        if (_isViewVisible)
         {
             ValidateInputsRequested?.Invoke(this, EventArgs.Empty);
         }
@@ -101,9 +127,16 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
 
     partial void OnSelectedListenersChanged(List<ObservableDevice> value) => RebuildItems();
 
-    partial void OnTalkerChannelFilterChanged(string? value) => TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, value)));
+    partial void OnTalkerChannelFilterChanged(string? value) => ApplyFilters();
 
-    partial void OnListenerChannelFilterChanged(string? value) => ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, value)));
+    partial void OnListenerChannelFilterChanged(string? value) => ApplyFilters();
+
+    private void ApplyFilters()
+    {
+        TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, TalkerChannelFilter)));
+        ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, ListenerChannelFilter)));
+        ValidateConnectionInputs();
+    }
 
     /// <summary>
     /// One talker item a cluster of the selected talker; one listener item a cluster index that all
@@ -140,8 +173,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
             })
             .ToList();
 
-        TalkerChannels.Reset(_allTalkerChannels.Where(i => FilterPredicate(i, TalkerChannelFilter)));
-        ListenerChannels.Reset(_allListenerChannels.Where(i => FilterPredicate(i, ListenerChannelFilter)));
+        ApplyFilters();
         UpdateConnections();
     }
 
@@ -172,6 +204,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         }
 
         MapConnections.Reset(lines);
+        ValidateConnectionInputs();
     }
 
     private static bool IsSameCluster(ObservableCluster a, ObservableCluster b) => a.Device.EntityId == b.Device.EntityId && a.Index == b.Index;
@@ -245,6 +278,21 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         }
     }
 
+    /// <summary>
+    /// Applies a name change to every cluster of a multi-device cluster.
+    /// </summary>
+    [RelayCommand]
+    private async Task ChangeClusterName(NameChangedCommandArgs? args)
+    {
+        if (args?.Sender is not MultideviceCluster item || args.Name == item.Name)
+        {
+            return;
+        }
+
+        await Process(() => Task.WhenAll(item.Clusters.Select(cluster => cluster.ChangeNameHidden(args.Name))));
+        item.Name = args.Name;
+    }
+
     [RelayCommand]
     private void ToggleItem(CollapsableItem? item) => item?.Toggle();
 
@@ -252,23 +300,51 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     private void ToggleFilterOpenHotkey(HotKeyCommandArgs? parameter) => AreFiltersOpen = !AreFiltersOpen;
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsWelcomeDismiss() => TeachingTipCbrStreamsWelcomeIsVisible = false;
+    private void TeachingTipCbrStreamsWelcomeDismiss()
+    {
+        TeachingTipCbrStreamsWelcomeIsVisible = false;
+        _teachingTipsService.Dismiss(TeachingTip.CbrStreamsWelcome);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsWelcomeAccept() => TeachingTipCbrStreamsWelcomeIsVisible = false;
+    private void TeachingTipCbrStreamsWelcomeAccept()
+    {
+        TeachingTipCbrStreamsWelcomeIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsWelcome);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsTalkerChannelDismiss() => TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+    private void TeachingTipCbrStreamsTalkerChannelDismiss()
+    {
+        TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+        _teachingTipsService.Dismiss(TeachingTip.CbrStreamsTalkerChannel);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsTalkerChannelAccept() => TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+    private void TeachingTipCbrStreamsTalkerChannelAccept()
+    {
+        TeachingTipCbrStreamsTalkerChannelIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsTalkerChannel);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsStreamConnectionDismiss() => TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+    private void TeachingTipCbrStreamsStreamConnectionDismiss()
+    {
+        TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+        _teachingTipsService.Dismiss(TeachingTip.CbrStreamsStreamConnection);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsStreamConnectionAccept() => TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+    private void TeachingTipCbrStreamsStreamConnectionAccept()
+    {
+        TeachingTipCbrStreamsStreamConnectionIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsStreamConnection);
+    }
 
     [RelayCommand]
-    private void TeachingTipCbrStreamsListenerChannelAccept() => TeachingTipCbrStreamsListenerChannelIsVisible = false;
+    private void TeachingTipCbrStreamsListenerChannelAccept()
+    {
+        TeachingTipCbrStreamsListenerChannelIsVisible = false;
+        _teachingTipsService.Accept(TeachingTip.CbrStreamsListenerChannel);
+    }
 }
