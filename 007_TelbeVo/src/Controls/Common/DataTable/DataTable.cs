@@ -302,7 +302,7 @@ public partial class DataTable : TemplatedControl
         else if (change.Property == SortingIndexProperty || change.Property == SortingDirectionProperty
                  || change.Property == SortingDelegateProperty || change.Property == UseDefaultSortingValueProperty)
             UpdateSorting();
-        else if (change.Property == BoundsProperty)
+        else if (change.Property == BoundsProperty && change.GetOldValue<Rect>().Width != change.GetNewValue<Rect>().Width)
             ResolveColumnsWidth();
     }
     #endregion
@@ -343,13 +343,14 @@ public partial class DataTable : TemplatedControl
     }
 
     /// <summary>
-    /// Widths not yet held for every column start from the declared fixed widths (others 0).
+    /// Widths not yet held for every column start from the declared ones: fixed widths, star
+    /// weights (shared out in proportion), 0 for auto.
     /// </summary>
     private void ResolveColumnsWidth()
     {
         IList<double> oldWidths = ColumnsWidth?.Count == _columns.Count
             ? ColumnsWidth
-            : _columns.Select(column => column.Width.IsAbsolute ? column.Width.Value : 0d).ToList();
+            : _columns.Select(column => column.Width.IsAuto ? 0d : column.Width.Value).ToList();
         if (this.TryResolveWidth(oldWidths, out var widths))
             ColumnsWidth = widths;
     }
