@@ -11,7 +11,7 @@ public class BoolListExtension : MarkupExtension
     private int _insert;
     private int _deleteCount;
 
-    public override object ProvideValue()
+    public override object ProvideValue(System.IServiceProvider serviceProvider)
     {
         var list = new List<bool?>();
 

@@ -10,7 +10,7 @@ public class BoolMap : MarkupExtension
     private bool _invert;
     private string _on = string.Empty;
 
-    public override object ProvideValue()
+    public override object ProvideValue(System.IServiceProvider serviceProvider)
     {
         // Every slot starts at _invert and listed indices get the opposite value.
         var list = Enumerable.Range(0, _n).Select(_ => _invert).ToList();
