@@ -18,7 +18,8 @@ public class GrpcSystemsIdAdapterTests
     {
         private readonly Dictionary<ulong, string> _systems = new() { [1] = "Main" };
 
-        public IReadOnlyDictionary<ulong, string> Systems => _systems;
+        // A copy, as the controller hands out: the snapshot of a new observer may be read while a system is added.
+        public IReadOnlyDictionary<ulong, string> Systems => new Dictionary<ulong, string>(_systems);
 
         public event EventHandler<SystemIdAddedEventArgs>? SystemIDAdded;
         public event EventHandler<SystemIdRemovedEventArgs>? SystemIDRemoved;

@@ -217,10 +217,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
             // The registration task is awaited only after the snapshot has been queued.
             await addStreamTask;
 
-            // This blocks until the client cancels the call. Returning earlier would end the
-            // server stream and stop live updates.
-            context.CancellationToken.WaitHandle.WaitOne();
-
             System.Diagnostics.Trace.WriteLine("Exiting Input stream name stream call.");
         }
 
@@ -241,8 +237,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
             PostInitialOutputStreamNameEvents(observableResponseStream);
 
             await addStreamTask;
-
-            context.CancellationToken.WaitHandle.WaitOne();
 
             System.Diagnostics.Trace.WriteLine("Exiting Output stream name stream call.");
         }
@@ -335,8 +329,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
 
             await addStreamTask;
 
-            context.CancellationToken.WaitHandle.WaitOne();
-
             System.Diagnostics.Trace.WriteLine("Exiting Input stream format stream call.");
         }
 
@@ -357,8 +349,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
             PostInitialOutputStreamFormatEvents(observableResponseStream);
 
             await addStreamTask;
-
-            context.CancellationToken.WaitHandle.WaitOne();
 
             System.Diagnostics.Trace.WriteLine("Exiting Output stream format stream call.");
         }
@@ -420,8 +410,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
 
             await addStreamTask;
 
-            context.CancellationToken.WaitHandle.WaitOne();
-
             System.Diagnostics.Trace.WriteLine("Exiting Input stream dynamic info stream call.");
         }
 
@@ -442,8 +430,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
             PostInitialOutputStreamDynamicInfoEvents(observableResponseStream);
 
             await addStreamTask;
-
-            context.CancellationToken.WaitHandle.WaitOne();
 
             System.Diagnostics.Trace.WriteLine("Exiting Output stream dynamic info stream call.");
         }
@@ -596,8 +582,6 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
             PostInitialOutputStreamSignalingInfoEvents(observableResponseStream);
 
             await addStreamTask;
-
-            context.CancellationToken.WaitHandle.WaitOne();
 
             System.Diagnostics.Trace.WriteLine("Exiting Output stream signaling stream call.");
         }
