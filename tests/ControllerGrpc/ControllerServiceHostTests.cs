@@ -38,6 +38,7 @@ public class ControllerServiceHostTests
     [Fact]
     public async Task StartServices_ServesTheControllerOnTheDefaultPort_AndDisposeStopsIt()
     {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
         var container = new RootServiceContainer();
         try
         {
@@ -71,6 +72,7 @@ public class ControllerServiceHostTests
     [Fact]
     public async Task StartServices_WithDebugAndExtraInterfaces_ServesTheDebugFeatureFlags()
     {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
         using var container = new RootServiceContainer();
         await container.StartServices(["--debug", "--wifi", "--loopback"]);
         using var channel = Channel(RootServiceContainer.DEFAULT_PORT);
@@ -85,6 +87,7 @@ public class ControllerServiceHostTests
     [Fact]
     public async Task ObserveNetworkInterfaces_WithLoopbackAllowed_ListsThisMachinesLoopback()
     {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
         using var container = new RootServiceContainer();
         await container.StartServices(["--debug", "--loopback"]);
         using var channel = Channel(RootServiceContainer.DEFAULT_PORT);

@@ -165,6 +165,27 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     }
 
     /// <summary>
+    /// Takes the controller service's default port (localhost:60061, where the program's own start
+    /// serves) for the caller: test runs of other clones on this machine take it in turn.
+    /// </summary>
+    internal static async Task<IDisposable> TakeDefaultPort()
+    {
+        string path = Path.Combine(Path.GetTempPath(), $"avb-tests-port-{RootServiceContainer.DEFAULT_PORT}.lock");
+        var deadline = DateTime.UtcNow.AddMinutes(5);
+        while (true)
+        {
+            try
+            {
+                return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+            }
+            catch (IOException) when (DateTime.UtcNow < deadline)
+            {
+                await Task.Delay(100);
+            }
+        }
+    }
+
+    /// <summary>
     /// A port for the controller service whose next ports, where its offline endpoints open (port + 1
     /// + program id), are free too. It lies below the ephemeral range, where no outgoing connection of
     /// this machine takes its local port, as it does with the even port after one that the system hands

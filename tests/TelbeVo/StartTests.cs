@@ -14,6 +14,7 @@ public class StartTests
     [Fact]
     public async Task TheWindowsServicesReachTheControllerServiceThatTheStartRuns()
     {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
         var app = new App();
         try
         {
