@@ -7,6 +7,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using CommunityToolkit.Mvvm.Input;
 using GrpcAdapters;
 using MilanManager;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,6 +17,10 @@ using Model.Controller;
 using Model.OnlineMode;
 using Model.Utils;
 using NLog;
+using TelbeVo.Services.Dialogs;
+using TelbeVo.Utils;
+using ViewModels.DialogsAndWindows;
+using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -34,6 +39,21 @@ public partial class App : Application
     /// </summary>
     private static readonly string[] _registeredSuffixes =
         ["Adapter", "Service", "Manager", "ViewModel", "Router", "Factory", "Container", "Provider", "Messages"];
+
+    /// <summary>The resource keys of the update section's texts, by the name of its constructor's parameter.</summary>
+    private static readonly Dictionary<string, string> _updateSectionKeys = new()
+    {
+        ["buttonDownloadingKey"] = "AppUpdate_Button_Downloading",
+        ["buttonInstallKey"] = "AppUpdate_Button_Install",
+        ["buttonAvailablekKey"] = "AppUpdate_Button_Available",
+        ["dialogUpToDateTitleKey"] = "AppUpdate_UpToDate_Title",
+        ["dialogErrorTitleKey"] = "AppUpdate_Error_Title",
+        ["dialogUpToDateContentKey"] = "AppUpdate_UpToDate_Content",
+        ["dialogCouldntConnectContentKey"] = "AppUpdate_CouldntConnect_Content",
+        ["dialogDownloadFailedContentKey"] = "AppUpdate_DownloadFailed_Content",
+        ["dialogOkKey"] = "Dialog_Ok",
+        ["appNameKey"] = "AppName",
+    };
 
     private RootServiceContainer? _rootServiceContainer;
 
@@ -61,6 +81,17 @@ public partial class App : Application
         {
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
+            if (!EulaUtils.IsEulaAccepted())
+            {
+                // Nothing starts before the licence is accepted; accepting saves it and restarts the program.
+                desktop.MainWindow = new DialogsAndWindows.NavigliDialog
+                {
+                    DataContext = Startup.StartupDialogHelper.CreateEulaDialogVM(new RelayCommand(() => desktop.Shutdown())),
+                };
+                base.OnFrameworkInitializationCompleted();
+                return;
+            }
+
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
             desktop.Exit += (_, _) =>
@@ -80,6 +111,9 @@ public partial class App : Application
     /// </summary>
     public async Task StartAsync(string[] args)
     {
+        if (!EulaUtils.IsEulaAccepted())
+            throw EulaUtils.CreateEulaNotAcceptedException();
+
         _rootServiceContainer = new RootServiceContainer();
         await _rootServiceContainer.StartServices(args);
 
@@ -115,6 +149,11 @@ public partial class App : Application
         // The adapters manager takes the system id of the window as its last argument.
         services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
         services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
+        // The dialogs that a generic dialog service shows, each with its view model.
+        services.AddSingleton<IGenericDialogService<InterfaceSelectionDialogViewModel>, GenericDialogService<Dialogs.InterfaceSelectionDialog, InterfaceSelectionDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IUserFeedbackDialogViewModel>, GenericDialogService<DialogsAndWindows.UserFeedbackDialog, IUserFeedbackDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IMissingRedundantControlDialogViewModel>, GenericDialogService<MissingRedundantControlDialog, IMissingRedundantControlDialogViewModel>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
@@ -138,6 +177,7 @@ public partial class App : Application
         {
             Type t when t == typeof(string) && type.Assembly == typeof(GrpcAdaptersManager).Assembly => address,
             Type t when t == typeof(string) && parameter.Name == "tabNameKey" => TabNameKeyFor(type),
+            Type t when t == typeof(string) && _updateSectionKeys.ContainsKey(parameter.Name!) => _updateSectionKeys[parameter.Name!],
             Type t when t == typeof(IFilteredDevicesService) => provider.GetRequiredService<IFilteredDevicesServicesProvider>()
                 .CreateFilteredDevicesService(FilterFor(parameter.Name!)),
             Type t when parameter.HasDefaultValue => provider.GetService(t) ?? parameter.DefaultValue,
