@@ -16,9 +16,7 @@ using TelbeVo.Controls.Import;
 
 using NLog;
 
-using TelbeVo.Views.LLDP;
 using ViewModels.Import;
-using ViewModels.Topology.Node;
 
 namespace TelbeVo.DialogsAndWindows
 {
