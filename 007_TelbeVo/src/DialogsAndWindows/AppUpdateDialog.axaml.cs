@@ -1,9 +1,5 @@
 using Avalonia.Controls;
 using Avalonia.Platform.Storage;
-using TelbeVo.Classes;
-using TelbeVo.Exceptions;
-using TelbeVo.Helpers;
-using TelbeVo.ViewModelsProxies;
 using TelbeVo.Properties;
 using NLog;
 using NetSparkleUpdater.Events;
@@ -17,7 +13,7 @@ public partial class AppUpdateDialog : DragableWindow
 {
     public AppUpdateDialog()
     {
-        // Loads the XAML; bindings resolve at runtime, so LoadedCommand only runs if the
+        // Loads the XAML, bound to AppUpdateDialogViewModel; LoadedCommand only runs if the
         // DataContext is set before Loaded fires.
         InitializeComponent();
     }
