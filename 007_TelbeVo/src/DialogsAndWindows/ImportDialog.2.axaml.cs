@@ -30,6 +30,11 @@ namespace TelbeVo.DialogsAndWindows;
 
 public partial class ImportDialog : DragableWindow
 {
+    public ImportDialog()
+    {
+        BuildLayout();
+    }
+
     private void BuildLayout()
     {
         // The window gets its own name scope so that every control registered through Named can be
@@ -603,7 +608,7 @@ public partial class ImportDialog : DragableWindow
             Content = Properties.Resources.ImportDialog_MatchAll,
             Classes = { "Level1" }
         };
-        matchAllButton.Bind(Button.CommandProperty, new Binding("MatchAllCommand"));
+        matchAllButton.Bind(Button.CommandProperty, new Binding("AutoMatchCommand"));
 
         var clearAllButton = new NavigliButton
         {
@@ -612,7 +617,7 @@ public partial class ImportDialog : DragableWindow
             Content = Properties.Resources.ImportDialog_ClearAll,
             Classes = { "Level1" }
         };
-        clearAllButton.Bind(Button.CommandProperty, new Binding("ClearAllCommand"));
+        clearAllButton.Bind(Button.CommandProperty, new Binding("ClearMatchesCommand"));
 
         return new StackPanel
         {
@@ -636,7 +641,7 @@ public partial class ImportDialog : DragableWindow
         matchesText.Bind(TextBlock.TextProperty, new MultiBinding
         {
             StringFormat = "{0}/{1}",
-            Bindings = { new Binding("MatchedDevicesCount"), new Binding("SavedDevicesCount") }
+            Bindings = { new Binding("CurrentMatchesCount"), new Binding("OriginItems.Count") }
         });
         var matchesBadge = new CircleItem { Classes = { "Badge", "MatchesBadge" }, Content = matchesText };
         // Both badge colours are driven by bound flags and not by the numbers shown. The flags and
@@ -825,11 +830,11 @@ public partial class ImportDialog : DragableWindow
             TargetItemTemplate = CreateTemplate(typeof(TargetDevice), CreateTargetDeviceItem),
             MappingTemplate = CreateTemplate(typeof(ImportConnection), CreateConnectionItem)
         });
-        map.Bind(NavigliMap.OriginItemsSourceProperty, new Binding("SavedDevices"));
-        map.Bind(NavigliMap.TargetItemsSourceProperty, new Binding("TargetDevices"));
-        map.Bind(NavigliMap.MappingsProperty, new Binding("Connections"));
+        map.Bind(NavigliMap.OriginItemsSourceProperty, new Binding("OriginItems"));
+        map.Bind(NavigliMap.TargetItemsSourceProperty, new Binding("TargetItems"));
+        map.Bind(NavigliMap.MappingsProperty, new Binding("Matchings"));
         map.Bind(NavigliMap.AvailabilityPredicateProperty, new Binding("AvailabilityPredicate"));
-        map.Bind(NavigliMap.CommandProperty, new Binding("ConnectCommand"));
+        map.Bind(NavigliMap.CommandProperty, new Binding("ConnectionEstablishedCommand"));
         // This is two-way so that the view model sees when a drag starts or ends inside the map.
         map.Bind(NavigliMap.IsDraggingProperty, new Binding("IsDragging") { Mode = BindingMode.TwoWay });
 
