@@ -94,6 +94,8 @@ public partial class App : Application
 
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
+            // The saved colour mode is applied, and the system's colour changes followed.
+            Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>
             {
                 // Settings reach the disk only when persisted.

@@ -83,6 +83,7 @@ public class AppThemeService : IAppThemeService
         var app = App.Current;
 
         app.RequestedThemeVariant = requestedVariant;
+        Theme.MessageCenterColors.RaiseColorModeChanged();
 
 
 

@@ -9,4 +9,7 @@ namespace TelbeVo.Theme;
 public static class MessageCenterColors
 {
     public static event EventHandler? ColorModeChanged;
+
+    /// <summary>Tells the listeners that a colour mode was requested.</summary>
+    public static void RaiseColorModeChanged() => ColorModeChanged?.Invoke(null, EventArgs.Empty);
 }
