@@ -134,6 +134,8 @@ public partial class DataTable : TemplatedControl
     #endregion
     #endregion
 
+    private ContentPresenter _headerPresenter;
+
     public DataTable()
     {
         _columns = new List<DataTableColumn>();
@@ -261,8 +263,9 @@ public partial class DataTable : TemplatedControl
         ItemTemplate ??= CreateDefaultItemTemplate();
         GroupItemTemplate ??= CreateGroupItemTemplate();
         NestedItemTemplate ??= CreateNestedItemTemplate();
-        if (e.NameScope.Find<ContentPresenter>("PART_HeaderPresenter") is { } headerPresenter)
-            headerPresenter.Content = HeaderTemplate.Build(this);
+        _headerPresenter = e.NameScope.Find<ContentPresenter>("PART_HeaderPresenter");
+        if (_headerPresenter != null)
+            _headerPresenter.Content = HeaderTemplate.Build(this);
 
         AddDefaultListBoxTemplates();
         AddAlternateListBoxTemplates();
@@ -316,6 +319,14 @@ public partial class DataTable : TemplatedControl
         if (ColumnsWidth != null && ColumnsWidth.Count != _columns.Count)
             ColumnsWidth = null;
         UpdateSorting();
+        // Once the template is applied, the header and the rows are built again for the new
+        // columns (new row templates, so no recycled row keeps the old cells).
+        if (_headerPresenter != null && HeaderTemplate != null)
+        {
+            _headerPresenter.Content = HeaderTemplate.Build(this);
+            AddDefaultListBoxTemplates();
+            ProcessedItems?.Refresh();
+        }
     }
 
     private static void ReleaseColumn(DataTableColumn column) => column.DetachFromTable();
