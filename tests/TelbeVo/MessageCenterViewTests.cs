@@ -33,6 +33,53 @@ public class MessageCenterViewTests
     [AvaloniaFact]
     public void MessageShowsAsARow_AndTheClearButtonEmptiesTheLog()
     {
+        var (messageCenterService, viewModel, view, window) = ShowMessageCenter();
+
+        messageCenterService.Raise("MessageReceived", new MessageCenterMessageReceivedEventArgs(
+            new LogMessage(Guid.NewGuid(), DateTimeOffset.Now, NotificationType.General, NotificationLogLevel.Warning, new HashSet<Guid>())));
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+
+        string message = Assert.Single(viewModel.Logs).Message;
+        Assert.Contains(message, Texts(view));
+
+        var clear = view.GetVisualDescendants().OfType<NavigliButton>().Single(button => button.Name == "Button_Clear");
+        clear.Focus();
+        window.KeyPressQwerty(PhysicalKey.Enter, RawInputModifiers.None);
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+
+        Assert.Empty(viewModel.Logs);
+        Assert.DoesNotContain(message, Texts(view));
+        Assert.Single(messageCenterService.CallsTo(nameof(IMessageCenterService.ClearMessages)));
+    }
+
+    /// <summary>
+    /// With the filters shown, the level filter keeps the rows whose level it names and hides the
+    /// others, as its value changes.
+    /// </summary>
+    [AvaloniaFact]
+    public void LevelFilter_HidesTheRowsOfOtherLevels()
+    {
+        var (messageCenterService, viewModel, view, window) = ShowMessageCenter();
+        messageCenterService.Raise("MessageReceived", new MessageCenterMessageReceivedEventArgs(
+            new LogMessage(Guid.NewGuid(), DateTimeOffset.Now, NotificationType.General, NotificationLogLevel.Warning, new HashSet<Guid>())));
+        string message = Assert.Single(viewModel.Logs).Message;
+
+        viewModel.IsFiltering = true;
+        viewModel.LevelFilter = "error";
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+        Assert.DoesNotContain(message, Texts(view));
+
+        viewModel.LevelFilter = "warn";
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+        Assert.Contains(message, Texts(view));
+    }
+
+    private static (Fake<IMessageCenterService>, MessageCenterViewModel, MessageCenter, Window) ShowMessageCenter()
+    {
         var localization = Fake<ILocalizationService>.Create();
         localization.Returns = (method, args) =>
             method.Name == nameof(ILocalizationService.ResolveEventLogMessageLocalization) ? $"Device {args[0]} went offline" : null;
@@ -55,24 +102,7 @@ public class MessageCenterViewTests
         var view = new MessageCenter { ViewModel = viewModel };
         var window = new Window { Content = view, Width = 1000, Height = 400 };
         window.Show();
-
-        messageCenterService.Raise("MessageReceived", new MessageCenterMessageReceivedEventArgs(
-            new LogMessage(Guid.NewGuid(), DateTimeOffset.Now, NotificationType.General, NotificationLogLevel.Warning, new HashSet<Guid>())));
-        Dispatcher.UIThread.RunJobs();
-        window.UpdateLayout();
-
-        string message = Assert.Single(viewModel.Logs).Message;
-        Assert.Contains(message, Texts(view));
-
-        var clear = view.GetVisualDescendants().OfType<NavigliButton>().Single(button => button.Name == "Button_Clear");
-        clear.Focus();
-        window.KeyPressQwerty(PhysicalKey.Enter, RawInputModifiers.None);
-        Dispatcher.UIThread.RunJobs();
-        window.UpdateLayout();
-
-        Assert.Empty(viewModel.Logs);
-        Assert.DoesNotContain(message, Texts(view));
-        Assert.Single(messageCenterService.CallsTo(nameof(IMessageCenterService.ClearMessages)));
+        return (messageCenterService, viewModel, view, window);
     }
 
     private static List<string?> Texts(Control view) =>

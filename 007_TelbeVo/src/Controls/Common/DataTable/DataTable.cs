@@ -348,7 +348,9 @@ public partial class DataTable : TemplatedControl
 
     private void ColumnPropertyChanged(object sender, AvaloniaPropertyChangedEventArgs e)
     {
-        if (e.Property == DataTableColumn.IsVisibleProperty || e.Property == DataTableColumn.WidthProperty
+        if (e.Property == DataTableColumn.FilterProperty || e.Property == DataTableColumn.IsFilterVisibleProperty)
+            UpdateFiltering(true);
+        else if (e.Property == DataTableColumn.IsVisibleProperty || e.Property == DataTableColumn.WidthProperty
             || e.Property == DataTableColumn.MinWidthProperty || e.Property == DataTableColumn.MaxWidthProperty)
             ResolveColumnsWidth();
     }
