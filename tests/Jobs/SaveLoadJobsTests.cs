@@ -48,11 +48,21 @@ public class SaveLoadJobsTests
     }
 
     [Fact]
-    public async Task J8_LoadOffline_BringsBackTheSavedDevicesNamesAndConnections()
+    public async Task J8_LoadOffline_BringsBackTheSavedDevicesNamesConnectionsStreamsClustersAndRate()
     {
         string file;
         using (var first = await ProgramChain.StartOffline())
+        {
             file = await SaveTwoConnectedDevices(first);
+            var saved = first.Devices.GetDevices().Single(d => d.Name == "Front of house");
+            await saved.InputAudioStreams.First().ChangeName("From desk");
+            await saved.OutputAudioStreams.First().ChangeName("To desk");
+            await first.AudioClusters.SetInputAudioClusterName([saved.EntityId], (ushort)saved.InputClusters.Values.First().Index, "Kick");
+            await first.Controller.SetSamplingRate(Freq.Freq96K, [saved.EntityId]);
+            await ProgramChain.Until(() => first.Devices.GetDevice(saved.EntityId) is { } d && d.InputClusters.Values.First().Name == "Kick"
+                                           && d.OutputAudioStreams.First().Name == "To desk" && d.AudioUnits[0].CurrentSamplingRate.Frequency == 96000);
+            await first.Controller.ExportNetworkState(file, false);
+        }
         using var chain = await ProgramChain.StartOffline();
 
         var preview = await chain.Controller.PreloadNetworkState(file);
@@ -66,6 +76,10 @@ public class SaveLoadJobsTests
         var listener = chain.Devices.GetDevices().Single(d => d.Name == "Monitor");
         var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.IsConnected);
         Assert.Equal((talker.EntityId, listener.EntityId), (connection.TalkerEntityId, connection.ListenerEntityId));
+        await ProgramChain.Until(() => talker.InputClusters.Values.First().Name == "Kick");
+        Assert.Equal("From desk", talker.InputAudioStreams.First().Name);
+        Assert.Equal("To desk", talker.OutputAudioStreams.First().Name);
+        Assert.Equal(96000u, talker.AudioUnits[0].CurrentSamplingRate.Frequency);
     }
 
     [Fact]
@@ -119,33 +133,5 @@ public class SaveLoadJobsTests
         Assert.Contains(device.Name, File.ReadAllText(Path.Combine(folder, "NetworkDump.mmns")));
         var eventLog = File.ReadAllLines(Path.Combine(folder, "EventLog.csv"));
         Assert.Contains(eventLog.Skip(1), line => line.Contains(device.EntityId.ToString()!));
-    }
-
-    [Fact]
-    public async Task J8_LoadOffline_KeepsTheRenamedStreamsAndClustersAndTheRate()
-    {
-        string file;
-        using (var first = await ProgramChain.StartOffline())
-        {
-            var device = (await first.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
-            await device.InputAudioStreams.First().ChangeName("From desk");
-            await device.OutputAudioStreams.First().ChangeName("To desk");
-            await first.AudioClusters.SetInputAudioClusterName([device.EntityId], (ushort)device.InputClusters.Values.First().Index, "Kick");
-            await first.Controller.SetSamplingRate(Freq.Freq48K, [device.EntityId]);
-            await ProgramChain.Until(() => first.Devices.GetDevice(device.EntityId) is { } d && d.InputClusters.Values.First().Name == "Kick"
-                                           && d.OutputAudioStreams.First().Name == "To desk" && d.AudioUnits[0].CurrentSamplingRate.Frequency == 48000);
-            file = Path.GetTempFileName();
-            await first.Controller.ExportNetworkState(file, false);
-        }
-        using var chain = await ProgramChain.StartOffline();
-
-        await chain.Devices.LoadVirtualEntities(file);
-
-        await ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1);
-        var loaded = chain.Devices.GetDevices().Single();
-        await ProgramChain.Until(() => loaded.InputClusters.Values.First().Name == "Kick");
-        Assert.Equal("From desk", loaded.InputAudioStreams.First().Name);
-        Assert.Equal("To desk", loaded.OutputAudioStreams.First().Name);
-        Assert.Equal(48000u, loaded.AudioUnits[0].CurrentSamplingRate.Frequency);
     }
 }

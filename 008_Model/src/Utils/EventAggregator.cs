@@ -18,6 +18,7 @@ public sealed class EventAggregator<TEventArgs> : IEventAggregatorTestHelper, ID
     private List<TEventArgs> _pending = new();
     private Task _processingLoop = Task.CompletedTask;
     private bool _disposed;
+    private bool _waiting;
 
     public EventAggregator() : this(DefaultDelay)
     {
@@ -38,11 +39,16 @@ public sealed class EventAggregator<TEventArgs> : IEventAggregatorTestHelper, ID
                 return;
 
             _pending.Add(eventArgs);
-            if (_processingLoop.IsCompleted)
+            // A loop that has already taken its batch would leave this event behind: a new one is
+            // queued after it, unless one is still waiting to take the pending events.
+            if (!_waiting)
             {
+                _waiting = true;
+                var previous = _processingLoop;
                 _processingLoop = Task.Run(async () =>
                 {
                     await Task.Delay(_delay);
+                    await previous.ContinueWith(_ => { });
                     RaisePending();
                 });
             }
@@ -79,6 +85,7 @@ public sealed class EventAggregator<TEventArgs> : IEventAggregatorTestHelper, ID
         List<TEventArgs> batch;
         lock (_lock)
         {
+            _waiting = false;
             if (_disposed || _pending.Count == 0)
                 return;
 
