@@ -156,6 +156,8 @@ public partial class App : Application
         services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IUserFeedbackDialogViewModel>, GenericDialogService<DialogsAndWindows.UserFeedbackDialog, IUserFeedbackDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IMissingRedundantControlDialogViewModel>, GenericDialogService<MissingRedundantControlDialog, IMissingRedundantControlDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IOrganiseDevicesDialogViewModel>, GenericDialogService<DialogsAndWindows.OrganiseDevicesDialog, IOrganiseDevicesDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>, GenericDialogService<DialogsAndWindows.AppUpdateDialog, IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
