@@ -93,7 +93,7 @@ public partial class App : Application
             }
 
             StartAsync(args).GetAwaiter().GetResult();
-            desktop.MainWindow = new MainWindow();
+            desktop.MainWindow = new MainWindow { DataContext = Services.GetRequiredService<MainWindowViewModel>() };
             // The saved colour mode is applied, and the system's colour changes followed.
             Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>
@@ -158,6 +158,7 @@ public partial class App : Application
         services.AddSingleton<IGenericDialogService<IMissingRedundantControlDialogViewModel>, GenericDialogService<MissingRedundantControlDialog, IMissingRedundantControlDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IOrganiseDevicesDialogViewModel>, GenericDialogService<DialogsAndWindows.OrganiseDevicesDialog, IOrganiseDevicesDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>, GenericDialogService<DialogsAndWindows.AppUpdateDialog, IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>>();
+        services.AddSingleton<IGenericDialogService<IEntityModelPickerDialogViewModel>, GenericDialogService<EntityModelPickerDialog, IEntityModelPickerDialogViewModel>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));

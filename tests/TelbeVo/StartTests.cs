@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Model.NetworkInterfaces;
+using ViewModels.DialogsAndWindows;
 using TelbeVo;
 using TelbeVo.Utils;
 using Xunit;
@@ -34,6 +35,9 @@ public class StartTests
                 await Task.Delay(50);
 
             Assert.NotEmpty(interfaces.AvailableInterfaces);
+            // The main window's view model holds the five tabs.
+            var tabs = app.Services.GetRequiredService<MainWindowViewModel>().Tabs;
+            Assert.Equal(["MainTabItem_Overview", "MainTabItem_Routing", "MainTabItem_Devices", "MainTabItem_Network", "MainTabItem_ChannelBasedRouting"], tabs.Select(tab => tab.TabName));
         }
         finally
         {
