@@ -1,0 +1,67 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.VisualTree;
+using Model.Analytics;
+using Model.SamplingRate;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using TelbeVo.Controls.Common;
+using TelbeVo.Controls.Devices;
+using ViewModels.Devices;
+using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The devices tab over the program chain in offline mode (controller service, gRPC adapters,
+/// model services), with its view model as the program makes it.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class DevicesMainTabTests
+{
+    /// <summary>
+    /// J10 from the tab: a virtual device shows in the table with its name, and a name typed into
+    /// its name cell and confirmed with Enter renames the device in the model.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task VirtualDeviceShows_AndRenamingItInTheTableRenamesTheDevice()
+    {
+        // The chain runs and stops off the UI thread, as the program's services do.
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var device = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
+                Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
+                Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
+                Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
+                Fake<IFirmwareUpgradeDialogService>.Create().Object,
+                Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
+                Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+            var tab = new DevicesMainTab { DataContext = viewModel };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+
+            var nameCell = tab.GetVisualDescendants().OfType<EnterEscTextBox>().Single(box => box.Name == "TextBox_DeviceName");
+            Assert.Equal(device.Name, nameCell.Text);
+
+            nameCell.Focus();
+            nameCell.Text = "Stage left";
+            window.KeyPressQwerty(PhysicalKey.Enter, RawInputModifiers.None);
+
+            await Task.Run(() => ProgramChain.Until(() => chain.Devices.GetDevices().Single().Name == "Stage left"));
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+}
