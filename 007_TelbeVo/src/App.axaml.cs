@@ -7,6 +7,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using CommunityToolkit.Mvvm.Input;
 using GrpcAdapters;
 using MilanManager;
 using Microsoft.Extensions.DependencyInjection;
@@ -17,6 +18,7 @@ using Model.OnlineMode;
 using Model.Utils;
 using NLog;
 using TelbeVo.Services.Dialogs;
+using TelbeVo.Utils;
 using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services;
@@ -37,6 +39,21 @@ public partial class App : Application
     /// </summary>
     private static readonly string[] _registeredSuffixes =
         ["Adapter", "Service", "Manager", "ViewModel", "Router", "Factory", "Container", "Provider", "Messages"];
+
+    /// <summary>The resource keys of the update section's texts, by the name of its constructor's parameter.</summary>
+    private static readonly Dictionary<string, string> _updateSectionKeys = new()
+    {
+        ["buttonDownloadingKey"] = "AppUpdate_Button_Downloading",
+        ["buttonInstallKey"] = "AppUpdate_Button_Install",
+        ["buttonAvailablekKey"] = "AppUpdate_Button_Available",
+        ["dialogUpToDateTitleKey"] = "AppUpdate_UpToDate_Title",
+        ["dialogErrorTitleKey"] = "AppUpdate_Error_Title",
+        ["dialogUpToDateContentKey"] = "AppUpdate_UpToDate_Content",
+        ["dialogCouldntConnectContentKey"] = "AppUpdate_CouldntConnect_Content",
+        ["dialogDownloadFailedContentKey"] = "AppUpdate_DownloadFailed_Content",
+        ["dialogOkKey"] = "Dialog_Ok",
+        ["appNameKey"] = "AppName",
+    };
 
     private RootServiceContainer? _rootServiceContainer;
 
@@ -64,8 +81,21 @@ public partial class App : Application
         {
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
+            if (!EulaUtils.IsEulaAccepted())
+            {
+                // Nothing starts before the licence is accepted; accepting saves it and restarts the program.
+                desktop.MainWindow = new DialogsAndWindows.NavigliDialog
+                {
+                    DataContext = Startup.StartupDialogHelper.CreateEulaDialogVM(new RelayCommand(() => desktop.Shutdown())),
+                };
+                base.OnFrameworkInitializationCompleted();
+                return;
+            }
+
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
+            // The saved colour mode is applied, and the system's colour changes followed.
+            Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>
             {
                 // Settings reach the disk only when persisted.
@@ -83,6 +113,9 @@ public partial class App : Application
     /// </summary>
     public async Task StartAsync(string[] args)
     {
+        if (!EulaUtils.IsEulaAccepted())
+            throw EulaUtils.CreateEulaNotAcceptedException();
+
         _rootServiceContainer = new RootServiceContainer();
         await _rootServiceContainer.StartServices(args);
 
@@ -122,6 +155,7 @@ public partial class App : Application
         services.AddSingleton<IGenericDialogService<InterfaceSelectionDialogViewModel>, GenericDialogService<Dialogs.InterfaceSelectionDialog, InterfaceSelectionDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IUserFeedbackDialogViewModel>, GenericDialogService<DialogsAndWindows.UserFeedbackDialog, IUserFeedbackDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IMissingRedundantControlDialogViewModel>, GenericDialogService<MissingRedundantControlDialog, IMissingRedundantControlDialogViewModel>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
@@ -145,6 +179,7 @@ public partial class App : Application
         {
             Type t when t == typeof(string) && type.Assembly == typeof(GrpcAdaptersManager).Assembly => address,
             Type t when t == typeof(string) && parameter.Name == "tabNameKey" => TabNameKeyFor(type),
+            Type t when t == typeof(string) && _updateSectionKeys.ContainsKey(parameter.Name!) => _updateSectionKeys[parameter.Name!],
             Type t when t == typeof(IFilteredDevicesService) => provider.GetRequiredService<IFilteredDevicesServicesProvider>()
                 .CreateFilteredDevicesService(FilterFor(parameter.Name!)),
             Type t when parameter.HasDefaultValue => provider.GetService(t) ?? parameter.DefaultValue,

@@ -1,23 +1,33 @@
 using Microsoft.Extensions.DependencyInjection;
 using Model.NetworkInterfaces;
 using TelbeVo;
+using TelbeVo.Utils;
 using Xunit;
 
 namespace Tests.TelbeVo;
 
 /// <summary>
 /// The start (J1): the controller service comes up on localhost:60061 and the window's services,
-/// built by the composition root over the gRPC adapters, receive its state.
+/// built by the composition root over the gRPC adapters, receive its state, once the licence is accepted.
 /// </summary>
 public class StartTests
 {
     [Fact]
     public async Task TheWindowsServicesReachTheControllerServiceThatTheStartRuns()
     {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
         var app = new App();
-        await app.StartAsync(["--debug", "--loopback"]);
         try
         {
+            // The start waits behind the licence until it is accepted, as the licence dialog's Accept does.
+            if (!EulaUtils.IsEulaAccepted())
+            {
+                await Assert.ThrowsAsync<UnauthorizedAccessException>(() => app.StartAsync(["--debug", "--loopback"]));
+                await EulaUtils.SaveEulaAccepted();
+            }
+
+            // Inside the try: a start that fails after the controller service is up still stops it.
+            await app.StartAsync(["--debug", "--loopback"]);
             var interfaces = app.Services.GetRequiredService<INetworkInterfaceService>();
             var deadline = DateTime.UtcNow.AddSeconds(10);
             while (interfaces.AvailableInterfaces.Count == 0 && DateTime.UtcNow < deadline)
