@@ -9,11 +9,6 @@ public partial class NavigliAppCastDownloader : WebRequestAppCastDataDownloader
 {
     private static nint[] handles;
 
-    static NavigliAppCastDownloader()
-    {
-        ProtectedResourcesgetEffectiveKeySize();
-    }
-
     private static System.Net.Http.HttpClient CreateClientWithHandler(ref int state, ref int step, ref int reserved, System.Net.Http.HttpClientHandler handler, NavigliAppCastDownloader downloader)
     {
         System.Net.Http.HttpClient client = downloader.CreateHttpClient(handler);
