@@ -3,8 +3,6 @@ using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using System.Windows.Input;
 using System;
-using ViewModels.Common;
-using ViewModels.Controls.Import;
 using ViewModels.Import;
 using Avalonia;
 using Avalonia.Input;

@@ -15,10 +15,8 @@ using Avalonia.Platform.Storage;
 using Avalonia.Rendering;
 using Avalonia.Threading;
 using Microsoft.Win32;
-using TelbeVo.ApplicationHost;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Import;
-using TelbeVo.Controls.Import3D;
 using TelbeVo.Properties;
 using NLog;
 

@@ -4,16 +4,13 @@ using Avalonia.Data.Converters;
 using Avalonia.Interactivity;
 using Avalonia.Media;
 using Avalonia.Threading;
-using Controller.DialogsAndWindows;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Common.NavigliDragDrop;
 using TelbeVo.Controls.Import;
-using TelbeVo.Controls.Import.Settings;
 using NLog;
 using System.Numerics;
 using ViewModels;
 using ViewModels.Import;
-using ViewModels.Workspaces.ComponentPanel;
 
 namespace TelbeVo.DialogsAndWindows;
 
