@@ -1,3 +1,4 @@
+using Avalonia.Headless.XUnit;
 using Microsoft.Extensions.DependencyInjection;
 using Model.NetworkInterfaces;
 using TelbeVo;
@@ -11,7 +12,9 @@ namespace Tests.TelbeVo;
 /// </summary>
 public class StartTests
 {
-    [Fact]
+    // On the Avalonia thread of the headless session: once a view test has run there, an
+    // Application made on any other thread is refused.
+    [AvaloniaFact]
     public async Task TheWindowsServicesReachTheControllerServiceThatTheStartRuns()
     {
         using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
@@ -29,7 +32,10 @@ public class StartTests
         }
         finally
         {
-            app.Stop();
+            // Off the Avalonia thread: the stop waits on the web host's shutdown, which does not
+            // end while that thread is blocked (the program's exit does the same on its UI thread:
+            // told to the lead).
+            await Task.Run(app.Stop);
         }
     }
 }

@@ -97,8 +97,9 @@ namespace ControllerGrpc.grpc
             // the web host stop at the same time, and the returned task finishes only once both
             // have stopped and the host has released what it holds (its configuration file watchers).
             StopServicesAsync().Wait();
-            await Task.WhenAll(_offlineServersManager.StopAllAsync(), _app.StopAsync(default));
-            await _app.DisposeAsync();
+            // Not back on the caller's context: the program's exit waits on this task on the UI thread.
+            await Task.WhenAll(_offlineServersManager.StopAllAsync(), _app.StopAsync(default)).ConfigureAwait(false);
+            await _app.DisposeAsync().ConfigureAwait(false);
         }
 
         public async Task StopServicesAsync()

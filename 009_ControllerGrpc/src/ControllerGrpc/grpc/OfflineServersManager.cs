@@ -70,7 +70,7 @@ public class OfflineServersManager
     public async Task StopAllAsync()
     {
         _isRunning = false;
-        await _gcTask;
+        await _gcTask.ConfigureAwait(false);
     }
 
     private Task[] RemoveOfflineServers(List<ushort> usedServerIds)
