@@ -7,6 +7,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using CommunityToolkit.Mvvm.Input;
 using GrpcAdapters;
 using MilanManager;
 using Microsoft.Extensions.DependencyInjection;
@@ -17,6 +18,7 @@ using Model.OnlineMode;
 using Model.Utils;
 using NLog;
 using TelbeVo.Services.Dialogs;
+using TelbeVo.Utils;
 using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services;
@@ -79,8 +81,21 @@ public partial class App : Application
         {
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
+            if (!EulaUtils.IsEulaAccepted())
+            {
+                // Nothing starts before the licence is accepted; accepting saves it and restarts the program.
+                desktop.MainWindow = new DialogsAndWindows.NavigliDialog
+                {
+                    DataContext = Startup.StartupDialogHelper.CreateEulaDialogVM(new RelayCommand(() => desktop.Shutdown())),
+                };
+                base.OnFrameworkInitializationCompleted();
+                return;
+            }
+
             StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow();
+            // The saved colour mode is applied, and the system's colour changes followed.
+            Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>
             {
                 // Settings reach the disk only when persisted.
@@ -98,6 +113,9 @@ public partial class App : Application
     /// </summary>
     public async Task StartAsync(string[] args)
     {
+        if (!EulaUtils.IsEulaAccepted())
+            throw EulaUtils.CreateEulaNotAcceptedException();
+
         _rootServiceContainer = new RootServiceContainer();
         await _rootServiceContainer.StartServices(args);
 
@@ -138,6 +156,8 @@ public partial class App : Application
         services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IUserFeedbackDialogViewModel>, GenericDialogService<DialogsAndWindows.UserFeedbackDialog, IUserFeedbackDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IMissingRedundantControlDialogViewModel>, GenericDialogService<MissingRedundantControlDialog, IMissingRedundantControlDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IOrganiseDevicesDialogViewModel>, GenericDialogService<DialogsAndWindows.OrganiseDevicesDialog, IOrganiseDevicesDialogViewModel>>();
+        services.AddSingleton<IGenericDialogService<IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>, GenericDialogService<DialogsAndWindows.AppUpdateDialog, IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>>();
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
