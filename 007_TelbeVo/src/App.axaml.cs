@@ -98,9 +98,10 @@ public partial class App : Application
             Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>
             {
-                // Settings reach the disk only when persisted.
-                Services.GetRequiredService<IAppSettingsService>().Persist().GetAwaiter().GetResult();
-                Stop();
+                // Settings reach the disk only when persisted. Off the UI thread: what the two wait
+                // for may come back to it.
+                Task.Run(() => Services.GetRequiredService<IAppSettingsService>().Persist()).GetAwaiter().GetResult();
+                Task.Run(Stop).GetAwaiter().GetResult();
             };
         }
 
