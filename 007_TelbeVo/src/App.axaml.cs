@@ -81,7 +81,11 @@ public partial class App : Application
         {
             string[] args = desktop.Args ?? [];
             IsDebug = args.Contains(ARG_DEBUG);
-            if (!EulaUtils.IsEulaAccepted())
+            try
+            {
+                StartAsync(args).GetAwaiter().GetResult();
+            }
+            catch (Exception exception) when (EulaUtils.IsEulaNotAcceptedException(exception))
             {
                 // Nothing starts before the licence is accepted; accepting saves it and restarts the program.
                 desktop.MainWindow = new DialogsAndWindows.NavigliDialog
@@ -92,7 +96,6 @@ public partial class App : Application
                 return;
             }
 
-            StartAsync(args).GetAwaiter().GetResult();
             desktop.MainWindow = new MainWindow { DataContext = Services.GetRequiredService<MainWindowViewModel>() };
             // The saved colour mode is applied, and the system's colour changes followed.
             Services.GetRequiredService<IAppThemeService>().Init();
