@@ -1,0 +1,59 @@
+using Avalonia;
+using Avalonia.Layout;
+using Avalonia.Reactive;
+
+namespace TelbeVo.XamlUtils;
+
+/// <summary>
+/// Sets one side of an element's margin from markup (e.g. a resource spacing), leaving the other sides.
+/// </summary>
+public class Margins
+{
+    public static readonly AttachedProperty<double> LeftProperty =
+        AvaloniaProperty.RegisterAttached<Margins, Layoutable, double>("Left");
+
+    public static readonly AttachedProperty<double> TopProperty =
+        AvaloniaProperty.RegisterAttached<Margins, Layoutable, double>("Top");
+
+    public static readonly AttachedProperty<double> RightProperty =
+        AvaloniaProperty.RegisterAttached<Margins, Layoutable, double>("Right");
+
+    public static readonly AttachedProperty<double> BottomProperty =
+        AvaloniaProperty.RegisterAttached<Margins, Layoutable, double>("Bottom");
+
+    static Margins()
+    {
+        LeftProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
+            Apply(args.Sender, m => new Thickness(args.NewValue.GetValueOrDefault(), m.Top, m.Right, m.Bottom))));
+        TopProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
+            Apply(args.Sender, m => new Thickness(m.Left, args.NewValue.GetValueOrDefault(), m.Right, m.Bottom))));
+        RightProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
+            Apply(args.Sender, m => new Thickness(m.Left, m.Top, args.NewValue.GetValueOrDefault(), m.Bottom))));
+        BottomProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
+            Apply(args.Sender, m => new Thickness(m.Left, m.Top, m.Right, args.NewValue.GetValueOrDefault()))));
+    }
+
+    public static double GetLeft(AvaloniaObject obj) => obj.GetValue(LeftProperty);
+
+    public static void SetLeft(AvaloniaObject obj, double value) => obj.SetValue(LeftProperty, value);
+
+    public static double GetTop(AvaloniaObject obj) => obj.GetValue(TopProperty);
+
+    public static void SetTop(AvaloniaObject obj, double value) => obj.SetValue(TopProperty, value);
+
+    public static double GetRight(AvaloniaObject obj) => obj.GetValue(RightProperty);
+
+    public static void SetRight(AvaloniaObject obj, double value) => obj.SetValue(RightProperty, value);
+
+    public static double GetBottom(AvaloniaObject obj) => obj.GetValue(BottomProperty);
+
+    public static void SetBottom(AvaloniaObject obj, double value) => obj.SetValue(BottomProperty, value);
+
+    private static void Apply(AvaloniaObject obj, System.Func<Thickness, Thickness> change)
+    {
+        if (obj is Layoutable layoutable)
+        {
+            layoutable.Margin = change(layoutable.Margin);
+        }
+    }
+}
