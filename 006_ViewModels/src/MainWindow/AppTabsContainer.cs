@@ -3,6 +3,7 @@ using ViewModels.Devices;
 using ViewModels.Network;
 using ViewModels.Overview;
 using ViewModels.Routing;
+using ViewModels.Services.Interfaces;
 
 namespace ViewModels.MainWindow;
 
@@ -15,13 +16,27 @@ public class AppTabsContainer
       IRoutingMainTabViewModel routingTabViewModel,
       IDevicesMainTabViewModel devicesTabViewModel,
       INetworkMainTabViewModel networkTabViewModel,
-      IChannelBasedRoutingMainTabViewModel channelBasedRoutingTabViewModel)
+      IChannelBasedRoutingMainTabViewModel channelBasedRoutingTabViewModel,
+      IAppViewModeService viewModeService)
    {
       OverviewTabViewModel = overviewTabViewModel;
       RoutingTabViewModel = routingTabViewModel;
       DevicesTabViewModel = devicesTabViewModel;
       NetworkTabViewModel = networkTabViewModel;
       ChannelBasedRoutingTabViewModel = channelBasedRoutingTabViewModel;
+
+      // The Network tab is always there; the view mode shows either the Routing (matrix) or the
+      // Channel-based routing (channels) tab.
+      networkTabViewModel.IsTabVisible = networkTabViewModel.IsTabSelectable = true;
+      routingTabViewModel.IsTabSelectable = channelBasedRoutingTabViewModel.IsTabSelectable = true;
+      ShowViewModeTabs(viewModeService.AppViewMode);
+      viewModeService.AppViewModeChanged += (_, args) => ShowViewModeTabs(args.Mode);
+   }
+
+   private void ShowViewModeTabs(AppViewMode viewMode)
+   {
+      RoutingTabViewModel.IsTabVisible = viewMode == AppViewMode.Matrix;
+      ChannelBasedRoutingTabViewModel.IsTabVisible = viewMode == AppViewMode.Channels;
    }
 
    public IOverviewMainTabViewModel OverviewTabViewModel { get; }
