@@ -19,8 +19,16 @@ public class GrpcControllerNetworkStateAdapterTests
     {
         public int? FailingPort { get; init; }
 
+        public bool FailsInHandler { get; init; }
+
         public override Task<CreateOfflineEndpointResponse> CreateOfflineEndpoint(CreateOfflineEndpointRequest request, ServerCallContext context)
         {
+            if (FailsInHandler)
+            {
+                // What the server gives any other exception of a handler.
+                throw new RpcException(new Status(StatusCode.Unknown, "Exception was thrown by handler."));
+            }
+
             if (FailingPort is { } port)
             {
                 // The shape the controller service gives this failure (RequestHandlerHelper).
@@ -64,5 +72,16 @@ public class GrpcControllerNetworkStateAdapterTests
 
         Assert.Equal(60075, exception.PortNumber);
         Assert.Equal("localhost", exception.HostName);
+    }
+
+    [Fact]
+    public async Task AnyOtherFailureReachesTheCallerAsACommunicationException()
+    {
+        await using var server = await TestServer.StartAsync(app => app.MapGrpcService<FakeNetworkState>(), new FakeNetworkState { FailsInHandler = true });
+        var adapter = new GrpcControllerNetworkStateAdapter(server.Address);
+
+        var exception = await Assert.ThrowsAsync<CommunicationException>(() => adapter.CreateOfflineEndpoint(false));
+
+        Assert.IsType<RpcException>(exception.InnerException);
     }
 }

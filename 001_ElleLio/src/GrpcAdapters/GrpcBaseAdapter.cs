@@ -112,7 +112,9 @@ public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEv
                 }
             }
 
-            throw;
+            // Any other failure reaches the callers as the communication component's exception,
+            // which they catch to show the operation-failed dialog.
+            throw new CommunicationException(e.Status.Detail, e);
         }
     }
 
