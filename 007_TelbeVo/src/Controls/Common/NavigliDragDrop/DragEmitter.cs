@@ -197,9 +197,9 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
             IsDragging = true;
 
             _parentDragArea?.NotifyDragStarted(this);
-            await DragDrop.DoDragDropAsync(startEventArgs, NavigliDragDrop.CreateDataTransferFromObject(obj),
+            await DragDrop.DoDragDrop(startEventArgs, NavigliDragDrop.CreateDataTransfer(obj),
                 DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
-            // Reset only after DoDragDropAsync completes, so IsDragging stays true for the whole
+            // Reset only after DoDragDrop completes, so IsDragging stays true for the whole
             // operation.
             IsDragging = false;
 

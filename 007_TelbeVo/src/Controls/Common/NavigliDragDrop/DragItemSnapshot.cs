@@ -1,3 +1,4 @@
+using System;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Media.Imaging;
@@ -33,6 +34,19 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
             // Clearing the source on detach releases the bitmap; a later attach renders a fresh
             // one.
             Source = null;
+        }
+
+        /// <summary>
+        /// Renders the item at its laid-out size and the window's scaling.
+        /// </summary>
+        private static RenderTargetBitmap RenderItemBitmapSnapshot(Visual item, out Size size)
+        {
+            size = item.Bounds.Size;
+            var scaling = TopLevel.GetTopLevel(item)?.RenderScaling ?? 1.0;
+            var pixelSize = new PixelSize(Math.Max(1, (int)Math.Ceiling(size.Width * scaling)), Math.Max(1, (int)Math.Ceiling(size.Height * scaling)));
+            var bitmap = new RenderTargetBitmap(pixelSize, new Vector(96 * scaling, 96 * scaling));
+            bitmap.Render(item);
+            return bitmap;
         }
     }
 }

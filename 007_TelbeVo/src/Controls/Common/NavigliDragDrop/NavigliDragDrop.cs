@@ -38,7 +38,7 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
         
         public static readonly AttachedProperty<bool> AllowScrollingWhileDragProperty;
 
-        private static readonly DataFormat<object> _navigliDragDropDataFormat;
+        private static readonly string _navigliDragDropDataFormat;
 
         /// <summary>
         /// Holds the payload of the current drag on macOS, where it cannot be read back from the
@@ -46,7 +46,7 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
         /// </summary>
         private static object _draggingMacOSObject;
 
-        public static DataFormat<object> NavigliDragDropDataFormat => _navigliDragDropDataFormat;
+        public static string NavigliDragDropDataFormat => _navigliDragDropDataFormat;
 
         public static bool GetAllowScrollingWhileDrag(Control control)
         {
@@ -72,7 +72,7 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
             AllowScrollingWhileDragProperty = AvaloniaProperty.RegisterAttached< NavigliDragDrop, Control, bool>(
                 "AllowScrollingWhileDrag", false, false, BindingMode.OneWay);
 
-            _navigliDragDropDataFormat = DataFormat.CreateInProcessFormat<object>("com.rendaren.milanmanager.naviglidraganddrop");
+            _navigliDragDropDataFormat = "com.rendaren.milanmanager.naviglidraganddrop";
             _timer.Tick += ScrollableTick;
             // Hooks or unhooks the tree attach handlers whenever the attached property changes on
             // any control.
@@ -196,14 +196,9 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
             _draggingMacOSObject = null;
         }
 
-        public static DataTransferItem CreateNavigliDataTransferItem(object data)
+        public static DataObject CreateDataTransfer(object data)
         {
-            return DataTransferItem.Create(NavigliDragDropDataFormat, data);
-        }
-
-        public static DataTransfer CreateDataTransfer(object data)
-        {
-            var dataTransfer = new DataTransfer();
+            var dataTransfer = new DataObject();
 
             if (OperatingSystem.IsMacOS())
             {
@@ -213,11 +208,11 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
                 _draggingMacOSObject = data;
                 // The macOS transfer carries only placeholder text; the real payload is read from
                 // the cached object.
-                dataTransfer.Add(DataTransferItem.CreateText("com.rendaren.milanmanager.emptydataplaceholder"));
+                dataTransfer.Set(DataFormats.Text, "com.rendaren.milanmanager.emptydataplaceholder");
                 return dataTransfer;
             }
 
-            dataTransfer.Add(CreateNavigliDataTransferItem(data));
+            dataTransfer.Set(NavigliDragDropDataFormat, data);
             return dataTransfer;
         }
 
@@ -225,7 +220,7 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
         /// Lookup order: macOS cache, then the in-process format, then file paths as local path
         /// strings, then text; null when none match.
         /// </summary>
-        public static object GetDraggedData(IDataTransfer dataTransfer)
+        public static object GetDraggedData(IDataObject dataTransfer)
         {
             // The cache wins over any data the transfer holds, so a stale cache would override
             // later drags until reset.
@@ -236,22 +231,27 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
 
             if (dataTransfer.Contains(NavigliDragDropDataFormat))
             {
-                return dataTransfer.TryGetValue(NavigliDragDropDataFormat);
+                return dataTransfer.Get(NavigliDragDropDataFormat);
             }
 
-            var files = dataTransfer.TryGetFiles();
+            var files = dataTransfer.GetFiles();
             if (files != null)
             {
                 return files.Select(f => f.Path.LocalPath).ToArray();
             }
 
-            var text = dataTransfer.TryGetText();
+            var text = dataTransfer.GetText();
             if (text != null)
             {
                 return text;
             }
 
             return null;
+        }
+
+        private static void DragDroppedHandler(object? sender, DragEventArgs e)
+        {
+            StopScrollingScrollableArea();
         }
 
         private static void DragOverHandler(object? sender, DragEventArgs e)
