@@ -129,22 +129,22 @@ namespace TelbeVo.Controls.Common.NavigliGraph
 
         public ContentPresenter CenterContentContainer => _centerContentContainer;
 
-        public void SetSourceHovered(bool value)
+        public void SetIsSourceHovered(bool value)
         {
             PseudoClasses.Set(":isSourceHovered", value);
         }
 
-        public void SetTargetHovered(bool value)
+        public void SetIsTargetHovered(bool value)
         {
             PseudoClasses.Set(":isTargetHovered", value);
         }
 
-        public void SetSourceSelected(bool value)
+        public void SetIsSourceSelected(bool value)
         {
             PseudoClasses.Set(":isSourceSelected", value);
         }
 
-        public void SetTargetSelected(bool value)
+        public void SetIsTargetSelected(bool value)
         {
             PseudoClasses.Set(":isTargetSelected", value);
         }

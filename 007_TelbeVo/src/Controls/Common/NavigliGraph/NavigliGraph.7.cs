@@ -11,9 +11,9 @@ namespace TelbeVo.Controls.Common.NavigliGraph;
 
 public partial class NavigliGraph
 {
-    private partial class PortData
+    internal partial class PortData
     {
-        public Control PortControl => bgz;
+        public Control PortControl => _portControl;
 
         public bool IsInputPort => _isInputPort;
 
@@ -34,7 +34,7 @@ public partial class NavigliGraph
         /// </summary>
         public IReadOnlyCollection<PortData> ConnectedPorts => _connectedPorts.ToList().AsReadOnly();
 
-        public void SetIsPressedHovered(bool isPressedHovered)
+        public void NotifyIsPressedHovered(bool isPressedHovered)
         {
             PortContainer?.SetIsPressedHovered(isPressedHovered);
         }
@@ -160,7 +160,7 @@ public partial class NavigliGraph
                 // Stored before the set is updated, and always treated as a change, because line
                 // matching depends on this context.
                 _portDataContext = e.NewValue;
-                _parentGraph._portDataSet.UpdateDataContextForPortData(this, e.NewValue, e.OldValue);
+                _parentGraph._portDataSet.UpdatePortDataContext(this, e.NewValue, e.OldValue);
                 changed = true;
             }
 

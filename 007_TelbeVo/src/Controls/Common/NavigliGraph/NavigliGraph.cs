@@ -626,7 +626,7 @@ public partial class NavigliGraph : ContentControl
         ValidateConnectionInputs();
     }
 
-    private void ValidateConnectionInputs()
+    public void ValidateConnectionInputs()
     {
         // Without a pending line or a predicate the valid-target flags are left as they are.
         if (_pendingLine == null || _validConnectionPredicate == null)

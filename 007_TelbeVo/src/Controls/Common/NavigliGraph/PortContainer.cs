@@ -25,6 +25,11 @@ public class PortContainer : Panel
         set => SetValue(IsConnectedToHoveredProperty, value);
     }
 
+    /// <summary>
+    /// The item's model, which a line drawn from one of its ports carries.
+    /// </summary>
+    public object? ModelContext => DataContext;
+
     public void SetIsDragging(bool value) => SetPseudoClass(":isDragging", value);
 
     public void SetIsDraggingSource(bool value) => SetPseudoClass(":isDraggingSource", value);
