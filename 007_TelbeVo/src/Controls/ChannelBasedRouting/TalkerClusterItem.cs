@@ -39,6 +39,11 @@ public partial class TalkerClusterItem : PortContainer
 
     private IDataTemplate? _indicatorTemplate;
 
+    public TalkerClusterItem()
+    {
+        InitializeComponent();
+    }
+
     public bool IsTalkerOffline
     {
         get => GetValue(IsTalkerOfflineProperty);
