@@ -66,28 +66,28 @@ public sealed partial class ConnectionSquare
         // The branch convention used throughout is flag * step + base, so false goes to the base
         // state and true to base + step. Here a found listener header connection gives 70, and
         // none gives 69.
-        state = (connectionsMap.RetrieveHeaderConnectionForCollapsedListener(listener, talker, localHorizontalIndex, ref listenerHeaderConnection) ? 1 : 0) * 1 + 69;
+        state = (connectionsMap.TryGetHeaderStateForListenerStream(listener, talker, localHorizontalIndex, out listenerHeaderConnection) ? 1 : 0) * 1 + 69;
         return null;
     }
 
     private static RedundantConnectionState? RetrieveCollapsedTalkerHeaderConnection(ref int state, ref int exit, ref int reserved, ref RedundantConnectionState devicePairConnection, ref RedundantConnectionState? result, ref RedundantConnectionState listenerHeaderConnection, ref RedundantConnectionState talkerHeaderConnection, ref RedundantConnectionState crosspointConnection, ViewListener listener, ViewTalker talker, ConnectionsMap connectionsMap, int localHorizontalIndex, int localVerticalIndex)
     {
         // A found talker header connection gives 74, otherwise 73.
-        state = (connectionsMap.RetrieveHeaderConnectionForCollapsedTalker(listener, talker, localVerticalIndex, ref talkerHeaderConnection) ? 1 : 0) * 1 + 73;
+        state = (connectionsMap.TryGetHeaderStateForTalkerStream(listener, talker, localVerticalIndex, out talkerHeaderConnection) ? 1 : 0) * 1 + 73;
         return null;
     }
 
     private static RedundantConnectionState? RetrieveCollapsedDevicePairConnection(ref int state, ref int exit, ref int reserved, ref RedundantConnectionState devicePairConnection, ref RedundantConnectionState? result, ref RedundantConnectionState listenerHeaderConnection, ref RedundantConnectionState talkerHeaderConnection, ref RedundantConnectionState crosspointConnection, ViewListener listener, ViewTalker talker, ConnectionsMap connectionsMap, int localHorizontalIndex, int localVerticalIndex)
     {
         // A found device-pair connection gives 66, otherwise 65.
-        state = (connectionsMap.RetrieveHeaderConnectionForCollapsedDevicePair(listener, talker, ref devicePairConnection) ? 1 : 0) * 1 + 65;
+        state = (connectionsMap.TryGetHeaderState(listener, talker, out devicePairConnection) ? 1 : 0) * 1 + 65;
         return null;
     }
 
     private static RedundantConnectionState? RetrieveCrosspointConnection(ref int state, ref int exit, ref int reserved, ref RedundantConnectionState devicePairConnection, ref RedundantConnectionState? result, ref RedundantConnectionState listenerHeaderConnection, ref RedundantConnectionState talkerHeaderConnection, ref RedundantConnectionState crosspointConnection, ViewListener listener, ViewTalker talker, ConnectionsMap connectionsMap, int localHorizontalIndex, int localVerticalIndex)
     {
         // A found crosspoint connection gives 77, otherwise 76.
-        state = (connectionsMap.RetrieveConnection(listener, talker, localVerticalIndex, localHorizontalIndex, ref crosspointConnection) ? 1 : 0) * 1 + 76;
+        state = (connectionsMap.RetrieveConnection(listener, talker, localHorizontalIndex, localVerticalIndex, out crosspointConnection) ? 1 : 0) * 1 + 76;
         return null;
     }
 
@@ -506,7 +506,7 @@ public sealed partial class ConnectionSquare
         selectionPen = connection._styleData.PointerOverEmptySelectionSquarePen;
         // The hover square is deflated inside the crosspoint so the border drawn earlier stays
         // visible around it.
-        Rect rect = (crosspointBounds = connection.Bounds).Deflate(OverviewMatrixDimensions.CrosspointHoverDefalteThickness);
+        Rect rect = (crosspointBounds = connection.Bounds).Deflate(OverviewMatrixDimensions.StandardSymbolThickness);
         boxShadows = default(BoxShadows);
         context.DrawRectangle(selectionBrush, selectionPen, rect, 0d, 0d, boxShadows);
         exit = 0;
@@ -515,7 +515,7 @@ public sealed partial class ConnectionSquare
     private static void DrawSelectionSquare(ref int state, ref int exit, ref int reserved, ref Rect crosspointBounds, ref RedundantConnectionState? connectionState, ref RedundantConnectionState redundantConnection, ref IBrush primaryBrush, ref IPen primaryPen, ref IBrush secondaryBrush, ref IPen secondaryPen, ref BoxShadows boxShadows, ref IBrush selectionBrush, ref IPen selectionPen, DrawingContext context, ConnectionSquare connection)
     {
         selectionPen = connection._styleData.PointerOverSelectionSquarePen;
-        Rect rect = (crosspointBounds = connection.Bounds).Deflate(OverviewMatrixDimensions.CrosspointHoverDefalteThickness);
+        Rect rect = (crosspointBounds = connection.Bounds).Deflate(OverviewMatrixDimensions.StandardSymbolThickness);
         boxShadows = default(BoxShadows);
         context.DrawRectangle(selectionBrush, selectionPen, rect, 0d, 0d, boxShadows);
         exit = 0;
@@ -535,7 +535,7 @@ public sealed partial class ConnectionSquare
 
     private static FormatComparisonResult CompareOutputStreamWithListener(ref int state, ref int exit, ref int reserved, ref RedundantConnectionState? connectionState, ref FormatComparisonResult comparison, ref ViewOutputStream outputStream, ConnectionSquare connection, ViewTalker talker, ViewListener listener)
     {
-        comparison = outputStream.CompareStreamingFormats(listener);
+        comparison = outputStream.CompareTo(listener);
         exit = 0;
         return comparison;
     }
@@ -543,7 +543,7 @@ public sealed partial class ConnectionSquare
     private static FormatComparisonResult CompareOutputStreamWithListenerStream(ref int state, ref int exit, ref int reserved, ref RedundantConnectionState? connectionState, ref FormatComparisonResult comparison, ref ViewOutputStream outputStream, ConnectionSquare connection, ViewTalker talker, ViewListener listener)
     {
         // LocalHorizontalIndex must be a valid index into the listener's ViewStreams.
-        comparison = outputStream.CompareStreamingFormats(((ViewDevice)listener).ViewStreams[connection.LocalHorizontalIndex]);
+        comparison = outputStream.CompareTo(((ViewDevice)listener).ViewStreams[connection.LocalHorizontalIndex]);
         state = 89;
         return default(FormatComparisonResult);
     }
@@ -559,7 +559,7 @@ public sealed partial class ConnectionSquare
     private static FormatComparisonResult SelectTalkerOutputStream(ref int state, ref int exit, ref int reserved, ref RedundantConnectionState? connectionState, ref FormatComparisonResult comparison, ref ViewOutputStream outputStream, ConnectionSquare connection, ViewTalker talker, ViewListener listener)
     {
         // LocalVerticalIndex must be a valid index into the talker's ViewStreams.
-        outputStream = talker.ViewStreams[connection.LocalVerticalIndex];
+        outputStream = talker.ViewOutputStreams[connection.LocalVerticalIndex];
         // A null output stream gives 90, otherwise 86.
         state = (outputStream != null ? 0 : 1) * 4 + 86;
         return default(FormatComparisonResult);
@@ -631,10 +631,10 @@ public sealed partial class ConnectionSquare
         // Worked example: with origin x 0, a listener header width plus spacing of 100, a stream
         // item width plus spacing of 24, index 2 and an offset of 4, the left edge is 0 + 100 + 48
         // + 4 = 152.
-        double left = x + listenerWidth + localHorizontalIndex * (OverviewMatrixDimensions.ListenerStreamItemWidth + OverviewMatrixDimensions.ListenerStreamItemSpacing) + OverviewMatrixDimensions.LocalCrosspointHorizontalOffset;
+        double left = x + listenerWidth + localHorizontalIndex * (OverviewMatrixDimensions.ListenerStreamItemWidth + OverviewMatrixDimensions.ListenerStreamItemSpacing) + OverviewMatrixDimensions.ListenerOffset;
         // Rows follow the same rule on the talker axis: header height plus index times the stream
         // row pitch, plus the local offset.
-        top = y + talkerHeight + localVerticalIndex * (OverviewMatrixDimensions.TalkerStreamItemHeight + OverviewMatrixDimensions.TalkerStreamItemSpacing) + OverviewMatrixDimensions.LocalCrosspointVerticalOffset;
+        top = y + talkerHeight + localVerticalIndex * (OverviewMatrixDimensions.TalkerStreamItemHeight + OverviewMatrixDimensions.TalkerStreamItemSpacing) + OverviewMatrixDimensions.TalkerOffset;
         // The crosspoint is square, with CrosspointSize on both sides.
         Rect result = new Rect(left, top, OverviewMatrixDimensions.CrosspointSize, OverviewMatrixDimensions.CrosspointSize);
         exit = 0;

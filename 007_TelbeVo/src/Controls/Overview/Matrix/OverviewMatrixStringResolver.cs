@@ -21,12 +21,12 @@ public partial class OverviewMatrixStringResolver
     /// <returns>A human-readable string for a <see cref="FormatComparisonResult" />.</returns>
     public static string? GetString(FormatComparisonResult formatComparisonResult) => formatComparisonResult switch
     {
-        FormatComparisonResult.Match => null,
-        FormatComparisonResult.ChannelsAndSampleRateMismatch =>
+        FormatComparisonResult.Equal => null,
+        FormatComparisonResult.SamplingAndChannelsMismatch =>
             Resources.OverviewMainTab_SamplingRateAndChannelsMismatch,
         FormatComparisonResult.ChannelsMismatch =>
             Resources.OverviewMainTab_ChannelsMismatch,
-        FormatComparisonResult.SampleRateMismatch =>
+        FormatComparisonResult.SamplingRateMismatch =>
             Resources.OverviewMainTab_SamplingRateMismatch,
         _ => Resources.OverviewMainTab_FormatMismatch
     };

@@ -11,7 +11,7 @@ namespace TelbeVo.Controls.Overview.Matrix;
 /// <summary>
 ///     Provides information about the style of the Overview Matrix.
 /// </summary>
-public class OverviewMatrixStyleData
+public partial class OverviewMatrixStyleData
 {
     /// <summary>
     /// Shared by all instances: transparent, so anything drawn with the default pen leaves no
