@@ -1,0 +1,94 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Input;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Model.Analytics;
+using Model.Utils;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using TelbeVo.Controls.Overview;
+using TelbeVo.Controls.Overview.Matrix;
+using TelbeVo.Services;
+using ViewModels.CommonObservables;
+using ViewModels.Navigation;
+using ViewModels.Overview;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The overview tab over the program chain in offline mode, with its view model as the program makes it.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class OverviewMainTabViewTests
+{
+    /// <summary>
+    /// J19 and J20 from the tab: the matrix shows a talker against a listener; a click on a square of the
+    /// collapsed devices expands them, a click on their streams' square connects the streams, and a second
+    /// click disconnects them.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task TheMatrixShowsTheDevices_AndClickingASquareConnectsThenDisconnectsTheStreams()
+    {
+        // The chain runs and stops off the UI thread, as the program's services do.
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Mic", 1))).Single();
+            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            var clockDomainsDialog = Fake<IDifferentClockDomainsDialogService>.Create();
+            clockDomainsDialog.Returns = (method, _) => method.Name == nameof(IDifferentClockDomainsDialogService.TryShowDialog) ? true : null;
+            var viewModel = new OverviewMainTabViewModel("MainTabItem_Overview", chain.Controller,
+                Fake<IMainAppStateService>.Create().Object,
+                new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue()),
+                Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<INavigationService>.Create().Object, new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object,
+                chain.DeviceSystems, new DispatcherService(), chain.Devices, clockDomainsDialog.Object);
+            var tab = new OverviewMainTab { DataContext = viewModel };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+            await ProgramChain.Until(() => viewModel.Talkers.Any(t => t.EntityId == talker.EntityId)
+                                           && viewModel.Listeners.Any(l => l.EntityId == listener.EntityId));
+            var matrix = tab.GetVisualDescendants().OfType<OverviewMatrix>().Single();
+
+            ConnectionSquare Square() => Layout(window).DevicePairs
+                .Single(pair => pair.Talker.EntityId == talker.EntityId && pair.Listener.EntityId == listener.EntityId).Squares[0];
+            OverviewMatrix Layout(Window w)
+            {
+                Dispatcher.UIThread.RunJobs();
+                w.UpdateLayout();
+                return matrix;
+            }
+            void Click(ConnectionSquare square)
+            {
+                var point = matrix.TranslatePoint(square.Bounds.Center, window)!.Value;
+                window.MouseMove(point);
+                window.MouseDown(point, MouseButton.Left);
+                window.MouseUp(point, MouseButton.Left);
+            }
+
+            Assert.False(Square().IsFullyExpanded);
+            Click(Square());
+            Assert.True(Square().IsFullyExpanded);
+
+            Click(Square());
+            await ProgramChain.Until(() => Square().Connection?.Primary == ConnectionState.Connected, seconds: 30);
+
+            Click(Square());
+            await ProgramChain.Until(() => Square().Connection is null, seconds: 30);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+}
