@@ -81,6 +81,9 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         _deviceSystemService = deviceSystemService;
         _organiseDevicesDialogService = organiseDevicesDialogService;
         _updateSectionViewModel = updateSectionViewModel;
+        // The menu shows the saved modes, which the start has already applied.
+        _colorMode = appThemeService.ColorMode;
+        _viewMode = viewModeService.AppViewMode;
 
         // The setting is copied once, then kept in sync through the change event.
         ShowPreviewFeatures = appSettingsService.ShowPreviewFeatures;
@@ -175,8 +178,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     private ColorMode _colorMode;
 
     /// <summary>
-    /// Writes the chosen mode through to the theme service. The constructor never seeds this field
-    /// from the service, so it starts at the enum default.
+    /// Writes the chosen mode through to the theme service.
     /// </summary>
     partial void OnColorModeChanged(ColorMode value)
     {
@@ -187,8 +189,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     private AppViewMode _viewMode;
 
     /// <summary>
-    /// Writes the chosen view mode through to the view mode service. As with ColorMode, the
-    /// starting value is the enum default.
+    /// Writes the chosen view mode through to the view mode service.
     /// </summary>
     partial void OnViewModeChanged(AppViewMode value)
     {

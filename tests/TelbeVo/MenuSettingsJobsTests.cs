@@ -1,0 +1,151 @@
+using Avalonia.Headless.XUnit;
+using Avalonia.Styling;
+using Model;
+using Model.Analytics;
+using Model.Controller;
+using Model.StreamConnections;
+using Model.SystemId;
+using Model.Utils;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using Tests.ViewModels;
+using TelbeVo;
+using TelbeVo.Services;
+using ViewModels;
+using ViewModels.AutoUpdate;
+using ViewModels.DialogsAndWindows;
+using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.MainWindow;
+using ViewModels.Navigation;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The menu's jobs that the settings keep (J37 colour and view mode, J39 teaching tips, reset from
+/// the Debug window) across a restart over the same settings file, and J32 remove all stream
+/// connections over the program chain in offline mode.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class MenuSettingsJobsTests
+{
+    private sealed record Start(AppSettingsService Settings, AppThemeService Theme, AppViewModeService ViewMode,
+        NavigationService Navigation, TeachingTipsService Tips, AppMenuBarViewModel Menu);
+
+    /// <summary>
+    /// The settings-side services as the program's start builds them, online, and the menu over them
+    /// (the start applies the saved colour mode with the theme service's Init, on the UI thread).
+    /// </summary>
+    private static Start StartProgram(IStreamConnectionsService? connections = null)
+    {
+        var analytics = new LogAnalyticsService();
+        var settings = new AppSettingsService(new AppSettingsFileService(), Fake<IWindowPositionService>.Create().Object);
+        var theme = new AppThemeService(settings, analytics);
+        var viewMode = new AppViewModeService(settings, analytics);
+        var navigation = new NavigationService(viewMode, analytics);
+        var appState = Fake<IMainAppStateService>.Create();
+        appState.Returns = (method, _) => method.Name == "get_IsOnlineMode" ? true : null;
+        var tips = new TeachingTipsService(settings, viewMode, navigation, appState.Object, analytics, new CommandQueue(), InlineDispatcher.Create());
+        var onlineDevices = Fake<IFilteredDevicesService>.Create();
+        onlineDevices.Returns = (method, _) => method.Name == nameof(IFilteredDevicesService.GetDevices) ? new List<IDevice>() : null;
+        var systems = Fake<IDeviceSystemService>.Create();
+        systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
+        var menu = new AppMenuBarViewModel(settings, appState.Object, analytics, Fake<IImportExportService>.Create().Object,
+            Fake<IAppLifecycleService>.Create().Object, tips, Fake<INavigliDialogService>.Create().Object,
+            Fake<IGenericDialogService<IUserFeedbackDialogViewModel>>.Create().Object, Fake<IGenericDialogService<IAboutDialogViewModel>>.Create().Object,
+            Fake<IDebugWindowService>.Create().Object, Fake<IMessageCenterDisplayService>.Create().Object,
+            Fake<IEventLogMessagesService>.Create().Object, theme, viewMode, connections ?? Fake<IStreamConnectionsService>.Create().Object,
+            Fake<IUserGuideService>.Create().Object, InlineDispatcher.Create(), onlineDevices.Object, systems.Object,
+            Fake<IGenericDialogService<IOrganiseDevicesDialogViewModel>>.Create().Object, Fake<IUpdateSectionViewModel>.Create().Object);
+        // The main window selects its first tab, which lets the tips show.
+        navigation.NotifyTabChanged(Fake<IAppTab>.Create().Object);
+        return new Start(settings, theme, viewMode, navigation, tips, menu);
+    }
+
+    [AvaloniaFact]
+    public async Task J37_ColourAndViewModeChosenInTheMenu_AreKeptAcrossARestart()
+    {
+        new AppSettingsFileService().RemoveSettingsFile();
+        var variant = App.Current.RequestedThemeVariant;
+        try
+        {
+            var first = StartProgram();
+            first.Menu.ColorMode = ColorMode.Dark;
+            first.Menu.ViewMode = AppViewMode.Channels;
+            Assert.Equal(ThemeVariant.Dark, App.Current.RequestedThemeVariant);
+            await first.Settings.Persist();
+            App.Current.RequestedThemeVariant = ThemeVariant.Light;
+
+            var restarted = StartProgram();
+            restarted.Theme.Init();
+            Assert.Equal(ThemeVariant.Dark, App.Current.RequestedThemeVariant);
+            Assert.Equal(ColorMode.Dark, restarted.Menu.ColorMode);
+            Assert.Equal(AppViewMode.Channels, restarted.Menu.ViewMode);
+            Assert.Equal(AppViewMode.Channels, restarted.ViewMode.AppViewMode);
+        }
+        finally
+        {
+            App.Current.RequestedThemeVariant = variant;
+            new AppSettingsFileService().RemoveSettingsFile();
+        }
+    }
+
+    [Fact]
+    public async Task J39_ATipDismissedStaysHiddenAfterARestart_UntilTheDebugWindowResetsTheTips()
+    {
+        new AppSettingsFileService().RemoveSettingsFile();
+        try
+        {
+            var first = StartProgram();
+            await ProgramChain.Until(() => first.Menu.TeachingTipSaveLoadGeneralIsVisible);
+            first.Menu.TeachingTipSaveLoadGeneralAcceptCommand.Execute(null);
+            await ProgramChain.Until(() => first.Menu.TeachingTipCbrModeIsVisible);
+            first.Menu.TeachingTipCbrModeRemindLaterCommand.Execute(null);
+            await ProgramChain.Until(() => first.Menu.TeachingTipOfflineSwitchModeIsVisible);
+            first.Menu.TeachingTipOfflineSwitchModeDismissCommand.Execute(null);
+            await ProgramChain.Until(() => !first.Menu.TeachingTipOfflineSwitchModeIsVisible);
+            await first.Settings.Persist();
+
+            var restarted = StartProgram();
+            await ProgramChain.Until(() => restarted.Menu.TeachingTipCbrModeIsVisible);
+            Assert.False(restarted.Menu.TeachingTipSaveLoadGeneralIsVisible);
+
+            var devices = Fake<IDevicesService>.Create();
+            devices.Returns = (method, _) => method.Name == nameof(IDevicesService.GetDevices) ? new List<IDevice>() : null;
+            var debugWindow = new DebugWindowViewModel(devices.Object, Fake<IFilePickerDialogService>.Create().Object,
+                InlineDispatcher.Create(), Fake<INavigliDialogService>.Create().Object, Fake<global::Model.MessageCenter.IMessageCenterService>.Create().Object,
+                restarted.Settings, Fake<IPendingOperationService>.Create().Object, restarted.Tips, Fake<global::Model.FeatureFlags.IFeatureFlagsService>.Create().Object);
+            debugWindow.ResetTeachingTipsCommand.Execute(null);
+            await ProgramChain.Until(() => restarted.Menu.TeachingTipSaveLoadGeneralIsVisible);
+            await restarted.Settings.Persist();
+
+            var again = StartProgram();
+            await ProgramChain.Until(() => again.Menu.TeachingTipSaveLoadGeneralIsVisible);
+        }
+        finally
+        {
+            new AppSettingsFileService().RemoveSettingsFile();
+        }
+    }
+
+    [Fact]
+    public async Task J32_RemoveAllStreamConnections_FromTheMenu()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listeners = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2);
+        await chain.Controller.BindStreams(listeners.Select(listener =>
+            new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0))).ToList());
+        var menu = StartProgram(chain.StreamConnections).Menu;
+        await ProgramChain.Until(() => chain.StreamConnections.GetAvailableConnections().Count(c => c.IsConnected) == 2
+                                       && menu.RemoveAllAudioStreamConnectionsCommand.CanExecute(null));
+
+        await menu.RemoveAllAudioStreamConnectionsCommand.ExecuteAsync(null);
+
+        await ProgramChain.Until(() => !chain.StreamConnections.HasAnyAudioConnection() && !menu.HasAnyAudioStreamConnection);
+    }
+}
