@@ -95,6 +95,8 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
 
     public IMainAppStateService AppState => _mainAppStateService;
 
+    public IMainAppStateService Session => _mainAppStateService;
+
     public ObservableCollection<DevicesTabObservableDevice> Devices { get; } = new();
 
     public ObservableCollection<Freq> AvailableSamplingRates { get; } = new();

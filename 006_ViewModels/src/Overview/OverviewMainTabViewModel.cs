@@ -92,6 +92,20 @@ namespace ViewModels.Overview
         [ObservableProperty]
         private bool _hasMilanDevicesInOtherSystems;
 
+        /// <summary>
+        /// Any talker or listener is there, before the filters.
+        /// </summary>
+        [ObservableProperty]
+        private bool _isAnyDeviceAvailable;
+
+        /// <summary>
+        /// Devices are there, but the filters leave no talker and no listener.
+        /// </summary>
+        [ObservableProperty]
+        private bool _areMockSourcesHidden;
+
+        public IMainAppStateService Session => _mainAppStateService;
+
         public string TabName => _tabNameKey;
 
         /// <summary>
@@ -303,6 +317,8 @@ namespace ViewModels.Overview
             Listeners = new ObservableCollection<ViewListener>(listeners);
             NonMilanDevicesCount = talkers.Count(talker => !talker.IsMilan);
             HasMilanDevicesInOtherSystems = talkers.Any(talker => talker.IsMilan && talker.IsFromDifferentSystem);
+            IsAnyDeviceAvailable = _redundantConnectionsService.Talkers.Count > 0 || _redundantConnectionsService.Listeners.Count > 0;
+            AreMockSourcesHidden = IsAnyDeviceAvailable && talkers.Count == 0 && listeners.Count == 0;
         }
 
         private static bool MatchesFilter(ViewDevice device, string? filter) =>

@@ -38,6 +38,18 @@ namespace ViewModels.Routing
         [ObservableProperty]
         private ObservableCollection<IStreamItem> _connectedStreamInputs = [];
 
+        /// <summary>
+        /// The talker streams that the "connect to stream" flyout offers.
+        /// </summary>
+        [ObservableProperty]
+        private ICollection<ObservableOutputStream> _bindableStreamOutputs = [];
+
+        [ObservableProperty]
+        private int _selectedDeviceMaxStreams;
+
+        [ObservableProperty]
+        private bool _isConnectStreamFlyoutOpen;
+
         public ListenersRoutingMatrixViewModel(IControllerService controllerService, IRedundantConnectionsService redundantConnectionsService,
             IConnectionsStatusViewModelFactory connectionsStatusVMFactory, IDynamicMappingsService mappingsService,
             IDeviceSystemService deviceSystemService, ILocalizationService localizationService, INavigliDialogService navigliDialogService,
@@ -83,6 +95,13 @@ namespace ViewModels.Routing
                 .Select(group => (IStreamItem)new ConnectedInputStream(_connectionsStatusVMFactory, _mappingsService,
                     _deviceSystemService, _localizationService, group.ToArray(), group.Select(connection => connection.ListenerStream).ToList()));
             ConnectedStreamInputs = new ObservableCollection<IStreamItem>(rows);
+
+            // Another stream can be connected while the first selected listener has a free one.
+            SelectedDeviceMaxStreams = selectedDevices.FirstOrDefault()?.BindableInputAudioStreams.Count ?? 0;
+            ConnectStreamIsEnabled = SelectedDeviceMaxStreams > ConnectedStreamInputs.Count;
+            var outputs = _redundantConnectionsService.Talkers.SelectMany(talker => talker.BindableOutputAudioStreams).ToList();
+            if (!BindableStreamOutputs.SequenceEqual(outputs))
+                BindableStreamOutputs = outputs;
         }
 
         [RelayCommand]

@@ -124,6 +124,8 @@ namespace ViewModels.Routing {
 
         public IMainAppStateService AppState { get; }
 
+        public IMainAppStateService Session => AppState;
+
         public ObservableCollection<ObservableDevice> Talkers => _talkers;
 
         public ObservableCollection<ObservableDevice> Listeners => _listeners;

@@ -61,16 +61,25 @@ public partial class MainAppStateService(
     public bool ReportAppProcessingChangedEvents { get; set; }
 
     [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(IsConnected))]
     private bool _isOnlineMode;
 
     [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(IsConnected))]
     private bool _isOfflineMode;
 
     [ObservableProperty]
     private bool _isOperationModeChangeInProgress;
 
     [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(IsBusy), nameof(IsReadOnly))]
     private bool _isProcessing;
+
+    public bool IsConnected => IsOnlineMode || IsOfflineMode;
+
+    public bool IsBusy => IsProcessing;
+
+    public bool IsReadOnly => IsProcessing;
 
     [ObservableProperty]
     private OperationMode _operationModeInService;

@@ -29,7 +29,12 @@ public class ListenersRoutingMatrixViewModelTests
     {
         var controller = new global::Model.Controller.ControllerService(_adapter.Object, Fake<IAnalyticsService>.Create().Object, Fake<IDevicesServiceProvider>.Create().Object);
         var connections = Fake<IRedundantConnectionsService>.Create();
-        connections.Returns = (method, _) => method.Name == "get_Connections" ? Array.Empty<ConnectionData>() : null;
+        connections.Returns = (method, _) => method.Name switch
+        {
+            "get_Connections" => Array.Empty<ConnectionData>(),
+            "get_Talkers" => Array.Empty<ObservableDevice>(),
+            _ => null
+        };
         _viewModel = new ListenersRoutingMatrixViewModel(controller, connections.Object, Fake<IConnectionsStatusViewModelFactory>.Create().Object,
             Fake<IDynamicMappingsService>.Create().Object, Fake<IDeviceSystemService>.Create().Object, Fake<ILocalizationService>.Create().Object,
             _dialogs.Object, Fake<IAnalyticsService>.Create().Object, Fake<INavigationService>.Create().Object,

@@ -22,6 +22,21 @@ public interface IMainAppStateService
     bool IsDebug { get; }
 
     /// <summary>
+    /// The tabs' session (bound as Session): the model services run, online or offline.
+    /// </summary>
+    bool IsConnected { get; }
+
+    /// <summary>
+    /// Busy: an operation or a mode change is running.
+    /// </summary>
+    bool IsBusy { get; }
+
+    /// <summary>
+    /// No change may be made while busy.
+    /// </summary>
+    bool IsReadOnly { get; }
+
+    /// <summary>
     /// Raised when the mode is about to change.
     /// </summary>
     event EventHandler<AppModeChangingEventArgs>? OnlineModeChange;
