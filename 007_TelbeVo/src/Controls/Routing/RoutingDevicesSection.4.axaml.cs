@@ -3,7 +3,6 @@ using Avalonia.Data;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Common.DataTable;
 using TelbeVo.Properties;
-using TelbeVo.ViewModels.Routing;
 
 namespace TelbeVo.Controls.Routing;
 
@@ -23,7 +22,7 @@ public partial class RoutingDevicesSection : UserControl
 		var column = new DataTableColumn();
 		// Property setup sits between BeginInit and EndInit so the column applies it as one batch.
 		column.BeginInit();
-		column.Title = Resources.Routing_DeviceListHeader_VendorAndType;
+		column.Title = TelbeVo.Properties.Resources.Routing_DeviceListHeader_VendorAndType;
 		column.Width = new GridLength(1d, GridUnitType.Star);
 		column.MinWidth = 80d;
 		// Throws if the VendorTypeCellTemplate resource cannot be found.

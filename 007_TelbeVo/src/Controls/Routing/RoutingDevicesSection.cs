@@ -8,28 +8,20 @@ using Avalonia.Styling;
 using Avalonia.Markup.Xaml;
 using Microsoft.Extensions.DependencyInjection;
 using System;
-using EntityModels.SystemConfiguration;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Common.DataTable;
-using TelbeVo.Controls.SystemConfiguration;
 using TelbeVo.Utils;
 using ViewModels;
 using Avalonia;
 using Avalonia.Controls.Metadata;
 using Avalonia.Data;
-using TelbeVo.Views;
 using TelbeVo.XamlUtils;
-using Model.StreamModelControl;
 using Newtonsoft.Json;
 using ViewModels.Routing;
 using Avalonia.Input;
 using Avalonia.Threading;
 using Model;
 using TelbeVo.Properties;
-using TelbeVo.Utils.AppConfigurations;
-using TelbeVo.Utils.AppConfigurations.EntityModels;
-using TelbeVo.XamlUtils.AppShortcut;
-using ViewModels.Routing.Node;
 
 namespace TelbeVo.Controls.Routing
 {
