@@ -1,0 +1,100 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.VisualTree;
+using Model.Analytics;
+using Model.Controller;
+using Model.Utils;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using TelbeVo.Controls.Routing;
+using TelbeVo.Services;
+using ViewModels.Controls.Factories;
+using ViewModels.Navigation;
+using ViewModels.Routing;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The Routing tab's view over the program chain in offline mode (controller service, gRPC
+/// adapters, model services), with its view models as the program makes them.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class RoutingMainTabViewTests
+{
+    /// <summary>
+    /// J21 from the tab: the listeners show in the device list; with them selected, the talker
+    /// stream handed to the connect flyout's command connects it to every selected listener, the
+    /// connected stream shows in the listeners matrix, and its disconnect button disconnects it.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ListsTheDevices_AndConnectsATalkerStreamToTheSelectedListenersThenDisconnects()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var listeners = await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2));
+            var tab = CreateTab(chain);
+            var view = new RoutingMainTab { DataContext = tab };
+            var window = new Window { Content = view, Width = 1400, Height = 900 };
+            window.Show();
+
+            var names = view.GetVisualDescendants().OfType<TextBlock>().Where(text => text.Classes.Contains("NameCell")).Select(text => text.Text);
+            Assert.Equal(listeners.Select(l => l.Name), names.Where(name => name!.StartsWith("Amp")).Order());
+
+            var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
+            foreach (var listener in devices.Listeners.Where(l => l.Name.StartsWith("Amp")))
+                devices.SelectedListeners.Add(listener);
+            var matrix = view.GetVisualDescendants().OfType<ListenersRoutingMatrix>().Single();
+            var connect = matrix.GetVisualDescendants().OfType<FlyoutConnectStream>().Single();
+            connect.ItemCommand.Execute(devices.Talkers.Single(t => t.EntityId == talker.EntityId).OutputStreams[0]);
+
+            await ProgramChain.Until(() => listeners.All(l => IsConnected(chain, talker.EntityId, l.EntityId)));
+            await ProgramChain.Until(() => matrix.GetVisualDescendants().OfType<StreamInput>().Any());
+            var row = matrix.GetVisualDescendants().OfType<StreamInput>().Single();
+            row.DeleteCommand.Execute(row.DataContext);
+
+            await ProgramChain.Until(() => listeners.All(l => !IsConnected(chain, talker.EntityId, l.EntityId)));
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    private static bool IsConnected(ProgramChain chain, EntityId talker, EntityId listener) =>
+        chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker && c.ListenerEntityId == listener);
+
+    private static RoutingMainTabViewModel CreateTab(ProgramChain chain)
+    {
+        var dispatcher = new DispatcherService();
+        var analytics = new LogAnalyticsService();
+        var settings = Fake<IAppSettingsService>.Create().Object;
+        var appState = Fake<IMainAppStateService>.Create().Object;
+        var dialogs = Fake<INavigliDialogService>.Create().Object;
+        var navigation = Fake<INavigationService>.Create().Object;
+        var localization = Fake<ILocalizationService>.Create().Object;
+        var groups = Fake<ISelectionGroupsService>.Create();
+        var groupList = new ObservableCollection<IDeviceSelectionGroup>();
+        groups.Returns = (method, _) => method.Name == "get_SelectionGroups" ? groupList : null;
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue());
+
+        var devicesSection = new RoutingDevicesSectionViewModel(navigation, dialogs, dispatcher, analytics, appState, settings,
+            Fake<ITeachingTipsService>.Create().Object, groups.Object, chain.Devices);
+        var listenersMatrix = new ListenersRoutingMatrixViewModel(chain.Controller, connections,
+            new ConnectionsStatusViewModelFactory(localization, connections, Fake<IChannelBasedRoutingService>.Create().Object),
+            chain.DynamicMappings, chain.DeviceSystems, localization, dialogs, analytics, navigation, dispatcher, appState, settings);
+        var talkersMatrix = new TalkersRoutingMatrixViewModel(chain.AudioClusters, chain.Devices, chain.StreamConnections, appState,
+            dispatcher, analytics, chain.DynamicMappings, chain.DeviceSystems, dialogs, localization, navigation,
+            Fake<IPresentationTimeControlViewModelFactory>.Create().Object, settings);
+        return new RoutingMainTabViewModel("MainTabItem_Routing", devicesSection, new RoutingMatrixSectionViewModel(listenersMatrix, talkersMatrix));
+    }
+}
