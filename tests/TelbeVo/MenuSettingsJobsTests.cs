@@ -27,8 +27,8 @@ namespace Tests.TelbeVoViews;
 
 /// <summary>
 /// The menu's jobs that the settings keep (J37 colour and view mode, J39 teaching tips, reset from
-/// the Debug window) across a restart over the same settings file, and J32 remove all stream
-/// connections over the program chain in offline mode.
+/// the Debug window) across a restart over the same settings file; J32 remove all stream
+/// connections and J38 exit with unsaved changes, over the program chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class MenuSettingsJobsTests
@@ -147,5 +147,45 @@ public class MenuSettingsJobsTests
         await menu.RemoveAllAudioStreamConnectionsCommand.ExecuteAsync(null);
 
         await ProgramChain.Until(() => !chain.StreamConnections.HasAnyAudioConnection() && !menu.HasAnyAudioStreamConnection);
+    }
+
+    [Fact]
+    public async Task J38_Exit_WithUnsavedChanges_CancelKeepsTheWindow_SaveExportsAndCloses()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1);
+        await ProgramChain.Until(() => chain.ChangeTracking.HasUnsavedChanges);
+        var answer = UnsavedChangesConfirmationDialogViewModel.DialogResult.CANCEL;
+        var dialogs = Fake<INavigliDialogService>.Create();
+        dialogs.Returns = (method, _) => method.Name == nameof(INavigliDialogService.ShowDialog)
+                                         && method.GetGenericArguments().SingleOrDefault() == typeof(IUnsavedChangesConfirmationDialogViewModel)
+            ? Task.FromResult<object?>(answer)
+            : null;
+        var export = Fake<IImportExportService>.Create();
+        export.Returns = (method, _) => method.Name == nameof(IImportExportService.ExportWithFilePicker)
+            ? Task.FromResult<Uri?>(new Uri(Path.GetTempFileName()))
+            : null;
+        var viewModeService = Fake<IAppViewModeService>.Create().Object;
+        var tabs = new AppTabsContainer(Fake<global::ViewModels.Overview.IOverviewMainTabViewModel>.Create().Object,
+            Fake<global::ViewModels.Routing.IRoutingMainTabViewModel>.Create().Object, Fake<global::ViewModels.Devices.IDevicesMainTabViewModel>.Create().Object,
+            Fake<global::ViewModels.Network.INetworkMainTabViewModel>.Create().Object,
+            Fake<global::ViewModels.ChannelBasedRouting.IChannelBasedRoutingMainTabViewModel>.Create().Object, viewModeService);
+        var navigation = new NavigationService(viewModeService, new LogAnalyticsService());
+        var window = new MainWindowViewModel(NLog.LogManager.CreateNullLogger(), Fake<IMainAppStateService>.Create().Object, navigation,
+            Fake<IMessageCenterDisplayService>.Create().Object, Fake<IAppSettingsService>.Create().Object, new LogAnalyticsService(),
+            dialogs.Object, chain.ChangeTracking, Fake<ITeachingTipsService>.Create().Object, Fake<IAppTabErrorsNotificationService>.Create().Object,
+            export.Object, Fake<IAppMenuBarViewModel>.Create().Object, Fake<IAppStatusBarViewModel>.Create().Object,
+            Fake<global::ViewModels.MessageCenter.IMessageCenterViewModel>.Create().Object, tabs, navigation,
+            Fake<IDifferentClockDomainsDialogService>.Create().Object, Fake<ILocalizationService>.Create().Object);
+
+        Assert.True(window.HasUnsavedChanges);
+        Assert.Equal(MainWindowClosingWarningResult.CancelClosing, await window.ConfirmClosingWarningAsync());
+        Assert.True(window.HasUnsavedChanges);
+        Assert.Empty(export.CallsTo(nameof(IImportExportService.ExportWithFilePicker)));
+
+        answer = UnsavedChangesConfirmationDialogViewModel.DialogResult.SAVE;
+        Assert.Equal(MainWindowClosingWarningResult.CloseWindow, await window.ConfirmClosingWarningAsync());
+        Assert.Single(export.CallsTo(nameof(IImportExportService.ExportWithFilePicker)));
+        Assert.False(window.HasUnsavedChanges);
     }
 }
