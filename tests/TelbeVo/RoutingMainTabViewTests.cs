@@ -30,8 +30,8 @@ namespace Tests.TelbeVoViews;
 public class RoutingMainTabViewTests
 {
     /// <summary>
-    /// J21 from the tab: the listeners show in the device list; with them selected, the talker
-    /// stream handed to the connect flyout's command connects it to every selected listener, the
+    /// J21 from the tab: the listeners show in the device list; with them selected, a talker stream
+    /// that the connect flyout offers, picked there, is connected to every selected listener, the
     /// connected stream shows in the listeners matrix, and its disconnect button disconnects it.
     /// </summary>
     [AvaloniaFact]
@@ -55,7 +55,8 @@ public class RoutingMainTabViewTests
                 devices.SelectedListeners.Add(listener);
             var matrix = view.GetVisualDescendants().OfType<ListenersRoutingMatrix>().Single();
             var connect = matrix.GetVisualDescendants().OfType<FlyoutConnectStream>().Single();
-            connect.ItemCommand.Execute(devices.Talkers.Single(t => t.EntityId == talker.EntityId).OutputStreams[0]);
+            Assert.True(connect.IsEnabled);
+            connect.ItemCommand.Execute(connect.OutputStreams.First(stream => stream.ParentDevice.EntityId == talker.EntityId));
 
             await ProgramChain.Until(() => listeners.All(l => IsConnected(chain, talker.EntityId, l.EntityId)));
             await ProgramChain.Until(() => matrix.GetVisualDescendants().OfType<StreamInput>().Any());
