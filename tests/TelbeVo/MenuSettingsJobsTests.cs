@@ -28,7 +28,8 @@ namespace Tests.TelbeVoViews;
 /// <summary>
 /// The menu's jobs that the settings keep (J37 colour and view mode, J39 teaching tips, reset from
 /// the Debug window) across a restart over the same settings file; J32 remove all stream
-/// connections and J38 exit with unsaved changes, over the program chain in offline mode.
+/// connections and J38 exit with unsaved changes, over the program chain in offline mode; J33 the
+/// update check, which reaches no server here.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class MenuSettingsJobsTests
@@ -187,5 +188,29 @@ public class MenuSettingsJobsTests
         Assert.Equal(MainWindowClosingWarningResult.CloseWindow, await window.ConfirmClosingWarningAsync());
         Assert.Single(export.CallsTo(nameof(IImportExportService.ExportWithFilePicker)));
         Assert.False(window.HasUnsavedChanges);
+    }
+
+    [Fact]
+    public async Task J33_CheckForUpdates_NoServerReached_ShowsTheCouldNotConnectDialog()
+    {
+        var localization = Fake<ILocalizationService>.Create();
+        localization.Returns = (_, args) => args.FirstOrDefault() as string;
+        var dialogs = Fake<INavigliDialogService>.Create();
+        dialogs.Returns = (method, _) => method.Name == nameof(INavigliDialogService.GetViewModelBuilder)
+            ? new global::TelbeVo.Services.Dialogs.NavigliDialogService(null!, localization.Object).GetViewModelBuilder()
+            : null;
+        var section = new global::ViewModels.AutoUpdate.UpdateSectionViewModel("AppUpdate_Button_Downloading", "AppUpdate_Button_Install",
+            "AppUpdate_Button_Available", "AppUpdate_UpToDate_Title", "AppUpdate_Error_Title", "AppUpdate_UpToDate_Content",
+            "AppUpdate_CouldntConnect_Content", "AppUpdate_DownloadFailed_Content", "Dialog_Ok", "AppName",
+            new global::TelbeVo.Services.AutoUpdate.SparkleUpdateService(), Fake<IAppLifecycleService>.Create().Object, InlineDispatcher.Create(),
+            Fake<IGenericDialogService<IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>>.Create().Object, dialogs.Object,
+            localization.Object, new LogAnalyticsService());
+
+        await section.CheckForUpdateCommand.ExecuteAsync(null);
+
+        var shown = (global::ViewModels.DialogsAndWindows.NavigliDialogViewModel)Assert.Single(dialogs.CallsTo(nameof(INavigliDialogService.ShowDialog)))[0]!;
+        Assert.Equal("AppUpdate_CouldntConnect_Content", shown.Content);
+        Assert.False(section.IsBusy);
+        Assert.False(section.IsNewVersionAvailable);
     }
 }
