@@ -39,8 +39,15 @@ public class StartTests
 
             Assert.NotEmpty(interfaces.AvailableInterfaces);
             // The main window's view model holds the five tabs.
-            var tabs = app.Services.GetRequiredService<MainWindowViewModel>().Tabs;
+            var mainWindow = app.Services.GetRequiredService<MainWindowViewModel>();
+            var tabs = mainWindow.Tabs;
             Assert.Equal(["MainTabItem_Overview", "MainTabItem_Routing", "MainTabItem_Devices", "MainTabItem_Network", "MainTabItem_ChannelBasedRouting"], tabs.Select(tab => tab.TabName));
+            // Each can be selected (the teaching tips of the tab are looked up on the way).
+            foreach (var tab in tabs)
+            {
+                mainWindow.SelectedTab = tab;
+                Assert.True(tab.IsTabSelected);
+            }
         }
         finally
         {

@@ -114,6 +114,8 @@ namespace ViewModels.Services
             // This tip gets its own area, so it can be shown at the same time as a tip in the main
             // area.
             _tipDatas[TeachingTip.RoutingListenersSelectionGroups] = new TeachingTipData(TeachingTip.RoutingListenersSelectionGroups, _areaListenersListBottom);
+            // The other optional tip belongs to no lesson and shows in the main area.
+            _tipDatas[TeachingTip.DiagonalConnections] = new TeachingTipData(TeachingTip.DiagonalConnections, _areaMain);
 
             // Hint sources are matched by identity, so two distinct objects that compare equal
             // still count as separate hints.
