@@ -86,7 +86,8 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     IDevicesService IDevicesServiceProvider.GetService() => Devices;
 
     /// <summary>
-    /// Starts the whole program's chain on a free port, online as the program starts.
+    /// Starts the whole program's chain on a free port, online as the program starts: the online
+    /// mode is chosen, which starts the model services.
     /// </summary>
     public static async Task<ProgramChain> StartOnline()
     {
@@ -97,7 +98,7 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         {
             await chain._container.StartServices("localhost", port);
             chain.Adapters.CreateGrpcChannel(address);
-            chain.ServicesManager.Start();
+            await chain.OnlineMode.SetOnlineMode();
             return chain;
         }
         catch

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
@@ -10,14 +11,19 @@ using Avalonia.VisualTree;
 using Model;
 using Model.Analytics;
 using Model.Controller;
+using Model.OnlineMode;
 using Model.StreamConnections;
 using Model.SystemId;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
 using Tests.Model;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.MainWindow;
+using TelbeVo.Services;
 using ViewModels.AutoUpdate;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.MainWindow;
+using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
@@ -25,38 +31,53 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// Switching online/offline (J2) starts at the menu bar's online/offline switch: a click asks the
-/// application state to toggle the mode.
+/// Switching online/offline (J2) from the menu bar's online/offline switch: a click goes through
+/// the application state and the online mode service to the controller's offline endpoint, and the
+/// switch shows the mode that the service is in.
 /// </summary>
+[Collection(ControllerServicePortCollection.Name)]
 public class AppMenuBarViewTests
 {
     [AvaloniaFact]
-    public void OnlineOfflineSwitch_TogglesTheOnlineMode()
+    public async Task OnlineOfflineSwitch_GoesOfflineAndBack_AndShowsTheMode()
     {
-        var appState = Fake<IMainAppStateService>.Create();
-        var onlineDevices = Fake<IFilteredDevicesService>.Create();
-        onlineDevices.Returns = (method, _) => method.Name == nameof(IFilteredDevicesService.GetDevices) ? new List<IDevice>() : null;
-        var systems = Fake<IDeviceSystemService>.Create();
-        systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
-        var viewModel = new AppMenuBarViewModel(Fake<IAppSettingsService>.Create().Object, appState.Object,
-            Fake<IAnalyticsService>.Create().Object, Fake<IImportExportService>.Create().Object, Fake<IAppLifecycleService>.Create().Object,
-            Fake<ITeachingTipsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-            Fake<IGenericDialogService<IUserFeedbackDialogViewModel>>.Create().Object, Fake<IGenericDialogService<IAboutDialogViewModel>>.Create().Object,
-            Fake<IDebugWindowService>.Create().Object, Fake<IMessageCenterDisplayService>.Create().Object,
-            Fake<IEventLogMessagesService>.Create().Object, Fake<IAppThemeService>.Create().Object, Fake<IAppViewModeService>.Create().Object,
-            Fake<IStreamConnectionsService>.Create().Object, Fake<IUserGuideService>.Create().Object, Fake<IDispatcherService>.Create().Object,
-            onlineDevices.Object, systems.Object, Fake<IGenericDialogService<IOrganiseDevicesDialogViewModel>>.Create().Object,
-            Fake<IUpdateSectionViewModel>.Create().Object);
-        var menuBar = new AppMenuBar { DataContext = viewModel };
-        var window = new Window { Content = menuBar, Width = 1200, Height = 100 };
-        window.Show();
+        // The chain runs and stops off the UI thread, as the program's services do.
+        var chain = await Task.Run(ProgramChain.StartOnline);
+        try
+        {
+            var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
+                Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService());
+            var systems = Fake<IDeviceSystemService>.Create();
+            systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
+            var viewModel = new AppMenuBarViewModel(Fake<IAppSettingsService>.Create().Object, appState,
+                Fake<IAnalyticsService>.Create().Object, Fake<IImportExportService>.Create().Object, Fake<IAppLifecycleService>.Create().Object,
+                Fake<ITeachingTipsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<IGenericDialogService<IUserFeedbackDialogViewModel>>.Create().Object, Fake<IGenericDialogService<IAboutDialogViewModel>>.Create().Object,
+                Fake<IDebugWindowService>.Create().Object, Fake<IMessageCenterDisplayService>.Create().Object,
+                Fake<IEventLogMessagesService>.Create().Object, Fake<IAppThemeService>.Create().Object, Fake<IAppViewModeService>.Create().Object,
+                chain.StreamConnections, Fake<IUserGuideService>.Create().Object, new DispatcherService(),
+                chain.Devices.CreateFilteredDevicesService(DevicesFilter.OnlineMilan), systems.Object,
+                Fake<IGenericDialogService<IOrganiseDevicesDialogViewModel>>.Create().Object, Fake<IUpdateSectionViewModel>.Create().Object);
+            var menuBar = new AppMenuBar { DataContext = viewModel };
+            var window = new Window { Content = menuBar, Width = 1200, Height = 100 };
+            window.Show();
+            var onlineSwitch = menuBar.GetVisualDescendants().OfType<NavigliToggleSwitch>().Single(toggle => toggle.Name == "xe_OnlineModeButton");
+            Assert.True(onlineSwitch.IsChecked);
 
-        var onlineSwitch = menuBar.GetVisualDescendants().OfType<NavigliToggleSwitch>().Single(toggle => toggle.Name == "xe_OnlineModeButton");
-        onlineSwitch.Focus();
-        window.KeyPressQwerty(PhysicalKey.Space, RawInputModifiers.None);
-        window.KeyReleaseQwerty(PhysicalKey.Space, RawInputModifiers.None);
-        Dispatcher.UIThread.RunJobs();
-
-        Assert.Single(appState.CallsTo(nameof(IMainAppStateService.ToggleOnlineModeAsync)));
+            foreach (bool online in new[] { false, true })
+            {
+                onlineSwitch.Focus();
+                window.KeyPressQwerty(PhysicalKey.Space, RawInputModifiers.None);
+                window.KeyReleaseQwerty(PhysicalKey.Space, RawInputModifiers.None);
+                await ProgramChain.Until(() => onlineSwitch.IsChecked == online && onlineSwitch.IsEnabled);
+                Assert.Equal(online ? OperationMode.Online : OperationMode.Offline, chain.OnlineMode.State);
+                Assert.Equal(!online, appState.IsOfflineMode);
+            }
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
     }
 }

@@ -17,15 +17,7 @@ using ViewModels.Services.Interfaces.Dialogs;
 
 namespace ViewModels.Services;
 
-public partial class MainAppStateService(
-    IDevicesService devicesService,
-    IOnlineModeStateService onlineModeStateService,
-    IDispatcherService dispatcherService,
-    IImportExportService importExportService,
-    INavigliDialogService navigliDialogService,
-    IUserGuideService userGuideService,
-    IAnalyticsService analyticsService)
-    : ObservableObject, IMainAppStateService
+public partial class MainAppStateService : ObservableObject, IMainAppStateService
 {
     private static readonly string _offlineModeErrorMessageKey = "OfflineMode_Error_Content";
     private static readonly string _offlineModeErrorMessageOkKey = "Dialog_Ok";
@@ -37,13 +29,36 @@ public partial class MainAppStateService(
     /// </summary>
     private static readonly TimeSpan _minimumProcessingDuration = TimeSpan.FromMilliseconds(950);
 
-    private readonly IDevicesService _devicesService = devicesService;
-    private readonly IOnlineModeStateService _onlineModeStateService = onlineModeStateService;
-    private readonly IDispatcherService _dispatcherService = dispatcherService;
-    private readonly IImportExportService _importExportService = importExportService;
-    private readonly INavigliDialogService _navigliDialogService = navigliDialogService;
-    private readonly IUserGuideService _userGuideService = userGuideService;
-    private readonly IAnalyticsService _analyticsService = analyticsService;
+    private readonly IDevicesService _devicesService;
+    private readonly IOnlineModeStateService _onlineModeStateService;
+    private readonly IDispatcherService _dispatcherService;
+    private readonly IImportExportService _importExportService;
+    private readonly INavigliDialogService _navigliDialogService;
+    private readonly IUserGuideService _userGuideService;
+    private readonly IAnalyticsService _analyticsService;
+
+    /// <summary>
+    /// The mode shown is the online mode service's, from its present state on.
+    /// </summary>
+    public MainAppStateService(
+        IDevicesService devicesService,
+        IOnlineModeStateService onlineModeStateService,
+        IDispatcherService dispatcherService,
+        IImportExportService importExportService,
+        INavigliDialogService navigliDialogService,
+        IUserGuideService userGuideService,
+        IAnalyticsService analyticsService)
+    {
+        _devicesService = devicesService;
+        _onlineModeStateService = onlineModeStateService;
+        _dispatcherService = dispatcherService;
+        _importExportService = importExportService;
+        _navigliDialogService = navigliDialogService;
+        _userGuideService = userGuideService;
+        _analyticsService = analyticsService;
+        _onlineModeStateService.OperationModeChanged += (_, e) => OffDeviceMonitoringServiceOnOperationModeChanged(e);
+        OperationModeInService = _onlineModeStateService.State;
+    }
 
     private OperationMode _desiredState;
     private DateTime _pendingOperationDeadline;

@@ -33,11 +33,15 @@ public class ChannelRoutingViewModelJobsTests
         await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId) && connections.Listeners.Count == 2);
         var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-        var viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object)
+        ChannelRoutingViewModel viewModel;
+        lock (InlineDispatcher.UiThread)
         {
-            SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId),
-            SelectedListeners = connections.Listeners.ToList(),
-        };
+            viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object)
+            {
+                SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId),
+                SelectedListeners = connections.Listeners.ToList(),
+            };
+        }
         Assert.Equal(talker.OutputClusters.Count, viewModel.TalkerChannels.Count);
         var listenerChannel = (MultilistenerCluster)viewModel.ListenerChannels[0];
 

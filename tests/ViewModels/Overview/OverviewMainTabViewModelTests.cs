@@ -30,10 +30,11 @@ public class OverviewMainTabViewModelTests
     {
         _clockDomainsDialog.Returns = (method, _) => method.Name == nameof(IDifferentClockDomainsDialogService.TryShowDialog) ? true : null;
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue());
-        return new OverviewMainTabViewModel("Overview", chain.Controller, Fake<IMainAppStateService>.Create().Object, connections,
-            Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object, _navigation.Object,
-            new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object, chain.DeviceSystems, InlineDispatcher.Create(),
-            chain.Devices, _clockDomainsDialog.Object);
+        lock (InlineDispatcher.UiThread)
+            return new OverviewMainTabViewModel("Overview", chain.Controller, Fake<IMainAppStateService>.Create().Object, connections,
+                Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object, _navigation.Object,
+                new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object, chain.DeviceSystems, InlineDispatcher.Create(),
+                chain.Devices, _clockDomainsDialog.Object);
     }
 
     private static bool IsConnected(OverviewMainTabViewModel tab, out RedundantConnectionState state)
