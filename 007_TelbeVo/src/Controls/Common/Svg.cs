@@ -28,11 +28,26 @@ namespace TelbeVo.Controls.Common
 
         private string _currentCss;
 
+        public Svg()
+        {
+        }
+
+        public Svg(Uri baseUri)
+        {
+            _baseUri = baseUri;
+        }
+
+        public Svg(IServiceProvider serviceProvider)
+            : this((serviceProvider.GetService(typeof(Avalonia.Markup.Xaml.IUriContext)) as Avalonia.Markup.Xaml.IUriContext)?.BaseUri ?? new Uri("avares://TelbeVo/"))
+        {
+        }
+
         static Svg()
         {
             TemplateProperty.OverrideDefaultValue<Svg>(new FuncControlTemplate((o, e) => new Avalonia.Svg.Skia.Svg(((Svg)o)._baseUri)
             {
                 Name = "PART_SvgPresenter",
+                EnableCache = true,
 
                 [~BackgroundProperty] = new TemplateBinding(BackgroundProperty),
                 [~BackgroundSizingProperty] = new TemplateBinding(BackgroundSizingProperty),
