@@ -1,7 +1,12 @@
+using Communication.Interfaces.MessageCenter;
 using Model.Controller;
 using Model.NetworkInterfaces;
 using Model.OnlineMode;
 using Tests.ControllerGrpc;
+using Tests.Model;
+using Tests.ViewModels;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
 using Xunit;
 
 namespace Tests.Jobs;
@@ -47,12 +52,15 @@ public class NetworkAndDevicesJobsTests
     public async Task J3_ChooseTheInterface_TheControllerGoesOnlineOnIt()
     {
         using var chain = await ProgramChain.StartOnline();
+        // The event log as the window keeps it: the controller's interface message gets an entry.
+        var eventLog = new EventLogMessagesService(chain.MessageCenter, Fake<ILocalizationService>.Create().Object, chain.Devices, InlineDispatcher.Create());
         await ProgramChain.Until(() => chain.NetworkInterfaces.AvailableInterfaces.Any(i => i.Id != NetworkInterface.NotSelected.Id));
         var chosen = chain.NetworkInterfaces.AvailableInterfaces.First(i => i.Id != NetworkInterface.NotSelected.Id);
 
         chain.NetworkState.SetNetworkInterfaces(chosen, NetworkInterface.NotSelected);
 
         await ProgramChain.Until(() => chain.NetworkState.PrimaryInterface.Id == chosen.Id && chain.NetworkState.IsPrimaryInterfaceOnline);
+        await ProgramChain.Until(() => eventLog.Logs.ToList().Any(entry => entry.LogMessage.Type == NotificationType.NetworkInterfaceChanged));
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public abstract partial class EventLogMessage : ObservableObject, IDisposable
     /// <summary>
     /// The two ranged patterns depend on the numeric order of NotificationType. Inserting or
     /// reordering enum members between the bounds changes which entry kind those types get. Any
-    /// type not listed throws.
+    /// type not listed takes the default entry.
     /// </summary>
     public static EventLogMessage Create(LogMessage logMessage, ILocalizationService localizationService, IDevicesService devicesService)
         => logMessage.Type switch
@@ -165,7 +165,9 @@ public abstract partial class EventLogMessage : ObservableObject, IDisposable
                 or NotificationType.General
                 => new DefaultEventLogMessage(logMessage, localizationService, devicesService) { IsCountable = logMessage.Countable },
 
-            _ => throw new ArgumentOutOfRangeException(nameof(logMessage), logMessage.Type, null),
+            // The controller's own notification types (network interface, systems, streams...)
+            // take the default entry too, which picks their text by type.
+            _ => new DefaultEventLogMessage(logMessage, localizationService, devicesService) { IsCountable = logMessage.Countable },
         };
 
     /// <summary>
