@@ -1,0 +1,66 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Model.Analytics;
+using Model.SamplingRate;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using TelbeVo.Controls.Common.DataTable;
+using TelbeVo.Controls.Devices;
+using ViewModels.Devices;
+using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The device context menu of the devices tab over the program chain in offline mode.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class DeviceContextMenuTests
+{
+    /// <summary>
+    /// J11 from the tab: a row's context menu lists its items, and its Identify item identifies
+    /// the device.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task RowContextMenuShowsItsItems_AndIdentifyIdentifiesTheDevice()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1));
+            var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
+                Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
+                Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
+                Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
+                Fake<IFirmwareUpgradeDialogService>.Create().Object,
+                Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
+                Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+            var tab = new DevicesMainTab { DataContext = viewModel };
+            new Window { Content = tab, Width = 1200, Height = 800 }.Show();
+
+            var row = tab.GetVisualDescendants().OfType<DataTableCellsPresenter>().First(x => x.DataContext is DevicesTabObservableDevice);
+            row.RaiseEvent(new ContextRequestedEventArgs());
+            Dispatcher.UIThread.RunJobs();
+
+            var identify = ((Flyout)row.ContextFlyout!).Content is Control menu
+                ? menu.GetVisualDescendants().OfType<MenuItem>().Single(item => item.Name == "MenuItem_Identify")
+                : null;
+            Assert.True(identify is { IsVisible: true, Bounds.Height: > 0 });
+            identify!.Command!.Execute(identify.CommandParameter);
+
+            await Task.Run(() => ProgramChain.Until(() => chain.Devices.GetDevices().Single().IsIdentifying));
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+}
