@@ -14,7 +14,7 @@ namespace TelbeVo.Dialogs
         /// Returns the message center's header container, so dragging that header moves this
         /// window.
         /// </summary>
-        protected Control GetHeaderContainer()
+        protected override Control GetHeaderContainer()
         {
             return xe_MessageCenter.xe_MainSectionContainer.HeaderContainer;
         }

@@ -54,11 +54,18 @@ public partial class DragableWindow : FocusableWindow
     private DialogRoot? DialogRoot => Content as DialogRoot;
 
     /// <summary>
-    /// The title bar of the dialog root, else the element named "TitleBar" in the window.
+    /// The element a window without a dialog root is dragged by (the message center window: its
+    /// section header).
+    /// </summary>
+    protected virtual Control? GetHeaderContainer() => null;
+
+    /// <summary>
+    /// The title bar of the dialog root, else the window's header container, else the element
+    /// named "TitleBar" in the window.
     /// </summary>
     private Control GetDragableElement()
     {
-        return DialogRoot?.TitleBarControl ?? this.FindControl<Control>("TitleBar")
+        return DialogRoot?.TitleBarControl ?? GetHeaderContainer() ?? this.FindControl<Control>("TitleBar")
             ?? throw new NoDragableElementException($"{GetType().Name} has no title bar to drag the window by.");
     }
 
