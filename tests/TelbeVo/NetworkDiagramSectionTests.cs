@@ -1,10 +1,13 @@
+using System.Collections.Immutable;
 using System.Linq;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.VisualTree;
+using Model;
 using Model.Analytics;
 using Model.Controller;
 using Model.Counters;
+using Model.SystemId;
 using Tests.Model;
 using TelbeVo.Controls.Network;
 using TelbeVo.Controls.Network.DiagramBoxes;
@@ -35,8 +38,12 @@ public class NetworkDiagramSectionTests
             Fake<IDispatcherService>.Create().Object, analytics.Object);
         var first = new DiagramSwitch("Vendor A", new ClockId(1), new ClockId(1));
         var second = new DiagramSwitch("Vendor B", new ClockId(2), new ClockId(1));
+        var device = Fake<IDevice>.Create();
+        device.Returns = (method, _) => method.Name == "get_AvbInterfaces" ? ImmutableDictionary<ushort, IAvbInterface>.Empty : null;
+        var entity = new DiagramTalkerListener(device.Object, 0, Fake<IDeviceSystemService>.Create().Object);
         viewModel.LayoutDefinition = new DiagramLayoutInfo(
-            [new ItemLayoutInfo(first, 0, 0, 178, 60), new ItemLayoutInfo(second, 300, 0, 178, 60)], [], 480, 60);
+            [new ItemLayoutInfo(first, 0, 0, 178, 60), new ItemLayoutInfo(second, 300, 0, 178, 60),
+             new ItemLayoutInfo(entity, 600, 0, 178, 60)], [], 780, 60);
 
         var section = new NetworkDiagramSection { ViewModel = viewModel };
         var window = new Window { Content = section, Width = 800, Height = 600 };
@@ -44,6 +51,9 @@ public class NetworkDiagramSectionTests
 
         var boxes = section.GetVisualDescendants().OfType<SwitchBox>().ToList();
         Assert.Equal(2, boxes.Count);
+        // A device's box binds the section by type (it ended the program when the binding could
+        // not resolve it).
+        Assert.Single(section.GetVisualDescendants().OfType<TalkerListenerBox>());
         var texts = section.GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text).ToList();
         Assert.Contains("Vendor A", texts);
         Assert.Contains("Vendor B", texts);
