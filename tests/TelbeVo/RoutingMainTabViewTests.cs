@@ -95,7 +95,7 @@ public class RoutingMainTabViewTests
             chain.DynamicMappings, chain.DeviceSystems, localization, dialogs, analytics, navigation, dispatcher, appState, settings);
         var talkersMatrix = new TalkersRoutingMatrixViewModel(chain.AudioClusters, chain.Devices, chain.StreamConnections, appState,
             dispatcher, analytics, chain.DynamicMappings, chain.DeviceSystems, dialogs, localization, navigation,
-            Fake<IPresentationTimeControlViewModelFactory>.Create().Object, settings);
+            new PresentationTimeControlViewModelFactory(new PresentationTimeService(connections), appState, dispatcher, dialogs, analytics), settings);
         return new RoutingMainTabViewModel("MainTabItem_Routing", devicesSection, new RoutingMatrixSectionViewModel(listenersMatrix, talkersMatrix));
     }
 }

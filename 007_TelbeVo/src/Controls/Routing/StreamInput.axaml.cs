@@ -2,6 +2,7 @@ using System.CodeDom.Compiler;
 using System.Windows.Input;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
 using TelbeVo.Controls.Common;
@@ -59,5 +60,13 @@ public partial class StreamInput : UserControl {
     public bool ShowPreviewFeatures {
         get => GetValue(ShowPreviewFeaturesProperty);
         set => SetValue(ShowPreviewFeaturesProperty, value);
+    }
+
+    /// <summary>
+    /// The header's context menu opens the name editor; the edited name goes to the owner's rename
+    /// command.
+    /// </summary>
+    private void OpenEditNameFlyout(object? sender, RoutedEventArgs e) {
+        EditableFlyoutText_Header_ListenerName.IsFlyoutOpen = true;
     }
 }

@@ -69,4 +69,13 @@ public partial class StreamOutput : UserControl
 	    // Must run first: it loads the markup and creates the named child controls.
 	    InitializeComponent();
     }
+
+    /// <summary>
+    /// The header's context menu opens the name editor; the edited name goes to the owner's rename
+    /// command.
+    /// </summary>
+    private void OpenEditNameFlyout(object? sender, RoutedEventArgs e)
+    {
+        EditableFlyoutText_Header_StreamName.IsFlyoutOpen = true;
+    }
 }
