@@ -63,6 +63,15 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
     [ObservableProperty]
     private bool _isApplied;
 
+    /// <summary>
+    /// Saved and present devices in error, and matched saved devices whose pair differs.
+    /// </summary>
+    [NotifyPropertyChangedFor(nameof(HasNoIssues))]
+    [ObservableProperty]
+    private int _issuesCount;
+
+    public bool HasNoIssues => IssuesCount == 0;
+
     public ImportDialogViewModel(IImportDialogService dialogService, IDevicesService devicesService, IDispatcherService dispatcherService, INavigliDialogService navigliDialogService,
         ISamplingRateService samplingRateService, IAnalyticsService analyticsService, IControllerService controllerService,
         INetworkInterfaceStatusViewModel networkInterfaceStatusViewModel)
@@ -298,6 +307,7 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         CurrentMatchesCount = Matchings.Count;
         MaxMatchesCount = Math.Min(OriginItems.Count, TargetItems.Count);
         HasAllMatches = CurrentMatchesCount == OriginItems.Count;
+        IssuesCount = OriginItems.Count(device => device.IsError || device.IsWarning) + TargetItems.Count(device => device.IsError);
     }
 
     /// <summary>

@@ -38,6 +38,12 @@ namespace ViewModels.Import
 
         public bool IsError => !string.IsNullOrEmpty(ErrorText);
 
+        /// <summary>
+        /// Matched, but the saved device and the present one differ (model, type, redundancy) or
+        /// the present one is offline.
+        /// </summary>
+        public bool IsWarning => _matching is not null && !_matching.SavedDevice.MatchingStatus;
+
         [ObservableProperty]
         private string? _name;
 

@@ -192,6 +192,7 @@ namespace ViewModels.Import
             }
 
             OnPropertyChanged(nameof(MatchingStatus));
+            OnPropertyChanged(nameof(IsWarning));
             OnPropertyChanged(nameof(ActionInfo));
             OnPropertyChanged(nameof(MatchingTarget));
             OnPropertyChanged(nameof(CanAutomaticallyMatch));
@@ -222,6 +223,7 @@ namespace ViewModels.Import
                 _hasUnboundTalkerIds = true;
             }
 
+            OnPropertyChanged(nameof(IsWarning));
             OnPropertyChanged(nameof(ActionInfo));
         }
     }

@@ -75,6 +75,8 @@ public partial class TargetDevice : ImportDevice
             {
                 _isOnline = device.IsOnline;
                 OnPropertyChanged(nameof(IsOnline));
+                OnPropertyChanged(nameof(CanIdentify));
+                OnPropertyChanged(nameof(IsWarning));
             }
         };
     }
@@ -86,6 +88,13 @@ public partial class TargetDevice : ImportDevice
     public IDevice? Device => _device;
 
     public bool IsOnline => _isOnline;
+
+    /// <summary>
+    /// The device answers this controller; a saved-only device counts as controllable.
+    /// </summary>
+    public bool IsControllable => _device?.IsKnown ?? true;
+
+    public bool CanIdentify => Device is not null && IsOnline;
 
     public ulong ConfigurationIndex { get; init; }
 
@@ -104,5 +113,6 @@ public partial class TargetDevice : ImportDevice
     {
         _matching = connection;
         OnPropertyChanged(nameof(IsRedundantModelMismatch));
+        OnPropertyChanged(nameof(IsWarning));
     }
 }

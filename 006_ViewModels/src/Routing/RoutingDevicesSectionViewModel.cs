@@ -94,6 +94,8 @@ namespace ViewModels.Routing {
             // DeviceCollectionChanged.
             _listeners = [.. devices.Where(d => d.IsListener).Select(d => new ObservableDevice(d))];
             _talkers = [.. devices.Where(d => d.IsTalker).Select(d => new ObservableDevice(d))];
+            ListenersCount = _listeners.Count;
+            TalkersCount = _talkers.Count;
             _onlineForCurrentSystemDevicesService.DeviceCollectionChanged += OnlineForCurrentSystemDeviceCollectionChanged;
 
             // Tracked so the teaching tip is hidden whenever the routing tab is not the selected
