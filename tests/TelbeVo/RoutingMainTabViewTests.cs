@@ -92,7 +92,7 @@ public class RoutingMainTabViewTests
             Fake<ITeachingTipsService>.Create().Object, groups.Object, chain.Devices);
         var listenersMatrix = new ListenersRoutingMatrixViewModel(chain.Controller, connections,
             new ConnectionsStatusViewModelFactory(localization, connections, Fake<IChannelBasedRoutingService>.Create().Object),
-            chain.DynamicMappings, chain.DeviceSystems, localization, dialogs, analytics, navigation, dispatcher, appState, settings);
+            chain.DynamicMappings, chain.DeviceSystems, localization, dialogs, analytics, navigation, dispatcher, appState, settings, chain.AudioClusters);
         var talkersMatrix = new TalkersRoutingMatrixViewModel(chain.AudioClusters, chain.Devices, chain.StreamConnections, appState,
             dispatcher, analytics, chain.DynamicMappings, chain.DeviceSystems, dialogs, localization, navigation,
             Fake<IPresentationTimeControlViewModelFactory>.Create().Object, settings);

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Model.Analytics;
+using Model.AudioClusters;
 using Model.SystemId;
 using ViewModels.Controls.Factories;
 using CommunityToolkit.Mvvm.Messaging;
@@ -30,6 +31,7 @@ namespace ViewModels.Routing
         private readonly IAnalyticsService _analyticsService;
         private readonly INavigationService _navigationService;
         private readonly IDispatcherService _dispatcherService;
+        private readonly IAudioClustersService _audioClustersService;
         private readonly RoutingMatrixStateContainer _matrixStateContainer = new();
 
         [ObservableProperty]
@@ -50,11 +52,22 @@ namespace ViewModels.Routing
         [ObservableProperty]
         private bool _isConnectStreamFlyoutOpen;
 
+        /// <summary>
+        /// The input clusters of the selected listeners, in groups of <see cref="SelectedChannelsGrouping"/>.
+        /// </summary>
+        [ObservableProperty]
+        private IReadOnlyList<LogicalClusterGroup> _channelGroups = [];
+
+        [ObservableProperty]
+        private ChannelMappingMultiSet _inputChannelMappings = new();
+
+        public int SelectedChannelsGrouping { get; } = 8;
+
         public ListenersRoutingMatrixViewModel(IControllerService controllerService, IRedundantConnectionsService redundantConnectionsService,
             IConnectionsStatusViewModelFactory connectionsStatusVMFactory, IDynamicMappingsService mappingsService,
             IDeviceSystemService deviceSystemService, ILocalizationService localizationService, INavigliDialogService navigliDialogService,
             IAnalyticsService analyticsService, INavigationService navigationService, IDispatcherService dispatcherService,
-            IMainAppStateService mainAppStateService, IAppSettingsService settingsService)
+            IMainAppStateService mainAppStateService, IAppSettingsService settingsService, IAudioClustersService audioClustersService)
         {
             _controllerService = controllerService;
             _redundantConnectionsService = redundantConnectionsService;
@@ -66,15 +79,31 @@ namespace ViewModels.Routing
             _analyticsService = analyticsService;
             _navigationService = navigationService;
             _dispatcherService = dispatcherService;
+            _audioClustersService = audioClustersService;
             AppState = mainAppStateService;
             _showPreviewFeatures = settingsService.ShowPreviewFeatures;
             // Connections change on the model's threads; the rows are rebuilt on the UI thread.
             _redundantConnectionsService.ConnectionsChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(UpdateConnectedStreamInputs);
+            _mappingsService.InputMappingsUpdated += (_, e) => _dispatcherService.EnqueueOnUiThread(() =>
+            {
+                if (SelectedDevices.Any(device => device.EntityId == e.EntityId))
+                    UpdateConnectedStreamInputs();
+            });
         }
 
         public IMainAppStateService AppState { get; }
 
-        partial void OnSelectedDevicesChanged(IList<ObservableDevice> value) => UpdateConnectedStreamInputs();
+        partial void OnSelectedDevicesChanged(IList<ObservableDevice> value)
+        {
+            // The clusters that every selected listener has, from the first one on.
+            var devices = value ?? [];
+            var clustersCount = devices.Count == 0 ? 0 : devices.Min(device => device.InputClusters.Count);
+            ChannelGroups = Enumerable.Range(0, (clustersCount + SelectedChannelsGrouping - 1) / SelectedChannelsGrouping)
+                .Select(i => new LogicalClusterGroup(_audioClustersService, devices, i * SelectedChannelsGrouping,
+                    Math.Min(SelectedChannelsGrouping, clustersCount - i * SelectedChannelsGrouping), SelectedChannelsGrouping, false))
+                .ToList();
+            UpdateConnectedStreamInputs();
+        }
 
         /// <summary>
         /// One row for each listener stream index of the selected listeners that has a connection,
@@ -95,6 +124,9 @@ namespace ViewModels.Routing
                 .Select(group => (IStreamItem)new ConnectedInputStream(_connectionsStatusVMFactory, _mappingsService,
                     _deviceSystemService, _localizationService, group.ToArray(), group.Select(connection => connection.ListenerStream).ToList()));
             ConnectedStreamInputs = new ObservableCollection<IStreamItem>(rows);
+            // A copy of the service's mappings, as the talkers' matrix takes them.
+            InputChannelMappings = new ChannelMappingMultiSet(
+                _mappingsService.InputMappings.ToDictionary(pair => pair.Key, pair => pair.Value.ToHashSet()), selectedDevices);
 
             // Another stream can be connected while the first selected listener has a free one.
             SelectedDeviceMaxStreams = selectedDevices.FirstOrDefault()?.BindableInputAudioStreams.Count ?? 0;

@@ -36,9 +36,17 @@ public class ListenersRoutingMatrixViewModelTests
             _ => null
         };
         _viewModel = new ListenersRoutingMatrixViewModel(controller, connections.Object, Fake<IConnectionsStatusViewModelFactory>.Create().Object,
-            Fake<IDynamicMappingsService>.Create().Object, Fake<IDeviceSystemService>.Create().Object, Fake<ILocalizationService>.Create().Object,
+            Mappings(), Fake<IDeviceSystemService>.Create().Object, Fake<ILocalizationService>.Create().Object,
             _dialogs.Object, Fake<IAnalyticsService>.Create().Object, Fake<INavigationService>.Create().Object,
-            Fake<IDispatcherService>.Create().Object, Fake<IMainAppStateService>.Create().Object, Fake<IAppSettingsService>.Create().Object);
+            Fake<IDispatcherService>.Create().Object, Fake<IMainAppStateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
+            Fake<global::Model.AudioClusters.IAudioClustersService>.Create().Object);
+    }
+
+    private static IDynamicMappingsService Mappings()
+    {
+        var mappings = Fake<IDynamicMappingsService>.Create();
+        mappings.Returns = (method, _) => method.Name == "get_InputMappings" ? new Dictionary<EntityId, HashSet<ChannelMapping>>() : null;
+        return mappings.Object;
     }
 
     private static ObservableDevice Device(ulong id, int outputs = 1) => new(Entities.Device(Entities.Online(id, outputs: outputs)));
