@@ -586,7 +586,7 @@ public partial class ImportDialog : DragableWindow
             ButtonPrimaryContent = Properties.Resources.ImportDialog_Apply,
             ButtonCancelContent = Properties.Resources.ImportDialog_Cancel
         };
-        dialogRoot.Bind(DialogRoot.TitleProperty, new Binding("Title"));
+        dialogRoot.Bind(DialogRoot.TitleProperty, new Binding("Title") { Source = this });
         dialogRoot.Bind(DialogRoot.ButtonCloseCommandProperty, new Binding("CancelCommand"));
         dialogRoot.Bind(DialogRoot.ButtonPrimaryCommandProperty, new Binding("ApplyCommand"));
         dialogRoot.Bind(DialogRoot.ButtonCancelCommandProperty, new Binding("CancelCommand"));
@@ -831,10 +831,7 @@ public partial class ImportDialog : DragableWindow
         map.Bind(NavigliMap.OriginItemsSourceProperty, new Binding("OriginItems"));
         map.Bind(NavigliMap.TargetItemsSourceProperty, new Binding("TargetItems"));
         map.Bind(NavigliMap.MappingsProperty, new Binding("Matchings"));
-        map.Bind(NavigliMap.AvailabilityPredicateProperty, new Binding("AvailabilityPredicate"));
         map.Bind(NavigliMap.CommandProperty, new Binding("ConnectionEstablishedCommand"));
-        // This is two-way so that the view model sees when a drag starts or ends inside the map.
-        map.Bind(NavigliMap.IsDraggingProperty, new Binding("IsDragging") { Mode = BindingMode.TwoWay });
 
         var mapScrollViewer = Named(nameScope, "xe_Dialog_ScrollContainer", new ScrollViewer
         {
@@ -851,10 +848,6 @@ public partial class ImportDialog : DragableWindow
         var dragArea = Named(nameScope, "xe_DragArea", new DragArea { Children = { mapScrollViewer } });
         Grid.SetRow(dragArea, 2);
         Grid.SetColumnSpan(dragArea, 10);
-        // The drag area reports the current drag payload and the hovered receiver back to these
-        // view model properties.
-        dragArea.Bind(DragArea.DraggingDataProperty, new Binding("DraggingData"));
-        dragArea.Bind(DragArea.HoveredReceiverItemProperty, new Binding("HoveredReceiverItem"));
         return dragArea;
     }
 

@@ -18,9 +18,12 @@ using Microsoft.Win32;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Import;
 using TelbeVo.Properties;
+using NavigliDragDrop = TelbeVo.Controls.Common.NavigliDragDrop;
 using NLog;
 
 namespace TelbeVo.DialogsAndWindows;
+
+using Svg = TelbeVo.Controls.Common.Svg;
 
 public partial class ImportDialog : DragableWindow
 {

@@ -16,7 +16,7 @@ public partial class ImportDialog : DragableWindow
         Resources["YesNoConverter"] = new YesNoConverter();
     }
 
-    private Control CreateDragIndicator()
+    private static Control CreateDragIndicator()
     {
         var container = new NavigliDragIndicator();
 

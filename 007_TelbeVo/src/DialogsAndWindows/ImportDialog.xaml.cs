@@ -14,6 +14,8 @@ using TelbeVo.Controls.Import;
 using System;
 
 namespace TelbeVo.DialogsAndWindows;
+
+using Svg = TelbeVo.Controls.Common.Svg;
 public partial class ImportDialog : DragableWindow
 {
     #region Item
@@ -51,7 +53,7 @@ public partial class ImportDialog : DragableWindow
         port.Classes.Add("TargetPort");
         var portReleasedTrigger = new EventTriggerBehavior { EventName = "PointerReleased" };
         var portReleasedAction = new InvokeCommandAction();
-        portReleasedAction.Bind(InvokeCommandAction.CommandProperty, BindToDialogElement("thisControl", "DataContext.TargetPortReleasedCommand"));
+        portReleasedAction.Bind(InvokeCommandAction.CommandProperty, BindToDialogElement("thisControl", "DataContext.RemoveCommand"));
         // An empty binding passes the row's data item as the command parameter, so the command
         // knows which target port was released.
         portReleasedAction.Bind(InvokeCommandAction.CommandParameterProperty, new Binding());
@@ -72,20 +74,17 @@ public partial class ImportDialog : DragableWindow
         // Registered in the template's name scope so styles and lookups can find this element by
         // name within the row. Each name can be registered only once per scope.
         nameScope.Register("xe_TargetItemDragReceiver", dragReceiver);
-        dragReceiver.Bind(DragReceiver.DropCommandProperty, BindToDialogElement("thisControl", "DataContext.TargetDropCommand"));
-        dragReceiver.Bind(DragReceiver.CursorUpdateDelegateProperty, BindToDialogElement("thisControl", "DataContext.TargetCursorUpdateDelegate"));
+        dragReceiver.Bind(DragReceiver.DropCommandProperty, BindToDialogElement("thisControl", "TargetDropCommand"));
         dragReceiver.Classes.Add("DragReceiver");
         // The converter receives, in this order, whether a drag is in progress, this row's data
-        // item, the dragged item, and the drag sources. Reordering these bindings changes the
-        // converter's inputs.
+        // item and the dragged item. Reordering these bindings changes the converter's inputs.
         var validDropBinding = new MultiBinding
         {
             Converter = this.FindResource("ValidDropConverter") as IMultiValueConverter,
         };
         validDropBinding.Bindings.Add(BindToDialogElement("xe_DragArea", "IsDragging"));
         validDropBinding.Bindings.Add(new Binding());
-        validDropBinding.Bindings.Add(BindToDialogElement("thisControl", "DataContext.DraggedItem"));
-        validDropBinding.Bindings.Add(BindToDialogElement("thisControl", "DataContext.DragSourceItems"));
+        validDropBinding.Bindings.Add(BindToDialogElement("xe_DragArea", "DraggingData"));
         dragReceiver.Bind(DragReceiver.IsDropValidProperty, validDropBinding);
 
         // Row content

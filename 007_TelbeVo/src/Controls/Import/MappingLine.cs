@@ -1,12 +1,14 @@
 namespace TelbeVo.Controls.Import;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Metadata;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
 using Avalonia.Markup.Xaml;
+using Avalonia.Media;
 
 /// <summary>
 /// Represents a line used to mark the mapping of an origin to a target
@@ -46,6 +48,72 @@ public partial class MappingLine : Path {
     }
 
     /// <summary>
+    /// A line between two map items: both items list it, so their hover and selection show on it
+    /// </summary>
+    public MappingLine (NavigliMapItem origin, NavigliMapItem target) : this() {
+        Origin = origin;
+        Target = target;
+        origin.AddMappingLine(this);
+        target.AddMappingLine(this);
+    }
+
+    public NavigliMapItem? Origin { get; set; }
+
+    public NavigliMapItem? Target { get; set; }
+
+    /// <summary>
+    /// The items whose lines these are
+    /// </summary>
+    public IEnumerable<Control> ReferencedContainers => new Control?[] { Origin, Target }.OfType<Control>();
+
+    /// <summary>
+    /// The two control points of the curve, set by SetPath
+    /// </summary>
+    public BezierControlPoints? ControlPoints { get; private set; }
+
+    public record BezierControlPoints(Point Cp1, Point Cp2);
+
+    /// <summary>
+    /// Start of the line on the canvas; the line is placed there and drawn relative to it
+    /// </summary>
+    public Point StartPoint {
+        get => _startPoint;
+        set { if (_startPoint == value) return; _startPoint = value; SetPath(default, _endPoint - value, true, Math.Abs(_endPoint.X - value.X) / 2); }
+    }
+
+    /// <summary>
+    /// End of the line on the canvas
+    /// </summary>
+    public Point EndPoint {
+        get => _endPoint;
+        set { if (_endPoint == value) return; _endPoint = value; SetPath(default, value - _startPoint, true, Math.Abs(value.X - _startPoint.X) / 2); }
+    }
+
+    private Point _startPoint;
+    private Point _endPoint;
+
+    /// <summary>
+    /// Draws a horizontal-tangent bezier from start to end (the first figure) and an empty arrow
+    /// figure at the end that the map fills (the second figure)
+    /// </summary>
+    public void SetPath (Point start, Point end, bool portOnLeft, double offset) {
+        var direction = portOnLeft ? 1 : -1;
+        ControlPoints = new BezierControlPoints(start + new Point(offset * direction, 0), end - new Point(offset * direction, 0));
+        var curve = new PathFigure { StartPoint = start, IsClosed = false, IsFilled = false, Segments = new PathSegments {
+            new BezierSegment { Point1 = ControlPoints.Cp1, Point2 = ControlPoints.Cp2, Point3 = end } } };
+        var arrow = new PathFigure { StartPoint = end, IsClosed = true, IsFilled = true, Segments = new PathSegments() };
+        Data = new PathGeometry { Figures = new PathFigures { curve, arrow } };
+    }
+
+    /// <summary>
+    /// Takes the line off its two items
+    /// </summary>
+    public void DetachEvents () {
+        Origin?.ClearMappingLines();
+        Target?.ClearMappingLines();
+    }
+
+    /// <summary>
     /// Gets or sets the context of the origin
     /// </summary>
     public object? OriginContext {
@@ -77,7 +145,7 @@ public partial class MappingLine : Path {
     public void SetPseudoClass (string key, bool value) {
         // The pseudo class is updated before listeners run, so a handler calling HasPseudoClass
         // already sees the new state.
-        Avalonia.Controls.PseudoClassesExtensions.Set(PseudoClasses, key, value);
+        PseudoClasses.Set(key, value);
         // Copying the delegate to a local keeps a handler removed on another thread from causing a
         // null call between the check and the invoke.
         System.EventHandler<PseudoClassesChangedEventArgs>? handler = PseudoClassesChanged;

@@ -224,7 +224,7 @@ namespace TelbeVo.Controls.Import
             exitCode = 0;
         }
 
-        private static void EndItemStep(ref int nextBlock, ref int exitCode, ref int resumeBlock, ref fh closure, NavigliMapItem item, NavigliMap map)
+        private static void EndItemStep(ref int nextBlock, ref int exitCode, ref int resumeBlock, NavigliMapItem item, NavigliMap map)
         {
             exitCode = 0;
         }
@@ -370,12 +370,12 @@ namespace TelbeVo.Controls.Import
         }
 
         /// <summary>
-        /// Returns the first target item that matches the predicate in the closure, or null when
+        /// Returns the first target item that matches the predicate, or null when
         /// none matches.
         /// </summary>
-        private static NavigliMapItem? FindTargetItemStep(ref int nextBlock, ref int exitCode, ref int resumeBlock, ref fi closure, ref NavigliMapItem? found, PointerEventArgs args, ref bool isTarget, NavigliMap map)
+        private static NavigliMapItem? FindTargetItemStep(ref int nextBlock, ref int exitCode, ref int resumeBlock, Func<NavigliMapItem, bool> predicate, ref NavigliMapItem? found, PointerEventArgs args, ref bool isTarget, NavigliMap map)
         {
-            NavigliMapItem? match = Avalonia.VisualTree.VisualExtensions.GetVisualDescendants(map.xe_TargetItems).OfType<NavigliMapItem>().FirstOrDefault(closure.bbj);
+            NavigliMapItem? match = Avalonia.VisualTree.VisualExtensions.GetVisualDescendants(map.xe_TargetItems).OfType<NavigliMapItem>().FirstOrDefault(predicate);
             found = match;
             NavigliMapItem? result = found;
             exitCode = 0;

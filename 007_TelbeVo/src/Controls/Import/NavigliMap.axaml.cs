@@ -577,6 +577,8 @@ namespace TelbeVo.Controls.Import
                 ClearPseudoclassesOnValidItems();
             }
 
+            if (change.Property == MappingsProperty) OnMappingsChanged();
+
             if (change.Property == HideMappingLinesProperty)
             {
                 // In order to refresh the line paths for each mapping we cancel and redraw the
@@ -651,7 +653,7 @@ namespace TelbeVo.Controls.Import
                                              new Rect(topLeft, container.Bounds.Size).Contains(point));
         }
 
-        private void EnqueueConnectionLinesUpdateIfNotAlreadyEnqueued()
+        internal void EnqueueConnectionLinesUpdateIfNotAlreadyEnqueued()
         {
             if (_enqueuedConnectionLinesUpdate) return;
             _enqueuedConnectionLinesUpdate = true;
@@ -948,11 +950,11 @@ namespace TelbeVo.Controls.Import
 
         private void OnPointerReleased(object sender, PointerReleasedEventArgs e)
         {
-            // The pending connection is released only once it has both ends. An incomplete one
-            // stays until CancelPendingLine runs below.
+            // The pending connection is submitted only once it has both ends; CancelPendingLine
+            // below takes the drawn line off the canvas either way.
             if (_pendingConnection is not null && _pendingConnection.Origin is not null &&
                 _pendingConnection.Target is not null)
-                _pendingConnection = null;
+                SubmitPendingLine(e, true);
             _isHoldingClick = false;
 
             // Detecting click release outside of control
@@ -1238,16 +1240,19 @@ namespace TelbeVo.Controls.Import
             if (Mapping != null)
                 foreach (var mappingItem in Mapping)
                 {
+                    // The mapping template binds the two ends of a mapping (OriginContext,
+                    // TargetContext); items not realized yet get their line on a later pass
+                    var ends = (MappingLine)MappingTemplate.Build(mappingItem);
+                    ends.DataContext = mappingItem;
                     // Find the rendering controls targeted by the mapping
                     var item = new
                     {
                         origin = (NavigliMapItem)this.GetOriginItems().Cast<NavigliMapItem>()
-                            .First(x => ReferenceEquals(x.DataContext,
-                                mappingItem.GetType().GetProperty("Origin").GetValue(mappingItem))),
+                            .FirstOrDefault(x => ReferenceEquals(x.DataContext, ends.OriginContext)),
                         target = (NavigliMapItem)this.GetTargetItems().Cast<NavigliMapItem>()
-                            .First(x => ReferenceEquals(x.DataContext,
-                                mappingItem.GetType().GetProperty("Target").GetValue(mappingItem)))
+                            .FirstOrDefault(x => ReferenceEquals(x.DataContext, ends.TargetContext))
                     };
+                    if (item.origin is null || item.target is null) continue;
 
                     // Compute the corresponding line position
                     var line = RefreshLinePosition(null, item.origin,
@@ -1267,8 +1272,8 @@ namespace TelbeVo.Controls.Import
                         // is used. A port at X = 120 gives 2.4, so the target port's brush is
                         // used.
                         var color = originPort.Point.X * 4 / item.origin.Bounds.Width <= 2
-                            ? GetBrushFromPort((Border)originPort.Item).Color
-                            : GetBrushFromPort((Border)targetPort.Item).Color;
+                            ? GetBrushFromPort(originPort.Item).Color
+                            : GetBrushFromPort(targetPort.Item).Color;
 
                         var newFill = new SolidColorBrush(color);
                         line.Fill = newFill;
@@ -1290,10 +1295,7 @@ namespace TelbeVo.Controls.Import
                         };
                         item.target.LayoutUpdated += (_, _) =>
                         {
-                            var point = GetEndPointFromTarget(item.target);
-                            line.EndPoint = point;
-                            Canvas.SetLeft(line, point.X);
-                            Canvas.SetTop(line, point.Y);
+                            line.EndPoint = GetEndPointFromTarget(item.target);
                         };
                     }
                 }
@@ -1329,7 +1331,7 @@ namespace TelbeVo.Controls.Import
                 .SelectMany(item => item.FindByNameInPortCells(name))
                 .Select(c =>
                 {
-                    var wrapPanel = (WrapPanel)c.Find("Port");
+                    var wrapPanel = c;
                     var point = new Point(wrapPanel.Bounds.Width / 2,
                         wrapPanel.Bounds.Height / 2);
 

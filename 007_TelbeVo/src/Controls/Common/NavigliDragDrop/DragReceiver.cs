@@ -28,6 +28,9 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
         public static readonly DirectProperty<DragReceiver, bool> IsDragOverProperty =
             AvaloniaProperty.RegisterDirect<DragReceiver, bool>(nameof(IsDragOver), o => o.IsDragOver);
 
+        public static readonly DirectProperty<DragReceiver, bool> IsDragOverValidProperty =
+            AvaloniaProperty.RegisterDirect<DragReceiver, bool>(nameof(IsDragOverValid), o => o.IsDragOverValid);
+
         private ICommand? _dropCommand;
         private Func<object?, object?, object?>? _cursorUpdateDelegate;
         private bool _isDragOver;
@@ -62,8 +65,18 @@ namespace TelbeVo.Controls.Common.NavigliDragDrop
         public bool IsDragOver
         {
             get => _isDragOver;
-            private set => SetAndRaise(IsDragOverProperty, ref _isDragOver, value);
+            private set
+            {
+                var wasValid = IsDragOverValid;
+                SetAndRaise(IsDragOverProperty, ref _isDragOver, value);
+                RaisePropertyChanged(IsDragOverValidProperty, wasValid, IsDragOverValid);
+            }
         }
+
+        /// <summary>
+        /// Data that this receiver takes is over it.
+        /// </summary>
+        public bool IsDragOverValid => IsDragOver && IsDropValid;
 
         private void OnDragOver(object? sender, DragEventArgs e)
         {
