@@ -193,13 +193,13 @@ public partial class ImportDialog : DragableWindow
         errorPanel.Children.Add(differentDeviceTypeLabel);
         differentDeviceTypeLabel.Classes.Add("ErrorText");
         differentDeviceTypeLabel.Classes.Add("DifferentDeviceTypeLabel");
-        differentDeviceTypeLabel.Bind(Visual.IsVisibleProperty, new Binding("IsDifferentDeviceType"));
+        differentDeviceTypeLabel.Bind(Visual.IsVisibleProperty, new Binding("IsDeviceTypeMismatch"));
 
         var differentNetworkModelLabel = new TextBlock();
         errorPanel.Children.Add(differentNetworkModelLabel);
         differentNetworkModelLabel.Classes.Add("ErrorText");
         differentNetworkModelLabel.Classes.Add("DifferentNetworkModelLabel");
-        differentNetworkModelLabel.Bind(Visual.IsVisibleProperty, new Binding("IsDifferentNetworkModel"));
+        differentNetworkModelLabel.Bind(Visual.IsVisibleProperty, new Binding("IsRedundantModelMismatch"));
 
         var errorLabel = new TextBlock();
         errorPanel.Children.Add(errorLabel);
@@ -207,7 +207,7 @@ public partial class ImportDialog : DragableWindow
         // One label serves several states: the classes it takes choose which message style
         // applies. More than one class can be set at once, so the styles decide which text wins.
         errorLabel.BindClass("ErrorLabel", new Binding("IsError"), null);
-        errorLabel.BindClass("UnboundTalkersLabel", new Binding("HasUnboundTalkers"), null);
+        errorLabel.BindClass("UnboundTalkersLabel", new Binding("HasUnboundTalkersIds"), null);
         errorLabel.BindClass("notControllable", new Binding("!IsControllable"), null);
         errorLabel.BindClass("offline", new Binding("!IsOnline"), null);
         // The label is shown when the row has unbound talkers or is in error. The offline and
@@ -217,7 +217,7 @@ public partial class ImportDialog : DragableWindow
         {
             Converter = BoolConverters.Or
         };
-        errorLabelVisibility.Bindings.Add(new Binding("HasUnboundTalkers"));
+        errorLabelVisibility.Bindings.Add(new Binding("HasUnboundTalkersIds"));
         errorLabelVisibility.Bindings.Add(new Binding("IsError"));
         errorLabel.Bind(Visual.IsVisibleProperty, errorLabelVisibility);
 

@@ -151,7 +151,7 @@ public partial class ImportDialog : DragableWindow
         Grid.SetColumn(nameText, 1);
         nameText.Bind(TextBlock.TextProperty, new Binding("Name"));
         nameText.Classes.Add("ItemDeviceName");
-        nameText.BindClass("VirtualDevice", new Binding("IsVirtual"), null);
+        nameText.BindClass("VirtualDevice", new Binding("Device.IsVirtual"), null);
         nameText.VerticalAlignment = VerticalAlignment.Center;
         nameText.Margin = new Thickness(8, 0, 0, 0);
 
@@ -170,7 +170,7 @@ public partial class ImportDialog : DragableWindow
 
         var typeText = new TextBlock();
         vendorTypePanel.Children.Add(typeText);
-        typeText.Bind(TextBlock.TextProperty, new Binding("DeviceType"));
+        typeText.Bind(TextBlock.TextProperty, new Binding("Type"));
         typeText.Classes.Add("ItemDeviceVendorType");
         typeText.Name = "xe_TargetItemType";
         nameScope.Register("xe_TargetItemType", typeText);
@@ -236,7 +236,7 @@ public partial class ImportDialog : DragableWindow
         errorPanel.Children.Add(differentNetworkModelText);
         differentNetworkModelText.Classes.Add("ErrorText");
         differentNetworkModelText.Classes.Add("DifferentNetworkModelLabel");
-        differentNetworkModelText.Bind(IsVisibleProperty, new Binding("IsDifferentNetworkModel"));
+        differentNetworkModelText.Bind(IsVisibleProperty, new Binding("IsRedundantModelMismatch"));
 
         // The styles choose the message shown from the classes bound below. A row can carry
         // several of these classes at once.
@@ -244,16 +244,15 @@ public partial class ImportDialog : DragableWindow
         errorPanel.Children.Add(errorText);
         errorText.Classes.Add("ErrorText");
         errorText.BindClass("ErrorLabel", new Binding("IsError"), null);
-        errorText.BindClass("UnboundTalkersLabel", new Binding("HasUnboundTalkers"), null);
         errorText.BindClass("notControllable", new Binding("!IsControllable"), null);
         errorText.BindClass("offline", new Binding("!IsOnline"), null);
-        // The message is visible when the device has unbound talkers or an error. Offline and
+        // The message is visible when the device has an error (a present device holds no bound
+        // talkers, so it never shows the unbound-talkers text). Offline and
         // not-controllable states alone do not show it, although they set classes on it.
         var errorVisibleBinding = new MultiBinding
         {
             Converter = BoolConverters.Or,
         };
-        errorVisibleBinding.Bindings.Add(new Binding("HasUnboundTalkers"));
         errorVisibleBinding.Bindings.Add(new Binding("IsError"));
         errorText.Bind(IsVisibleProperty, errorVisibleBinding);
 
