@@ -1,5 +1,9 @@
 using System.Linq;
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Input;
+using Avalonia.Input.Raw;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
@@ -8,6 +12,7 @@ using Model.Controller;
 using Model.Import;
 using Model.SamplingRate;
 using TelbeVo.Controls.Common;
+using TelbeVo.Controls.Common.NavigliDragDrop;
 using TelbeVo.Controls.Import;
 using TelbeVo.DialogsAndWindows;
 using TelbeVo.Properties;
@@ -15,6 +20,7 @@ using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
 using ViewModels.DialogsAndWindows;
+using ViewModels.Import;
 using ViewModels.NetworkInterface;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -30,10 +36,11 @@ public class ImportDialogViewTests
 {
     /// <summary>
     /// A file of two saved devices over two other present devices: the dialog lists both sides,
-    /// auto-match draws a line for each match and Apply gives the present devices the saved names.
+    /// auto-match draws a line for each match, a saved device dropped on a present device's row
+    /// matches the two and Apply gives that device the saved name.
     /// </summary>
     [AvaloniaFact]
-    public async Task J7_ImportDialog_ShowsBothSides_DrawsTheMatches_AndApplyRenamesTheDevices()
+    public async Task J7_ImportDialog_ShowsBothSides_DrawsTheMatches_DropMatches_AndApplyRenames()
     {
         var file = Path.GetTempFileName();
         var (chain, present, preview) = await Task.Run(async () =>
@@ -70,10 +77,26 @@ public class ImportDialogViewTests
             var map = dialog.GetVisualDescendants().OfType<NavigliMap>().Single();
             Assert.Equal(2, map.GetVisualDescendants().OfType<MappingLine>().Count(line => !line.Classes.Contains("PendingLine")));
 
+            // Cleared, then "Monitor" dragged from its row onto the first present device's row: the
+            // drag area is told the drag started as the row's emitter tells it, and the drag data is
+            // dropped on the row (the platform's drag loop does not run headless).
+            viewModel.ClearMatchesCommand.Execute(null);
+            var monitor = viewModel.OriginItems.Single(device => device.Name == "Monitor");
+            var emitter = dialog.GetVisualDescendants().OfType<DragEmitter>().Single(item => item.DragData == monitor);
+            dialog.GetVisualDescendants().OfType<DragArea>().Single().NotifyDragStarted(emitter);
+            var row = dialog.GetVisualDescendants().OfType<DragReceiver>()
+                .Single(item => item.DataContext is TargetDevice target && target.Id.Equals(present[0].EntityId));
+            var point = row.TranslatePoint(new Point(20, row.Bounds.Height / 2), dialog)!.Value;
+            var data = NavigliDragDrop.CreateDataTransfer(monitor);
+            dialog.DragDrop(point, RawDragEventType.DragEnter, data, DragDropEffects.Move);
+            dialog.DragDrop(point, RawDragEventType.Drop, data, DragDropEffects.Move);
+            Assert.Same(monitor, viewModel.Matchings.Single().SavedDevice);
+
             dialog.GetVisualDescendants().OfType<Button>().First(button => Equals(button.Content, Resources.ImportDialog_Apply))
                 .Command!.Execute(null);
             dialog.Close();
-            await ProgramChain.Until(() => present.All(device => chain.Devices.GetDevice(device.EntityId)?.Name is "Front of house" or "Monitor"));
+            await ProgramChain.Until(() => chain.Devices.GetDevice(present[0].EntityId)?.Name == "Monitor");
+            Assert.Equal(present[1].Name, chain.Devices.GetDevice(present[1].EntityId)!.Name);
             Assert.True(viewModel.IsApplied);
         }
         finally
