@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Model;
+using Model.Utils;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using Tests.Model;
+using TelbeVo.Controls.ChannelBasedRouting;
+using TelbeVo.Controls.Common.NavigliGraph;
+using TelbeVo.Services;
+using ViewModels.ChannelBasedRouting;
+using ViewModels.Controls.Factories;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// The channel-based routing view over the program chain in offline mode, with its view model and
+/// services as the program makes them, on virtual devices.
+/// </summary>
+[Collection(ControllerServicePortCollection.Name)]
+public class ChannelRoutingViewTests
+{
+    /// <summary>
+    /// J27 from the view: the selected talker's and listener's channels show as port items, a talker
+    /// channel dropped on a listener channel through the graph's drag-submitted command routes them
+    /// down to the virtual devices, and the graph draws the new connection between their ports.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task SelectedDevicesChannelsShow_AndADropOnTheGraphRoutesAndDrawsTheConnection()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
+                                                          && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
+            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object);
+            var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
+            var window = new Window { Content = view, Width = 1200, Height = 800 };
+            window.Show();
+            // The view stands before the selection, as in the tab: the devices are chosen next.
+            viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
+            viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
+            Dispatcher.UIThread.RunJobs();
+
+            var talkerItems = view.GetVisualDescendants().OfType<TalkerClusterItem>().ToList();
+            Assert.Equal(talker.OutputClusters.Count, talkerItems.Count);
+            Assert.NotEmpty(view.GetVisualDescendants().OfType<ListenerClusterItem>());
+
+            var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
+            graph.DragSubmittedCommand!.Execute(new object[] { viewModel.TalkerChannels[0], viewModel.ListenerChannels[0] });
+
+            await Until(() => chain.StreamConnections.GetAvailableConnections()
+                                  .Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
+                              && viewModel.MapConnections.Count == 1);
+            await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>()
+                .Any(line => Equals(line.DataContext, viewModel.MapConnections[0]) && line.Data != null));
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// Waits on the UI thread, letting its jobs (bindings, layout) run, until the condition holds.
+    /// </summary>
+    private static async Task Until(Func<bool> condition)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(10);
+        while (!condition())
+        {
+            if (DateTime.UtcNow > deadline)
+                throw new TimeoutException("The view did not show the change");
+            Dispatcher.UIThread.RunJobs();
+            await Task.Delay(50);
+        }
+    }
+}
