@@ -82,6 +82,6 @@ public partial class CollapsableListenerCluster : CollapsablePortContainer
         AvaloniaXamlLoader.Load(this);
         // Runs after Load because the XAML root is named "thisControl" and that name only exists
         // in the scope once loading has built it. If the lookup fails, the field ends up null.
-        thisControl = this.FindNameScope()?.Find<PortContainer>(nameof(thisControl));
+        thisControl = this.FindNameScope()?.Find<CollapsablePortContainer>(nameof(thisControl));
     }
 }

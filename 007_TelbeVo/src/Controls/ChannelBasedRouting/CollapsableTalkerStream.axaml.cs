@@ -3,6 +3,7 @@ using System.Windows.Input;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Templates;
+using TelbeVo.Controls.Common.NavigliGraph;
 
 namespace TelbeVo.Controls.ChannelBasedRouting;
 
