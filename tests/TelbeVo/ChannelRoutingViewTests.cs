@@ -29,7 +29,8 @@ namespace Tests.TelbeVoViews;
 public class ChannelRoutingViewTests
 {
     /// <summary>
-    /// J27 from the view: the selected talker's and listener's channels show as port items, a talker
+    /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
+    /// channels show as port items, a talker
     /// channel dropped on a listener channel through the graph's drag-submitted command routes them
     /// down to the virtual devices, and the graph draws the new connection between their ports.
     /// </summary>
@@ -51,11 +52,14 @@ public class ChannelRoutingViewTests
             var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
             var window = new Window { Content = view, Width = 1200, Height = 800 };
             window.Show();
+            var stateText = view.GetVisualDescendants().OfType<TextBlock>().Single(text => text.Name == "xe_StateText");
+            Assert.True(stateText.IsVisible && stateText.Text == global::TelbeVo.Properties.Resources.ChannelRoutingState_NoDeviceSelected);
             // The view stands before the selection, as in the tab: the devices are chosen next.
             viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
             viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
             Dispatcher.UIThread.RunJobs();
 
+            Assert.False(stateText.IsVisible);
             var talkerItems = view.GetVisualDescendants().OfType<TalkerClusterItem>().ToList();
             Assert.Equal(talker.OutputClusters.Count, talkerItems.Count);
             Assert.NotEmpty(view.GetVisualDescendants().OfType<ListenerClusterItem>());
