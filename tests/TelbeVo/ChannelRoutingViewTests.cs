@@ -32,7 +32,8 @@ public class ChannelRoutingViewTests
     /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
     /// channels show as port items, a talker
     /// channel dropped on a listener channel through the graph's drag-submitted command routes them
-    /// down to the virtual devices, and the graph draws the new connection between their ports.
+    /// down to the virtual devices, and the graph draws the new connection between their ports; the
+    /// listener channel's remove command unroutes it and the line goes.
     /// </summary>
     [AvaloniaFact]
     public async Task SelectedDevicesChannelsShow_AndADropOnTheGraphRoutesAndDrawsTheConnection()
@@ -72,6 +73,12 @@ public class ChannelRoutingViewTests
                               && viewModel.MapConnections.Count == 1);
             await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>()
                 .Any(line => Equals(line.DataContext, viewModel.MapConnections[0]) && line.Data != null));
+
+            // Unrouted from the listener channel's item (its input port's command): the route and its line go.
+            var listenerItem = view.GetVisualDescendants().OfType<ListenerClusterItem>().First(item => item.DataContext == viewModel.ListenerChannels[0]);
+            listenerItem.RemoveConnectionCommand!.Execute(listenerItem.DataContext);
+            await Until(() => !chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.ListenerEntityId == listener.EntityId)
+                              && !graph.GetVisualDescendants().OfType<ConnectionLine>().Any());
         }
         finally
         {
