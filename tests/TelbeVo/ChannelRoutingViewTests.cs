@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Input;
+using Avalonia.Input.Raw;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
@@ -11,6 +15,7 @@ using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
 using TelbeVo.Controls.ChannelBasedRouting;
+using TelbeVo.Controls.Common.NavigliDragDrop;
 using TelbeVo.Controls.Common.NavigliGraph;
 using TelbeVo.Services;
 using ViewModels.ChannelBasedRouting;
@@ -30,9 +35,8 @@ public class ChannelRoutingViewTests
 {
     /// <summary>
     /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
-    /// channels show as port items, a talker
-    /// channel dropped on a listener channel through the graph's drag-submitted command routes them
-    /// down to the virtual devices, and the graph draws the new connection between their ports; the
+    /// channels show as port items, a talker channel dropped on a listener channel routes them down
+    /// to the virtual devices, and the graph draws the new connection between their ports; the
     /// listener channel's remove command unroutes it and the line goes.
     /// </summary>
     [AvaloniaFact]
@@ -66,7 +70,13 @@ public class ChannelRoutingViewTests
             Assert.NotEmpty(view.GetVisualDescendants().OfType<ListenerClusterItem>());
 
             var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
-            graph.DragSubmittedCommand!.Execute(new object[] { viewModel.TalkerChannels[0], viewModel.ListenerChannels[0] });
+            // The talker channel's drag data dropped on the listener channel's receiver, as the window
+            // gets it from the emitter (the graph and the receivers hand drops to DragSubmittedCommand).
+            var receiver = view.GetVisualDescendants().OfType<DragReceiver>().First(r => r.DataContext == viewModel.ListenerChannels[0]);
+            var point = receiver.TranslatePoint(new Point(receiver.Bounds.Width / 2, receiver.Bounds.Height / 2), window)!.Value;
+            var data = NavigliDragDrop.CreateDataTransfer(viewModel.TalkerChannels[0]);
+            foreach (var type in new[] { RawDragEventType.DragEnter, RawDragEventType.DragOver, RawDragEventType.Drop })
+                window.DragDrop(point, type, data, DragDropEffects.Move);
 
             await Until(() => chain.StreamConnections.GetAvailableConnections()
                                   .Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
