@@ -37,10 +37,10 @@ public class ChannelRoutingViewTests
     /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
     /// channels show as port items, a talker channel dropped on a listener channel routes them down
     /// to the virtual devices, and the graph draws the new connection between their ports; the
-    /// listener channel's remove command unroutes it and the line goes.
+    /// a click on the listener channel's input port unroutes it and the line goes.
     /// </summary>
     [AvaloniaFact]
-    public async Task SelectedDevicesChannelsShow_AndADropOnTheGraphRoutesAndDrawsTheConnection()
+    public async Task SelectedDevicesChannelsShow_ADropRoutesAndDrawsTheConnection_AClickOnTheInputPortUnroutes()
     {
         var chain = await Task.Run(ProgramChain.StartOffline);
         using var queue = new CommandQueue();
@@ -84,9 +84,12 @@ public class ChannelRoutingViewTests
             await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>()
                 .Any(line => Equals(line.DataContext, viewModel.MapConnections[0]) && line.Data != null));
 
-            // Unrouted from the listener channel's item (its input port's command): the route and its line go.
+            // A click on the listener channel's input port unroutes it: the route and its line go.
             var listenerItem = view.GetVisualDescendants().OfType<ListenerClusterItem>().First(item => item.DataContext == viewModel.ListenerChannels[0]);
-            listenerItem.RemoveConnectionCommand!.Execute(listenerItem.DataContext);
+            var inputPort = listenerItem.GetVisualDescendants().OfType<Border>().First(NavigliGraph.GetIsInputPort);
+            var portPoint = inputPort.TranslatePoint(new Point(inputPort.Bounds.Width / 2, inputPort.Bounds.Height / 2), window)!.Value;
+            window.MouseDown(portPoint, MouseButton.Left);
+            window.MouseUp(portPoint, MouseButton.Left);
             await Until(() => !chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.ListenerEntityId == listener.EntityId)
                               && !graph.GetVisualDescendants().OfType<ConnectionLine>().Any());
         }
