@@ -84,8 +84,13 @@ public class ChannelRoutingViewTests
             await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>()
                 .Any(line => Equals(line.DataContext, viewModel.MapConnections[0]) && line.Data != null));
 
-            // A click on the listener channel's input port unroutes it: the route and its line go.
+            // The pointer over the talker channel marks the listener channel it feeds.
             var listenerItem = view.GetVisualDescendants().OfType<ListenerClusterItem>().First(item => item.DataContext == viewModel.ListenerChannels[0]);
+            var talkerItem = view.GetVisualDescendants().OfType<TalkerClusterItem>().First(item => item.DataContext == viewModel.TalkerChannels[0]);
+            window.MouseMove(talkerItem.TranslatePoint(new Point(20, talkerItem.Bounds.Height / 2), window)!.Value);
+            await Until(() => listenerItem.IsConnectedToHovered);
+
+            // A click on the listener channel's input port unroutes it: the route and its line go.
             var inputPort = listenerItem.GetVisualDescendants().OfType<Border>().First(NavigliGraph.GetIsInputPort);
             var portPoint = inputPort.TranslatePoint(new Point(inputPort.Bounds.Width / 2, inputPort.Bounds.Height / 2), window)!.Value;
             window.MouseDown(portPoint, MouseButton.Left);

@@ -145,7 +145,15 @@ public partial class NavigliGraph
 
             // Only ports of the matching kind react, and any non-bool value is treated as
             // disabled.
-            if (e.Property == IsOutputPortEnabledProperty && _isOutputPort)
+            if (e.Property == NotifyIsPointerOverProperty)
+            {
+                changed = PropertyUtils.AssignIfDifferent(ref _isHovered, e.GetNewValue<bool?>());
+            }
+            else if (e.Property == NotifyIsSelectedProperty)
+            {
+                changed = PropertyUtils.AssignIfDifferent(ref _isSelected, e.GetNewValue<bool?>());
+            }
+            else if (e.Property == IsOutputPortEnabledProperty && _isOutputPort)
             {
                 var newValue = e.NewValue;
                 changed = PropertyUtils.AssignIfDifferent(ref _isOutputPortEnabled, newValue is bool isEnabled && isEnabled);
