@@ -39,8 +39,8 @@ public partial class ChannelRouting : UserControl
                             Converter = BoolConverters.And,
                             Bindings =
                             {
-                                new Binding("!IsReadOnly"),
-                                new Binding("ConnectedTalkers.Count")
+                                new Binding("!IsProcessing"),
+                                new Binding("ChannelConnections.Count")
                                 {
                                     Converter = (IValueConverter)this.FindResource("GreaterThanZeroConverter")
                                 },
@@ -64,8 +64,8 @@ public partial class ChannelRouting : UserControl
                             Converter = BoolConverters.And,
                             Bindings =
                             {
-                                new Binding("!IsReadOnly"),
-                                new Binding("ConnectedTalkers.Count")
+                                new Binding("!IsProcessing"),
+                                new Binding("ChannelConnections.Count")
                                 {
                                     Converter = (IValueConverter)this.FindResource("GreaterThanZeroConverter")
                                 }

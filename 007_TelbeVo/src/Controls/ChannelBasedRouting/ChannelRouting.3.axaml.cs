@@ -18,6 +18,7 @@ public partial class ChannelRouting : UserControl
 	{
 		InitializeComponent();
 		_scrollViewerCoordinator = new ScrollViewerCoordinator(this);
+		xe_MenuButton.Flyout = GetMenu();
 	}
 
 	private void OnSelectedListenerChannelsCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
