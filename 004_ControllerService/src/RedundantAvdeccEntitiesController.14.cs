@@ -526,7 +526,9 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
             return;
 
         d.ClockDomainState = clockDomainState;
-        EntityUpdated?.Invoke(this, new EntityUpdatedEventArgs(d, string.Empty));
+        // Named, unlike a device's own update: the clock service recalculates on those only, so
+        // its own result would otherwise start the next recalculation, without end.
+        EntityUpdated?.Invoke(this, new EntityUpdatedEventArgs(d, nameof(IAvdeccEntity.ClockDomainState)));
     }
 
     public void SetNonMilan(ulong entityId)

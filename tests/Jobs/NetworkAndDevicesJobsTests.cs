@@ -77,6 +77,14 @@ public class NetworkAndDevicesJobsTests
         Assert.Equal(8, device.InputClusters.Count);
         Assert.Equal(8, device.OutputClusters.Count);
         Assert.NotEmpty(device.DefaultClockDomain.ClockSources);
+
+        // With a second device the two clock domains get their names once, and the controller's
+        // messages stop coming.
+        await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1);
+        await Task.Delay(1000);
+        int settled = chain.MessageCenter.Messages.Count;
+        await Task.Delay(1000);
+        Assert.Equal(settled, chain.MessageCenter.Messages.Count);
     }
 
     [Fact]
