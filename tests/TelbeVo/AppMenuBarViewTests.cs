@@ -21,6 +21,8 @@ using TelbeVo.Controls.Common;
 using TelbeVo.Controls.MainWindow;
 using TelbeVo.Services;
 using ViewModels.AutoUpdate;
+using TelbeVo.DialogsAndWindows;
+using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.MainWindow;
 using ViewModels.Services;
@@ -79,5 +81,29 @@ public class AppMenuBarViewTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// J2 with devices present: the prompt, as the dialog service shows it (the generic dialog over
+    /// its view model), offers each way out, and Copy closes it with the choice that brings the
+    /// devices into offline mode.
+    /// </summary>
+    [AvaloniaFact]
+    public void OfflinePrompt_OffersSaveCopyDiscardCancel_AndCopyClosesWithCopy()
+    {
+        var localization = Fake<ILocalizationService>.Create();
+        localization.Returns = (method, args) => method.Name == nameof(ILocalizationService.ResolveLocalization) ? args[0] : null;
+        var viewModel = new OnlineModeExitDialogViewModel(Fake<INavigliDialogService>.Create().Object, localization.Object);
+        var dialog = new NavigliDialog { DataContext = viewModel };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        var buttons = dialog.GetVisualDescendants().OfType<Button>().Where(button => button.IsEffectivelyVisible).ToList();
+        Assert.Equal(["OnlineModeExitDialog_Save", "OnlineModeExitDialog_Copy", "OnlineModeExitDialog_Discard", "Dialog_Cancel"],
+            buttons.Select(button => button.Content as string).Where(content => content != null));
+        buttons.Single(button => Equals(button.Content, "OnlineModeExitDialog_Copy")).Command!.Execute(null);
+
+        Assert.Equal(OnlineModeExitDialogViewModel.DialogResult.COPY, viewModel.Result);
+        dialog.Close();
     }
 }

@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using ViewModels.DialogsAndWindows.Content;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -37,6 +38,19 @@ namespace ViewModels.DialogsAndWindows
         public OnlineModeEnterDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService)
             : base(navigliDialogService, localizationService)
         {
+            // The generic dialog shows the question, a button for each way out and the cancel button.
+            Title = localizationService.ResolveLocalization("OnlineModeEnterDialog_Title");
+            Content = new NavigliDialogButtonListContent
+            {
+                Content = localizationService.ResolveLocalization("OnlineModeEnterDialog_Content"),
+                Buttons =
+                [
+                    new(localizationService.ResolveLocalization("OnlineModeEnterDialog_Save"), SaveFileCommand, true, null),
+                    new(localizationService.ResolveLocalization("OnlineModeEnterDialog_Discard"), DiscardCommand, false, null),
+                ],
+            };
+            CancelButtonContent = localizationService.ResolveLocalization("Dialog_Cancel");
+            CancelButtonCommand = CancelDialogCommand;
         }
 
         /// <summary>
