@@ -302,6 +302,7 @@ public static class Resources
     public static string Routing_SelectionGroups_MissingDevices_Tip => ResourceManager.GetString("Routing_SelectionGroups_MissingDevices_Tip", Culture)!;
     public static string Routing_SelectionGroups_RemoveFlyout_Button_Delete => ResourceManager.GetString("Routing_SelectionGroups_RemoveFlyout_Button_Delete", Culture)!;
     public static string Routing_SelectionGroups_RemoveFlyout_Message => ResourceManager.GetString("Routing_SelectionGroups_RemoveFlyout_Message", Culture)!;
+    public static string Routing_SelectionGroups_Remove => ResourceManager.GetString("Routing_SelectionGroups_Remove", Culture)!;
     public static string Routing_SelectionGroups_RemoveFlyout_Title => ResourceManager.GetString("Routing_SelectionGroups_RemoveFlyout_Title", Culture)!;
     public static string Routing_SetPresentationTime_NotAvailable => ResourceManager.GetString("Routing_SetPresentationTime_NotAvailable", Culture)!;
     public static string Routing_Talkers_Edit_Stream_Name => ResourceManager.GetString("Routing_Talkers_Edit_Stream_Name", Culture)!;
