@@ -49,7 +49,7 @@ public class AppMenuBarViewTests
         {
             var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
                 Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService());
+                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
             var systems = Fake<IDeviceSystemService>.Create();
             systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
             var viewModel = new AppMenuBarViewModel(Fake<IAppSettingsService>.Create().Object, appState,
@@ -76,6 +76,13 @@ public class AppMenuBarViewTests
                 Assert.Equal(online ? OperationMode.Online : OperationMode.Offline, chain.OnlineMode.State);
                 Assert.Equal(!online, appState.IsOfflineMode);
             }
+
+            // While the controller has operations pending the app is busy, and the switch waits.
+            IPendingOperationService pending = chain.PendingOperations;
+            await pending.SimulatePendingOperation(true);
+            await ProgramChain.Until(() => !onlineSwitch.IsEnabled);
+            await pending.SimulatePendingOperation(false);
+            await ProgramChain.Until(() => onlineSwitch.IsEnabled);
         }
         finally
         {

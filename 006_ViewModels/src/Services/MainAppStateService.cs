@@ -40,6 +40,7 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
     /// <summary>
     /// The mode shown is the online mode service's, from its present state on.
     /// </summary>
+    /// <param name="pendingOperationService">The controller's pending operations; the start hands it in.</param>
     public MainAppStateService(
         IDevicesService devicesService,
         IOnlineModeStateService onlineModeStateService,
@@ -47,7 +48,8 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
         IImportExportService importExportService,
         INavigliDialogService navigliDialogService,
         IUserGuideService userGuideService,
-        IAnalyticsService analyticsService)
+        IAnalyticsService analyticsService,
+        IPendingOperationService? pendingOperationService = null)
     {
         _devicesService = devicesService;
         _onlineModeStateService = onlineModeStateService;
@@ -58,6 +60,9 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
         _analyticsService = analyticsService;
         _onlineModeStateService.OperationModeChanged += (_, e) => OffDeviceMonitoringServiceOnOperationModeChanged(e);
         OperationModeInService = _onlineModeStateService.State;
+        // The controller's pending operations keep the app busy while they run.
+        if (pendingOperationService != null)
+            pendingOperationService.IsProcessingChanged += (_, e) => OnProcessingChanged(e);
     }
 
     private OperationMode _desiredState;
