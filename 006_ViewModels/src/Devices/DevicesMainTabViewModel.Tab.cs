@@ -179,9 +179,15 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
             await device.ChangeName(args.Name);
     }
 
+    /// <summary>
+    /// The configuration drop-down hands the chosen configuration with its row's device as
+    /// [configuration, device].
+    /// </summary>
     [RelayCommand]
     private async Task ConfigurationChanged(object? obj)
     {
+        if (obj is IReadOnlyList<object?> { Count: 2 } pair && pair[0] is IConfiguration configuration && pair[1] is ObservableDevice device)
+            obj = new DeviceConfigurationChangedCommandArgs(device, configuration);
         if (obj is DeviceConfigurationChangedCommandArgs args)
             await args.Device.CoreDevice.SelectConfiguration(args.Configuration);
     }

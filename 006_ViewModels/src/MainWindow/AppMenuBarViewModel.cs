@@ -241,8 +241,8 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     [RelayCommand]
     private async Task ToggleOnlineMode()
     {
-        // When the offline switch tip is showing, the toggle counts as following the tip. It
-        // always enters online mode instead of flipping the current mode.
+        // When the offline switch tip is showing, the toggle counts as following the tip, which
+        // takes the app to offline mode.
         if (TeachingTipOfflineSwitchModeIsVisible)
         {
             _teachingTipsService.Accept(TeachingTip.OfflineSwitchMode, TeachingTipAnalyticsBehavior.AsFollowedAction);
@@ -308,7 +308,7 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
     [RelayCommand]
     private async Task TeachingTipOfflineSwitchModeAccept()
     {
-        // Accepting the tip records the choice first and then enters online mode. This matches the
+        // Accepting the tip records the choice first and then enters offline mode. This matches the
         // toggle path when the tip is visible.
         _teachingTipsService.Accept(TeachingTip.OfflineSwitchMode, TeachingTipAnalyticsBehavior.Default);
         await _mainAppStateService.TeachingEnterOnlineModeAsync();

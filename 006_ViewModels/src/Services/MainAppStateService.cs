@@ -250,13 +250,10 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
     public Task ToggleOnlineModeAsync() => ToggleOnlineModeAsync(true);
 
     /// <summary>
-    /// Following the teaching tip enters online mode, whatever the mode is now.
+    /// Following the offline-mode teaching tip (its Try out, shown in online mode) switches to
+    /// offline mode as the switch does; it never switches back.
     /// </summary>
-    public async Task TeachingEnterOnlineModeAsync()
-    {
-        if (!IsOnlineMode)
-            await GoToOnlineMode(false);
-    }
+    public Task TeachingEnterOnlineModeAsync() => IsOnlineMode ? ToggleOnlineModeAsync(true) : Task.CompletedTask;
 
     public Task ToggleOnlineModeWithDialogOptionsAsync() => ToggleOnlineModeAsync(true);
 

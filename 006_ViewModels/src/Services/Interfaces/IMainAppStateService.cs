@@ -45,7 +45,7 @@ public interface IMainAppStateService
     Task ToggleOnlineModeAsync();
 
     /// <summary>
-    /// Enters online mode from the onboarding flow.
+    /// Enters offline mode from the onboarding flow (the offline-mode tip's Try out) when online.
     /// </summary>
     Task TeachingEnterOnlineModeAsync();
 }
