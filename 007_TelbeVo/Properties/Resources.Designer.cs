@@ -239,6 +239,15 @@ public static class Resources
     public static string Network_Diagram_ZoomToFit => ResourceManager.GetString("Network_Diagram_ZoomToFit", Culture)!;
     public static string Network_ToggleButon_Configuration => ResourceManager.GetString("Network_ToggleButon_Configuration", Culture)!;
     public static string Network_ToggleButon_Status => ResourceManager.GetString("Network_ToggleButon_Status", Culture)!;
+    public static string OnlineModeEnterDialog_Content => ResourceManager.GetString("OnlineModeEnterDialog_Content", Culture)!;
+    public static string OnlineModeEnterDialog_Discard => ResourceManager.GetString("OnlineModeEnterDialog_Discard", Culture)!;
+    public static string OnlineModeEnterDialog_Save => ResourceManager.GetString("OnlineModeEnterDialog_Save", Culture)!;
+    public static string OnlineModeEnterDialog_Title => ResourceManager.GetString("OnlineModeEnterDialog_Title", Culture)!;
+    public static string OnlineModeExitDialog_Content => ResourceManager.GetString("OnlineModeExitDialog_Content", Culture)!;
+    public static string OnlineModeExitDialog_Copy => ResourceManager.GetString("OnlineModeExitDialog_Copy", Culture)!;
+    public static string OnlineModeExitDialog_Discard => ResourceManager.GetString("OnlineModeExitDialog_Discard", Culture)!;
+    public static string OnlineModeExitDialog_Save => ResourceManager.GetString("OnlineModeExitDialog_Save", Culture)!;
+    public static string OnlineModeExitDialog_Title => ResourceManager.GetString("OnlineModeExitDialog_Title", Culture)!;
     public static string OverviewMainTab_ChannelsMismatch => ResourceManager.GetString("OverviewMainTab_ChannelsMismatch", Culture)!;
     public static string OverviewMainTab_EmptyFilterHint => ResourceManager.GetString("OverviewMainTab_EmptyFilterHint", Culture)!;
     public static string OverviewMainTab_ExpandButton_Tooltip => ResourceManager.GetString("OverviewMainTab_ExpandButton_Tooltip", Culture)!;

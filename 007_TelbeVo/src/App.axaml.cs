@@ -126,7 +126,9 @@ public partial class App : Application
         string address = $"http://{RootServiceContainer.DEFAULT_ADDRESS}:{RootServiceContainer.DEFAULT_PORT}";
         Services = BuildServices(address, IsDebug);
         Services.GetRequiredService<GrpcAdaptersManager>().CreateGrpcChannel(address);
-        Services.GetRequiredService<IServicesManager>().Start();
+        // The program starts online: the adapters point at the controller service and the model services start.
+        // Off the UI thread, which waits on this start.
+        await Task.Run(() => Services.GetRequiredService<IOnlineModeStateService>().SetOnlineMode()).ConfigureAwait(false);
         _logger.Info("Window services connected to the controller service");
     }
 
@@ -170,7 +172,7 @@ public partial class App : Application
             provider.GetRequiredService<IDevicesService>(), provider.GetRequiredService<IOnlineModeStateService>(),
             provider.GetRequiredService<IDispatcherService>(), provider.GetRequiredService<IImportExportService>(),
             provider.GetRequiredService<INavigliDialogService>(), provider.GetRequiredService<IUserGuideService>(),
-            provider.GetRequiredService<IAnalyticsService>()) { IsDebug = isDebug });
+            provider.GetRequiredService<IAnalyticsService>(), provider.GetRequiredService<IPendingOperationService>()) { IsDebug = isDebug });
         services.AddSingleton<IMainAppStateService>(provider => provider.GetRequiredService<MainAppStateService>());
         return services.BuildServiceProvider();
     }
