@@ -21,6 +21,8 @@ using TelbeVo.Controls.Common;
 using TelbeVo.Controls.MainWindow;
 using TelbeVo.Services;
 using ViewModels.AutoUpdate;
+using TelbeVo.DialogsAndWindows;
+using ViewModels.DialogsAndWindows;
 using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.MainWindow;
 using ViewModels.Services;
@@ -47,7 +49,7 @@ public class AppMenuBarViewTests
         {
             var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
                 Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService());
+                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
             var systems = Fake<IDeviceSystemService>.Create();
             systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
             var viewModel = new AppMenuBarViewModel(Fake<IAppSettingsService>.Create().Object, appState,
@@ -74,10 +76,41 @@ public class AppMenuBarViewTests
                 Assert.Equal(online ? OperationMode.Online : OperationMode.Offline, chain.OnlineMode.State);
                 Assert.Equal(!online, appState.IsOfflineMode);
             }
+
+            // While the controller has operations pending the app is busy, and the switch waits.
+            IPendingOperationService pending = chain.PendingOperations;
+            await pending.SimulatePendingOperation(true);
+            await ProgramChain.Until(() => !onlineSwitch.IsEnabled);
+            await pending.SimulatePendingOperation(false);
+            await ProgramChain.Until(() => onlineSwitch.IsEnabled);
         }
         finally
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// J2 with devices present: the prompt, as the dialog service shows it (the generic dialog over
+    /// its view model), offers each way out, and Copy closes it with the choice that brings the
+    /// devices into offline mode.
+    /// </summary>
+    [AvaloniaFact]
+    public void OfflinePrompt_OffersSaveCopyDiscardCancel_AndCopyClosesWithCopy()
+    {
+        var localization = Fake<ILocalizationService>.Create();
+        localization.Returns = (method, args) => method.Name == nameof(ILocalizationService.ResolveLocalization) ? args[0] : null;
+        var viewModel = new OnlineModeExitDialogViewModel(Fake<INavigliDialogService>.Create().Object, localization.Object);
+        var dialog = new NavigliDialog { DataContext = viewModel };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        var buttons = dialog.GetVisualDescendants().OfType<Button>().Where(button => button.IsEffectivelyVisible).ToList();
+        Assert.Equal(["OnlineModeExitDialog_Save", "OnlineModeExitDialog_Copy", "OnlineModeExitDialog_Discard", "Dialog_Cancel"],
+            buttons.Select(button => button.Content as string).Where(content => content != null));
+        buttons.Single(button => Equals(button.Content, "OnlineModeExitDialog_Copy")).Command!.Execute(null);
+
+        Assert.Equal(OnlineModeExitDialogViewModel.DialogResult.COPY, viewModel.Result);
+        dialog.Close();
     }
 }

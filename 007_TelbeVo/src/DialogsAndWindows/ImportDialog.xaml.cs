@@ -14,6 +14,8 @@ using TelbeVo.Controls.Import;
 using System;
 
 namespace TelbeVo.DialogsAndWindows;
+
+using Svg = TelbeVo.Controls.Common.Svg;
 public partial class ImportDialog : DragableWindow
 {
     #region Item
@@ -51,7 +53,7 @@ public partial class ImportDialog : DragableWindow
         port.Classes.Add("TargetPort");
         var portReleasedTrigger = new EventTriggerBehavior { EventName = "PointerReleased" };
         var portReleasedAction = new InvokeCommandAction();
-        portReleasedAction.Bind(InvokeCommandAction.CommandProperty, BindToDialogElement("thisControl", "DataContext.TargetPortReleasedCommand"));
+        portReleasedAction.Bind(InvokeCommandAction.CommandProperty, BindToDialogElement("thisControl", "DataContext.RemoveCommand"));
         // An empty binding passes the row's data item as the command parameter, so the command
         // knows which target port was released.
         portReleasedAction.Bind(InvokeCommandAction.CommandParameterProperty, new Binding());
@@ -72,20 +74,17 @@ public partial class ImportDialog : DragableWindow
         // Registered in the template's name scope so styles and lookups can find this element by
         // name within the row. Each name can be registered only once per scope.
         nameScope.Register("xe_TargetItemDragReceiver", dragReceiver);
-        dragReceiver.Bind(DragReceiver.DropCommandProperty, BindToDialogElement("thisControl", "DataContext.TargetDropCommand"));
-        dragReceiver.Bind(DragReceiver.CursorUpdateDelegateProperty, BindToDialogElement("thisControl", "DataContext.TargetCursorUpdateDelegate"));
+        dragReceiver.Bind(DragReceiver.DropCommandProperty, BindToDialogElement("thisControl", "TargetDropCommand"));
         dragReceiver.Classes.Add("DragReceiver");
         // The converter receives, in this order, whether a drag is in progress, this row's data
-        // item, the dragged item, and the drag sources. Reordering these bindings changes the
-        // converter's inputs.
+        // item and the dragged item. Reordering these bindings changes the converter's inputs.
         var validDropBinding = new MultiBinding
         {
             Converter = this.FindResource("ValidDropConverter") as IMultiValueConverter,
         };
         validDropBinding.Bindings.Add(BindToDialogElement("xe_DragArea", "IsDragging"));
         validDropBinding.Bindings.Add(new Binding());
-        validDropBinding.Bindings.Add(BindToDialogElement("thisControl", "DataContext.DraggedItem"));
-        validDropBinding.Bindings.Add(BindToDialogElement("thisControl", "DataContext.DragSourceItems"));
+        validDropBinding.Bindings.Add(BindToDialogElement("xe_DragArea", "DraggingData"));
         dragReceiver.Bind(DragReceiver.IsDropValidProperty, validDropBinding);
 
         // Row content
@@ -152,7 +151,7 @@ public partial class ImportDialog : DragableWindow
         Grid.SetColumn(nameText, 1);
         nameText.Bind(TextBlock.TextProperty, new Binding("Name"));
         nameText.Classes.Add("ItemDeviceName");
-        nameText.BindClass("VirtualDevice", new Binding("IsVirtual"), null);
+        nameText.BindClass("VirtualDevice", new Binding("Device.IsVirtual"), null);
         nameText.VerticalAlignment = VerticalAlignment.Center;
         nameText.Margin = new Thickness(8, 0, 0, 0);
 
@@ -171,7 +170,7 @@ public partial class ImportDialog : DragableWindow
 
         var typeText = new TextBlock();
         vendorTypePanel.Children.Add(typeText);
-        typeText.Bind(TextBlock.TextProperty, new Binding("DeviceType"));
+        typeText.Bind(TextBlock.TextProperty, new Binding("Type"));
         typeText.Classes.Add("ItemDeviceVendorType");
         typeText.Name = "xe_TargetItemType";
         nameScope.Register("xe_TargetItemType", typeText);
@@ -237,7 +236,7 @@ public partial class ImportDialog : DragableWindow
         errorPanel.Children.Add(differentNetworkModelText);
         differentNetworkModelText.Classes.Add("ErrorText");
         differentNetworkModelText.Classes.Add("DifferentNetworkModelLabel");
-        differentNetworkModelText.Bind(IsVisibleProperty, new Binding("IsDifferentNetworkModel"));
+        differentNetworkModelText.Bind(IsVisibleProperty, new Binding("IsRedundantModelMismatch"));
 
         // The styles choose the message shown from the classes bound below. A row can carry
         // several of these classes at once.
@@ -245,16 +244,15 @@ public partial class ImportDialog : DragableWindow
         errorPanel.Children.Add(errorText);
         errorText.Classes.Add("ErrorText");
         errorText.BindClass("ErrorLabel", new Binding("IsError"), null);
-        errorText.BindClass("UnboundTalkersLabel", new Binding("HasUnboundTalkers"), null);
         errorText.BindClass("notControllable", new Binding("!IsControllable"), null);
         errorText.BindClass("offline", new Binding("!IsOnline"), null);
-        // The message is visible when the device has unbound talkers or an error. Offline and
+        // The message is visible when the device has an error (a present device holds no bound
+        // talkers, so it never shows the unbound-talkers text). Offline and
         // not-controllable states alone do not show it, although they set classes on it.
         var errorVisibleBinding = new MultiBinding
         {
             Converter = BoolConverters.Or,
         };
-        errorVisibleBinding.Bindings.Add(new Binding("HasUnboundTalkers"));
         errorVisibleBinding.Bindings.Add(new Binding("IsError"));
         errorText.Bind(IsVisibleProperty, errorVisibleBinding);
 
