@@ -75,5 +75,8 @@ public partial class InterfaceDetails : UserControl
     public InterfaceDetails()
     {
         InitializeComponent(true);
+        // The panel binds the control's own properties; the control itself keeps the inherited
+        // data context for the bindings that its parent sets on it.
+        DetailsPanel.DataContext = this;
     }
 }
