@@ -110,9 +110,10 @@ public class SaveLoadJobsTests
         };
         await chain.Controller.SubmitLoadNetworkState(File.ReadAllBytes(file), matches);
 
-        await ProgramChain.Until(() => chain.Devices.GetDevice(present[1].EntityId)?.Name == "Monitor"
+        // Each device's update comes back on its own.
+        await ProgramChain.Until(() => chain.Devices.GetDevice(present[0].EntityId)?.Name == "Front of house"
+                                       && chain.Devices.GetDevice(present[1].EntityId)?.Name == "Monitor"
                                        && chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
-        Assert.Equal("Front of house", chain.Devices.GetDevice(present[0].EntityId)!.Name);
         var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.IsConnected);
         Assert.Equal((present[0].EntityId, present[1].EntityId), (connection.TalkerEntityId, connection.ListenerEntityId));
     }
