@@ -75,5 +75,6 @@ public partial class InterfaceDetails : UserControl
     public InterfaceDetails()
     {
         InitializeComponent(true);
+        DetailsPanel.DataContext = this;
     }
 }
