@@ -19,9 +19,14 @@ namespace TelbeVo.Controls.Common;
 /// Pseudo-classes let the template restyle the button for group membership and leader eligibility.
 /// </summary>
 [PseudoClasses(_pcIsInAGroup, _pcCannotBeALeaderForFrequency)]
-public class LeaderButton : TemplatedControl
+public partial class LeaderButton : TemplatedControl
 {
     private const string _pcIsInAGroup = ":isInAGroup";
+
+    public LeaderButton()
+    {
+        InitializeComponent();
+    }
 
     public static readonly StyledProperty<ClockDomainLeaderState> LeaderStateProperty = 
     AvaloniaProperty.Register<LeaderButton, ClockDomainLeaderState>(nameof(LeaderState));
@@ -124,14 +129,14 @@ public class LeaderButton : TemplatedControl
         bool cannotBeALeader;
         switch (LeaderState)
         {
-            // For ThisSystem the flag depends on the selected frequency: set when this system
+            // For CanBeALeader the flag depends on the selected frequency: set when this system
             // cannot lead at it. Returns early so the shared Set below is not reached.
-            case ClockDomainLeaderState.ThisSystem:
+            case ClockDomainLeaderState.CanBeALeader:
                 bool isSelectable = !CanBeALeaderForSelectedFrequency;
                 PseudoClasses.Set(_pcCannotBeALeaderForFrequency, isSelectable);
                 return;
-            // AutomaticLock always marks the button as unable to lead, whatever the frequency.
-            case ClockDomainLeaderState.AutomaticLock:
+            // CannotBeALeader always marks the button as unable to lead, whatever the frequency.
+            case ClockDomainLeaderState.CannotBeALeader:
                 cannotBeALeader = true;
                 break;
             default:
