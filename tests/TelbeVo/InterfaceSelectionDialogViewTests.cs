@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using Avalonia.Controls;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Model;
+using Model.NetworkInterfaces;
+using TelbeVo.Dialogs;
+using TelbeVo.Properties;
+using Tests.Model;
+using ViewModels.DialogsAndWindows;
+using ViewModels.Services.Interfaces.Dialogs;
+using Xunit;
+
+namespace Tests.TelbeVoViews;
+
+/// <summary>
+/// J3: the interface selection dialog shows the interfaces that the network services list, with the
+/// chosen one's name and address under the primary header.
+/// </summary>
+public class InterfaceSelectionDialogViewTests
+{
+    [AvaloniaFact]
+    public void ShowsTheListedInterface_WithItsNameAndAddress()
+    {
+        var eth0 = new NetworkInterface("eth0", "Wired", default, "eth0", true, true, new List<IPAddress> { IPAddress.Parse("192.0.2.2") });
+        var interfaces = Fake<INetworkInterfaceService>.Create();
+        interfaces.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? new List<INetworkInterface> { NetworkInterface.NotSelected, eth0 } : null;
+        var networkState = Fake<INetworkStateService>.Create();
+        networkState.Returns = (method, _) => method.Name switch
+        {
+            "get_PrimaryInterface" => eth0,
+            "get_SecondaryInterface" => NetworkInterface.NotSelected,
+            _ => null,
+        };
+        var viewModel = new InterfaceSelectionDialogViewModel(networkState.Object,
+            Fake<IGenericDialogService<InterfaceSelectionDialogViewModel>>.Create().Object, interfaces.Object);
+        var dialog = new InterfaceSelectionDialog { DataContext = viewModel };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        var texts = dialog.GetVisualDescendants().OfType<TextBlock>().Where(text => text.IsEffectivelyVisible).Select(text => text.Text).ToList();
+        Assert.Contains(Resources.NetworkInterfacesDialog_PrimaryInterfaceHeader, texts);
+        Assert.Contains("eth0", texts);
+        Assert.Contains("192.0.2.2", texts);
+        dialog.Close();
+    }
+}
