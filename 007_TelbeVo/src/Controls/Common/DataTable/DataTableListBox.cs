@@ -72,7 +72,10 @@ public class DataTableListBox : ListBox
             && item is BaseItem baseItem)
         {
             // Only the DataContext is swapped on reuse, pointing at CoreItem rather than the
-            // wrapper, so the built content is never rebuilt.
+            // wrapper, so the built content is never rebuilt. It is cleared first: a new item that
+            // equals the old one (a device rebuilt after a configuration change) is otherwise not
+            // taken, and the cells stay on the old object.
+            c.DataContext = null;
             c.DataContext = baseItem.CoreItem;
             return;
         }
