@@ -145,18 +145,20 @@ public partial class AppMenuBarViewModel : ObservableObject, IAppMenuBarViewMode
         MessageCenterHighestMessageLevel = _eventLogMessagesService.HighestMessageLevel;
         MessageCenterMessageCounter = _eventLogMessagesService.MessageCounter;
 
-        _deviceSystemService.SelectedSystemChanged += (_, _) => SelectedSystem = _deviceSystemService.SelectedSystem;
+        // Both events come on the model's threads; the menu follows them on the UI thread, so the
+        // handlers subscribed after this one (the organise dialog's) still run.
+        _deviceSystemService.SelectedSystemChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(() => SelectedSystem = _deviceSystemService.SelectedSystem);
         // The selection is cleared when the selected system no longer appears in the refreshed
         // list, matched by Id. A null selection is left alone. Clearing goes through the service,
         // so SelectedSystem is updated by SelectedSystemChanged and not set directly.
-        _deviceSystemService.CollectionChanged += (_, _) =>
+        _deviceSystemService.CollectionChanged += (_, _) => _dispatcherService.EnqueueOnUiThread(() =>
         {
             Systems = _deviceSystemService.AvailableSystems.ToList();
             if (SelectedSystem != null && !Systems.Any(system => system.Id == SelectedSystem.Id))
             {
                 _deviceSystemService.SelectSystem(null);
             }
-        };
+        });
         Systems = _deviceSystemService.AvailableSystems.ToList();
         SelectedSystem = _deviceSystemService.SelectedSystem;
     }

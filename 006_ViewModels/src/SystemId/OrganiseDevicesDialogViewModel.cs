@@ -31,6 +31,11 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
     private static readonly string _deleteSystemDialogConfirmKey = "DeleteSystem_Dialog_Confirm";
     private static readonly string _deleteSystemDialogCancelKey = "DeleteSystem_Dialog_Cancel";
 
+    private static readonly string _renameSystemDialogTitleKey = "RenameSystem_Dialog_Title";
+    private static readonly string _renameSystemDialogContentKey = "RenameSystem_Dialog_Content";
+    private static readonly string _renameSystemDialogConfirmKey = "RenameSystem_Dialog_Confirm";
+    private static readonly string _renameSystemDialogCancelKey = "RenameSystem_Dialog_Cancel";
+
     private readonly OrganisedSystemItem _allDevicesItem;
     private readonly IGenericDialogService<IOrganiseDevicesDialogViewModel> _dialogService;
     private readonly IDeviceSystemService _systemService;
@@ -100,6 +105,39 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
                     b => b.UseOperationFailedDialogTemplate(ex, false)
                         .Build(), _correspondingWindowTag);
             }
+        }
+    }
+
+    /// <summary>
+    /// Renames a system (not All devices, nor the default system) through IDeviceSystemService.ReplaceSystem.
+    /// </summary>
+    [RelayCommand]
+    private async Task RenameSystem(OrganisedSystemItem? item)
+    {
+        if (item?.System is null || item.System.Id == DeviceSystemId.DefaultId)
+            return;
+
+        INavigliDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
+            .SetTitleResourceKey(_renameSystemDialogTitleKey)
+            .SetContentResourceKey(_renameSystemDialogContentKey)
+            .SetPrimaryButtonResourceKey(_renameSystemDialogConfirmKey)
+            .SetCancelButtonResourceKey(_renameSystemDialogCancelKey)
+            .SetPrimaryButtonDisabled()
+            .SetTextBox()
+            .SetTextBoxHandler((dialog, s) => dialog.IsPrimaryButtonEnabled = !string.IsNullOrWhiteSpace(s))
+            .Build();
+
+        if (await _torvimexDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag) is not true)
+            return;
+        try
+        {
+            await _systemService.ReplaceSystem(item.System, dialogViewModel.TextBoxContent ?? string.Empty);
+        }
+        catch (CommunicationException ex)
+        {
+            await _torvimexDialogService.ShowDialog(
+                b => b.UseOperationFailedDialogTemplate(ex, false)
+                    .Build(), _correspondingWindowTag);
         }
     }
 

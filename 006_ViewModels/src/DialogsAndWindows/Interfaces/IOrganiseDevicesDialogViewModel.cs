@@ -16,6 +16,7 @@ public interface IOrganiseDevicesDialogViewModel
 
    IAsyncRelayCommand AddSystemCommand { get; }
    IAsyncRelayCommand<OrganisedSystemItem?> RemoveSystemCommand { get; }
+   IAsyncRelayCommand<OrganisedSystemItem?> RenameSystemCommand { get; }
    IAsyncRelayCommand<OrganisedSystemItem> MoveToSystemCommand { get; }
    IRelayCommand CloseCommand { get; }
 }
