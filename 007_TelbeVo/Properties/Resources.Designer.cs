@@ -265,6 +265,10 @@ public static class Resources
     public static string OverviewMainTab_TalkersCollectionHeader => ResourceManager.GetString("OverviewMainTab_TalkersCollectionHeader", Culture)!;
     public static string OverviewMainTab_Tooltip_NonMilanDevice => ResourceManager.GetString("OverviewMainTab_Tooltip_NonMilanDevice", Culture)!;
     public static string OverviewMainTab_Tooltip_OfflineDevice => ResourceManager.GetString("OverviewMainTab_Tooltip_OfflineDevice", Culture)!;
+    public static string RenameSystem_Dialog_Cancel => ResourceManager.GetString("RenameSystem_Dialog_Cancel", Culture)!;
+    public static string RenameSystem_Dialog_Confirm => ResourceManager.GetString("RenameSystem_Dialog_Confirm", Culture)!;
+    public static string RenameSystem_Dialog_Content => ResourceManager.GetString("RenameSystem_Dialog_Content", Culture)!;
+    public static string RenameSystem_Dialog_Title => ResourceManager.GetString("RenameSystem_Dialog_Title", Culture)!;
     public static string ResetConfiguration_ContextMenuOption => ResourceManager.GetString("ResetConfiguration_ContextMenuOption", Culture)!;
     public static string Routing_AddStreamFlyout_StreamNameColumnHeader => ResourceManager.GetString("Routing_AddStreamFlyout_StreamNameColumnHeader", Culture)!;
     public static string Routing_ClusterName_Tooltip_WithDefault => ResourceManager.GetString("Routing_ClusterName_Tooltip_WithDefault", Culture)!;
