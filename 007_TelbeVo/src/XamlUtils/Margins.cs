@@ -23,14 +23,10 @@ public class Margins
 
     static Margins()
     {
-        LeftProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
-            Apply(args.Sender, m => new Thickness(args.NewValue.GetValueOrDefault(), m.Top, m.Right, m.Bottom))));
-        TopProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
-            Apply(args.Sender, m => new Thickness(m.Left, args.NewValue.GetValueOrDefault(), m.Right, m.Bottom))));
-        RightProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
-            Apply(args.Sender, m => new Thickness(m.Left, m.Top, args.NewValue.GetValueOrDefault(), m.Bottom))));
-        BottomProperty.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
-            Apply(args.Sender, m => new Thickness(m.Left, m.Top, m.Right, args.NewValue.GetValueOrDefault()))));
+        OnChanged(LeftProperty, (m, v) => new Thickness(v, m.Top, m.Right, m.Bottom));
+        OnChanged(TopProperty, (m, v) => new Thickness(m.Left, v, m.Right, m.Bottom));
+        OnChanged(RightProperty, (m, v) => new Thickness(m.Left, m.Top, v, m.Bottom));
+        OnChanged(BottomProperty, (m, v) => new Thickness(m.Left, m.Top, m.Right, v));
     }
 
     public static double GetLeft(AvaloniaObject obj) => obj.GetValue(LeftProperty);
@@ -49,11 +45,12 @@ public class Margins
 
     public static void SetBottom(AvaloniaObject obj, double value) => obj.SetValue(BottomProperty, value);
 
-    private static void Apply(AvaloniaObject obj, System.Func<Thickness, Thickness> change)
-    {
-        if (obj is Layoutable layoutable)
+    private static void OnChanged(AttachedProperty<double> property, System.Func<Thickness, double, Thickness> change) =>
+        property.Changed.Subscribe(new AnonymousObserver<AvaloniaPropertyChangedEventArgs<double>>(args =>
         {
-            layoutable.Margin = change(layoutable.Margin);
-        }
-    }
+            if (args.Sender is Layoutable layoutable)
+            {
+                layoutable.Margin = change(layoutable.Margin, args.NewValue.GetValueOrDefault());
+            }
+        }));
 }
