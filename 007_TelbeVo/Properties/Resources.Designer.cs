@@ -398,4 +398,7 @@ public static class Resources
     public static string DevicesTab_ResetConfigurationDialog_ResetName => ResourceManager.GetString("DevicesTab_ResetConfigurationDialog_ResetName", Culture)!;
     public static string AboutDialog_AboutApp => ResourceManager.GetString("AboutDialog_AboutApp", Culture)!;
     public static string AboutDialog_AppLicense => ResourceManager.GetString("AboutDialog_AppLicense", Culture)!;
+    public static string DevicesTab_DeviceListHeader_MediaClock => ResourceManager.GetString("DevicesTab_DeviceListHeader_MediaClock", Culture)!;
+    public static string DevicesTab_DeviceListHeader_Configuration => ResourceManager.GetString("DevicesTab_DeviceListHeader_Configuration", Culture)!;
+    public static string DevicesTab_DeviceListHeader_Firmware => ResourceManager.GetString("DevicesTab_DeviceListHeader_Firmware", Culture)!;
 }

@@ -93,6 +93,9 @@ public class NetworkAndDevicesJobsTests
         using var chain = await ProgramChain.StartOffline();
         var devices = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 3);
         var filtered = chain.Devices.CreateFilteredDevicesService(DevicesFilter.OnlineForCurrentSystem);
+        global::ViewModels.Devices.DevicesMainTabViewModel devicesTab;
+        lock (InlineDispatcher.UiThread)
+            devicesTab = Tests.ViewModels.Devices.DevicesMainTabViewModelTests.CreateTab(chain, dispatcher: InlineDispatcher.Create());
 
         await chain.DeviceSystems.AddSystem("Stage");
         await ProgramChain.Until(() => chain.DeviceSystems.AvailableSystems.Any(s => s.Name == "Stage"));
@@ -103,5 +106,7 @@ public class NetworkAndDevicesJobsTests
 
         await ProgramChain.Until(() => filtered.GetDevices().Count == 2);
         Assert.Equal(devices.Take(2).Select(d => d.EntityId).Order(), filtered.GetDevices().Select(d => d.EntityId).Order());
+        // The devices tab lists the selected system's devices too.
+        await ProgramChain.Until(() => devicesTab.Devices.Count == 2);
     }
 }

@@ -64,4 +64,46 @@ public class DevicesMainTabTests
             await Task.Run(chain.Dispose);
         }
     }
+
+    /// <summary>
+    /// J18 from the tab: with two rows selected in the table, removing from one row's menu removes
+    /// both; Ctrl+A in a name cell stays with the text and opens no entity-model picker (J17's
+    /// shortcut).
+    /// </summary>
+    [AvaloniaFact]
+    public async Task TwoSelectedRows_RemoveRemovesBoth_AndCtrlAInTheNameCellOpensNoPicker()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 3));
+            var picker = Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create();
+            var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
+                Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
+                Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
+                Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
+                Fake<IFirmwareUpgradeDialogService>.Create().Object, picker.Object, new LogAnalyticsService(),
+                Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+            var tab = new DevicesMainTab { DataContext = viewModel };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+
+            tab.GetVisualDescendants().OfType<EnterEscTextBox>().First().Focus();
+            window.KeyPressQwerty(PhysicalKey.A, RawInputModifiers.Control);
+            Assert.Empty(picker.CallsTo(nameof(IGenericDialogService<IEntityModelPickerDialogViewModel>.ShowDialog)));
+
+            var table = tab.GetVisualDescendants().OfType<global::TelbeVo.Controls.Common.DataTable.DataTable>().Single();
+            table.SelectedItems.Add(viewModel.Devices[0]);
+            table.SelectedItems.Add(viewModel.Devices[1]);
+            var kept = viewModel.Devices[2].EntityId;
+            await viewModel.UnloadEntityCommand.ExecuteAsync(viewModel.Devices[1]);
+
+            await Task.Run(() => ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1));
+            Assert.Equal(kept, chain.Devices.GetDevices().Single().EntityId);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
 }

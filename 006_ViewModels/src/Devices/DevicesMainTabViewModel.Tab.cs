@@ -30,6 +30,7 @@ namespace ViewModels.Devices;
 public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTabViewModel, IAppTab
 {
     private readonly IDevicesService _devicesService;
+    private readonly IFilteredDevicesService _currentSystemDevicesService;
     private readonly ISamplingRateService _samplingRateService;
     private readonly IAppSettingsService _appSettingsService;
     private readonly IMainAppStateService _mainAppStateService;
@@ -77,9 +78,12 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         _isTabVisible = true;
         _isOnlineMode = _mainAppStateService.IsOnlineMode;
 
+        // The table lists the online devices of the selected system, as the other tabs do.
+        _currentSystemDevicesService = devicesService.CreateFilteredDevicesService(DevicesFilter.AllOnlineDevices with { IsInCurrentSystem = true });
+
         LoadTableSettings();
         _samplingRateService.GeneralSamplingRateChanged += OnSamplingRateService_GeneralSamplingRateChanged;
-        _devicesService.DeviceCollectionChanged += (_, e) => _dispatcherService.EnqueueOnUiThread(() => UpdateDevices(e));
+        _currentSystemDevicesService.DeviceCollectionChanged += (_, e) => _dispatcherService.EnqueueOnUiThread(() => UpdateDevices(e));
         _mainAppStateService.OnlineModeChange += (_, e) => IsOnlineMode = e.DesiredState == Model.OnlineMode.OperationMode.Online;
         _teachingTipsService.TipsToShowChanged += (_, _) =>
             TeachingTipOfflineAddDevicesIsVisible = _teachingTipsService.ShouldShow(TeachingTip.OfflineAddDevices);
@@ -124,7 +128,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
     private void UpdateDevices(DeviceCollectionChangedEventArgs? e)
     {
         var removed = e?.RemovedDevices ?? Enumerable.Empty<IDevice>();
-        var added = e?.AddedDevices ?? _devicesService.GetDevices();
+        var added = e?.AddedDevices ?? _currentSystemDevicesService.GetDevices();
         foreach (var device in Devices.Where(item => removed.Contains(item.CoreDevice)).ToList())
         {
             Devices.Remove(device);

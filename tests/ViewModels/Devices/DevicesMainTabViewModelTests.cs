@@ -21,11 +21,11 @@ namespace Tests.ViewModels.Devices;
 [Collection(ControllerServicePortCollection.Name)]
 public class DevicesMainTabViewModelTests
 {
-    private static DevicesMainTabViewModel CreateTab(ProgramChain chain, ISamplingRateService? samplingRate = null,
-        INavigliDialogService? dialogs = null) =>
+    internal static DevicesMainTabViewModel CreateTab(ProgramChain chain, ISamplingRateService? samplingRate = null,
+        INavigliDialogService? dialogs = null, IDispatcherService? dispatcher = null) =>
         new("Devices", chain.Devices, samplingRate ?? Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
             Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
-            Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
+            dispatcher ?? Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
             Fake<IFirmwareUpgradeDialogService>.Create().Object,
             Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
             dialogs ?? Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);

@@ -1,3 +1,5 @@
+using System.Collections.Specialized;
+using System.Linq;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
@@ -6,7 +8,8 @@ using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Model;
 using Model.Utils;
-
+using TelbeVo.Controls.Common.DataTable;
+using ViewModels.CommonObservables;
 using ViewModels.Devices;
 
 namespace TelbeVo.Controls.Devices;
@@ -21,5 +24,14 @@ public partial class DevicesMainTab : UserControl
     {
         // Must run first so named elements like TextBox_DeviceName exist before use.
         InitializeComponent();
+
+        // The rows selected in the table are the devices' IsSelected, which the tab's commands
+        // act on (the selected devices, or the clicked one when it is not among them).
+        var devicesList = this.FindControl<DataTable>("xe_DevicesList")!;
+        ((INotifyCollectionChanged)devicesList.SelectedItems).CollectionChanged += (_, _) =>
+        {
+            foreach (var device in devicesList.ItemsSource?.OfType<ObservableDevice>() ?? [])
+                device.IsSelected = devicesList.SelectedItems.Contains(device);
+        };
     }
 }
