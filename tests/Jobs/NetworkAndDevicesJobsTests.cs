@@ -1,7 +1,9 @@
 using Communication.Interfaces.MessageCenter;
 using Model.Controller;
+using Model.Counters;
 using Model.NetworkInterfaces;
 using Model.OnlineMode;
+using Model.StreamConnections;
 using Tests.ControllerGrpc;
 using Tests.Model;
 using Tests.ViewModels;
@@ -12,8 +14,8 @@ using Xunit;
 namespace Tests.Jobs;
 
 /// <summary>
-/// Online/offline, network interfaces, the live device list and device systems (J2-J5) from the
-/// model services down to the AVDECC stand-in and back.
+/// Online/offline, network interfaces, the live device list, device systems (J2-J5) and the error
+/// counters (J30) from the model services down to the AVDECC stand-in and back.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class NetworkAndDevicesJobsTests
@@ -103,5 +105,24 @@ public class NetworkAndDevicesJobsTests
 
         await ProgramChain.Until(() => filtered.GetDevices().Count == 2);
         Assert.Equal(devices.Take(2).Select(d => d.EntityId).Order(), filtered.GetDevices().Select(d => d.EntityId).Order());
+    }
+
+    [Fact]
+    public async Task J30_ATalkerLeavesItsListener_TheInterruptionCountsUntilAcknowledged()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var errors = new ErrorCountersService(chain.Devices.CreateFilteredDevicesService(DevicesFilter.AllOnlineDevices), chain.Adapters.InputStreamCountersAdapter);
+        errors.Start();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
+        await chain.Controller.BindStreams([new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0))]);
+        await ProgramChain.Until(() => chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.ListenerEntityId == listener.EntityId));
+
+        await chain.Devices.UnloadVirtualEntities([talker.EntityId], true);
+
+        await ProgramChain.Until(() => errors.GetNumberOfEntitiesWithError(ErrorType.InputStreamInterrupted, ErrorContext.PrimaryInterface) == 1);
+        errors.ConfirmErrorType(ErrorType.InputStreamInterrupted, ErrorContext.PrimaryInterface);
+        Assert.False(errors.HasAnyError());
+        errors.Stop();
     }
 }

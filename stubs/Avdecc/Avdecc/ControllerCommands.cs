@@ -245,7 +245,11 @@ namespace la.avdecc.controller
                 foreach (var (index, input) in configuration.streamInputs)
                 {
                     if (input.dynamicModel.connectionInfo.talkerStream.entityID == entityID)
+                    {
+                        // Its stream stopped while the listener was receiving it.
+                        CountStreamInput(other, index, StreamInputCounterValidFlag.StreamInterrupted);
                         SetInputConnection(other, index, null);
+                    }
                 }
             }
             Notify(o => o.onEntityOffline(this, entity));
@@ -461,7 +465,7 @@ namespace la.avdecc.controller
 
         /// <summary>Reboots a virtual entity: it goes offline and comes back with its state.</summary>
         public void reboot(UniqueIdentifier entityID, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
-            Command(entityID, handler, _ => refreshEntity(entityID));
+            Command(entityID, handler, _ => Restart(entityID));
 
         /// <summary>Connects a listener stream to a talker stream (ACMP CONNECT_RX).</summary>
         public void connectStream(StreamIdentification talkerStream, StreamIdentification listenerStream, Action<ControlledEntity?, ControlledEntity?, ControlStatus>? handler = null)
@@ -548,7 +552,7 @@ namespace la.avdecc.controller
                     Notify(o => o.onOperationStatus(this, entity, new UniqueIdentifier(operationId), new EntityDescriptor.DescriptorType((ushort)DescriptorType.MemoryObject), new EntityDescriptor.DescriptorIndex(descriptorIndex), (byte)percent));
                 }
                 Notify(o => o.onOperationCompleted(this, entity, descriptorIndex, operationId, false));
-                refreshEntity(entityID);
+                Restart(entityID);
             });
         }
 
@@ -628,6 +632,13 @@ namespace la.avdecc.controller
                 }
             }
 
+            // The listener loses the media lock of the stream it leaves and locks on the one it joins.
+            var sameTalker = talkerStream != null && previous.state != StreamInputConnectionInfo.State.NotConnected && previous.talkerStream.Equals(talkerStream);
+            if (previous.state != StreamInputConnectionInfo.State.NotConnected && !sameTalker)
+                CountStreamInput(listener, streamIndex, StreamInputCounterValidFlag.MediaUnlocked);
+            if (talkerStream != null && !sameTalker)
+                CountStreamInput(listener, streamIndex, StreamInputCounterValidFlag.MediaLocked);
+
             var info = talkerStream == null
                 ? new StreamInputConnectionInfo()
                 : new StreamInputConnectionInfo { talkerStream = new StreamIdentification { entityID = talkerStream.entityID, streamIndex = talkerStream.streamIndex }, state = StreamInputConnectionInfo.State.Connected };
@@ -646,6 +657,29 @@ namespace la.avdecc.controller
                 Notify(o => o.onStreamOutputConnectionsChanged(this, talker, talkerStream.streamIndex, output.dynamicModel.connections));
             }
             RebuildMediaClockChains();
+        }
+
+        /// <summary>The entity restarts: the listeners of its streams are interrupted, then lock again once it is back.</summary>
+        private void Restart(UniqueIdentifier entityID)
+        {
+            foreach (var listener in getControlledEntities())
+            {
+                foreach (var (index, input) in listener.getCurrentConfigurationNode().streamInputs)
+                {
+                    if (input.dynamicModel.connectionInfo.state != StreamInputConnectionInfo.State.NotConnected && input.dynamicModel.connectionInfo.talkerStream.entityID == entityID)
+                        CountStreamInput(listener, index, StreamInputCounterValidFlag.StreamInterrupted, StreamInputCounterValidFlag.MediaUnlocked, StreamInputCounterValidFlag.MediaLocked);
+                }
+            }
+            refreshEntity(entityID);
+        }
+
+        /// <summary>Counts an event of a listener stream and tells the observers its counters.</summary>
+        private void CountStreamInput(ControlledEntity listener, ushort streamIndex, params StreamInputCounterValidFlag[] events)
+        {
+            var counters = listener.getStreamInputNode(listener.getCurrentConfigurationIndex(), streamIndex).dynamicModel.counters ??= new StreamInputCounters();
+            foreach (var counter in events)
+                counters[counter] = counters.GetValueOrDefault(counter) + 1;
+            Notify(o => o.onStreamInputCountersChanged(this, listener, streamIndex, counters));
         }
 
         /// <summary>
