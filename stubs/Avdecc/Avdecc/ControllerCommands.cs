@@ -225,6 +225,8 @@ namespace la.avdecc.controller
             RebuildMediaClockChains();
             logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entity.getEntity().getEntityID()} online");
             NotifyOnline(entity);
+            // The listeners that waited for this talker lock on its streams again.
+            CountListenersOf(entity.getEntity().getEntityID(), StreamInputCounterValidFlag.MediaLocked);
             return true;
         }
 
@@ -238,21 +240,11 @@ namespace la.avdecc.controller
                     return;
             }
             logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entityID} offline");
-            // Listeners of the removed talker lose their connection.
-            foreach (var other in getControlledEntities())
-            {
-                var configuration = other.getCurrentConfigurationNode();
-                foreach (var (index, input) in configuration.streamInputs)
-                {
-                    if (input.dynamicModel.connectionInfo.talkerStream.entityID == entityID)
-                    {
-                        // Its stream stopped while the listener was receiving it.
-                        CountStreamInput(other, index, StreamInputCounterValidFlag.StreamInterrupted);
-                        SetInputConnection(other, index, null);
-                    }
-                }
-            }
+            // Listeners of the removed talker stay bound and wait for it, as Milan listeners do:
+            // the stream they received is interrupted and they lose its media lock.
+            CountListenersOf(entityID, StreamInputCounterValidFlag.StreamInterrupted, StreamInputCounterValidFlag.MediaUnlocked);
             Notify(o => o.onEntityOffline(this, entity));
+            RebuildMediaClockChains();
         }
 
         /// <summary>Makes the observers read the entity again: it goes offline and comes back online.</summary>
@@ -632,9 +624,10 @@ namespace la.avdecc.controller
                 }
             }
 
-            // The listener loses the media lock of the stream it leaves and locks on the one it joins.
+            // The listener loses the media lock of the stream it leaves (unless its talker is gone,
+            // which took the lock already) and locks on the one it joins.
             var sameTalker = talkerStream != null && previous.state != StreamInputConnectionInfo.State.NotConnected && previous.talkerStream.Equals(talkerStream);
-            if (previous.state != StreamInputConnectionInfo.State.NotConnected && !sameTalker)
+            if (previous.state != StreamInputConnectionInfo.State.NotConnected && !sameTalker && Find(previous.talkerStream.entityID) != null)
                 CountStreamInput(listener, streamIndex, StreamInputCounterValidFlag.MediaUnlocked);
             if (talkerStream != null && !sameTalker)
                 CountStreamInput(listener, streamIndex, StreamInputCounterValidFlag.MediaLocked);
@@ -662,15 +655,21 @@ namespace la.avdecc.controller
         /// <summary>The entity restarts: the listeners of its streams are interrupted, then lock again once it is back.</summary>
         private void Restart(UniqueIdentifier entityID)
         {
+            CountListenersOf(entityID, StreamInputCounterValidFlag.StreamInterrupted, StreamInputCounterValidFlag.MediaUnlocked, StreamInputCounterValidFlag.MediaLocked);
+            refreshEntity(entityID);
+        }
+
+        /// <summary>Counts an event on every listener stream bound to the talker.</summary>
+        private void CountListenersOf(UniqueIdentifier talkerID, params StreamInputCounterValidFlag[] events)
+        {
             foreach (var listener in getControlledEntities())
             {
                 foreach (var (index, input) in listener.getCurrentConfigurationNode().streamInputs)
                 {
-                    if (input.dynamicModel.connectionInfo.state != StreamInputConnectionInfo.State.NotConnected && input.dynamicModel.connectionInfo.talkerStream.entityID == entityID)
-                        CountStreamInput(listener, index, StreamInputCounterValidFlag.StreamInterrupted, StreamInputCounterValidFlag.MediaUnlocked, StreamInputCounterValidFlag.MediaLocked);
+                    if (input.dynamicModel.connectionInfo.state != StreamInputConnectionInfo.State.NotConnected && input.dynamicModel.connectionInfo.talkerStream.entityID == talkerID)
+                        CountStreamInput(listener, index, events);
                 }
             }
-            refreshEntity(entityID);
         }
 
         /// <summary>Counts an event of a listener stream and tells the observers its counters.</summary>
