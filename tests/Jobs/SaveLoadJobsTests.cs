@@ -1,8 +1,13 @@
 using Model;
+using Model.Analytics;
 using Model.Controller;
 using Model.SamplingRate;
 using Model.StreamConnections;
+using TelbeVo.Services.Dialogs;
 using Tests.ControllerGrpc;
+using Tests.Model;
+using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
 
 namespace Tests.Jobs;
@@ -82,16 +87,25 @@ public class SaveLoadJobsTests
         Assert.Equal(96000u, talker.AudioUnits[0].CurrentSamplingRate.Frequency);
     }
 
+    /// <summary>
+    /// A text file is refused with the invalid-file dialog; the load dialog does not open, so the
+    /// present virtual devices stay.
+    /// </summary>
     [Fact]
-    public async Task J8_LoadOffline_OfATextFile_PreviewsNoDevice()
+    public async Task J8_LoadOffline_OfATextFile_IsRefusedWithTheInvalidFileDialog()
     {
         using var chain = await ProgramChain.StartOffline();
+        var present = await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1);
         var file = Path.GetTempFileName();
         File.WriteAllText(file, "not a network state");
+        var wrongFileDialog = Fake<INavigliDialogService>.Create();
+        var service = new LoadOfflineNetworkStateDialogService(chain.Devices, chain.Controller, new LogAnalyticsService(),
+            Fake<IAppSettingsService>.Create().Object, wrongFileDialog.Object);
 
-        var preview = await chain.Controller.PreloadNetworkState(file);
+        await service.ShowDialog(new Uri(file));
 
-        Assert.Empty(preview);
+        Assert.Single(wrongFileDialog.CallsTo(nameof(INavigliDialogService.ShowDialog)));
+        Assert.Equal(present[0].EntityId, Assert.Single(chain.Devices.GetDevices()).EntityId);
     }
 
     [Fact]

@@ -17,6 +17,7 @@ using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
 using ViewModels.DialogsAndWindows;
+using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.Services.Interfaces;
 using Xunit;
 
@@ -73,7 +74,7 @@ public class DialogsTests
             return ((IDevicesService)chain.Devices, await chain.Controller.PreloadNetworkState(file));
         });
         var service = new LoadOfflineNetworkStateDialogService(devices, Fake<IControllerService>.Create().Object,
-            new LogAnalyticsService(), Fake<IAppSettingsService>.Create().Object);
+            new LogAnalyticsService(), Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object);
         // As the service builds its dialog for the file (ShowDialog(Uri) shows it over the main window).
         var viewModel = new LoadOfflineNetworkStateViewModel(service, devices, new LogAnalyticsService(),
             Fake<IAppSettingsService>.Create().Object, file);

@@ -620,6 +620,7 @@ public partial class ImportDialog : DragableWindow
         return new StackPanel
         {
             Classes = { "DialogBarContainer" },
+            Orientation = Orientation.Horizontal,
             Children =
             {
                 matchAllButton,
@@ -654,6 +655,7 @@ public partial class ImportDialog : DragableWindow
         var badges = new StackPanel
         {
             Classes = { "DialogBarContainer" },
+            Orientation = Orientation.Horizontal,
             Children =
             {
                 new TextBlock
@@ -675,6 +677,8 @@ public partial class ImportDialog : DragableWindow
             }
         };
 
+        // The status takes the free width on the left, the badges their own on the right.
+        Grid.SetColumn(badges, 1);
         return new Grid
         {
             Classes = { "DialogBarContainer" },

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Communication.Dto.Controller;
 using TelbeVo.DialogsAndWindows;
@@ -6,7 +7,9 @@ using Model.Analytics;
 using Model.Controller;
 using Model.Import;
 using ViewModels.DialogsAndWindows;
+using ViewModels.DialogsAndWindows.Interfaces;
 using ViewModels.Services.Interfaces;
+using ViewModels.Services.Interfaces.Dialogs;
 
 namespace TelbeVo.Services.Dialogs;
 
@@ -21,13 +24,15 @@ public class LoadOfflineNetworkStateDialogService : ILoadOfflineNetworkStateDial
     private readonly IControllerService _controllerService;
     private readonly IAnalyticsService _analyticsService;
     private readonly IAppSettingsService _settingsService;
+    private readonly INavigliDialogService _wrongFileDialogService;
 
-    public LoadOfflineNetworkStateDialogService(IDevicesService devicesService, IControllerService controllerService, IAnalyticsService analyticsService, IAppSettingsService settingsService)
+    public LoadOfflineNetworkStateDialogService(IDevicesService devicesService, IControllerService controllerService, IAnalyticsService analyticsService, IAppSettingsService settingsService, INavigliDialogService wrongFileDialogService)
     {
         _devicesService = devicesService;
         _controllerService = controllerService;
         _analyticsService = analyticsService;
         _settingsService = settingsService;
+        _wrongFileDialogService = wrongFileDialogService;
     }
 
     public async Task ShowDialog(Uri filePath)
@@ -36,6 +41,18 @@ public class LoadOfflineNetworkStateDialogService : ILoadOfflineNetworkStateDial
         // controller service a plain file system path.
         string _filePath = Uri.UnescapeDataString(filePath.AbsolutePath);
         var preloadedLoadNetworkState = await _controllerService.PreloadNetworkState(_filePath);
+
+        // A file that previews no device is no network state: it is refused as the import
+        // dialog refuses it, before Apply could unload the present virtual devices.
+        if (!preloadedLoadNetworkState.Any())
+        {
+            await _wrongFileDialogService.ShowDialog(builder => builder
+                .SetTitleResourceKey("ImportDialog_InvalidFile_Title")
+                .SetContentResourceKey("ImportDialog_InvalidFile_Content")
+                .SetPrimaryButtonText(CommonDialogButtons.Cancel)
+                .Build(), null);
+            return;
+        }
 
         await ShowDialog(new NetworkStateData(preloadedLoadNetworkState, _filePath));
     }
