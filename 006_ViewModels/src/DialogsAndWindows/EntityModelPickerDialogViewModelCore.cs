@@ -23,6 +23,7 @@ public abstract partial class EntityModelPickerDialogViewModelCore : ObservableO
     private IEntityModelSource _dataSource;
         
     [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(HasMultipleConfigurations))]
     private EntityModelEntry _selected;
         
     [ObservableProperty]
