@@ -1,3 +1,4 @@
+using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -30,9 +31,11 @@ namespace Tests.TelbeVoViews;
 public class RoutingMainTabViewTests
 {
     /// <summary>
-    /// J21 from the tab: the listeners show in the device list; with them selected, a talker stream
-    /// that the connect flyout offers, picked there, is connected to every selected listener, the
-    /// connected stream shows in the listeners matrix, and its disconnect button disconnects it.
+    /// J21 from the tab: the listeners show in the device list and are picked one by one while the
+    /// empty default selection group is selected (as with no listener picked); with them selected, a
+    /// talker stream that the connect flyout offers, picked there, is connected to every selected
+    /// listener, the connected stream shows in the listeners matrix, and its disconnect button
+    /// disconnects it.
     /// </summary>
     [AvaloniaFact]
     public async Task ListsTheDevices_AndConnectsATalkerStreamToTheSelectedListenersThenDisconnects()
@@ -51,6 +54,7 @@ public class RoutingMainTabViewTests
             Assert.Equal(listeners.Select(l => l.Name), names.Where(name => name!.StartsWith("Amp")).Order());
 
             var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
+            devices.SelectedSelectionGroup = devices.SelectionGroups.Single();
             foreach (var listener in devices.Listeners.Where(l => l.Name.StartsWith("Amp")))
                 devices.SelectedListeners.Add(listener);
             var matrix = view.GetVisualDescendants().OfType<ListenersRoutingMatrix>().Single();
@@ -84,7 +88,7 @@ public class RoutingMainTabViewTests
         var navigation = Fake<INavigationService>.Create().Object;
         var localization = Fake<ILocalizationService>.Create().Object;
         var groups = Fake<ISelectionGroupsService>.Create();
-        var groupList = new ObservableCollection<IDeviceSelectionGroup>();
+        var groupList = new ObservableCollection<IDeviceSelectionGroup> { new DeviceSelectionGroup("All devices", ImmutableHashSet<DeviceUniqueKey>.Empty) };
         groups.Returns = (method, _) => method.Name == "get_SelectionGroups" ? groupList : null;
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue());
 

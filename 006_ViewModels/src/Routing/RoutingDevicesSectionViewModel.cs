@@ -345,8 +345,10 @@ namespace ViewModels.Routing {
             if (_isInSelectionGroupAction) {
                 AlignSelectionGroupToSelectedListeners();
             } else {
-                _requestedSelectedListeners = ImmutableHashSet.Create<DeviceUniqueKey>();
-                AlignSelectionGroupToSelectedListeners();
+                TryInvokeSelectionGroupAction(delegate {
+                    _requestedSelectedListeners = ImmutableHashSet.Create<DeviceUniqueKey>();
+                    AlignSelectionGroupToSelectedListeners();
+                });
             }
         }
 
