@@ -398,4 +398,5 @@ public static class Resources
     public static string DevicesTab_ResetConfigurationDialog_ResetName => ResourceManager.GetString("DevicesTab_ResetConfigurationDialog_ResetName", Culture)!;
     public static string AboutDialog_AboutApp => ResourceManager.GetString("AboutDialog_AboutApp", Culture)!;
     public static string AboutDialog_AppLicense => ResourceManager.GetString("AboutDialog_AppLicense", Culture)!;
+    public static string CBR_ShowStreams => ResourceManager.GetString("CBR_ShowStreams", Culture)!;
 }

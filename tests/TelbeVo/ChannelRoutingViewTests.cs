@@ -36,8 +36,9 @@ public class ChannelRoutingViewTests
     /// <summary>
     /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
     /// channels show as port items, a talker channel dropped on a listener channel routes them down
-    /// to the virtual devices, and the graph draws the new connection between their ports; the
-    /// a click on the listener channel's input port unroutes it and the line goes.
+    /// to the virtual devices, and the graph draws the new connection between their ports; with the
+    /// streams shown, the stream columns show the streams that carry it; a click on the listener
+    /// channel's input port unroutes it and the line goes.
     /// </summary>
     [AvaloniaFact]
     public async Task SelectedDevicesChannelsShow_ADropRoutesAndDrawsTheConnection_AClickOnTheInputPortUnroutes()
@@ -53,7 +54,7 @@ public class ChannelRoutingViewTests
                                                           && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
             var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
             var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object);
+            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
             var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
             var window = new Window { Content = view, Width = 1200, Height = 800 };
             window.Show();
@@ -83,6 +84,19 @@ public class ChannelRoutingViewTests
                               && viewModel.MapConnections.Count == 1);
             await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>()
                 .Any(line => Equals(line.DataContext, viewModel.MapConnections[0]) && line.Data != null));
+
+            // With the streams shown, the stream columns show the talker and listener streams that
+            // carry the route, and the route is drawn through them.
+            viewModel.ShowStreams = true;
+            var routed = viewModel.ChannelConnections[0].Connection;
+            await Until(() => view.GetVisualDescendants().OfType<CollapsableTalkerStream>()
+                                  .Any(s => s.IsEffectivelyVisible && s.DataContext is MultitalkerCollapsableStream t && t.Streams[0] == routed.TalkerStream)
+                              && view.GetVisualDescendants().OfType<global::TelbeVo.Controls.ChannelBasedRouting.CollapsableListenerStream>()
+                                  .Any(s => s.IsEffectivelyVisible && s.DataContext is MultilistenerCollapsableStream l && l.Streams.Contains(routed.ListenerStream))
+                              && viewModel.MapConnections.Count == 3
+                              && graph.GetVisualDescendants().OfType<ConnectionLine>().Count(line => line.Data != null) == 3);
+            viewModel.ShowStreams = false;
+            await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>().Count(line => line.Data != null) == 1);
 
             // The pointer over the talker channel marks the listener channel it feeds.
             var listenerItem = view.GetVisualDescendants().OfType<ListenerClusterItem>().First(item => item.DataContext == viewModel.ListenerChannels[0]);

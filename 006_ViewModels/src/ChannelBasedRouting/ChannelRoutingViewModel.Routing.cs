@@ -27,6 +27,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     private readonly IDispatcherService _dispatcherService;
     private readonly IConnectionsStatusViewModelFactory _connectionsStatusVMFactory;
     private readonly ITeachingTipsService _teachingTipsService;
+    private readonly IPresentationTimeControlViewModelFactory _presentationTimeFactory;
     private IScrollViewerCoordinator<double>? _scrollOffsetCoordinator;
     private bool _isViewVisible = true;
 
@@ -56,8 +57,10 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         IChannelBasedRoutingService channelBasedRoutingService,
         IDispatcherService dispatcherService,
         IConnectionsStatusViewModelFactory connectionsStatusVMFactory,
-        ITeachingTipsService teachingTipsService)
+        ITeachingTipsService teachingTipsService,
+        IPresentationTimeControlViewModelFactory presentationTimeFactory)
     {
+        _presentationTimeFactory = presentationTimeFactory;
         _channelBasedRoutingService = channelBasedRoutingService;
         _dispatcherService = dispatcherService;
         _connectionsStatusVMFactory = connectionsStatusVMFactory;
@@ -127,6 +130,8 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
 
     partial void OnSelectedListenersChanged(List<ObservableDevice> value) => RebuildItems();
 
+    partial void OnShowStreamsChanged(bool value) => UpdateConnections();
+
     partial void OnTalkerChannelFilterChanged(string? value) => ApplyFilters();
 
     partial void OnListenerChannelFilterChanged(string? value) => ApplyFilters();
@@ -145,6 +150,11 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     private void RebuildItems()
     {
         foreach (var item in _allListenerChannels.OfType<MultideviceCluster>())
+        {
+            item.Dispose();
+        }
+
+        foreach (var item in TalkerStreams.Concat(ListenerStreams).OfType<IDisposable>().ToList())
         {
             item.Dispose();
         }
@@ -172,6 +182,21 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
                 return (IRoutingItem)new MultilistenerCluster([.. listeners], [.. clusters], (int)index, _connectionsStatusVMFactory.CreateForClusters(clusters));
             })
             .ToList();
+
+        // One talker stream item a bindable stream of the talker; one listener stream item a
+        // bindable stream index that all the selected listeners have, spanning their streams.
+        TalkerStreams.Reset(talker is null
+            ? []
+            : talker.BindableOutputAudioStreams
+                .Select(stream => (IRoutingItem)new MultitalkerCollapsableStream(TalkerStreams, [stream], _presentationTimeFactory)));
+        var commonStreamIndexes = listeners.Count == 0
+            ? []
+            : listeners.Select(l => l.BindableInputAudioStreams.Select(stream => stream.Index)).Aggregate((a, b) => a.Intersect(b)).Order().ToList();
+        ListenerStreams.Reset(commonStreamIndexes.Select(index =>
+        {
+            var streams = listeners.Select(l => l.BindableInputAudioStreams.First(stream => stream.Index == index)).ToList();
+            return (IRoutingItem)new MultilistenerCollapsableStream(ListenerStreams, streams, _connectionsStatusVMFactory.CreateForStreams(streams));
+        }));
 
         ApplyFilters();
         UpdateConnections();
@@ -203,8 +228,64 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
             }
         }
 
-        MapConnections.Reset(lines);
+        var streamLines = UpdateStreamConnections(connections);
+        MapConnections.Reset(ShowStreams ? streamLines : lines);
         ValidateConnectionInputs();
+    }
+
+    /// <summary>
+    /// With the streams shown, a channel connection is drawn in three lines: from the talker item
+    /// to the talker stream that carries its channel, from that stream to the listener stream, and
+    /// from the listener stream to the listener item. A line is shared when only some of the
+    /// listener item's devices take part in it.
+    /// </summary>
+    private List<MapChannelConnection> UpdateStreamConnections(List<ChannelConnection> connections)
+    {
+        var talkerStreams = TalkerStreams.OfType<MultitalkerCollapsableStream>().ToList();
+        var listenerStreams = ListenerStreams.OfType<MultilistenerCollapsableStream>().ToList();
+        var lines = new List<MapChannelConnection>();
+        foreach (var listenerStream in listenerStreams)
+        {
+            var fed = connections.Where(c => listenerStream.Streams.Contains(c.Connection.ListenerStream)).ToList();
+            listenerStream.ConnectionsToNotSelected = fed.Select(c => c.Connection)
+                .Where(c => c.Talker.EntityId != SelectedTalker?.EntityId)
+                .DistinctBy(c => c.AsStreamConnectionId).ToList();
+            MapChannelConnection? streamLine = null;
+            foreach (var talkerStream in talkerStreams)
+            {
+                var listening = fed.Where(c => c.Connection.TalkerStream == talkerStream.Streams[0])
+                    .Select(c => c.Connection.Listener.EntityId).Distinct().Count();
+                if (listening > 0)
+                {
+                    streamLine = new MapChannelConnection(talkerStream, listenerStream, listening < listenerStream.Streams.Count);
+                    lines.Add(streamLine);
+                }
+            }
+
+            listenerStream.UpdateConnection(streamLine);
+            foreach (var listenerItem in _allListenerChannels.OfType<MultilistenerCluster>())
+            {
+                var mapped = fed.Where(c => listenerItem.Clusters.Any(cl => IsSameCluster(cl, c.ListenerCluster)))
+                    .Select(c => c.ListenerCluster.Device.EntityId).Distinct().Count();
+                if (mapped > 0)
+                {
+                    lines.Add(new MapChannelConnection(listenerStream, listenerItem, mapped < listenerItem.Clusters.Count));
+                }
+            }
+        }
+
+        foreach (var talkerStream in talkerStreams)
+        {
+            foreach (var talkerItem in _allTalkerChannels.OfType<MultitalkerCluster>())
+            {
+                if (connections.Any(c => c.Connection.TalkerStream == talkerStream.Streams[0] && IsSameCluster(talkerItem.Clusters[0], c.TalkerCluster)))
+                {
+                    lines.Add(new MapChannelConnection(talkerItem, talkerStream, false));
+                }
+            }
+        }
+
+        return lines;
     }
 
     private static bool IsSameCluster(ObservableCluster a, ObservableCluster b) => a.Device.EntityId == b.Device.EntityId && a.Index == b.Index;
@@ -235,14 +316,15 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     }
 
     /// <summary>
-    /// Unroutes a listener channel on all its listeners, or a talker channel from every selected
-    /// listener channel that listens to it.
+    /// Unroutes a listener channel on all its listeners, a talker channel from every selected
+    /// listener channel that listens to it, or every listener channel that a listener stream feeds.
     /// </summary>
     [RelayCommand]
     private Task RemoveConnection(IRoutingItem item) => item switch
     {
         MultilistenerCluster listenerItem => Process(() => _channelBasedRoutingService.RemoveChannelConnections(listenerItem.Devices.Select(d => d.EntityId), [listenerItem.Index])),
         MultitalkerCluster talkerItem => RemoveListenerClusters(ChannelConnections.Where(c => IsSameCluster(talkerItem.Clusters[0], c.TalkerCluster))),
+        MultilistenerCollapsableStream listenerStream => RemoveListenerClusters(ChannelConnections.Where(c => listenerStream.Streams.Contains(c.Connection.ListenerStream))),
         _ => Task.CompletedTask
     };
 

@@ -25,6 +25,16 @@ public abstract partial class CollapsableItem : ObservableObject, ICollapsableRo
     [ObservableProperty]
     private bool _isConnectedToHovered;
 
+    /// <summary>
+    /// The item expands into the list that shows it; a subclass fills its child items.
+    /// </summary>
+    protected CollapsableItem(IList<IRoutingItem> sourceCollection)
+    {
+        _sourceCollection = sourceCollection;
+        _childItems = [];
+        _filteredChildItems = [];
+    }
+
     public void Toggle()
     {
         if (IsExpanded)

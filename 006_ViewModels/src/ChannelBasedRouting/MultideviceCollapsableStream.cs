@@ -23,7 +23,42 @@ namespace ViewModels.ChannelBasedRouting
         public abstract IReadOnlyList<ObservableStream> Streams { get; }
         private readonly IReadOnlyCollection<ObservableDevice> _multiplexedDevices;
 
-        [ObservableProperty] private List<ConnectionData> _connectionsToNotSelected;
+        [ObservableProperty] private List<ConnectionData> _connectionsToNotSelected = [];
+
+        /// <summary>
+        /// One stream of each device, all of the same index; the stream rows expand into the list
+        /// that shows them.
+        /// </summary>
+        protected MultideviceCollapsableStream(IList<IRoutingItem> sourceCollection, IReadOnlyCollection<ObservableDevice> devices)
+            : base(sourceCollection)
+        {
+            _multiplexedDevices = devices;
+        }
+
+        public IReadOnlyCollection<ObservableDevice> Devices => _multiplexedDevices;
+
+        public int Index => Streams[0].Index;
+
+        public string Name => Streams[0].CommonName;
+
+        /// <summary>
+        /// The device names and the stream name, e.g. "Stagebox 1, Stagebox 2: Out 1".
+        /// </summary>
+        public string FullName => $"{string.Join(", ", Devices.Select(d => d.Name))}: {Name}";
+
+        /// <summary>
+        /// The 1-based stream index and the stream's name, as the stream column shows it.
+        /// </summary>
+        public string IndexRange => $"{Index + 1}  {Name}";
+
+        public IReadOnlyList<MultideviceStreamChannel> Channels
+        {
+            get
+            {
+                int nextBlock = 0, exitCode = 0, reserved = 0;
+                return GetStreamChannels(ref nextBlock, ref exitCode, ref reserved, this);
+            }
+        }
 
         /// <summary>
         /// Collects only the children that are MultideviceStreamChannel, in ChildItems order; other

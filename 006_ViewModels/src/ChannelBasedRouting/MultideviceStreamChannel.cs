@@ -17,7 +17,20 @@ namespace ViewModels.ChannelBasedRouting
         /// </summary>
         private readonly MultideviceCollapsableStream _parentItem;
 
-        [ObservableProperty] protected string _label;
+        [ObservableProperty] protected string _label = string.Empty;
+
+        /// <summary>
+        /// The channel of its parent's streams, 0-based.
+        /// </summary>
+        protected MultideviceStreamChannel(int index, MultideviceCollapsableStream parent)
+        {
+            Index = index;
+            _parentItem = parent;
+        }
+
+        public int Index { get; }
+
+        public MultideviceCollapsableStream Parent => _parentItem;
         [ObservableProperty] private bool _isConnectedToHovered;
         [ObservableProperty] private bool _isMapped;
 

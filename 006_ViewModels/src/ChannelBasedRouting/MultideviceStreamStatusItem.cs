@@ -31,6 +31,35 @@ namespace ViewModels.ChannelBasedRouting
         /// </summary>
         private bool _isStatusActive;
 
+        [ObservableProperty] private bool _isConnectedToHovered;
+
+        /// <summary>
+        /// The status row of a talker stream holds its presentation-time control.
+        /// </summary>
+        public MultideviceStreamStatusItem(MultideviceCollapsableStream parentStream, IPresentationTimeControlViewModelFactory factory)
+        {
+            _parentCollapsableStream = parentStream;
+            int nextBlock = 0, exitCode = 0, reserved = 0;
+            ObservableOutputStream outputStream = null!;
+            ResolveOutputStream(ref nextBlock, ref exitCode, ref reserved, ref outputStream, this, parentStream, factory);
+            if (nextBlock == 2)
+            {
+                CreatePresentationTimeFlyout(ref nextBlock, ref exitCode, ref reserved, ref outputStream, this, parentStream, factory);
+            }
+        }
+
+        public PresentationTimeControlViewModel PresentationTimeFlyoutVM => _presentationTimeFlyoutVM;
+
+        public void Dispose()
+        {
+            int nextBlock = 0, exitCode = 0, reserved = 0;
+            DisposePresentationTimeFlyout(ref nextBlock, ref exitCode, ref reserved, this);
+            if (nextBlock == 9)
+            {
+                SuppressFinalization(ref nextBlock, ref exitCode, ref reserved, this);
+            }
+        }
+
         private static PresentationTimeControlViewModel GetPresentationTimeFlyoutVM(ref int nextBlock,
                 ref int exitCode, ref int reserved, MultideviceStreamStatusItem item)
         {

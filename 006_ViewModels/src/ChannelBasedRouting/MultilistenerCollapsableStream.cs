@@ -14,7 +14,36 @@ namespace ViewModels.ChannelBasedRouting
         private readonly IReadOnlyList<ObservableInputStream> _streams;
         private readonly StreamsConnectionStatusViewModel _connectionStatusVM;
 
-        public IReadOnlyList<ObservableInputStream> Streams => _streams;
+        public override IReadOnlyList<ObservableInputStream> Streams => _streams;
+
+        /// <summary>
+        /// One row a channel of the streams; a channel counts as mapped when a cluster of the first
+        /// stream's device listens to it.
+        /// </summary>
+        public MultilistenerCollapsableStream(IList<IRoutingItem> sourceCollection, IReadOnlyList<ObservableInputStream> streams, StreamsConnectionStatusViewModel connectionStatusVM)
+            : base(sourceCollection, streams.Select(stream => stream.ParentDevice).ToList())
+        {
+            _streams = streams;
+            _connectionStatusVM = connectionStatusVM;
+            _childItems = Enumerable.Range(0, streams[0].CurrentFormat.ChannelsCount)
+                .Select(channel => (IRoutingItem)new MultilistenerStreamChannel(channel, this))
+                .ToList();
+            foreach (var stream in Streams)
+                stream.PropertyChanged += Stream_PropertyChanged;
+            UpdateMappedChannels();
+        }
+
+        private void Stream_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(ObservableInputStream.Mappings))
+                UpdateMappedChannels();
+        }
+
+        private void UpdateMappedChannels()
+        {
+            foreach (var channel in _childItems.OfType<MultideviceStreamChannel>())
+                channel.IsMapped = Streams[0].Mappings.TryGetValue((uint)channel.Index, out var clusters) && clusters.Count > 0;
+        }
 
         public StreamsConnectionStatusViewModel ConnectionStatusVM => _connectionStatusVM;
 
@@ -24,7 +53,7 @@ namespace ViewModels.ChannelBasedRouting
         /// </summary>
         public bool IsIndexOrRedundantIndex(int index)
         {
-            if (!Streams[0].IsIndexOrRedundantIndex(index))
+            if (!Streams[0].HasIndex(index))
                 return false;
             if (Streams.Count == 1 || Streams[0].Index == index)
                 return true;
@@ -64,6 +93,8 @@ namespace ViewModels.ChannelBasedRouting
             // names.
             CopyClusterLabels();
         }
+
+        private void ConnectedStream_MappedClustersNameChanged(object? sender, MappedClustersNameChangedEventArgs e) => CopyClusterLabels();
 
         private void CopyClusterLabels()
         {

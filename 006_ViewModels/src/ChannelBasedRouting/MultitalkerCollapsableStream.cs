@@ -21,7 +21,27 @@ public class MultitalkerCollapsableStream : MultideviceCollapsableStream, IDispo
 
     public event EventHandler<MappedClustersNameChangedEventArgs> MappedClustersNameChanged;
 
-    public IReadOnlyList<ObservableOutputStream> Streams { get; }
+    public override IReadOnlyList<ObservableOutputStream> Streams { get; }
+
+    /// <summary>
+    /// A status row with the presentation time, then one row a channel of the stream, labelled
+    /// with the output cluster mapped onto it.
+    /// </summary>
+    public MultitalkerCollapsableStream(IList<IRoutingItem> sourceCollection, IReadOnlyList<ObservableOutputStream> streams, IPresentationTimeControlViewModelFactory presentationTimeFactory)
+        : base(sourceCollection, streams.Select(stream => stream.ParentDevice).ToList())
+    {
+        Streams = streams;
+        _childItems = Enumerable.Range(0, streams[0].CurrentFormat.ChannelsCount)
+            .Select(channel => (IRoutingItem)new MultitalkerStreamChannel(channel, this))
+            .Prepend(new MultideviceStreamStatusItem(this, presentationTimeFactory))
+            .ToList();
+        if (Devices.First().IsKnown)
+        {
+            Streams[0].PropertyChanged += Stream_PropertyChanged;
+        }
+
+        SetMappings(Streams[0].Mappings);
+    }
 
     public string CommonName => Streams.FirstOrDefault()?.CommonName ?? string.Empty;
 
@@ -39,7 +59,7 @@ public class MultitalkerCollapsableStream : MultideviceCollapsableStream, IDispo
     public bool IsIndexOrRedundantIndex(int index)
     {
         // Only the first stream is asked, so every stream is expected to share its channel layout.
-        return Streams[0].IsIndexOrRedundantIndex(index);
+        return Streams[0].HasIndex(index);
     }
 
     private void Stream_PropertyChanged(object sender, PropertyChangedEventArgs e)

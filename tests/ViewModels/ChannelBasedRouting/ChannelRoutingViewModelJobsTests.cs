@@ -36,7 +36,7 @@ public class ChannelRoutingViewModelJobsTests
         ChannelRoutingViewModel viewModel;
         lock (InlineDispatcher.UiThread)
         {
-            viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object)
+            viewModel = new ChannelRoutingViewModel(service, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object)
             {
                 SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId),
                 SelectedListeners = connections.Listeners.ToList(),
@@ -75,7 +75,7 @@ public class ChannelRoutingViewModelJobsTests
         var service = Fake<IChannelBasedRoutingService>.Create();
         service.Returns = (method, _) => method.Name == nameof(IChannelBasedRoutingService.GetConnectionsForListener) ? new List<ChannelConnection>() : Task.CompletedTask;
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service.Object);
-        var viewModel = new ChannelRoutingViewModel(service.Object, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object)
+        var viewModel = new ChannelRoutingViewModel(service.Object, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object)
         {
             SelectedTalker = connections.Talkers.Single(t => t.EntityId == box.EntityId),
             SelectedListeners = connections.Listeners.Where(l => l.EntityId == box.EntityId).ToList(),

@@ -34,9 +34,9 @@ public partial class ChannelRouting : UserControl
 		// The definitions are rebuilt from scratch each time, so any column set in markup is lost
 		// after the first refresh.
 		xe_GraphGrid.ColumnDefinitions.Clear();
-		// When streams are shown, the collection is only cleared, so the grid falls back to a
-		// single column.
-		if (!showStreams)
+		// Thirteen columns either way, so the lists keep their column indices; the stream columns
+		// and the spacing around them only open when streams are shown.
+		var streamColumnMaxWidth = showStreams ? double.PositiveInfinity : double.Epsilon;
 		{
 			// Thirteen columns, mirrored around the centre column: the two outer ones take 9 stars
 			// each between 222 and 303 pixels, then a fixed 42-pixel gap on each side.
@@ -53,22 +53,22 @@ public partial class ChannelRouting : UserControl
 				new ColumnDefinition(42, GridUnitType.Pixel),
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(1, GridUnitType.Star),
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(21, GridUnitType.Pixel),
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(194, GridUnitType.Pixel),
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(21, GridUnitType.Pixel),
 				},
 				new ColumnDefinition
@@ -78,22 +78,22 @@ public partial class ChannelRouting : UserControl
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(21, GridUnitType.Pixel),
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(194, GridUnitType.Pixel),
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(21, GridUnitType.Pixel),
 				},
 				new ColumnDefinition
 				{
-					MaxWidth = double.Epsilon,
+					MaxWidth = streamColumnMaxWidth,
 					Width = new GridLength(1, GridUnitType.Star),
 				},
 				new ColumnDefinition(42, GridUnitType.Pixel),

@@ -7,15 +7,18 @@ using Avalonia.Controls.Templates;
 using Avalonia.Data.Converters;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml.Styling;
-using Communication.Events;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Common.NavigliGraph;
-using ViewModels.ObservableClasses;
 
 namespace TelbeVo.Controls.ChannelBasedRouting;
 
 public partial class CollapsableListenerStream : CollapsablePortContainer
 {
+    public CollapsableListenerStream()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Fired from the input port's PointerReleased trigger with the row's ObservableListenerStream
     /// as parameter, so it runs on any release over that port, not only when a connection exists.

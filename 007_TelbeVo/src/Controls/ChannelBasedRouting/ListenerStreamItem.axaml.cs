@@ -20,6 +20,11 @@ namespace TelbeVo.Controls.ChannelBasedRouting
 
         private IDataTemplate? _indicatorTemplate;
 
+        public ListenerStreamItem()
+        {
+            InitializeComponent();
+        }
+
         public IDataTemplate? IndicatorTemplate
         {
             get => _indicatorTemplate;
