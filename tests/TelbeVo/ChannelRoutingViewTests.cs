@@ -37,8 +37,8 @@ public class ChannelRoutingViewTests
     /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
     /// channels show as port items, a talker channel dropped on a listener channel routes them down
     /// to the virtual devices, and the graph draws the new connection between their ports; with the
-    /// streams shown, the stream columns show the streams that carry it; a click on the listener
-    /// channel's input port unroutes it and the line goes.
+    /// streams shown, the stream columns show the streams that carry it and a stream opens into its
+    /// channels; a click on the listener channel's input port unroutes it and the line goes.
     /// </summary>
     [AvaloniaFact]
     public async Task SelectedDevicesChannelsShow_ADropRoutesAndDrawsTheConnection_AClickOnTheInputPortUnroutes()
@@ -95,6 +95,14 @@ public class ChannelRoutingViewTests
                                   .Any(s => s.IsEffectivelyVisible && s.DataContext is MultilistenerCollapsableStream l && l.Streams.Contains(routed.ListenerStream))
                               && viewModel.MapConnections.Count == 3
                               && graph.GetVisualDescendants().OfType<ConnectionLine>().Count(line => line.Data != null) == 3);
+            // The chevron of the talker stream opens its rows: its status, then one a channel.
+            var talkerStream = view.GetVisualDescendants().OfType<CollapsableTalkerStream>().First(s => s.IsEffectivelyVisible);
+            var chevron = talkerStream.GetVisualDescendants().OfType<global::TelbeVo.Controls.Common.NavigliButton>().First();
+            var chevronPoint = chevron.TranslatePoint(new Point(chevron.Bounds.Width / 2, chevron.Bounds.Height / 2), window)!.Value;
+            window.MouseDown(chevronPoint, MouseButton.Left);
+            window.MouseUp(chevronPoint, MouseButton.Left);
+            await Until(() => view.GetVisualDescendants().OfType<StreamStatusItem>().Any(i => i.IsEffectivelyVisible)
+                              && view.GetVisualDescendants().OfType<TalkerStreamItem>().Count(i => i.IsEffectivelyVisible) == routed.TalkerStream.CurrentFormat.ChannelsCount);
             viewModel.ShowStreams = false;
             await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>().Count(line => line.Data != null) == 1);
 
