@@ -101,9 +101,9 @@ public partial class App : Application
             Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>
             {
-                // Settings reach the disk only when persisted. Off the UI thread: what the two wait
-                // for may come back to it.
-                Task.Run(() => Services.GetRequiredService<IAppSettingsService>().Persist()).GetAwaiter().GetResult();
+                // Settings reach the disk only when persisted. Persist reads the window, so it starts
+                // on the UI thread; the stop runs off it, since what it waits for may come back to it.
+                Services.GetRequiredService<IAppSettingsService>().Persist().GetAwaiter().GetResult();
                 Task.Run(Stop).GetAwaiter().GetResult();
             };
         }
