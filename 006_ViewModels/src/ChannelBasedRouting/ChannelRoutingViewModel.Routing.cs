@@ -154,7 +154,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
             item.Dispose();
         }
 
-        foreach (var item in TalkerStreams.Concat(ListenerStreams).OfType<IDisposable>().ToList())
+        foreach (var item in TalkerStreams.Concat(ListenerStreams).OfType<MultideviceCollapsableStream>().OfType<IDisposable>().ToList())
         {
             item.Dispose();
         }
@@ -303,9 +303,10 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         }
 
         var (talkerItem, listenerItem) = source is MultilistenerCluster ? (target as MultitalkerCluster, source as MultilistenerCluster) : (source as MultitalkerCluster, target as MultilistenerCluster);
-        if (talkerItem is null || listenerItem is null || State != ChannelRoutingState.Normal)
+        // The target shows whether the last drop on it was refused.
+        target.IsDropInvalid = talkerItem is null || listenerItem is null || State != ChannelRoutingState.Normal;
+        if (target.IsDropInvalid)
         {
-            target.IsDropInvalid = true;
             return;
         }
 
