@@ -169,7 +169,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         _allTalkerChannels = talker is null
             ? []
             : talker.OutputClusters.OrderBy(c => c.Key)
-                .Select(c => (IRoutingItem)new MultitalkerCluster([talker], [c.Value], (int)c.Key))
+                .Select(c => (IRoutingItem)new MultitalkerCluster([talker], [c.Value], (int)c.Key) { ConnectionsToNotSelected = [] })
                 .ToList();
 
         var commonIndexes = listeners.Count == 0

@@ -222,6 +222,7 @@ public class ChocolateBar : Control
         set => SetValue(ItemsSourceProperty, value);
     }
 
+    [AssignBinding]
     public BindingBase? ItemIsSelectedBinding
     {
         get => GetValue(ItemIsSelectedBindingProperty);
