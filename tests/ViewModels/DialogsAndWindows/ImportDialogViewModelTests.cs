@@ -46,6 +46,8 @@ public class ImportDialogViewModelTests
         Assert.Equal(["Front of house", "Monitor"], viewModel.OriginItems.Select(d => d.Name).Order());
         Assert.Equal(2, viewModel.TargetItems.Count);
         Assert.Equal(2, viewModel.CurrentMatchesCount);
+        // A match with no later change of its target warns of no unbound talkers.
+        Assert.All(viewModel.OriginItems, device => Assert.False(device.HasUnboundTalkersIds));
 
         viewModel.ClearMatchesCommand.Execute(null);
         Assert.False(viewModel.ApplyCommand.CanExecute(null));
