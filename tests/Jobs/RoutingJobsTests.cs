@@ -3,6 +3,8 @@ using Model.Controller;
 using Model.StreamConnections;
 using Model.StreamInfo;
 using Tests.ControllerGrpc;
+using ViewModels.CommonObservables;
+using ViewModels.Overview;
 using Xunit;
 
 namespace Tests.Jobs;
@@ -52,11 +54,15 @@ public class RoutingJobsTests
     {
         using var chain = await ProgramChain.StartOffline();
         var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+        // The Overview's listener stream announces its new name to the view.
+        var shown = new ViewInputStream(new ObservableDevice(device).InputStreams.First());
+        string? announced = null;
+        shown.PropertyChanged += (_, e) => announced = e.PropertyName == nameof(ViewStream.CurrentName) ? shown.CurrentName : announced;
 
         await device.InputAudioStreams.First().ChangeName("From desk");
         await device.OutputAudioStreams.First().ChangeName("To desk");
 
-        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)!.InputAudioStreams.First().Name == "From desk"
+        await ProgramChain.Until(() => announced == "From desk"
                                        && chain.Devices.GetDevice(device.EntityId)!.OutputAudioStreams.First().Name == "To desk");
     }
 
@@ -65,14 +71,15 @@ public class RoutingJobsTests
     {
         using var chain = await ProgramChain.StartOffline();
         var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+        // The Routing tab's cluster items show the names of the device's observable clusters.
+        var shown = new ObservableDevice(device);
         var input = device.InputClusters.Values.First();
         var output = device.OutputClusters.Values.First();
 
         await chain.AudioClusters.SetInputAudioClusterName([device.EntityId], (ushort)input.Index, "Kick");
         await chain.AudioClusters.SetOutputAudioClusterName([device.EntityId], (ushort)output.Index, "Left");
 
-        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)!.InputClusters[input.Index].Name == "Kick"
-                                       && chain.Devices.GetDevice(device.EntityId)!.OutputClusters[output.Index].Name == "Left");
+        await ProgramChain.Until(() => shown.InputClusters[input.Index].Name == "Kick" && shown.OutputClusters[output.Index].Name == "Left");
     }
 
     [Fact]

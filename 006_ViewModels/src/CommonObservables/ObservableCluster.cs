@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Model.Controller;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace ViewModels.CommonObservables;
@@ -18,9 +19,17 @@ public abstract partial class ObservableCluster : ObservableObject
     {
         _device = device;
         _baseCluster = cluster;
-        // Name starts as a copy of the core cluster's name; later changes to either side are not
-        // mirrored automatically.
+        // Name starts as a copy of the core cluster's name and follows its renames, taken over on
+        // the thread that made this wrapper, as the device does.
         Name = _baseCluster.Name;
+        SynchronizationContext? synchronizationContext = SynchronizationContext.Current;
+        _baseCluster.PropertyChanged += (_, _) =>
+        {
+            if (synchronizationContext is null || synchronizationContext == SynchronizationContext.Current)
+                SetNameDirectly(_baseCluster.Name);
+            else
+                synchronizationContext.Post(_ => SetNameDirectly(_baseCluster.Name), null);
+        };
     }
 
     public ObservableDevice Device => _device;

@@ -10,6 +10,9 @@ public class ViewInputStream : ViewStream {
     /// </summary>
     public new ListenerStreamId StreamId => ((ObservableInputStream) _observableStream).ControllerStreamId;
 
-    public ViewInputStream(ObservableInputStream observableStream) : base(observableStream) {}
+    public ViewInputStream(ObservableInputStream observableStream) : base(observableStream) {
+        // As on the output side, a rename on the wrapped stream re-announces CurrentName.
+        observableStream.PropertyChanged += (_, _) => OnPropertyChanged(nameof(CurrentName));
+    }
 
 }
