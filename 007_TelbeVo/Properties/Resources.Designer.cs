@@ -401,4 +401,5 @@ public static class Resources
     public static string DevicesTab_DeviceListHeader_MediaClock => ResourceManager.GetString("DevicesTab_DeviceListHeader_MediaClock", Culture)!;
     public static string DevicesTab_DeviceListHeader_Configuration => ResourceManager.GetString("DevicesTab_DeviceListHeader_Configuration", Culture)!;
     public static string DevicesTab_DeviceListHeader_Firmware => ResourceManager.GetString("DevicesTab_DeviceListHeader_Firmware", Culture)!;
+    public static string CBR_ShowStreams => ResourceManager.GetString("CBR_ShowStreams", Culture)!;
 }
