@@ -88,4 +88,29 @@ public class DialogsTests
         Assert.Contains("Front of house", dialog.GetVisualDescendants().OfType<TextBlock>().Select(text => text.Text));
         dialog.Close();
     }
+
+    /// <summary>
+    /// J16: the reset-configuration question (a check-box content, as the devices tab builds it)
+    /// shows its message above the check box.
+    /// </summary>
+    [AvaloniaFact]
+    public void J16_CheckBoxDialog_ShowsItsMessageAndCheckBox()
+    {
+        var viewModel = new NavigliDialogViewModel(Fake<INavigliDialogService>.Create().Object, Fake<ILocalizationService>.Create().Object)
+        {
+            Content = new global::ViewModels.DialogsAndWindows.Content.NavigliDialogCheckBoxContent
+            {
+                Message = Resources.DevicesTab_ResetConfigurationDialog_Content,
+                CheckBoxText = Resources.DevicesTab_ResetConfigurationDialog_ResetName,
+                IsCheckBoxEnabled = true
+            }
+        };
+        var dialog = new NavigliDialog { DataContext = viewModel };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        Assert.Contains(Resources.DevicesTab_ResetConfigurationDialog_Content, dialog.GetVisualDescendants().OfType<TextBlock>().Select(text => text.Text));
+        Assert.Single(dialog.GetVisualDescendants().OfType<CheckBox>());
+        dialog.Close();
+    }
 }
