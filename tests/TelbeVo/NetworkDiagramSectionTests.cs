@@ -9,6 +9,7 @@ using Model.Controller;
 using Model.Counters;
 using Model.SystemId;
 using Tests.Model;
+using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Network;
 using TelbeVo.Controls.Network.DiagramBoxes;
 using ViewModels.Network;
@@ -22,7 +23,8 @@ namespace Tests.TelbeVoViews;
 
 /// <summary>
 /// The network tab's diagram (J29): the section shows each device of the view model's layout
-/// through its box, and a zoom to fit by hot key reaches the view model's report.
+/// through its box, the grand leader with its mark (shown and distinguished on request), and a zoom
+/// to fit by hot key reaches the view model's report.
 /// </summary>
 public class NetworkDiagramSectionTests
 {
@@ -36,8 +38,8 @@ public class NetworkDiagramSectionTests
             Fake<IErrorCountersService>.Create().Object, Fake<INetworkDiagramLayoutService>.Create().Object,
             settings.Object, Fake<INavigliDialogService>.Create().Object, Fake<IMainAppStateService>.Create().Object,
             Fake<IDispatcherService>.Create().Object, analytics.Object);
-        var first = new DiagramSwitch("Vendor A", new ClockId(1), new ClockId(1));
-        var second = new DiagramSwitch("Vendor B", new ClockId(2), new ClockId(1));
+        var first = new DiagramSwitch("Vendor A", new ClockId(1), new ClockId(1)) { GrandmasterIdentity = new ClockId(1) };
+        var second = new DiagramSwitch("Vendor B", new ClockId(2), new ClockId(1)) { GrandmasterIdentity = new ClockId(1) };
         var device = Fake<IDevice>.Create();
         device.Returns = (method, _) => method.Name == "get_AvbInterfaces" ? ImmutableDictionary<ushort, IAvbInterface>.Empty : null;
         var entity = new DiagramTalkerListener(device.Object, 0, Fake<IDeviceSystemService>.Create().Object);
@@ -57,6 +59,15 @@ public class NetworkDiagramSectionTests
         var texts = section.GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text).ToList();
         Assert.Contains("Vendor A", texts);
         Assert.Contains("Vendor B", texts);
+
+        // The first switch is the grand leader (its clock is the grandmaster clock): its mark shows,
+        // and the view model's grand-leader command distinguishes it through the diagram.
+        var mark = boxes.Single(box => box.DataContext == first).GetVisualDescendants().OfType<CircleItem>().Single();
+        Assert.True(mark.IsEffectivelyVisible && mark.Bounds.Width > 0);
+        Assert.False(boxes.Single(box => box.DataContext == second).GetVisualDescendants().OfType<CircleItem>().Single().IsVisible);
+        _ = viewModel.ShowGrandLeaderCommand.ExecuteAsync(null);
+        Assert.True(first.IsDistinguished);
+        Assert.False(second.IsDistinguished);
 
         var diagram = section.GetVisualDescendants().OfType<NetworkDiagram>().Single();
         diagram.ZoomToFitByHotKey.Execute(null);

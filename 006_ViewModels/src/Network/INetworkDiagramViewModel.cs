@@ -37,4 +37,9 @@ public interface INetworkDiagramViewModel
    /// Confirms the errors of the selected devices, or all errors when none are selected.
    /// </summary>
    IRelayCommand<HotKeyCommandArgs?> ConfirmSelectedDevicesOrAllErrorCommand { get; }
+
+   /// <summary>
+   /// The view hands in how it shows the grand leader and a found device.
+   /// </summary>
+   void SetViewCommands(IAsyncRelayCommand? showGrandLeaderCommand, IAsyncRelayCommand<string>? findDeviceCommand);
 }

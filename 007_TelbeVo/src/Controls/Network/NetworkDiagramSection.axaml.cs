@@ -27,6 +27,18 @@ namespace TelbeVo.Controls.Network
             get => GetValue(ViewModelProperty);
             set => SetValue(ViewModelProperty, value);
         }
+
+        /// <summary>
+        /// The view model shows the grand leader and a found device through the diagram.
+        /// </summary>
+        protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
+        {
+            base.OnPropertyChanged(change);
+            if (change.Property == ViewModelProperty && ViewModel is { } viewModel)
+            {
+                viewModel.SetViewCommands(NetworkDiagram.ShowGrandLeaderCommand, NetworkDiagram.FindDeviceCommand);
+            }
+        }
     }
 }
 
