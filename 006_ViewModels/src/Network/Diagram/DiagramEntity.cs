@@ -79,13 +79,14 @@ namespace ViewModels.Network.Diagram
         }
 
         /// <summary>
-        /// Reads the device's name, flags and gPTP state of this entity's AVB interface.
+        /// Reads the device's name, flags (identifying among them) and gPTP state of this entity's AVB interface.
         /// </summary>
         public void Update(IDevice device)
         {
             Name = device.Name;
             IsVirtual = device.IsVirtual;
             IsLocked = device.LockingControllerEntityId is not null;
+            IsIdentifying = device.IsIdentifying;
             var avbInterface = device.AvbInterfaces.GetValueOrDefault(_avbInterfaceIndex);
             _lastAsPath = avbInterface?.AsPath.ToImmutableList() ?? ImmutableList<ClockId>.Empty;
             _grandmasterClockId = avbInterface?.GptpGrandLeader ?? default;
