@@ -28,8 +28,5 @@ public class MessageCenterClearConfirmDialogViewModel : NavigliDialogViewModel, 
       Content = GetLocalizedString(_contentStringKey);
       PrimaryButtonContent = GetLocalizedString(_confirmStringKey);
       CancelButtonContent = GetLocalizedString(_cancelStringKey);
-      // The dialog service shows it as it is (it calls no Setup), so its two buttons start enabled here.
-      IsPrimaryButtonEnabled = true;
-      IsCancelButtonEnabled = true;
    }
 }
