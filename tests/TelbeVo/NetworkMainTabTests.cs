@@ -50,7 +50,7 @@ public class NetworkMainTabTests
 
     /// <summary>
     /// J30: the tab's error count badge shows the counters' total, and pressing it acknowledges
-    /// every error through the counters service.
+    /// every error through the counters service; a type's badge shows and acknowledges that type.
     /// </summary>
     [AvaloniaFact]
     public void ErrorCountBadge_ShowsTheTotal_AndAcknowledgesAllErrors()
@@ -63,5 +63,12 @@ public class NetworkMainTabTests
         ((Window)tab.GetVisualRoot()!).KeyPressQwerty(PhysicalKey.Enter, RawInputModifiers.None);
 
         Assert.Single(_countersService.CallsTo(nameof(IErrorCountersService.ConfirmAllErrors)));
+
+        // Each error type's primary badge shows its number of devices (a limit of 0 showed every
+        // count as 0), and pressing it acknowledges that type.
+        var typeBadge = tab.GetVisualDescendants().OfType<NavigliButton>().First(b => b.Name == "Button_PrimaryAffectedDevicesCountBadge");
+        Assert.Equal("2", typeBadge.GetVisualDescendants().OfType<CircleItem>().Single().Content?.ToString());
+        typeBadge.Command!.Execute(typeBadge.CommandParameter);
+        Assert.Equal(2, _countersService.CallsTo(nameof(IErrorCountersService.ConfirmErrorType)).Count());
     }
 }
