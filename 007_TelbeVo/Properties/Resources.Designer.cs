@@ -398,4 +398,11 @@ public static class Resources
     public static string DevicesTab_ResetConfigurationDialog_ResetName => ResourceManager.GetString("DevicesTab_ResetConfigurationDialog_ResetName", Culture)!;
     public static string AboutDialog_AboutApp => ResourceManager.GetString("AboutDialog_AboutApp", Culture)!;
     public static string AboutDialog_AppLicense => ResourceManager.GetString("AboutDialog_AppLicense", Culture)!;
+    public static string UnsavedChangesConfirmationDialog_Title => ResourceManager.GetString("UnsavedChangesConfirmationDialog_Title", Culture)!;
+    public static string UnsavedChangesConfirmationDialog_Content => ResourceManager.GetString("UnsavedChangesConfirmationDialog_Content", Culture)!;
+    public static string UnsavedChangesConfirmationDialog_Save => ResourceManager.GetString("UnsavedChangesConfirmationDialog_Save", Culture)!;
+    public static string UnsavedChangesConfirmationDialog_Discard => ResourceManager.GetString("UnsavedChangesConfirmationDialog_Discard", Culture)!;
+    public static string TeachingTip_Common_RemindLater => ResourceManager.GetString("TeachingTip_Common_RemindLater", Culture)!;
+    public static string TeachingTip_Common_Dismiss => ResourceManager.GetString("TeachingTip_Common_Dismiss", Culture)!;
+    public static string TeachingTip_Common_Accept => ResourceManager.GetString("TeachingTip_Common_Accept", Culture)!;
 }

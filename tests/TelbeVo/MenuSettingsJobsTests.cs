@@ -1,4 +1,8 @@
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Microsoft.Extensions.DependencyInjection;
 using Avalonia.Styling;
 using Model;
 using Model.Analytics;
@@ -188,6 +192,38 @@ public class MenuSettingsJobsTests
         Assert.Equal(MainWindowClosingWarningResult.CloseWindow, await window.ConfirmClosingWarningAsync());
         Assert.Single(export.CallsTo(nameof(IImportExportService.ExportWithFilePicker)));
         Assert.False(window.HasUnsavedChanges);
+    }
+
+    /// <summary>
+    /// J38 as the window's close asks: the dialog service prepares the registered view model and
+    /// opens it in the generic dialog, with Save, Discard and a Cancel that can be pressed and
+    /// answers CANCEL. (A headless test has no main window to open it over, so the test shows the
+    /// prepared view model in the dialog itself.)
+    /// </summary>
+    [AvaloniaFact]
+    public void J38_UnsavedChangesPrompt_FromTheDialogService_OffersSaveDiscardCancel()
+    {
+        var localization = Fake<ILocalizationService>.Create();
+        localization.Returns = (method, args) => method.Name == nameof(ILocalizationService.ResolveLocalization) ? args[0] : null;
+        var provider = new ServiceCollection()
+            .AddSingleton(localization.Object)
+            .AddSingleton<INavigliDialogService>(p => new global::TelbeVo.Services.Dialogs.NavigliDialogService(p, localization.Object))
+            .AddSingleton<IUnsavedChangesConfirmationDialogViewModel, UnsavedChangesConfirmationDialogViewModel>()
+            .BuildServiceProvider();
+        _ = provider.GetRequiredService<INavigliDialogService>().ShowDialog<IUnsavedChangesConfirmationDialogViewModel>();
+        var viewModel = provider.GetRequiredService<IUnsavedChangesConfirmationDialogViewModel>();
+        var dialog = new global::TelbeVo.DialogsAndWindows.NavigliDialog { DataContext = viewModel };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        var buttons = dialog.GetVisualDescendants().OfType<Button>()
+            .Where(button => button.IsEffectivelyVisible && button.Content is string).ToList();
+        Assert.Equal(["UnsavedChangesConfirmationDialog_Save", "UnsavedChangesConfirmationDialog_Discard", "Dialog_Cancel"],
+            buttons.Select(button => (string)button.Content!));
+        Assert.True(buttons.Last().IsEffectivelyEnabled);
+        buttons.Last().Command!.Execute(null);
+        Assert.Equal(UnsavedChangesConfirmationDialogViewModel.DialogResult.CANCEL, viewModel.Result);
+        dialog.Close();
     }
 
     [Fact]

@@ -29,6 +29,8 @@ namespace TelbeVo.Services.Dialogs
         public Task<object> ShowDialog<T>(string? parentTag = null, Action<T>? setup = null) where T : INavigliDialogViewModel
         {
             var viewModel = _serviceProvider.GetRequiredService<T>();
+            // Setup is the view model's first call from this service: it enables the buttons.
+            (viewModel as NavigliDialogViewModel)?.Setup(null);
             if (setup is not null)
             {
                 setup(viewModel);
@@ -49,8 +51,9 @@ namespace TelbeVo.Services.Dialogs
         /// </summary>
         public Task<object> ShowDialog(string dialogKey, string? parentTag = null)
         {
-            return ShowDialogCore(_serviceProvider.GetKeyedService<INavigliDialogViewModel>(dialogKey),
-                parentTag);
+            var viewModel = _serviceProvider.GetKeyedService<INavigliDialogViewModel>(dialogKey);
+            (viewModel as NavigliDialogViewModel)?.Setup(null);
+            return ShowDialogCore(viewModel, parentTag);
         }
 
         /// <summary>
