@@ -88,11 +88,12 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
     {
         if (state is null)
             return;
-        IsSystemIdFeatureEnabled = state.IsSystemIdeFeatureEnabled ?? false;
-        IsSignalingFeatureEnabled = state.IsSignalingFeatureEnabled ?? false;
-        IsFastEnumerationFeatureEnabled = state.IsFastEnumerationFeatureEnabled ?? false;
-        IsAemCacheFeatureEnabled = state.IsAemCacheFeatureEnabled ?? false;
-        IsRedundantControllerEnabled = state.IsRedundantControllerEnabled ?? false;
+        // The controller reports the flags that changed; a flag it does not name keeps its switch.
+        IsSystemIdFeatureEnabled = state.IsSystemIdeFeatureEnabled ?? IsSystemIdFeatureEnabled;
+        IsSignalingFeatureEnabled = state.IsSignalingFeatureEnabled ?? IsSignalingFeatureEnabled;
+        IsFastEnumerationFeatureEnabled = state.IsFastEnumerationFeatureEnabled ?? IsFastEnumerationFeatureEnabled;
+        IsAemCacheFeatureEnabled = state.IsAemCacheFeatureEnabled ?? IsAemCacheFeatureEnabled;
+        IsRedundantControllerEnabled = state.IsRedundantControllerEnabled ?? IsRedundantControllerEnabled;
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ namespace Tests.ViewModels.DialogsAndWindows;
 public class DebugWindowViewModelTests
 {
     [Fact]
-    public async Task J40_DebugWindow_LoadsAFileAsVirtualDevicesAndSendsAFeatureFlag()
+    public async Task J40_DebugWindow_LoadsAFileAsVirtualDevicesAndSendsFeatureFlags()
     {
         using var chain = await ProgramChain.StartOffline();
         await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 2);
@@ -29,16 +29,30 @@ public class DebugWindowViewModelTests
         picker.Returns = (method, _) => method.Name == nameof(IFilePickerDialogService.ShowOpenDialog) ? Task.FromResult<Uri?>(new Uri(file)) : null;
         var flags = new FeatureFlagsService(chain.Adapters.FeatureFlagsAdapter);
         flags.Start();
-        var viewModel = new DebugWindowViewModel(chain.Devices, picker.Object, Fake<IDispatcherService>.Create().Object,
+        var viewModel = new DebugWindowViewModel(chain.Devices, picker.Object, InlineDispatcher.Create(),
             Fake<INavigliDialogService>.Create().Object, chain.MessageCenter, Fake<IAppSettingsService>.Create().Object,
             chain.PendingOperations, null!, flags);
 
         await viewModel.LoadVirtualEntitiesCommand.ExecuteAsync(null);
         await ProgramChain.Until(() => chain.Devices.GetDevices().Count(device => device.Name.StartsWith("Mic")) == 2);
 
-        viewModel.IsSignalingFeatureEnabled = !(flags.FlagsState.IsSignalingFeatureEnabled ?? false);
+        viewModel.IsSystemIdFeatureEnabled = true;
+        viewModel.IsSignalingFeatureEnabled = true;
         await viewModel.FeatureFlagCheckedChangedCommand.ExecuteAsync(null);
-        await ProgramChain.Until(() => flags.FlagsState.IsSignalingFeatureEnabled == viewModel.IsSignalingFeatureEnabled);
+        await ProgramChain.Until(() => flags.FlagsState.IsSignalingFeatureEnabled == true);
+
+        // The controller reports only the flag that changed; the window's other switches stay.
+        var reported = new TaskCompletionSource();
+        flags.FeatureFlagsStateChanged += (_, e) =>
+        {
+            if (e.State.IsSignalingFeatureEnabled == false)
+                reported.TrySetResult();
+        };
+        viewModel.IsSignalingFeatureEnabled = false;
+        await viewModel.FeatureFlagCheckedChangedCommand.ExecuteAsync(null);
+        await reported.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.True(viewModel.IsSystemIdFeatureEnabled);
+        Assert.False(viewModel.IsSignalingFeatureEnabled);
         flags.Stop();
     }
 }
