@@ -196,8 +196,8 @@ public class MenuSettingsJobsTests
 
     /// <summary>
     /// J38 as the window's close asks: the dialog service prepares the registered view model and
-    /// opens it in the generic dialog, with Save, Discard and a Cancel that can be pressed and
-    /// answers CANCEL. (A headless test has no main window to open it over, so the test shows the
+    /// opens it in the generic dialog, with its question, Save, Discard and a Cancel that can be
+    /// pressed and answers CANCEL. (A headless test has no main window to open it over, so the test shows the
     /// prepared view model in the dialog itself.)
     /// </summary>
     [AvaloniaFact]
@@ -216,6 +216,7 @@ public class MenuSettingsJobsTests
         dialog.Show();
         Dispatcher.UIThread.RunJobs();
 
+        Assert.Contains(dialog.GetVisualDescendants().OfType<TextBlock>(), text => text.Text == "UnsavedChangesConfirmationDialog_Content");
         var buttons = dialog.GetVisualDescendants().OfType<Button>()
             .Where(button => button.IsEffectivelyVisible && button.Content is string).ToList();
         Assert.Equal(["UnsavedChangesConfirmationDialog_Save", "UnsavedChangesConfirmationDialog_Discard", "Dialog_Cancel"],
