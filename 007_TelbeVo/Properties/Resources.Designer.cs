@@ -405,4 +405,8 @@ public static class Resources
     public static string TeachingTip_Common_RemindLater => ResourceManager.GetString("TeachingTip_Common_RemindLater", Culture)!;
     public static string TeachingTip_Common_Dismiss => ResourceManager.GetString("TeachingTip_Common_Dismiss", Culture)!;
     public static string TeachingTip_Common_Accept => ResourceManager.GetString("TeachingTip_Common_Accept", Culture)!;
+    public static string DevicesTab_DeviceListHeader_MediaClock => ResourceManager.GetString("DevicesTab_DeviceListHeader_MediaClock", Culture)!;
+    public static string DevicesTab_DeviceListHeader_Configuration => ResourceManager.GetString("DevicesTab_DeviceListHeader_Configuration", Culture)!;
+    public static string DevicesTab_DeviceListHeader_Firmware => ResourceManager.GetString("DevicesTab_DeviceListHeader_Firmware", Culture)!;
+    public static string CBR_ShowStreams => ResourceManager.GetString("CBR_ShowStreams", Culture)!;
 }

@@ -225,6 +225,8 @@ namespace la.avdecc.controller
             RebuildMediaClockChains();
             logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entity.getEntity().getEntityID()} online");
             NotifyOnline(entity);
+            // The listeners that waited for this talker lock on its streams again.
+            CountListenersOf(entity.getEntity().getEntityID(), StreamInputCounterValidFlag.MediaLocked);
             return true;
         }
 
@@ -238,17 +240,11 @@ namespace la.avdecc.controller
                     return;
             }
             logger.Logger.getInstance().log(logger.Level.Info, $"Entity {entityID} offline");
-            // Listeners of the removed talker lose their connection.
-            foreach (var other in getControlledEntities())
-            {
-                var configuration = other.getCurrentConfigurationNode();
-                foreach (var (index, input) in configuration.streamInputs)
-                {
-                    if (input.dynamicModel.connectionInfo.talkerStream.entityID == entityID)
-                        SetInputConnection(other, index, null);
-                }
-            }
+            // Listeners of the removed talker stay bound and wait for it, as Milan listeners do:
+            // the stream they received is interrupted and they lose its media lock.
+            CountListenersOf(entityID, StreamInputCounterValidFlag.StreamInterrupted, StreamInputCounterValidFlag.MediaUnlocked);
             Notify(o => o.onEntityOffline(this, entity));
+            RebuildMediaClockChains();
         }
 
         /// <summary>Makes the observers read the entity again: it goes offline and comes back online.</summary>
@@ -461,7 +457,7 @@ namespace la.avdecc.controller
 
         /// <summary>Reboots a virtual entity: it goes offline and comes back with its state.</summary>
         public void reboot(UniqueIdentifier entityID, Action<ControlledEntity?, AemCommandStatus>? handler = null) =>
-            Command(entityID, handler, _ => refreshEntity(entityID));
+            Command(entityID, handler, _ => Restart(entityID));
 
         /// <summary>Connects a listener stream to a talker stream (ACMP CONNECT_RX).</summary>
         public void connectStream(StreamIdentification talkerStream, StreamIdentification listenerStream, Action<ControlledEntity?, ControlledEntity?, ControlStatus>? handler = null)
@@ -548,7 +544,7 @@ namespace la.avdecc.controller
                     Notify(o => o.onOperationStatus(this, entity, new UniqueIdentifier(operationId), new EntityDescriptor.DescriptorType((ushort)DescriptorType.MemoryObject), new EntityDescriptor.DescriptorIndex(descriptorIndex), (byte)percent));
                 }
                 Notify(o => o.onOperationCompleted(this, entity, descriptorIndex, operationId, false));
-                refreshEntity(entityID);
+                Restart(entityID);
             });
         }
 
@@ -628,6 +624,14 @@ namespace la.avdecc.controller
                 }
             }
 
+            // The listener loses the media lock of the stream it leaves (unless its talker is gone,
+            // which took the lock already) and locks on the one it joins.
+            var sameTalker = talkerStream != null && previous.state != StreamInputConnectionInfo.State.NotConnected && previous.talkerStream.Equals(talkerStream);
+            if (previous.state != StreamInputConnectionInfo.State.NotConnected && !sameTalker && Find(previous.talkerStream.entityID) != null)
+                CountStreamInput(listener, streamIndex, StreamInputCounterValidFlag.MediaUnlocked);
+            if (talkerStream != null && !sameTalker)
+                CountStreamInput(listener, streamIndex, StreamInputCounterValidFlag.MediaLocked);
+
             var info = talkerStream == null
                 ? new StreamInputConnectionInfo()
                 : new StreamInputConnectionInfo { talkerStream = new StreamIdentification { entityID = talkerStream.entityID, streamIndex = talkerStream.streamIndex }, state = StreamInputConnectionInfo.State.Connected };
@@ -646,6 +650,35 @@ namespace la.avdecc.controller
                 Notify(o => o.onStreamOutputConnectionsChanged(this, talker, talkerStream.streamIndex, output.dynamicModel.connections));
             }
             RebuildMediaClockChains();
+        }
+
+        /// <summary>The entity restarts: the listeners of its streams are interrupted, then lock again once it is back.</summary>
+        private void Restart(UniqueIdentifier entityID)
+        {
+            CountListenersOf(entityID, StreamInputCounterValidFlag.StreamInterrupted, StreamInputCounterValidFlag.MediaUnlocked, StreamInputCounterValidFlag.MediaLocked);
+            refreshEntity(entityID);
+        }
+
+        /// <summary>Counts an event on every listener stream bound to the talker.</summary>
+        private void CountListenersOf(UniqueIdentifier talkerID, params StreamInputCounterValidFlag[] events)
+        {
+            foreach (var listener in getControlledEntities())
+            {
+                foreach (var (index, input) in listener.getCurrentConfigurationNode().streamInputs)
+                {
+                    if (input.dynamicModel.connectionInfo.state != StreamInputConnectionInfo.State.NotConnected && input.dynamicModel.connectionInfo.talkerStream.entityID == talkerID)
+                        CountStreamInput(listener, index, events);
+                }
+            }
+        }
+
+        /// <summary>Counts an event of a listener stream and tells the observers its counters.</summary>
+        private void CountStreamInput(ControlledEntity listener, ushort streamIndex, params StreamInputCounterValidFlag[] events)
+        {
+            var counters = listener.getStreamInputNode(listener.getCurrentConfigurationIndex(), streamIndex).dynamicModel.counters ??= new StreamInputCounters();
+            foreach (var counter in events)
+                counters[counter] = counters.GetValueOrDefault(counter) + 1;
+            Notify(o => o.onStreamInputCountersChanged(this, listener, streamIndex, counters));
         }
 
         /// <summary>
