@@ -247,8 +247,11 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
             return;
         }
 
-        _pendingOperations.TryRemove(e.EntityId, out _);
         _pendingOperationNames.TryRemove(e.EntityId, out _);
+        // The entity's pending operations end with it; their end is told now, as their own
+        // Finished (a configuration change takes the entity offline and back) no longer is.
+        if (_pendingOperations.TryRemove(e.EntityId, out _))
+            PendingOperationStateChanged?.Invoke(this, new PendingOperationStateChangeEvent(GetPendingOperationStates(), new PendingOperationEvent(e.EntityId, nameof(EntityOffline), PendingOperationState.Finished)));
         EntityOffline?.Invoke(this, e);
     }
 

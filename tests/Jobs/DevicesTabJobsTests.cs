@@ -60,6 +60,9 @@ public class DevicesTabJobsTests
         await device.SelectConfiguration(device.Configurations.Values.Single(configuration => !configuration.IsSelected));
 
         await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.Single(configuration => configuration.IsSelected).Index == 0);
+        // The change ends (the window is no longer read-only) and the device keeps its clock domain.
+        await ProgramChain.Until(() => !((IPendingOperationService)chain.PendingOperations).IsProcessing
+                                       && chain.Devices.GetDevice(device.EntityId)!.ClockDomainState.LeaderState != ClockDomainLeaderState.Unknown);
     }
 
     [Fact]

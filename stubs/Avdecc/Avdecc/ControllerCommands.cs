@@ -372,6 +372,7 @@ namespace la.avdecc.controller
                 foreach (var (index, configuration) in node.configurations)
                     configuration.dynamicModel.isActiveConfiguration = index == configurationIndex;
                 node.dynamicModel.currentConfiguration = configurationIndex;
+                RebuildMediaClockChains();
                 Notify(o => o.onConfigurationChanged(this, e, configurationIndex));
                 // A new configuration is a new model: the observers read the entity again.
                 refreshEntity(entityID);
