@@ -18,27 +18,29 @@ namespace GrpcAdapters;
 /// </summary>
 public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>, IControllerAdapter
 {
-    public async Task<byte[]> DumpNetworkEntitiesAsync(bool binary, CancellationToken cancellationToken)
+    // The three calls below fail as CommunicationException (SafeClientCall), which their callers catch.
+    public Task<byte[]> DumpNetworkEntitiesAsync(bool binary, CancellationToken cancellationToken)
     {
-        var res = await _client.DumpNetworkEntitiesAsync(new(){Binary = binary}, cancellationToken: cancellationToken);
-        return res.Content.ToArray();
+        return SafeClientCall(async () =>
+        {
+            var res = await _client.DumpNetworkEntitiesAsync(new(){Binary = binary}, cancellationToken: cancellationToken);
+            return res.Content.ToArray();
+        });
     }
     
-    public async Task<List<PreloadEntityDto>> LoadNetworkEntities(byte[] bytes, CancellationToken cancellationToken)
+    public Task<List<PreloadEntityDto>> LoadNetworkEntities(byte[] bytes, CancellationToken cancellationToken)
     {
         // ByteString.CopyFrom copies the array, so later changes to bytes by the caller do not
         // alter the request.
         var request = new LoadNetworkEntitiesRequest{Content = ByteString.CopyFrom(bytes)};
         // The cancellation token is not forwarded here, so cancelling does not abort this call.
-        var res = await _client.LoadNetworkEntitiesAsync(request);
-        return res.Entites.Select(x => x.ForApplication()).ToList();
+        return SafeClientCall(async () => (await _client.LoadNetworkEntitiesAsync(request)).Entites.Select(x => x.ForApplication()).ToList());
     }
     
-    public async Task<List<PreloadEntityDto>> LoadVirtualEntities(byte[] bytes, CancellationToken cancellationToken)
+    public Task<List<PreloadEntityDto>> LoadVirtualEntities(byte[] bytes, CancellationToken cancellationToken)
     {
         var request = new LoadVirtualEntitiesRequest{Content = ByteString.CopyFrom(bytes)};
-        var res = await _client.LoadVirtualEntitiesAsync(request);
-        return res.Entites.Select(x => x.ForApplication()).ToList();
+        return SafeClientCall(async () => (await _client.LoadVirtualEntitiesAsync(request)).Entites.Select(x => x.ForApplication()).ToList());
     }
     
     private async Task<LoadVirtualEntityModelResponse> LoadVirtualEntityModelAsync(byte[] bytes, uint numberOfDevices, uint configurationIndex, uint? startIndex, string name, CancellationToken cancellationToken = default)

@@ -60,9 +60,14 @@ public class FeatureFlagsService : IFeatureFlagsService, IStartableService
 
     private void FeatureFlagsEventReceived(object? sender, FeatureFlagsChangedEventArgs e)
     {
-        var state = FeatureFlagsState.FromFeatureFlagsValues(e.FeatureFlags);
+        FeatureFlagsState state;
         lock (_syncLock)
         {
+            // An event names only the flags that changed; the others keep their known values.
+            var values = _state.ToFeatureFlagsValues().ToDictionary();
+            foreach (var (flag, value) in e.FeatureFlags)
+                values[flag] = value;
+            state = FeatureFlagsState.FromFeatureFlagsValues(values);
             _state = state;
         }
 
