@@ -143,15 +143,18 @@ public partial class App : Application
     /// <param name="isDebug">Whether the program started with --debug, which the app state tells.</param>
     private static IServiceProvider BuildServices(string address, bool isDebug)
     {
-        var services = new ServiceCollection();
+        IServiceCollection services = new ServiceCollection();
         services.AddSingleton(LogManager.GetLogger(nameof(TelbeVo)));
 
         Assembly[] assemblies = [typeof(GrpcAdaptersManager).Assembly, typeof(IServicesManager).Assembly, typeof(AppVersionUtils).Assembly, typeof(App).Assembly];
         foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(IsRegistered))
         {
-            services.AddSingleton(type, provider => Create(provider, type, address));
+            // A dialog's view model that lets go of its subscriptions when its dialog closes is
+            // built anew for each dialog.
+            ServiceLifetime lifetime = typeof(IOnDialogClosed).IsAssignableFrom(type) ? ServiceLifetime.Transient : ServiceLifetime.Singleton;
+            services.Add(new ServiceDescriptor(type, provider => Create(provider, type, address), lifetime));
             foreach (Type contract in type.GetInterfaces().Where(i => assemblies.Contains(i.Assembly) || i.Assembly == typeof(Communication.Interfaces.IAdaptersManager).Assembly))
-                services.AddSingleton(contract, provider => provider.GetRequiredService(type));
+                services.Add(new ServiceDescriptor(contract, provider => provider.GetRequiredService(type), lifetime));
         }
 
         // The adapters manager takes the system id of the window as its last argument.
