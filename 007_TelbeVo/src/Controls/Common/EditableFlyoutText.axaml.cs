@@ -77,6 +77,15 @@ public partial class EditableFlyoutText : UserControl
         // The flyout is declared on textBlock in the markup, so it must be looked up after
         // InitializeComponent has built that tree.
         _flyout = FlyoutBase.GetAttachedFlyout(textBlock) ?? throw new Exception("TextBoxFlyout not found");
+
+        // Enter and Escape end the edit. The box handles both keys itself and moves the focus to a
+        // parent, but the popup is a top level of its own and keeps its focus, so the box would not
+        // lose it.
+        textBox.AddHandler(KeyDownEvent, (sender, e) =>
+        {
+            if (e.Key is Key.Enter or Key.Escape)
+                OnEditCompleted(sender, e);
+        }, handledEventsToo: true);
     }
 
     /// <summary>
