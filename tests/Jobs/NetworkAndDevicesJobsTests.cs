@@ -104,6 +104,9 @@ public class NetworkAndDevicesJobsTests
         var stage = chain.DeviceSystems.AvailableSystems.Single(s => s.Name == "Stage");
         await chain.DeviceSystems.AssignToSystem(stage, devices.Take(2).ToList());
         await ProgramChain.Until(() => devices.Take(2).All(d => chain.Devices.GetDevice(d.EntityId)!.SystemInfo.Id == stage.Id));
+        // The organise dialog counts the system's devices through a filter on the system.
+        var inStage = chain.Devices.CreateFilteredDevicesService(DevicesFilter.AllDevices with { Systems = DevicesFilterSystem.Create(stage) });
+        await ProgramChain.Until(() => inStage.GetDevices().Count == 2);
         chain.DeviceSystems.SelectSystem(stage);
 
         await ProgramChain.Until(() => filtered.GetDevices().Count == 2);

@@ -64,7 +64,7 @@ namespace Model.Controller
 		/// <summary>
 		/// The allowed Milan compliance values.
 		/// </summary>
-		public AllowedMilanCompliance MilanCompliance { get; init; }
+		public AllowedMilanCompliance MilanCompliance { get; init; } = AllowedMilanCompliance.Any;
 
 		/// <summary>
 		/// True if the device must be online; otherwise, False.

@@ -8,11 +8,10 @@ namespace Model.Controller
     public sealed partial class DevicesFilterSystem
     {
         /// <summary>
-        /// Never assigned when an object initializer omits Exclude, so Exclude can be null; Create
-        /// sets only Include, and MatchDevice and MatchesDefaultSystem then dereference it.
+        /// A set that an object initializer omits stays empty.
         /// </summary>
-        private readonly IImmutableSet<DeviceSystem> _include;
-        private readonly IImmutableSet<DeviceSystem> _exclude;
+        private readonly IImmutableSet<DeviceSystem> _include = ImmutableHashSet<DeviceSystem>.Empty;
+        private readonly IImmutableSet<DeviceSystem> _exclude = ImmutableHashSet<DeviceSystem>.Empty;
 
         public IImmutableSet<DeviceSystem> Include
         {
