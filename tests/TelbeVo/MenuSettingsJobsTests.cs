@@ -171,11 +171,11 @@ public class MenuSettingsJobsTests
             ? Task.FromResult<Uri?>(new Uri(Path.GetTempFileName()))
             : null;
         var viewModeService = Fake<IAppViewModeService>.Create().Object;
+        var navigation = new NavigationService(viewModeService, new LogAnalyticsService());
         var tabs = new AppTabsContainer(Fake<global::ViewModels.Overview.IOverviewMainTabViewModel>.Create().Object,
             Fake<global::ViewModels.Routing.IRoutingMainTabViewModel>.Create().Object, Fake<global::ViewModels.Devices.IDevicesMainTabViewModel>.Create().Object,
             Fake<global::ViewModels.Network.INetworkMainTabViewModel>.Create().Object,
-            Fake<global::ViewModels.ChannelBasedRouting.IChannelBasedRoutingMainTabViewModel>.Create().Object, viewModeService);
-        var navigation = new NavigationService(viewModeService, new LogAnalyticsService());
+            Fake<global::ViewModels.ChannelBasedRouting.IChannelBasedRoutingMainTabViewModel>.Create().Object, viewModeService, navigation);
         var window = new MainWindowViewModel(NLog.LogManager.CreateNullLogger(), Fake<IMainAppStateService>.Create().Object, navigation,
             Fake<IMessageCenterDisplayService>.Create().Object, Fake<IAppSettingsService>.Create().Object, new LogAnalyticsService(),
             dialogs.Object, chain.ChangeTracking, Fake<ITeachingTipsService>.Create().Object, Fake<IAppTabErrorsNotificationService>.Create().Object,

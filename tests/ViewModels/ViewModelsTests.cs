@@ -90,6 +90,46 @@ public class ViewModelsTests
     }
 
     [Fact]
+    public void SwitchingTheViewModeOnARoutingTab_SelectsTheRoutingTabOfTheNewMode()
+    {
+        var viewMode = new AppViewModeService(Stateful<IAppSettingsService>(), new LogAnalyticsService());
+        var navigation = new NavigationService(viewMode, new LogAnalyticsService());
+        var tabs = new global::ViewModels.MainWindow.AppTabsContainer(Stateful<global::ViewModels.Overview.IOverviewMainTabViewModel>(),
+            Stateful<global::ViewModels.Routing.IRoutingMainTabViewModel>(), Stateful<global::ViewModels.Devices.IDevicesMainTabViewModel>(),
+            Stateful<global::ViewModels.Network.INetworkMainTabViewModel>(),
+            Stateful<global::ViewModels.ChannelBasedRouting.IChannelBasedRoutingMainTabViewModel>(), viewMode, navigation);
+        var window = new global::ViewModels.DialogsAndWindows.MainWindowViewModel(NLog.LogManager.CreateNullLogger(), Fake<IMainAppStateService>.Create().Object,
+            navigation, Fake<IMessageCenterDisplayService>.Create().Object, Fake<IAppSettingsService>.Create().Object, new LogAnalyticsService(),
+            Fake<global::ViewModels.Services.Interfaces.Dialogs.INavigliDialogService>.Create().Object, Fake<IChangeTrackingService>.Create().Object,
+            Fake<ITeachingTipsService>.Create().Object, Fake<IAppTabErrorsNotificationService>.Create().Object,
+            Fake<IImportExportService>.Create().Object, Fake<global::ViewModels.MainWindow.IAppMenuBarViewModel>.Create().Object,
+            Fake<global::ViewModels.MainWindow.IAppStatusBarViewModel>.Create().Object, Fake<IMessageCenterViewModel>.Create().Object, tabs, navigation,
+            Fake<global::ViewModels.Services.Interfaces.Dialogs.IDifferentClockDomainsDialogService>.Create().Object, Fake<ILocalizationService>.Create().Object);
+        window.SelectedTab = tabs.RoutingTabViewModel;
+
+        viewMode.AppViewMode = AppViewMode.Channels;
+        Assert.Same(tabs.ChannelBasedRoutingTabViewModel, window.SelectedTab);
+        Assert.True(window.SelectedTab!.IsTabVisible);
+
+        viewMode.AppViewMode = AppViewMode.Matrix;
+        Assert.Same(tabs.RoutingTabViewModel, window.SelectedTab);
+    }
+
+    /// <summary>A fake whose properties keep what is set on them.</summary>
+    private static T Stateful<T>() where T : class
+    {
+        var values = new Dictionary<string, object?>();
+        var fake = Fake<T>.Create();
+        fake.Returns = (method, args) =>
+        {
+            if (method.Name.StartsWith("set_"))
+                values[method.Name[4..]] = args[0];
+            return method.Name.StartsWith("get_") ? values.GetValueOrDefault(method.Name[4..]) : null;
+        };
+        return fake.Object;
+    }
+
+    [Fact]
     public void RoutingListUpdateReachesTheViewAsOneNotice()
     {
         var list = new NavigliObservableCollection<int>([1, 2, 3, 4]);

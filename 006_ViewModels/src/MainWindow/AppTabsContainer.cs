@@ -1,5 +1,6 @@
 using ViewModels.ChannelBasedRouting;
 using ViewModels.Devices;
+using ViewModels.Navigation;
 using ViewModels.Network;
 using ViewModels.Overview;
 using ViewModels.Routing;
@@ -17,7 +18,8 @@ public class AppTabsContainer
       IDevicesMainTabViewModel devicesTabViewModel,
       INetworkMainTabViewModel networkTabViewModel,
       IChannelBasedRoutingMainTabViewModel channelBasedRoutingTabViewModel,
-      IAppViewModeService viewModeService)
+      IAppViewModeService viewModeService,
+      INavigationService navigationService)
    {
       OverviewTabViewModel = overviewTabViewModel;
       RoutingTabViewModel = routingTabViewModel;
@@ -30,7 +32,15 @@ public class AppTabsContainer
       networkTabViewModel.IsTabVisible = networkTabViewModel.IsTabSelectable = true;
       routingTabViewModel.IsTabSelectable = channelBasedRoutingTabViewModel.IsTabSelectable = true;
       ShowViewModeTabs(viewModeService.AppViewMode);
-      viewModeService.AppViewModeChanged += (_, args) => ShowViewModeTabs(args.Mode);
+      viewModeService.AppViewModeChanged += (_, args) =>
+      {
+         ShowViewModeTabs(args.Mode);
+         // A routing tab that the new view mode hides gives the selection to the one it shows.
+         IAppTab shown = args.Mode == AppViewMode.Matrix ? RoutingTabViewModel : ChannelBasedRoutingTabViewModel;
+         IAppTab hidden = args.Mode == AppViewMode.Matrix ? ChannelBasedRoutingTabViewModel : RoutingTabViewModel;
+         if (hidden.IsTabSelected)
+            navigationService.Navigate(NavigationRequest.From(hidden).ToExplicitTab(shown));
+      };
    }
 
    private void ShowViewModeTabs(AppViewMode viewMode)
