@@ -402,4 +402,5 @@ public static class Resources
     public static string DevicesTab_DeviceListHeader_Configuration => ResourceManager.GetString("DevicesTab_DeviceListHeader_Configuration", Culture)!;
     public static string DevicesTab_DeviceListHeader_Firmware => ResourceManager.GetString("DevicesTab_DeviceListHeader_Firmware", Culture)!;
     public static string CBR_ShowStreams => ResourceManager.GetString("CBR_ShowStreams", Culture)!;
+    public static string OverviewMainTab_HideNotConnectedButton_Tooltip => ResourceManager.GetString("OverviewMainTab_HideNotConnectedButton_Tooltip", Culture)!;
 }
