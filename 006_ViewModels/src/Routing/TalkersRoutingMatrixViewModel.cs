@@ -211,7 +211,8 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         // afterwards whether or not the write failed, so the matrix shows what the device holds.
         IsEditChecked = false;
         // The command assumes a device is selected; a null SelectedDevice throws here.
-        var entityId = SelectedDevice!.CoreDevice.EntityId;
+        var device = SelectedDevice!;
+        var entityId = device.CoreDevice.EntityId;
         try
         {
             await _mappingsService.SetDynamicOutputMappings(entityId, OutputChannelMappings.GetMappings()[entityId]);
@@ -220,6 +221,9 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
         {
             await _navigliDialogService.ShowDialog(builder => builder.UseOperationFailedDialogTemplate(ex, false).Build());
         }
+        // The exclusive access taken for the edit is given back once the write is done, as
+        // cancelling does.
+        device.CoreDevice.ReleaseExclusiveAccess();
         UpdateOutputChannelMappings();
     }
 

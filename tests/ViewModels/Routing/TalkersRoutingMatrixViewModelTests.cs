@@ -19,8 +19,8 @@ namespace Tests.ViewModels.Routing;
 
 /// <summary>
 /// The routing tab's talkers matrix (J24): editing a talker's mappings holds the device's
-/// exclusive access, taken when the edit starts and given back when it is cancelled or another
-/// device is chosen, through the model's controller service down to the adapter.
+/// exclusive access, taken when the edit starts and given back when it is cancelled, applied or
+/// another device is chosen, through the model's controller service down to the adapter.
 /// </summary>
 public class TalkersRoutingMatrixViewModelTests
 {
@@ -40,7 +40,8 @@ public class TalkersRoutingMatrixViewModelTests
         var presentationTimeControls = new PresentationTimeControlViewModelFactory(presentationTimes.Object, Fake<IMainAppStateService>.Create().Object,
             Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object, Fake<IAnalyticsService>.Create().Object);
         var mappings = Fake<IDynamicMappingsService>.Create();
-        mappings.Returns = (method, _) => method.Name == "get_OutputMappings" ? new Dictionary<EntityId, HashSet<ChannelMapping>>() : null;
+        mappings.Returns = (method, _) => method.Name == "get_OutputMappings" ? new Dictionary<EntityId, HashSet<ChannelMapping>> { [new EntityId(0x30)] = [] }
+            : method.ReturnType == typeof(Task) ? Task.CompletedTask : null;
         _viewModel = new TalkersRoutingMatrixViewModel(Fake<IAudioClustersService>.Create().Object, Fake<IDevicesService>.Create().Object,
             connections.Object, Fake<IMainAppStateService>.Create().Object, Fake<IDispatcherService>.Create().Object,
             Fake<IAnalyticsService>.Create().Object, mappings.Object, Fake<IDeviceSystemService>.Create().Object,
@@ -53,7 +54,7 @@ public class TalkersRoutingMatrixViewModelTests
     private IEnumerable<ulong> Calls(string name) => _adapter.CallsTo(name).Select(args => (ulong)args[0]!);
 
     [Fact]
-    public void EditHoldsTheTalkersExclusiveAccessUntilCancelledOrAnotherTalkerIsChosen()
+    public async Task EditHoldsTheTalkersExclusiveAccessUntilCancelledAppliedOrAnotherTalkerIsChosen()
     {
         var first = Talker(0x30);
         var second = Talker(0x31);
@@ -71,5 +72,11 @@ public class TalkersRoutingMatrixViewModelTests
         _viewModel.SelectedDevice = second;
         Assert.False(_viewModel.IsEditChecked);
         Assert.Equal(new ulong[] { 0x30, 0x30 }, Calls(nameof(IControllerAdapter.ReleaseExclusiveAccess)));
+
+        _viewModel.SelectedDevice = first;
+        _viewModel.IsEditChecked = true;
+        await _viewModel.ApplyEditCommand.ExecuteAsync(null);
+        Assert.False(_viewModel.IsEditChecked);
+        Assert.Equal(new ulong[] { 0x30, 0x30, 0x30 }, Calls(nameof(IControllerAdapter.ReleaseExclusiveAccess)));
     }
 }
