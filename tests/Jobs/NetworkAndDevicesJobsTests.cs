@@ -63,6 +63,10 @@ public class NetworkAndDevicesJobsTests
 
         await ProgramChain.Until(() => chain.NetworkState.PrimaryInterface.Id == chosen.Id && chain.NetworkState.IsPrimaryInterfaceOnline);
         await ProgramChain.Until(() => eventLog.Logs.ToList().Any(entry => entry.LogMessage.Type == NotificationType.NetworkInterfaceChanged));
+
+        // Choosing no interface takes the controller off it.
+        chain.NetworkState.SetNetworkInterfaces(NetworkInterface.NotSelected, NetworkInterface.NotSelected);
+        await ProgramChain.Until(() => !chain.NetworkState.IsPrimaryInterfaceOnline);
     }
 
     [Fact]

@@ -27,7 +27,7 @@ public class NetworkInterfaceServiceTests
         adapter.Raise("EventReceived", new NetworkInterfaceEventReceivedEventArgs(
             new InterfaceAddedEventDto("eth0", "Ethernet", "00:1B:92:01:02:03", "eth0", false, true, null)));
 
-        Assert.Equal(new[] { "Not selected", "eth0", "lo" }, service.AvailableInterfaces.Select(i => i.Id));
+        Assert.Equal(new[] { "", "eth0", "lo" }, service.AvailableInterfaces.Select(i => i.Id));
         var eth0 = service.GetInterfaceById("eth0");
         Assert.Equal(0x001B92010203ul, eth0.MacAddress.RawAddress);
 

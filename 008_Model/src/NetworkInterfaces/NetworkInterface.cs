@@ -9,9 +9,10 @@ namespace Model.NetworkInterfaces
     public class NetworkInterface : INetworkInterface, IComparable<INetworkInterface>
     {
         /// <summary>
-        /// Shared placeholder for no adapter; CompareTo places it before every other adapter.
+        /// Shared placeholder for no adapter; CompareTo places it before every other adapter. Its
+        /// id is the controller's id of no interface.
         /// </summary>
-        public static readonly NetworkInterface NotSelected = new NetworkInterface("Not selected", string.Empty,
+        public static readonly NetworkInterface NotSelected = new NetworkInterface(string.Empty, string.Empty,
             default, string.Empty, false, false, new List<IPAddress>());
         private readonly string _id;
         private string _description;
