@@ -209,7 +209,7 @@ public partial class ImportDialog : DragableWindow
         errorLabel.BindClass("ErrorLabel", new Binding("IsError"), null);
         errorLabel.BindClass("UnboundTalkersLabel", new Binding("HasUnboundTalkersIds"), null);
         errorLabel.BindClass("notControllable", new Binding("!IsControllable"), null);
-        errorLabel.BindClass("offline", new Binding("!IsOnline"), null);
+        errorLabel.BindClass("offline", new Binding("!IsTargetOnline"), null);
         // The label is shown when the row has unbound talkers or is in error. The offline and
         // not-controllable classes only change its style, so on their own they never make it
         // visible.

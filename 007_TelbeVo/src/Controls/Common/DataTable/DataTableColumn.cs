@@ -132,9 +132,13 @@ namespace TelbeVo.Controls.Common.DataTable
 
             _headerContainer.Loaded += HeaderAttached;
 
-            // The template is built without data. Its bindings resolve once HeaderAttached sets
-            // the DataContext. When both templates are null, the header is empty.
-            _headerContainer.Content = (HeaderTemplate ?? defaultHeaderTemplate)?.Build(null);
+            // The template is built without data and binds against the column itself from the
+            // start (the presenter would hand it the table's data until HeaderAttached ran). When
+            // both templates are null, the header is empty.
+            var header = (HeaderTemplate ?? defaultHeaderTemplate)?.Build(null);
+            if (header != null)
+                header.DataContext = this;
+            _headerContainer.Content = header;
 
             return _headerContainer;
         }
