@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
+using Avalonia.Logging;
 using Avalonia.VisualTree;
 using Model.Analytics;
 using Model.SamplingRate;
@@ -48,7 +50,18 @@ public class DevicesMainTabTests
                 Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
             var tab = new DevicesMainTab { DataContext = viewModel };
             var window = new Window { Content = tab, Width = 1200, Height = 800 };
-            window.Show();
+            var bindingErrors = new BindingErrorSink();
+            Logger.Sink = bindingErrors;
+            try
+            {
+                window.Show();
+            }
+            finally
+            {
+                Logger.Sink = null;
+            }
+            // Issue 13: the table's column headers bind against their column, not the tab's view model.
+            Assert.Empty(bindingErrors.Messages);
 
             var nameCell = tab.GetVisualDescendants().OfType<EnterEscTextBox>().Single(box => box.Name == "TextBox_DeviceName");
             Assert.Equal(device.Name, nameCell.Text);
@@ -105,5 +118,18 @@ public class DevicesMainTabTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    private sealed class BindingErrorSink : ILogSink
+    {
+        public List<string> Messages { get; } = new();
+
+        public bool IsEnabled(LogEventLevel level, string area) => level >= LogEventLevel.Warning && area == LogArea.Binding;
+
+        public void Log(LogEventLevel level, string area, object? source, string messageTemplate) =>
+            Messages.Add(messageTemplate);
+
+        public void Log(LogEventLevel level, string area, object? source, string messageTemplate, params object?[] propertyValues) =>
+            Messages.Add(string.Join(" | ", propertyValues));
     }
 }
