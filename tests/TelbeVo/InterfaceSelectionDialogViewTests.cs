@@ -18,7 +18,7 @@ namespace Tests.TelbeVoViews;
 
 /// <summary>
 /// J3: the interface selection dialog shows the interfaces that the network services list, with the
-/// chosen one's name and address under the primary header.
+/// chosen one's name and address under the primary header; the secondary chosen leaves the primary list.
 /// </summary>
 public class InterfaceSelectionDialogViewTests
 {
@@ -26,8 +26,9 @@ public class InterfaceSelectionDialogViewTests
     public void ShowsTheListedInterface_WithItsNameAndAddress()
     {
         var eth0 = new NetworkInterface("eth0", "Wired", default, "eth0", true, true, new List<IPAddress> { IPAddress.Parse("192.0.2.2") });
+        var eth1 = new NetworkInterface("eth1", "Wired", default, "eth1", true, true, new List<IPAddress>());
         var interfaces = Fake<INetworkInterfaceService>.Create();
-        interfaces.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? new List<INetworkInterface> { NetworkInterface.NotSelected, eth0 } : null;
+        interfaces.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? new List<INetworkInterface> { NetworkInterface.NotSelected, eth0, eth1 } : null;
         var networkState = Fake<INetworkStateService>.Create();
         networkState.Returns = (method, _) => method.Name switch
         {
@@ -45,6 +46,10 @@ public class InterfaceSelectionDialogViewTests
         Assert.Contains(Resources.NetworkInterfacesDialog_PrimaryInterfaceHeader, texts);
         Assert.Contains("eth0", texts);
         Assert.Contains("192.0.2.2", texts);
+
+        // The interface chosen as secondary leaves the primary list.
+        viewModel.SelectedSecondaryInterface = viewModel.AvailableSecondaryInterfaces.Single(i => i.Id == "eth1");
+        Assert.DoesNotContain(viewModel.AvailablePrimaryInterfaces, i => i.Id == "eth1");
         dialog.Close();
     }
 }

@@ -174,7 +174,7 @@ namespace ViewModels.DialogsAndWindows
             // Ensure the full set of available primary interfaces remain available,
             // filter the full set of primary interfaces by `value` (which is now the selected secondary interface)
             // then remove selecteed secondary from the available primary list
-            FilterAvailableInterfaces(AvailableSecondaryInterfaces, SelectedPrimaryInterface);
+            FilterAvailableInterfaces(AvailablePrimaryInterfaces, value);
         }
         #endregion On-Properties Changed
         /// <summary>
