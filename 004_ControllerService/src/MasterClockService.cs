@@ -96,8 +96,9 @@ public class MasterClockService
             allDevicesBySystemId.TryAdd(systemId, []);
 
         // Shared across all systems of one pass, so the same master id gets the same letter in
-        // every system.
+        // every system; each pass names its domains from A again.
         Dictionary<ulong, string> indexNamesByEntityId = [];
+        _domainIndex = 0;
         Dictionary<ulong, DomainCalculationResult> results = [];
         foreach (var (systemId, devices) in allDevicesBySystemId)
         {
@@ -282,8 +283,6 @@ public class MasterClockService
         if (indexNamesByEntityId.TryGetValue(entityId, out var name))
             return name;
 
-        // _domainIndex is never reset, so letters keep increasing across recalculations, e.g. A,
-        // B, then C, D on the next run.
         name = GetAlphabetIndex(_domainIndex++);
         indexNamesByEntityId[entityId] = name;
         return name;

@@ -84,13 +84,16 @@ public class NetworkAndDevicesJobsTests
         Assert.Equal(8, device.OutputClusters.Count);
         Assert.NotEmpty(device.DefaultClockDomain.ClockSources);
 
-        // With a second device the two clock domains get their names once, and the controller's
-        // messages stop coming.
+        // With more devices the clock domains get their names, from A each time, and the
+        // controller's messages stop coming.
         await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1);
         await Task.Delay(1000);
         int settled = chain.MessageCenter.Messages.Count;
         await Task.Delay(1000);
         Assert.Equal(settled, chain.MessageCenter.Messages.Count);
+        await chain.AddVirtualDevices("VirtualAmplifier4.json", "Side", 1);
+        await Task.Delay(1000);
+        Assert.Equal(["A", "B", "C"], chain.Devices.GetDevices().Select(d => d.ClockDomainState.Name).Order());
     }
 
     [Fact]
