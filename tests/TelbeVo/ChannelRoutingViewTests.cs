@@ -35,7 +35,7 @@ public class ChannelRoutingViewTests
 {
     /// <summary>
     /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
-    /// channels show as port items, a talker channel dropped on a listener channel routes them down
+    /// channels show as port items with their names, a talker channel dropped on a listener channel routes them down
     /// to the virtual devices, and the graph draws the new connection between their ports; with the
     /// streams shown, the stream columns show the streams that carry it and a stream opens into its
     /// channels; a click on the listener channel's input port unroutes it and the line goes.
@@ -69,6 +69,9 @@ public class ChannelRoutingViewTests
             var talkerItems = view.GetVisualDescendants().OfType<TalkerClusterItem>().ToList();
             Assert.Equal(talker.OutputClusters.Count, talkerItems.Count);
             Assert.NotEmpty(view.GetVisualDescendants().OfType<ListenerClusterItem>());
+            // Each channel row shows its channel's name in its label.
+            Assert.All(view.GetVisualDescendants().OfType<global::TelbeVo.Controls.Common.EditableFlyoutText>(),
+                name => Assert.True(!string.IsNullOrEmpty(name.Text) && name.GetVisualDescendants().OfType<TextBlock>().First().Text == name.Text));
 
             var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
             // The talker channel's drag data dropped on the listener channel's receiver, as the window
