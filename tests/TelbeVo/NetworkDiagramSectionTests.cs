@@ -23,7 +23,7 @@ namespace Tests.TelbeVoViews;
 
 /// <summary>
 /// The network tab's diagram (J29): the section shows each device of the view model's layout
-/// through its box, the grand leader with its mark (shown and distinguished on request), and a zoom
+/// through its box (a talker's with its mark), the grand leader with its mark (shown and distinguished on request), and a zoom
 /// to fit by hot key reaches the view model's report.
 /// </summary>
 public class NetworkDiagramSectionTests
@@ -55,7 +55,9 @@ public class NetworkDiagramSectionTests
         Assert.Equal(2, boxes.Count);
         // A device's box binds the section by type (it ended the program when the binding could
         // not resolve it).
-        Assert.Single(section.GetVisualDescendants().OfType<TalkerListenerBox>());
+        var talkerBox = Assert.Single(section.GetVisualDescendants().OfType<TalkerListenerBox>());
+        // Its talker mark, the tooth drawn past its right side, is clipped by nothing in the diagram.
+        Assert.DoesNotContain(talkerBox.GetSelfAndVisualAncestors().TakeWhile(v => v is not NetworkDiagram), v => v.ClipToBounds);
         var texts = section.GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text).ToList();
         Assert.Contains("Vendor A", texts);
         Assert.Contains("Vendor B", texts);
