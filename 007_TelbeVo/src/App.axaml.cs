@@ -149,9 +149,9 @@ public partial class App : Application
         Assembly[] assemblies = [typeof(GrpcAdaptersManager).Assembly, typeof(IServicesManager).Assembly, typeof(AppVersionUtils).Assembly, typeof(App).Assembly];
         foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(IsRegistered))
         {
-            // A dialog's view model that lets go of its subscriptions when its dialog closes is
-            // built anew for each dialog.
-            ServiceLifetime lifetime = typeof(IOnDialogClosed).IsAssignableFrom(type) ? ServiceLifetime.Transient : ServiceLifetime.Singleton;
+            // The view models that the generic dialog services show are disposed when their dialog
+            // closes, so each dialog gets its own.
+            ServiceLifetime lifetime = _dialogViewModels.Any(d => d.IsAssignableFrom(type)) ? ServiceLifetime.Transient : ServiceLifetime.Singleton;
             services.Add(new ServiceDescriptor(type, provider => Create(provider, type, address), lifetime));
             foreach (Type contract in type.GetInterfaces().Where(i => assemblies.Contains(i.Assembly) || i.Assembly == typeof(Communication.Interfaces.IAdaptersManager).Assembly))
                 services.Add(new ServiceDescriptor(contract, provider => provider.GetRequiredService(type), lifetime));
@@ -211,6 +211,13 @@ public partial class App : Application
         _ when parameterName.StartsWith("online", StringComparison.Ordinal) => DevicesFilter.OnlineMilan,
         _ => DevicesFilter.OnlineForCurrentSystem,
     };
+
+    private static readonly Type[] _dialogViewModels =
+    [
+        typeof(InterfaceSelectionDialogViewModel), typeof(IAboutDialogViewModel), typeof(IUserFeedbackDialogViewModel),
+        typeof(IMissingRedundantControlDialogViewModel), typeof(IOrganiseDevicesDialogViewModel),
+        typeof(IAppUpdateDialogViewModel), typeof(IEntityModelPickerDialogViewModel),
+    ];
 
     private static bool IsRegistered(Type type) =>
         type is { IsClass: true, IsAbstract: false, IsGenericTypeDefinition: false, IsNested: false, IsPublic: true }
