@@ -11,11 +11,7 @@ public class AppSettingsFileService : IAppSettingsFileService
 {
     #region Constants
 
-    /// <summary>
-    /// The user's local application data, in a folder named after the program (beside the
-    /// program's own files it would clash with the program's launcher of the same name).
-    /// </summary>
-    private static readonly string _settingsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppDomain.CurrentDomain.FriendlyName);
+    private static readonly string _settingsDir = Path.Combine(AppContext.BaseDirectory, AppDomain.CurrentDomain.FriendlyName);
 
     private static readonly string _settings_file_name = Path.Combine(_settingsDir, "AppSettings.json");
 
