@@ -81,6 +81,11 @@ namespace ViewModels.Import
         /// </summary>
         public bool IsTargetOnline => _matching?.TargetDevice.IsOnline ?? false;
 
+        /// <summary>
+        /// Whether the matched target can be controlled; true while unmatched, as a target device is.
+        /// </summary>
+        public bool IsControllable => _matching?.TargetDevice.IsControllable ?? true;
+
         public bool IsRedundantModelMismatch => _matching is not null && _matching.TargetDevice.IsRedundantModelMismatch;
 
         public bool IsTargetModelIdMismatch => _matching is not null && _matching.TargetDevice.EntityModelId != EntityModelId;
