@@ -4,17 +4,11 @@ using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
-using Model.Analytics;
-using Model.SamplingRate;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
-using Tests.Model;
 using TelbeVo.Controls.Common.DataTable;
 using TelbeVo.Controls.Devices;
 using ViewModels.Devices;
-using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Services.Interfaces;
-using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
 
 namespace Tests.TelbeVoViews;
@@ -36,13 +30,7 @@ public class DeviceContextMenuTests
         try
         {
             await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1));
-            var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
-                Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
-                Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
-                Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
-                Fake<IFirmwareUpgradeDialogService>.Create().Object,
-                Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
-                Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+            var viewModel = DevicesMainTabTests.CreateViewModel(chain);
             var tab = new DevicesMainTab { DataContext = viewModel };
             new Window { Content = tab, Width = 1200, Height = 800 }.Show();
 

@@ -7,19 +7,13 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.VisualTree;
-using Model.Analytics;
 using Model.Controller;
 using Model.SamplingRate;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
-using Tests.Model;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Devices;
 using TelbeVo.Services;
-using ViewModels.Devices;
-using ViewModels.DialogsAndWindows.Interfaces;
-using ViewModels.Services.Interfaces;
-using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
 
 namespace Tests.TelbeVoViews;
@@ -33,16 +27,8 @@ public class DevicesMainTabClockAndConfigurationTests
 {
     private static (DevicesMainTab Tab, Window Window) ShowTab(ProgramChain chain)
     {
-        var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
-            Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
-            Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
-            new DispatcherService(), Fake<IFilePickerDialogService>.Create().Object,
-            Fake<IFirmwareUpgradeDialogService>.Create().Object,
-            Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
-            Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object)
-        {
-            CurrentSamplingRate = Freq.Freq48K
-        };
+        var viewModel = DevicesMainTabTests.CreateViewModel(chain, new DispatcherService());
+        viewModel.CurrentSamplingRate = Freq.Freq48K;
         var tab = new DevicesMainTab { DataContext = viewModel };
         var window = new Window { Content = tab, Width = 1200, Height = 800 };
         window.Show();

@@ -30,6 +30,20 @@ namespace Tests.TelbeVoViews;
 public class DevicesMainTabTests
 {
     /// <summary>
+    /// The tab's view model over the chain's services, the others faked; a faked dispatcher runs
+    /// nothing that the view model queues on the UI thread.
+    /// </summary>
+    internal static DevicesMainTabViewModel CreateViewModel(ProgramChain chain, IDispatcherService? dispatcher = null,
+        IGenericDialogService<IEntityModelPickerDialogViewModel>? picker = null) =>
+        new("MainTabItem_Devices", chain.Devices,
+            Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
+            Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
+            dispatcher ?? Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
+            Fake<IFirmwareUpgradeDialogService>.Create().Object,
+            picker ?? Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
+            Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+
+    /// <summary>
     /// J10 from the tab: a virtual device shows in the table with its name, and a name typed into
     /// its name cell and confirmed with Enter renames the device in the model.
     /// </summary>
@@ -41,13 +55,7 @@ public class DevicesMainTabTests
         try
         {
             var device = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
-            var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
-                Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
-                Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
-                Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
-                Fake<IFirmwareUpgradeDialogService>.Create().Object,
-                Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
-                Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+            var viewModel = CreateViewModel(chain);
             var tab = new DevicesMainTab { DataContext = viewModel };
             var window = new Window { Content = tab, Width = 1200, Height = 800 };
             var bindingErrors = new BindingErrorSink();
@@ -91,12 +99,7 @@ public class DevicesMainTabTests
         {
             await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 3));
             var picker = Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create();
-            var viewModel = new DevicesMainTabViewModel("MainTabItem_Devices", chain.Devices,
-                Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
-                Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
-                Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
-                Fake<IFirmwareUpgradeDialogService>.Create().Object, picker.Object, new LogAnalyticsService(),
-                Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
+            var viewModel = CreateViewModel(chain, picker: picker.Object);
             var tab = new DevicesMainTab { DataContext = viewModel };
             var window = new Window { Content = tab, Width = 1200, Height = 800 };
             window.Show();
