@@ -146,20 +146,6 @@ public partial class App : Application
         IServiceCollection services = new ServiceCollection();
         services.AddSingleton(LogManager.GetLogger(nameof(TelbeVo)));
 
-        Assembly[] assemblies = [typeof(GrpcAdaptersManager).Assembly, typeof(IServicesManager).Assembly, typeof(AppVersionUtils).Assembly, typeof(App).Assembly];
-        foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(IsRegistered))
-        {
-            // The view models that the generic dialog services show are disposed when their dialog
-            // closes, so each dialog gets its own.
-            ServiceLifetime lifetime = _dialogViewModels.Any(d => d.IsAssignableFrom(type)) ? ServiceLifetime.Transient : ServiceLifetime.Singleton;
-            services.Add(new ServiceDescriptor(type, provider => Create(provider, type, address), lifetime));
-            foreach (Type contract in type.GetInterfaces().Where(i => assemblies.Contains(i.Assembly) || i.Assembly == typeof(Communication.Interfaces.IAdaptersManager).Assembly))
-                services.Add(new ServiceDescriptor(contract, provider => provider.GetRequiredService(type), lifetime));
-        }
-
-        // The adapters manager takes the system id of the window as its last argument.
-        services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
-        services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
         // The dialogs that a generic dialog service shows, each with its view model.
         services.AddSingleton<IGenericDialogService<InterfaceSelectionDialogViewModel>, GenericDialogService<Dialogs.InterfaceSelectionDialog, InterfaceSelectionDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IAboutDialogViewModel>, GenericDialogService<DialogsAndWindows.AboutDialog, IAboutDialogViewModel>>();
@@ -168,6 +154,24 @@ public partial class App : Application
         services.AddSingleton<IGenericDialogService<IOrganiseDevicesDialogViewModel>, GenericDialogService<DialogsAndWindows.OrganiseDevicesDialog, IOrganiseDevicesDialogViewModel>>();
         services.AddSingleton<IGenericDialogService<IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>, GenericDialogService<DialogsAndWindows.AppUpdateDialog, IAppUpdateDialogViewModel, object?, AppUpdateDialogResponse?>>();
         services.AddSingleton<IGenericDialogService<IEntityModelPickerDialogViewModel>, GenericDialogService<EntityModelPickerDialog, IEntityModelPickerDialogViewModel>>();
+        // Those view models are disposed when their dialog closes, so each dialog gets its own.
+        Type[] dialogViewModels = services.Select(descriptor => descriptor.ServiceType)
+            .Where(service => service.IsGenericType && service.GetGenericTypeDefinition() is var definition
+                && (definition == typeof(IGenericDialogService<>) || definition == typeof(IGenericDialogService<,,>)))
+            .Select(service => service.GetGenericArguments()[0]).ToArray();
+
+        Assembly[] assemblies = [typeof(GrpcAdaptersManager).Assembly, typeof(IServicesManager).Assembly, typeof(AppVersionUtils).Assembly, typeof(App).Assembly];
+        foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(IsRegistered))
+        {
+            ServiceLifetime lifetime = dialogViewModels.Any(d => d.IsAssignableFrom(type)) ? ServiceLifetime.Transient : ServiceLifetime.Singleton;
+            services.Add(new ServiceDescriptor(type, provider => Create(provider, type, address), lifetime));
+            foreach (Type contract in type.GetInterfaces().Where(i => assemblies.Contains(i.Assembly) || i.Assembly == typeof(Communication.Interfaces.IAdaptersManager).Assembly))
+                services.Add(new ServiceDescriptor(contract, provider => provider.GetRequiredService(type), lifetime));
+        }
+
+        // The adapters manager takes the system id of the window as its last argument.
+        services.AddSingleton(provider => ActivatorUtilities.CreateInstance<GrpcAdaptersManager>(provider, string.Empty));
+        services.AddSingleton<Communication.Interfaces.IAdaptersManager>(provider => provider.GetRequiredService<GrpcAdaptersManager>());
         // Each service that queues commands gets its own queue.
         services.AddTransient<ICommandQueue, CommandQueue>();
         services.AddSingleton<IServicesManager>(provider => new StartableServicesManager(provider.GetServices<IStartableService>()));
@@ -211,13 +215,6 @@ public partial class App : Application
         _ when parameterName.StartsWith("online", StringComparison.Ordinal) => DevicesFilter.OnlineMilan,
         _ => DevicesFilter.OnlineForCurrentSystem,
     };
-
-    private static readonly Type[] _dialogViewModels =
-    [
-        typeof(InterfaceSelectionDialogViewModel), typeof(IAboutDialogViewModel), typeof(IUserFeedbackDialogViewModel),
-        typeof(IMissingRedundantControlDialogViewModel), typeof(IOrganiseDevicesDialogViewModel),
-        typeof(IAppUpdateDialogViewModel), typeof(IEntityModelPickerDialogViewModel),
-    ];
 
     private static bool IsRegistered(Type type) =>
         type is { IsClass: true, IsAbstract: false, IsGenericTypeDefinition: false, IsNested: false, IsPublic: true }
