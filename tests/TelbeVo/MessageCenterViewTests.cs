@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
@@ -20,7 +21,20 @@ using ViewModels.Navigation;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
+using Avalonia;
+using Model.Analytics;
+using Tests.ControllerGrpc;
+using Tests.Jobs;
+using TelbeVo.Services;
+using ViewModels.ChannelBasedRouting;
+using ViewModels.Devices;
+using ViewModels.DialogsAndWindows;
+using ViewModels.MainWindow;
+using ViewModels.Network;
+using ViewModels.Overview;
+using ViewModels.Routing;
 using Xunit;
+using static Tests.ViewModels.ViewModelsTests;
 
 namespace Tests.TelbeVoViews;
 
@@ -28,6 +42,7 @@ namespace Tests.TelbeVoViews;
 /// The event log (J31): a message that the message center service reports shows as a row of the
 /// docked message center, and its clear button empties the log.
 /// </summary>
+[Collection(ControllerServicePortCollection.Name)]
 public class MessageCenterViewTests
 {
     [AvaloniaFact]
@@ -78,11 +93,71 @@ public class MessageCenterViewTests
         Assert.Contains(message, Texts(view));
     }
 
+    /// <summary>
+    /// J31 "click to go to the device" over the program chain in offline mode: a message about a
+    /// connection of the chain, clicked in the docked event log, opens the Routing tab (matrix view
+    /// mode) on its talkers with the connection's talker selected; removing that talker then puts
+    /// the controller's connection-lost message, naming the connection, in the event log.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ClickingAConnectionMessage_SelectsItsTalkerInTheRoutingTab()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            await Task.Run(() => chain.Controller.BindStreams([new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0))]));
+            await ProgramChain.Until(() => chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.ListenerEntityId == listener.EntityId));
+            var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.ListenerEntityId == listener.EntityId);
+
+            var viewMode = Fake<IAppViewModeService>.Create();
+            viewMode.Returns = (method, _) => method.Name == "get_AppViewMode" ? AppViewMode.Matrix : null;
+            var navigation = new NavigationService(viewMode.Object, new LogAnalyticsService());
+            var routing = RoutingMainTabViewTests.CreateTab(chain, navigation);
+            var tabs = new AppTabsContainer(Stateful<IOverviewMainTabViewModel>(), routing, Stateful<IDevicesMainTabViewModel>(),
+                Stateful<INetworkMainTabViewModel>(), Stateful<IChannelBasedRoutingMainTabViewModel>(), viewMode.Object, navigation);
+            var (viewModel, view, window) = ShowMessageCenter(chain.MessageCenter, chain.Devices, navigation, new DispatcherService());
+            var mainWindow = new MainWindowViewModel(NLog.LogManager.CreateNullLogger(), Fake<IMainAppStateService>.Create().Object,
+                navigation, Fake<IMessageCenterDisplayService>.Create().Object, Fake<IAppSettingsService>.Create().Object, new LogAnalyticsService(),
+                Fake<INavigliDialogService>.Create().Object, Fake<IChangeTrackingService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
+                Fake<IAppTabErrorsNotificationService>.Create().Object, Fake<IImportExportService>.Create().Object,
+                Fake<IAppMenuBarViewModel>.Create().Object, Fake<IAppStatusBarViewModel>.Create().Object, viewModel, tabs, navigation,
+                Fake<IDifferentClockDomainsDialogService>.Create().Object, Fake<ILocalizationService>.Create().Object);
+
+            var message = new LogMessage(Guid.NewGuid(), DateTimeOffset.Now, NotificationType.StreamListenerConnectionLost,
+                NotificationLogLevel.Warning, new HashSet<Guid>()) { EntityId = listener.EntityId, Connection = connection };
+            chain.MessageCenter.AddMessage(message);
+            Dispatcher.UIThread.RunJobs();
+            window.UpdateLayout();
+            var row = view.GetVisualDescendants().OfType<TextBlock>()
+                .Single(text => text.Name == "TextBlock_LogMessage" && (text.DataContext as EventLogMessage)?.LogMessage == message);
+            // Headless drawing renders no glyphs, so the text is not hit by a pointer: its
+            // release is raised on the message's cell, as the pointer's is.
+            row.RaiseEvent(new PointerReleasedEventArgs(row, new Pointer(Pointer.GetNextFreeId(), PointerType.Mouse, true), window,
+                new Point(1, 1), 0, new PointerPointProperties(RawInputModifiers.None, PointerUpdateKind.LeftButtonReleased),
+                KeyModifiers.None, MouseButton.Left));
+            Dispatcher.UIThread.RunJobs();
+
+            Assert.Same(routing, mainWindow.SelectedTab);
+            var devices = (RoutingDevicesSectionViewModel)routing.DevicesSectionViewModel;
+            Assert.True(devices.ShowTalkers);
+            Assert.Equal(talker.EntityId, devices.SelectedTalker?.CoreDevice.EntityId);
+
+            await Task.Run(() => chain.Devices.UnloadVirtualEntities([talker.EntityId], true));
+            await ProgramChain.Until(() => viewModel.Logs.Count(entry =>
+                entry.LogMessage.Type == NotificationType.StreamListenerConnectionLost && entry.LogMessage.Connection?.Id == connection.Id) == 2);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
     private static (Fake<IMessageCenterService>, MessageCenterViewModel, MessageCenter, Window) ShowMessageCenter()
     {
-        var localization = Fake<ILocalizationService>.Create();
-        localization.Returns = (method, args) =>
-            method.Name == nameof(ILocalizationService.ResolveEventLogMessageLocalization) ? $"Device {args[0]} went offline" : null;
+        var messageCenterService = Fake<IMessageCenterService>.Create();
+        messageCenterService.Returns = (method, _) => method.Name == "get_Messages" ? new List<LogMessage>() : null;
         var dispatcher = Fake<IDispatcherService>.Create();
         dispatcher.Returns = (method, args) =>
         {
@@ -90,19 +165,27 @@ public class MessageCenterViewTests
                 ((Action)args[0]!).Invoke();
             return null;
         };
-        var messageCenterService = Fake<IMessageCenterService>.Create();
-        messageCenterService.Returns = (method, _) => method.Name == "get_Messages" ? new List<LogMessage>() : null;
-        var devices = Fake<IDevicesService>.Create().Object;
-        var eventLog = new EventLogMessagesService(messageCenterService.Object, localization.Object, devices, dispatcher.Object);
+        var (viewModel, view, window) = ShowMessageCenter(messageCenterService.Object, Fake<IDevicesService>.Create().Object,
+            Fake<INavigationService>.Create().Object, dispatcher.Object);
+        return (messageCenterService, viewModel, view, window);
+    }
+
+    private static (MessageCenterViewModel, MessageCenter, Window) ShowMessageCenter(IMessageCenterService messageCenterService,
+        IDevicesService devices, INavigationService navigation, IDispatcherService dispatcher)
+    {
+        var localization = Fake<ILocalizationService>.Create();
+        localization.Returns = (method, args) =>
+            method.Name == nameof(ILocalizationService.ResolveEventLogMessageLocalization) ? $"Device {args[0]} went offline" : null;
+        var eventLog = new EventLogMessagesService(messageCenterService, localization.Object, devices, dispatcher);
         var viewModel = new MessageCenterViewModel(devices, Fake<IMessageCenterDisplayService>.Create().Object, eventLog,
-            Fake<IFilePickerDialogService>.Create().Object, Fake<INavigationService>.Create().Object,
-            Fake<IStreamConnectionsService>.Create().Object, Fake<INavigliDialogService>.Create().Object, dispatcher.Object,
+            Fake<IFilePickerDialogService>.Create().Object, navigation,
+            Fake<IStreamConnectionsService>.Create().Object, Fake<INavigliDialogService>.Create().Object, dispatcher,
             Fake<IExportLocalLogsViewModel>.Create().Object);
 
         var view = new MessageCenter { ViewModel = viewModel };
-        var window = new Window { Content = view, Width = 1000, Height = 400 };
+        var window = new Window { Content = view, Width = 1000, Height = 900 };
         window.Show();
-        return (messageCenterService, viewModel, view, window);
+        return (viewModel, view, window);
     }
 
     private static List<string?> Texts(Control view) =>

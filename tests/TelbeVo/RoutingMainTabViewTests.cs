@@ -78,14 +78,14 @@ public class RoutingMainTabViewTests
     private static bool IsConnected(ProgramChain chain, EntityId talker, EntityId listener) =>
         chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker && c.ListenerEntityId == listener);
 
-    private static RoutingMainTabViewModel CreateTab(ProgramChain chain)
+    internal static RoutingMainTabViewModel CreateTab(ProgramChain chain, INavigationService? navigation = null)
     {
         var dispatcher = new DispatcherService();
         var analytics = new LogAnalyticsService();
         var settings = Fake<IAppSettingsService>.Create().Object;
         var appState = Fake<IMainAppStateService>.Create().Object;
         var dialogs = Fake<INavigliDialogService>.Create().Object;
-        var navigation = Fake<INavigationService>.Create().Object;
+        navigation ??= Fake<INavigationService>.Create().Object;
         var localization = Fake<ILocalizationService>.Create().Object;
         var groups = Fake<ISelectionGroupsService>.Create();
         var groupList = new ObservableCollection<IDeviceSelectionGroup> { new DeviceSelectionGroup("All devices", ImmutableHashSet<DeviceUniqueKey>.Empty) };

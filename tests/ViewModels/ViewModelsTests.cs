@@ -116,7 +116,7 @@ public class ViewModelsTests
     }
 
     /// <summary>A fake whose properties keep what is set on them.</summary>
-    private static T Stateful<T>() where T : class
+    internal static T Stateful<T>() where T : class
     {
         var values = new Dictionary<string, object?>();
         var fake = Fake<T>.Create();

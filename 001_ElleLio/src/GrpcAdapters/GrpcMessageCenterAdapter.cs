@@ -49,10 +49,12 @@ public class GrpcMessageCenterAdapter : GrpcBaseAdapter<MessageCenterNotificatio
         try
         {
             // The parameter message packed in Parameters selects how the notification is read;
-            // the notification type keeps its name, except the redundant-connection pair that the
+            // the notification type keeps its name, except the two connection-lost pairs that the
             // message center aggregates under its own names.
             var type = notification.Type switch
             {
+                MessageCenterNotificationType.ListenerConnectionTalkerOfflineSet => NotificationType.StreamListenerConnectionLost,
+                MessageCenterNotificationType.ListenerConnectionTalkerOfflineCleared => NotificationType.StreamListenerConnectionRestored,
                 MessageCenterNotificationType.ListenerRedundantConnectionLostTalkerSet => NotificationType.ListenerTalkerRedundantConnectionError,
                 MessageCenterNotificationType.ListenerRedundantConnectionLostTalkerClear => NotificationType.ListenerTalkerRedundantConnectionRestored,
                 _ => Enum.TryParse(notification.Type.ToString(), out NotificationType sameName) ? sameName : (NotificationType?)null

@@ -111,6 +111,10 @@ public partial class MessageCenterViewModel : ObservableObject, IMessageCenterVi
             case NotificationType.StreamConnectionDisconnecting:
             case NotificationType.StreamConnectionConnecting:
             case NotificationType.StreamConnectionPending:
+            case NotificationType.StreamListenerConnectionLost:
+            case NotificationType.StreamListenerConnectionRestored:
+            case NotificationType.ListenerTalkerRedundantConnectionError:
+            case NotificationType.ListenerTalkerRedundantConnectionRestored:
                 // Without a known stream connection there is no page to navigate to.
 
                 StreamConnection? connection1 = logMessage.LogMessage.Connection;
