@@ -90,6 +90,11 @@ public readonly partial struct StreamingFormat : IEquatable<StreamingFormat> {
         : IsCRF && Rate.HasValue ? $"CRF {RateText}"
         : $"0x{_encoding:X16}";
 
+    /// <summary>
+    /// The format's text, as the network diagram's bandwidth list shows it after the talker's name.
+    /// </summary>
+    public override string ToString() => FormatName;
+
     private string RateText => $"{Rate.GetValueOrDefault().AsKHz.ToString(System.Globalization.CultureInfo.InvariantCulture)}kHz";
 
     /// <summary>

@@ -18,10 +18,6 @@ public class DiagramCableBox : DiagramItem
     private readonly int _lengthMillimeter;
 
     /// <summary>
-    /// Private but marked as used implicitly, so it is read by name; the lengths are whole
-    /// millimetres and whole feet, not rounded values.
-    /// </summary>
-    /// <summary>
     /// The cable length that the propagation delay gives, rounded to 5 m and to 15 ft.
     /// </summary>
     public DiagramCableBox(Model.Controller.PropagationDelay propagationDelay)
@@ -30,9 +26,12 @@ public class DiagramCableBox : DiagramItem
         _lengthFeet = (int)(Math.Round(propagationDelay.Feet / _feetRoundingFactor) * _feetRoundingFactor);
     }
 
+    /// <summary>
+    /// Read by name from the cable-length box's bindings, so public.
+    /// </summary>
     [UsedImplicitly]
-    private int LengthMillimeter => _lengthMillimeter;
+    public int LengthMillimeter => _lengthMillimeter;
 
     [UsedImplicitly]
-    private int LengthFeet => _lengthFeet;
+    public int LengthFeet => _lengthFeet;
 }
