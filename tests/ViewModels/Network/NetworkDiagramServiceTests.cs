@@ -36,7 +36,8 @@ public class NetworkDiagramServiceTests
     /// <summary>
     /// A saved state whose paths pass a switch that is no device (box 2 behind it, box 3 chained
     /// behind box 2) is loaded offline; box 1, on the grand leader, streams to box 3. The chained
-    /// switch's bandwidth box shows the stream coming down its link, and box 2 its cable length.
+    /// switch's bandwidth box shows the stream coming down its link, and box 2 its cable length
+    /// while the measurement is on.
     /// </summary>
     [AvaloniaFact]
     public async Task J29_AConnectionThroughAChainedSwitch_ShowsInItsBandwidthBox()
@@ -97,6 +98,8 @@ public class NetworkDiagramServiceTests
             var cable = section.GetVisualDescendants().OfType<CableLengthBox>().First()
                 .GetVisualDescendants().OfType<TextBlock>().Single(text => text.IsVisible);
             Assert.Equal("5 m", cable.Text);
+            viewModel.MeasurementMode = NetworkDiagramMeasurementMode.Off;
+            Assert.False(cable.IsEffectivelyVisible);
         }
         finally
         {
