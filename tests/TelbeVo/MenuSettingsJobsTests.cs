@@ -3,6 +3,7 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Microsoft.Extensions.DependencyInjection;
+using Avalonia.Media;
 using Avalonia.Styling;
 using Model;
 using Model.Analytics;
@@ -82,6 +83,10 @@ public class MenuSettingsJobsTests
             first.Menu.ColorMode = ColorMode.Dark;
             first.Menu.ViewMode = AppViewMode.Channels;
             Assert.Equal(ThemeVariant.Dark, App.Current.RequestedThemeVariant);
+            // The views' theme brushes follow the mode (the sections' grey is no longer the light one).
+            Assert.True(App.Current.TryFindResource("Gray1Brush", ThemeVariant.Light, out var light));
+            Assert.True(App.Current.TryFindResource("Gray1Brush", App.Current.ActualThemeVariant, out var dark));
+            Assert.NotEqual(((ISolidColorBrush)light!).Color, ((ISolidColorBrush)dark!).Color);
             await first.Settings.Persist();
             App.Current.RequestedThemeVariant = ThemeVariant.Light;
 
