@@ -52,7 +52,8 @@ namespace TelbeVo.Controls.Routing.Matrix
             _streamInputItemHeight = 24;
             _streamInputItemSpacing = 2;
             _horizontalDrawingOffset = 0;
-            _verticalDrawingOffset = 0;
+            // The stream rows beside the matrix start below their list's top padding (5).
+            _verticalDrawingOffset = 5;
             _streamInputHeaderHeight = 40;
             _expandedMappingMarginValue = 4;
             _connectionLineOffset = 4;
