@@ -299,6 +299,7 @@ namespace ControllerService
 			_entitiesDataStore = entitiesDataStore;
 			_avbInterfaceOnlineState = new ConcurrentDictionary<UInt64, Dictionary<UInt16, bool>>();
 			_entitiesDataStore.EntityOffline += OnEntityOffline;
+			_entitiesDataStore.EntityDiscovered += OnEntityOnline;
 		}
 
 		/// <summary>

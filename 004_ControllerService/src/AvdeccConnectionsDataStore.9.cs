@@ -62,6 +62,18 @@ namespace ControllerService
 		}
 
 		/// <summary>
+		/// The connections that waited for a talker are established again when it comes back.
+		/// </summary>
+		private void OnEntityOnline(object? sender, IAvdeccEntity talker)
+		{
+			foreach (var connection in _listenerConnections.Values.SelectMany(connections => connections.ToList()).Where(connection => connection.TalkerEntityId == talker.EntityId && connection.Status == IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE))
+			{
+				connection.Status = IAvdeccConnection.AvdeccConnectionStatus.CONNECTED;
+				gd?.Invoke(this, connection);
+			}
+		}
+
+		/// <summary>
 		/// A controller that goes offline sees no connection any more; back online, the known
 		/// connections are checked again.
 		/// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
@@ -94,22 +95,25 @@ public class MessageCenterViewTests
     }
 
     /// <summary>
-    /// J31 "click to go to the device" over the program chain in offline mode: a message about a
-    /// connection of the chain, clicked in the docked event log, opens the Routing tab (matrix view
-    /// mode) on its talkers with the connection's talker selected; removing that talker then puts
-    /// the controller's connection-lost message, naming the connection, in the event log.
+    /// J31 "click to go to the device" over the program chain in offline mode: removing a connected
+    /// talker puts the controller's connection-lost message in the event log; when the talker comes
+    /// back (loaded from the state saved before) its connection-restored message follows, and a click
+    /// on it in the docked event log opens the Routing tab (matrix view mode) on its talkers with the
+    /// connection's talker selected.
     /// </summary>
     [AvaloniaFact]
-    public async Task ClickingAConnectionMessage_SelectsItsTalkerInTheRoutingTab()
+    public async Task ARemovedTalkersMessages_AndAClickOnOneSelectsTheTalkerInTheRoutingTab()
     {
         var chain = await Task.Run(ProgramChain.StartOffline);
+        string state = Path.GetTempFileName();
         try
         {
             var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
             var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
             await Task.Run(() => chain.Controller.BindStreams([new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0))]));
             await ProgramChain.Until(() => chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.ListenerEntityId == listener.EntityId));
-            var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.ListenerEntityId == listener.EntityId);
+            var connection = chain.StreamConnections.GetAvailableConnections().Single(c => c.ListenerEntityId == listener.EntityId).Id;
+            await Task.Run(() => chain.Controller.ExportNetworkState(state, false));
 
             var viewMode = Fake<IAppViewModeService>.Create();
             viewMode.Returns = (method, _) => method.Name == "get_AppViewMode" ? AppViewMode.Matrix : null;
@@ -124,14 +128,19 @@ public class MessageCenterViewTests
                 Fake<IAppTabErrorsNotificationService>.Create().Object, Fake<IImportExportService>.Create().Object,
                 Fake<IAppMenuBarViewModel>.Create().Object, Fake<IAppStatusBarViewModel>.Create().Object, viewModel, tabs, navigation,
                 Fake<IDifferentClockDomainsDialogService>.Create().Object, Fake<ILocalizationService>.Create().Object);
+            var devices = (RoutingDevicesSectionViewModel)routing.DevicesSectionViewModel;
+            EventLogMessage? Logged(NotificationType type) =>
+                viewModel.Logs.FirstOrDefault(entry => entry.LogMessage.Type == type && entry.LogMessage.Connection?.Id == connection);
 
-            var message = new LogMessage(Guid.NewGuid(), DateTimeOffset.Now, NotificationType.StreamListenerConnectionLost,
-                NotificationLogLevel.Warning, new HashSet<Guid>()) { EntityId = listener.EntityId, Connection = connection };
-            chain.MessageCenter.AddMessage(message);
-            Dispatcher.UIThread.RunJobs();
+            await Task.Run(() => chain.Devices.UnloadVirtualEntities([talker.EntityId], true));
+            await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionLost) != null);
+            await Task.Run(() => chain.Devices.LoadVirtualEntities(state));
+            await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionRestored) != null
+                && devices.Talkers.Any(device => device.CoreDevice.EntityId == talker.EntityId));
+
             window.UpdateLayout();
             var row = view.GetVisualDescendants().OfType<TextBlock>()
-                .Single(text => text.Name == "TextBlock_LogMessage" && (text.DataContext as EventLogMessage)?.LogMessage == message);
+                .Single(text => text.Name == "TextBlock_LogMessage" && text.DataContext == Logged(NotificationType.StreamListenerConnectionRestored));
             // Headless drawing renders no glyphs, so the text is not hit by a pointer: its
             // release is raised on the message's cell, as the pointer's is.
             row.RaiseEvent(new PointerReleasedEventArgs(row, new Pointer(Pointer.GetNextFreeId(), PointerType.Mouse, true), window,
@@ -140,16 +149,12 @@ public class MessageCenterViewTests
             Dispatcher.UIThread.RunJobs();
 
             Assert.Same(routing, mainWindow.SelectedTab);
-            var devices = (RoutingDevicesSectionViewModel)routing.DevicesSectionViewModel;
             Assert.True(devices.ShowTalkers);
             Assert.Equal(talker.EntityId, devices.SelectedTalker?.CoreDevice.EntityId);
-
-            await Task.Run(() => chain.Devices.UnloadVirtualEntities([talker.EntityId], true));
-            await ProgramChain.Until(() => viewModel.Logs.Count(entry =>
-                entry.LogMessage.Type == NotificationType.StreamListenerConnectionLost && entry.LogMessage.Connection?.Id == connection.Id) == 2);
         }
         finally
         {
+            File.Delete(state);
             await Task.Run(chain.Dispose);
         }
     }
