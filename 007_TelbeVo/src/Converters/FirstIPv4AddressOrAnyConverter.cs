@@ -19,7 +19,10 @@ public class FirstIPv4AddressOrAnyConverter : IValueConverter
             return usableIp;
         }
 
-        // A null value also ends up here, because it does not match the pattern above.
+        // No interface selected: no address to show.
+        if (value is null)
+            return null;
+
         throw new ArgumentException("You must provide enumerable to use this converter");
     }
 

@@ -29,10 +29,10 @@ public partial class InterfaceDetails : UserControl
         .Register<InterfaceDetails, string>(nameof(IpAddress), string.Empty);
     /// <summary>
     /// Has no explicit default. The XAML passes this value through DefaultValueConverter, which
-    /// supplies the fallback text when no address is set.
+    /// supplies the fallback text when no address is set, as while no interface is selected (null).
     /// </summary>
-    public static readonly StyledProperty<MacAddress> MacAddressProperty = AvaloniaProperty
-        .Register<InterfaceDetails, MacAddress>(nameof(MacAddress));
+    public static readonly StyledProperty<MacAddress?> MacAddressProperty = AvaloniaProperty
+        .Register<InterfaceDetails, MacAddress?>(nameof(MacAddress));
     public static readonly StyledProperty<string> ControllerIdProperty = AvaloniaProperty
         .Register<InterfaceDetails, string>(nameof(ControllerId), string.Empty);
 
@@ -60,7 +60,7 @@ public partial class InterfaceDetails : UserControl
         set => SetValue(IpAddressProperty, value);
     }
 
-    public MacAddress MacAddress
+    public MacAddress? MacAddress
     {
         get => GetValue(MacAddressProperty);
         set => SetValue(MacAddressProperty, value);
