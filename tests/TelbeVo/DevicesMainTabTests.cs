@@ -123,7 +123,8 @@ public class DevicesMainTabTests
         }
     }
 
-    private sealed class BindingErrorSink : ILogSink
+    /// <summary>Collects Avalonia binding warnings (issue 13: views open with none logged).</summary>
+    internal sealed class BindingErrorSink : ILogSink
     {
         public List<string> Messages { get; } = new();
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Logging;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Model;
@@ -50,6 +51,20 @@ public class InterfaceSelectionDialogViewTests
         // The interface chosen as secondary leaves the primary list.
         viewModel.SelectedSecondaryInterface = viewModel.AvailableSecondaryInterfaces.Single(i => i.Id == "eth1");
         Assert.DoesNotContain(viewModel.AvailablePrimaryInterfaces, i => i.Id == "eth1");
+
+        // Issue 13: a selection that an interface update cleared (null) logs no binding warning.
+        var bindingErrors = new DevicesMainTabTests.BindingErrorSink();
+        Logger.Sink = bindingErrors;
+        try
+        {
+            viewModel.SelectedPrimaryInterface = null;
+            Dispatcher.UIThread.RunJobs();
+        }
+        finally
+        {
+            Logger.Sink = null;
+        }
+        Assert.Empty(bindingErrors.Messages);
         dialog.Close();
     }
 }

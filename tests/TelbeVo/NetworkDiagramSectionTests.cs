@@ -2,6 +2,7 @@ using System.Collections.Immutable;
 using System.Linq;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Logging;
 using Avalonia.VisualTree;
 using Model;
 using Model.Analytics;
@@ -76,5 +77,18 @@ public class NetworkDiagramSectionTests
         var report = Assert.Single(analytics.CallsTo(nameof(IAnalyticsService.ReportHotkeyInteraction)));
         Assert.Equal(HotkeyAction.Network_Diagram_ZoomToFit, report[0]);
         Assert.Equal(true, report[1]);
+
+        // Issue 13: the section's view model goes at exit with no binding warning.
+        var bindingErrors = new DevicesMainTabTests.BindingErrorSink();
+        Logger.Sink = bindingErrors;
+        try
+        {
+            section.ViewModel = null;
+        }
+        finally
+        {
+            Logger.Sink = null;
+        }
+        Assert.Empty(bindingErrors.Messages);
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Logging;
 using Avalonia.VisualTree;
 using Model.Analytics;
 using Model.Controller;
@@ -46,9 +47,23 @@ public class RoutingMainTabViewTests
             var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
             var listeners = await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2));
             var tab = CreateTab(chain);
-            var view = new RoutingMainTab { DataContext = tab };
-            var window = new Window { Content = view, Width = 1400, Height = 900 };
-            window.Show();
+            var bindingErrors = new DevicesMainTabTests.BindingErrorSink();
+            Logger.Sink = bindingErrors;
+            RoutingMainTab view;
+            Window window;
+            try
+            {
+                view = new RoutingMainTab { DataContext = tab };
+                window = new Window { Content = view, Width = 1400, Height = 900 };
+                window.Show();
+            }
+            finally
+            {
+                Logger.Sink = null;
+            }
+            // Issue 13: the device list's context flyout reads the section's view model before the
+            // tab hands it in.
+            Assert.Empty(bindingErrors.Messages);
 
             var names = view.GetVisualDescendants().OfType<TextBlock>().Where(text => text.Classes.Contains("NameCell")).Select(text => text.Text);
             Assert.Equal(listeners.Select(l => l.Name), names.Where(name => name!.StartsWith("Amp")).Order());
