@@ -410,4 +410,5 @@ public static class Resources
     public static string DevicesTab_DeviceListHeader_Firmware => ResourceManager.GetString("DevicesTab_DeviceListHeader_Firmware", Culture)!;
     public static string CBR_ShowStreams => ResourceManager.GetString("CBR_ShowStreams", Culture)!;
     public static string OverviewMainTab_HideNotConnectedButton_Tooltip => ResourceManager.GetString("OverviewMainTab_HideNotConnectedButton_Tooltip", Culture)!;
+    public static string Routing_Matrix_DifferentStreams => ResourceManager.GetString("Routing_Matrix_DifferentStreams", Culture)!;
 }

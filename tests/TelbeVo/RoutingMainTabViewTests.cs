@@ -65,6 +65,8 @@ public class RoutingMainTabViewTests
             await ProgramChain.Until(() => listeners.All(l => IsConnected(chain, talker.EntityId, l.EntityId)));
             await ProgramChain.Until(() => matrix.GetVisualDescendants().OfType<StreamInput>().Any());
             var row = matrix.GetVisualDescendants().OfType<StreamInput>().Single();
+            // The listeners' row names the talker it receives from.
+            await ProgramChain.Until(() => row.FindControl<TextBlock>("TextBlock_TalkerName") is { IsEffectivelyVisible: true, Text: { } text } && text.Contains(talker.Name));
             row.DeleteCommand.Execute(row.DataContext);
 
             await ProgramChain.Until(() => listeners.All(l => !IsConnected(chain, talker.EntityId, l.EntityId)));
