@@ -76,6 +76,8 @@ public class ImportDialogViewTests
             Assert.All(present, device => Assert.Contains(device.Name, texts));
             var map = dialog.GetVisualDescendants().OfType<NavigliMap>().Single();
             Assert.Equal(2, map.GetVisualDescendants().OfType<MappingLine>().Count(line => !line.Classes.Contains("PendingLine")));
+            // Matched to devices of their own type, no present device is labelled of another type.
+            Assert.DoesNotContain(dialog.GetVisualDescendants().OfType<TextBlock>(), text => text.Classes.Contains("DifferentDeviceTypeLabel") && text.IsEffectivelyVisible);
 
             // Cleared, then "Monitor" dragged from its row onto the first present device's row: the
             // drag area is told the drag started as the row's emitter tells it, and the drag data is

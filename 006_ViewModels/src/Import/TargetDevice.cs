@@ -109,10 +109,17 @@ public partial class TargetDevice : ImportDevice
     /// </summary>
     public bool IsRedundantModelMismatch => _matching is not null && _matching.SavedDevice.IsRedundant != IsRedundant;
 
+    /// <summary>
+    /// The matched saved device is of another vendor or type (as the saved device's own
+    /// IsDeviceTypeMismatch tells).
+    /// </summary>
+    public bool IsDeviceTypeMismatch => _matching is not null && _matching.SavedDevice.VendorAndType != VendorAndType;
+
     public void NotifyConnectionChanged(ImportConnection? connection)
     {
         _matching = connection;
         OnPropertyChanged(nameof(IsRedundantModelMismatch));
+        OnPropertyChanged(nameof(IsDeviceTypeMismatch));
         OnPropertyChanged(nameof(IsWarning));
     }
 }

@@ -230,7 +230,7 @@ public partial class ImportDialog : DragableWindow
         errorPanel.Children.Add(differentDeviceTypeText);
         differentDeviceTypeText.Classes.Add("ErrorText");
         differentDeviceTypeText.Classes.Add("DifferentDeviceTypeLabel");
-        differentDeviceTypeText.Bind(IsVisibleProperty, new Binding("IsDifferentDeviceType"));
+        differentDeviceTypeText.Bind(IsVisibleProperty, new Binding("IsDeviceTypeMismatch"));
 
         var differentNetworkModelText = new TextBlock();
         errorPanel.Children.Add(differentNetworkModelText);
