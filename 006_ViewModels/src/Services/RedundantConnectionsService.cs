@@ -243,8 +243,9 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         if (_talkers.TryRemove(entityId, out ObservableDevice? talker))
         {
             // A device that is both talker and listener also loses its listener entry here, with
-            // one Removed event for each of its connections.
-            if (_listeners.TryRemove(entityId, out _))
+            // one Removed event for each of its connections; the list event names it as a
+            // removed listener too.
+            if (_listeners.TryRemove(entityId, out ObservableDevice? listener))
             {
                 StreamConnection[] availableConnections =
                     _streamConnectionsService
@@ -266,7 +267,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             RemoveTalkerConnection(entityId);
 
             EnqueueDeviceCollectionChangedEvent(
-                new RedundantConnectionsDeviceListChangedEventArgs([], [], [], [talker]));
+                new RedundantConnectionsDeviceListChangedEventArgs([], listener == null ? [] : [listener], [], [talker]));
         }
     }
 

@@ -74,7 +74,7 @@ public class OverviewMainTabViewModelTests
     }
 
     [Fact]
-    public async Task J20_ClickingACellConnectsThenDisconnects_WithTheClockDomainWarning()
+    public async Task J20_ClickingACellConnectsThenDisconnects_WithTheClockDomainWarning_AlsoAfterLoadingTheSameDevices()
     {
         using var chain = await ProgramChain.StartOffline();
         // Both devices take their media clock from a stream of their own: two clock domains.
@@ -82,6 +82,15 @@ public class OverviewMainTabViewModelTests
         var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
         var tab = CreateTab(chain);
         await ProgramChain.Until(() => tab.Talkers.Any(t => t.Name == talker.Name) && tab.Listeners.Any(l => l.Name == listener.Name));
+        // The same devices saved and loaded offline (J8's Apply: unload, then load) come back
+        // under the same entity ids; their squares take the new devices' state.
+        var file = Path.GetTempFileName();
+        await chain.Controller.ExportNetworkState(file, false);
+        await chain.Devices.UnloadAllVirtualEntities();
+        await chain.Devices.LoadVirtualEntities(file);
+        // The stagebox is a listener too, and both are offered as such.
+        await ProgramChain.Until(() => tab.Talkers.Any(t => t.Name == talker.Name && t.IsOnlineMilanForCurrentSystem)
+                                       && tab.Listeners.Count == 2 && tab.Listeners.All(l => l.IsOnline && l.IsControllable));
         var cell = new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0));
 
         await tab.UpdateStreamBindingsCommand.ExecuteAsync(new OverviewMatrixElementClickedCommandArgs(new() { [cell] = null }));
