@@ -14,6 +14,7 @@ using Model;
 using Model.Controller;
 using Model.MessageCenter;
 using Model.StreamConnections;
+using Model.Utils;
 using Tests.Model;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.MessageCenter;
@@ -99,7 +100,7 @@ public class MessageCenterViewTests
     /// talker puts the controller's connection-lost message in the event log; when the talker comes
     /// back (loaded from the state saved before) its connection-restored message follows, and a click
     /// on it in the docked event log opens the Routing tab (matrix view mode) on its talkers with the
-    /// connection's talker selected.
+    /// connection's talker selected, and in channels view mode the Channel-based routing tab with it selected.
     /// </summary>
     [AvaloniaFact]
     public async Task ARemovedTalkersMessages_AndAClickOnOneSelectsTheTalkerInTheRoutingTab()
@@ -116,11 +117,14 @@ public class MessageCenterViewTests
             await Task.Run(() => chain.Controller.ExportNetworkState(state, false));
 
             var viewMode = Fake<IAppViewModeService>.Create();
-            viewMode.Returns = (method, _) => method.Name == "get_AppViewMode" ? AppViewMode.Matrix : null;
+            var mode = AppViewMode.Matrix;
+            viewMode.Returns = (method, _) => method.Name == "get_AppViewMode" ? mode : null;
             var navigation = new NavigationService(viewMode.Object, new LogAnalyticsService());
             var routing = RoutingMainTabViewTests.CreateTab(chain, navigation);
+            var channels = Tests.ViewModels.ChannelBasedRouting.ChannelBasedRoutingMainTabViewModelJobsTests.CreateTab(chain,
+                new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue()), navigation, new DispatcherService());
             var tabs = new AppTabsContainer(Stateful<IOverviewMainTabViewModel>(), routing, Stateful<IDevicesMainTabViewModel>(),
-                Stateful<INetworkMainTabViewModel>(), Stateful<IChannelBasedRoutingMainTabViewModel>(), viewMode.Object, navigation);
+                Stateful<INetworkMainTabViewModel>(), channels, viewMode.Object, navigation);
             var (viewModel, view, window) = ShowMessageCenter(chain.MessageCenter, chain.Devices, navigation, new DispatcherService());
             var mainWindow = new MainWindowViewModel(NLog.LogManager.CreateNullLogger(), Fake<IMainAppStateService>.Create().Object,
                 navigation, Fake<IMessageCenterDisplayService>.Create().Object, Fake<IAppSettingsService>.Create().Object, new LogAnalyticsService(),
@@ -136,21 +140,33 @@ public class MessageCenterViewTests
             await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionLost) != null);
             await Task.Run(() => chain.Devices.LoadVirtualEntities(state));
             await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionRestored) != null
-                && devices.Talkers.Any(device => device.CoreDevice.EntityId == talker.EntityId));
+                && devices.Talkers.Any(device => device.CoreDevice.EntityId == talker.EntityId)
+                && channels.Talkers.Any(device => device.EntityId == talker.EntityId));
 
             window.UpdateLayout();
             var row = view.GetVisualDescendants().OfType<TextBlock>()
                 .Single(text => text.Name == "TextBlock_LogMessage" && text.DataContext == Logged(NotificationType.StreamListenerConnectionRestored));
             // Headless drawing renders no glyphs, so the text is not hit by a pointer: its
             // release is raised on the message's cell, as the pointer's is.
-            row.RaiseEvent(new PointerReleasedEventArgs(row, new Pointer(Pointer.GetNextFreeId(), PointerType.Mouse, true), window,
-                new Point(1, 1), 0, new PointerPointProperties(RawInputModifiers.None, PointerUpdateKind.LeftButtonReleased),
-                KeyModifiers.None, MouseButton.Left));
-            Dispatcher.UIThread.RunJobs();
+            void Click()
+            {
+                row.RaiseEvent(new PointerReleasedEventArgs(row, new Pointer(Pointer.GetNextFreeId(), PointerType.Mouse, true), window,
+                    new Point(1, 1), 0, new PointerPointProperties(RawInputModifiers.None, PointerUpdateKind.LeftButtonReleased),
+                    KeyModifiers.None, MouseButton.Left));
+                Dispatcher.UIThread.RunJobs();
+            }
+            Click();
 
             Assert.Same(routing, mainWindow.SelectedTab);
             Assert.True(devices.ShowTalkers);
             Assert.Equal(talker.EntityId, devices.SelectedTalker?.CoreDevice.EntityId);
+
+            mode = AppViewMode.Channels;
+            viewMode.Raise(nameof(IAppViewModeService.AppViewModeChanged), new AppViewModeChangedEventArgs(mode));
+            Click();
+
+            Assert.Same(channels, mainWindow.SelectedTab);
+            Assert.Equal(talker.EntityId, channels.SelectedTalker?.EntityId);
         }
         finally
         {

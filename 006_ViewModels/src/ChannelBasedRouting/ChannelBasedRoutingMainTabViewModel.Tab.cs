@@ -116,7 +116,21 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
 
     public bool IsSelectionGroupRoutingGroupedByName => SelectedGroup is not null;
 
-    public void ProcessNavigation(NavigationRequestedEventArgs args) => _channelRoutingVM.ProcessNavigation(args);
+    public void ProcessNavigation(NavigationRequestedEventArgs args)
+    {
+        ProcessNavigationToTalker(args);
+        _channelRoutingVM.ProcessNavigation(args);
+    }
+
+    /// <summary>
+    /// A request that names a talker stream selects its talker; without one the selection stays.
+    /// </summary>
+    private void ProcessNavigationToTalker(NavigationRequestedEventArgs args)
+    {
+        var talker = args.TargetTalkerStream is { } stream ? Talkers.FirstOrDefault(t => t.EntityId == stream.EntityId) : null;
+        UpdateFilteredListeners();
+        SelectedTalker = talker ?? SelectedTalker;
+    }
 
     partial void OnSelectedTalkerChanged(ObservableDevice? value) => _channelRoutingVM.SelectedTalker = value;
 

@@ -41,17 +41,7 @@ public class ChannelBasedRoutingMainTabViewModelJobsTests
 
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
         await ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == listeners[0].EntityId) && connections.Listeners.Count == 2);
-        var dispatcher = Fake<IDispatcherService>.Create();
-        dispatcher.Returns = (method, args) => { if (method.Name == "EnqueueOnUiThread") ((Action)args[0]!)(); return null; };
-        var tips = Fake<ITeachingTipsService>.Create();
-        var selectionGroups = Fake<ISelectionGroupsService>.Create();
-        selectionGroups.Returns = (method, _) => method.Name == "get_SelectionGroups" ? new System.Collections.ObjectModel.ObservableCollection<IDeviceSelectionGroup>() : null;
-        var viewModel = new ChannelBasedRoutingMainTabViewModel("MainTabItem_ChannelBasedRouting", chain.Devices, connections, chain.DynamicMappings,
-            chain.Controller, dispatcher.Object, Fake<IChannelRoutingViewModel>.Create().Object, selectionGroups.Object,
-            Fake<IAnalyticsService>.Create().Object, Fake<IAppSettingsService>.Create().Object, Fake<IMainAppStateService>.Create().Object,
-            Fake<IDeviceSystemService>.Create().Object, Fake<ILocalizationService>.Create().Object, Fake<INavigationService>.Create().Object,
-            Fake<INavigliDialogService>.Create().Object, tips.Object, Fake<IConnectionsStatusViewModelFactory>.Create().Object,
-            Fake<IFilteredDevicesService>.Create().Object, Fake<IFilteredDevicesService>.Create().Object);
+        var viewModel = CreateTab(chain, connections);
         var source = viewModel.Listeners.Single(l => l.EntityId == listeners[0].EntityId);
         var target = viewModel.Listeners.Single(l => l.EntityId == listeners[1].EntityId);
 
@@ -61,5 +51,25 @@ public class ChannelBasedRoutingMainTabViewModelJobsTests
 
         await ProgramChain.Until(() => IsConnected(chain, talker, listeners[1])
                                        && chain.DynamicMappings.GetDynamicInputMappings(listeners[1].EntityId).SetEquals(chain.DynamicMappings.GetDynamicInputMappings(listeners[0].EntityId)));
+    }
+
+    /// <summary>
+    /// The tab over the chain's services; without a dispatcher the UI-thread queue runs its actions at once.
+    /// </summary>
+    internal static ChannelBasedRoutingMainTabViewModel CreateTab(ProgramChain chain, IRedundantConnectionsService connections,
+        INavigationService? navigation = null, IDispatcherService? uiDispatcher = null)
+    {
+        var dispatcher = Fake<IDispatcherService>.Create();
+        dispatcher.Returns = (method, args) => { if (method.Name == "EnqueueOnUiThread") ((Action)args[0]!)(); return null; };
+        var tips = Fake<ITeachingTipsService>.Create();
+        var localization = Fake<ILocalizationService>.Create().Object;
+        var selectionGroups = Fake<ISelectionGroupsService>.Create();
+        selectionGroups.Returns = (method, _) => method.Name == "get_SelectionGroups" ? new System.Collections.ObjectModel.ObservableCollection<IDeviceSelectionGroup>() : null;
+        return new ChannelBasedRoutingMainTabViewModel("MainTabItem_ChannelBasedRouting", chain.Devices, connections, chain.DynamicMappings,
+            chain.Controller, uiDispatcher ?? dispatcher.Object, Fake<IChannelRoutingViewModel>.Create().Object, selectionGroups.Object,
+            Fake<IAnalyticsService>.Create().Object, Fake<IAppSettingsService>.Create().Object, Fake<IMainAppStateService>.Create().Object,
+            Fake<IDeviceSystemService>.Create().Object, localization, navigation ?? Fake<INavigationService>.Create().Object,
+            Fake<INavigliDialogService>.Create().Object, tips.Object, new ConnectionsStatusViewModelFactory(localization, connections, Fake<IChannelBasedRoutingService>.Create().Object),
+            Fake<IFilteredDevicesService>.Create().Object, Fake<IFilteredDevicesService>.Create().Object);
     }
 }
