@@ -56,6 +56,13 @@ public abstract partial class ObservableStream : ObservableObject
         _parentDevice = parentDevice;
         // Overrides the container instance so renames and refreshes go to the device's own stream.
         CoreStream = avbStream;
+        // The stream's own rename event can come after the device's update, on the event thread.
+        var context = SynchronizationContext.Current;
+        avbStream.PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(IAvbStream.Name))
+                if (context is null) UpdateFromCoreStream(); else context.Post(_ => UpdateFromCoreStream(), null);
+        };
     }
 
     #endregion Constructor/Destructor
@@ -122,7 +129,7 @@ public abstract partial class ObservableStream : ObservableObject
     }
 
     /// <summary>
-    /// Only forwards to the device; Name updates after UpdateFromCoreStream is called.
+    /// Only forwards to the device; Name updates when the device reports the new name.
     /// </summary>
     public Task ChangeName(string name)
     {
