@@ -4,6 +4,7 @@ using Model.Controller;
 using Model.StreamInfo;
 using Newtonsoft.Json;
 using NLog;
+using System.ComponentModel;
 using System.Threading.Tasks;
 
 namespace ViewModels.CommonObservables;
@@ -18,6 +19,7 @@ public abstract partial class ObservableStream : ObservableObject
     private readonly int? _redundantIndex;
     private readonly int? _idxInGroup;
     private readonly ICollection<StreamingFormat> _supportedStreamingFormats;
+    private readonly SynchronizationContext? _synchronizationContext;
 
     #endregion Fields
 
@@ -57,12 +59,10 @@ public abstract partial class ObservableStream : ObservableObject
         // Overrides the container instance so renames and refreshes go to the device's own stream.
         CoreStream = avbStream;
         // The stream's own rename event can come after the device's update, on the event thread.
-        var context = SynchronizationContext.Current;
-        avbStream.PropertyChanged += (_, e) =>
-        {
-            if (e.PropertyName == nameof(IAvbStream.Name))
-                if (context is null) UpdateFromCoreStream(); else context.Post(_ => UpdateFromCoreStream(), null);
-        };
+        // Held weakly, as the device's wrapper holds its device's event, so a wrapper that is
+        // dropped is not kept alive by its stream.
+        _synchronizationContext = SynchronizationContext.Current;
+        avbStream.WeakPropertyChanged += CoreStreamPropertyChanged;
     }
 
     #endregion Constructor/Destructor
@@ -126,6 +126,17 @@ public abstract partial class ObservableStream : ObservableObject
             return false;
 
         return index == RedundantIndex.Value;
+    }
+
+    private void CoreStreamPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName != nameof(IAvbStream.Name))
+            return;
+
+        if (_synchronizationContext is null || _synchronizationContext == SynchronizationContext.Current)
+            UpdateFromCoreStream();
+        else
+            _synchronizationContext.Post(_ => UpdateFromCoreStream(), null);
     }
 
     /// <summary>
