@@ -91,4 +91,55 @@ public class OverviewMainTabViewTests
             await Task.Run(chain.Dispose);
         }
     }
+
+    /// <summary>
+    /// J19 from the tab: the sort-options button opens its flyout with the sorting options, and the
+    /// option clicked there shows as checked and sorts the listeners by it.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task TheSortOptionsFlyout_ChoosingModelAndTypeSortsTheListenersByModel()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var box = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            var amp = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Zone", 1))).Single();
+            var viewModel = new OverviewMainTabViewModel("MainTabItem_Overview", chain.Controller,
+                Fake<IMainAppStateService>.Create().Object,
+                new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue()),
+                Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<INavigationService>.Create().Object, new LogAnalyticsService(), Fake<ILocalizationService>.Create().Object,
+                chain.DeviceSystems, new DispatcherService(), chain.Devices, Fake<IDifferentClockDomainsDialogService>.Create().Object);
+            var tab = new OverviewMainTab { DataContext = viewModel };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+            await ProgramChain.Until(() => viewModel.Listeners.Count == 2);
+            Assert.Equal([box.EntityId, amp.EntityId], viewModel.Listeners.Select(listener => listener.EntityId));
+
+            void Click(TopLevel root, Control control)
+            {
+                var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;
+                root.MouseDown(point, MouseButton.Left);
+                root.MouseUp(point, MouseButton.Left);
+                Dispatcher.UIThread.RunJobs();
+            }
+            var sortButton = tab.GetVisualDescendants().OfType<Button>().Single(button => button.Name == "Button_Sorting_Options");
+            Click(window, sortButton);
+            var flyout = (Flyout)sortButton.Flyout!;
+            Assert.True(flyout.IsOpen);
+            var options = ((Control)flyout.Content!).GetVisualDescendants().OfType<RadioButton>().ToList();
+            Assert.Equal(["Alphabetical", "Model and type", "Stream number"],
+                options.Select(option => option.GetVisualDescendants().OfType<TextBlock>().First().Text));
+            Assert.Equal([true, false, false], options.Select(option => option.IsChecked == true));
+
+            Click(TopLevel.GetTopLevel(options[1])!, options[1]);
+
+            Assert.Equal([false, true, false], options.Select(option => option.IsChecked == true));
+            Assert.Equal([amp.EntityId, box.EntityId], viewModel.Listeners.Select(listener => listener.EntityId));
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
 }
