@@ -49,7 +49,7 @@ public class ChannelRoutingViewTests
         {
             var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
             var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
-            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
             await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
                                                           && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
             var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);

@@ -145,7 +145,9 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
 
     /// <summary>
     /// One talker item a cluster of the selected talker; one listener item a cluster index that all
-    /// the selected listeners have, spanning their clusters of that index.
+    /// the selected listeners have, spanning their clusters of that index. The selection is not
+    /// routable (drops are refused) where a listener has no stream that takes the current format of
+    /// a talker stream.
     /// </summary>
     private void RebuildItems()
     {
@@ -164,6 +166,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
         State = talker is null || listeners.Count == 0 ? ChannelRoutingState.NoDeviceSelected
             : listeners.Any(l => l.EntityId == talker.EntityId) ? ChannelRoutingState.SameDeviceSelected
             : listeners.Select(l => l.InputClusters.Count).Distinct().Count() > 1 ? ChannelRoutingState.DifferentNumberOfClustersOrStreams
+            : listeners.Any(l => !talker.BindableOutputAudioStreams.Any(t => l.BindableInputAudioStreams.Any(t.Found))) ? ChannelRoutingState.DifferentStreamFormats
             : ChannelRoutingState.Normal;
 
         _allTalkerChannels = talker is null

@@ -39,4 +39,27 @@ public class ChannelBasedRoutingServiceJobsTests
         await service.RemoveChannelConnections([listener.EntityId], [(int)listenerCluster]);
         await ProgramChain.Until(() => !IsConnected(chain, talker, listener) && service.GetConnectionsForListener(listener.EntityId).Count == 0);
     }
+
+    [Fact]
+    public async Task J27_TwoMicrophoneChannelsRoutedOneAfterTheOtherOntoTwoStageboxes_EachStageboxGetsBoth()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listeners = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+        var talkerClusters = talker.OutputClusters.Keys.Order().ToList();
+        var listenerClusters = listeners[0].InputClusters.Keys.Order().ToList();
+        // Each stagebox's routes are exactly the first channels routed so far: microphone A on channel A, B on B.
+        bool Routed(int count) => listeners.All(l => service.GetConnectionsForListener(l.EntityId)
+            .Select(c => (c.TalkerCluster.Index, c.ListenerCluster.Index)).Order().SequenceEqual(talkerClusters.Zip(listenerClusters).Take(count)));
+
+        foreach (var count in new[] { 1, 2 })
+        {
+            await service.CreateChannelConnections(talker.EntityId, listeners.Select(l => l.EntityId),
+                new Dictionary<int, int> { [(int)listenerClusters[count - 1]] = (int)talkerClusters[count - 1] });
+            await ProgramChain.Until(() => Routed(count));
+        }
+    }
 }

@@ -28,7 +28,7 @@ public class ChannelRoutingViewModelJobsTests
         using var queue = new CommandQueue();
         using var chain = await ProgramChain.StartOffline();
         var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
-        var listeners = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2);
+        var listeners = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
         await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId) && connections.Listeners.Count == 2);
         var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
@@ -70,8 +70,11 @@ public class ChannelRoutingViewModelJobsTests
         using var queue = new CommandQueue();
         using var chain = await ProgramChain.StartOffline();
         var box = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+        var mic = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var amp = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
-        await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == box.EntityId) && connections.Listeners.Any(l => l.EntityId == box.EntityId));
+        await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == box.EntityId) && connections.Listeners.Any(l => l.EntityId == box.EntityId)
+                                       && connections.Talkers.Any(t => t.EntityId == mic.EntityId) && connections.Listeners.Any(l => l.EntityId == amp.EntityId));
         var service = Fake<IChannelBasedRoutingService>.Create();
         service.Returns = (method, _) => method.Name == nameof(IChannelBasedRoutingService.GetConnectionsForListener) ? new List<ChannelConnection>() : Task.CompletedTask;
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service.Object);
@@ -88,6 +91,12 @@ public class ChannelRoutingViewModelJobsTests
         await viewModel.DragSubmittedCommand.ExecuteAsync([viewModel.TalkerChannels[0], viewModel.TalkerChannels[1]]);
 
         Assert.True(viewModel.ListenerChannels[0].IsDropInvalid && viewModel.TalkerChannels[1].IsDropInvalid);
+        // The microphone's stream format is one that no stream of the amplifier takes.
+        viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == mic.EntityId);
+        viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == amp.EntityId).ToList();
+        Assert.Equal(ChannelRoutingState.DifferentStreamFormats, viewModel.State);
+        await viewModel.DragSubmittedCommand.ExecuteAsync([viewModel.TalkerChannels[0], viewModel.ListenerChannels[0]]);
+        Assert.True(viewModel.ListenerChannels[0].IsDropInvalid);
         Assert.Empty(service.CallsTo(nameof(IChannelBasedRoutingService.CreateChannelConnections)));
     }
 }
