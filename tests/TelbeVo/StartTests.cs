@@ -23,12 +23,10 @@ public class StartTests
         var app = new App();
         try
         {
-            // The start waits behind the licence until it is accepted, as the licence dialog's Accept does.
-            if (!EulaUtils.IsEulaAccepted())
-            {
-                await Assert.ThrowsAsync<UnauthorizedAccessException>(() => app.StartAsync(["--debug", "--loopback"]));
-                await EulaUtils.SaveEulaAccepted();
-            }
+            // The start waits behind the licence until it is accepted (in the test process's own
+            // home folder), as the licence dialog's Accept does.
+            await Assert.ThrowsAsync<UnauthorizedAccessException>(() => app.StartAsync(["--debug", "--loopback"]));
+            await EulaUtils.SaveEulaAccepted();
 
             // Inside the try: a start that fails after the controller service is up still stops it.
             await app.StartAsync(["--debug", "--loopback"]);
@@ -52,8 +50,7 @@ public class StartTests
         finally
         {
             // Off the Avalonia thread: the stop waits on the web host's shutdown, which does not
-            // end while that thread is blocked (the program's exit does the same on its UI thread:
-            // told to the lead).
+            // end while that thread is blocked (the program's exit does the same on its UI thread).
             await Task.Run(app.Stop);
         }
     }

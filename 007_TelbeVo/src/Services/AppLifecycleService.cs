@@ -20,7 +20,7 @@ public class AppLifecycleService : ViewModels.Services.Interfaces.IAppLifecycleS
 
 
     /// <summary>
-    /// Starts a new copy of this executable with the same arguments, then shuts this one down. Does
+    /// Starts a new copy of this program with the same arguments, then shuts this one down. Does
     /// nothing outside the classic desktop lifetime.
     /// </summary>
     public void Restart()
@@ -33,13 +33,17 @@ public class AppLifecycleService : ViewModels.Services.Interfaces.IAppLifecycleS
 
             return;
 
-        var currentExecutablePath = Process.GetCurrentProcess().MainModule?.FileName;
+        var currentExecutablePath = Environment.ProcessPath;
 
+        string[] args = currentLifetime.Args ?? Array.Empty<string>();
 
+        // Run by the dotnet host (no native launcher), the new copy is the host given the program's dll first.
+        if (Path.GetFileNameWithoutExtension(currentExecutablePath) == "dotnet")
+            args = [Environment.GetCommandLineArgs()[0], .. args];
 
         if (currentExecutablePath != null)
 
-            Process.Start(currentExecutablePath, string.Join(' ', currentLifetime.Args ?? Array.Empty<string>()));
+            Process.Start(currentExecutablePath, args);
 
         // Runs even when the executable path is unknown, so the app then exits without starting a
         // new copy.
