@@ -1,7 +1,7 @@
 // Stand-in for the NetSparkleUpdater package (not served here): the members that the program calls.
 // It reads an appcast (RSS with sparkle:version on each enclosure), compares versions with the
-// installed one, downloads an installer and reports progress. No update server is reachable here,
-// so a check ends in UpdateStatus.CouldNotDetermine.
+// installed one, downloads an installer, checks its Ed25519 signature and reports progress. No update
+// server is reachable here, so a check ends in UpdateStatus.CouldNotDetermine.
 using System.Diagnostics;
 using System.Reflection;
 using System.Xml.Linq;
@@ -10,6 +10,8 @@ using NetSparkleUpdater.Downloaders;
 using NetSparkleUpdater.Enums;
 using NetSparkleUpdater.Events;
 using NetSparkleUpdater.Interfaces;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Signers;
 
 namespace NetSparkleUpdater
 {
@@ -200,15 +202,21 @@ namespace NetSparkleUpdater
                 DownloadHadError?.Invoke(item, path, e);
                 return;
             }
+            if (!_signatureVerifier.VerifySignatureOfFile(item.DownloadSignature, path))
+            {
+                DownloadHadError?.Invoke(item, path, new InvalidDataException($"The signature of {path} does not verify."));
+                return;
+            }
             DownloadFinished?.Invoke(item, path);
         }
 
         public void CancelFileDownload() => _download?.Cancel();
 
-        /// <summary>Starts the downloaded installer, then asks the program to close.</summary>
+        /// <summary>Starts the downloaded installer when its signature verifies, then asks the program to close.</summary>
         public void InstallUpdate(AppCastItem item, string installerPath)
         {
-            Process.Start(new ProcessStartInfo(installerPath) { UseShellExecute = true });
+            if (_signatureVerifier.VerifySignatureOfFile(item.DownloadSignature, installerPath))
+                Process.Start(new ProcessStartInfo(installerPath) { UseShellExecute = true });
             CloseApplication?.Invoke();
         }
     }
@@ -274,14 +282,17 @@ namespace NetSparkleUpdater.Interfaces
 
         /// <summary>Whether an appcast item may be offered under this verifier's mode.</summary>
         bool IsAccepted(AppCastItem item);
+
+        /// <summary>Whether the file may be installed: its signature verifies, or this verifier's mode asks for none.</summary>
+        bool VerifySignatureOfFile(string? signature, string path);
     }
 }
 
 namespace NetSparkleUpdater.SignatureVerifiers
 {
     /// <summary>
-    /// Holds the public key and the mode. This stand-in has no Ed25519 implementation: in strict
-    /// mode it offers only items that carry a signature, and it checks none.
+    /// Checks Ed25519 signatures (base64) of downloaded files against the public key (base64). In
+    /// strict mode it offers only items that carry a signature.
     /// </summary>
     public class Ed25519Checker : ISignatureVerifier
     {
@@ -297,6 +308,28 @@ namespace NetSparkleUpdater.SignatureVerifiers
 
         public bool IsAccepted(AppCastItem item) =>
             SecurityMode != SecurityMode.Strict || !string.IsNullOrEmpty(item.DownloadSignature);
+
+        /// <summary>
+        /// Unsafe mode checks nothing; a missing signature passes only in UseIfPossible mode; a
+        /// signature or key that is no base64 of the right length, or a file that can't be read, fails.
+        /// </summary>
+        public bool VerifySignatureOfFile(string? signature, string path)
+        {
+            if (SecurityMode == SecurityMode.Unsafe) return true;
+            if (string.IsNullOrEmpty(signature)) return SecurityMode == SecurityMode.UseIfPossible;
+            try
+            {
+                var signer = new Ed25519Signer();
+                signer.Init(false, new Ed25519PublicKeyParameters(Convert.FromBase64String(_publicKey)));
+                byte[] data = File.ReadAllBytes(path);
+                signer.BlockUpdate(data, 0, data.Length);
+                return signer.VerifySignature(Convert.FromBase64String(signature));
+            }
+            catch (Exception e) when (e is FormatException or ArgumentException or IOException or UnauthorizedAccessException)
+            {
+                return false;
+            }
+        }
     }
 }
 

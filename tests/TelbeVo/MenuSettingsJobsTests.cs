@@ -11,6 +11,12 @@ using Model.Controller;
 using Model.StreamConnections;
 using Model.SystemId;
 using Model.Utils;
+using NetSparkleUpdater;
+using NetSparkleUpdater.Interfaces;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Signers;
+using Org.BouncyCastle.Security;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
@@ -31,10 +37,10 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// The menu's jobs that the settings keep (J37 colour and view mode, J39 teaching tips, reset from
-/// the Debug window) across a restart over the same settings file; J32 remove all stream
-/// connections and J38 exit with unsaved changes, over the program chain in offline mode; J33 the
-/// update check, which reaches no server here.
+/// The menu's settings that are kept (colour and view mode, teaching tips, reset from the Debug
+/// window) across a restart over the same settings file; remove all stream connections and exit
+/// with unsaved changes, over the program chain in offline mode; the update check, which reaches no
+/// server here, and refuses an update whose signature does not verify.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class MenuSettingsJobsTests
@@ -200,10 +206,10 @@ public class MenuSettingsJobsTests
     }
 
     /// <summary>
-    /// J38 as the window's close asks: the dialog service prepares the registered view model and
-    /// opens it in the generic dialog, with its question, Save, Discard and a Cancel that can be
-    /// pressed and answers CANCEL. (A headless test has no main window to open it over, so the test shows the
-    /// prepared view model in the dialog itself.)
+    /// Exit with unsaved changes as the window's close asks: the dialog service prepares the
+    /// registered view model and opens it in the generic dialog, with its question, Save, Discard
+    /// and a Cancel that can be pressed and answers CANCEL. (A headless test has no main window to
+    /// open it over, so the test shows the prepared view model in the dialog itself.)
     /// </summary>
     [AvaloniaFact]
     public void J38_UnsavedChangesPrompt_FromTheDialogService_OffersSaveDiscardCancel()
@@ -254,5 +260,52 @@ public class MenuSettingsJobsTests
         Assert.Equal("AppUpdate_CouldntConnect_Content", shown.Content);
         Assert.False(section.IsBusy);
         Assert.False(section.IsNewVersionAvailable);
+    }
+
+    [Fact]
+    public async Task J33_UpdateSignedWithAnotherKey_IsRefused()
+    {
+        // An installer signed with a key of the test's own, not the one that the program trusts.
+        var keys = new Ed25519KeyPairGenerator();
+        keys.Init(new Ed25519KeyGenerationParameters(new SecureRandom()));
+        var signer = new Ed25519Signer();
+        signer.Init(true, keys.GenerateKeyPair().Private);
+        byte[] installer = "installer"u8.ToArray();
+        signer.BlockUpdate(installer, 0, installer.Length);
+        string signature = Convert.ToBase64String(signer.GenerateSignature());
+
+        var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        using var server = new System.Net.HttpListener();
+        server.Prefixes.Add($"http://localhost:{port}/");
+        server.Start();
+        var served = Task.Run(async () =>
+        {
+            var context = await server.GetContextAsync();
+            await context.Response.OutputStream.WriteAsync(installer);
+            context.Response.Close();
+        });
+        string name = $"update-{Guid.NewGuid():N}.bin";
+        var service = new global::TelbeVo.Services.AutoUpdate.SparkleUpdateService();
+        var sparkle = (SparkleUpdater)service.GetType()
+            .GetField("_sparkle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(service)!;
+        sparkle.AppCastDataDownloader = new AppCastText($"""
+            <rss xmlns:sparkle="http://www.andymatuschak.org/xml-namespaces/sparkle"><channel><item><title>Update</title>
+            <enclosure url="http://localhost:{port}/{name}" sparkle:version="999.0.0" sparkle:signature="{signature}" /></item></channel></rss>
+            """);
+
+        await service.CheckUpdates();
+        Assert.Equal(new Version(999, 0, 0), service.AvailableVersion?.Version);
+
+        Assert.Null(await service.TryDownloadUpdate());
+        await served;
+        Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), name)));
+    }
+
+    private sealed class AppCastText(string data) : IAppCastDataDownloader
+    {
+        public Task<string> DownloadAndGetAppCastDataAsync(string url) => Task.FromResult(data);
     }
 }
