@@ -684,8 +684,6 @@ public partial class RedundantAvdeccEntitiesController : RedundantControllerOnli
         return configuration;
     }
 
-    public IEntityConfiguration GetConfigurationFromEntity(IAvdeccEntity entity) => GetCurrentEntityConfiguration(entity);
-
     public void SetEntityConfiguration(ulong entityId, IEntityConfiguration entityConfiguration, Action? appliedCallback = null)
     {
         AutomationLayer.SetEntityConfiguration(entityId, entityConfiguration, null, appliedCallback);

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.ControllerService;
 
 /// <summary>
-/// Offline controllers (J2 going offline, J8 loading an offline network state) are kept under the
+/// Offline controllers (going offline, loading an offline network state) are kept under the
 /// lowest free index, which is also their program id.
 /// </summary>
 public sealed class ControllerManagerTests : IDisposable

@@ -9,8 +9,8 @@ namespace Tests.ControllerService;
 /// <summary>
 /// The redundant controller of an offline controller as the program builds it (controller
 /// manager, DrasaZa's controller and automation layer over the AVDECC stand-in), on virtual
-/// entities built from the shipped entity models: rename (J10), sampling rate (J14), bind and
-/// unbind a listener (J20/J21), channel-based routing (J27).
+/// entities built from the shipped entity models: rename, sampling rate, bind and unbind
+/// a listener, channel-based routing.
 /// </summary>
 public sealed class OfflineControllerTests : IDisposable
 {

@@ -10,8 +10,8 @@ using static Tests.ControllerServiceModel.Formats;
 namespace Tests.ControllerService;
 
 /// <summary>
-/// The redundant controller as the gRPC services drive it (J10 rename, J14 sampling rate, J20/J21
-/// bind and unbind, J27 channel routing): commands go to the controller that sees the entity,
+/// The redundant controller as the gRPC services drive it (rename, sampling rate, bind and
+/// unbind, channel routing): commands go to the controller that sees the entity,
 /// connections and mappings go out as entity configurations of the automation layer.
 /// </summary>
 public class RedundantAvdeccEntitiesControllerTests

@@ -7,8 +7,8 @@ using static Tests.ControllerServiceModel.Formats;
 namespace Tests.ControllerServiceModel;
 
 /// <summary>
-/// The reset configuration (J16 reset, J7 load) and the listener configuration rules that
-/// channel routing (J27) rests on.
+/// The reset configuration (reset, load onto present devices) and the listener configuration
+/// rules that channel routing rests on.
 /// </summary>
 public class EntityConfigurationTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.ControllerServiceModel;
 
 /// <summary>
-/// The remember/clear rules the event log (J31) rests on: a clear entry is built only after a
+/// The remember/clear rules the event log rests on: a clear entry is built only after a
 /// remembered fault and clears the faults of its listener stream alone.
 /// </summary>
 public class MessageCenterLogTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.GrpcAdapters;
 
 /// <summary>
-/// Online/offline switch (J2): the adapters follow the offline endpoint and come back to the online
+/// Online/offline switch: the adapters follow the offline endpoint and come back to the online
 /// controller service.
 /// </summary>
 public class GrpcAdaptersManagerTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.GrpcAdapters;
 
 /// <summary>
-/// Devices appear and leave (J4): the entity discovery stream of the controller service becomes the
+/// Devices appear and leave: the entity discovery stream of the controller service becomes the
 /// discovery events that the devices service consumes.
 /// </summary>
 public class GrpcControllerAdapterTests

@@ -10,7 +10,7 @@ using RpcStatus = Google.Rpc.Status;
 namespace Tests.GrpcAdapters;
 
 /// <summary>
-/// Going offline (J2): the offline endpoint is created by the online controller service, and its
+/// Going offline: the offline endpoint is created by the online controller service, and its
 /// failure reaches the window as OfflineModeServiceCreationException.
 /// </summary>
 public class GrpcControllerNetworkStateAdapterTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.GrpcAdapters;
 
 /// <summary>
-/// Device systems (J5): the systems adapter reaches the controller service's SystemIdService over a
+/// Device systems: the systems adapter reaches the controller service's SystemIdService over a
 /// real channel; the systems present and each new one come back on the observed stream.
 /// </summary>
 public class GrpcSystemsIdAdapterTests

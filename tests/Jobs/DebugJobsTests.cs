@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Jobs;
 
 /// <summary>
-/// The Debug window's jobs (J40) through the model services down to the controller service.
+/// The Debug window's commands through the model services down to the controller service.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class DebugJobsTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.Jobs;
 
 /// <summary>
-/// The Devices tab's commands (J10-J18) from the model's device and services down to the AVDECC
+/// The Devices tab's commands from the model's device and services down to the AVDECC
 /// stand-in, each change coming back through the observers, in offline mode on virtual devices.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]

@@ -14,8 +14,8 @@ using Xunit;
 namespace Tests.Jobs;
 
 /// <summary>
-/// Online/offline, network interfaces, the live device list, device systems (J2-J5) and the error
-/// counters (J30) from the model services down to the AVDECC stand-in and back.
+/// Online/offline, network interfaces, the live device list, device systems and the error counters
+/// from the model services down to the AVDECC stand-in and back.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class NetworkAndDevicesJobsTests

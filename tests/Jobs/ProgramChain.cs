@@ -20,7 +20,7 @@ namespace Tests.Jobs;
 /// The two halves of the program joined as its start joins them: the controller service
 /// (RootServiceContainer) on a free localhost port, the gRPC adapters and their manager on a channel
 /// to it, and the model services over the adapters, started in order; then offline mode, where the
-/// jobs run on virtual devices.
+/// tests run on virtual devices.
 /// </summary>
 internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
 {

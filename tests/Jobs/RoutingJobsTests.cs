@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Jobs;
 
 /// <summary>
-/// The Overview and Routing tabs' commands (J20-J25) from the model services down to the AVDECC
+/// The Overview and Routing tabs' commands from the model services down to the AVDECC
 /// stand-in, each change coming back through the observers, in offline mode on virtual devices.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]

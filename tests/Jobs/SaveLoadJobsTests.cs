@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Jobs;
 
 /// <summary>
-/// Save and load (J6-J9) through the model services, the adapters, the gRPC service, the controller
+/// Save and load through the model services, the adapters, the gRPC service, the controller
 /// and the AVDECC stand-in, in offline mode on virtual devices.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]

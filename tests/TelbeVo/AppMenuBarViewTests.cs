@@ -33,7 +33,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// Switching online/offline (J2) from the menu bar's online/offline switch: a click goes through
+/// Switching online/offline from the menu bar's online/offline switch: a click goes through
 /// the application state and the online mode service to the controller's offline endpoint, and the
 /// switch shows the mode that the service is in.
 /// </summary>
@@ -91,9 +91,9 @@ public class AppMenuBarViewTests
     }
 
     /// <summary>
-    /// J2 with devices present: the prompt, as the dialog service shows it (the generic dialog over
-    /// its view model), offers each way out, and Copy closes it with the choice that brings the
-    /// devices into offline mode.
+    /// Going offline with devices present: the prompt, as the dialog service shows it (the generic
+    /// dialog over its view model), offers each way out, and Copy closes it with the choice that
+    /// brings the devices into offline mode.
     /// </summary>
     [AvaloniaFact]
     public void OfflinePrompt_OffersSaveCopyDiscardCancel_AndCopyClosesWithCopy()

@@ -34,11 +34,12 @@ namespace Tests.TelbeVoViews;
 public class ChannelRoutingViewTests
 {
     /// <summary>
-    /// J27 from the view: with nothing selected the view says so; the selected talker's and listener's
-    /// channels show as port items with their names, a talker channel dropped on a listener channel routes them down
-    /// to the virtual devices, and the graph draws the new connection between their ports; with the
-    /// streams shown, the stream columns show the streams that carry it and a stream opens into its
-    /// channels; a click on the listener channel's input port unroutes it and the line goes.
+    /// Channel routing from the view: with nothing selected the view says so; the selected talker's
+    /// and listener's channels show as port items with their names, a talker channel dropped on a
+    /// listener channel routes them down to the virtual devices, and the graph draws the new
+    /// connection between their ports; with the streams shown, the stream columns show the streams
+    /// that carry it and a stream opens into its channels; a click on the listener channel's input
+    /// port unroutes it and the line goes.
     /// </summary>
     [AvaloniaFact]
     public async Task SelectedDevicesChannelsShow_ADropRoutesAndDrawsTheConnection_AClickOnTheInputPortUnroutes()

@@ -20,7 +20,7 @@ namespace Tests.TelbeVoViews;
 public class DeviceContextMenuTests
 {
     /// <summary>
-    /// J11 from the tab: a row's context menu lists its items, and its Identify item identifies
+    /// Identify from the tab: a row's context menu lists its items, and its Identify item identifies
     /// the device.
     /// </summary>
     [AvaloniaFact]

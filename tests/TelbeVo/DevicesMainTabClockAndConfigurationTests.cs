@@ -19,8 +19,9 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// J12 and J13 from the devices tab's rows (the configuration drop-down, the leader button and its
-/// clock-source flyout) over the program chain in offline mode, on shipped entity models.
+/// Configuration and clock-domain leader from the devices tab's rows (the configuration drop-down,
+/// the leader button and its clock-source flyout) over the program chain in offline mode, on
+/// shipped entity models.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class DevicesMainTabClockAndConfigurationTests
@@ -36,7 +37,7 @@ public class DevicesMainTabClockAndConfigurationTests
     }
 
     /// <summary>
-    /// J12: the amplifier model ships two configurations; choosing the other one in the row's
+    /// The amplifier model ships two configurations; choosing the other one in the row's
     /// drop-down makes it the device's current configuration.
     /// </summary>
     [AvaloniaFact]
@@ -75,7 +76,7 @@ public class DevicesMainTabClockAndConfigurationTests
     }
 
     /// <summary>
-    /// J13: the leader button makes the device its clock domain's leader, then offers its internal
+    /// The leader button makes the device its clock domain's leader, then offers its internal
     /// and external clock sources; the word-clock input chosen there becomes its clock source.
     /// </summary>
     [AvaloniaFact]

@@ -44,7 +44,7 @@ public class DevicesMainTabTests
             Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
 
     /// <summary>
-    /// J10 from the tab: a virtual device shows in the table with its name, and a name typed into
+    /// Renaming from the tab: a virtual device shows in the table with its name, and a name typed into
     /// its name cell and confirmed with Enter renames the device in the model.
     /// </summary>
     [AvaloniaFact]
@@ -68,7 +68,7 @@ public class DevicesMainTabTests
             {
                 Logger.Sink = null;
             }
-            // Issue 13: the table's column headers bind against their column, not the tab's view model.
+            // The table's column headers bind against their column, not the tab's view model.
             Assert.Empty(bindingErrors.Messages);
 
             var nameCell = tab.GetVisualDescendants().OfType<EnterEscTextBox>().Single(box => box.Name == "TextBox_DeviceName");
@@ -87,9 +87,9 @@ public class DevicesMainTabTests
     }
 
     /// <summary>
-    /// J18 from the tab: with two rows selected in the table, removing from one row's menu removes
-    /// both; Ctrl+A in a name cell stays with the text and opens no entity-model picker (J17's
-    /// shortcut).
+    /// Removing virtual devices from the tab: with two rows selected in the table, removing from
+    /// one row's menu removes both; Ctrl+A in a name cell stays with the text and opens no
+    /// entity-model picker (the add-virtual-devices shortcut).
     /// </summary>
     [AvaloniaFact]
     public async Task TwoSelectedRows_RemoveRemovesBoth_AndCtrlAInTheNameCellOpensNoPicker()
@@ -123,7 +123,7 @@ public class DevicesMainTabTests
         }
     }
 
-    /// <summary>Collects Avalonia binding warnings (issue 13: views open with none logged).</summary>
+    /// <summary>Collects Avalonia binding warnings (views open with none logged).</summary>
     internal sealed class BindingErrorSink : ILogSink
     {
         public List<string> Messages { get; } = new();

@@ -30,7 +30,7 @@ namespace Tests.TelbeVoViews;
 public class DialogsTests
 {
     /// <summary>
-    /// J1: the EULA gate's dialog shows the licence with its accept and reject buttons, and reject
+    /// The EULA gate's dialog shows the licence with its accept and reject buttons, and reject
     /// runs the command that the start hands in.
     /// </summary>
     [AvaloniaFact]
@@ -54,7 +54,7 @@ public class DialogsTests
     }
 
     /// <summary>
-    /// J8: the load-offline dialog lists the devices of a saved network-state file.
+    /// The load-offline dialog lists the devices of a saved network-state file.
     /// </summary>
     [AvaloniaFact]
     public async Task J8_LoadOfflineDialog_ListsTheDevicesOfTheFile()
@@ -90,7 +90,7 @@ public class DialogsTests
     }
 
     /// <summary>
-    /// J16: the reset-configuration question (a check-box content, as the devices tab builds it)
+    /// The reset-configuration question (a check-box content, as the devices tab builds it)
     /// shows its message above the check box.
     /// </summary>
     [AvaloniaFact]

@@ -23,7 +23,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// The support bundle (J9): the event log and the network dump ticked in the message center's
+/// The support bundle: the event log and the network dump ticked in the message center's
 /// export view, then export, write a zip that holds both.
 /// </summary>
 public class ExportLocalLogsViewTests

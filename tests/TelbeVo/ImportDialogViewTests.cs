@@ -29,7 +29,8 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// J7 from the import dialog's window, over the program chain in offline mode.
+/// Loading a saved state onto the present devices from the import dialog's window, over the program
+/// chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class ImportDialogViewTests

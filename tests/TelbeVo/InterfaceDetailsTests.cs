@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// J3: one interface's details in the interface dialog.
+/// One interface's details in the interface dialog.
 /// </summary>
 public class InterfaceDetailsTests
 {

@@ -18,7 +18,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// J3: the interface selection dialog shows the interfaces that the network services list, with the
+/// The interface selection dialog shows the interfaces that the network services list, with the
 /// chosen one's name and address under the primary header; the secondary chosen leaves the primary list.
 /// </summary>
 public class InterfaceSelectionDialogViewTests
@@ -52,7 +52,7 @@ public class InterfaceSelectionDialogViewTests
         viewModel.SelectedSecondaryInterface = viewModel.AvailableSecondaryInterfaces.Single(i => i.Id == "eth1");
         Assert.DoesNotContain(viewModel.AvailablePrimaryInterfaces, i => i.Id == "eth1");
 
-        // Issue 13: a selection that an interface update cleared (null) logs no binding warning.
+        // A selection that an interface update cleared (null) logs no binding warning.
         var bindingErrors = new DevicesMainTabTests.BindingErrorSink();
         Logger.Sink = bindingErrors;
         try

@@ -41,7 +41,7 @@ using static Tests.ViewModels.ViewModelsTests;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// The event log (J31): a message that the message center service reports shows as a row of the
+/// The event log: a message that the message center service reports shows as a row of the
 /// docked message center, and its clear button empties the log.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
@@ -96,11 +96,12 @@ public class MessageCenterViewTests
     }
 
     /// <summary>
-    /// J31 "click to go to the device" over the program chain in offline mode: removing a connected
-    /// talker puts the controller's connection-lost message in the event log; when the talker comes
-    /// back (loaded from the state saved before) its connection-restored message follows, and a click
-    /// on it in the docked event log opens the Routing tab (matrix view mode) on its talkers with the
-    /// connection's talker selected, and in channels view mode the Channel-based routing tab with it selected.
+    /// The event log's "click to go to the device" over the program chain in offline mode: removing
+    /// a connected talker puts the controller's connection-lost message in the event log; when the
+    /// talker comes back (loaded from the state saved before) its connection-restored message
+    /// follows, and a click on it in the docked event log opens the Routing tab (matrix view mode)
+    /// on its talkers with the connection's talker selected, and in channels view mode the
+    /// Channel-based routing tab with it selected.
     /// </summary>
     [AvaloniaFact]
     public async Task ARemovedTalkersMessages_AndAClickOnOneSelectsTheTalkerInTheRoutingTab()

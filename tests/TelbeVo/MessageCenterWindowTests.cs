@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// J31: the event log in its own window.
+/// The event log in its own window.
 /// </summary>
 public class MessageCenterWindowTests
 {

@@ -21,8 +21,8 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// J29 as the program joins it: the devices that the diagram service reports are laid out by the
-/// MSAGL layout service and each shows in the network diagram section.
+/// The network diagram as the program joins it: the devices that the diagram service reports are
+/// laid out by the MSAGL layout service and each shows in the network diagram section.
 /// </summary>
 public class NetworkDiagramLayoutTests
 {

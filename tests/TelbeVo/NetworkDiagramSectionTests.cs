@@ -23,7 +23,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// The network tab's diagram (J29): the section shows each device of the view model's layout
+/// The network tab's diagram: the section shows each device of the view model's layout
 /// through its box (a talker's with its mark), the grand leader with its mark (shown and distinguished on request), and a zoom
 /// to fit by hot key reaches the view model's report.
 /// </summary>
@@ -78,7 +78,7 @@ public class NetworkDiagramSectionTests
         Assert.Equal(HotkeyAction.Network_Diagram_ZoomToFit, report[0]);
         Assert.Equal(true, report[1]);
 
-        // Issue 13: the section's view model goes at exit with no binding warning.
+        // The section's view model goes at exit with no binding warning.
         var bindingErrors = new DevicesMainTabTests.BindingErrorSink();
         Logger.Sink = bindingErrors;
         try

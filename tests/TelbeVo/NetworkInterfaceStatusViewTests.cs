@@ -21,7 +21,7 @@ using Xunit;
 namespace Tests.TelbeVoViews;
 
 /// <summary>
-/// Choosing the network interfaces (J3) starts at the status bar: it names the primary interface,
+/// Choosing the network interfaces starts at the status bar: it names the primary interface,
 /// and its button opens the interface selection dialog.
 /// </summary>
 public class NetworkInterfaceStatusViewTests

@@ -49,7 +49,7 @@ public class NetworkMainTabTests
     }
 
     /// <summary>
-    /// J30: the tab's error count badge shows the counters' total, and pressing it acknowledges
+    /// The tab's error count badge shows the counters' total, and pressing it acknowledges
     /// every error through the counters service; a type's badge shows and acknowledges that type.
     /// </summary>
     [AvaloniaFact]

@@ -32,9 +32,9 @@ namespace Tests.TelbeVoViews;
 public class OverviewMainTabViewTests
 {
     /// <summary>
-    /// J19 and J20 from the tab: the matrix shows a talker against a listener; a click on a square of the
-    /// collapsed devices expands them, a click on their streams' square connects the streams, and a second
-    /// click disconnects them.
+    /// Seeing and making connections from the tab: the matrix shows a talker against a listener; a
+    /// click on a square of the collapsed devices expands them, a click on their streams' square
+    /// connects the streams, and a second click disconnects them.
     /// </summary>
     [AvaloniaFact]
     public async Task TheMatrixShowsTheDevices_AndClickingASquareConnectsThenDisconnectsTheStreams()

@@ -32,11 +32,11 @@ namespace Tests.TelbeVoViews;
 public class RoutingMainTabViewTests
 {
     /// <summary>
-    /// J21 from the tab: the listeners show in the device list and are picked one by one while the
-    /// empty default selection group is selected (as with no listener picked); with them selected, a
-    /// talker stream that the connect flyout offers, picked there, is connected to every selected
-    /// listener, the connected stream shows in the listeners matrix, and its disconnect button
-    /// disconnects it.
+    /// Connecting and disconnecting a talker stream from the tab: the listeners show in the device
+    /// list and are picked one by one while the empty default selection group is selected (as with
+    /// no listener picked); with them selected, a talker stream that the connect flyout offers,
+    /// picked there, is connected to every selected listener, the connected stream shows in the
+    /// listeners matrix, and its disconnect button disconnects it.
     /// </summary>
     [AvaloniaFact]
     public async Task ListsTheDevices_AndConnectsATalkerStreamToTheSelectedListenersThenDisconnects()
@@ -61,7 +61,7 @@ public class RoutingMainTabViewTests
             {
                 Logger.Sink = null;
             }
-            // Issue 13: the device list's context flyout reads the section's view model before the
+            // The device list's context flyout reads the section's view model before the
             // tab hands it in.
             Assert.Empty(bindingErrors.Messages);
 

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.ViewModels;
 
 /// <summary>
-/// J36: F1 and the Help menu open the user guide that ships beside the program.
+/// F1 and the Help menu open the user guide that ships beside the program.
 /// </summary>
 public class UserGuideServiceTests
 {

@@ -111,8 +111,6 @@ public partial class ObservableDevice : ObservableObject
     /// </summary>
     public bool HasInputSRC => _coreDevice.AudioUnits.Values.FirstOrDefault()?.SupportsSamplingRateConvertionForInput ?? false;
 
-    public bool IsClockDomainLeader => ClockDomainState.LeaderState is ClockDomainLeaderState.IsGlobalLeader or ClockDomainLeaderState.IsOneOfALeader;
-
     /// <summary>
     /// A device leads a clock domain of the given rate when it can be a clock source and one of
     /// its clock output streams supports that rate.

@@ -1,9 +1,5 @@
 namespace ViewModels.CommonObservables;
 
-/// <summary>
-/// The members of the stream view model that its pieces call and that the other piece does not
-/// hold.
-/// </summary>
 public abstract partial class ObservableStream
 {
     /// <summary>

@@ -4,8 +4,7 @@ using Model.MessageCenter;
 namespace ViewModels.MessageCenter;
 
 /// <summary>
-/// The members of the event-log entry that its callers use and that the other piece does not
-/// hold: the entry's text, whether it leads somewhere, and its level.
+/// The event-log entry's text, whether it leads somewhere, and its level.
 /// </summary>
 public abstract partial class EventLogMessage
 {

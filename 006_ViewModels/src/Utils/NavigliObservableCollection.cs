@@ -5,8 +5,8 @@ using System.ComponentModel;
 namespace ViewModels.Utils;
 
 /// <summary>
-/// The members of the range-aware observable collection that its callers use and that the other
-/// piece does not hold: range inserts and removals, updates, resets and aggregated notices.
+/// Range inserts and removals, updates and resets of the range-aware observable collection; the
+/// notices of one update are gathered into one.
 /// </summary>
 public partial class NavigliObservableCollection<T>
 {
@@ -55,66 +55,22 @@ public partial class NavigliObservableCollection<T>
         (added, removed) = result;
     }
 
-    /// <summary>
-    /// Collection notices are held until the returned scope is disposed, then raised as one notice.
-    /// A scope opened while another is active adds nothing: the outer one raises the notice.
-    /// </summary>
-    public IDisposable AggregateUpdates()
+    private IDisposable BeginInternalAggregation()
     {
         if (_activeAggregation is not null)
         {
             return _dummyDisposable;
         }
 
-        var aggregation = new PublicAggregatedUpdatesContainer(this, OnPublicAggregationDisposed);
+        var aggregation = new InternalAggregatedUpdatesContainer(OnInternalAggregationDisposed);
         _activeAggregation = aggregation;
         return aggregation;
     }
 
-    private IDisposable BeginInternalAggregation()
-    {
-        var aggregation = new InternalAggregatedUpdatesContainer(OnInternalAggregationDisposed);
-        if (_activeAggregation is null)
-        {
-            _activeAggregation = aggregation;
-        }
-        else if (_activeAggregation is PublicAggregatedUpdatesContainer { NestedAggregation: null } outer)
-        {
-            outer.NestedAggregation = aggregation;
-        }
-        else
-        {
-            return _dummyDisposable;
-        }
-
-        return aggregation;
-    }
-
-    private void OnPublicAggregationDisposed(PublicAggregatedUpdatesContainer aggregation)
-    {
-        _activeAggregation = null;
-        var args = aggregation.Consume();
-        if (args is not null)
-        {
-            base.OnCollectionChanged(args);
-        }
-    }
-
     private void OnInternalAggregationDisposed(InternalAggregatedUpdatesContainer aggregation)
     {
-        var args = aggregation.Consume();
-        if (_activeAggregation is PublicAggregatedUpdatesContainer outer && outer.NestedAggregation == aggregation)
-        {
-            outer.NestedAggregation = null;
-            if (args is not null)
-            {
-                outer.Push(args);
-            }
-
-            return;
-        }
-
         _activeAggregation = null;
+        var args = aggregation.Consume();
         if (args is not null)
         {
             base.OnCollectionChanged(args);
@@ -159,13 +115,6 @@ public partial class NavigliObservableCollection<T>
 
     private sealed partial class PublicAggregatedUpdatesContainer
     {
-        public PublicAggregatedUpdatesContainer(NavigliObservableCollection<T> source, Action<PublicAggregatedUpdatesContainer> onDispose)
-        {
-            _source = source;
-            _originalList = source;
-            _onDispose = onDispose;
-        }
-
         public NotifyCollectionChangedEventArgs? Consume()
         {
             if (_consumed || !_hasAtLeastOneEvent)

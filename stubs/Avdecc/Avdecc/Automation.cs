@@ -1,8 +1,8 @@
-// Stand-in for the AVDECC bindings' automation layer (la.atdeccAutomation), a device maker's
-// native library that can't be had here. Written only from the callers in 010_DrasaZa. An
-// automation controller keeps, for each entity, the configuration the project wants it to have
-// (name, clock, names, formats, connections, channel mappings) and applies it to the entity
-// through the controller it is online on; the observers hear how it went.
+// Stand-in for the AVDECC bindings' automation layer (la.atdeccAutomation), a device maker's native
+// library that can't be had here. An automation controller keeps, for each entity, the
+// configuration the project wants it to have (name, clock, names, formats, connections, channel
+// mappings) and applies it to the entity through the controller it is online on; the observers hear
+// how it went.
 using la.avdecc;
 using la.avdecc.controller;
 using la.avdecc.controller.model;

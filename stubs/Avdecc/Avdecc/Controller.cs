@@ -1,8 +1,7 @@
 // Stand-in for the AVDECC bindings' controller (la.avdecc.controller), a device maker's native
-// library that can't be had here. Written only from the callers in 010_DrasaZa. It stands for the
-// AVB network: no physical device is ever found. Virtual entities (loaded from a network-state file,
-// created from an entity-model file) live in memory, take the commands, change their state and call
-// the registered observers.
+// library that can't be had here. It stands for the AVB network: no physical device is ever found.
+// Virtual entities (loaded from a network-state file, created from an entity-model file) live in
+// memory, take the commands, change their state and call the registered observers.
 using la.avdecc.controller.model;
 using la.avdecc.entity;
 using la.avdecc.entity.model;

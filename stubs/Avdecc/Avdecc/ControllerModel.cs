@@ -1,6 +1,6 @@
-// Stand-in for the AVDECC bindings' controller model (la.avdecc.controller.model), a device
-// maker's native library that can't be had here. Written only from the callers in 010_DrasaZa: the
-// tree of descriptor nodes that a controlled entity is made of, each with its static and dynamic values.
+// Stand-in for the AVDECC bindings' controller model (la.avdecc.controller.model), a device maker's
+// native library that can't be had here: the tree of descriptor nodes that a controlled entity is
+// made of, each with its static and dynamic values.
 using la.avdecc.entity.model;
 
 namespace la.avdecc.controller.model
@@ -328,7 +328,6 @@ namespace la.avdecc.controller.model
         public enum Status
         {
             Active = 0,
-            Inactive = 1,
             StreamNotConnected = 2,
             UnsupportedClockSource = 3,
             EntityOffline = 4,

@@ -1,5 +1,5 @@
 // Stand-in for the AVDECC bindings (la.avdecc), a device maker's native library that can't be
-// had here. Written only from the callers in 010_DrasaZa: plain value types of the protocol.
+// had here: plain value types of the protocol.
 namespace la.avdecc
 {
     /// <summary>A 64-bit EUI identifying an entity, a controller or a clock.</summary>
@@ -140,12 +140,9 @@ namespace la.avdecc
         StreamPortInput = 0x000e,
         StreamPortOutput = 0x000f,
         AudioCluster = 0x0014,
-        AudioMap = 0x0017,
         Control = 0x001a,
         ClockDomain = 0x0024,
         Invalid = 0xffff,
-        STREAM_INPUT = StreamInput,
-        STREAM_OUTPUT = StreamOutput,
     }
 
     /// <summary>Status of an address-access command.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the AVDECC bindings' entity model (la.avdecc.entity.model and la.avdecc.entity), a
-// device maker's native library that can't be had here. Written only from the callers in
-// 010_DrasaZa: the values that describe an entity, its streams, clocks and counters.
+// device maker's native library that can't be had here: the values that describe an entity, its
+// streams, clocks and counters.
 using la.avdecc.controller.model;
 
 namespace la.avdecc.entity.model
@@ -384,9 +384,6 @@ namespace la.avdecc.entity.model
     {
         None = 0,
         ClassB = 1u << 0,
-        FastConnect = 1u << 1,
-        SavedState = 1u << 2,
-        StreamingWait = 1u << 3,
         SupportsEncrypted = 1u << 4,
         EncryptedPdu = 1u << 5,
         TalkerFailed = 1u << 6,
@@ -442,7 +439,6 @@ namespace la.avdecc.entity.model
         public enum State : byte
         {
             NotConnected = 0,
-            FastConnecting = 1,
             Connected = 2,
         }
 
@@ -591,7 +587,6 @@ namespace la.avdecc.entity
     public enum ClockDomainCounterValidFlag : uint
     {
         Locked = 1u << 0,
-        Unlocked = 1u << 1,
     }
 
     [Flags]
@@ -636,8 +631,6 @@ namespace la.avdecc.entity
         EarlyTimestamp = 1u << 10,
         FramesRx = 1u << 11,
         FramesTx = 1u << 12,
-        STREAM_START = 1u << 13,
-        ADP_DISCOVER = 1u << 14,
     }
 
     [Flags]
@@ -648,8 +641,6 @@ namespace la.avdecc.entity
         MediaReset = 1u << 2,
         TimestampUncertain = 1u << 3,
         FramesTx = 1u << 4,
-        ADP_DISCOVER = 1u << 5,
-        STREAM_START = StreamStart,
     }
 
     [Flags]
@@ -748,19 +739,6 @@ namespace la.avdecc.entity
             EntityMisbehaving = 10,
             NotSupported = 11,
             StreamIsRunning = 12,
-            NetworkError = 995,
-            ProtocolError = 996,
-            TimedOut = 997,
-            UnknownEntity = 998,
-            InternalError = 999,
-            AEM_PROTOCOL_IN_PROGESS = InProgress,
-        }
-
-        public enum MvuCommandStatus : ushort
-        {
-            Success = 0,
-            NotImplemented = 1,
-            BadArguments = 2,
             NetworkError = 995,
             ProtocolError = 996,
             TimedOut = 997,

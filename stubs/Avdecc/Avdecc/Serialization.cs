@@ -1,8 +1,7 @@
 // Stand-in for the AVDECC bindings' JSON network-state and entity-model files
 // (la.avdecc.entity.model.jsonSerializer), a device maker's native library that can't be had here.
-// Written only from the callers in 010_DrasaZa. The file format is the stand-in's own plain JSON:
-// a network-state file holds the entities that export wrote; an entity-model file holds one
-// EntityTree from which virtual entities are built.
+// The file format is the stand-in's own plain JSON: a network-state file holds the entities that
+// export wrote; an entity-model file holds one EntityTree from which virtual entities are built.
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using la.avdecc.controller.model;

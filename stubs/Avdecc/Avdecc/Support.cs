@@ -1,6 +1,6 @@
 // Stand-in for the AVDECC bindings' logger, executors and small helpers (la.avdecc.logger,
 // la.avdecc.ExecutorManager, la.avdecc.avdeccEntityModel, la.avdecc.entity.controller), a device
-// maker's native library that can't be had here. Written only from the callers in 010_DrasaZa.
+// maker's native library that can't be had here.
 using System.Collections.Concurrent;
 using la.avdecc.entity.model;
 

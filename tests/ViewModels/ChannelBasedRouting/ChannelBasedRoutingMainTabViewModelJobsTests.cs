@@ -19,7 +19,7 @@ using Xunit;
 namespace Tests.ViewModels.ChannelBasedRouting;
 
 /// <summary>
-/// J28 copy a device's connections and paste them onto another: the channel-based routing tab's
+/// Copy a device's connections and paste them onto another: the channel-based routing tab's
 /// commands over the redundant-connections service and the model, down to the AVDECC stand-in, in
 /// offline mode on virtual devices.
 /// </summary>

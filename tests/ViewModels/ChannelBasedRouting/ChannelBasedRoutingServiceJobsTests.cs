@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.ViewModels.ChannelBasedRouting;
 
 /// <summary>
-/// J27 route and unroute a channel: the channel-based routing service over the model's controller
+/// Route and unroute a channel: the channel-based routing service over the model's controller
 /// and dynamic-mappings services, down to the AVDECC stand-in, in offline mode on virtual devices.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]

@@ -12,9 +12,9 @@ using Xunit;
 namespace Tests.ViewModels.ChannelBasedRouting;
 
 /// <summary>
-/// J27 through the routing view: a talker channel dragged onto a listener channel that spans two
-/// selected listeners, then unrouted from that channel, over the services and the model down to
-/// the AVDECC stand-in, in offline mode on virtual devices.
+/// Channel routing through the routing view: a talker channel dragged onto a listener channel that
+/// spans two selected listeners, then unrouted from that channel, over the services and the model
+/// down to the AVDECC stand-in, in offline mode on virtual devices.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class ChannelRoutingViewModelJobsTests

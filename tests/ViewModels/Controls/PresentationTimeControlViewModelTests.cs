@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.ViewModels.Controls;
 
 /// <summary>
-/// A talker stream's presentation time (J25) set from the control's presets, over the presentation
+/// A talker stream's presentation time set from the control's presets, over the presentation
 /// time service and the whole program chain in offline mode on a virtual device.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]

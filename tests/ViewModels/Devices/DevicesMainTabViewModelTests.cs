@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests.ViewModels.Devices;
 
 /// <summary>
-/// Devices tab jobs through DevicesMainTabViewModel, over the whole program chain in offline mode.
+/// The Devices tab commands through DevicesMainTabViewModel, over the whole program chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class DevicesMainTabViewModelTests

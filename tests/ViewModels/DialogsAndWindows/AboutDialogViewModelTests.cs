@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.ViewModels.DialogsAndWindows;
 
 /// <summary>
-/// J35 through the about dialog's view model.
+/// The about dialog's view model.
 /// </summary>
 public class AboutDialogViewModelTests
 {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.ViewModels.DialogsAndWindows;
 
 /// <summary>
-/// J40 through the debug window's view model, over the whole program chain in offline mode.
+/// The debug window through its view model, over the whole program chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class DebugWindowViewModelTests

@@ -12,8 +12,8 @@ using Xunit;
 namespace Tests.ViewModels.DialogsAndWindows;
 
 /// <summary>
-/// J17 through the entity-model picker's view model, over the EntityModels folder that ships beside
-/// the program and the whole program chain in offline mode.
+/// Virtual devices added through the entity-model picker's view model, over the EntityModels folder
+/// that ships beside the program and the whole program chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class EntityModelPickerDialogViewModelTests

@@ -14,7 +14,8 @@ using UpdateState = ViewModels.DialogsAndWindows.FirmwareUpgradeDialogViewModel.
 namespace Tests.ViewModels.DialogsAndWindows;
 
 /// <summary>
-/// J15 through the firmware upgrade dialog's view model, over the whole program chain in offline mode.
+/// A firmware upgrade through the firmware upgrade dialog's view model, over the whole program
+/// chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class FirmwareUpgradeDialogViewModelTests

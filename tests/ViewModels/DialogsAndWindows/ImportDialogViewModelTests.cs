@@ -17,7 +17,8 @@ using Xunit;
 namespace Tests.ViewModels.DialogsAndWindows;
 
 /// <summary>
-/// J7 through the import dialog's view model, over the whole program chain in offline mode.
+/// Loading a saved state onto the present devices through the import dialog's view model, over the
+/// whole program chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class ImportDialogViewModelTests

@@ -10,7 +10,8 @@ using Xunit;
 namespace Tests.ViewModels.DialogsAndWindows;
 
 /// <summary>
-/// J8 through the load-offline dialog's view model, over the whole program chain in offline mode.
+/// Loading an offline network state through the load-offline dialog's view model, over the whole
+/// program chain in offline mode.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class LoadOfflineNetworkStateViewModelTests

@@ -24,7 +24,7 @@ using Xunit;
 namespace Tests.ViewModels.Network;
 
 /// <summary>
-/// The network diagram (J29): topology from the devices' gPTP paths and the bandwidth of a
+/// The network diagram: topology from the devices' gPTP paths and the bandwidth of a
 /// connection on each link of its way, over the whole program chain in offline mode on virtual
 /// devices, laid out and shown as the Network tab shows them.
 /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.ViewModels.Network;
 
 /// <summary>
-/// The network tab's error list (J30) over the model's error counters, fed by a fake counters
+/// The network tab's error list over the model's error counters, fed by a fake counters
 /// adapter: a growing stream counter shows on the row of its error type and interface until it is
 /// acknowledged, for one interface or all.
 /// </summary>

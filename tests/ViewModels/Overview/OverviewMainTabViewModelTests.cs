@@ -17,8 +17,9 @@ using Xunit;
 namespace Tests.ViewModels.Overview;
 
 /// <summary>
-/// The Overview tab's jobs (J19, J20) through OverviewMainTabViewModel over the redundant
-/// connections service and the whole program chain, in offline mode on virtual devices.
+/// The Overview tab (which talker feeds which listener, connect and disconnect by a click) through
+/// OverviewMainTabViewModel over the redundant connections service and the whole program chain, in
+/// offline mode on virtual devices.
 /// </summary>
 [Collection(ControllerServicePortCollection.Name)]
 public class OverviewMainTabViewModelTests
@@ -82,8 +83,8 @@ public class OverviewMainTabViewModelTests
         var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
         var tab = CreateTab(chain);
         await ProgramChain.Until(() => tab.Talkers.Any(t => t.Name == talker.Name) && tab.Listeners.Any(l => l.Name == listener.Name));
-        // The same devices saved and loaded offline (J8's Apply: unload, then load) come back
-        // under the same entity ids; their squares take the new devices' state.
+        // The same devices saved and loaded offline (the load-offline dialog's Apply: unload, then
+        // load) come back under the same entity ids; their squares take the new devices' state.
         var file = Path.GetTempFileName();
         await chain.Controller.ExportNetworkState(file, false);
         await chain.Devices.UnloadAllVirtualEntities();

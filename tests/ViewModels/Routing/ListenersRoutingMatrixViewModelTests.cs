@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests.ViewModels.Routing;
 
 /// <summary>
-/// The routing tab's listeners matrix (J21): the chosen talker stream is bound to every selected
+/// The routing tab's listeners matrix: the chosen talker stream is bound to every selected
 /// listener through the model's controller service, down to the controller adapter.
 /// </summary>
 public class ListenersRoutingMatrixViewModelTests

@@ -18,7 +18,7 @@ using Xunit;
 namespace Tests.ViewModels.Routing;
 
 /// <summary>
-/// The routing tab's talkers matrix (J24): editing a talker's mappings holds the device's
+/// The routing tab's talkers matrix: editing a talker's mappings holds the device's
 /// exclusive access, taken when the edit starts and given back when it is cancelled, applied or
 /// another device is chosen, through the model's controller service down to the adapter.
 /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.ViewModels.Services;
 
 /// <summary>
-/// Selection groups of listener devices (J26): a group added through SelectionGroupsService is
+/// Selection groups of listener devices: a group added through SelectionGroupsService is
 /// written by the settings service to the settings file and read back at the next start; a removed
 /// one stays removed.
 /// </summary>

@@ -4,9 +4,7 @@
 //     source: Controller.proto
 // </auto-generated>
 // Original file comments:
-// Schema of the Controller service, written from the generated code in ../GRPC
-// (field numbers and wire types from the read/write code, message order from the
-// MessageTypes[N] indices) and from its callers.
+// Schema of the Controller service.
 #pragma warning disable 0414, 1591, 8981, 0612
 #region Designer generated code
 

@@ -4,7 +4,7 @@
 //     source: DynamicMappings.proto
 // </auto-generated>
 // Original file comments:
-// Schema of the DynamicMappings service, written from the generated code in ../GRPC and its callers.
+// Schema of the DynamicMappings service.
 #pragma warning disable 0414, 1591, 8981, 0612
 #region Designer generated code
 

@@ -4,7 +4,7 @@
 //     source: FeatureFlags.proto
 // </auto-generated>
 // Original file comments:
-// Schema of the FeatureFlagsGrpcService, written from its callers.
+// Schema of the FeatureFlagsGrpcService.
 #pragma warning disable 0414, 1591, 8981, 0612
 #region Designer generated code
 

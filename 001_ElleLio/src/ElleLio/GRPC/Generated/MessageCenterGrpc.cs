@@ -4,7 +4,7 @@
 //     source: MessageCenter.proto
 // </auto-generated>
 // Original file comments:
-// Schema of the MessageCenter service, written from the generated code in ../GRPC and its callers.
+// Schema of the MessageCenter service.
 #pragma warning disable 0414, 1591, 8981, 0612
 #region Designer generated code
 

@@ -4,7 +4,7 @@
 //     source: StreamConnections.proto
 // </auto-generated>
 // Original file comments:
-// Schema of the StreamConnections service, written from its callers.
+// Schema of the StreamConnections service.
 #pragma warning disable 0414, 1591, 8981, 0612
 #region Designer generated code
 

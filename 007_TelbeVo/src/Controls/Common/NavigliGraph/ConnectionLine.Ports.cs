@@ -4,8 +4,8 @@ using Avalonia.Controls;
 
 namespace TelbeVo.Controls.Common.NavigliGraph;
 
-// Written from the callers in NavigliGraph.cs and .7: the line's graph and model, its two ports,
-// and the end points that follow the ports on each layout pass.
+// The line's graph and model, its two ports, and the end points that follow the ports on each
+// layout pass.
 public partial class ConnectionLine
 {
     private NavigliGraph.PortData? _inputData;
@@ -69,14 +69,6 @@ public partial class ConnectionLine
     public double OutputActualX => _startPoint?.X ?? 0;
 
     public double OutputActualY => _startPoint?.Y ?? 0;
-
-    /// <summary>
-    /// The pointer end of a pending line.
-    /// </summary>
-    public void UpdateGeometryEndPoint(Point endPoint)
-    {
-        CreateGeometry(_startPoint ?? endPoint, endPoint);
-    }
 
     private void ConnectPorts()
     {

@@ -8,9 +8,9 @@ using Avalonia.VisualTree;
 
 namespace TelbeVo.Controls.Common.NavigliGraph;
 
-// Written from the callers in NavigliGraph.cs, .6, .7 and ConnectionLine.cs: the port registry of
-// the graph (a control marked IsInputPort/IsOutputPort becomes a port while it is in the graph's
-// visual tree, keyed by its data context) and the port lookups that the graph and its lines use.
+// The port registry of the graph (a control marked IsInputPort/IsOutputPort becomes a port while
+// it is in the graph's visual tree, keyed by its data context) and the port lookups that the graph
+// and its lines use.
 public partial class NavigliGraph
 {
     static NavigliGraph()
@@ -98,8 +98,7 @@ public partial class NavigliGraph
         }
 
         /// <summary>
-        /// The port registered for the context; the last flag is kept for the callers' form and
-        /// changes nothing.
+        /// The port registered for the context; the last flag is not used.
         /// </summary>
         public PortData? FindPortData(object? context, bool isInput, bool _)
         {

@@ -12,7 +12,7 @@ namespace TelbeVo.Controls.Overview.Matrix;
 
 /// <summary>
 /// One crosspoint of a <see cref="DevicePair"/>: a listener stream (column) against a talker stream (row), or the
-/// whole device along an axis that is collapsed. Written plainly from the flattened steps in ConnectionSquare.cs.
+/// whole device along an axis that is collapsed.
 /// </summary>
 public sealed partial class ConnectionSquare
 {
