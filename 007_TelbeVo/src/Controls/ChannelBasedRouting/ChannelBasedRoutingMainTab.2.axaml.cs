@@ -41,6 +41,7 @@ public partial class ChannelBasedRoutingMainTab : UserControl
             // the visual tree more than once.
             viewModel.PropertyChanged -= ViewModelPropertyChanged;
             viewModel.PropertyChanged += ViewModelPropertyChanged;
+            config_SubType_TimeBasedChannelRouting(viewModel.IsRoutingOpen);
         }
     }
 
