@@ -157,13 +157,9 @@ namespace ControllerService
 				if (existing.TalkerEntityId == e.TalkerEntityId && existing.TalkerStreamIndex == e.TalkerStreamIndex)
 					return;
 
-				// The stream now listens to another talker stream: the entry is updated in place.
-				existing.TalkerEntityId = e.TalkerEntityId;
-				existing.TalkerStreamIndex = e.TalkerStreamIndex;
-				existing.ConnectionType = e.ConnectionType;
-				existing.Status = IAvdeccConnection.AvdeccConnectionStatus.CONNECTED;
-				gd?.Invoke(this, existing);
-				return;
+				// The stream now listens to another talker stream: the connection to the previous
+				// one ends before the new one is added.
+				OnInputStreamDisconnected(sender, new DisconnectedEvent(e.ListenerEntityId, e.ListenerStreamIndex));
 			}
 
 			var connection = new AvdeccConnection(e.ListenerEntityId, e.ListenerStreamIndex, e.TalkerEntityId, e.TalkerStreamIndex, e.ConnectionType)

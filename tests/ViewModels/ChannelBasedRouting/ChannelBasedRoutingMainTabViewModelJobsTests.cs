@@ -53,6 +53,28 @@ public class ChannelBasedRoutingMainTabViewModelJobsTests
                                        && chain.DynamicMappings.GetDynamicInputMappings(listeners[1].EntityId).SetEquals(chain.DynamicMappings.GetDynamicInputMappings(listeners[0].EntityId)));
     }
 
+    [Fact]
+    public async Task J28_PastedOntoAListenerFedByAnotherTalker_ItsStreamShowsOnlyThePastedTalker()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var boxes = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
+        await chain.Controller.CreateChannelConnections(boxes[0].EntityId, [boxes[1].EntityId], new Dictionary<uint, uint> { [2] = 0 });
+        await chain.Controller.CreateChannelConnections(talker.EntityId, [boxes[0].EntityId], new Dictionary<uint, uint> { [0] = 0 });
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        await ProgramChain.Until(() => connections.Connections.Count(c => c.State.Primary == ConnectionState.Connected) == 2 && connections.Listeners.Count == 2);
+        var viewModel = CreateTab(chain, connections);
+
+        viewModel.CopyDeviceConnectionsCommand.Execute(viewModel.Listeners.Single(l => l.EntityId == boxes[0].EntityId));
+        viewModel.SelectedListeners.Add(viewModel.Listeners.Single(l => l.EntityId == boxes[1].EntityId));
+        await viewModel.PasteDeviceConnectionsCommand.ExecuteAsync(null);
+
+        // A listener stream takes one talker: the one it had before is no longer shown.
+        await ProgramChain.Until(() => IsConnected(chain, talker, boxes[1]) && !IsConnected(chain, boxes[0], boxes[1])
+                                       && connections.Connections.Count(c => c.Listener.EntityId == boxes[1].EntityId) == 1);
+    }
+
     /// <summary>
     /// The tab over the chain's services; without a dispatcher the UI-thread queue runs its actions at once.
     /// </summary>
