@@ -138,7 +138,12 @@ public class MessageCenterViewTests
                 viewModel.Logs.FirstOrDefault(entry => entry.LogMessage.Type == type && entry.LogMessage.Connection?.Id == connection);
 
             await Task.Run(() => chain.Devices.UnloadVirtualEntities([talker.EntityId], true));
-            await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionLost) != null);
+            // The event log's message can come before the device lists take the removal (discovery
+            // events are batched), so the wait covers the lists too: the talker's return to them
+            // below then comes from the reload.
+            await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionLost) != null
+                && devices.Talkers.All(device => device.CoreDevice.EntityId != talker.EntityId)
+                && channels.Talkers.All(device => device.EntityId != talker.EntityId));
             await Task.Run(() => chain.Devices.LoadVirtualEntities(state));
             await ProgramChain.Until(() => Logged(NotificationType.StreamListenerConnectionRestored) != null
                 && devices.Talkers.Any(device => device.CoreDevice.EntityId == talker.EntityId)
