@@ -66,6 +66,8 @@ public class ViewModelsTests
         adapter.Raise("EventReceived", new EntityDiscoveryEventReceivedEventArgs(Renamed(online, "Foyer")));
         await devicesService.FlushAggregatedEvents();
 
+        // The update is posted to the context the device was built on, which the test's await may have left.
+        await Tests.Jobs.ProgramChain.Until(() => device.Name == "Foyer");
         Assert.Equal("Foyer", device.Name);
     }
 
