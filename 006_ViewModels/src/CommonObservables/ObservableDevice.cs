@@ -184,15 +184,21 @@ public partial class ObservableDevice : ObservableObject
         OnUpdate();
     }
 
-    private void CoreDevicePropertyChanged(object? sender, DeviceUpdatedEventArgs e)
+    private void CoreDevicePropertyChanged(object? sender, DeviceUpdatedEventArgs e) => RunOnContext(Update);
+
+    /// <summary>
+    /// Runs an update from the model on the context the device was built on (its streams are built
+    /// with it), posting it there when it arrives on another thread.
+    /// </summary>
+    internal void RunOnContext(Action update)
     {
         if (_synchronizationContext is null || _synchronizationContext == SynchronizationContext.Current)
         {
-            Update();
+            update();
         }
         else
         {
-            _synchronizationContext.Post(_ => Update(), null);
+            _synchronizationContext.Post(_ => update(), null);
         }
     }
 

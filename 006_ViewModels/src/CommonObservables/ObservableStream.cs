@@ -19,7 +19,6 @@ public abstract partial class ObservableStream : ObservableObject
     private readonly int? _redundantIndex;
     private readonly int? _idxInGroup;
     private readonly ICollection<StreamingFormat> _supportedStreamingFormats;
-    private readonly SynchronizationContext? _synchronizationContext;
 
     #endregion Fields
 
@@ -61,7 +60,6 @@ public abstract partial class ObservableStream : ObservableObject
         // The stream's own rename event can come after the device's update, on the event thread.
         // Held weakly, as the device's wrapper holds its device's event, so a wrapper that is
         // dropped is not kept alive by its stream.
-        _synchronizationContext = SynchronizationContext.Current;
         avbStream.WeakPropertyChanged += CoreStreamPropertyChanged;
     }
 
@@ -130,13 +128,8 @@ public abstract partial class ObservableStream : ObservableObject
 
     private void CoreStreamPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(IAvbStream.Name))
-            return;
-
-        if (_synchronizationContext is null || _synchronizationContext == SynchronizationContext.Current)
-            UpdateFromCoreStream();
-        else
-            _synchronizationContext.Post(_ => UpdateFromCoreStream(), null);
+        if (e.PropertyName == nameof(IAvbStream.Name))
+            _parentDevice.RunOnContext(UpdateFromCoreStream);
     }
 
     /// <summary>
