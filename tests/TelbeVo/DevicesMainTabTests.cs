@@ -34,13 +34,13 @@ public class DevicesMainTabTests
     /// nothing that the view model queues on the UI thread.
     /// </summary>
     internal static DevicesMainTabViewModel CreateViewModel(ProgramChain chain, IDispatcherService? dispatcher = null,
-        IGenericDialogService<IEntityModelPickerDialogViewModel>? picker = null) =>
+        IGenericDialogService<IEntityModelPickerDialogViewModel>? picker = null, IAnalyticsService? analytics = null) =>
         new("MainTabItem_Devices", chain.Devices,
             Fake<ISamplingRateService>.Create().Object, Fake<IAppSettingsService>.Create().Object,
             Fake<IMainAppStateService>.Create().Object, Fake<ITeachingTipsService>.Create().Object,
             dispatcher ?? Fake<IDispatcherService>.Create().Object, Fake<IFilePickerDialogService>.Create().Object,
             Fake<IFirmwareUpgradeDialogService>.Create().Object,
-            picker ?? Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, new LogAnalyticsService(),
+            picker ?? Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object, analytics ?? new LogAnalyticsService(),
             Fake<INavigliDialogService>.Create().Object, chain.Controller, Fake<ILocalizationService>.Create().Object);
 
     /// <summary>
@@ -116,6 +116,34 @@ public class DevicesMainTabTests
 
             await Task.Run(() => ProgramChain.Until(() => chain.Devices.GetDevices().Count == 1));
             Assert.Equal(kept, chain.Devices.GetDevices().Single().EntityId);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// Ctrl+F shows the table's filter row and hides it again, and reports the hot key.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task CtrlFShowsAndHidesTheFilterRow()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var analytics = Fake<IAnalyticsService>.Create();
+            var tab = new DevicesMainTab { DataContext = CreateViewModel(chain, analytics: analytics.Object) };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+            var table = tab.GetVisualDescendants().OfType<global::TelbeVo.Controls.Common.DataTable.DataTable>().Single();
+
+            window.KeyPressQwerty(PhysicalKey.F, RawInputModifiers.Control);
+            Assert.True(table.ShowFilters);
+            window.KeyPressQwerty(PhysicalKey.F, RawInputModifiers.Control);
+            Assert.False(table.ShowFilters);
+            Assert.Equal([[HotkeyAction.Devices_Filter, true], [HotkeyAction.Devices_Filter, true]],
+                analytics.CallsTo(nameof(IAnalyticsService.ReportHotkeyInteraction)));
         }
         finally
         {

@@ -142,4 +142,37 @@ public class OverviewMainTabViewTests
             await Task.Run(chain.Dispose);
         }
     }
+
+    /// <summary>
+    /// Ctrl+F opens the filter flyout, as the filter button's tooltip says, and reports the hot key.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task CtrlFOpensTheFilterFlyout()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var analytics = Fake<IAnalyticsService>.Create();
+            var viewModel = new OverviewMainTabViewModel("MainTabItem_Overview", chain.Controller,
+                Fake<IMainAppStateService>.Create().Object,
+                new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue()),
+                Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<INavigationService>.Create().Object, analytics.Object, Fake<ILocalizationService>.Create().Object,
+                chain.DeviceSystems, new DispatcherService(), chain.Devices, Fake<IDifferentClockDomainsDialogService>.Create().Object);
+            var tab = new OverviewMainTab { DataContext = viewModel };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+
+            window.KeyPressQwerty(PhysicalKey.F, RawInputModifiers.Control);
+
+            var filterButton = tab.GetVisualDescendants().OfType<Button>().Single(button => button.Name == "Button_Filtering");
+            Assert.True(((Flyout)filterButton.Flyout!).IsOpen);
+            var report = Assert.Single(analytics.CallsTo(nameof(IAnalyticsService.ReportHotkeyInteraction)));
+            Assert.Equal([HotkeyAction.Overview_Filter, true], report);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
 }

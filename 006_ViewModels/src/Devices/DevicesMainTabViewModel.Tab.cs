@@ -174,7 +174,11 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         _teachingTipsService.RemindLater(TeachingTip.OfflineAddDevices, TeachingTipAnalyticsBehavior.Default);
 
     [RelayCommand]
-    private void ToggleIsFilterOpenHotKey(HotKeyCommandArgs? args) => IsFilterOpen = !IsFilterOpen;
+    private void ToggleIsFilterOpenHotKey(HotKeyCommandArgs? args)
+    {
+        _analyticsService.ReportHotkeyInteraction(HotkeyAction.Devices_Filter, args != null);
+        IsFilterOpen = !IsFilterOpen;
+    }
 
     [RelayCommand]
     private async Task ChangeDeviceName(NameChangedCommandArgs args)

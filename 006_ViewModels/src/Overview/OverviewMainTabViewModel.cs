@@ -191,6 +191,13 @@ namespace ViewModels.Overview
         }
 
         [RelayCommand]
+        private void OpenFilterDialog(HotKeyCommandArgs? hotkeyArg)
+        {
+            _analyticsService.ReportHotkeyInteraction(HotkeyAction.Overview_Filter, hotkeyArg.HasValue);
+            IsFilteringFlyoutOpen = true;
+        }
+
+        [RelayCommand]
         private void ExpandCollapse(HotKeyCommandArgs? hotkeyArg)
         {
             // The flag tells a hotkey trigger (argument present) apart from a button trigger
