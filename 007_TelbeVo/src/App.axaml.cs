@@ -97,6 +97,8 @@ public partial class App : Application
             }
 
             desktop.MainWindow = new MainWindow { DataContext = Services.GetRequiredService<MainWindowViewModel>() };
+            // The main window opens where it was left (a first start's empty settings leave it as it is).
+            Services.GetRequiredService<IWindowPositionService>().ApplyWindowPosition(Services.GetRequiredService<IAppSettingsService>().WindowPositionSettings);
             // The saved colour mode is applied, and the system's colour changes followed.
             Services.GetRequiredService<IAppThemeService>().Init();
             desktop.Exit += (_, _) =>

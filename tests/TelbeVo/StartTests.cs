@@ -1,6 +1,14 @@
+using System.Reflection;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Headless.XUnit;
 using Microsoft.Extensions.DependencyInjection;
+using Model;
 using Model.NetworkInterfaces;
+using ViewModels.Services;
+using ViewModels.Services.Interfaces;
+using ViewModels.Settings;
 using ViewModels.DialogsAndWindows;
 using TelbeVo;
 using TelbeVo.Utils;
@@ -52,6 +60,43 @@ public class StartTests
             // Off the Avalonia thread: the stop waits on the web host's shutdown, which does not
             // end while that thread is blocked (the program's exit does the same on its UI thread).
             await Task.Run(app.Stop);
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task TheMainWindowOpensWhereItWasLeft()
+    {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
+        string eula = Path.Combine(Consts.SettingsDir, "Eula.json");
+        bool wasAccepted = EulaUtils.IsEulaAccepted();
+        await EulaUtils.SaveEulaAccepted();
+        var files = new AppSettingsFileService();
+        await files.SaveSettings(new AppSettings { WindowPositioning = new WindowPositionSettings { LeftOffset = 40, TopOffset = 30, WindowWidth = 1000, WindowHeight = 700, IsWindowMaximized = true } });
+        // The program starts with a desktop lifetime, which the headless session's application
+        // lacks and no longer takes through its setter.
+        var desktop = new ClassicDesktopStyleApplicationLifetime { Args = ["--debug", "--loopback"] };
+        typeof(Application).GetField("_applicationLifetime", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(App.Current, desktop);
+        try
+        {
+            App.Current.OnFrameworkInitializationCompleted();
+
+            var window = Assert.IsType<MainWindow>(desktop.MainWindow);
+            Assert.Equal(WindowState.Maximized, window.WindowState);
+            Assert.Equal(new PixelPoint(40, 30), window.Position);
+            Assert.Equal((1000, 700), (window.Width, window.Height));
+
+            // Back to normal and moved, without a resize: the exit saves the new place.
+            window.WindowState = WindowState.Normal;
+            window.Position = new PixelPoint(100, 80);
+            await App.Current.Services.GetRequiredService<IAppSettingsService>().Persist();
+            Assert.Equal(new WindowPositionSettings { LeftOffset = 100, TopOffset = 80, WindowWidth = 1000, WindowHeight = 700 }, files.LoadSettings().WindowPositioning);
+        }
+        finally
+        {
+            await Task.Run(App.Current.Stop);
+            files.RemoveSettingsFile();
+            if (!wasAccepted)
+                File.Delete(eula);
         }
     }
 }

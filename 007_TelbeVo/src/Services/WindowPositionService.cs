@@ -31,15 +31,6 @@ public class WindowPositionService: IWindowPositionService
         if (!windowPositionSettings.IsValid())
             return;
 
-        // A maximized window reports a position slightly outside its screen; shifting by 8 moves
-        // the point inside so screen lookup and bounds checks find the right screen. This mutates
-        // the caller's settings object.
-        if (windowPositionSettings.IsWindowMaximized)
-        {
-            windowPositionSettings.LeftOffset += 8;
-            windowPositionSettings.TopOffset += 8;
-        }
-
         // Falls back to the primary screen when the point is on no screen; with no screens at all
         // nothing is applied.
         var screen = window.Screens.ScreenFromPoint(new PixelPoint(windowPositionSettings.LeftOffset, windowPositionSettings.TopOffset))
