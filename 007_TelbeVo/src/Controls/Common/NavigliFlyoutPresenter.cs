@@ -14,8 +14,8 @@ public class NavigliFlyoutPresenter : FlyoutPresenter
 {
     private readonly Popup _parentPopup;
     private Point? _lastPoint;
-    private double _defaultWidth;
-    private double _defaultHeight;
+    private double _defaultWidth = double.NaN;
+    private double _defaultHeight = double.NaN;
 
     private Control _container;
     private ContentPresenter _presenter;
