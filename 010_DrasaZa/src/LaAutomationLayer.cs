@@ -82,7 +82,9 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 			}
 		};
 
-		if (laCtrl.ControllerInterface == ControllerInterface.Primary)
+		// The offline controller has no secondary either: an entity unloaded there takes its
+		// configuration with it, so a reload of the same entity keeps the state it is loaded with.
+		if (laCtrl.ControllerInterface != ControllerInterface.Secondary)
 		{
 			laCtrl.EntityOffline += (s, eventArg) => 
 			{
@@ -106,7 +108,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 
 				// Removal runs on a worker task, so it may finish after this handler returns and
 				// after other events for the same entity.
-				Task.Run(() => this._ctrlToAutomation[laCtrl].removeEntityConfiguration(new la.avdecc.UniqueIdentifier(eventArg.EntityId)));
+				Task.Run(() => automation.removeEntityConfiguration(new la.avdecc.UniqueIdentifier(eventArg.EntityId)));
 			};
 		}
 	}

@@ -6,6 +6,7 @@ using Model.StreamConnections;
 using TelbeVo.Services.Dialogs;
 using Tests.ControllerGrpc;
 using Tests.Model;
+using ViewModels.DialogsAndWindows;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
@@ -85,6 +86,38 @@ public class SaveLoadJobsTests
         Assert.Equal("From desk", talker.InputAudioStreams.First().Name);
         Assert.Equal("To desk", talker.OutputAudioStreams.First().Name);
         Assert.Equal(96000u, talker.AudioUnits[0].CurrentSamplingRate.Frequency);
+    }
+
+    /// <summary>
+    /// Loading the file again, as the load-offline dialog's Apply does, over its own devices after
+    /// one was renamed and disconnected gives back the file's names and connection.
+    /// </summary>
+    [Fact]
+    public async Task J8_LoadOffline_AgainOverChangedDevices_GivesBackTheNamesAndConnectionsOfTheFile()
+    {
+        string file;
+        using (var first = await ProgramChain.StartOffline())
+            file = await SaveTwoConnectedDevices(first);
+        using var chain = await ProgramChain.StartOffline();
+        Task Load() => new LoadOfflineNetworkStateViewModel(Fake<ILoadOfflineNetworkStateDialogService>.Create().Object, chain.Devices,
+            new LogAnalyticsService(), Fake<IAppSettingsService>.Create().Object, file).ApplyCommand.ExecuteAsync(null);
+        async Task<string[]> NamesAndTalkers(string path) => (await chain.Controller.PreloadNetworkState(path))
+            .Select(d => $"{d.Name} <- {string.Join(",", d.BoundTalkersId)}").Order().ToArray();
+        await Load();
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Any(d => d.Name == "Monitor")
+                                       && chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
+        var listener = chain.Devices.GetDevices().Single(d => d.Name == "Monitor");
+        await listener.ChangeName("Renamed");
+        await chain.Controller.UnbindStreams([new ListenerStreamId(listener.EntityId, 0)]);
+        await ProgramChain.Until(() => listener.Name == "Renamed" && !chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
+
+        await Load();
+
+        var export = Path.GetTempFileName();
+        await chain.Controller.ExportNetworkState(export, false);
+        Assert.Equal(await NamesAndTalkers(file), await NamesAndTalkers(export));
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Select(d => d.Name).Order().SequenceEqual(["Front of house", "Monitor"])
+                                       && chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected));
     }
 
     /// <summary>
