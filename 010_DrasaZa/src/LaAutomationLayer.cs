@@ -108,7 +108,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 
 				// Removal runs on a worker task, so it may finish after this handler returns and
 				// after other events for the same entity.
-				Task.Run(() => automation.removeEntityConfiguration(new la.avdecc.UniqueIdentifier(eventArg.EntityId)));
+				Task.Run(() => this._ctrlToAutomation[laCtrl].removeEntityConfiguration(new la.avdecc.UniqueIdentifier(eventArg.EntityId)));
 			};
 		}
 	}
