@@ -4,6 +4,7 @@ using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Input;
 using Avalonia.Input.Raw;
+using Avalonia.Media;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
@@ -35,6 +36,56 @@ namespace Tests.TelbeVoViews;
 [Collection(ControllerServicePortCollection.Name)]
 public class ImportDialogViewTests
 {
+    /// <summary>
+    /// A saved state of the present devices: each match's line runs from its saved device's row to
+    /// its present device's row, both ends at the rows' middle height.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task J7_ImportDialog_DrawsEachMatchFromItsSavedRowToItsTargetRow()
+    {
+        var file = Path.GetTempFileName();
+        var (chain, preview) = await Task.Run(async () =>
+        {
+            var chain = await ProgramChain.StartOffline();
+            await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 2);
+            await chain.Controller.ExportNetworkState(file, false);
+            return (chain, await chain.Controller.PreloadNetworkState(file));
+        });
+        try
+        {
+            var viewModel = new ImportDialogViewModel(Fake<IImportDialogService>.Create().Object, chain.Devices,
+                Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
+                Fake<INetworkInterfaceStatusViewModel>.Create().Object);
+            await viewModel.SetData(new DeviceImportData(preview, file));
+            var dialog = new ImportDialog { DataContext = viewModel };
+            dialog.Show();
+            for (var pass = 0; pass < 3; pass++)
+            {
+                dialog.UpdateLayout();
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            var lines = dialog.GetVisualDescendants().OfType<MappingLine>().ToList();
+            Assert.Equal(2, lines.Count);
+            foreach (var line in lines)
+            {
+                var curve = ((PathGeometry)line.Data!).Figures![0];
+                var start = line.TranslatePoint(curve.StartPoint, line.Origin!)!.Value;
+                var end = line.TranslatePoint(((BezierSegment)curve.Segments![0]).Point3, line.Target!)!.Value;
+                Assert.InRange(start.X, 0, line.Origin!.Bounds.Width);
+                Assert.Equal(line.Origin.Bounds.Height / 2, start.Y, 1d);
+                Assert.InRange(end.X, 0, line.Target!.Bounds.Width);
+                Assert.Equal(line.Target.Bounds.Height / 2, end.Y, 1d);
+            }
+            dialog.Close();
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
     /// <summary>
     /// A file of two saved devices over two other present devices: the dialog lists both sides,
     /// auto-match draws a line for each match, a saved device dropped on a present device's row

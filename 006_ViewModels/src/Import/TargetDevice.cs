@@ -59,6 +59,7 @@ public partial class TargetDevice : ImportDevice
         Vendor = device.Vendor;
         Type = device.Type;
         IsRedundant = device.IsRedundant;
+        MacAddress = device.AvbInterfaces.OrderBy(pair => pair.Key).Select(pair => (MacAddress?)pair.Value.MacAddress).FirstOrDefault();
         EntityModelId = device.EntityModelId;
         // What HasSameCapabilities compares with a saved device: configuration, clusters, streams.
         ConfigurationIndex = device.Configurations.Values.FirstOrDefault(configuration => configuration.IsSelected)?.Index ?? 0u;

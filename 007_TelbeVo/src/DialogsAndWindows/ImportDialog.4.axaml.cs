@@ -31,10 +31,10 @@ public partial class ImportDialog : DragableWindow
     /// Builds the visual tree for one origin row in code; every binding path resolves against the
     /// row's data context, which is also the object carried when the row is dragged.
     /// </summary>
-    private static object BuildOriginMapItem(IServiceProvider serviceProvider)
+    private object BuildOriginMapItem(IServiceProvider serviceProvider)
     {
         // The row gets its own name scope so the element names registered below stay unique per
-        // row and the header-bound columns can resolve header elements by name through it.
+        // row; its header-bound columns resolve the header elements in the dialog's scope.
         var nameScope = new NameScope();
 
         var originMapItem = new NavigliOriginMapItem();
@@ -86,22 +86,6 @@ public partial class ImportDialog : DragableWindow
             new RowDefinition(new GridLength(0d, GridUnitType.Auto))
         };
         originItemGrid.Margin = new Thickness(0d, 8d, 0d, 8d);
-
-        // Each data column takes its width from the rendered width of a header element, so rows
-        // line up with the dialog's header even when the header is resized. The width in pixels
-        // goes through the GridLengthConverter, since the width property expects a grid length,
-        // not a number.
-        ColumnDefinition CreateHeaderBoundColumn(string headerName)
-        {
-            var column = new ColumnDefinition();
-            column.Bind(ColumnDefinition.WidthProperty, new Binding("Bounds.Width")
-            {
-                ElementName = headerName,
-                NameScope = new WeakReference<INameScope?>(nameScope),
-                Converter = (IValueConverter?)Application.Current?.FindResource("GridLengthConverter")
-            });
-            return column;
-        }
 
         originItemGrid.ColumnDefinitions.Add(CreateHeaderBoundColumn("xe_NameHeaderBorder"));
         originItemGrid.ColumnDefinitions.Add(CreateHeaderBoundColumn("xe_VendorTypeBorder"));

@@ -43,7 +43,7 @@ public partial class ImportDialog
             return inputs[0] is true && inputs[1] is TargetDevice && inputs[2] is SavedDevice;
         });
 
-    private static Control CreateSavedDeviceItem() => (Control)BuildOriginMapItem(RowServices);
+    private Control CreateSavedDeviceItem() => (Control)BuildOriginMapItem(RowServices);
 
     private Control CreateTargetDeviceItem()
     {

@@ -28,7 +28,7 @@ namespace TelbeVo.Controls.Import
     /// </summary>
     public partial class NavigliMap : UserControl
     {
-        private static readonly double _maxItemsColumnWidth = 200;
+        private static readonly double _maxItemsColumnWidth = double.PositiveInfinity;
         private static readonly double _minItemsColumnWidth = 200;
         /// <summary>
         /// Set when a redraw is posted and cleared as soon as that redraw starts. Requests that
@@ -249,8 +249,8 @@ namespace TelbeVo.Controls.Import
 
             // Set initial grid columns props
             xe_RootGrid.ColumnDefinitions.Clear();
-            // The origin and target columns share a 9:1:9 star split with the canvas. Both item
-            // columns are pinned to 200 because the min and max are equal.
+            // The origin and target columns share a 9:1:9 star split with the canvas; an item
+            // column is never narrower than 200.
             xe_RootGrid.ColumnDefinitions.AddRange([
                 new ColumnDefinition(9, GridUnitType.Star)
                 {
@@ -689,24 +689,14 @@ namespace TelbeVo.Controls.Import
 
         private Point GetStartPointFromOrigin(NavigliMapItem origin)
         {
-            // Start X is (item width + 3 * OriginPortMaxWidth) / 2 in the item's own space,
-            // translated to the canvas. For example, a width of 200 with a port width of 20 gives
-            // (200 + 60) / 2 = 130.
-            return origin
-                .TranslatePoint(new Point((origin.Bounds.Width + OriginPortMaxWidth * 3) / 2, 0),
-                    xe_Canvas).Value;
+            // The centre of the origin item's port, at the right edge of the row.
+            return origin.GetConnectionPoint(xe_Canvas).Value;
         }
 
         private Point GetEndPointFromTarget(NavigliMapItem target)
         {
-            // End X is (item width - TargetPortMaxWidth) / 2, translated to the canvas, minus 1.5
-            // item widths. For example, a width of 200 with a port width of 20 gives 90 - 300,
-            // which is 210 to the left of the translated point.
-            return target
-                    .TranslatePoint(new Point((target.Bounds.Width - TargetPortMaxWidth) / 2, 0),
-                        xe_Canvas)
-                    .Value
-                - new Point(target.Bounds.Width * 1.5, 0);
+            // The centre of the target item's port, at the left edge of the row.
+            return target.GetConnectionPoint(xe_Canvas).Value;
         }
 
         /// <summary>
