@@ -87,6 +87,22 @@ public partial class ImportDialog : DragableWindow
         };
         originItemGrid.Margin = new Thickness(0d, 8d, 0d, 8d);
 
+        // Each data column takes its width from the rendered width of a header element in the
+        // dialog, so rows line up with the dialog's header even when the header is resized. The
+        // width in pixels goes through the GridLengthConverter, since the width property expects a
+        // grid length, not a number.
+        ColumnDefinition CreateHeaderBoundColumn(string headerName)
+        {
+            var column = new ColumnDefinition();
+            column.Bind(ColumnDefinition.WidthProperty, new Binding("Bounds.Width")
+            {
+                ElementName = headerName,
+                NameScope = new WeakReference<INameScope?>(NameScope.GetNameScope(this)),
+                Converter = (IValueConverter?)Application.Current?.FindResource("GridLengthConverter")
+            });
+            return column;
+        }
+
         originItemGrid.ColumnDefinitions.Add(CreateHeaderBoundColumn("xe_NameHeaderBorder"));
         originItemGrid.ColumnDefinitions.Add(CreateHeaderBoundColumn("xe_VendorTypeBorder"));
         originItemGrid.ColumnDefinitions.Add(CreateHeaderBoundColumn("xe_RedundancyBorder"));
