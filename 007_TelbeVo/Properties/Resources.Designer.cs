@@ -325,6 +325,7 @@ public static class Resources
     public static string TeachingTip_CbrMode_Content => ResourceManager.GetString("TeachingTip_CbrMode_Content", Culture)!;
     public static string TeachingTip_CbrMode_Header => ResourceManager.GetString("TeachingTip_CbrMode_Header", Culture)!;
     public static string TeachingTip_Common_TryOut => ResourceManager.GetString("TeachingTip_Common_TryOut", Culture)!;
+    public static string TeachingTip_DiagonalConnection_Content => ResourceManager.GetString("TeachingTip_DiagonalConnection_Content", Culture)!;
     public static string TeachingTip_DiagonalConnection_Header => ResourceManager.GetString("TeachingTip_DiagonalConnection_Header", Culture)!;
     public static string TeachingTip_OfflineMode_Content1 => ResourceManager.GetString("TeachingTip_OfflineMode_Content1", Culture)!;
     public static string TeachingTip_OfflineMode_Content2 => ResourceManager.GetString("TeachingTip_OfflineMode_Content2", Culture)!;

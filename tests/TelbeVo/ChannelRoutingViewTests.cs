@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia;
@@ -15,11 +16,13 @@ using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
 using TelbeVo.Controls.ChannelBasedRouting;
+using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Common.NavigliDragDrop;
 using TelbeVo.Controls.Common.NavigliGraph;
 using TelbeVo.Services;
 using ViewModels.ChannelBasedRouting;
 using ViewModels.Controls.Factories;
+using ViewModels.Navigation;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using Xunit;
@@ -123,6 +126,64 @@ public class ChannelRoutingViewTests
             window.MouseUp(portPoint, MouseButton.Left);
             await Until(() => !chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.ListenerEntityId == listener.EntityId)
                               && !graph.GetVisualDescendants().OfType<ConnectionLine>().Any());
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// A listener channel fed by a talker that is not selected, in the tab: its button opens the
+    /// list of the talker channels feeding it, and the arrow of one selects that talker.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task AListenerChannelFedByATalkerNotSelected_ListsThatChannel_AndItsArrowSelectsTheTalker()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var box = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            var mic = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var amp = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            await Task.Run(() => chain.Controller.CreateChannelConnections(box.EntityId, [amp.EntityId], new Dictionary<uint, uint> { [0] = 0 }));
+            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+            await Task.Run(() => ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == amp.EntityId)
+                                                          && connections.Talkers.Any(t => t.EntityId == mic.EntityId)));
+            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+            var routing = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
+            var navigation = new NavigationService(Fake<IAppViewModeService>.Create().Object, new global::Model.Analytics.LogAnalyticsService());
+            var tab = Tests.ViewModels.ChannelBasedRouting.ChannelBasedRoutingMainTabViewModelJobsTests.CreateTab(chain, connections, navigation, new DispatcherService(), routing);
+            // The main window hands a navigation request to the tab it opens.
+            navigation.NavigationRequested += (_, e) => tab.ProcessNavigation(e);
+            var view = new ChannelBasedRoutingMainTab { DataContext = tab };
+            var window = new Window { Content = view, Width = 1200, Height = 800 };
+            window.Show();
+            tab.SelectedTalker = tab.Talkers.Single(t => t.EntityId == mic.EntityId);
+            tab.SelectedListeners.Add(tab.Listeners.Single(l => l.EntityId == amp.EntityId));
+            tab.IsRoutingOpen = true;
+            static void Click(Control control)
+            {
+                var root = TopLevel.GetTopLevel(control)!;
+                var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;
+                root.MouseDown(point, MouseButton.Left);
+                root.MouseUp(point, MouseButton.Left);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            NavigliButton[] Buttons() => view.GetVisualDescendants().OfType<ListenerClusterItem>()
+                .SelectMany(item => item.GetVisualDescendants().OfType<NavigliButton>())
+                .Where(b => b.Classes.Contains("OtherConnections") && b.IsEffectivelyVisible).ToArray();
+            await Until(() => Buttons().Length > 0);
+            var button = Buttons().Single();
+            Click(button);
+            var list = (ConnectionsToNotSelectedControl)((NavigliFlyout)button.Flyout!).Content!;
+            await Until(() => list.GetVisualDescendants().OfType<TextBlock>().Any(text => text.Text?.StartsWith(box.Name + " - ") == true));
+
+            Click(list.GetVisualDescendants().OfType<NavigliButton>().Single(b => b.CommandParameter is ChannelConnection));
+            Assert.Equal(box.EntityId, tab.SelectedTalker?.EntityId);
         }
         finally
         {

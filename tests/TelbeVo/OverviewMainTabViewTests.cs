@@ -93,6 +93,54 @@ public class OverviewMainTabViewTests
     }
 
     /// <summary>
+    /// The tab's hints: with no device it says there is none; with devices and a filter that
+    /// matches none of them it says so, and clearing the filter takes the hint away.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task WithNoDevice_AndWithAFilterThatMatchesNone_TheTabShowsItsHint()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var viewModel = new OverviewMainTabViewModel("MainTabItem_Overview", chain.Controller,
+                Fake<IMainAppStateService>.Create().Object,
+                new RedundantConnectionsService(chain.Devices, chain.StreamConnections, new CommandQueue()),
+                Fake<IAppSettingsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<INavigationService>.Create().Object, new LogAnalyticsService(), new LocalizationService(),
+                chain.DeviceSystems, new DispatcherService(), chain.Devices, Fake<IDifferentClockDomainsDialogService>.Create().Object);
+            var tab = new OverviewMainTab { DataContext = viewModel };
+            var window = new Window { Content = tab, Width = 1200, Height = 800 };
+            window.Show();
+            TextBlock Hint(string name)
+            {
+                Dispatcher.UIThread.RunJobs();
+                return tab.GetVisualDescendants().OfType<TextBlock>().Single(text => text.Name == name);
+            }
+
+            Assert.True(Hint("TextBlock_No_Devices_Available").IsEffectivelyVisible);
+            Assert.Equal("No device to show", Hint("TextBlock_No_Devices_Available").Text);
+
+            await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1));
+            await ProgramChain.Until(() => viewModel.Talkers.Count == 1 && viewModel.Listeners.Count == 1);
+            Assert.False(Hint("TextBlock_No_Devices_Matching").IsEffectivelyVisible);
+            viewModel.ListenerFilterRaw = "zzz";
+            viewModel.TalkerFilterRaw = "zzz";
+
+            Assert.True(Hint("TextBlock_No_Devices_Matching").IsEffectivelyVisible);
+            Assert.Equal(global::TelbeVo.Properties.Resources.OverviewMainTab_EmptyFilterHint, Hint("TextBlock_No_Devices_Matching").Text);
+            Assert.False(Hint("TextBlock_No_Devices_Available").IsEffectivelyVisible);
+
+            viewModel.ListenerFilterRaw = "";
+            viewModel.TalkerFilterRaw = "";
+            Assert.False(Hint("TextBlock_No_Devices_Matching").IsEffectivelyVisible);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// J19 from the tab: the sort-options button opens its flyout with the sorting options, and the
     /// option clicked there shows as checked and sorts the listeners by it.
     /// </summary>

@@ -463,6 +463,14 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     [RelayCommand]
     private void ClearTalkerSelection() => EnlightenedTalker = null;
 
+    /// <summary>
+    /// The arrow of a channel's connection to a talker that is not selected: the tab selects that
+    /// talker and scrolls to the connection.
+    /// </summary>
+    [RelayCommand]
+    private void NavigateToTalker(ChannelConnection connection) =>
+        _navigationService.Navigate(NavigationRequest.From(this).ToTalkerChannel(connection.Connection.AsStreamConnectionId.Talker, connection.StreamChannel));
+
     [RelayCommand]
     private void EnlightenTalker(ObservableDevice talker)
     {

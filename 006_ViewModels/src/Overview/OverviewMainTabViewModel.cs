@@ -109,6 +109,11 @@ namespace ViewModels.Overview
         public string TabName => _tabNameKey;
 
         /// <summary>
+        /// The hint shown while there is no device at all.
+        /// </summary>
+        public string MissingDeviceType => _localizationService.RetrieveLocalizedRawString("OverviewMainTab_NoDevicesHint");
+
+        /// <summary>
         /// The edited stream is the text box's data context; the rename goes to the device.
         /// </summary>
         [RelayCommand]

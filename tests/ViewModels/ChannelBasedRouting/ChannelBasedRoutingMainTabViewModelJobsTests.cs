@@ -79,7 +79,7 @@ public class ChannelBasedRoutingMainTabViewModelJobsTests
     /// The tab over the chain's services; without a dispatcher the UI-thread queue runs its actions at once.
     /// </summary>
     internal static ChannelBasedRoutingMainTabViewModel CreateTab(ProgramChain chain, IRedundantConnectionsService connections,
-        INavigationService? navigation = null, IDispatcherService? uiDispatcher = null)
+        INavigationService? navigation = null, IDispatcherService? uiDispatcher = null, IChannelRoutingViewModel? routing = null)
     {
         var dispatcher = Fake<IDispatcherService>.Create();
         dispatcher.Returns = (method, args) => { if (method.Name == "EnqueueOnUiThread") ((Action)args[0]!)(); return null; };
@@ -88,7 +88,7 @@ public class ChannelBasedRoutingMainTabViewModelJobsTests
         var selectionGroups = Fake<ISelectionGroupsService>.Create();
         selectionGroups.Returns = (method, _) => method.Name == "get_SelectionGroups" ? new System.Collections.ObjectModel.ObservableCollection<IDeviceSelectionGroup>() : null;
         return new ChannelBasedRoutingMainTabViewModel("MainTabItem_ChannelBasedRouting", chain.Devices, connections, chain.DynamicMappings,
-            chain.Controller, uiDispatcher ?? dispatcher.Object, Fake<IChannelRoutingViewModel>.Create().Object, selectionGroups.Object,
+            chain.Controller, uiDispatcher ?? dispatcher.Object, routing ?? Fake<IChannelRoutingViewModel>.Create().Object, selectionGroups.Object,
             Fake<IAnalyticsService>.Create().Object, Fake<IAppSettingsService>.Create().Object, Fake<IMainAppStateService>.Create().Object,
             Fake<IDeviceSystemService>.Create().Object, localization, navigation ?? Fake<INavigationService>.Create().Object,
             Fake<INavigliDialogService>.Create().Object, tips.Object, new ConnectionsStatusViewModelFactory(localization, connections, Fake<IChannelBasedRoutingService>.Create().Object),

@@ -10,6 +10,11 @@ namespace TelbeVo.Controls.ChannelBasedRouting;
 
 public partial class ConnectionsToNotSelectedControl : UserControl
 {
+    public ConnectionsToNotSelectedControl()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// The XAML reads these properties through #thisControl bindings by name, so renaming one means
     /// updating the matching binding there.

@@ -10,6 +10,11 @@ namespace TelbeVo.Controls.Common;
 /// </summary>
 public partial class NoDevicesPanel : UserControl
 {
+    public NoDevicesPanel()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Text shown in the hint only while IsAnyDevicesAvailable is false; the default is null, so
     /// the hint line stays empty until a binding sets it.
