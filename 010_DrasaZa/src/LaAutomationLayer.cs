@@ -82,7 +82,9 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 			}
 		};
 
-		if (laCtrl.ControllerInterface == ControllerInterface.Primary)
+		// The offline controller has no secondary either: an entity unloaded there takes its
+		// configuration with it, so a reload of the same entity keeps the state it is loaded with.
+		if (laCtrl.ControllerInterface != ControllerInterface.Secondary)
 		{
 			laCtrl.EntityOffline += (s, eventArg) => 
 			{
