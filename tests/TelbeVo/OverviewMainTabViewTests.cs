@@ -12,6 +12,7 @@ using Model.Utils;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
+using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Overview;
 using TelbeVo.Controls.Overview.Matrix;
 using TelbeVo.Services;
@@ -215,6 +216,10 @@ public class OverviewMainTabViewTests
 
             var filterButton = tab.GetVisualDescendants().OfType<Button>().Single(button => button.Name == "Button_Filtering");
             Assert.True(((Flyout)filterButton.Flyout!).IsOpen);
+            // The flyout takes the width that the view gives it, not its content's.
+            Dispatcher.UIThread.RunJobs();
+            var presenter = ((Control)((Flyout)filterButton.Flyout!).Content!).GetVisualAncestors().OfType<NavigliFlyoutPresenter>().Single();
+            Assert.Equal(281, presenter.Bounds.Width);
             var report = Assert.Single(analytics.CallsTo(nameof(IAnalyticsService.ReportHotkeyInteraction)));
             Assert.Equal([HotkeyAction.Overview_Filter, true], report);
         }
