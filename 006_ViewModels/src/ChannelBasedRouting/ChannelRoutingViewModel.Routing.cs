@@ -208,12 +208,20 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
     /// <summary>
     /// The channel connections of the selected listeners, and a line from each talker item to each
     /// listener item that one of its clusters listens to; the line is shared when only some of the
-    /// listener item's clusters listen to it.
+    /// listener item's clusters listen to it. A talker item lists its connections to listeners not
+    /// selected.
     /// </summary>
     private void UpdateConnections()
     {
         var connections = (SelectedListeners ?? []).SelectMany(l => _channelBasedRoutingService.GetConnectionsForListener(l.EntityId)).ToList();
         ChannelConnections.Reset(connections);
+
+        var fromTalker = SelectedTalker is null ? [] : _channelBasedRoutingService.GetConnectionsForTalker(SelectedTalker.EntityId);
+        foreach (var talkerItem in _allTalkerChannels.OfType<MultitalkerCluster>())
+        {
+            talkerItem.ConnectionsToNotSelected = fromTalker.Where(c => IsSameCluster(talkerItem.Clusters[0], c.TalkerCluster)
+                                                                        && (SelectedListeners ?? []).All(l => l.EntityId != c.Connection.Listener.EntityId)).ToList();
+        }
 
         var lines = new List<MapChannelConnection>();
         foreach (var listenerItem in _allListenerChannels.OfType<MultilistenerCluster>())

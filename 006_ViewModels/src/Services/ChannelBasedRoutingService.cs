@@ -58,6 +58,14 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
 		}
 	}
 
+	public IReadOnlyList<ChannelConnection> GetConnectionsForTalker(EntityId talkerId)
+	{
+		lock (_lock)
+		{
+			return _channelConnectionsForListeners.Values.SelectMany(c => c).Where(c => c.Connection.Talker.EntityId == talkerId).ToList();
+		}
+	}
+
 	/// <summary>
 	/// Caller must hold _lock. The result is empty if either side's mappings are not cached yet.
 	/// Output and input mappings are paired by equal StreamChannel. For example, output cluster 2

@@ -76,7 +76,7 @@ public class ChannelRoutingViewModelJobsTests
         await ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == box.EntityId) && connections.Listeners.Any(l => l.EntityId == box.EntityId)
                                        && connections.Talkers.Any(t => t.EntityId == mic.EntityId) && connections.Listeners.Any(l => l.EntityId == amp.EntityId));
         var service = Fake<IChannelBasedRoutingService>.Create();
-        service.Returns = (method, _) => method.Name == nameof(IChannelBasedRoutingService.GetConnectionsForListener) ? new List<ChannelConnection>() : Task.CompletedTask;
+        service.Returns = (method, _) => method.Name.StartsWith("GetConnectionsFor") ? new List<ChannelConnection>() : Task.CompletedTask;
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service.Object);
         var viewModel = new ChannelRoutingViewModel(service.Object, InlineDispatcher.Create(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object)
         {

@@ -14,6 +14,10 @@ public interface IChannelBasedRoutingService
     /// Returns the channel connections of one listener.
     /// </summary>
     IReadOnlyList<ChannelConnection> GetConnectionsForListener(EntityId listenerEntitiyId);
+    /// <summary>
+    /// Returns the channel connections that one talker feeds, to any listener.
+    /// </summary>
+    IReadOnlyList<ChannelConnection> GetConnectionsForTalker(EntityId talkerEntityId);
     public event EventHandler<ChannelConnectionsChangedEventArgs>? ChannelConnectionsChanged;
     /// <summary>
     /// The dictionary maps a listener cluster index to a talker cluster index, for example 0 to 3.
