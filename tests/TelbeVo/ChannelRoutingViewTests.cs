@@ -192,6 +192,63 @@ public class ChannelRoutingViewTests
     }
 
     /// <summary>
+    /// A talker channel that feeds a listener not selected, in the tab: its button opens the list of
+    /// the listener channels it feeds, and the arrow of one selects that listener.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ATalkerChannelFeedingAListenerNotSelected_ListsThatChannel_AndItsArrowSelectsTheListener()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var box = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            var amps = await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2));
+            await Task.Run(() => chain.Controller.CreateChannelConnections(box.EntityId, [amps[0].EntityId], new Dictionary<uint, uint> { [0] = 0 }));
+            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+            await Task.Run(() => ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == amps[0].EntityId)
+                                                          && connections.Listeners.Any(l => l.EntityId == amps[1].EntityId)));
+            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+            var routing = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
+            var navigation = new NavigationService(Fake<IAppViewModeService>.Create().Object, new global::Model.Analytics.LogAnalyticsService());
+            var tab = Tests.ViewModels.ChannelBasedRouting.ChannelBasedRoutingMainTabViewModelJobsTests.CreateTab(chain, connections, navigation, new DispatcherService(), routing);
+            // The main window hands a navigation request to the tab it opens.
+            navigation.NavigationRequested += (_, e) => tab.ProcessNavigation(e);
+            var view = new ChannelBasedRoutingMainTab { DataContext = tab };
+            var window = new Window { Content = view, Width = 1200, Height = 800 };
+            window.Show();
+            tab.SelectedTalker = tab.Talkers.Single(t => t.EntityId == box.EntityId);
+            tab.SelectedListeners.Add(tab.Listeners.Single(l => l.EntityId == amps[1].EntityId));
+            tab.IsRoutingOpen = true;
+            static void Click(Control control)
+            {
+                var root = TopLevel.GetTopLevel(control)!;
+                var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;
+                root.MouseDown(point, MouseButton.Left);
+                root.MouseUp(point, MouseButton.Left);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            NavigliButton[] Buttons() => view.GetVisualDescendants().OfType<TalkerClusterItem>()
+                .SelectMany(item => item.GetVisualDescendants().OfType<NavigliButton>())
+                .Where(b => b.Classes.Contains("OtherConnections") && b.IsEffectivelyVisible).ToArray();
+            await Until(() => Buttons().Length > 0);
+            var button = Buttons().Single();
+            Click(button);
+            var list = (ConnectionsToNotSelectedControl)((NavigliFlyout)button.Flyout!).Content!;
+            await Until(() => list.GetVisualDescendants().OfType<TextBlock>().Any(text => text.Text?.StartsWith(amps[0].Name + " - ") == true));
+
+            Click(list.GetVisualDescendants().OfType<NavigliButton>().Single(b => b.CommandParameter is ChannelConnection));
+            Assert.Equal(amps[0].EntityId, tab.SelectedListeners.Single().EntityId);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// Waits on the UI thread, letting its jobs (bindings, layout) run, until the condition holds.
     /// </summary>
     private static async Task Until(Func<bool> condition)

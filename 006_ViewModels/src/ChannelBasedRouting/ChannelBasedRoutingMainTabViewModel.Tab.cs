@@ -119,7 +119,24 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     public void ProcessNavigation(NavigationRequestedEventArgs args)
     {
         ProcessNavigationToTalker(args);
+        if (args.TargetPlace == ApplicationPlace.ChannelBasedRoutingTabListeners)
+        {
+            ProcessNavigationToListener(args);
+        }
+
         _channelRoutingVM.ProcessNavigation(args);
+    }
+
+    /// <summary>
+    /// A request that names a listener stream selects that listener alone; without one the selection stays.
+    /// </summary>
+    private void ProcessNavigationToListener(NavigationRequestedEventArgs args)
+    {
+        var listener = args.TargetListenerStream is { } stream ? Listeners.FirstOrDefault(l => l.EntityId == stream.EntityId) : null;
+        if (listener is not null)
+        {
+            SelectedListeners.Reset([listener]);
+        }
     }
 
     /// <summary>

@@ -471,6 +471,14 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     private void NavigateToTalker(ChannelConnection connection) =>
         _navigationService.Navigate(NavigationRequest.From(this).ToTalkerChannel(connection.Connection.AsStreamConnectionId.Talker, connection.StreamChannel));
 
+    /// <summary>
+    /// The arrow of a channel's connection to a listener that is not selected: the tab selects that
+    /// listener and scrolls to the connection.
+    /// </summary>
+    [RelayCommand]
+    private void NavigateToListener(ChannelConnection connection) =>
+        _navigationService.Navigate(NavigationRequest.From(this).ToListenerChannel(connection.Connection.AsStreamConnectionId.Listener, connection.StreamChannel));
+
     [RelayCommand]
     private void EnlightenTalker(ObservableDevice talker)
     {
