@@ -88,8 +88,9 @@ public class ImportDialogViewTests
 
     /// <summary>
     /// A file of two saved devices over two other present devices: the dialog lists both sides,
-    /// auto-match draws a line for each match, a saved device dropped on a present device's row
-    /// matches the two and Apply gives that device the saved name.
+    /// auto-match draws a line for each match, "Match all" and a saved device dropped on a present
+    /// device's row (which matches the two) leave no row marked with a warning, and Apply gives that
+    /// device the saved name.
     /// </summary>
     [AvaloniaFact]
     public async Task J7_ImportDialog_ShowsBothSides_DrawsTheMatches_DropMatches_AndApplyRenames()
@@ -130,6 +131,14 @@ public class ImportDialogViewTests
             Assert.Equal(2, map.GetVisualDescendants().OfType<MappingLine>().Count(line => !line.Classes.Contains("PendingLine")));
             // Matched to devices of their own type, no present device is labelled of another type.
             Assert.DoesNotContain(dialog.GetVisualDescendants().OfType<TextBlock>(), text => text.Classes.Contains("DifferentDeviceTypeLabel") && text.IsEffectivelyVisible);
+            // Nor is any row marked with a warning once matched again with "Match all", or by a drop.
+            void AssertNoWarningMark() => Assert.DoesNotContain(dialog.GetVisualDescendants().OfType<Border>(),
+                icon => icon.Classes.Contains("ErrorIcon") && icon.Classes.Contains("isWarning"));
+            viewModel.ClearMatchesCommand.Execute(null);
+            dialog.GetVisualDescendants().OfType<Button>().First(button => Equals(button.Content, Resources.ImportDialog_MatchAll))
+                .Command!.Execute(null);
+            Assert.Equal(2, viewModel.Matchings.Count);
+            AssertNoWarningMark();
 
             // Cleared, then "Monitor" dragged from its row onto the first present device's row: the
             // drag area is told the drag started as the row's emitter tells it, and the drag data is
@@ -145,6 +154,7 @@ public class ImportDialogViewTests
             dialog.DragDrop(point, RawDragEventType.DragEnter, data, DragDropEffects.Move);
             dialog.DragDrop(point, RawDragEventType.Drop, data, DragDropEffects.Move);
             Assert.Same(monitor, viewModel.Matchings.Single().SavedDevice);
+            AssertNoWarningMark();
 
             dialog.GetVisualDescendants().OfType<Button>().First(button => Equals(button.Content, Resources.ImportDialog_Apply))
                 .Command!.Execute(null);

@@ -17,9 +17,6 @@ namespace ViewModels.Import
             _targetDevice = targetDevice;
             _savedDevice.PropertyChanged += OnDevicePropertyChanged;
             _targetDevice.PropertyChanged += OnDevicePropertyChanged;
-            // The target first: the saved device watches the target from its match on, and the
-            // target's own match notices are no later change of the target.
-            TargetDevice.NotifyConnectionChanged(this);
             SavedDevice.SetConnectedTo(this);
             UpdateState();
         }

@@ -187,6 +187,9 @@ namespace ViewModels.Import
 
             if (_matching is not null)
             {
+                // The target's warning reads this match, so the target is told once it is recorded,
+                // and before it is watched: its own match notices are no later change of it.
+                _matching.TargetDevice.NotifyConnectionChanged(_matching);
                 _matching.TargetDevice.PropertyChanged += TargetPropertyChanged;
             }
             else
