@@ -430,11 +430,9 @@ namespace la.atdeccAutomation
             return null;
         }
 
-        /// <summary>Maps each stream channel onto its cluster in the dynamic map of the stream port holding that cluster.</summary>
+        /// <summary>Maps each stream channel onto its cluster in the dynamic map of the stream port holding that cluster; a port that none of them maps onto is left with no mappings.</summary>
         private static void ApplyMappings(Controller controller, ControlledEntity entity, UniqueIdentifier entityID, ChannelMappings mappings, bool isInput, Action<ControlledEntity?, AemCommandStatus> check)
         {
-            if (mappings.Count == 0)
-                return;
             var ports = entity.getCurrentConfigurationNode().audioUnits.Values.SelectMany(u => isInput ? u.streamPortInputs : u.streamPortOutputs).ToList();
             foreach (var (portIndex, port) in ports)
             {
@@ -443,7 +441,7 @@ namespace la.atdeccAutomation
                 var portMappings = new AudioMappingVector(mappings
                     .Where(m => m.clusterIndex >= first && m.clusterIndex < last)
                     .Select(m => new AudioMapping { streamIndex = m.streamIndex, streamChannel = m.streamChannel, clusterOffset = (ushort)(m.clusterIndex - first), clusterChannel = 0 }));
-                if (portMappings.Count == 0)
+                if (portMappings.Count == 0 && port.dynamicModel.dynamicAudioMap.Count == 0)
                     continue;
                 if (isInput)
                     controller.setStreamPortInputAudioMappings(entityID, portIndex, portMappings, check);

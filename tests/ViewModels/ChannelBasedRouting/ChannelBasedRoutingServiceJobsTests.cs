@@ -1,5 +1,7 @@
 using Tests.ControllerGrpc;
 using Tests.Jobs;
+using Model.Controller;
+using Model.StreamConnections;
 using Model.Utils;
 using ViewModels.CommonObservables;
 using ViewModels.Services;
@@ -38,6 +40,32 @@ public class ChannelBasedRoutingServiceJobsTests
             .Any(c => c.ListenerCluster.Index == listenerCluster && c.TalkerCluster.Index == talkerCluster && c.Connection.Talker.EntityId == talker.EntityId));
         await service.RemoveChannelConnections([listener.EntityId], [(int)listenerCluster]);
         await ProgramChain.Until(() => !IsConnected(chain, talker, listener) && service.GetConnectionsForListener(listener.EntityId).Count == 0);
+    }
+
+    /// <summary>
+    /// Unrouting the only routed channel of a listener removes its mapping, so connecting the
+    /// stream again (the Overview's square) brings no channel route back.
+    /// </summary>
+    [Fact]
+    public async Task J27_LastChannelUnrouted_ItsMappingGoes_AndTheStreamConnectedAgainRoutesNoChannel()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+        var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+        int listenerCluster = (int)listener.InputClusters.Keys.Min(), talkerCluster = (int)talker.OutputClusters.Keys.Max();
+
+        await service.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<int, int> { [listenerCluster] = talkerCluster });
+        await ProgramChain.Until(() => service.GetConnectionsForListener(listener.EntityId).Any(c => c.TalkerCluster.Index == talkerCluster)
+                                       && chain.DynamicMappings.GetDynamicInputMappings(listener.EntityId).Count == 1);
+        await service.RemoveChannelConnections([listener.EntityId], [listenerCluster]);
+        await ProgramChain.Until(() => !IsConnected(chain, talker, listener) && chain.DynamicMappings.GetDynamicInputMappings(listener.EntityId).Count == 0);
+
+        await chain.Controller.BindStreams([new StreamConnectionId(new ListenerStreamId(listener.EntityId, 0), new TalkerStreamId(talker.EntityId, 0))]);
+        await ProgramChain.Until(() => IsConnected(chain, talker, listener));
+        Assert.Empty(service.GetConnectionsForListener(listener.EntityId));
     }
 
     [Fact]
