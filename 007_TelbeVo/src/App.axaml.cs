@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Versioning;
 using System.Threading.Tasks;
 using Avalonia;
 using Avalonia.Controls;
@@ -221,5 +222,8 @@ public partial class App : Application
     private static bool IsRegistered(Type type) =>
         type is { IsClass: true, IsAbstract: false, IsGenericTypeDefinition: false, IsNested: false, IsPublic: true }
         && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IServicesManager).IsAssignableFrom(type)
-        && _registeredSuffixes.Any(suffix => type.Name.EndsWith(suffix, StringComparison.Ordinal));
+        && _registeredSuffixes.Any(suffix => type.Name.EndsWith(suffix, StringComparison.Ordinal))
+        // A class made for some operating systems only (the native system functions) is bound on those alone.
+        && type.GetCustomAttributes<SupportedOSPlatformAttribute>() is var platforms
+        && (!platforms.Any() || platforms.Any(platform => OperatingSystem.IsOSPlatform(platform.PlatformName)));
 }

@@ -6,6 +6,7 @@ using Avalonia.Headless.XUnit;
 using Microsoft.Extensions.DependencyInjection;
 using Model;
 using Model.NetworkInterfaces;
+using Model.Utils;
 using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Settings;
@@ -60,6 +61,30 @@ public class StartTests
             // Off the Avalonia thread: the stop waits on the web host's shutdown, which does not
             // end while that thread is blocked (the program's exit does the same on its UI thread).
             await Task.Run(app.Stop);
+        }
+    }
+
+    // A firmware upgrade keeps the machine awake through this service, and lets it sleep again.
+    [AvaloniaFact]
+    public async Task TheStartKeepsTheMachineAwakeWithTheVariantOfTheRunningSystem()
+    {
+        using var defaultPort = await Tests.Jobs.ProgramChain.TakeDefaultPort();
+        bool wasAccepted = EulaUtils.IsEulaAccepted();
+        await EulaUtils.SaveEulaAccepted();
+        var app = new App();
+        try
+        {
+            await app.StartAsync([]);
+            var native = app.Services.GetRequiredService<INativeSystemFunctionsService>();
+
+            native.PreventOsSleep();
+            native.RevokeOsSleepPrevention();
+        }
+        finally
+        {
+            await Task.Run(app.Stop);
+            if (!wasAccepted)
+                File.Delete(Path.Combine(Consts.SettingsDir, "Eula.json"));
         }
     }
 
