@@ -72,6 +72,23 @@ public class GrpcControllerAdapterTests
     }
 
     [Fact]
+    public async Task StoppingTheDiscoveryStreamEndsItsLoopCancelledNotFaulted()
+    {
+        await using var server = await TestServer.StartAsync(app => app.MapGrpcService<DiscoveringController>(), new DiscoveringController());
+        var adapter = new GrpcControllerAdapter();
+        adapter.SetChannel(GrpcChannel.ForAddress(server.Address));
+        var arrived = new TaskCompletionSource();
+        adapter.EventReceived += (_, _) => arrived.TrySetResult();
+        var loop = adapter.StartListening();
+        await arrived.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+        adapter.StopListening();
+
+        // A faulted loop is what SafeAdapterStarter reports; a stopped one must end cancelled.
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => loop.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
+    [Fact]
     public async Task TheChannelCannotChangeWhileTheDiscoveryStreamRuns()
     {
         await using var server = await TestServer.StartAsync(app => app.MapGrpcService<DiscoveringController>(), new DiscoveringController());

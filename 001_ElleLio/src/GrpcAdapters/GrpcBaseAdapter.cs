@@ -74,9 +74,17 @@ public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEv
     {
         return Task.Run(async () =>
         {
-            while (await stream.ResponseStream.MoveNext(cancellationToken))
+            try
             {
-                HandleEvent(stream.ResponseStream.Current);
+                while (await stream.ResponseStream.MoveNext(cancellationToken))
+                {
+                    HandleEvent(stream.ResponseStream.Current);
+                }
+            }
+            catch (RpcException e) when (e.StatusCode is StatusCode.Cancelled && cancellationToken.IsCancellationRequested)
+            {
+                // The call that StopListening cancelled ends the loop as cancelled, not as a fault.
+                throw new OperationCanceledException(cancellationToken);
             }
         }, cancellationToken);
     }
