@@ -143,12 +143,11 @@ namespace ControllerService
             {
                 ProcessNotification(new RedundancySameGptpGrandleaderLog(e.Entity.EntityId));
             }
-            else
+            else if (_rememberedErrors.GetValueOrDefault(e.Entity.EntityId)?.OfType<RedundancySameGptpGrandleaderLog>().Any() == true)
             {
+                // The clear is sent only while a remembered warning of the entity is there to clear.
                 ProcessNotification(new RedundancySameGptpGrandleaderClearedLog(e.Entity.EntityId));
             }
-            // Clear logs are raised on every update without a warning. Whether they clear anything
-            // depends on what is currently remembered.
             if (e.Entity.UnsolicitedRegisterState == UnsolicitedRegisterState.UnregisteredByEntity)
             {
                 ProcessNotification(new EntitySubscribeToUnsolicitedResponsesFailedLog(e.Entity.EntityId));

@@ -1,6 +1,7 @@
 using ControllerService;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore.Model;
+using ControllerServiceModel.MessageCenter;
 using DrasaZa;
 using Xunit;
 
@@ -54,6 +55,26 @@ public sealed class OfflineControllerTests : IDisposable
 
         Assert.Equal("Front fill", Controller.GetEntity(_amplifier.EntityId)!.Name);
         Assert.Contains(_amplifier.EntityId, updated);
+    }
+
+    /// <summary>
+    /// A grandmaster warning is resolved by the next update without it, and only once.
+    /// </summary>
+    [Fact]
+    public void GrandmasterWarning_IsClearedOnce()
+    {
+        var logs = new List<MessageCenterLog>();
+        _offline.MessageCenter.NewLogEntry += (_, log) => logs.Add(log);
+
+        _amplifier.HasRedundancyWarning = true;
+        Controller.SetName(_amplifier.EntityId, "Warned");
+        _amplifier.HasRedundancyWarning = false;
+        Controller.SetName(_amplifier.EntityId, "Resolved");
+        Controller.SetName(_amplifier.EntityId, "Again");
+
+        var warning = logs.OfType<RedundancySameGptpGrandleaderLog>().First();
+        var cleared = Assert.Single(logs.OfType<RedundancySameGptpGrandleaderClearedLog>());
+        Assert.Contains(warning.MessageId, cleared.ClearedMessageIds);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using Communication.Exceptions;
+using Communication.Interfaces.MessageCenter;
 using Model.FeatureFlags;
 using Tests.ControllerGrpc;
 using Xunit;
@@ -23,6 +24,23 @@ public class DebugJobsTests
         File.WriteAllText(file, "not a network state");
 
         await Assert.ThrowsAsync<CommunicationException>(() => chain.Devices.LoadVirtualEntities(file));
+    }
+
+    /// <summary>
+    /// Devices that are not redundant never had a grandmaster warning, so their discovery and an
+    /// Unload of one leave no message that such a warning is resolved.
+    /// </summary>
+    [Fact]
+    public async Task J31_UnloadADevice_NoGrandmasterClearWithoutAWarning()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var devices = await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 3);
+
+        await chain.Devices.UnloadVirtualEntities([devices[0].EntityId], false);
+
+        await ProgramChain.Until(() => chain.MessageCenter.Messages.Any(m => m.Type == NotificationType.EntityOffline));
+        await Task.Delay(500);
+        Assert.DoesNotContain(chain.MessageCenter.Messages, m => m.Type == NotificationType.RedundancySameGptpGrandleaderCleared);
     }
 
     [Fact]
