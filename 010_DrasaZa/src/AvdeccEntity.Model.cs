@@ -97,7 +97,7 @@ namespace DrasaZa
             _metadataFirmwareUpgradeMemoryObject = new FirmwareUpgradeMemoryObject(0, 0, 0);
             var milanDynamicState = entity.getMilanDynamicState();
             le = new ControllerService.Datastore.Model.DeviceSystemId(true,
-                milanDynamicState.systemUniqueID.isValid() ? milanDynamicState.systemUniqueID.getValue() : null,
+                milanDynamicState.systemUniqueID != la.avdecc.UniqueIdentifier.getUninitializedUniqueIdentifier() ? milanDynamicState.systemUniqueID.getValue() : null,
                 milanDynamicState.systemName.toString());
             LockingControllerEntityId = entity.getLockState() == la.avdecc.controller.model.LockState.NotLocked ? 0 : entity.getLockingControllerID().getValue();
             IsIdentifying = entity.isIdentifying();

@@ -596,7 +596,7 @@ namespace DrasaZa
             if (GetEntity(GetEntityId(entity)) is AvdeccEntity avdeccEntity)
             {
                 avdeccEntity.DeviceSystemId = new ControllerService.Datastore.Model.DeviceSystemId(true,
-                    systemUniqueID.isValid() ? systemUniqueID.getValue() : null, systemName.toString());
+                    systemUniqueID != UniqueIdentifier.getUninitializedUniqueIdentifier() ? systemUniqueID.getValue() : null, systemName.toString());
                 entityUpdated?.Invoke(this, new EntityUpdatedEventArgs(avdeccEntity, string.Empty));
             }
         }

@@ -4,6 +4,7 @@ using Model.Counters;
 using Model.NetworkInterfaces;
 using Model.OnlineMode;
 using Model.StreamConnections;
+using Model.SystemId;
 using Tests.ControllerGrpc;
 using Tests.Model;
 using Tests.ViewModels;
@@ -120,6 +121,23 @@ public class NetworkAndDevicesJobsTests
         Assert.Equal(devices.Take(2).Select(d => d.EntityId).Order(), filtered.GetDevices().Select(d => d.EntityId).Order());
         // The devices tab lists the selected system's devices too.
         await ProgramChain.Until(() => devicesTab.Devices.Count == 2);
+    }
+
+    [Fact]
+    public async Task J5_ARemovedSystemsDevicesGoBackToTheDefaultSystem_WhichTheSystemsListOffers()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var devices = await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 2);
+        await chain.DeviceSystems.AddSystem("Stage");
+        await ProgramChain.Until(() => chain.DeviceSystems.AvailableSystems.Any(s => s.Name == "Stage"));
+        var stage = chain.DeviceSystems.AvailableSystems.Single(s => s.Name == "Stage");
+        await chain.DeviceSystems.AssignToSystem(stage, devices.Take(1).ToList());
+        await ProgramChain.Until(() => chain.Devices.GetDevice(devices[0].EntityId)!.SystemInfo.Id == stage.Id);
+
+        await chain.DeviceSystems.DeleteSystem(stage);
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(devices[0].EntityId)!.SystemInfo.Id == DeviceSystemId.DefaultId);
+        await ProgramChain.Until(() => chain.DeviceSystems.AvailableSystems.Select(s => s.Id).SequenceEqual([DeviceSystemId.DefaultId]));
     }
 
     [Fact]

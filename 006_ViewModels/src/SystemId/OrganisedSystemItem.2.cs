@@ -16,7 +16,8 @@ public sealed partial class OrganisedSystemItem
     public OrganisedSystemItem(DeviceSystem? system, IDevicesService devicesService, ILocalizationService localizationService)
     {
         System = system;
-        PlacementText = system?.Name ?? localizationService.RetrieveLocalizedRawString(_allDevicesKey);
+        // The default system shows the shared default name, as the systems menu does.
+        PlacementText = system?.Id == DeviceSystemId.DefaultId ? DeviceSystem.DefaultSystemName : system?.Name ?? localizationService.RetrieveLocalizedRawString(_allDevicesKey);
         _filter = system is null ? DevicesFilter.AllDevices : DevicesFilter.AllDevices with { Systems = DevicesFilterSystem.Create(system) };
         _filteredDevicesService = devicesService.CreateFilteredDevicesService(_filter);
         _correspondingDevices = [.. _filteredDevicesService.GetDevices().Select(device => new ObservableDevice(device))];

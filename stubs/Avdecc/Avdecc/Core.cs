@@ -21,6 +21,8 @@ namespace la.avdecc
 
         public static UniqueIdentifier getNullUniqueIdentifier() => new(NullValue);
 
+        public static UniqueIdentifier getUninitializedUniqueIdentifier() => new(UninitializedValue);
+
         public string toString() => $"0x{_value:X16}";
 
         public override string ToString() => toString();
