@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -5,6 +6,7 @@ using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Logging;
+using Avalonia.Media;
 using Avalonia.VisualTree;
 using Model.Analytics;
 using Model.Controller;
@@ -13,6 +15,7 @@ using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
 using TelbeVo.Controls.Routing;
+using TelbeVo.Controls.Routing.Matrix;
 using TelbeVo.Services;
 using ViewModels.Controls.Factories;
 using ViewModels.Navigation;
@@ -90,6 +93,52 @@ public class RoutingMainTabViewTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// The talkers matrix with the cluster group expanded and the stream collapsed: each cluster's
+    /// square stands for that cluster and all the stream's channels, so the two clusters of a
+    /// microphone whose two channels are mapped one to one are drawn alike.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task TalkersMatrix_DrawsTheClustersOfAStreamMappedAlikeTheSame()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var tab = CreateTab(chain);
+            var view = new RoutingMainTab { DataContext = tab };
+            var window = new Window { Content = view, Width = 1400, Height = 900 };
+            window.Show();
+            var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
+            devices.ShowTalkers = true;
+            devices.SelectedTalker = devices.Talkers.Single(t => t.EntityId == talker.EntityId);
+            RoutingMatrix? matrix = null;
+            await ProgramChain.Until(() => (matrix = view.GetVisualDescendants().OfType<TalkersRoutingMatrix>().SingleOrDefault()
+                ?.GetVisualDescendants().OfType<RoutingMatrix>().SingleOrDefault()) is { ChannelGroups: [_], InputStreams: [_] });
+            matrix!.ChannelGroups![0].IsExpanded = true;
+            // A mark is the unequal sign (its text is drawn as a group) or a fill in the mapping colour.
+            var marker = ((ISolidColorBrush)matrix.MappingMarkerBrush!).Color;
+            List<Drawing> Marks() => Draw(matrix).Where(d => d is DrawingGroup || (d as GeometryDrawing)?.Brush is ISolidColorBrush b && b.Color == marker).ToList();
+            await ProgramChain.Until(() => Marks().Count == 2);
+
+            // The cluster squares' marks from left to right are of one kind.
+            var marks = Marks().OrderBy(d => d.GetBounds().X).Select(d => d.GetType()).ToList();
+            Assert.Equal(marks[0], marks[1]);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    private static List<Drawing> Draw(RoutingMatrix matrix)
+    {
+        var drawing = new DrawingGroup();
+        using (var context = drawing.Open())
+            matrix.Render(context);
+        return drawing.Children.ToList();
     }
 
     private static bool IsConnected(ProgramChain chain, EntityId talker, EntityId listener) =>

@@ -437,10 +437,9 @@ public sealed class DrawingSquare
     /// <summary>
     /// Prüft, ob für den angegebenen Kanal ein Mapping besteht.
     /// </summary>
-    private bool HasLocalMapping(int channelIndex, int clusterOffset, out bool isShared)
+    private bool HasLocalMapping(int clusterOffset, int channelIndex, out bool isShared)
     {
-        // The first argument is passed on as the channel index, and the second is added to
-        // ClusterStartIndex to form an absolute cluster index.
+        // The cluster offset is added to ClusterStartIndex to form an absolute cluster index.
         // A mapping that only some of the devices hold is the shared (different) one.
         bool hasMapping = _mappings.HasMapping(StreamIndex, channelIndex, ClusterStartIndex + clusterOffset, out bool allHaveMapping);
         isShared = !allHaveMapping;
@@ -494,10 +493,10 @@ public sealed class DrawingSquare
         }
         else
         {
-            // A collapsed direction counts as 1, so the query covers all channels and/or clusters
-            // only along the expanded axis, starting at this square's indices.
-            int channelCount = IsExpandedVertically ? StreamChannelsCount : 1;
-            int clusterCount = IsExpandedHorizontally ? ClusterCount : 1;
+            // An expanded direction counts as 1 (this square's channel or cluster), a collapsed one
+            // covers all channels or clusters of the pair, starting at this square's indices.
+            int channelCount = IsExpandedVertically ? 1 : StreamChannelsCount;
+            int clusterCount = IsExpandedHorizontally ? 1 : ClusterCount;
             bool hasMappings = _mappings.GetMappingsSet(StreamIndex, StreamChannelIndex, channelCount, ClusterIndex, clusterCount,
                 out bool allShareSame);
             _isShared = !allShareSame;
