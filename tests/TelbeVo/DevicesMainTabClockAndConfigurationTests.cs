@@ -9,11 +9,17 @@ using Avalonia.Interactivity;
 using Avalonia.VisualTree;
 using Model.Controller;
 using Model.SamplingRate;
+using Model.StreamConnections;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
+using Tests.Model;
+using Tests.ViewModels.Devices;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Devices;
 using TelbeVo.Services;
+using ViewModels.CommonObservables;
+using ViewModels.Devices;
+using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
 
 namespace Tests.TelbeVoViews;
@@ -26,9 +32,9 @@ namespace Tests.TelbeVoViews;
 [Collection(ControllerServicePortCollection.Name)]
 public class DevicesMainTabClockAndConfigurationTests
 {
-    private static (DevicesMainTab Tab, Window Window) ShowTab(ProgramChain chain)
+    private static (DevicesMainTab Tab, Window Window) ShowTab(ProgramChain chain, DevicesMainTabViewModel? viewModel = null)
     {
-        var viewModel = DevicesMainTabTests.CreateViewModel(chain, new DispatcherService());
+        viewModel ??= DevicesMainTabTests.CreateViewModel(chain, new DispatcherService());
         viewModel.CurrentSamplingRate = Freq.Freq48K;
         var tab = new DevicesMainTab { DataContext = viewModel };
         var window = new Window { Content = tab, Width = 1200, Height = 800 };
@@ -68,6 +74,42 @@ public class DevicesMainTabClockAndConfigurationTests
                 shown = tab.GetVisualDescendants().OfType<NavigliDropDown>().SingleOrDefault(box => box.Name == "ComboBox_Configuration");
             }
             Assert.Equal(1u, (shown?.SelectedItem as IConfiguration)?.Index);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// The microphone has no media-clock output: its leader button warns, keeps the clock-source
+    /// flyout shut and leaves the stagebox's stream to the amplifier connected.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task LeaderButtonOfADeviceThatCannotLead_WarnsAndRewiresNothing()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var box = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            var amp = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            var mic = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var connection = new StreamConnectionId(new ListenerStreamId(amp.EntityId, 0), new TalkerStreamId(box.EntityId, 0));
+            await Task.Run(() => chain.Controller.BindStreams([connection]));
+            await Task.Run(() => ProgramChain.Until(() => chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected)));
+            var dialogs = Fake<INavigliDialogService>.Create();
+            var viewModel = DevicesMainTabViewModelTests.CreateTab(chain, dialogs: dialogs.Object, dispatcher: new DispatcherService());
+            var (tab, _) = ShowTab(chain, viewModel);
+
+            var leaderButton = tab.GetVisualDescendants().OfType<LeaderButton>().Single(button => ((ObservableDevice)button.DataContext!).EntityId == mic.EntityId);
+            var partButton = leaderButton.GetVisualDescendants().OfType<NavigliButton>().Single(button => button.Name == "PART_Button");
+            partButton.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            await viewModel.SelectClockDomainLeaderCommand.ExecutionTask!;
+            await Task.Delay(500);
+
+            Assert.False(FlyoutBase.GetAttachedFlyout(partButton)!.IsOpen);
+            Assert.Single(dialogs.CallsTo(nameof(INavigliDialogService.ShowDialog)));
+            Assert.Equal([connection], chain.StreamConnections.GetAvailableConnections().Where(c => c.IsConnected).Select(c => c.Id));
         }
         finally
         {

@@ -12,10 +12,12 @@ using Model.SamplingRate;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
+using Tests.ViewModels.Devices;
 using TelbeVo.Controls.Common;
 using TelbeVo.Controls.Devices;
 using ViewModels.Devices;
 using ViewModels.DialogsAndWindows.Interfaces;
+using ViewModels.Services;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
 using Xunit;
@@ -148,6 +150,38 @@ public class DevicesMainTabTests
         finally
         {
             await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// The global sampling rate chosen in the tab is kept in the settings: the tab of the next start
+    /// over those settings shows it in its box.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task GlobalSamplingRateChosen_IsShownAgainAfterARestart()
+    {
+        new AppSettingsFileService().RemoveSettingsFile();
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1));
+            var settings = new AppSettingsService(new AppSettingsFileService(), Fake<IWindowPositionService>.Create().Object);
+            var first = DevicesMainTabViewModelTests.CreateTab(chain, new SamplingRateService(settings, chain.Controller, chain.StreamInfo, chain.StreamConnections));
+            await first.SetGlobalSamplingRateCommand.ExecuteAsync(Freq.Freq96K);
+            await settings.Persist();
+
+            var restarted = new AppSettingsService(new AppSettingsFileService(), Fake<IWindowPositionService>.Create().Object);
+            var tab = new DevicesMainTab { DataContext = DevicesMainTabViewModelTests.CreateTab(chain,
+                new SamplingRateService(restarted, chain.Controller, chain.StreamInfo, chain.StreamConnections)) };
+            new Window { Content = tab, Width = 1200, Height = 800 }.Show();
+
+            var box = tab.GetVisualDescendants().OfType<NavigliDropDown>().Single(dropDown => dropDown.Name == "ComboBox_Global_Sampling_Rate");
+            Assert.Equal(Freq.Freq96K, box.SelectedItem);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+            new AppSettingsFileService().RemoveSettingsFile();
         }
     }
 

@@ -113,12 +113,13 @@ public partial class ObservableDevice : ObservableObject
 
     /// <summary>
     /// A device leads a clock domain of the given rate when it can be a clock source and one of
-    /// its clock output streams supports that rate.
+    /// its clock output streams supports a media clock of that rate's family (a 48 kHz media clock
+    /// leads 96 kHz too).
     /// </summary>
     public bool CanBeALeaderForSamplingRate(Freq freq)
     {
         return _coreDevice.CanBeAClockSource
-               && _coreDevice.OutputClockStreams.Any(stream => stream.SupportedFormats.Any(format => format.Rate == freq));
+               && _coreDevice.OutputClockStreams.Any(stream => stream.SupportedFormats.Any(format => format.Rate is { } rate && freq.IsMultipleOf(rate)));
     }
 
     public Task ChangeName(string newName) => _coreDevice.ChangeName(newName);

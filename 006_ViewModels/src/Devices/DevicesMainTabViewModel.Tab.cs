@@ -83,6 +83,9 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
 
         LoadTableSettings();
         _samplingRateService.GeneralSamplingRateChanged += OnSamplingRateService_GeneralSamplingRateChanged;
+        // The service starts on the saved rate without raising its change, so the tab takes it here.
+        if (_samplingRateService.GeneralSamplingRate != Freq.Empty)
+            OnSamplingRateService_GeneralSamplingRateChanged(_samplingRateService, new GeneralSamplingRateChangedEventArgs(_samplingRateService.GeneralSamplingRate));
         _currentSystemDevicesService.DeviceCollectionChanged += (_, e) => _dispatcherService.EnqueueOnUiThread(() => UpdateDevices(e));
         _mainAppStateService.OnlineModeChange += (_, e) => IsOnlineMode = e.DesiredState == Model.OnlineMode.OperationMode.Online;
         _teachingTipsService.TipsToShowChanged += (_, _) =>
@@ -200,11 +203,29 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
             await args.Device.CoreDevice.SelectConfiguration(args.Configuration);
     }
 
+    /// <summary>
+    /// A device that cannot lead at the rate (an Empty current rate falls back to the device's own
+    /// rate) gets a warning and false, so the leader button keeps its clock-source flyout shut.
+    /// </summary>
     [RelayCommand]
-    private async Task SelectClockDomainLeader(object? obj)
+    private async Task<bool> SelectClockDomainLeader(object? obj)
     {
-        if (obj is ObservableDevice device)
-            await device.CoreDevice.SelectAsClockDomainLeader(CurrentSamplingRate == Freq.Empty ? SelectedSamplingRate : CurrentSamplingRate);
+        if (obj is not ObservableDevice device)
+            return false;
+        var samplingRate = CurrentSamplingRate == Freq.Empty
+            ? device.CoreDevice.AudioUnits.Values.FirstOrDefault()?.CurrentSamplingRate ?? Freq.Empty
+            : CurrentSamplingRate;
+        if (!device.CanBeALeaderForSamplingRate(samplingRate))
+        {
+            await _navigliDialogService.ShowDialog(builder => builder
+                .SetTitleResourceKey("DevicesTab_ClockDomainLeader_CannotLeadDialog_Title")
+                .SetContentResourceKey("DevicesTab_ClockDomainLeader_CannotLeadDialog_Content")
+                .SetPrimaryButtonText(CommonDialogButtons.Ok)
+                .Build());
+            return false;
+        }
+        await device.CoreDevice.SelectAsClockDomainLeader(samplingRate);
+        return true;
     }
 
     [RelayCommand]
