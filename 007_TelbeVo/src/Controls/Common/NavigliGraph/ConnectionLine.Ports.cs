@@ -10,6 +10,7 @@ public partial class ConnectionLine
 {
     private NavigliGraph.PortData? _inputData;
     private NavigliGraph.PortData? _outputData;
+    private Point? _pointerEndPoint;
 
     public ConnectionLine()
     {
@@ -31,6 +32,19 @@ public partial class ConnectionLine
     }
 
     public object? ConnectionModel { get; set; }
+
+    /// <summary>
+    /// Where a line with no target port ends: the pointer, while a pending line is dragged.
+    /// </summary>
+    public Point? PointerEndPoint
+    {
+        get => _pointerEndPoint;
+        set
+        {
+            _pointerEndPoint = value;
+            UpdateEndPoints();
+        }
+    }
 
     /// <summary>
     /// The port the line ends on (its target).
@@ -96,7 +110,7 @@ public partial class ConnectionLine
             ConnectPorts();
         }
 
-        if (output?.GetPortCenterOnCanvas() is not { } start || input?.GetPortCenterOnCanvas() is not { } end)
+        if (output?.GetPortCenterOnCanvas() is not { } start || (input?.GetPortCenterOnCanvas() ?? PointerEndPoint) is not { } end)
         {
             Data = null;
             _startPoint = null;

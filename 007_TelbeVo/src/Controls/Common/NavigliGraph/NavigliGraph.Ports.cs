@@ -17,6 +17,7 @@ public partial class NavigliGraph
     {
         IsInputPortProperty.Changed.AddClassHandler<Control>((control, e) => OnIsPortChanged(control, e, true));
         IsOutputPortProperty.Changed.AddClassHandler<Control>((control, e) => OnIsPortChanged(control, e, false));
+        PointerPressedEvent.AddClassHandler<NavigliGraph>((graph, e) => graph.OnGraphPointerPressed(e), handledEventsToo: true);
     }
 
     private static void OnIsPortChanged(Control control, AvaloniaPropertyChangedEventArgs e, bool isInput)

@@ -356,10 +356,10 @@ public partial class NavigliGraph : ContentControl
         UpdateConnectionLines();
     }
 
-    protected override void OnPointerPressed(PointerPressedEventArgs e)
+    // Registered for handled presses too: the list entries that hold the ports mark a press handled
+    // once they have selected themselves.
+    private void OnGraphPointerPressed(PointerPressedEventArgs e)
     {
-        base.OnPointerPressed(e);
-
         _isHoldingClick = true;
 
         if (DraggingStrategy == DraggingStrategy.Mixed)
@@ -383,11 +383,8 @@ public partial class NavigliGraph : ContentControl
         base.OnPointerReleased(e);
 
         // A click counts only when it was both held and marked as performing. The state is reset
-        // before the handlers run so a later release never sees stale flags.
+        // after the handlers below have read it, so a later release never sees stale flags.
         var performingClick = _isHoldingClick && _isPerfomingClick;
-
-        _isHoldingClick = false;
-        _isPerfomingClick = false;
 
         var clickArgs = _performingClickArgs;
         _performingClickArgs = null;
@@ -414,6 +411,9 @@ public partial class NavigliGraph : ContentControl
                 }
             }
         }
+
+        _isHoldingClick = false;
+        _isPerfomingClick = false;
     }
 
     protected override void OnKeyDown(KeyEventArgs e)
@@ -586,6 +586,8 @@ public partial class NavigliGraph : ContentControl
             return;
         }
 
+        connectionLine.NavigliGraph = this;
+        connectionLine.Model = portData.ControlContainer?.ModelContext;
         // Any earlier pending line is removed before the new one replaces it, so at most one
         // pending line exists at a time.
         _ = RemovePendingLine();
@@ -716,13 +718,13 @@ public partial class NavigliGraph : ContentControl
         var bestPoint = GetBestPoint(startPoint.Position, inputPoint, outputPoint);
 
         // Both the source and target are set to the same best point, so the pending line collapses
-        // to one endpoint until it is submitted. If the data context lacks SourcePoints the
-        // transfer fails and the pending line is removed.
+        // to one endpoint until it is submitted. A data context without SourcePoints (a channel
+        // item) leaves the line drawn from its port to the pointer.
         var transferred = TransferDataContext(dataContext, bestPoint.Y, bestPoint.X, bestPoint.Y, bestPoint.X);
 
         if (!transferred)
         {
-            _ = RemovePendingLine();
+            _pendingLine.PointerEndPoint = e.GetPosition(_canvas);
         }
     }
 
