@@ -4,18 +4,23 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Input;
+using Communication.Exceptions;
+using Communication.Interfaces.Controller;
 using Model;
 using Model.Analytics;
 using Model.Controller;
 using Model.Import;
+using Model.Utils;
 using TelbeVo.Controls.Common;
 using TelbeVo.DialogsAndWindows;
 using TelbeVo.Properties;
+using TelbeVo.Services;
 using TelbeVo.Services.Dialogs;
 using TelbeVo.Startup;
 using Tests.ControllerGrpc;
 using Tests.Jobs;
 using Tests.Model;
+using ViewModels.CommonObservables;
 using ViewModels.DialogsAndWindows;
 using ViewModels.Services.Interfaces.Dialogs;
 using ViewModels.Services.Interfaces;
@@ -112,5 +117,47 @@ public class DialogsTests
         Assert.Contains(Resources.DevicesTab_ResetConfigurationDialog_Content, dialog.GetVisualDescendants().OfType<TextBlock>().Select(text => text.Text));
         Assert.Single(dialog.GetVisualDescendants().OfType<CheckBox>());
         dialog.Close();
+    }
+
+    /// <summary>
+    /// A failed upgrade shows its error under the device, also when the failed call ends before
+    /// the report of its error step comes through (as when the error status comes with that step).
+    /// </summary>
+    [AvaloniaFact]
+    public async Task J15_FirmwareUpgradeDialog_AFailedUpgradeShowsItsError()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var box = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            // The program's device, whose upgrade reports its store error and fails at once, as the
+            // gRPC adapter gives it then.
+            var device = Fake<IDevice>.Create();
+            device.Returns = (method, args) =>
+            {
+                if (method.Name != nameof(IDevice.FirmwareUpgrade))
+                    return method.Invoke(box, args);
+                ((IProgress<FirmwareUpdateProgressData>)args[1]!).Report(new FirmwareUpdateProgressData(FirmwareUpdateProgressState.StoreError, 0));
+                return Task.FromException(new CommunicationException("Exception was thrown by handler.", new Exception()));
+            };
+            var factory = new FirmwareUpgradeDialogViewModelFactory(new LocalizationService(), new LogAnalyticsService(),
+                chain.PendingOperations, Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<INativeSystemFunctionsService>.Create().Object);
+            var viewModel = factory.Create(Fake<IFirmwareUpgradeDialogService>.Create().Object,
+                [new ObservableDevice(device.Object)], "firmware.bin", new byte[1000]);
+            var dialog = new FirmwareUpgradeDialog { DataContext = viewModel };
+            dialog.Show();
+
+            await ((FirmwareUpgradeDialogViewModel)viewModel).StartCommand.ExecuteAsync(null);
+            Dispatcher.UIThread.RunJobs();
+
+            var error = dialog.GetVisualDescendants().OfType<TextBlock>().Single(text => text.Name == "TextBlock_ErrorText");
+            Assert.Equal(Resources.Dialog_FirmwareUpdate_GeneralErrorMessage, error.Text);
+            dialog.Close();
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
     }
 }

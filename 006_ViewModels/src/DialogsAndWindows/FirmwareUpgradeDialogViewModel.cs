@@ -108,9 +108,10 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
                         UpdateState == FirmwareUpdateState.Storing;
 
             // An error state writes ErrorMessage and leaves ProgressText at its last value, and a
-            // non-null ErrorMessage marks the item as failed.
+            // non-null ErrorMessage marks the item as failed. Reports arrive posted, so one can come
+            // after the failed call's message, which it keeps.
             if (UpdateState is FirmwareUpdateState.StartError or FirmwareUpdateState.UploadError or FirmwareUpdateState.StoreError)
-                ErrorMessage = ResolveProgressString(updateData);
+                ErrorMessage ??= ResolveProgressString(updateData);
             else
                 ProgressText = ResolveProgressString(updateData);
         }
