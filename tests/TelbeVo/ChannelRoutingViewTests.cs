@@ -191,6 +191,57 @@ public class ChannelRoutingViewTests
     }
 
     /// <summary>
+    /// A drag the other way, from a listener channel's input port to a talker channel's output port,
+    /// routes the two channels and leaves no pending line behind.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ADragFromAListenerPortToATalkerPort_RoutesTheChannels_AndLeavesNoPendingLine()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
+                                                          && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
+            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
+            var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
+            var window = new Window { Content = view, Width = 1200, Height = 800 };
+            window.Show();
+            viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
+            viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
+            Dispatcher.UIThread.RunJobs();
+
+            Point PortCenter(Control item, Func<Control, bool> isPort)
+            {
+                var port = item.GetVisualDescendants().OfType<Border>().First(isPort);
+                return port.TranslatePoint(new Point(port.Bounds.Width / 2, port.Bounds.Height / 2), window)!.Value;
+            }
+            var from = PortCenter(view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[4]), NavigliGraph.GetIsInputPort);
+            var to = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[1]), NavigliGraph.GetIsOutputPort);
+            var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
+            window.MouseDown(from, MouseButton.Left);
+            for (var step = 1; step <= 10; step++)
+                window.MouseMove(from + (to - from) * step / 10, RawInputModifiers.LeftMouseButton);
+            window.MouseUp(to, MouseButton.Left);
+            Dispatcher.UIThread.RunJobs();
+
+            await Until(() => chain.StreamConnections.GetAvailableConnections()
+                                  .Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
+                              && viewModel.MapConnections.Count == 1);
+            Assert.DoesNotContain(graph.GetVisualDescendants().OfType<ConnectionLine>(), line => line.DataContext is MultitalkerCluster);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// A listener channel fed by a talker that is not selected, in the tab: its button opens the
     /// list of the talker channels feeding it, and the arrow of one selects that talker.
     /// </summary>

@@ -135,6 +135,7 @@ public partial class NavigliGraph : ContentControl
     private bool _isPerfomingClick;
     private bool _isHoldingClick;
     private PointerPressedEventArgs? _performingClickArgs;
+    private PortData? _pressedPort;
 
     private IEnumerable? _connections;
     private IDataTemplate? _connectionTemplate;
@@ -655,7 +656,7 @@ public partial class NavigliGraph : ContentControl
 
     private void HandlePressedMixed(PointerPressedEventArgs e)
     {
-        var portData = _portDataSet.FindInvokedPortData(this, e);
+        var portData = _pressedPort = _portDataSet.FindInvokedPortData(this, e);
 
         if (portData == null)
         {
@@ -749,6 +750,15 @@ public partial class NavigliGraph : ContentControl
         if (e.InitialPressMouseButton != MouseButton.Left)
         {
             _ = RemovePendingLine();
+            return;
+        }
+
+        // A drag from an enabled input port that ends on another item's enabled output port submits
+        // the two ports the other way round (input first) instead of starting a pending line there.
+        if (_pendingLine == null && _pressedPort is { IsInputPort: true, IsInputPortEnabled: true } pressed
+            && portData is { IsOutputPort: true, IsOutputPortEnabled: true } && pressed != portData)
+        {
+            DragSubmittedCommand?.Execute(new object?[] { pressed.PortDataContext, portData.PortDataContext });
             return;
         }
 
