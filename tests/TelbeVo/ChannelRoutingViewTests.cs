@@ -51,23 +51,11 @@ public class ChannelRoutingViewTests
         using var queue = new CommandQueue();
         try
         {
-            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
-            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
-            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
-            await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
-                                                          && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
-            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
-            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
-            var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
-            var window = new Window { Content = view, Width = 1200, Height = 800 };
-            window.Show();
+            var (connections, talker, listener, viewModel, view, window) = await ShowMicrophoneOnStagebox(chain, queue);
             var stateText = view.GetVisualDescendants().OfType<TextBlock>().Single(text => text.Name == "xe_StateText");
             Assert.True(stateText.IsVisible && stateText.Text == global::TelbeVo.Properties.Resources.ChannelRoutingState_NoDeviceSelected);
             // The view stands before the selection, as in the tab: the devices are chosen next.
-            viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
-            viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
-            Dispatcher.UIThread.RunJobs();
+            Select(viewModel, connections, talker, listener);
 
             Assert.False(stateText.IsVisible);
             var talkerItems = view.GetVisualDescendants().OfType<TalkerClusterItem>().ToList();
@@ -144,28 +132,11 @@ public class ChannelRoutingViewTests
         using var queue = new CommandQueue();
         try
         {
-            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
-            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
-            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
-            await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
-                                                          && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
-            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
-            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
-            var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
-            var window = new Window { Content = view, Width = 1200, Height = 800 };
-            window.Show();
-            viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
-            viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
-            Dispatcher.UIThread.RunJobs();
+            var (connections, talker, listener, viewModel, view, window) = await ShowMicrophoneOnStagebox(chain, queue);
+            Select(viewModel, connections, talker, listener);
 
-            Point PortCenter(Control item, Func<Control, bool> isPort)
-            {
-                var port = item.GetVisualDescendants().OfType<Border>().First(isPort);
-                return port.TranslatePoint(new Point(port.Bounds.Width / 2, port.Bounds.Height / 2), window)!.Value;
-            }
-            var from = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[0]), NavigliGraph.GetIsOutputPort);
-            var to = PortCenter(view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[0]), NavigliGraph.GetIsInputPort);
+            var from = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[0]), NavigliGraph.GetIsOutputPort, window);
+            var to = PortCenter(view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[0]), NavigliGraph.GetIsInputPort, window);
             var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
             var canvas = graph.GetVisualDescendants().OfType<NavigliGraphCanvas>().Single();
             void MoveTo(int step) => window.MouseMove(from + (to - from) * step / 10, RawInputModifiers.LeftMouseButton);
@@ -201,28 +172,11 @@ public class ChannelRoutingViewTests
         using var queue = new CommandQueue();
         try
         {
-            var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
-            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
-            var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
-            await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
-                                                          && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
-            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
-            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-            var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
-            var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
-            var window = new Window { Content = view, Width = 1200, Height = 800 };
-            window.Show();
-            viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
-            viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
-            Dispatcher.UIThread.RunJobs();
+            var (connections, talker, listener, viewModel, view, window) = await ShowMicrophoneOnStagebox(chain, queue);
+            Select(viewModel, connections, talker, listener);
 
-            Point PortCenter(Control item, Func<Control, bool> isPort)
-            {
-                var port = item.GetVisualDescendants().OfType<Border>().First(isPort);
-                return port.TranslatePoint(new Point(port.Bounds.Width / 2, port.Bounds.Height / 2), window)!.Value;
-            }
-            var from = PortCenter(view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[4]), NavigliGraph.GetIsInputPort);
-            var to = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[1]), NavigliGraph.GetIsOutputPort);
+            var from = PortCenter(view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[4]), NavigliGraph.GetIsInputPort, window);
+            var to = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[1]), NavigliGraph.GetIsOutputPort, window);
             var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
             window.MouseDown(from, MouseButton.Left);
             for (var step = 1; step <= 10; step++)
@@ -259,27 +213,10 @@ public class ChannelRoutingViewTests
             var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
             await Task.Run(() => ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == amp.EntityId)
                                                           && connections.Talkers.Any(t => t.EntityId == mic.EntityId)));
-            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
-            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-            var routing = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
-            var navigation = new NavigationService(Fake<IAppViewModeService>.Create().Object, new global::Model.Analytics.LogAnalyticsService());
-            var tab = Tests.ViewModels.ChannelBasedRouting.ChannelBasedRoutingMainTabViewModelJobsTests.CreateTab(chain, connections, navigation, new DispatcherService(), routing);
-            // The main window hands a navigation request to the tab it opens.
-            navigation.NavigationRequested += (_, e) => tab.ProcessNavigation(e);
-            var view = new ChannelBasedRoutingMainTab { DataContext = tab };
-            var window = new Window { Content = view, Width = 1200, Height = 800 };
-            window.Show();
+            var (tab, view) = ShowTab(chain, connections);
             tab.SelectedTalker = tab.Talkers.Single(t => t.EntityId == mic.EntityId);
             tab.SelectedListeners.Add(tab.Listeners.Single(l => l.EntityId == amp.EntityId));
             tab.IsRoutingOpen = true;
-            static void Click(Control control)
-            {
-                var root = TopLevel.GetTopLevel(control)!;
-                var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;
-                root.MouseDown(point, MouseButton.Left);
-                root.MouseUp(point, MouseButton.Left);
-                Dispatcher.UIThread.RunJobs();
-            }
 
             NavigliButton[] Buttons() => view.GetVisualDescendants().OfType<ListenerClusterItem>()
                 .SelectMany(item => item.GetVisualDescendants().OfType<NavigliButton>())
@@ -316,27 +253,10 @@ public class ChannelRoutingViewTests
             var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
             await Task.Run(() => ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == amps[0].EntityId)
                                                           && connections.Listeners.Any(l => l.EntityId == amps[1].EntityId)));
-            var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
-            var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
-            var routing = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
-            var navigation = new NavigationService(Fake<IAppViewModeService>.Create().Object, new global::Model.Analytics.LogAnalyticsService());
-            var tab = Tests.ViewModels.ChannelBasedRouting.ChannelBasedRoutingMainTabViewModelJobsTests.CreateTab(chain, connections, navigation, new DispatcherService(), routing);
-            // The main window hands a navigation request to the tab it opens.
-            navigation.NavigationRequested += (_, e) => tab.ProcessNavigation(e);
-            var view = new ChannelBasedRoutingMainTab { DataContext = tab };
-            var window = new Window { Content = view, Width = 1200, Height = 800 };
-            window.Show();
+            var (tab, view) = ShowTab(chain, connections);
             tab.SelectedTalker = tab.Talkers.Single(t => t.EntityId == box.EntityId);
             tab.SelectedListeners.Add(tab.Listeners.Single(l => l.EntityId == amps[1].EntityId));
             tab.IsRoutingOpen = true;
-            static void Click(Control control)
-            {
-                var root = TopLevel.GetTopLevel(control)!;
-                var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;
-                root.MouseDown(point, MouseButton.Left);
-                root.MouseUp(point, MouseButton.Left);
-                Dispatcher.UIThread.RunJobs();
-            }
 
             NavigliButton[] Buttons() => view.GetVisualDescendants().OfType<TalkerClusterItem>()
                 .SelectMany(item => item.GetVisualDescendants().OfType<NavigliButton>())
@@ -354,6 +274,77 @@ public class ChannelRoutingViewTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// A virtual microphone (talker) and stagebox (listener) on the chain, and the channel routing
+    /// view over them with its view model and services as the program makes them, shown in a window
+    /// with nothing selected yet.
+    /// </summary>
+    private static async Task<(RedundantConnectionsService Connections, IDevice Talker, IDevice Listener, ChannelRoutingViewModel ViewModel, ChannelRouting View, Window Window)> ShowMicrophoneOnStagebox(ProgramChain chain, CommandQueue queue)
+    {
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
+        var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+        await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
+                                                      && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
+        var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+        var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+        var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
+        var view = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
+        var window = new Window { Content = view, Width = 1200, Height = 800 };
+        window.Show();
+        return (connections, talker, listener, viewModel, view, window);
+    }
+
+    /// <summary>
+    /// Selects the talker and the listener in the channel routing view model, as the tab does.
+    /// </summary>
+    private static void Select(ChannelRoutingViewModel viewModel, RedundantConnectionsService connections, IDevice talker, IDevice listener)
+    {
+        viewModel.SelectedTalker = connections.Talkers.Single(t => t.EntityId == talker.EntityId);
+        viewModel.SelectedListeners = connections.Listeners.Where(l => l.EntityId == listener.EntityId).ToList();
+        Dispatcher.UIThread.RunJobs();
+    }
+
+    /// <summary>
+    /// The Channel-based routing tab over the chain with the channel routing view model, the
+    /// navigation service and the tab's view, shown in a window; the tab takes the navigation
+    /// requests, as the main window hands them to the tab it opens.
+    /// </summary>
+    private static (ChannelBasedRoutingMainTabViewModel Tab, ChannelBasedRoutingMainTab View) ShowTab(ProgramChain chain, RedundantConnectionsService connections)
+    {
+        var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
+        var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
+        var routing = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
+        var navigation = new NavigationService(Fake<IAppViewModeService>.Create().Object, new global::Model.Analytics.LogAnalyticsService());
+        var tab = Tests.ViewModels.ChannelBasedRouting.ChannelBasedRoutingMainTabViewModelJobsTests.CreateTab(chain, connections, navigation, new DispatcherService(), routing);
+        navigation.NavigationRequested += (_, e) => tab.ProcessNavigation(e);
+        var view = new ChannelBasedRoutingMainTab { DataContext = tab };
+        var window = new Window { Content = view, Width = 1200, Height = 800 };
+        window.Show();
+        return (tab, view);
+    }
+
+    /// <summary>
+    /// The centre of the item's port that the predicate picks, in the window's coordinates.
+    /// </summary>
+    private static Point PortCenter(Control item, Func<Control, bool> isPort, Window window)
+    {
+        var port = item.GetVisualDescendants().OfType<Border>().First(isPort);
+        return port.TranslatePoint(new Point(port.Bounds.Width / 2, port.Bounds.Height / 2), window)!.Value;
+    }
+
+    /// <summary>
+    /// A left click at the control's centre, as the pointer gives it to its window.
+    /// </summary>
+    private static void Click(Control control)
+    {
+        var root = TopLevel.GetTopLevel(control)!;
+        var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;
+        root.MouseDown(point, MouseButton.Left);
+        root.MouseUp(point, MouseButton.Left);
+        Dispatcher.UIThread.RunJobs();
     }
 
     /// <summary>

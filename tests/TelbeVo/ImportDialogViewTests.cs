@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Communication.Dto.Controller;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
@@ -53,18 +55,7 @@ public class ImportDialogViewTests
         });
         try
         {
-            var viewModel = new ImportDialogViewModel(Fake<IImportDialogService>.Create().Object, chain.Devices,
-                Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
-                Fake<INetworkInterfaceStatusViewModel>.Create().Object);
-            await viewModel.SetData(new DeviceImportData(preview, file));
-            var dialog = new ImportDialog { DataContext = viewModel };
-            dialog.Show();
-            for (var pass = 0; pass < 3; pass++)
-            {
-                dialog.UpdateLayout();
-                Dispatcher.UIThread.RunJobs();
-            }
+            var (_, dialog) = await ShowDialog(chain, preview, file);
 
             var lines = dialog.GetVisualDescendants().OfType<MappingLine>().ToList();
             Assert.Equal(2, lines.Count);
@@ -110,18 +101,7 @@ public class ImportDialogViewTests
         });
         try
         {
-            var viewModel = new ImportDialogViewModel(Fake<IImportDialogService>.Create().Object, chain.Devices,
-                Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
-                Fake<INetworkInterfaceStatusViewModel>.Create().Object);
-            await viewModel.SetData(new DeviceImportData(preview, file));
-            var dialog = new ImportDialog { DataContext = viewModel };
-            dialog.Show();
-            for (var pass = 0; pass < 3; pass++)
-            {
-                dialog.UpdateLayout();
-                Dispatcher.UIThread.RunJobs();
-            }
+            var (viewModel, dialog) = await ShowDialog(chain, preview, file);
 
             var texts = dialog.GetVisualDescendants().OfType<TextBlock>().Select(text => text.Text).ToList();
             Assert.Contains("Front of house", texts);
@@ -167,5 +147,26 @@ public class ImportDialogViewTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// The import dialog over the chain's devices with the preview of the saved file, shown and laid
+    /// out as the program opens it.
+    /// </summary>
+    private static async Task<(ImportDialogViewModel, ImportDialog)> ShowDialog(ProgramChain chain, List<PreloadEntityDto> preview, string file)
+    {
+        var viewModel = new ImportDialogViewModel(Fake<IImportDialogService>.Create().Object, chain.Devices,
+            Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+            Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
+            Fake<INetworkInterfaceStatusViewModel>.Create().Object);
+        await viewModel.SetData(new DeviceImportData(preview, file));
+        var dialog = new ImportDialog { DataContext = viewModel };
+        dialog.Show();
+        for (var pass = 0; pass < 3; pass++)
+        {
+            dialog.UpdateLayout();
+            Dispatcher.UIThread.RunJobs();
+        }
+        return (viewModel, dialog);
     }
 }
