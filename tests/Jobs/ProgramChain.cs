@@ -152,6 +152,18 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     }
 
     /// <summary>
+    /// Waits until the offline server's message center has the window's subscription: a late
+    /// subscriber is sent only the existing errors, so a message sent before it is never seen.
+    /// </summary>
+    public Task UntilMessagesAreObserved() => Until(() =>
+        ((System.Collections.IDictionary)Field(_container.GrpcServer!.OfflineServersManager, "_grpcOfflineServers")).Values.Cast<object>()
+            .SelectMany(server => (IEnumerable<global::ControllerGrpc.grpc.IGrpcService>)Field(server, "_grpcServices"))
+            .OfType<global::ControllerGrpc.grpc.MessageCenterService>().Any(service => service.HasAnyObserver()));
+
+    private static object Field(object owner, string name) =>
+        owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(owner)!;
+
+    /// <summary>
     /// Waits until the condition holds, as a change comes back through the observers.
     /// </summary>
     public static async Task Until(Func<bool> condition, int seconds = 10)

@@ -286,8 +286,11 @@ public class ChannelRoutingViewTests
         var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
         var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
         var listener = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
-        await Task.Run(() => ProgramChain.Until(() => connections.Talkers.Any(t => t.EntityId == talker.EntityId)
-                                                      && connections.Listeners.Any(l => l.EntityId == listener.EntityId)));
+        // Until their streams' formats are known too: the selection is routable only when a listener
+        // stream takes a talker stream's format.
+        await Task.Run(() => ProgramChain.Until(() => connections.Talkers.FirstOrDefault(t => t.EntityId == talker.EntityId) is { } t
+                                                      && connections.Listeners.FirstOrDefault(l => l.EntityId == listener.EntityId) is { } l
+                                                      && t.BindableOutputAudioStreams.Any(s => l.BindableInputAudioStreams.Any(s.Found))));
         var service = new ChannelBasedRoutingService(chain.Controller, connections, chain.DynamicMappings);
         var factory = new ConnectionsStatusViewModelFactory(Fake<ILocalizationService>.Create().Object, connections, service);
         var viewModel = new ChannelRoutingViewModel(service, new DispatcherService(), factory, Fake<ITeachingTipsService>.Create().Object, Fake<IPresentationTimeControlViewModelFactory>.Create().Object);
