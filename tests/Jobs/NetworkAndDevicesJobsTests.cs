@@ -93,8 +93,7 @@ public class NetworkAndDevicesJobsTests
         await Task.Delay(1000);
         Assert.Equal(settled, chain.MessageCenter.Messages.Count);
         await chain.AddVirtualDevices("VirtualAmplifier4.json", "Side", 1);
-        await Task.Delay(1000);
-        Assert.Equal(["A", "B", "C"], chain.Devices.GetDevices().Select(d => d.ClockDomainState.Name).Order());
+        await ProgramChain.Until(() => chain.Devices.GetDevices().Select(d => d.ClockDomainState.Name).Order().SequenceEqual(["A", "B", "C"]));
     }
 
     [Fact]
