@@ -107,4 +107,13 @@ public class RoutingJobsTests
 
         await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)!.OutputAudioStreams.First().DynamicInfo?.PresentationTime == time);
     }
+
+    [Fact]
+    public async Task J25_PresentationTime_IsKnownFromTheStart()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Stagebox", 1)).Single();
+
+        await ProgramChain.Until(() => chain.Devices.GetDevice(device.EntityId)!.OutputAudioStreams.All(stream => stream.DynamicInfo is not null));
+    }
 }

@@ -84,6 +84,8 @@ public class AvbOutputStream : AvbStream, IAvbOutputStream, IDisposable
     {
         _dynamicMappingsService = dynamicMappingsService;
         _name = streamInfoService.GetOutputStreamName(device.EntityId, (ushort)index) ?? currentName;
+        // The device may have reported its presentation time before this stream was built.
+        _dynamicInfo = streamInfoService.GetOutputStreamDynamicInfo(device.EntityId, (ushort)index);
 
         // Uses the first supported format until a format notification arrives; an empty
         // supportedFormats throws here.

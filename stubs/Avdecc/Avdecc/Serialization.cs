@@ -424,12 +424,16 @@ namespace la.avdecc.controller
                 }
                 foreach (var (index, model) in configurationTree.streamOutputModels)
                 {
+                    var dynamicModel = builder.UpdateStreamOutputNodeDynamicModel(new StreamOutputNodeDynamicModel(), model.staticModel, configurationIndex);
+                    // A talker's presentation time is the accumulated latency its output stream reports.
+                    if (dynamicModel.presentationTimeOffset is null && dynamicModel.streamDynamicInfo?.msrpAccumulatedLatency is { } latency)
+                        dynamicModel.presentationTimeOffset = new std.chrono.nanoseconds(latency);
                     configuration.streamOutputs[index] = new StreamOutputNode
                     {
                         descriptorType = DescriptorType.StreamOutput,
                         descriptorIndex = index,
                         staticModel = model.staticModel,
-                        dynamicModel = builder.UpdateStreamOutputNodeDynamicModel(new StreamOutputNodeDynamicModel(), model.staticModel, configurationIndex),
+                        dynamicModel = dynamicModel,
                     };
                 }
                 foreach (var (index, model) in configurationTree.clockSourceModels)
