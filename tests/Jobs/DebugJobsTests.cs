@@ -34,7 +34,6 @@ public class DebugJobsTests
     public async Task J31_UnloadADevice_NoGrandmasterClearWithoutAWarning()
     {
         using var chain = await ProgramChain.StartOffline();
-        await chain.UntilMessagesAreObserved();
         var devices = await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 3);
 
         await chain.Devices.UnloadVirtualEntities([devices[0].EntityId], false);

@@ -117,6 +117,7 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         try
         {
             await chain.OnlineMode.SetOfflineMode(false);
+            await chain.UntilObserved();
             return chain;
         }
         catch
@@ -152,13 +153,19 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     }
 
     /// <summary>
-    /// Waits until the offline server's message center has the window's subscription: a late
-    /// subscriber is sent only the existing errors, so a message sent before it is never seen.
+    /// Waits until the offline server's services that the window observes have its subscriptions:
+    /// a change made before a subscription is not sent to it (the message center sends a late
+    /// subscriber only the existing errors), so on a slow machine a test's first changes could go
+    /// unseen.
     /// </summary>
-    public Task UntilMessagesAreObserved() => Until(() =>
-        ((System.Collections.IDictionary)Field(_container.GrpcServer!.OfflineServersManager, "_grpcOfflineServers")).Values.Cast<object>()
-            .SelectMany(server => (IEnumerable<global::ControllerGrpc.grpc.IGrpcService>)Field(server, "_grpcServices"))
-            .OfType<global::ControllerGrpc.grpc.MessageCenterService>().Any(service => service.HasAnyObserver()));
+    private Task UntilObserved() => Until(() =>
+    {
+        var services = ((System.Collections.IDictionary)Field(_container.GrpcServer!.OfflineServersManager, "_grpcOfflineServers")).Values.Cast<object>()
+            .SelectMany(server => (IEnumerable<global::ControllerGrpc.grpc.IGrpcService>)Field(server, "_grpcServices")).ToList();
+        return services.Count > 0 && services.Where(service => service.GetType().Name is "ControllerService" or "StreamConnectionsService"
+                or "DynamicMappingsService" or "MessageCenterService" or "AudioClustersService")
+            .All(service => service.HasAnyObserver());
+    });
 
     private static object Field(object owner, string name) =>
         owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(owner)!;

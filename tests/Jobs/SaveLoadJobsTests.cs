@@ -171,7 +171,6 @@ public class SaveLoadJobsTests
         using var chain = await ProgramChain.StartOffline();
         var told = new System.Collections.Concurrent.ConcurrentBag<EntityId?>();
         chain.MessageCenter.MessageReceived += (_, e) => told.Add(e.Message.EntityId);
-        await chain.UntilMessagesAreObserved();
         var device = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
         await ProgramChain.Until(() => told.Contains(device.EntityId));
         var folder = Directory.CreateTempSubdirectory().FullName;
