@@ -74,9 +74,7 @@ public class ChannelRoutingViewTests
             foreach (var type in new[] { RawDragEventType.DragEnter, RawDragEventType.DragOver, RawDragEventType.Drop })
                 window.DragDrop(point, type, data, DragDropEffects.Move);
 
-            await Until(() => chain.StreamConnections.GetAvailableConnections()
-                                  .Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
-                              && viewModel.MapConnections.Count == 1);
+            await Until(() => IsRouted(chain, talker, listener, viewModel));
             await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>()
                 .Any(line => Equals(line.DataContext, viewModel.MapConnections[0]) && line.Data != null));
 
@@ -151,9 +149,7 @@ public class ChannelRoutingViewTests
                 MoveTo(step);
             window.MouseUp(to, MouseButton.Left);
 
-            await Until(() => chain.StreamConnections.GetAvailableConnections()
-                                  .Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
-                              && viewModel.MapConnections.Count == 1);
+            await Until(() => IsRouted(chain, talker, listener, viewModel));
         }
         finally
         {
@@ -184,9 +180,7 @@ public class ChannelRoutingViewTests
             window.MouseUp(to, MouseButton.Left);
             Dispatcher.UIThread.RunJobs();
 
-            await Until(() => chain.StreamConnections.GetAvailableConnections()
-                                  .Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
-                              && viewModel.MapConnections.Count == 1);
+            await Until(() => IsRouted(chain, talker, listener, viewModel));
             Assert.DoesNotContain(graph.GetVisualDescendants().OfType<ConnectionLine>(), line => line.DataContext is MultitalkerCluster);
         }
         finally
@@ -299,6 +293,13 @@ public class ChannelRoutingViewTests
         window.Show();
         return (connections, talker, listener, viewModel, view, window);
     }
+
+    /// <summary>
+    /// The talker's stream feeds the listener, and the graph holds one channel connection.
+    /// </summary>
+    private static bool IsRouted(ProgramChain chain, IDevice talker, IDevice listener, ChannelRoutingViewModel viewModel) =>
+        chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker.EntityId && c.ListenerEntityId == listener.EntityId)
+        && viewModel.MapConnections.Count == 1;
 
     /// <summary>
     /// Selects the talker and the listener in the channel routing view model, as the tab does.
