@@ -204,6 +204,8 @@ namespace ViewModels.Import
             OnPropertyChanged(nameof(ActionInfo));
             OnPropertyChanged(nameof(MatchingTarget));
             OnPropertyChanged(nameof(CanAutomaticallyMatch));
+            OnPropertyChanged(nameof(IsDeviceTypeMismatch));
+            OnPropertyChanged(nameof(IsRedundantModelMismatch));
             // Records the online state at match time; TargetPropertyChanged compares against it to
             // notice later changes.
             _isCounterpartOnline = _matching?.TargetDevice.IsOnline;

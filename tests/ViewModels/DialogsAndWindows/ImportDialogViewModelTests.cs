@@ -9,6 +9,7 @@ using Tests.Jobs;
 using Tests.Model;
 using ViewModels.CommandArgs;
 using ViewModels.DialogsAndWindows;
+using ViewModels.Import;
 using ViewModels.NetworkInterface;
 using ViewModels.Services.Interfaces;
 using ViewModels.Services.Interfaces.Dialogs;
@@ -69,5 +70,41 @@ public class ImportDialogViewModelTests
         Assert.Equal((present[1].EntityId, present[0].EntityId), (connection.TalkerEntityId, connection.ListenerEntityId));
         Assert.True(viewModel.IsApplied);
         Assert.Single(dialog.CallsTo(nameof(IImportDialogService.CloseDialog)));
+    }
+
+    /// <summary>
+    /// A saved device matched by hand to a present device of another type tells its rows that the
+    /// type and redundancy comparisons changed, on the match and on its removal.
+    /// </summary>
+    [Fact]
+    public async Task ImportDialog_SavedDeviceMatchedToAnotherType_NotifiesItsMismatches()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1);
+        var file = Path.GetTempFileName();
+        await chain.Controller.ExportNetworkState(file, false);
+        await chain.Devices.UnloadAllVirtualEntities();
+        await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1);
+        var viewModel = new ImportDialogViewModel(Fake<IImportDialogService>.Create().Object, chain.Devices,
+            Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+            Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
+            Fake<INetworkInterfaceStatusViewModel>.Create().Object);
+        await viewModel.SetData(new DeviceImportData(await chain.Controller.PreloadNetworkState(file), file));
+        viewModel.ClearMatchesCommand.Execute(null);
+        var saved = Assert.Single(viewModel.OriginItems);
+        var notices = new List<string?>();
+        saved.PropertyChanged += (_, e) => notices.Add(e.PropertyName);
+
+        viewModel.ConnectionEstablishedCommand.Execute(new ImportConnectionEstablishedCommandArgs(
+            NavigliMapInputActionType.DragSubmitted, saved, Assert.Single(viewModel.TargetItems), true, NavigliMapDraggingStrategy.Pressed));
+        Assert.True(saved.IsDeviceTypeMismatch);
+        Assert.Contains(nameof(SavedDevice.IsDeviceTypeMismatch), notices);
+        Assert.Contains(nameof(SavedDevice.IsRedundantModelMismatch), notices);
+
+        notices.Clear();
+        viewModel.ClearMatchesCommand.Execute(null);
+        Assert.False(saved.IsDeviceTypeMismatch);
+        Assert.Contains(nameof(SavedDevice.IsDeviceTypeMismatch), notices);
+        Assert.Contains(nameof(SavedDevice.IsRedundantModelMismatch), notices);
     }
 }
