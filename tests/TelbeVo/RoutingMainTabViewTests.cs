@@ -3,6 +3,7 @@ using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Logging;
@@ -126,6 +127,59 @@ public class RoutingMainTabViewTests
             // The cluster squares' marks from left to right are of one kind.
             var marks = Marks().OrderBy(d => d.GetBounds().X).Select(d => d.GetType()).ToList();
             Assert.Equal(marks[0], marks[1]);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// The talkers matrix of a stagebox (inputs mapped one to one) with its stream and cluster
+    /// group expanded: each mapped crosspoint draws one mark inside its own square, an unmapped
+    /// crosspoint none, and no mark lies outside the crosspoints.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task TalkersMatrix_Expanded_DrawsOneMarkInsideEachMappedCrosspointOnly()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
+            var tab = CreateTab(chain);
+            var view = new RoutingMainTab { DataContext = tab };
+            var window = new Window { Content = view, Width = 1400, Height = 900 };
+            window.Show();
+            var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
+            devices.ShowTalkers = true;
+            devices.SelectedTalker = devices.Talkers.Single(t => t.EntityId == talker.EntityId);
+            RoutingMatrix? matrix = null;
+            await ProgramChain.Until(() => (matrix = view.GetVisualDescendants().OfType<TalkersRoutingMatrix>().SingleOrDefault()
+                ?.GetVisualDescendants().OfType<RoutingMatrix>().SingleOrDefault()) is { ChannelGroups: [_], InputStreams: [_] });
+            matrix!.ChannelGroups![0].IsExpanded = true;
+            matrix.InputStreams![0].IsExpanded = true;
+            var dimensions = matrix.Dimensions!;
+            Color Of(IBrush? brush) => ((ISolidColorBrush)brush!).Color;
+            List<Rect> Fills(IBrush? brush) => Draw(matrix).OfType<GeometryDrawing>()
+                .Where(d => d.Brush is ISolidColorBrush b && b.Color == Of(brush)).Select(d => d.GetBounds()).ToList();
+            // An unmapped crosspoint is filled in the expanded item colour over its whole square.
+            List<Rect> Unmapped() => Fills(matrix.ExpandedItemBrush)
+                .Where(r => r.Width == dimensions.ChannelGroupItemWidth && r.Height == dimensions.StreamInputItemHeight).ToList();
+            await ProgramChain.Until(() => Unmapped().Any());
+
+            var unmapped = Unmapped();
+            var marks = Fills(matrix.MappingMarkerBrush);
+            var area = unmapped.Aggregate((a, b) => a.Union(b));
+            Assert.Equal(8, marks.Count);
+            Assert.DoesNotContain(Draw(matrix), d => d is DrawingGroup);
+            Assert.All(marks, mark =>
+            {
+                var margin = dimensions.ExpandedMappingMarginValue;
+                Assert.Equal(new Size(dimensions.ChannelGroupItemWidth - 2 * margin, dimensions.StreamInputItemHeight - 2 * margin), mark.Size);
+                Assert.True(area.Contains(mark));
+                Assert.DoesNotContain(unmapped, square => square.Intersects(mark));
+            });
+            Assert.Equal(8 * 8 - 8, unmapped.Count);
         }
         finally
         {

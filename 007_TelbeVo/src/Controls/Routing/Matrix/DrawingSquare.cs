@@ -30,7 +30,7 @@ public sealed class DrawingSquare
     private readonly bool _isEditable;
 
     /// <summary>
-    /// Gibt an, ob dieses Viereck zurzeit zu einem geteilten Mapping gehört.
+    /// Gibt an, ob sich die Mappings der ausgewählten Geräte in diesem Viereck unterscheiden.
     /// </summary>
     private bool _isShared;
 
@@ -199,7 +199,7 @@ public sealed class DrawingSquare
         // below rely on that, so _isShared must not be read before State.
         switch (State)
         {
-            case SquareState.ExpandedMapped:
+            case SquareState.CollapsedEmpty:
                 HandlePointerOver(context, _styleData.ExpandedItemBrush, false);
                 RenderMappingOverview(context, _isShared);
                 break;
@@ -223,7 +223,7 @@ public sealed class DrawingSquare
 
                 break;
 
-            case SquareState.CollapsedEmpty:
+            case SquareState.ExpandedMapped:
                 IBrush markerBrush = IsPointerOver
                     ? _styleData.HoveredMappingMarkerBrush
                     : _styleData.MappingMarkerBrush;
@@ -317,7 +317,7 @@ public sealed class DrawingSquare
     }
 
     /// <summary>
-    /// Zeichnet die Markierung eines gemappten Vierecks.
+    /// Zeichnet die Mapping-Übersicht eines zugeklappten Vierecks.
     /// </summary>
     /// <param name="context"></param>
     /// <param name="isTransparent"></param>
