@@ -159,7 +159,8 @@ public class ChannelRoutingViewTests
 
     /// <summary>
     /// A drag the other way, from a listener channel's input port to a talker channel's output port,
-    /// routes the two channels and leaves no pending line behind.
+    /// routes the two channels and leaves no pending line behind; the release that ends the drag is
+    /// no click on the listener's port, so it runs no removal and the route stays.
     /// </summary>
     [AvaloniaFact]
     public async Task ADragFromAListenerPortToATalkerPort_RoutesTheChannels_AndLeavesNoPendingLine()
@@ -180,7 +181,8 @@ public class ChannelRoutingViewTests
             window.MouseUp(to, MouseButton.Left);
             Dispatcher.UIThread.RunJobs();
 
-            await Until(() => IsRouted(chain, talker, listener, viewModel));
+            Assert.Null(viewModel.RemoveConnectionCommand.ExecutionTask);
+            await Until(() => IsRouted(chain, talker, listener, viewModel) && !viewModel.DragSubmittedCommand.IsRunning);
             Assert.DoesNotContain(graph.GetVisualDescendants().OfType<ConnectionLine>(), line => line.DataContext is MultitalkerCluster);
         }
         finally

@@ -24,8 +24,8 @@ public partial class ListenerClusterItem : PortContainer
     
     
     /// <summary>
-    /// Runs when the pointer is released on the input port, with this row's view model as the
-    /// parameter.
+    /// Runs on a click (tap) on the input port, not on the release that ends a drag, with this row's
+    /// view model as the parameter.
     /// </summary>
     public static readonly StyledProperty<ICommand?> RemoveConnectionCommandProperty =
         AvaloniaProperty.Register<ListenerClusterItem, ICommand?>(nameof(RemoveConnectionCommand));
