@@ -107,18 +107,8 @@ public class RoutingMainTabViewTests
         var chain = await Task.Run(ProgramChain.StartOffline);
         try
         {
-            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1))).Single();
-            var tab = CreateTab(chain);
-            var view = new RoutingMainTab { DataContext = tab };
-            var window = new Window { Content = view, Width = 1400, Height = 900 };
-            window.Show();
-            var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
-            devices.ShowTalkers = true;
-            devices.SelectedTalker = devices.Talkers.Single(t => t.EntityId == talker.EntityId);
-            RoutingMatrix? matrix = null;
-            await ProgramChain.Until(() => (matrix = view.GetVisualDescendants().OfType<TalkersRoutingMatrix>().SingleOrDefault()
-                ?.GetVisualDescendants().OfType<RoutingMatrix>().SingleOrDefault()) is { ChannelGroups: [_], InputStreams: [_] });
-            matrix!.ChannelGroups![0].IsExpanded = true;
+            var matrix = await ShowTalkersMatrix(chain, "VirtualMicrophone2.json", "Mic");
+            matrix.ChannelGroups![0].IsExpanded = true;
             // A mark is the unequal sign (its text is drawn as a group) or a fill in the mapping colour.
             var marker = ((ISolidColorBrush)matrix.MappingMarkerBrush!).Color;
             List<Drawing> Marks() => Draw(matrix).Where(d => d is DrawingGroup || (d as GeometryDrawing)?.Brush is ISolidColorBrush b && b.Color == marker).ToList();
@@ -145,18 +135,8 @@ public class RoutingMainTabViewTests
         var chain = await Task.Run(ProgramChain.StartOffline);
         try
         {
-            var talker = (await Task.Run(() => chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1))).Single();
-            var tab = CreateTab(chain);
-            var view = new RoutingMainTab { DataContext = tab };
-            var window = new Window { Content = view, Width = 1400, Height = 900 };
-            window.Show();
-            var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
-            devices.ShowTalkers = true;
-            devices.SelectedTalker = devices.Talkers.Single(t => t.EntityId == talker.EntityId);
-            RoutingMatrix? matrix = null;
-            await ProgramChain.Until(() => (matrix = view.GetVisualDescendants().OfType<TalkersRoutingMatrix>().SingleOrDefault()
-                ?.GetVisualDescendants().OfType<RoutingMatrix>().SingleOrDefault()) is { ChannelGroups: [_], InputStreams: [_] });
-            matrix!.ChannelGroups![0].IsExpanded = true;
+            var matrix = await ShowTalkersMatrix(chain, "VirtualStagebox8x8.json", "Box");
+            matrix.ChannelGroups![0].IsExpanded = true;
             matrix.InputStreams![0].IsExpanded = true;
             var dimensions = matrix.Dimensions!;
             Color Of(IBrush? brush) => ((ISolidColorBrush)brush!).Color;
@@ -185,6 +165,26 @@ public class RoutingMainTabViewTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// Adds one virtual talker of the given model and shows the Routing tab's talkers matrix with it
+    /// selected, once the matrix holds its cluster group and stream.
+    /// </summary>
+    private static async Task<RoutingMatrix> ShowTalkersMatrix(ProgramChain chain, string model, string name)
+    {
+        var talker = (await Task.Run(() => chain.AddVirtualDevices(model, name, 1))).Single();
+        var tab = CreateTab(chain);
+        var view = new RoutingMainTab { DataContext = tab };
+        var window = new Window { Content = view, Width = 1400, Height = 900 };
+        window.Show();
+        var devices = (RoutingDevicesSectionViewModel)tab.DevicesSectionViewModel;
+        devices.ShowTalkers = true;
+        devices.SelectedTalker = devices.Talkers.Single(t => t.EntityId == talker.EntityId);
+        RoutingMatrix? matrix = null;
+        await ProgramChain.Until(() => (matrix = view.GetVisualDescendants().OfType<TalkersRoutingMatrix>().SingleOrDefault()
+            ?.GetVisualDescendants().OfType<RoutingMatrix>().SingleOrDefault()) is { ChannelGroups: [_], InputStreams: [_] });
+        return matrix!;
     }
 
     private static List<Drawing> Draw(RoutingMatrix matrix)

@@ -39,12 +39,8 @@ public class ImportDialogViewModelTests
         await chain.Devices.UnloadAllVirtualEntities();
         var present = await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Other", 2);
         var dialog = Fake<IImportDialogService>.Create();
-        var viewModel = new ImportDialogViewModel(dialog.Object, chain.Devices,
-            Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-            Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
-            Fake<INetworkInterfaceStatusViewModel>.Create().Object);
+        var viewModel = await OpenImportDialog(chain, file, dialog.Object);
 
-        await viewModel.SetData(new DeviceImportData(await chain.Controller.PreloadNetworkState(file), file));
         Assert.Equal(["Front of house", "Monitor"], viewModel.OriginItems.Select(d => d.Name).Order());
         Assert.Equal(2, viewModel.TargetItems.Count);
         Assert.Equal(2, viewModel.CurrentMatchesCount);
@@ -85,11 +81,7 @@ public class ImportDialogViewModelTests
         await chain.Controller.ExportNetworkState(file, false);
         await chain.Devices.UnloadAllVirtualEntities();
         await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1);
-        var viewModel = new ImportDialogViewModel(Fake<IImportDialogService>.Create().Object, chain.Devices,
-            Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-            Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
-            Fake<INetworkInterfaceStatusViewModel>.Create().Object);
-        await viewModel.SetData(new DeviceImportData(await chain.Controller.PreloadNetworkState(file), file));
+        var viewModel = await OpenImportDialog(chain, file, Fake<IImportDialogService>.Create().Object);
         viewModel.ClearMatchesCommand.Execute(null);
         var saved = Assert.Single(viewModel.OriginItems);
         var notices = new List<string?>();
@@ -106,5 +98,19 @@ public class ImportDialogViewModelTests
         Assert.False(saved.IsDeviceTypeMismatch);
         Assert.Contains(nameof(SavedDevice.IsDeviceTypeMismatch), notices);
         Assert.Contains(nameof(SavedDevice.IsRedundantModelMismatch), notices);
+    }
+
+    /// <summary>
+    /// The import dialog's view model over the program's chain, with the saved state of the file
+    /// preloaded and matched to the present devices.
+    /// </summary>
+    private static async Task<ImportDialogViewModel> OpenImportDialog(ProgramChain chain, string file, IImportDialogService dialog)
+    {
+        var viewModel = new ImportDialogViewModel(dialog, chain.Devices,
+            Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+            Fake<ISamplingRateService>.Create().Object, new LogAnalyticsService(), chain.Controller,
+            Fake<INetworkInterfaceStatusViewModel>.Create().Object);
+        await viewModel.SetData(new DeviceImportData(await chain.Controller.PreloadNetworkState(file), file));
+        return viewModel;
     }
 }
