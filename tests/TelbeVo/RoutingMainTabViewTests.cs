@@ -168,6 +168,48 @@ public class RoutingMainTabViewTests
     }
 
     /// <summary>
+    /// The talkers matrix of a stagebox (inputs mapped one to one) in "Edit mappings" with its
+    /// cluster group collapsed: the overview of the collapsed 8×8 square, and with the stream
+    /// expanded that of each channel's row, lies within that square.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task TalkersMatrix_Collapsed_DrawsEachSquaresOverviewInsideIt()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var matrix = await ShowTalkersMatrix(chain, "VirtualStagebox8x8.json", "Box");
+            ((TalkersRoutingMatrixViewModel)matrix.DataContext!).IsEditChecked = true;
+            var dimensions = matrix.Dimensions!;
+            Color Of(IBrush? brush) => ((ISolidColorBrush)brush!).Color;
+            List<Rect> Fills(IBrush? brush) => Draw(matrix).OfType<GeometryDrawing>()
+                .Where(d => d.Brush is ISolidColorBrush b && b.Color == Of(brush)).Select(d => d.GetBounds()).ToList();
+            // The pair's fill is the largest in the collapsed item colour; the overview's cutting lines share it.
+            Rect Pair() => Fills(matrix.CollapsedItemBrush).MaxBy(r => r.Width * r.Height);
+            void AssertInside(Rect area, IEnumerable<Rect> drawn) => Assert.All(drawn, r => Assert.True(area.Contains(r), $"{r} outside {area}"));
+
+            // The matrix rebuilds its squares, as editable, when the stream's expansion resizes it.
+            matrix.InputStreams![0].IsExpanded = true;
+            await ProgramChain.Until(() => Pair().Height > dimensions.StreamInputCollapsedItemHeight && Fills(matrix.MappingMarkerBrush).Count == 8);
+            var pair = Pair();
+            var marks = Fills(matrix.MappingMarkerBrush).OrderBy(r => r.Y).ToList();
+            for (var row = 0; row < marks.Count; row++)
+                AssertInside(new Rect(pair.X, pair.Y + row * (dimensions.StreamInputItemHeight + dimensions.StreamInputItemSpacing), pair.Width, dimensions.StreamInputItemHeight), [marks[row]]);
+            AssertInside(pair, Fills(matrix.MappingsOverviewCuttingLineBrush));
+
+            matrix.InputStreams![0].IsExpanded = false;
+            await ProgramChain.Until(() => Pair().Height == dimensions.StreamInputCollapsedItemHeight && Fills(matrix.MappingMarkerBrush).Count == 8);
+            var square = Pair();
+            Assert.Equal(dimensions.ChannelGroupCollapsedWidth, square.Width);
+            AssertInside(square, Fills(matrix.MappingMarkerBrush).Concat(Fills(matrix.MappingsOverviewCuttingLineBrush)));
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// Adds one virtual talker of the given model and shows the Routing tab's talkers matrix with it
     /// selected, once the matrix holds its cluster group and stream.
     /// </summary>

@@ -158,11 +158,23 @@ public sealed class DrawingPair
             IsExpandedVertically,
             isPointerOver,
             _isEditable,
-            _dimensions.MappingOverviewSquareLength);
+            GetMappingOverviewSquareLength());
 
         // The square works out its own bounds, so the pointer is checked against them.
         var square = Create(false);
         return pointerData.IsInRect(square.Bounds) ? Create(true) : square;
+    }
+
+    /// <summary>
+    /// The length of a square's overview marks: at most the dimensions' length, and small enough
+    /// that the marks of a collapsed axis, one spacing apart, fit in the square's width and height.
+    /// </summary>
+    private double GetMappingOverviewSquareLength()
+    {
+        double Fit(double side, int count) => (side + _dimensions.MappingOverviewSquareSpacing) / count - _dimensions.MappingOverviewSquareSpacing;
+        return System.Math.Min(_dimensions.MappingOverviewSquareLength, System.Math.Min(
+            IsExpandedHorizontally ? _dimensions.ChannelGroupItemWidth : Fit(_dimensions.ChannelGroupCollapsedWidth, GroupChannelsCount),
+            IsExpandedVertically ? _dimensions.StreamInputItemHeight : Fit(_dimensions.StreamInputCollapsedItemHeight, StreamChannelsCount)));
     }
 
     public void Draw(DrawingContext context)

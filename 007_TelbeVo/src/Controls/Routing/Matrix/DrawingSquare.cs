@@ -276,7 +276,7 @@ public sealed class DrawingSquare
         // Starts at 1 because there is no separator above the first row or left of the first
         // column. With a square length of 10 and spacing of 2, j = 1 gives a 2-pixel strip from
         // Top + 10 to Top + 12, exactly covering the gap between rows 0 and 1.
-        for (int j = 1; j < StreamChannelsCount; j++)
+        for (int j = 1; j < (IsExpandedVertically ? 1 : StreamChannelsCount); j++)
         {
             context.DrawRectangle(_styleData.MappingsOverviewCuttingLineBrush, null, new
                 RoundedRect(new Rect(new Point(Bounds.Left, Bounds.Top +
@@ -289,7 +289,7 @@ public sealed class DrawingSquare
                                                  _mappingsOverviewSquareSpacing)))));
         }
 
-        for (int i = 1; i < ClusterCount; i++)
+        for (int i = 1; i < (IsExpandedHorizontally ? 1 : ClusterCount); i++)
         {
             context.DrawRectangle(_styleData.MappingsOverviewCuttingLineBrush, null, new
                 RoundedRect(new Rect(new Point(
@@ -344,7 +344,7 @@ public sealed class DrawingSquare
     private void DrawMappingsOverview(DrawingContext context)
     {
         // A horizontally expanded square stands for a single cluster, so only that cluster's
-        // column is drawn, placed at its position within its group.
+        // column is drawn, as the square's one column.
         if (IsExpandedHorizontally)
         {
             // GruppingValue must not be zero, or this throws DivideByZeroException. For example,
@@ -356,9 +356,7 @@ public sealed class DrawingSquare
                 {
                     IBrush brush = isShared ? _styleData.DifferentMappingBrush : _styleData.MappingMarkerBrush;
                     context.DrawRectangle(brush, null, new
-                        RoundedRect(new Rect(Bounds.Left +
-                                             clusterPosition * (_mappingsOverviewSquareLength +
-                                                                _mappingsOverviewSquareSpacing),
+                        RoundedRect(new Rect(Bounds.Left,
                             Bounds.Top + channel * (_mappingsOverviewSquareLength +
                                                     _mappingsOverviewSquareSpacing),
                             _mappingsOverviewSquareLength,
@@ -369,8 +367,7 @@ public sealed class DrawingSquare
         else if (IsExpandedVertically)
         {
             // A vertically expanded square stands for a single channel, so only that channel's row
-            // is drawn, across all clusters.
-            int row = StreamChannelIndex;
+            // is drawn, as the square's one row, across all clusters.
             for (int cluster = 0; cluster < ClusterCount; cluster++)
             {
                 if (HasLocalMapping(cluster, StreamChannelIndex, out bool isShared))
@@ -379,8 +376,7 @@ public sealed class DrawingSquare
                     context.FillRectangle(brush,
                         new Rect(Bounds.Left + cluster * (_mappingsOverviewSquareLength +
                                                           _mappingsOverviewSquareSpacing),
-                            Bounds.Top + row * (_mappingsOverviewSquareLength +
-                                                _mappingsOverviewSquareSpacing),
+                            Bounds.Top,
                             _mappingsOverviewSquareLength,
                             _mappingsOverviewSquareLength), 0);
                 }
@@ -459,14 +455,15 @@ public sealed class DrawingSquare
             : _dimensions.StreamInputCollapsedItemHeight;
         // Non-output groups shift expanded squares one extra pixel to the right.
         double offset = !Parent.DrawingGroup.CoreGroup.IsTransmitter ? 1 : 0;
-        // Expanded squares add one pixel per preceding column (and, below, per preceding row) as a
-        // separator. For example, with width 40, column 2 and an input group: left = X + 80 + 2 +
-        // 1 = X + 83. Collapsed squares are packed without gaps.
+        // Expanded squares add one item spacing per preceding column (and, below, per preceding
+        // row), as the pair's dividers and the header items do. For example, with width 24,
+        // spacing 2, column 2 and an input group: left = X + 48 + 4 + 1 = X + 53. Collapsed
+        // squares are packed without gaps.
         double left = IsExpandedHorizontally
-            ? pair.Bounds.X + width * column + column + offset
+            ? pair.Bounds.X + width * column + column * _dimensions.ChannelGroupItemSpacing + offset
             : pair.Bounds.X + width * column;
         double top = IsExpandedVertically
-            ? pair.Bounds.Y + height * row + row
+            ? pair.Bounds.Y + height * row + row * _dimensions.StreamInputItemSpacing
             : pair.Bounds.Y + height * row;
         return new Rect(left, top, width, height);
     }
