@@ -192,6 +192,44 @@ public class ChannelRoutingViewTests
     }
 
     /// <summary>
+    /// With the streams shown, a drag from the listener stream's input port released on empty space
+    /// is no click on that port: its release runs no removal and the stream's route stays.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ADragFromAListenerStreamPortToEmptySpace_RemovesNoRoute()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var (connections, talker, listener, viewModel, view, window) = await ShowMicrophoneOnStagebox(chain, queue);
+            await Task.Run(() => chain.Controller.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<uint, uint> { [0] = 0 }));
+            Select(viewModel, connections, talker, listener);
+            await Until(() => IsRouted(chain, talker, listener, viewModel));
+            viewModel.ShowStreams = true;
+            var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
+            await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>().Count(line => line.Data != null) == 3);
+
+            var from = PortCenter(view.GetVisualDescendants().OfType<global::TelbeVo.Controls.ChannelBasedRouting.CollapsableListenerStream>().First(s => s.IsEffectivelyVisible), NavigliGraph.GetIsInputPort, window);
+            var talkerPort = PortCenter(view.GetVisualDescendants().OfType<CollapsableTalkerStream>().First(s => s.IsEffectivelyVisible), NavigliGraph.GetIsOutputPort, window);
+            var to = from + (talkerPort - from) / 2;
+            window.MouseDown(from, MouseButton.Left);
+            for (var step = 1; step <= 10; step++)
+                window.MouseMove(from + (to - from) * step / 10, RawInputModifiers.LeftMouseButton);
+            window.MouseUp(to, MouseButton.Left);
+            Dispatcher.UIThread.RunJobs();
+
+            Assert.Null(viewModel.RemoveConnectionCommand.ExecutionTask);
+            Assert.Single(viewModel.ChannelConnections);
+            Assert.Contains(chain.StreamConnections.GetAvailableConnections(), c => c.IsConnected && c.ListenerEntityId == listener.EntityId);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// A listener channel fed by a talker that is not selected, in the tab: its button opens the
     /// list of the talker channels feeding it, and the arrow of one selects that talker.
     /// </summary>

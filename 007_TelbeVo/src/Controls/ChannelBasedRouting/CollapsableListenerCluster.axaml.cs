@@ -62,7 +62,8 @@ public partial class CollapsableListenerCluster : CollapsablePortContainer
     }
 
     /// <summary>
-    /// Invoked on PointerReleased over the input port, with the row's DataContext as the parameter.
+    /// Invoked on a click (tap) on the input port, not on the release that ends a drag, with the row's
+    /// DataContext as the parameter.
     /// The same click handles both a direct connection and the "other connections" state.
     /// </summary>
     public ICommand RemoveConnectionCommand

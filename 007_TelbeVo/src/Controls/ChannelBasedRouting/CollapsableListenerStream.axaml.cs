@@ -20,8 +20,9 @@ public partial class CollapsableListenerStream : CollapsablePortContainer
     }
 
     /// <summary>
-    /// Fired from the input port's PointerReleased trigger with the row's ObservableListenerStream
-    /// as parameter, so it runs on any release over that port, not only when a connection exists.
+    /// Fired from the input port's Tapped trigger (a click, not the release that ends a drag) with the
+    /// row's ObservableListenerStream as parameter, so it runs on any click on that port, not only when a
+    /// connection exists.
     /// </summary>
     public static readonly StyledProperty<ICommand> RemoveConnectionCommandProperty = AvaloniaProperty.Register<CollapsableListenerStream, ICommand>(nameof(RemoveConnectionCommand));
     public static readonly StyledProperty<ICommand> NavigateToTalkerCommandProperty = AvaloniaProperty.Register<CollapsableListenerStream, ICommand>(nameof(NavigateToTalkerCommand));

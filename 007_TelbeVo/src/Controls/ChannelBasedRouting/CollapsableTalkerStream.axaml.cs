@@ -11,9 +11,9 @@ public partial class CollapsableTalkerStream : CollapsablePortContainer
 {
     #region properties
     /// <summary>
-    /// Bound in the XAML to PointerReleased on the input port, with the row's data context as
-    /// parameter. The port is disabled when mappings edit is unsupported, the talker is offline or
-    /// interaction is disabled, so it cannot fire then.
+    /// Bound in the XAML to Tapped on the input port (a click, not the release that ends a drag), with
+    /// the row's data context as parameter. The port is disabled when mappings edit is unsupported, the
+    /// talker is offline or interaction is disabled, so it cannot fire then.
     /// </summary>
     public static readonly StyledProperty<ICommand?> RemoveConnectionCommandProperty =
         AvaloniaProperty.Register<CollapsableTalkerStream, ICommand?>(nameof(RemoveConnectionCommand));

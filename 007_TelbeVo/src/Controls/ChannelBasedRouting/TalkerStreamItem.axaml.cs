@@ -21,8 +21,8 @@ public partial class TalkerStreamItem : PortContainer
 	private ICommand? _dropCommand;
 
 	/// <summary>
-	/// Bound by the input port's PointerReleased trigger, which passes the row's data context as
-	/// the parameter.
+	/// Bound by the input port's Tapped trigger (a click, not the release that ends a drag), which
+	/// passes the row's data context as the parameter.
 	/// </summary>
 	public readonly static StyledProperty<ICommand?> RemoveConnectionCommandProperty = AvaloniaProperty.Register<TalkerStreamItem, ICommand?>(nameof(RemoveConnectionCommand));
 	/// <summary>
