@@ -175,11 +175,7 @@ public class ChannelRoutingViewTests
             var from = PortCenter(view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[4]), NavigliGraph.GetIsInputPort, window);
             var to = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[1]), NavigliGraph.GetIsOutputPort, window);
             var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
-            window.MouseDown(from, MouseButton.Left);
-            for (var step = 1; step <= 10; step++)
-                window.MouseMove(from + (to - from) * step / 10, RawInputModifiers.LeftMouseButton);
-            window.MouseUp(to, MouseButton.Left);
-            Dispatcher.UIThread.RunJobs();
+            Drag(window, from, to);
 
             Assert.Null(viewModel.RemoveConnectionCommand.ExecutionTask);
             await Until(() => IsRouted(chain, talker, listener, viewModel) && !viewModel.DragSubmittedCommand.IsRunning);
@@ -213,11 +209,7 @@ public class ChannelRoutingViewTests
             var from = PortCenter(view.GetVisualDescendants().OfType<global::TelbeVo.Controls.ChannelBasedRouting.CollapsableListenerStream>().First(s => s.IsEffectivelyVisible), NavigliGraph.GetIsInputPort, window);
             var talkerPort = PortCenter(view.GetVisualDescendants().OfType<CollapsableTalkerStream>().First(s => s.IsEffectivelyVisible), NavigliGraph.GetIsOutputPort, window);
             var to = from + (talkerPort - from) / 2;
-            window.MouseDown(from, MouseButton.Left);
-            for (var step = 1; step <= 10; step++)
-                window.MouseMove(from + (to - from) * step / 10, RawInputModifiers.LeftMouseButton);
-            window.MouseUp(to, MouseButton.Left);
-            Dispatcher.UIThread.RunJobs();
+            Drag(window, from, to);
 
             Assert.Null(viewModel.RemoveConnectionCommand.ExecutionTask);
             Assert.Single(viewModel.ChannelConnections);
@@ -377,6 +369,18 @@ public class ChannelRoutingViewTests
     {
         var port = item.GetVisualDescendants().OfType<Border>().First(isPort);
         return port.TranslatePoint(new Point(port.Bounds.Width / 2, port.Bounds.Height / 2), window)!.Value;
+    }
+
+    /// <summary>
+    /// A left-button drag from one point of the window to another, in ten moves, ended by the release.
+    /// </summary>
+    private static void Drag(Window window, Point from, Point to)
+    {
+        window.MouseDown(from, MouseButton.Left);
+        for (var step = 1; step <= 10; step++)
+            window.MouseMove(from + (to - from) * step / 10, RawInputModifiers.LeftMouseButton);
+        window.MouseUp(to, MouseButton.Left);
+        Dispatcher.UIThread.RunJobs();
     }
 
     /// <summary>

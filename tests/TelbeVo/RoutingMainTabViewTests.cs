@@ -139,16 +139,13 @@ public class RoutingMainTabViewTests
             matrix.ChannelGroups![0].IsExpanded = true;
             matrix.InputStreams![0].IsExpanded = true;
             var dimensions = matrix.Dimensions!;
-            Color Of(IBrush? brush) => ((ISolidColorBrush)brush!).Color;
-            List<Rect> Fills(IBrush? brush) => Draw(matrix).OfType<GeometryDrawing>()
-                .Where(d => d.Brush is ISolidColorBrush b && b.Color == Of(brush)).Select(d => d.GetBounds()).ToList();
             // An unmapped crosspoint is filled in the expanded item colour over its whole square.
-            List<Rect> Unmapped() => Fills(matrix.ExpandedItemBrush)
+            List<Rect> Unmapped() => Fills(matrix, matrix.ExpandedItemBrush)
                 .Where(r => r.Width == dimensions.ChannelGroupItemWidth && r.Height == dimensions.StreamInputItemHeight).ToList();
             await ProgramChain.Until(() => Unmapped().Any());
 
             var unmapped = Unmapped();
-            var marks = Fills(matrix.MappingMarkerBrush);
+            var marks = Fills(matrix, matrix.MappingMarkerBrush);
             var area = unmapped.Aggregate((a, b) => a.Union(b));
             Assert.Equal(8, marks.Count);
             Assert.DoesNotContain(Draw(matrix), d => d is DrawingGroup);
@@ -181,27 +178,24 @@ public class RoutingMainTabViewTests
             var matrix = await ShowTalkersMatrix(chain, "VirtualStagebox8x8.json", "Box");
             ((TalkersRoutingMatrixViewModel)matrix.DataContext!).IsEditChecked = true;
             var dimensions = matrix.Dimensions!;
-            Color Of(IBrush? brush) => ((ISolidColorBrush)brush!).Color;
-            List<Rect> Fills(IBrush? brush) => Draw(matrix).OfType<GeometryDrawing>()
-                .Where(d => d.Brush is ISolidColorBrush b && b.Color == Of(brush)).Select(d => d.GetBounds()).ToList();
             // The pair's fill is the largest in the collapsed item colour; the overview's cutting lines share it.
-            Rect Pair() => Fills(matrix.CollapsedItemBrush).MaxBy(r => r.Width * r.Height);
+            Rect Pair() => Fills(matrix, matrix.CollapsedItemBrush).MaxBy(r => r.Width * r.Height);
             void AssertInside(Rect area, IEnumerable<Rect> drawn) => Assert.All(drawn, r => Assert.True(area.Contains(r), $"{r} outside {area}"));
 
             // The matrix rebuilds its squares, as editable, when the stream's expansion resizes it.
             matrix.InputStreams![0].IsExpanded = true;
-            await ProgramChain.Until(() => Pair().Height > dimensions.StreamInputCollapsedItemHeight && Fills(matrix.MappingMarkerBrush).Count == 8);
+            await ProgramChain.Until(() => Pair().Height > dimensions.StreamInputCollapsedItemHeight && Fills(matrix, matrix.MappingMarkerBrush).Count == 8);
             var pair = Pair();
-            var marks = Fills(matrix.MappingMarkerBrush).OrderBy(r => r.Y).ToList();
+            var marks = Fills(matrix, matrix.MappingMarkerBrush).OrderBy(r => r.Y).ToList();
             for (var row = 0; row < marks.Count; row++)
                 AssertInside(new Rect(pair.X, pair.Y + row * (dimensions.StreamInputItemHeight + dimensions.StreamInputItemSpacing), pair.Width, dimensions.StreamInputItemHeight), [marks[row]]);
-            AssertInside(pair, Fills(matrix.MappingsOverviewCuttingLineBrush));
+            AssertInside(pair, Fills(matrix, matrix.MappingsOverviewCuttingLineBrush));
 
             matrix.InputStreams![0].IsExpanded = false;
-            await ProgramChain.Until(() => Pair().Height == dimensions.StreamInputCollapsedItemHeight && Fills(matrix.MappingMarkerBrush).Count == 8);
+            await ProgramChain.Until(() => Pair().Height == dimensions.StreamInputCollapsedItemHeight && Fills(matrix, matrix.MappingMarkerBrush).Count == 8);
             var square = Pair();
             Assert.Equal(dimensions.ChannelGroupCollapsedWidth, square.Width);
-            AssertInside(square, Fills(matrix.MappingMarkerBrush).Concat(Fills(matrix.MappingsOverviewCuttingLineBrush)));
+            AssertInside(square, Fills(matrix, matrix.MappingMarkerBrush).Concat(Fills(matrix, matrix.MappingsOverviewCuttingLineBrush)));
         }
         finally
         {
@@ -236,6 +230,12 @@ public class RoutingMainTabViewTests
             matrix.Render(context);
         return drawing.Children.ToList();
     }
+
+    /// <summary>
+    /// The bounds of the rectangles that the matrix fills in the brush's colour.
+    /// </summary>
+    private static List<Rect> Fills(RoutingMatrix matrix, IBrush? brush) => Draw(matrix).OfType<GeometryDrawing>()
+        .Where(d => d.Brush is ISolidColorBrush b && b.Color == ((ISolidColorBrush)brush!).Color).Select(d => d.GetBounds()).ToList();
 
     private static bool IsConnected(ProgramChain chain, EntityId talker, EntityId listener) =>
         chain.StreamConnections.GetAvailableConnections().Any(c => c.IsConnected && c.TalkerEntityId == talker && c.ListenerEntityId == listener);
