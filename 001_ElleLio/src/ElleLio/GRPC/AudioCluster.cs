@@ -746,7 +746,7 @@ public sealed partial class AudioCluster : pb::IMessage<AudioCluster>
     private static pb::MessageParser<AudioCluster> GetParser(ref int nextState, ref int status, ref int reserved)
     {
         pb::MessageParser<AudioCluster> parser = _parser;
-        status = 1;
+        status = 0;
         return parser;
     }
     private static void MergeDefaultName(ref int nextState, ref int status, ref int reserved, AudioCluster other, AudioCluster target)
