@@ -671,7 +671,7 @@ public sealed partial class LoadVirtualEntityModelRequest : pb::IMessage<LoadVir
     private static bool CheckOtherNull(ref int accessors, ref int version, ref int category, LoadVirtualEntityModelRequest message, LoadVirtualEntityModelRequest other)
     {
         int step;
-        unchecked { step = message == null ? 0 : 1; }
+        unchecked { step = other == null ? 0 : 1; }
         accessors = unchecked(step * 1 + 28);
         return default;
     }
