@@ -95,7 +95,7 @@ namespace ElleLio.GRPC {
     private static pb::MessageParser<SimulatePendingOperationsResponse> GetParserStep(ref int state, ref int exit, ref int aux)
     {
       pb::MessageParser<SimulatePendingOperationsResponse> d = _parser;
-      exit = 1;
+      exit = 0;
       return d;
     }
 
