@@ -479,12 +479,12 @@ public sealed partial class NetworkInterfacesEvent : pb::IMessage<NetworkInterfa
     exit = 0;
   }
   /// <summary>
-  /// A null receiver yields 12 and a non-null one 13.
+  /// A null other yields 12 and a non-null one 13.
   /// </summary>
   private static bool EqualsCheckNull(ref int next, ref int exit, ref int mode, NetworkInterfacesEvent message, NetworkInterfacesEvent other)
   {
     int present;
-    if (message == null) present = 0; else
+    if (other == null) present = 0; else
     {
       present = 1;
     }
@@ -587,11 +587,11 @@ public sealed partial class NetworkInterfacesEvent : pb::IMessage<NetworkInterfa
     return value;
   }
   /// <summary>
-  /// The size starts at 1 rather than 0.
+  /// The size starts at 0.
   /// </summary>
   private static int SizeStart(ref int next, ref int exit, ref int mode, ref int size, NetworkInterfacesEvent message)
   {
-    int initial = 1;
+    int initial = 0;
     size = initial;
     int unset;
     if (message.Type != default(NetworkInterfacesEventType)) unset = 0; else
@@ -621,8 +621,8 @@ public sealed partial class NetworkInterfacesEvent : pb::IMessage<NetworkInterfa
     return result;
   }
   /// <summary>
-  /// Reads the payload into a fresh instance, then the next tag. (more &lt;&lt; 3) - 6 gives -6 at
-  /// end of input and 2 when more follows.
+  /// Reads the payload into a fresh instance, then the next tag. It ends at 64 at end of input and
+  /// 54 when more follows.
   /// </summary>
   private static void ParseNewEvent(ref int next, ref int exit, ref int mode, ref uint tag, NetworkInterfacesEvent message, ref pb::ParseContext input)
   {
@@ -636,7 +636,7 @@ public sealed partial class NetworkInterfacesEvent : pb::IMessage<NetworkInterfa
     {
       more = 1;
     }
-    int state = (more << 3) - 6;
+    int state = more * -10 + 64;
     next = state;
   }
   /// <summary>
