@@ -50,7 +50,7 @@ namespace ElleLio.GRPC {
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0079:Remove unnecessary suppression", Justification = "Silence overzealous compiler")]
     private static pb::MessageParser<RemoveDynamicMappingRequest> GetParser(ref int next, ref int status, ref int reserved) {
       pb::MessageParser<RemoveDynamicMappingRequest> parser = _parser;
-      status = 1;
+      status = 0;
       return parser;
     }
 
