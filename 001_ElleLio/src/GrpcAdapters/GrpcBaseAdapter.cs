@@ -31,7 +31,7 @@ public abstract class GrpcBaseAdapter<TLoopEvent, TEventArgs> : IBaseAdapter<TEv
 
     public Task StartListening()
     {
-        if (_isRunning)
+        if (_isRunning && _listeningTask is { IsCompleted: false })
         {
             // A second call while running returns the same loop task and starts no new stream.
             return _listeningTask!;
