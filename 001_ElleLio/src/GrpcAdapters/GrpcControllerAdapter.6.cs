@@ -12,7 +12,7 @@ namespace GrpcAdapters;
 /// Adapter that turns controller RPCs into the IControllerAdapter calls and relays discovery events
 /// through the base adapter.
 /// </summary>
-public class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>,
+public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>,
         IControllerAdapter
 {
     /// <summary>
@@ -33,21 +33,24 @@ public class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, Entity
 
     public async Task<IEnumerable<LogLevelMapping>> GetLogLevels(IEnumerable<string> services, CancellationToken cancellationToken)
     {
-        using var cts = new CancellationTokenSource(Timeout);
+        using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        cts.CancelAfter(Timeout);
         return
-        await Task.Run(() => _client.GetLogLevels(new GetLogLevelsRequest { Services = { services } }, cancellationToken: cancellationToken).ServiceLogLevels, cancellationToken);
+        await Task.Run(() => _client.GetLogLevels(new GetLogLevelsRequest { Services = { services } }, cancellationToken: cts.Token).ServiceLogLevels, cts.Token);
     }
 
     public async Task RevertToDefaults(IEnumerable<string> services, CancellationToken cancellationToken)
     {
-        using var cts = new CancellationTokenSource(Timeout);
-        await Task.Run(() => _client.RevertLogLevelsToDefaults(new RevertLogLevelsToDefaultsRequest { Services = { services } }, cancellationToken: cancellationToken), cancellationToken);
+        using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        cts.CancelAfter(Timeout);
+        await Task.Run(() => _client.RevertLogLevelsToDefaults(new RevertLogLevelsToDefaultsRequest { Services = { services } }, cancellationToken: cts.Token), cts.Token);
     }
 
     public async Task SetLogLevels(IEnumerable<LogLevelMapping> logLevelMappings, CancellationToken cancellationToken)
     {
-        using var cts = new CancellationTokenSource(Timeout);
-        await Task.Run(() => _client.SetLogLevels(new SetLogLevelsRequest { LogLevelMapping = { logLevelMappings } }, cancellationToken: cancellationToken), cancellationToken);
+        using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        cts.CancelAfter(Timeout);
+        await Task.Run(() => _client.SetLogLevels(new SetLogLevelsRequest { LogLevelMapping = { logLevelMappings } }, cancellationToken: cts.Token), cts.Token);
     }
 
     public async Task<ApplyNetworkConfigurationsResponseModel> ApplyNetworkConfigurations(ApplyNetworkConfigurationsRequestModel requestModel, CancellationToken cancellationToken)
