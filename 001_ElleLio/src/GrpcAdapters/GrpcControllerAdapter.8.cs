@@ -10,7 +10,7 @@ using static ElleLio.GRPC.Controller;
 
 namespace GrpcAdapters;
 
-public class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>,
+public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent, EntityDiscoveryEventReceivedEventArgs>,
     IControllerAdapter
 {
     public async Task SetEntityName(ulong entityId, string newName)
