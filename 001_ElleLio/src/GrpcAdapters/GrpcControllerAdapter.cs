@@ -293,11 +293,11 @@ public partial class GrpcControllerAdapter(GrpcEngineAdapter engine) : GrpcBaseA
         var response = await SafeClientCall(() => 
             _client.GetAudioUnitPossibleMediaStreamFormatsAsync(new GetAudioUnitPossibleMediaStreamFormatsRequest() { EntityId = entityId, AudioUnitIndex = audioUnitIndex }).ResponseAsync);
 
-        // Each format's enum name is turned into display text by dropping its first four
+        // Each format's enum name is turned into display text by dropping its first six
         // characters and replacing every underscore with a slash. This must stay the exact inverse
         // of the parse in SetAudioUnitMediaStreamFormat, or a format string read here cannot be
         // sent back.
-        var formats = response.MediaStreamFormats.Select(f => f.ToString()[4..].Replace('_', '/')).ToList();
+        var formats = response.MediaStreamFormats.Select(f => f.ToString()[6..].Replace('_', '/')).ToList();
 
         return new AudioUnitMediaStreamFormatListDto(MapAecpStatusDto(response.AecpStatusCode), formats);
     }
