@@ -33,6 +33,8 @@ namespace ControllerServiceModel.Datastore.Model
             foreach (var mapping in mappings)
                 ChannelMappings.Remove(mapping);
 
+            var releasedStreamIndexes = new HashSet<ushort>();
+
             foreach (var streamIndex in streams)
             {
                 // A stream is released only when no remaining mapping still uses it; channels
@@ -43,13 +45,19 @@ namespace ControllerServiceModel.Datastore.Model
                 // A stream is looked up either as a primary index or as one of another stream's
                 // redundant indexes; either way the whole redundant set is taken, so releasing one
                 // path also releases its partners.
-                var redundantStreamIndexes = entity.InputStreams.FirstOrDefault(i => i.Index == streamIndex || i.RedundantStreamIndexes.Contains(streamIndex))?.RedundantStreamIndexes ?? new List<ushort>();
-                var streamIndexes = new List<ushort>(1 + redundantStreamIndexes.Count);
+                var inputStream = entity.InputStreams.FirstOrDefault(i => i.Index == streamIndex || i.RedundantStreamIndexes.Contains(streamIndex));
+                var redundantStreamIndexes = inputStream?.RedundantStreamIndexes ?? new List<ushort>();
+                var streamIndexes = new List<ushort>(2 + redundantStreamIndexes.Count);
                 streamIndexes.Add(streamIndex);
+                if (inputStream != null)
+                    streamIndexes.Add((ushort)inputStream.Index);
                 streamIndexes.AddRange(redundantStreamIndexes);
 
                 foreach (var index in streamIndexes)
                 {
+                    if (!releasedStreamIndexes.Add(index))
+                        continue;
+
                     var connection = MarkToUnbind(entity.EntityId, index);
                     if (connection != null)
                         connections.Add(connection);
