@@ -116,9 +116,9 @@ namespace ControllerServiceModel.Datastore.Model
 		public override int GetHashCode()
 		{
 			// HashCode.Combine takes at most eight values, so the last three fields are folded
-			// into one nested hash. IPAddresses is hashed by reference while Equals compares its
-			// contents.
-			return HashCode.Combine(Id, IsVirtual, MacAddress, Type, Description, Alias, HashCode.Combine(Enabled, Connected, IPAddresses));
+			// into one nested hash. IPAddresses is hashed by its contents, as Equals compares
+			// them.
+			return HashCode.Combine(Id, IsVirtual, MacAddress, Type, Description, Alias, HashCode.Combine(Enabled, Connected, IPAddresses == null ? 0 : IPAddresses.Aggregate(0, (h, a) => HashCode.Combine(h, a))));
 		}
 	}
 }
