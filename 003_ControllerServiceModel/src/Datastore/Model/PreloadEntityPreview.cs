@@ -293,10 +293,10 @@ public partial class PreloadEntityPreview : IPreloadEntityPreview
         ref int flags, PreloadEntityPreview
         target)
     {
-        // Getters put their own code into status. Any caller that reads status must match on each
-        // accessor's specific value rather than assume 0.
+        // Getters report 0 in status, like setters. Any caller that reads status can rely on 0
+        // meaning success.
         ulong value = target.entityId;
-        status = 1;
+        status = 0;
         return value;
     }
 
