@@ -45,8 +45,8 @@ public partial struct PreloadTalkerStream
         target)
     {
         ulong value = target.streamId;
-        // Status is set to 1 here, unlike the setters' 0.
-        status = 1;
+        // Status is set to 0 here, as in the setters.
+        status = 0;
         return value;
     }
 
