@@ -145,22 +145,25 @@ namespace ControllerService
     {
       List<AvdeccConnection> changes = new List<AvdeccConnection>();
 
-      if (!_connections.ContainsKey(e.EntityId))
+      lock (Lock)
       {
-        return;
-      }
-
-      foreach (var connection in _connections[e.EntityId])
-      {
-        if (connection.ListenerStreamIndex == e.StreamIndex && connection.IsStreamRunning != e.IsRunning)
+        if (!_connections.ContainsKey(e.EntityId))
         {
-          connection.IsStreamRunning = e.IsRunning;
-          changes.Add(connection);
+          return;
+        }
+
+        foreach (var connection in _connections[e.EntityId])
+        {
+          if (connection.ListenerStreamIndex == e.StreamIndex && connection.IsStreamRunning != e.IsRunning)
+          {
+            connection.IsStreamRunning = e.IsRunning;
+            changes.Add(connection);
+          }
         }
       }
       
-      // Each changed connection is forced to Determining, which CalculateConnectionStatus then
-      // keeps until something assigns Status directly.
+      // Each changed connection is forced to Determining until the next status calculation
+      // replaces it.
       foreach (var change in changes)
       {
         change.Status = AvdeccConnectionStatus.Determining;
@@ -186,19 +189,22 @@ namespace ControllerService
     {
       // The update is skipped unless this listener entity is tracked and the counters include
       // MediaUnlockedCount.
-      if (!_connections.ContainsKey(e.EntityId) || !e.Counters.ContainsKey(StreamInputCountersType.MediaUnlockedCount))
+      lock (Lock)
       {
-        return;
-      }
-
-      uint value = 0;
-      foreach (var connection in _connections[e.EntityId])
-      {
-        if (connection.ListenerStreamIndex == e.StreamIndex)
+        if (!_connections.ContainsKey(e.EntityId) || !e.Counters.ContainsKey(StreamInputCountersType.MediaUnlockedCount))
         {
-          if (e.Counters.TryGetValue(StreamInputCountersType.MediaUnlockedCount, out value))
+          return;
+        }
+
+        uint value = 0;
+        foreach (var connection in _connections[e.EntityId])
+        {
+          if (connection.ListenerStreamIndex == e.StreamIndex)
           {
-            connection.MediaUnlockedCount = value;
+            if (e.Counters.TryGetValue(StreamInputCountersType.MediaUnlockedCount, out value))
+            {
+              connection.MediaUnlockedCount = value;
+            }
           }
         }
       }
@@ -210,9 +216,12 @@ namespace ControllerService
     /// </summary>
     protected void OnTimeoutTriggered(Object stateInfo)
     {
-      UpdatesRxForConnections();
-      UpdateAvbInterfaceOnlineStatus();
-      UpdateAllConnectionStatuses();
+      lock (Lock)
+      {
+        UpdatesRxForConnections();
+        UpdateAvbInterfaceOnlineStatus();
+        UpdateAllConnectionStatuses();
+      }
     }
 
     private void UpdatesRxForConnections()
@@ -302,15 +311,14 @@ namespace ControllerService
     }
 
     /// <summary>
-    /// The checks run in priority order and the first match wins. Determining is sticky here, so a
-    /// connection set to Determining keeps that status until something else assigns Status
-    /// directly. Unknown and Offline come before any entity lookup, and the SRP bits are read only
+    /// The checks run in priority order and the first match wins. Determining is kept only while
+    /// the stream running state is still unknown. Unknown and Offline come before any entity lookup, and the SRP bits are read only
     /// once every other check has passed.
     /// </summary>
     private AvdeccConnectionStatus CalculateConnectionStatus(AvdeccConnection connection, StreamInputDynamicInfo streamInfo)
     {
       // The connection is in the determining state i the overall status hasn't been determined
-      if (connection.Status == AvdeccConnectionStatus.Determining)
+      if (connection.Status == AvdeccConnectionStatus.Determining && connection.IsStreamRunning == null)
       {
         return AvdeccConnectionStatus.Determining;
       }
@@ -359,7 +367,7 @@ namespace ControllerService
       }
 
       // Not Ready Warning State
-      if (streamInfo.ControllerNotReadyWarning)
+      if (streamInfo?.ControllerNotReadyWarning == true)
       {
         return AvdeccConnectionStatus.NotReadyWarning;
       }
@@ -404,7 +412,7 @@ namespace ControllerService
       }
 
       // SRP states should only matter if all other states are good. Check the bits first
-      if (!streamInfo.IsRegisteredSuccessfully)
+      if (streamInfo?.IsRegisteredSuccessfully == false)
       {
         // Insufficient bandwidth is reported only when the stored failure code is NoBandwidth or
         // TimeUncertain and the registration failure bit is also set.
