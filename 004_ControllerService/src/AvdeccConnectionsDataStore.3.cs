@@ -318,8 +318,8 @@ public partial class AvdeccConnectionsDataStore : IInternalSingleAvdeccConnectio
     {
         if (_listenerConnections.TryGetValue(entityId, out var connection))
         {
-            // If a listener's list has been emptied by removals, Max throws on the empty sequence.
-            return connection.Max(connection => connection.UpdatedAt);
+            // A listener's list emptied by removals gives zero.
+            return connection.Count == 0 ? 0L : connection.Max(connection => connection.UpdatedAt);
         }
 
         // Zero means the listener has no connection list.
