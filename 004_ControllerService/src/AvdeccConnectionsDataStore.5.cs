@@ -132,7 +132,7 @@ namespace ControllerService
 				return;
 
 			var isVirtual = _entitiesDataStore.GetEntity(e.EntityId)?.IsVirtual ?? null;
-			if (isVirtual != null)
+			if (isVirtual == true)
 				return;
 
 
