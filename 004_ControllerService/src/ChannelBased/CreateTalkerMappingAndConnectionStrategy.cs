@@ -77,6 +77,7 @@ public class CreateTalkerMappingAndConnectionStrategy : BaseConnectChannelsStrat
         talkerState.AddConnection(avdeccConnection);
 
         configurations[connection.listener].ListenerConfiguration = _redundantAvdeccEntitiesController.CreateBindListenerConfiguration(listener, avdeccConnection);
+        listener = configurations[connection.listener].ListenerConfiguration;
 
         listener.RemoveAllChannelMappingToStream(avdeccConnection.ListenerStreamIndex);
 
