@@ -125,6 +125,7 @@ namespace ControllerService
 			{
 				NLog.LogManager.GetCurrentClassLogger().Info($"[ConnectChannelBasedOperation] EntityId {avdeccEntity.EntityId:X16} Mapping to Channel");
 				var streamInputConfigs = avdeccEntity.EntityModel.StreamInputConfigurations.Values.ToImmutableArray();
+				int inputDeviceChannelStart = currentIndex;
 
 				foreach (var streamInputConfig in streamInputConfigs)
 				{
@@ -144,12 +145,15 @@ namespace ControllerService
 							int count = service.GetChannelCount(streamInputConfig.StreamFormat);
 							// Inputs are tagged as listener, so their connections take
 							// Direction.Input.
-							currentIndex = AddChannelConnections(channelConnections, count, currentIndex, true, value, avdeccEntity.EntityId, streamInputConfig.StreamPortIndex);
+							int deviceChannelOffset = currentIndex - inputDeviceChannelStart;
+							var streamMappings = value.Where(kv => kv.Key >= deviceChannelOffset).ToDictionary(kv => (ushort)(kv.Key - deviceChannelOffset), kv => kv.Value);
+							currentIndex = AddChannelConnections(channelConnections, count, currentIndex, true, streamMappings, avdeccEntity.EntityId, streamInputConfig.StreamPortIndex);
 						}
 					}
 				}
 
 				var streamOutputConfigs = avdeccEntity.EntityModel.StreamOutputConfigurations.Values.ToImmutableArray();
+				int outputDeviceChannelStart = currentIndex;
 
 				foreach (var streamOutputConfig in streamOutputConfigs)
 				{
@@ -164,7 +168,9 @@ namespace ControllerService
 							int count = service.GetChannelCount(streamOutputConfig.StreamFormat);
 							// Outputs are passed as non-listener, so their connections take
 							// Direction.Output.
-							currentIndex = AddChannelConnections(channelConnections, count, currentIndex, false, value, avdeccEntity.EntityId, streamOutputConfig.StreamPortIndex);
+							int deviceChannelOffset = currentIndex - outputDeviceChannelStart;
+							var streamMappings = value.Where(kv => kv.Key >= deviceChannelOffset).ToDictionary(kv => (ushort)(kv.Key - deviceChannelOffset), kv => kv.Value);
+							currentIndex = AddChannelConnections(channelConnections, count, currentIndex, false, streamMappings, avdeccEntity.EntityId, streamOutputConfig.StreamPortIndex);
 						}
 					}
 				}
@@ -183,9 +189,8 @@ namespace ControllerService
 		{
 			for (ushort audioClusterChannelIndex = 0; audioClusterChannelIndex < (ushort)count; audioClusterChannelIndex++)
 			{
-				// The stream channel index is looked up directly as the device channel key, so a
-				// mapping with BaseChannel 2 names stream channel 2 of every matching stream on
-				// that entity.
+				// The caller passes mappings keyed relative to this stream's first device channel,
+				// so the stream channel index is looked up directly.
 				if (possibleMappings.TryGetValue(audioClusterChannelIndex, out var value))
 				{
 					channelConnections.Add(new ChannelConnection(currentIndex, new AvdeccEntityAndStreamAndStreamChannelAndNameTuple()
