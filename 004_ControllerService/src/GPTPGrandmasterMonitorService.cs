@@ -148,17 +148,16 @@ public class GPTPGrandmasterMonitorService
         {
             if (primaryGMsPerEntity.TryGetValue(update.Entity.EntityId, out var primaryGMs) == false)
             {
-                // Assumes the entity already has an entry from discovery or an earlier
-                // recalculation; a missing key throws and is handled as a transient error by the
-                // caller.
-                primaryGMs = new List<ulong> { this._lastGMPerEntity[update.Entity.EntityId][0] };
+                // Starts from the entry set at discovery or an earlier recalculation; an entity
+                // without an entry, or without a primary link, starts from master zero.
+                primaryGMs = new List<ulong> { this._lastGMPerEntity.GetValueOrDefault(update.Entity.EntityId)?.GetValueOrDefault((ushort)0, 0UL) ?? 0UL };
                 primaryGMsPerEntity[update.Entity.EntityId] = primaryGMs;
             }
             if (primaryGMs[primaryGMs.Count - 1] != update.PrimaryGM) primaryGMs.Add(update.PrimaryGM);
 
             if (secondaryGMsPerEntity.TryGetValue(update.Entity.EntityId, out var secondaryGMs) == false)
             {
-                var lastSecondaryGM = this._lastGMPerEntity[update.Entity.EntityId].GetValueOrDefault((ushort)1, 0UL);
+                var lastSecondaryGM = this._lastGMPerEntity.GetValueOrDefault(update.Entity.EntityId)?.GetValueOrDefault((ushort)1, 0UL) ?? 0UL;
                 secondaryGMs = new List<ulong> { lastSecondaryGM };
                 secondaryGMsPerEntity[update.Entity.EntityId] = secondaryGMs;
             }
@@ -168,12 +167,12 @@ public class GPTPGrandmasterMonitorService
         // A quick change is reported when the primary link passed through at least one other
         // master and the last reported value is again the stored one, e.g. A, B, A gives three
         // entries ending in A.
-        foreach (var (entityId, _) in primaryGMsPerEntity.Where(x => x.Value.Count > 2 && this._lastGMPerEntity[x.Key].GetValueOrDefault((ushort)0, 0UL) == x.Value.Last()))
+        foreach (var (entityId, _) in primaryGMsPerEntity.Where(x => x.Value.Count > 2 && (this._lastGMPerEntity.GetValueOrDefault(x.Key)?.GetValueOrDefault((ushort)0, 0UL) ?? 0UL) == x.Value.Last()))
         {
             this.GPTPGrandleaderQuicklyChanges?.Invoke(this, new GPTPGrandleaderQuickChangeEventArgs(entityId, 0));
         }
 
-        foreach (var (entityId, _) in secondaryGMsPerEntity.Where(x => x.Value.Count > 2 && this._lastGMPerEntity[x.Key].GetValueOrDefault((ushort)1, 0UL) == x.Value.Last()))
+        foreach (var (entityId, _) in secondaryGMsPerEntity.Where(x => x.Value.Count > 2 && (this._lastGMPerEntity.GetValueOrDefault(x.Key)?.GetValueOrDefault((ushort)1, 0UL) ?? 0UL) == x.Value.Last()))
         {
             this.GPTPGrandleaderQuicklyChanges?.Invoke(this, new GPTPGrandleaderQuickChangeEventArgs(entityId, 1));
         }
