@@ -277,11 +277,11 @@ public class LoadEntityDataStateMachine : IPendingOperationDataStore
         )
     {
         this.Log().Info("Reloading discovered configurations", _configurations.Keys.Count);
-        // Only entities not marked offline are sent. The _state indexer throws if a configuration
-        // has no state entry.
+        // Only entities not marked offline are sent; a configuration whose entity has no state
+        // entry yet (not discovered) is left out.
         _controller.SetSampligRates(
             _configurations
-                .Where(r => _state[r.Key] != LoadEntityState.EntityOffline)
+                .Where(r => _state.TryGetValue(r.Key, out var entityState) && entityState != LoadEntityState.EntityOffline)
                 .ToDictionary(r => r.Key, r => r.Value.Preview.AudioUnitSampleRate),
             false);
     }
@@ -813,10 +813,13 @@ public class LoadEntityDataStateMachine : IPendingOperationDataStore
                         this.Log().Info("LoadDataStateMachine", "WAITING FOR ACKNOWLEDGEMENTS", key, ControllerMeasurements.Instance.Acquired, _state[key], _processing);
 
                         //Await the first of all rx asynchronous results
+                        var waitedMs = 0;
                         while (!ControllerMeasurements.Instance.Acquired &&
-                          _state[key] == LoadEntityState.ApplyingConfiguration)
+                          _state[key] == LoadEntityState.ApplyingConfiguration &&
+                          waitedMs < 2000)
                         {
                             Thread.Sleep(400);
+                            waitedMs += 400;
                             this.Log().Debug("Waiting for SubscribeControlPackets to respond.");
                         }
 
