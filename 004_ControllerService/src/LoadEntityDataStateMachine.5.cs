@@ -128,9 +128,9 @@ int state = (entryEnumerator == null ? 1 : 0) * 1 + 76;
 
         private static void getOptionalCalendarsSelectProperty(ref int nextState, ref int exitKind, ref int exitTarget, ref Object result, String name, IDictionary<UInt16, String> streamNames, UInt16 firstIndex, UInt16 secondIndex)
         {
-            // Both indexes get an empty name, so a stream and its paired index always end up with
-            // the same blank name.
-            streamNames[secondIndex] = streamNames[firstIndex] = String.Empty;
+            // Both indexes get the supplied name, so a stream and its paired index always end up
+            // with the same name.
+            streamNames[secondIndex] = streamNames[firstIndex] = name;
             exitKind = 0;
         }
 
