@@ -41,8 +41,7 @@ namespace ControllerService
         /// </summary>
         public async Task MakeFailed(UInt64 entityId, string reason)
         {
-            // The device's configuration is removed first. This means the failure event below
-            // covers only the other devices still holding configurations, and it is what lets
+            // The device's configuration is removed first, which is what lets
             // ProcessConfiguration run again for this device.
             _configurations.TryRemove(entityId, out var pendingConfiguration);
             SetState(entityId, LoadEntityState.Failed);
@@ -52,8 +51,8 @@ namespace ControllerService
                 timeoutCTS.Cancel();
             }
             // This query is lazy, so it is evaluated by whoever enumerates the event, not at this
-            // point. With no other configurations the event carries an empty sequence.
-            var pendingOperations = _configurations.Keys.Select(k => { var o = new PendingOperation(); o.SetEntityIdWithoutValidation(k); o.State = OperationState.Failed("Failed to apply configuration", new Exception(reason)); return o; });
+            // point. The event carries only the device that failed.
+            var pendingOperations = Enumerable.Repeat(entityId, 1).Select(k => { var o = new PendingOperation(); o.SetEntityIdWithoutValidation(k); o.State = OperationState.Failed("Failed to apply configuration", new Exception(reason)); return o; });
             PendingOperationStateChanged?.Invoke(this, new PendingOperationStateChangeEvent(pendingOperations));
 
             // Only a device recorded as Acquired is released. A failed release is logged and not
@@ -488,8 +487,7 @@ namespace ControllerService
                 if (entityData.Preview.IsRedundant)
                 {
                     // The connections are edited on a copy, and the copy is assigned back at the
-                    // end. Connections added directly to the live list inside the loop are
-                    // therefore replaced by this copy.
+                    // end. Connections found inside the loop are therefore added to this copy.
                     var connectionListing = entityData.EntityConfiguration.ListenerConfiguration.Connections.ToList(); // copy it
                     if(entityData.Preview.RedundantStreamIndex.HasValue)
                     {
@@ -531,13 +529,13 @@ namespace ControllerService
                                             else
                                             {
                                                 // Try match the current connection robustly (error counter, established state)
-                                                entityData.EntityConfiguration.ListenerConfiguration.Connections.Add(new AvdeccConnection(conn.ListenerEntityId, conn.ListenerIndex, connectee.EntityId, conn.TalkerIndex, conn.ConnectionType));
+                                                connectionListing.Add(new AvdeccConnection(conn.ListenerEntityId, conn.ListenerIndex, connectee.EntityId, conn.TalkerIndex, conn.ConnectionType));
                                             }
                                         }
                                         else
                                         {
                                             // We could not find from the original connected entity.
-                                            entityData.EntityConfiguration.ListenerConfiguration.Connections.Add(new AvdeccConnection(conn.ListenerEntityId, conn.ListenerIndex, conn.TalkerEntityId, conn.TalkerIndex, conn.ConnectionType));
+                                            connectionListing.Add(new AvdeccConnection(conn.ListenerEntityId, conn.ListenerIndex, conn.TalkerEntityId, conn.TalkerIndex, conn.ConnectionType));
                                         }
                                     }
                                 }
