@@ -142,9 +142,8 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
                     {
                         bool isSuccess = false;
                         bool overrideSamplingRate = true;
-                        // Any exception other than the two handled below leaves isSuccess false,
-                        // so the sampling-rate call is retried until it succeeds, the entity is
-                        // locked elsewhere, or the entity is reported missing.
+                        // Any exception other than the two handled below ends the loop with
+                        // isSuccess false, as does the entity being reported missing.
                         while (false == isSuccess)
                         {
                             try
@@ -169,6 +168,7 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
                             }
                             catch (Exception ex)
                             {
+                                break;
                             }
                         }
 
@@ -178,14 +178,16 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
                         if (isSuccess && overrideSamplingRate == false)
                         {
                             // Remove from ProcessingEntities, keep this entity in the WaitingEntities collection until the unlock event unlock it
+                            _state[entityId] = LoadEntityState.ApplyingAudioUnitSampleRateWaitForUnlock;
+                            WaitingEntities[entityId] = new CancellationTokenSource();
                             if (false == ProcessingEntities.TryRemove(entityId, out cancellationTokenSource))
                             {
                                 return;
                             }
 
-                            // The source has just been removed from ProcessingEntities; the same
-                            // instance may still sit in WaitingEntities, and EntityUnlocked passes
-                            // its token to Task.Delay.
+                            // The source has just been removed from ProcessingEntities;
+                            // WaitingEntities holds its own source, whose token EntityUnlocked
+                            // passes to Task.Delay.
                             cancellationTokenSource.Dispose();
 
                             // Continue when EntityUnlocked event is received
@@ -232,6 +234,7 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
                             }
                             catch (Exception ex)
                             {
+                                break;
                             }
                         }
 
@@ -328,11 +331,14 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
             {
                 return;
             }
+
+            return;
         }
         // Check if entity is in WaitingEntities
         if (false == WaitingEntities.TryGetValue(e.Entity.EntityId, out cancellationTokenSource))
         {
             // Add to WaitingEntities
+            cancellationTokenSource = new CancellationTokenSource();
             if (false == WaitingEntities.TryAdd(e.Entity.EntityId, cancellationTokenSource))
             {
                 // If not found, add it at the end of the ProcessingEntities list, discard if the entity is not in ProcessingEntities or WaitingEntities
