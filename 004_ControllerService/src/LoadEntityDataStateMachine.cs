@@ -190,8 +190,8 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
 			{
 				if (y.Entity.EntityId == entityId)
 				{
-					SetState(entityId, LoadEntityState.EntityUpdated);
 					FlushAndUnloadEntityData(entityId);
+					SetState(entityId, LoadEntityState.EntityUpdated);
 				}
 			};
 			break;
