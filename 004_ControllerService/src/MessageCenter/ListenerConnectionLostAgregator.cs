@@ -35,7 +35,7 @@ namespace ControllerService.MessageCenter {
                 while (!token.IsCancellationRequested)
                 {
                     token.ThrowIfCancellationRequested();
-                    // The callback fires every 100 ms until the loop is cancelled; each add or
+                    // The callback fires once, 100 ms after the last change; each add or
                     // remove restarts the 100 ms wait from zero.
                     await Task.Delay(100, token).ContinueWith(t => token.ThrowIfCancellationRequested());
                     // Takes the same lock as AddStreamLost and RemoveStreamLost, so the set is not
@@ -44,7 +44,7 @@ namespace ControllerService.MessageCenter {
                     {
                         try
                         { 
-                            // Passes the current lost streams and the set from the previous tick,
+                            // Passes the current lost streams and the set from the previous report,
                             // so the client can find regained streams as those in the second list
                             // but not the first.
                             _callback(_streamIndexesWithLostConnection.ToList().AsReadOnly(), _lastTriggered.ToList().AsReadOnly());
@@ -56,6 +56,7 @@ namespace ControllerService.MessageCenter {
                         {
                             _logger.Error(e);
                         }
+                        break;
                     }
                 }
             }, token);
