@@ -299,7 +299,7 @@ namespace ControllerService
                 }
                 else
                 {
-                    IEnumerable<ListenerRedundantConnectionLostTalkerSetLog> remembered = _rememberedErrors.GetValueOrDefault(context.ListenerEntityId)?.OfType<ListenerRedundantConnectionLostTalkerSetLog>() ?? Array.Empty<ListenerRedundantConnectionLostTalkerSetLog>();
+                    IEnumerable<ListenerRedundantConnectionLostTalkerSetLog> remembered = CopyRememberedErrors(context.ListenerEntityId)?.OfType<ListenerRedundantConnectionLostTalkerSetLog>() ?? Array.Empty<ListenerRedundantConnectionLostTalkerSetLog>();
                     // For other failure states, the update is skipped if a redundant lost-talker
                     // message is already active for this stream or one of its redundant partner
                     // streams. This avoids repeating it.
@@ -323,12 +323,13 @@ namespace ControllerService
         void OnAvdeccConnectionDisconnected(object? sender, IAvdeccConnection context)
         {
             _everConnectedStream.TryRemove(GetEverConnectedKey(context), out _);
+            StopConnectionWithStoppedCounterTimer(context);
             ClearConnectionLostTalkerIfNeeded(context);
         }
 
         void ClearConnectionLostTalkerIfNeeded(IAvdeccConnection context)
         {
-            var rememberedErrors = _rememberedErrors.GetValueOrDefault(context.ListenerEntityId);
+            var rememberedErrors = CopyRememberedErrors(context.ListenerEntityId);
             {
                 // Returns null when no matching remembered message exists, and nothing is sent
                 // then.
@@ -496,13 +497,32 @@ namespace ControllerService
         }
         #endregion NotificationCenterServiceType
 
+        /// <summary>
+        /// A copy of the entity's remembered logs, taken under the lock that AddToRemembered and
+        /// RemoveFromRemembered hold while they change the list; null when none are remembered.
+        /// </summary>
+        List<MessageCenterLog>? CopyRememberedErrors(ulong entityId)
+        {
+            if (_rememberedErrors.GetValueOrDefault(entityId) is not { } rememberedErrors)
+            {
+                return null;
+            }
+            lock (rememberedErrors)
+            {
+                return rememberedErrors.ToList();
+            }
+        }
+
         #region IMessageCenter conformance
         public ICollection<MessageCenterLog> GetExistingErrors()
         {
             var rememberedLogs = new List<MessageCenterLog>();
             foreach (var entityLogs in _rememberedErrors.Values)
             {
-                rememberedLogs.AddRange(entityLogs);
+                lock (entityLogs)
+                {
+                    rememberedLogs.AddRange(entityLogs);
+                }
             }
             return rememberedLogs;
         }
