@@ -33,14 +33,20 @@ public class NetworkInterfacesDataStore : INetworkInterfacesDataStore, INetworkI
     public ReadOnlyCollection<NetworkInterface> GetInterfaces()
     {
         // Returns a snapshot; later changes to the store do not alter the returned list.
-        return _interfaces.Values.ToList().AsReadOnly();
+        lock (_interfaces)
+        {
+            return _interfaces.Values.ToList().AsReadOnly();
+        }
     }
 
     public NetworkInterface? GetInterface(string id)
     {
-        // Reads without the lock, unlike the mutating methods.
-        _interfaces.TryGetValue(id, out var networkInterface);
-        return networkInterface;
+        // Reads under the same lock as the mutating methods.
+        lock (_interfaces)
+        {
+            _interfaces.TryGetValue(id, out var networkInterface);
+            return networkInterface;
+        }
     }
 
     public void add(NetworkInterface networkInterface)
