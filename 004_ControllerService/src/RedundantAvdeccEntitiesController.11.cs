@@ -429,7 +429,7 @@ namespace ControllerService
                     outputStreamIndex,
                     listenerEntityIds.Select(id => new TalkerStreamId
                     {
-                        EntityId = talkerEntityId,
+                        EntityId = id,
                         StreamIndex = outputStreamIndex
                     }).ToList(),
                     channelMappings.ToList(),
