@@ -40,9 +40,9 @@ namespace ControllerService
 
 		private static IAvdeccEntity ToOACurrencyIgnore(ref int state, ref int branch, ref int step, Exception error, ref bool lockTaken, ref IAvdeccEntitiesController entitiesController, ref IAvdeccEntity entity, ref List<uint> primaryInterfaces, ref int primaryCount, ref List<uint> unavailableInterfaces, ref Span<uint> primarySpan, ref int secondaryCount, ref IEnumerator<ushort> interfaceEnumerator, ref ushort interfaceIndex, ref List<uint> secondaryInterfaces, ref IAvdeccEntity currentEntity, ref ConnectedInterfaces secondaryConnected, ref ConnectedInterfaces primaryConnected, ref Span<uint> secondarySpan, ref ConnectedInterfaces mergedInterfaces, ref Span<uint> unavailableSpan, IAvdeccEntitiesController sourceController, RedundantAvdeccEntitiesController controller, IAvdeccEntity sourceEntity)
 		{
-			// Each side's interface list is placed on its own connected-interfaces record before
-			// the merged value is chosen.
-			primaryConnected.PrimaryController = primaryInterfaces;
+			// Both sides' interface lists are placed on the secondary-side record before the
+			// merged value is chosen.
+			secondaryConnected.PrimaryController = primaryInterfaces;
 			secondaryConnected.SecondaryController = secondaryInterfaces;
 			ConnectedInterfaces connectedInterfaces = secondaryConnected;
 			// The merged interfaces take the secondary-side record, which state 694 goes on to
