@@ -120,7 +120,20 @@ namespace ControllerService
 
             PerformActionOnDiscoveredEntity(entityId, (controller, entity) =>
             {
-                controller.SetOutputStreamFormat(entityId, streamIndex, streamFormat);
+                var streamIndexesList = new List<ushort> { streamIndex };
+                if (updateRedundant)
+                {
+                    var stream = entity.OutputStreams.FirstOrDefault(s => s.Index == streamIndex);
+                    if (stream != null)
+                    {
+                        streamIndexesList.AddRange(stream.RedundantStreamIndexes);
+                    }
+                }
+
+                foreach (var streamIndexToUpdate in streamIndexesList)
+                {
+                    controller.SetOutputStreamFormat(entityId, streamIndexToUpdate, streamFormat);
+                }
             });
 
             UpdateOperationResult(pendingInfo, null);
@@ -321,7 +334,7 @@ namespace ControllerService
                                     controller.ResetStreamErrorTimestamp(connection.ListenerEntityId, connection.ListenerStreamIndex);
                                     return controller.GetAvbInterfaceIndex(connection.ListenerEntityId);
                                 });
-                                controller.DisconnectRx(connection.ListenerEntityId, connection.ListenerStreamIndex);
+                                pendingDisconnectResult.Result = controller.DisconnectRx(connection.ListenerEntityId, connection.ListenerStreamIndex);
                             }
                             else
                             {
@@ -363,9 +376,8 @@ namespace ControllerService
                                     var result = myController.DisconnectRx(connection.ListenerEntityId, connection.ListenerStreamIndex);
                                     // The listener disconnect result is stored so
                                     // ConnectStreamWithStatusRetainRetries can decide whether to
-                                    // use the retain-retry path. Only this two-controller branch
-                                    // sets it; in the same-controller branch it stays at its
-                                    // default.
+                                    // use the retain-retry path. The same-controller branch
+                                    // stores its disconnect result as well.
                                     pendingDisconnectResult.Result = result;
 
                                     // Filter some error results, as the disconnection has been going fine in the end!
@@ -452,22 +464,32 @@ namespace ControllerService
                                 retryCount++;
                                 // With maxAttemptCount 3, only the third attempt takes this
                                 // branch. ESR is disabled before the connect and is enabled again
-                                // only if that connect returns without throwing; if the third
-                                // attempt throws, ESR stays disabled.
+                                // once that connect returns or throws.
                                 if (retryCount > 2)
                                 {
                                     OnlineStateManager.FeatureFlagsService.DisableFeature(FeatureFlags.ESR);
                                     _logger.Error($"ConnectStreamWithStatus failed twice - disabling ESR. {talkerEntityId.EntityIdToHex()}:{talkerStreamIndex} {listenerEntityId.EntityIdToHex()}:{listenerStreamIndex}");
                                 }
 
-                                GetSyncedAvdeccController(listener.CurrentAvdeccControllerId, controller =>
+                                try
                                 {
-                                    var result = controller.ConnectStreamWithStatus(talkerEntityId, talkerStreamIndex, listenerEntityId, listenerStreamIndex, avbInterfaceIndex, 0);
-                                    if (result != AecpCommandResult.AecpStatusSuccess)
+                                    GetSyncedAvdeccController(listener.CurrentAvdeccControllerId, controller =>
                                     {
-                                        OldResult(result);
+                                        var result = controller.ConnectStreamWithStatus(talkerEntityId, talkerStreamIndex, listenerEntityId, listenerStreamIndex, avbInterfaceIndex, 0);
+                                        if (result != AecpCommandResult.AecpStatusSuccess)
+                                        {
+                                            OldResult(result);
+                                        }
+                                    });
+                                }
+                                catch
+                                {
+                                    if (retryCount > 2)
+                                    {
+                                        OnlineStateManager.FeatureFlagsService.EnableFeature(FeatureFlags.ESR);
                                     }
-                                });
+                                    throw;
+                                }
 
                                 if (retryCount > 2)
                                 {
