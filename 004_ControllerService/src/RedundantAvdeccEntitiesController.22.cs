@@ -75,11 +75,10 @@ namespace ControllerService
                 // sides must use that same format. First throws if a listed member is no longer
                 // among the live entities, and that exception is not caught here.
                 var memberEntity = AvdeccControllerFacade.GetAvdeccEntities().First(t => EntityHelper.EntityIdToString(t.EntityId) == entityId);
-                // The member domain is found by comparing ClockSourceIndex with the member's
-                // ActiveClockDomainIndex, whereas the reference side compares against
-                // ActiveClockSource.Index. A member with no matching domain makes First throw
+                // The member domain is found by comparing the domain Index with the member's
+                // ActiveClockDomainIndex. A member with no matching domain makes First throw
                 // outside the try block.
-                var member = memberEntity.ClockDomains.First(t => t.ClockSourceIndex == memberEntity.ActiveClockDomainIndex).Index;
+                var member = memberEntity.ClockDomains.First(t => t.Index == memberEntity.ActiveClockDomainIndex).Index;
                 try
                 {
                     NativeRedundantController.SetClockDomainRedundantAssociatedIndex(entity, domainIndex, memberEntity.EntityId, member);
@@ -343,10 +342,10 @@ namespace ControllerService
 					entityCount++;
                 }
 
-                // This compares against the identifier array's length, so the result is true only
-                // if the array also counts the reference entity, or if exactly one member was
-                // skipped. No other exception types are caught here.
-                return entityCount == _entityDuplicatesMapper.GetUniqueIdentifiers(ReferenceEntityId).Length;
+                // This compares against the identifier array's length plus the reference entity,
+                // so the result is true only if no member was skipped. No other exception types
+                // are caught here.
+                return entityCount == _entityDuplicatesMapper.GetUniqueIdentifiers(ReferenceEntityId).Length + 1;
             }
             catch (RedundantException exc)
             {
@@ -586,9 +585,9 @@ namespace ControllerService
 
                         if (memberOutputStream.AvbInterfaceIndex == memberStreamId.AvbInterfaceIndex)
                         {
-                            // Unlike the bulk version, this passes the member input stream's index
+                            // As in the bulk version, this passes the member output stream's index
                             // as the fallback source index.
-                            TrySetConnection(memberStreamId, connectionType, refInputStream, memberEntity, memberOutputStreamEntity, memberOutputStream, memberInputStream.Index);
+                            TrySetConnection(memberStreamId, connectionType, refInputStream, memberEntity, memberOutputStreamEntity, memberOutputStream, memberOutputStreamId.Index);
                         }
                     }
 
@@ -693,7 +692,7 @@ namespace ControllerService
         /// <summary>
         /// The steps run in order and stop at the first failure, so a failed entity association
         /// leaves the clusters, streams and clocks unpaired. UpdateEntityWithZeroDiffsPairs below
-        /// runs the same sequence.
+        /// runs the same sequence with the zero-diff entity association.
         /// </summary>
         public bool UpdateEntityPairs()
         {
@@ -707,7 +706,7 @@ namespace ControllerService
         public bool UpdateEntityWithZeroDiffsPairs()
         {
             return
-                  UpdateEntityPairs(_entityDuplicatesMapper.GetUniqueIdentifiers(ReferenceEntityId))
+                  UpdateMemberEntityWithZeroDiffsRedundantAssociatedIndexRedundant()
                   && UpdateAudioClustersRedundant()
                   && UpdateStreamsRedundant()
                   && UpdateClockDomainRedundant();
