@@ -36,7 +36,7 @@ namespace ControllerService
 
                 // This runs once per matching entity, after all of its output formats are
                 // recorded.
-                SetSamplingRateAndOutStreamFormat(samplingRate, entity, currentOutputStreamFormats);
+                SetSamplingRateAndOutStreamFormat(audioUnitIndex, samplingRate, entity, currentOutputStreamFormats);
             }
         }
 
@@ -44,10 +44,10 @@ namespace ControllerService
         /// The rate must be set first, because the format checks below test each stream against the
         /// new rate.
         /// </summary>
-        private void SetSamplingRateAndOutStreamFormat(uint samplingRate, IAvdeccEntity entity, IDictionary<ushort, ulong> currentOutputStreamFormats)
+        private void SetSamplingRateAndOutStreamFormat(ushort audioUnitIndex, uint samplingRate, IAvdeccEntity entity, IDictionary<ushort, ulong> currentOutputStreamFormats)
         {
             // first, set the sampling rate on the audio unit. If this fails, all is lost.
-            this.ExecuteOnBestController(entity.EntityId, controller => controller.SetAudioUnitSamplingRate(entity.EntityId, 0, samplingRate));
+            this.ExecuteOnBestController(entity.EntityId, controller => controller.SetAudioUnitSamplingRate(entity.EntityId, audioUnitIndex, samplingRate));
 
             // okay, so we need to check which output streams are affected, and set their format accordingly in order to provide an uninterrupted audio stream
             var changedStreamOutputs = new HashSet<ushort>();
