@@ -704,7 +704,12 @@ namespace ControllerService
             var sinks = new Dictionary<ulong, List<IAvdeccConnection>>();
 
             foreach (var controller in _controllers)
-                controller.EnvoyEntities.ForEach(entityId => sinks[entityId] = controller.GetConnectionsForEntity(entityId).ToList());
+                controller.EnvoyEntities.ForEach(entityId =>
+                {
+                    if (!sinks.TryGetValue(entityId, out var list))
+                        sinks[entityId] = list = new();
+                    list.AddRange(controller.GetConnectionsForEntity(entityId));
+                });
 
             var foundEntities = new List<IAvdeccEntity>();
 
