@@ -88,7 +88,7 @@ namespace ControllerService
 
             if (old != state)
             {
-                rt = Interlocked.CompareExchange(ref rt!, OnAttachedChanged, rt);
+                Interlocked.CompareExchange(ref rt!, OnAttachedChanged, rt);
             }
         }
 
