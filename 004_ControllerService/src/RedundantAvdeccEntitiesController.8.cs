@@ -131,7 +131,10 @@ namespace ControllerService
 
                 // Non-talkers always get a null talker configuration.
                 var talkerConfiguration = entity.IsTalker ? GetCurrentTalkerConfiguration(entity) : null;
-                var asyncState = new EntityConfiguration(listenerConfiguration, talkerConfiguration);
+                var asyncState = new EntityConfiguration(listenerConfiguration, talkerConfiguration)
+                {
+                    EntityName = currentEntityConfiguration.EntityName
+                };
 
                 SetEntityConfiguration(entityId, asyncState, currentAutomationLayer);
 
@@ -184,8 +187,10 @@ namespace ControllerService
                 defaultValue: new List<IAvdeccConnection>());
 
             // A talker configuration is only rebuilt when none exists, the entity is a talker, and
-            // there is at least one connection keyed by this entity as listener.
-            if (entityConfig.TalkerConfiguration is null && avdeccConnection.Count > 0 && entity.IsTalker)
+            // there is at least one connection with this entity as talker.
+            if (entityConfig.TalkerConfiguration is null
+                && avdeccConnections.Values.Any(conns => conns.Any(c => c.TalkerEntityId == entity.EntityId))
+                && entity.IsTalker)
             {
                 var talkerStreamIds = entity.AvdeccTalkerStreamInfos;
                 var talkerConfiguration = new TalkerConfiguration(entity.VendorId) { EntityNearTermStreamId = TalkerNearTermStreamId.DefaultValue };
