@@ -159,6 +159,13 @@ namespace ControllerService
                     throw new ArgumentException("Duplicate interface id.", nameof(interfaceIds));
             }
             
+            for (var i = 0; i < _controllers.Count; i++)
+            {
+                var other = _controllers[i];
+                if (!interfaceIds.ContainsKey((uint)i) && other.IsOnline && usedInterfaceIds.Contains(other.InterfaceId))
+                    throw new ArgumentException("Interface id is already used by an online controller.", nameof(interfaceIds));
+            }
+            
             // Runs only after every entry has been checked, so a bad index or a duplicate
             // identifier throws before any panel is taken offline or changed.
             foreach (var (index, interfaceId) in interfaceIds)
