@@ -157,7 +157,7 @@ public partial class ChannelBasedRoutingMainTabViewModel(
     public XObservableCollection<ObservableCBRListener> FilteredListeners { get; } = [];
 
     /// <inheritdoc cref="IChannelBasedRoutingMainTabViewModel.SelectAllListenersCommand" />
-    public IRelayCommand SelectAllListenersCommand => new RelayCommand(
+    public IRelayCommand SelectAllListenersCommand => field ??= new RelayCommand(
         delegate
         {
             SelectedListeners.Clear();
@@ -269,10 +269,10 @@ public partial class ChannelBasedRoutingMainTabViewModel(
     /// <inheritdoc cref="IChannelBasedRoutingMainTabViewModel.FetchedUpdate" />
     public void FetchedUpdate(ConnectionData connectionData)
     {
-        // The snapshot is taken first so SelectedListeners can be appended to while iterating;
-        // entries are re-added, not cleared, so listeners already selected end up in the
-        // collection again unless Add ignores duplicates.
+        // The snapshot is taken first so SelectedListeners can be cleared and refilled while
+        // iterating; deleted listeners are dropped unless removed listeners are shown.
         var selectedListeners = SelectedListeners.ToList();
+        SelectedListeners.Clear();
         selectedListeners.ForEach(delegate (ObservableCBRListener listener)
         {
             if (SavedState.Instance.ShowRemovedListeners || listener.DeviceStatus is not DeviceStatus.Deleted)
@@ -298,11 +298,11 @@ public partial class ChannelBasedRoutingMainTabViewModel(
 
         foreach (var removedTalker in e.RemovedTalkers)
         {
-            // When the enlightened listener is routed to the enlightened talker, its sender is
-            // cleared; the check compares against the enlightened talker, not the removed one.
-            if (EnlightenedListener is not null && EnlightenedTalker is not null &&
+            // When the enlightened listener is routed to the removed talker, its sender is
+            // cleared.
+            if (EnlightenedListener is not null &&
                 EnlightenedListener.ReceiverSender?.TryGetNmosSenderEntityId(out var senderId) == true &&
-                senderId.Equals(EnlightenedTalker.Id))
+                senderId.Equals(removedTalker.Id))
             {
                 EnlightenedListener.ReceiverSender = null;
             }
