@@ -214,7 +214,8 @@ namespace ViewModels.ChannelBasedRouting
             // empty-content state.
             _browser.NonMilanDevices.CollectionChanged += (sender, e) =>
             {
-                FilteredListeners.Reset(Browser.NonMilanDevices.Select(device => new ObservableCBRListener(device, connectionsStatusVMFactory)).ToList());
+                FilteredListeners.Reset(Browser.NonMilanDevices.Select(device => new ObservableCBRListener(device, connectionsStatusVMFactory))
+                    .Where(c => Groups.SelectedGroup == null || Groups.SelectedGroup.SelectedDevices.Any(dev => dev == (DeviceUniqueKey)c)).ToList());
                 InvalidateEmptyContent();
             };
 
