@@ -364,9 +364,9 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     /// </summary>
     partial void OnFilteredTalkersChanging(NavigliObservableCollection<ObservableDevice> value)
     {
-        if (value is not null)
+        if (FilteredTalkers is not null)
         {
-            value.CollectionChanged -= OnFilteredTalkersCollectionChanged;
+            FilteredTalkers.CollectionChanged -= OnFilteredTalkersCollectionChanged;
         }
     }
 
@@ -414,9 +414,9 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
 
     partial void OnFilteredListenersChanging(NavigliObservableCollection<ObservableCBRListener> value)
     {
-        if (value is not null)
+        if (FilteredListeners is not null)
         {
-            value.CollectionChanged -= OnFilteredListenersCollectionChanged;
+            FilteredListeners.CollectionChanged -= OnFilteredListenersCollectionChanged;
         }
     }
 
