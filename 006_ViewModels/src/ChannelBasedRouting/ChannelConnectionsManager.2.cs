@@ -791,8 +791,8 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
             AllPairs                = allPairs,
             ValidPairs              = validPairs,
             AffectedTargets         = affectedTargets,
-            IsSourceCollapsable     = sourceType.IsAssignableFrom(typeof(ICollapsableRoutingItem)),
-            IsTargetCollapsable     = targetType.IsAssignableFrom(typeof(ICollapsableRoutingItem)),
+            IsSourceCollapsable     = typeof(ICollapsableRoutingItem).IsAssignableFrom(sourceType),
+            IsTargetCollapsable     = typeof(ICollapsableRoutingItem).IsAssignableFrom(targetType),
         };
         status = 0;
 
