@@ -538,9 +538,9 @@ namespace ViewModels.ChannelBasedRouting
             ref List<RoutingItemPair> pairs,
             ref List<IRoutingItem> unmatchedItems)
         {
-            // Every working list is created fresh here, so a run never sees pairs or unmatched
-            // items left over from an earlier run.
-            targetItems = new NavigliObservableCollection<IRoutingItem>();
+            // The pair and unmatched lists are created fresh here, so a run never sees pairs or
+            // unmatched items left over from an earlier run. Loaded target items are kept.
+            targetItems ??= new NavigliObservableCollection<IRoutingItem>();
             NavigliObservableCollection<IRoutingItem> candidates = targetItems;
             pairs = new List<RoutingItemPair>();
             unmatchedItems = new List<IRoutingItem>();
