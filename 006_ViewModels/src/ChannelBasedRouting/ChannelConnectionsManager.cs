@@ -225,9 +225,9 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
 
         var pair = new RoutingItemPair(newItem, target);
 
-        // The operation is valid only when the new channel already has mappings. Either way,
+        // The operation is valid only when the new channel has no mappings yet. Either way,
         // AffectedMappings lists the existing mappings first, then the new ones.
-        if (newMappings.Count > 0)
+        if (newMappings.Count == 0)
         {
             return new ChannelOperationResult
             {
@@ -361,7 +361,7 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
         var stateChildren = Task.CompletedTask;
         foreach (var cluster in sources.Skip(1))
         foreach (var connectedDevice in cluster.Devices)
-            stateChildren = SyncOutputMappings(
+            await SyncOutputMappings(
                 sources[0].Devices[0].EntityId, mappings);
         await stateChildren;
         await AddOutputMappings(sources[0].Devices[0].EntityId, mappings);
