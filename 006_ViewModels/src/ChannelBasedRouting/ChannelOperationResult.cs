@@ -83,6 +83,7 @@ public class ChannelOperationResult
             AffectedConnectionType = AffectedConnectionType,
             AllPairs = AllPairs,
             ValidPairs = ValidPairs,
+            ValidItems = ValidItems,
             IsSourceCollapsable = IsSourceCollapsable,
             IsTargetCollapsable = IsTargetCollapsable
         };
