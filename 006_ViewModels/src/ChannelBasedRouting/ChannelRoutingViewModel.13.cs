@@ -209,9 +209,9 @@ namespace ViewModels.ChannelBasedRouting
             }
 
 
-            // Only the item list computed above is passed on. With an empty connection list, every
-            // connection line is set to unhighlighted.
-            MouseOverRoutingItem(mouseEnteredCollapsableItem, itemsToModify, [], IsMouseOver);
+            // The item and connection lists computed above are passed on. Connection lines outside
+            // the connection list are set to unhighlighted.
+            MouseOverRoutingItem(mouseEnteredCollapsableItem, itemsToModify, connectionsToModify, IsMouseOver);
         }
 
         /// <summary>
@@ -645,8 +645,13 @@ namespace ViewModels.ChannelBasedRouting
             // If reset is manual and manual reset is selected, nothing more needs to be done. The UI still needs to be refreshed to represent the reset.
             SelectedTalker = null;
             // The list is cleared in place, so the same instance stays bound and no property
-            // change is raised for SelectedListeners. SelectedListenerChannels is left as it is.
+            // change is raised for SelectedListeners. SelectedListenerChannels is replaced empty.
+            foreach (var listener in SelectedListeners.ToList())
+            {
+                this.ListenersTalkingMatrix.ModifyListeners(listener, false);
+            }
             SelectedListeners.Clear();
+            this.SelectedListenerChannels = new Dictionary<uint, Dictionary<uint, uint>>();
         }
 
         /// <summary>
