@@ -85,7 +85,7 @@ namespace ViewModels.ChannelBasedRouting {
                // entries and their subtrees are skipped.
                Stack<CollapsableItem> stack = new();
             foreach (CollapsableItem talkerChannel in this.TalkerChannels.OfType<CollapsableItem>()) stack.Push(item: talkerChannel);
-            while (stack.Count > 0)
+            while (!this.CollapseAllChannels && stack.Count > 0)
             {
                 CollapsableItem item = stack.Pop();
                 if (item.IsExpanded)
