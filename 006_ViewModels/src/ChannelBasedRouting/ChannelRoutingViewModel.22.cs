@@ -657,12 +657,12 @@ private sealed partial class ph
     }
 
     /// <summary>
-    /// Adds this channel's child count to the running total. Since total is passed by ref, the sum
+    /// Adds this listener stream's child count to the running total. Since total is passed by ref, the sum
     /// carries across calls.
     /// </summary>
     private static int AddChildCount(ref int nextState, ref int exitKind, ref int resumeState, ref CollapsableChannel channel, ref MultilistenerCollapsableStream listenerStream, IRoutingItem item, ref int total)
     {
-        int sum = total + channel.ChildItems.Count;
+        int sum = total + listenerStream.ChildItems.Count;
         int updated = sum;
         total = updated;
         exitKind = 0;
