@@ -56,7 +56,7 @@ namespace ViewModels.ChannelBasedRouting
             // Indexes are 1-based and shifted by the device offset, so listener offset 8 with
             // destination index 3 picks element 10. Pairs with either end missing are dropped.
             var mcMapConnection = SelectedListeners.SelectMany(listener => listener.GetChannelMappings().Where(mapping => mapping.ChType == mediaClockChannelNumber)
-                                                                                                        .Select(mapping => (smallResult.ElementAtOrDefault((int)(listener.InputOffset + mapping.DestinationIndex - 1)), smallResult.ElementAtOrDefault((int)(_currentTalker?.OutputOffset + mapping.SourceIndex - 1)), mapping.IsSelected))
+                                                                                                        .Select(mapping => (smallResult.ElementAtOrDefault((int)(listener.InputOffset + mapping.DestinationIndex - 1)), _currentTalker is null ? null : smallResult.ElementAtOrDefault((int)(_currentTalker.OutputOffset + mapping.SourceIndex - 1)), mapping.IsSelected))
                                                                                                         .Where(streamData => streamData.Item1 is not null && streamData.Item2 is not null))
                                                    .GroupBy(streamData => (streamData.Item1, streamData.Item2))
                                                    .Select(streamData => streamData.First())
