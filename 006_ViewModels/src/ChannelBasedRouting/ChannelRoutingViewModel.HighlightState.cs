@@ -52,12 +52,16 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
             if (!this._routingVM.ShowStreams)
                 return;
 
-            if (talkerCluster is not null) this.FindForwardsElementsToHighlightFromTalkerCluster(talkerCluster, out forwardItems, out forwardConnections);
+            List<IRoutingItem> streamItems = [];
+            List<MapChannelConnection> streamConnections = [];
+            if (talkerCluster is not null) this.FindForwardsElementsToHighlightFromTalkerCluster(talkerCluster, out streamItems, out streamConnections);
             else 
             {
                 MultilistenerCluster? listenerCluster = device.Container.ForListener();
-                if (listenerCluster is not null) this.FindForwardsElementsToHighlightFromListenerCluster(listenerCluster, out forwardItems, out forwardConnections);
+                if (listenerCluster is not null) this.FindForwardsElementsToHighlightFromListenerCluster(listenerCluster, out streamItems, out streamConnections);
             }
+            forwardItems.AddRange(streamItems);
+            forwardConnections.AddRange(streamConnections);
         }
 
         /// <summary>
@@ -166,7 +170,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
                 // selections are still followed; otherwise the inner loop starts from an empty
                 // seed.
                 List<MapChannelConnection> lastHighlightedLines = !connections.Any() ? this._currentHighlightedLines : [];
-                int lastHighlightedCount = lastHighlightedLines.Count;
+                int lastHighlightedCount = 0;
                 int lastCheckedElementsCount = 0;
                 int toCheckCount = toCheck.Count;
 
@@ -305,6 +309,8 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
                         if (usedOutputChannels.Any(ch => ch == mapChannel))
                         {
                             forwardItems.Add(multideviceStream);
+                            if (selectedDiversitfierStreamChannel is null)
+                                break;
                             this.FindForwardsElementsToHighlightFromListenerStreamChannelWithSelectedCollapsableChannel(selectedDiversitfier.Index, 
                                 (int)selectedDiversitfierStreamChannel!.Container.OutputChannelIndex,
                                 [selectedTalkerCollapsable, ..this._routingVM.VerticalItems.Where(vi => selectedListenerClusters[i].OutputAssignments.Keys.Contains(mapChannel)).OrderBy(vi => vi.Index)],
