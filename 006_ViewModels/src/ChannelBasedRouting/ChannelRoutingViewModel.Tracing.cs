@@ -15,7 +15,7 @@ namespace ViewModels.ChannelBasedRouting {
         /// Highlight state stored on each routing item. The two Both values are only passed in as a
         /// mode, and they resolve to Talker on talker channels and Listener on listener channels.
         /// </summary>
-        private enum ChannelBasedRoutingHighlightState {
+        public enum ChannelBasedRoutingHighlightState {
             Untracable,
             Talker,
             Listener,
@@ -262,9 +262,9 @@ namespace ViewModels.ChannelBasedRouting {
                 }
             }
 
-            // The cast with as gives null when the match is not a RoutingItem. First still throws
-            // when nothing matches.
-            return (_routingVM.ListenerChannels.First(item => ((ChannelMapping)item).TalkerChannel == source.ListenerChannel) as RoutingItem);
+            // The cast with as gives null when the match is not a RoutingItem. FirstOrDefault gives
+            // null when nothing matches.
+            return (_routingVM.ListenerChannels.FirstOrDefault(item => ((ChannelMapping)item).TalkerChannel == source.ListenerChannel) as RoutingItem);
         }
     }
 }
