@@ -451,9 +451,14 @@ namespace ViewModels.ChannelBasedRouting
             }
             else
             {
-                // FirstOrDefault returns null when no output has a cluster with that name, and the
-                // chained call then throws.
-                selectedRoutingItem = SelectedTalker.Outputs.FirstOrDefault(ots => ots.Clusters.Any(c => c.Name == SelectedTempMultideviceCluster)).Clusters.FirstOrDefault(c => c.Name == SelectedTempMultideviceCluster);
+                // FirstOrDefault returns null when no output has a cluster with that name, and no
+                // dialog is shown then.
+                selectedRoutingItem = SelectedTalker.Outputs.FirstOrDefault(ots => ots.Clusters.Any(c => c.Name == SelectedTempMultideviceCluster))?.Clusters.FirstOrDefault(c => c.Name == SelectedTempMultideviceCluster);
+            }
+
+            if (selectedRoutingItem == null)
+            {
+                return;
             }
 
             var renameResult = await _navigliDialogService.ShowRenameItemDialogAsync(selectedRoutingItem.DisplayName, _parentWindowTag, RenamableType.Cluster);
@@ -732,9 +737,9 @@ namespace ViewModels.ChannelBasedRouting
                         break;
                     }
 
-                    // Accessing Value here throws when OutputsFoundStyle is null. The early return
-                    // above only checks the inputs style.
-                    if (startsAt(routingItem.DragHoverCompatible, args.OutputsFoundStyle.Value))
+                    // A null OutputsFoundStyle matches nothing here. The early return above only
+                    // checks the inputs style.
+                    if (args.OutputsFoundStyle is { } outputsStyle && startsAt(routingItem.DragHoverCompatible, outputsStyle))
                     {
                         if (GetIsCompatible(args.ItemData, routingItem, _affectedDragItems, false))
                         {
@@ -781,7 +786,7 @@ namespace ViewModels.ChannelBasedRouting
                             else
                             {
                                 bool selectedListenersContainsOutput = routingItemTable.Any(_affectedDragItems.Contains);
-                                if (startsAt(item.DragHoverCompatible, args.OutputsFoundStyle.Value))
+                                if (args.OutputsFoundStyle is { } itemOutputsStyle && startsAt(item.DragHoverCompatible, itemOutputsStyle))
                                 {
                                     if (atSelectedSource)
                                     {
