@@ -80,18 +80,19 @@ public class DeviceConnectionsSnapshot
       deviceSnapshotApplyFailureReason |= DeviceSnapshotApplyFailureReason.FormatMismatch;
     }
 
-    // DeviceLocked is added to the reasons but is not part of this result, so a locked target can
-    // still return true with the flag set.
-    return hasDifferentState && notHasFeedbackConnections && hasSameCapabilities && hasMatchingFormats;
+    // DeviceLocked is added to the reasons and is also part of this result, so a locked target
+    // returns false with the flag set.
+    return !targetDevice.IsLocked && hasDifferentState && notHasFeedbackConnections && hasSameCapabilities &&
+           hasMatchingFormats;
   }
 
   private bool HasMatchingFormats(DeviceConnectionsSnapshot snapshot)
   {
     // Formats are paired by position, so both sides must list streams in the same order; a count
     // mismatch fails before zipping.
-    return snapshot._streamConnectionsSnapshot.CurrentFormats.Count ==
-           _streamConnectionsSnapshot.SupportedFormats.Count &&
-           snapshot._streamConnectionsSnapshot.CurrentFormats.Zip(_streamConnectionsSnapshot.SupportedFormats)
+    return _streamConnectionsSnapshot.CurrentFormats.Count ==
+           snapshot._streamConnectionsSnapshot.SupportedFormats.Count &&
+           _streamConnectionsSnapshot.CurrentFormats.Zip(snapshot._streamConnectionsSnapshot.SupportedFormats)
              .Select(static pair => (Current: pair.First.Value, Supported: pair.Second.Value))
              .All(static pair => pair.Supported.Any(format => format.CompareTo(pair.Current) == FormatComparisonResult.Equal));
   }
