@@ -98,12 +98,15 @@ namespace ViewModels.ChannelBasedRouting
 
         private void CopyClusterLabels()
         {
+            int channelIndex = 0;
             for (int i = 0; i < _childItems.Count; i++)
             {
-                var channel = _childItems[i] as MultideviceStreamChannel;
+                if (_childItems[i] is not MultideviceStreamChannel channel)
+                    continue;
                 // A channel with no mapped name, or no connected talker, gets an empty label;
-                // every child item is assumed to be a MultideviceStreamChannel.
-                channel!.Label = _connectedStream?.MappedChannelNames.GetValueOrDefault(i, string.Empty) ?? string.Empty;
+                // child items that are not a MultideviceStreamChannel are skipped.
+                channel.Label = _connectedStream?.MappedChannelNames.GetValueOrDefault(channelIndex, string.Empty) ?? string.Empty;
+                channelIndex++;
             }
         }
 
