@@ -39,7 +39,7 @@ public abstract partial class ObservableStream : ObservableObject
         StreamingFormat currentFormat,
         ICollection<StreamingFormat> supportedStreamingFormats)
     {
-        Name = name;
+        _name = name;
         _interfaceType = interfaceType;
         _index = index;
         _redundantIndex = redundantIndex;
