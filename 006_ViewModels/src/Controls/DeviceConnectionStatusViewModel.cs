@@ -51,10 +51,18 @@ namespace ViewModels.Controls
         private void InvalidateState()
         {
             var connections = _redundantConnectionsService.Connections.Where(x => _streams.Contains(x.ListenerStream)).ToList();
-            // No matching connections leaves every flag and status text at its previous value
-            // rather than resetting it.
+            // No matching connections resets every flag to offline and clears the status texts.
             if (connections.Count == 0)
             {
+                IsPrimaryOnline = false;
+                IsPrimaryConnected = false;
+                PrimaryTextStatus = string.Empty;
+                if (IsSecondaryVisible)
+                {
+                    IsSecondaryOnline = false;
+                    IsSecondaryConnected = false;
+                    SecondaryTextStatus = string.Empty;
+                }
                 return;
             }
 
