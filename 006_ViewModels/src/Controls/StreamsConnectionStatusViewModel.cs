@@ -23,6 +23,7 @@ public class StreamsConnectionStatusViewModel : ConnectionsStatusViewModelBase, 
         _streams = streams.ToList();
         _redundantConnectionsService = redundantConnectionsService;
         _redundantConnectionsService.ConnectionsChanged += ConnectionsChanged;
+        InvalidateState();
     }
 
     public override void Dispose()
