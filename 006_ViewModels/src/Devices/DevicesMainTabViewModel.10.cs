@@ -73,9 +73,8 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
                         acceptText: "Закрыть",
                         icon: MessageService.Icon.Warning);
                     
-                    // Returns true only when more than one clock source lies outside the device's
-                    // own domain, even though the warning says the device cannot lead.
-                    return nonLeaderClockSources.Count() > 1;
+                    // Returns false, since the device cannot lead while it follows another source.
+                    return false;
                 }
 
                 default:
@@ -91,7 +90,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
                             icon: MessageService.Icon.Warning);
                     }
 
-                    return nonLeaderClockSources.Count() > 1;
+                    return nonLeaderClockSources.Count() == 1;
                 }
             }
         }
