@@ -56,7 +56,7 @@ public partial class DevicesMainTabViewModel(ITorvimexDialogService torvimexDial
 		// the tasks were started from, even if Devices changes during the await.
 		List<ObservableDevice> devices = [.. Devices.Where(x => x.ConnectionState == DevicesConnectionState.Working)];
 		_isUpdatingBattery = true;
-		var tasks = devices.AsParallel().Select(x => x.BatteryGetAsync()).ToList();
+		var tasks = devices.AsParallel().AsOrdered().Select(x => x.BatteryGetAsync()).ToList();
 		List<uint?> batteries = [];
 		try
 		{
