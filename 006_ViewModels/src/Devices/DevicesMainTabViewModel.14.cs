@@ -25,9 +25,13 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
             _devices.Where(item => item is { IsSelected: true, IsVirtual: true })
                 .ToList();
         // With no selected virtual device, the command acts on the single row at SelectedIndex
-        // instead. That row is not checked for IsVirtual here.
+        // instead, provided a row is selected and it is virtual.
         if (devicesToRemove.Count == 0)
         {
+            if (SelectedIndex < 0 || !_devices[SelectedIndex].IsVirtual)
+            {
+                return;
+            }
             // The selection is cleared before the fallback so it does not keep showing rows that
             // are not being removed.
             SelectedItems.Clear();
