@@ -96,9 +96,9 @@ namespace ViewModels.Devices {
       }
 
       private async Task RefreshAllDevices(IConfiguration config) {
-         // Selection is cleared before the values change, so no stale selection survives the
-         // reorder.
-         SelectedDevices.Clear();
+         // Selection is carried over only for devices still present after the reorder, so no
+         // stale selection survives it.
+         var selected = SelectedDevices.ToList();
          // Iterates a copy, so replacing Devices on the UI thread during the awaits does not break
          // enumeration.
          var devices = Devices.ToList();
@@ -113,6 +113,7 @@ namespace ViewModels.Devices {
             // A new list is assigned instead of sorting in place, so bindings see one property
             // change rather than many item moves.
             Devices = new ObservableList<ObservableDevice>(devicesByAvgTemp);
+            SelectedDevices = new ObservableList<ObservableDevice>(Devices.Where(d => selected.Contains(d)));
          });
       }
 
