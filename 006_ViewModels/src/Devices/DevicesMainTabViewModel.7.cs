@@ -73,7 +73,7 @@ namespace ViewModels.Devices
         {
             // This holds only when every selected device has the given address, none is
             // downloading, it is not already connected, and nothing selected is blinking.
-            return SelectedItems.All(var => deviceAddress == SelectedItems.First().Address) &&
+            return SelectedItems.All(var => deviceAddress == var.Address) &&
                    SelectedItems.All(var => !var.IsDownloading) &&
                    !_connectedDevices.Any(c => c.Address == deviceAddress) &&
                    !BlinkViewModel.AreDevicesBlinking(SelectedItems);
