@@ -273,8 +273,8 @@ namespace ViewModels.Devices
                         }
 
                         // The clicked device's driver is set to its own leader identity before the
-                        // loop. Because of that, the device itself matches the comparison below
-                        // and is cleared along with the others.
+                        // loop. The device itself is skipped in the word clock branch below, so it
+                        // keeps that driver and its leadership.
                         device.ClockDomainPropagationDriver = device.ClockDomainLeaderIdentity;
                         foreach (var curDevice in Devices)
                         {
@@ -282,6 +282,11 @@ namespace ViewModels.Devices
                             {
                                 if (_controllerService.RoleSupportsWordClock(device.Role))
                                 {
+                                    if (ReferenceEquals(curDevice, device))
+                                    {
+                                        continue;
+                                    }
+
                                     if (string.Equals(device.ClockDomainPropagationDriver,
                                             curDevice.ClockDomainPropagationDriver,
                                             StringComparison.CurrentCultureIgnoreCase))
@@ -304,9 +309,9 @@ namespace ViewModels.Devices
                                         curDevice.IsClockDomainLeader = false;
                                     }
 
-                                    // Every device in the selection loses leadership here, whether
-                                    // or not a value matched above. That includes the device that
-                                    // was clicked.
+                                    // Every other device in the selection loses leadership here,
+                                    // whether or not a value matched above. The device that was
+                                    // clicked is skipped.
                                     curDevice.IsClockDomainLeader = false;
                                 }
                                 else
@@ -346,7 +351,7 @@ namespace ViewModels.Devices
 
             try
             {
-                if (!IsAllDevicesSystemSelected)
+                if (IsAllDevicesSystemSelected)
                 {
                     var deviceList = new System.Collections.ObjectModel.ObservableCollection<ObservableDevice>();
                     foreach (var device in Devices)
@@ -601,13 +606,15 @@ namespace ViewModels.Devices
 
         private void CheckFirmwareWarning()
         {
-            // Every device is flagged as having a firmware warning. Grouping by product type and
-            // firmware does not change which devices are flagged.
+            // A device is flagged as having a firmware warning when another device of the same
+            // product type runs a different firmware.
             foreach (var item in Devices.GroupBy(d => (d.ProductType, d.Firmware)))
             {
+                var hasWarning = Devices.Any(d => Equals(d.ProductType, item.Key.ProductType) &&
+                                                  !Equals(d.Firmware, item.Key.Firmware));
                 foreach (var device in item)
                 {
-                    device.HasFirmwareWarning = true;
+                    device.HasFirmwareWarning = hasWarning;
                 }
             }
 
@@ -750,11 +757,11 @@ namespace ViewModels.Devices
         private void FillSampleRates(IEnumerable<Freq> copyFrom)
         {
             var freqsInternalIndex = 0;
+            AvailableSamplingRates.Clear();
             foreach (var freq in copyFrom)
             {
-                // Each rate is inserted at a growing index, starting from 0. Rates already in the
-                // list are pushed to the end rather than removed, so a refill can leave
-                // duplicates.
+                // The list is cleared first, then each rate is inserted at a growing index,
+                // starting from 0.
                 AvailableSamplingRates.Insert(freqsInternalIndex++, freq);
             }
         }
