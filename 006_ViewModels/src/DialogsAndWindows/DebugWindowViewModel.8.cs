@@ -93,9 +93,9 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
                                                      .Where(x => x.Device != null);
 
 
-                    // OldItems is cast to ObservableDevice here, while the Add branch casts
-                    // NewItems to IDevice and wraps each one.
-                    foreach (var removedDevice in args.OldItems!.Cast<ObservableDevice>())
+                    // OldItems is cast to IDevice and wrapped, as the Add branch does with
+                    // NewItems.
+                    foreach (var removedDevice in args.OldItems!.Cast<IDevice>().Select(device => new ObservableDevice(device)))
                     {
                         // Nodes are matched by EntityId rather than reference because each tree
                         // node holds its own ObservableDevice wrapper. First throws if no node
