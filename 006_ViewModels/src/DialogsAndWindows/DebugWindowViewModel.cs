@@ -270,7 +270,11 @@ public partial class DebugWindowViewModel :  ObservableObject, IDebugWindowViewM
         }
 
         // Next(0, Count) picks an index from 0 to Count - 1.
-        var ve = AemDevices[Random.Shared.Next(0, AemDevices.Count)].VirtualStreamOutputConnection!;
+        var ve = AemDevices[Random.Shared.Next(0, AemDevices.Count)].VirtualStreamOutputConnection;
+        if (ve is null)
+        {
+            return;
+        }
         // Five counts go onto the default error type before the command is executed with this
         // label.
         ve.ErrorCounters[MilanErrorType.Default] += 5;
@@ -847,9 +851,9 @@ public partial class DebugWindowViewModel :  ObservableObject, IDebugWindowViewM
     [RelayCommand]
     private void RemoveAll()
     {
-        // The removal runs on a thread-pool thread, and the command returns before the items are
-        // gone.
-        Task.Run(() =>
+        // The removal runs through the dispatcher because the collection is bound to the view, and
+        // the command returns before the items are gone.
+        _ = _dispatcherService.InvokeAsync(() =>
         {
             // This copies the items for the same reason, since every Remove changes the collection
             // being enumerated.
