@@ -65,13 +65,11 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
     }
 
     /// <summary>
-    /// Signals a change once the base setup has run, so tracked state reflects the freshly loaded
-    /// dialog.
+    /// Runs the base setup when the dialog is loaded.
     /// </summary>
     public override void OnLoaded()
     {
         base.OnLoaded();
-        _changeTrackingService.NotifyChange();
     }
 
     protected override IMainAppStateService GetMainAppStateService()
@@ -176,5 +174,10 @@ public partial class EntityModelPickerDialogViewModel : EntityModelPickerDialogV
     {
         // Reports whether the escape key press arrived with arguments.
         _analyticsService.ReportHotkeyInteraction(HotkeyAction.Escape, args.HasValue);
+        // Closes as the close button does, which is disabled while the app is processing.
+        if (CloseCommand.CanExecute(null))
+        {
+            Close();
+        }
     }
 }
