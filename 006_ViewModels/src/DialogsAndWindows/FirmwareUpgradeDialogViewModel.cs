@@ -360,8 +360,8 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
 
     public async void OnClosing(object? sender, CancelEventArgs e)
     {
-        // The window close is always cancelled here. The window goes away only through
-        // CloseDialog, and only after a confirmed abort while running.
+        // While running, the window close is cancelled here and the window goes away only
+        // through CloseDialog, after a confirmed abort. When not running, the close goes ahead.
         e.Cancel = true;
         if (CanAbort)
         {
@@ -374,6 +374,7 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
         }
         else if (!IsRunning)
         {
+            e.Cancel = false;
             UnsubscribeUpdateItemsStateChanged();
             TryAllowSystemSleep();
         }

@@ -18,7 +18,8 @@ namespace TelbeVo.DialogsAndWindows
 
         /// <summary>
         /// The view model sees every close but the service's own after a confirmed abort: it
-        /// cancels a close by the user and cleans up; the service's CloseDialog still closes.
+        /// cancels a close by the user while running, and lets it go ahead and cleans up when not
+        /// running; the service's CloseDialog still closes.
         /// </summary>
         protected override void OnClosing(WindowClosingEventArgs e)
         {
