@@ -238,11 +238,10 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         if(IsPendingOperation) return;
         IsPendingOperation = true;
         
-        // These are lazy views over OriginItems and TargetItems, not snapshots. Enumerating them
-        // after the collections are cleared below yields whatever the collections hold at that
-        // moment.
-        var originDevicesCopy = OriginItems.AsEnumerable();
-        var targetDevicesCopy = TargetItems.AsEnumerable();
+        // These are snapshots of OriginItems and TargetItems, taken before the collections are
+        // cleared below.
+        var originDevicesCopy = OriginItems.ToList();
+        var targetDevicesCopy = TargetItems.ToList();
 
         // Starts the counters for this run from the current origin and target counts. The two
         // loops below increment the matched-by counters, and the totals are reported once the
@@ -255,10 +254,9 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         {
             foreach (var savedDevice in savedGroup)
             {
-                // Takes the first target whose ModelId equals the group key. Every saved device in
-                // the group is paired with that same target, and data.AddMatch's result is not
-                // checked here.
-                var deviceMatchModel = targetDevicesCopy.FirstOrDefault(x => x.ModelId == savedGroup.Key);
+                // Takes the first target whose ModelId equals the group key and that no matching
+                // uses yet. data.AddMatch's result is not checked here.
+                var deviceMatchModel = targetDevicesCopy.FirstOrDefault(x => x.ModelId == savedGroup.Key && !Matchings.Any(m => Equals(m.TargetDevice, x)));
                 if(deviceMatchModel is null) continue;
                 
                 data.AddMatch(savedDevice, deviceMatchModel);
@@ -272,6 +270,7 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         {
             var targetByModel = data.TargetDevicesByModel.FirstOrDefault(x => x.Key == savedGroup.Key);
             if(targetByModel is null) continue;
+            if(savedGroup.Count() != 1 || targetByModel.Count() != 1) continue;
             
             // Single() throws unless both groups hold exactly one element. A pair is added only
             // when AddMatch returns true.
@@ -295,20 +294,17 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         
         // Runs alongside a fixed 600 ms delay, so auto-match always takes at least about one
         // second in total before IsPendingOperation is cleared.
-        await Task.WhenAll(
-            Task.Delay(600),
-            Task.Run(() =>
-            {
-                UpdateCounters();
-                // The collections are cleared and refilled, and an AutomatchPlaceholderModel is
-                // put at index 0 of OriginItems ahead of the restored devices.
-                OriginItems.Clear();
-                TargetItems.Clear();
-                OriginItems.Insert(0, new AutomatchPlaceholderModel());
-                OriginItems.AddRange(originDevicesCopy);
-                TargetItems.AddRange(targetDevicesCopy);
-                _analyticsService.ReportAutoMatchResults(_lastAutoMatch);
-            }));
+        var minimumDelay = Task.Delay(600);
+        UpdateCounters();
+        // The collections are cleared and refilled, and an AutomatchPlaceholderModel is
+        // put at index 0 of OriginItems ahead of the restored devices.
+        OriginItems.Clear();
+        TargetItems.Clear();
+        OriginItems.Insert(0, new AutomatchPlaceholderModel());
+        OriginItems.AddRange(originDevicesCopy);
+        TargetItems.AddRange(targetDevicesCopy);
+        _analyticsService.ReportAutoMatchResults(_lastAutoMatch);
+        await minimumDelay;
         
         IsPendingOperation = false;
         _analyticsService.ReportImportCreatedMatchStrategy(ImportDialogDeviceMatchStrategy.AutoMath);
@@ -339,11 +335,12 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         IsCreatingModel = false;
         _dialogService.Activate();
 
-        // Both null-forgiving casts assume every connection has a SavedDevice source and a
-        // TargetDevice target. A source-only connection from HandleDraw would throw a
-        // NullReferenceException here.
+        // Both null-forgiving casts assume every connection has a SavedDevice source. Connections
+        // without a TargetDevice target, such as a source-only connection from HandleDraw, are
+        // left out.
         var devices = Matchings
             .OfType<ImportConnection>()
+            .Where(x => x.TargetDevice is TargetDevice)
             .Select(x => new DeviceImportData.ImportPair((x.SourceDevice as SavedDevice)!.Source, (x.TargetDevice as TargetDevice)!.Source))
             .ToImmutableList();
         
@@ -351,6 +348,7 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
         // only once, in sorted order.
         var requiresHashcheck = Matchings
             .OfType<ImportConnection>()
+            .Where(x => x.TargetDevice is TargetDevice)
             .Select(x => (x.TargetDevice as TargetDevice)!.Source)
             .ToImmutableSortedSet();
 
@@ -362,8 +360,12 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
             _deviceImportData = new DeviceImportData(Matchings.Count, devices, hashcheckResult);
             var interfaceSelection = await LofiSelectInterfaceDialog();
 
-            // A null selection skips the import, yet the code still closes the dialog, writes to
-            // the cache and reports the import as performed.
+            // A null selection skips the import and leaves the dialog open.
+            if (interfaceSelection is null)
+            {
+                IsPendingOperation = false;
+                return;
+            }
             if (interfaceSelection is not null)
             {
                 // The outer scope marks the work as processing, blocking and error-showing. The
@@ -401,7 +403,7 @@ public partial class ImportDialogViewModel : ObservableObject, IImportDialogView
 
     private void InsertChangesToCache()
     {
-        foreach (var connection in Matchings.OfType<ImportConnection>().ToList())
+        foreach (var connection in Matchings.OfType<ImportConnection>().Where(x => x.TargetDevice is TargetDevice).ToList())
         {
             // A pair is skipped when either side has no cached description, so only pairs with
             // both descriptions are written.
