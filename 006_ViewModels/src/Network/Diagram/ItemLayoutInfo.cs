@@ -103,9 +103,9 @@ namespace ViewModels.Network.Diagram
             // Only the position fields change; Width and Height stay fixed. Right and Bottom are
             // computed from Left and Top, so they follow automatically. For example, Left 10 and
             // Width 30 give Right 40, and an offset of x = 5 gives Right 45. Center is a
-            // separately stored value and is not touched here, so it is not recomputed from the
-            // new position.
+            // separately stored value, so it is shifted here by the same offset.
             _left += x;
+            _center = new Coords(_center.X + x, _center.Y + y);
             // Contains reads Left, Top, Right and Bottom live, so hit testing uses the shifted
             // bounds straight away. Its comparisons are inclusive, so a point lying exactly on an
             // edge, such as X equal to Right, counts as inside.
