@@ -33,7 +33,7 @@ public partial class ObservableNetworkInterface : ObservableObject, IComparable<
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(CoreInterface, Id, Description, Alias, IsConnected, IsEnabled, MacAddress, IpAddresses);
+        return CoreInterface.GetHashCode();
     }
 
     /// <summary>
