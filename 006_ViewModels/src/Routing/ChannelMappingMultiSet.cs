@@ -36,8 +36,7 @@ public class ChannelMappingMultiSet
 
     public bool IsComplete(IList<ObservableDevice> selectedDevices, int channelLength, int clusterStart, int clusterLength)
     {
-        // Each selected device needs an entry here; with none selected, Min below throws on the
-        // empty dictionary.
+        // Each selected device needs an entry here; with none selected, there is nothing to check.
         var includedDevices = _mappings.Where(kvp => selectedDevices.Any(s => s.CoreDevice.EntityId == kvp.Key)).ToList();
         if (includedDevices.Count < selectedDevices.Count)
         {
@@ -46,9 +45,9 @@ public class ChannelMappingMultiSet
         
         Dictionary<EntityId, HashSet<ChannelMapping>> includedMappings = _mappings.Where(kvp => includedDevices.Any(i => i.Key == kvp.Key)).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
         
-        // This shortcut checks only the set size, ignoring stream and cluster range; for example,
-        // 8 mappings with channelLength 8 return true at once.
-        int minChannels = includedMappings.Min(kvp => kvp.Value.Count);
+        // This shortcut counts, per device, the distinct stream channels below channelLength that
+        // are mapped inside the cluster range.
+        int minChannels = includedMappings.Count == 0 ? 0 : includedMappings.Min(kvp => kvp.Value.Where(m => m.StreamChannel < channelLength && m.ClusterIndex >= clusterStart && m.ClusterIndex < clusterStart + clusterLength).Select(m => m.StreamChannel).Distinct().Count());
         if(minChannels >= channelLength)
         {
             return true;
