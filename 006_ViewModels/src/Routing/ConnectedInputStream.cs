@@ -215,8 +215,8 @@ public sealed partial class ConnectedInputStream : ObservableObject, IStreamItem
         {
             // The set keeps each listener device once, so a device shared by several connections
             // is subscribed and unsubscribed only once.
-            _listenerDevices.Add(cd.Listener);
-            cd.Listener.PropertyChanged += ListenerPropertyChanged;
+            if (_listenerDevices.Add(cd.Listener))
+                cd.Listener.PropertyChanged += ListenerPropertyChanged;
         }
 
         InvalidateIsMediaClockDifferent();
