@@ -417,7 +417,7 @@ namespace ViewModels.Routing
             current = Interlocked.CompareExchange(ref viewModel.ScrollToItemRequested, combined, expected);
             observed = current;
             // The compare-exchange only installs the combined handler if no other thread replaced
-            // the event meanwhile. On success the next state is 2; on a lost race it is 3, which
+            // the event meanwhile. On success the next state is 3; on a lost race it is 2, which
             // retries with the freshly observed handler.
             int next = (((ReferenceEquals(observed, expected)?1:0) + -1) * -1) * -1 + 3;
             nextState = next;
