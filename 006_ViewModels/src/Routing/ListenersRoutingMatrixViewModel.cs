@@ -149,7 +149,7 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
                 {
                     try
                     {
-                        await _controllerService.RestoreCacheForSelectedDeviceAsync(cts.Token);
+                        await _controllerService.RestoreCacheForSelectedDeviceAsync(CancellationToken.None);
                         cts.Cancel();
                     }
                     catch (OperationCanceledException)
@@ -739,7 +739,7 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
                 _matrixStateContainer.SetDeviceId(deviceId);
 
                 // load output streams
-                _streamOutputs ??= Lists.ToList<OutputStreamId, OutputStream, ObservableOutputStream>(_mappingsService, _controllerService.GetActiveOutputStreamIds());
+                _streamOutputs = Lists.ToList<OutputStreamId, OutputStream, ObservableOutputStream>(_mappingsService, _controllerService.GetActiveOutputStreamIds());
 
                 // load channel groups
                 ChannelGroups = _controllerService.GetChannelGroups(deviceId);
@@ -942,7 +942,10 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
 
                         if (input != null)
                         {
-                            channel.Inputs[0] = input;
+                            if (channel.Inputs.Count == 0)
+                                channel.Inputs.Add(input);
+                            else
+                                channel.Inputs[0] = input;
                             NotifyOfChannelMappingUpdated((QualifiedId<InputStreamChannelBundleId>)input.Id, MappingAction.Added);
                         }
                     }
@@ -965,7 +968,10 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
 
                     if (input != null)
                     {
-                        channel.Inputs[0] = input;
+                        if (channel.Inputs.Count == 0)
+                            channel.Inputs.Add(input);
+                        else
+                            channel.Inputs[0] = input;
                         NotifyOfChannelMappingUpdated((QualifiedId<InputStreamChannelBundleId>)input.Id, MappingAction.Added);
                     }
 
@@ -1082,7 +1088,7 @@ public partial class ListenersRoutingMatrixViewModel : ObservableObject, IListen
                             var inputStreamChannelBundle = connectedChannel.InputStreamChannelId;
                             if (inputStreamChannelBundle is InputStreamChannelBundleId bundle)
                             {
-                                if (bundle.ConnectionIndices.Contains(connectedChannel.Index))
+                                if (bundle.ConnectionIndices.Contains(inputStreamChannel.Index))
                                 {
                                     connectedOutputStreamChannel = connectedChannel;
                                 }
