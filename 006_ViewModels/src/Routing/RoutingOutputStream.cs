@@ -193,6 +193,8 @@ public sealed partial class RoutingOutputStream : ObservableOutputStream, IStrea
         {
             case nameof(CurrentFormat):
                 StreamFormatDescription = ResolveFormatDescription(CurrentFormat);
+                UpdateStreamChannels();
+                OnPropertyChanged(nameof(CanExpand));
                 break;
             // Only signal values are refreshed here, so the channel objects and their highlight
             // state are kept.
