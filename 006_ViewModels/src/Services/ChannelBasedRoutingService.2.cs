@@ -86,10 +86,10 @@ namespace ViewModels.Services
 
                 foreach (ChannelMapping addedMapping in e.AddedMappings)
                 {
-                    // Each added mapping is applied only to the first connection whose talker is
+                    // Each added mapping is applied only to the first connection whose listener is
                     // this entity; with no such connection the mapping is skipped.
                     if (connectionsForListener.FirstOrDefault(channelConnection =>
-                            channelConnection.Connection.Talker.EntityId == e.EntityId) is not { } existingConnection)
+                            channelConnection.Connection.ListenerStream.Listener.EntityId == e.EntityId) is not { } existingConnection)
                     {
                         continue;
                     }
