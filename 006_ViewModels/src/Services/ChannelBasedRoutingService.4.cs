@@ -71,10 +71,10 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                         .Cast<ChannelMapping?>()
                         .FirstOrDefault(m => m!.Value.ClusterIndex == clusterIndex && m.Value.ChannelIndex == input.PrimaryOutput,
                             default);
-                if (matchingCluster != null)
+                if (matchingCluster != null && matchingCluster.Value.InputMode != null)
                 {
                     // InputMode is read with .Value below, so a matching mapping without an input
-                    // mode throws InvalidOperationException.
+                    // mode is skipped.
                     var inputMode = matchingCluster.Value.InputMode;
 
 
@@ -110,7 +110,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                         .Cast<ChannelMapping?>()
                         .FirstOrDefault(m => m!.Value.ClusterIndex == clusterIndex && m.Value.ChannelIndex == input.PrimaryOutput,
                             default);
-                if (matchingCluster != null)
+                if (matchingCluster != null && matchingCluster.Value.InputMode != null)
                 {
                     var inputMode = matchingCluster.Value.InputMode;
 
