@@ -62,6 +62,9 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                             connectionsToAdd.Add(new ChannelConnection(inputCluster, outputCluster, channelGroup, addedMapping.StreamChannel));
                         }
                     }
+
+                    foreach (var channelConnection in connectionsToAdd)
+                        _ = channelConnection.WireConnection(this);
                 }
             }//while added mappings
 
@@ -80,10 +83,11 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                 }
                 // If the mapping's output side is this entity, every connection for the talker is
                 // searched. Otherwise only the first connection that holds the Input is used.
-                // Lookups always use StreamingFormat.None, so they only hit clusters that were
-                // stored under that format.
-                IEnumerable<ObservableInputCluster?> relevantInputClusters = entityId == removedMapping.OutputEntityId ? connectionsWithEntityId.Select(x => x.Inputs.GetValueOrDefault(new Input(removedMapping.TalkerEntityId, removedMapping.StreamId, removedMapping.Input, removedMapping.StreamType, StreamingFormat.None)))
-                    : new[] {connectionsWithEntityId.FirstOrDefault(x => x.Inputs.Any(y => y.Key.Equals(new Input(removedMapping.TalkerEntityId, removedMapping.StreamId, removedMapping.Input, removedMapping.StreamType, StreamingFormat.None))))?.Inputs.GetValueOrDefault(new Input(removedMapping.TalkerEntityId, removedMapping.StreamId, removedMapping.Input, removedMapping.StreamType, StreamingFormat.None))};
+                // Lookups use each connection's loaded stream format, or StreamingFormat.None when
+                // no stream info is loaded.
+                Input RemovedInput(ConnectionData x) => new Input(removedMapping.TalkerEntityId, removedMapping.StreamId, removedMapping.Input, removedMapping.StreamType, x.StreamInfos.TryGetValue(removedMapping.StreamIndex, out var si) && si?.StreamFormat is { } f ? f : StreamingFormat.None);
+                IEnumerable<ObservableInputCluster?> relevantInputClusters = entityId == removedMapping.OutputEntityId ? connectionsWithEntityId.Select(x => x.Inputs.GetValueOrDefault(RemovedInput(x)))
+                    : new[] {connectionsWithEntityId.Select(x => x.Inputs.GetValueOrDefault(RemovedInput(x))).FirstOrDefault(y => y != null)};
 
                 foreach (var inputCluster in relevantInputClusters)
                 {
@@ -94,6 +98,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                         var removeConnection = new ChannelConnection(inputCluster, outputCluster, channelGroup, removedMapping.StreamChannel);
                         removeConnection.IsListenerWanted = false;
                         removeConnection.IsTalkerWanted = false;
+                        _ = removeConnection.WireConnection(this);
                     }
                 }
             }//for mapping
@@ -154,9 +159,9 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                 if (connections.Any(x => x.Id == talker.Id)) { _connectionsForTalker[entityOutput].Remove(talker); RemoveAllAffectedConnections(connections); }
 
                 // Because the same Id was just removed, this lookup mostly misses and the talker
-                // gets added. The CanRemove handler is attached here and then re-attached below.
+                // gets added. The CanRemove handler is attached below.
                 var found = connections.TryGetValue(talker, out var actual);
-                if (!found) { _connectionsForTalker[entityOutput].Add(talker); talker.CanRemove += Connection_OnCanRemove; }
+                if (!found) { _connectionsForTalker[entityOutput].Add(talker); }
             }
             else _connectionsForTalker.Add(entityOutput, new HashSet<ConnectionData> { talker });
 
