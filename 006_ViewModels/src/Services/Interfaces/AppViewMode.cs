@@ -7,7 +7,7 @@ namespace ViewModels.Services.Interfaces;
 /// <summary>
 /// Selects the view used to show routing.
 /// </summary>
-[System.Text.Json.Serialization.JsonConverter(typeof(StringEnumConverter))]
+[System.Text.Json.Serialization.JsonConverter(typeof(JsonStringEnumConverter))]
 public enum AppViewMode
 {
     Matrix,
