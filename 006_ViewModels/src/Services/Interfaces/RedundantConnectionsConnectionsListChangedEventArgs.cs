@@ -29,7 +29,7 @@ public class RedundantConnectionsConnectionsListChangedEventArgs : EventArgs
     /// <summary>
     /// Counts only added and removed items. The Cleared flag is not considered.
     /// </summary>
-    public bool IsEmpty => Added.Count == 0 && Removed.Count == 0;
+    public bool IsEmpty => (Added?.Count ?? 0) == 0 && (Removed?.Count ?? 0) == 0;
 
     /// <summary>
     /// Marks a full reset. This factory sets neither Added nor Removed.
