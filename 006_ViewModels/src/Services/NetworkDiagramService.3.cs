@@ -71,6 +71,12 @@ namespace ViewModels.Services
                 source = graph.Values.FirstOrDefault(device => device != destination);
             }
 
+            // With no other device there is no route to find.
+            if (source == null)
+            {
+                return [];
+            }
+
             // Check for Cycle
             HashSet<DiagramDevice> visited = [];
             Stack<Tuple<DiagramDevice, List<DiagramDevice>>> stack = [];
@@ -949,9 +955,8 @@ namespace ViewModels.Services
             // There probably aren't connections to talker/listener either.
             if (talker == null || listener == null)
             {
-                // With no configurations, the rebuild skips every link and range that needs one
-                // and refreshes only device state.
-                return RebuildNetwork([], _onlineMilanDevicesService.Devices.Values,
+                // The whole network is rebuilt from the stored configurations and current state.
+                return RebuildNetwork(_configurationService.OfflineDevices, _onlineMilanDevicesService.Devices.Values,
                     _connectionsService.Connections.Values, _errorCountersService.Counters,
                     diagramDevices, _deviceSystemService);
             }
@@ -959,12 +964,12 @@ namespace ViewModels.Services
             Logger.InfoFormat("Updating connections for talker {0} and listener {1}.",
                 talker.Friendly, listener.Friendly);
 
+            // Replacing the core resets the error state.
+            connection.ReplaceCore(connection.Core);
+
             // Overwrite error context stamped upon connection
             connection.WarmErrors = _errorCountersService.Counters.FirstOrDefault(kvp =>
                 kvp.Key.Entity?.Equals(connection.Core) == true).Value.Status;
-
-            // Replacing the core resets the error state.
-            connection.ReplaceCore(connection.Core);
 
             HandleBothConnections(diagramDevices, talker, listener, connection,
                 connection.Paths.ContainsKey((ClockId)talker.ClockId!),
