@@ -69,17 +69,21 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             break;
           }
 
-          // Any topological change on a primary interface rejects the configuration, whatever the
-          // secondary value is; the two values are read only to build the message.
+          // A topological change on a primary interface rejects the configuration unless the
+          // secondary reports the same value for that interface index.
           foreach (KeyValuePair<uint, IReadOnlyCollection<IPropertyChangedDetails>> changedAvbInterfaceValue in primary.ChangedAvbInterfaceValues)
           {
             if (changedAvbInterfaceValue.Value.Any(y => y.Category == PropertyCategory.Topological))
             {
               secUpdate.ChangedAvbInterfaceValues.TryGetValue(changedAvbInterfaceValue.Key, out var ich);
               var valPri = (changedAvbInterfaceValue.Value as IReadOnlyList<IPropertyChangedDetails>)[0].Value;
-              // ich is null when the secondary has no entry for this interface index, in which
-              // case the cast and indexer throw and the outer catch logs it.
-              var valSec = (ich as IReadOnlyList<IPropertyChangedDetails>)[0].Value;
+              // ich is null when the secondary has no entry for this interface index, which
+              // counts as a difference.
+              var valSec = (ich as IReadOnlyList<IPropertyChangedDetails>)?[0].Value;
+              if (ich != null && Equals(valPri, valSec))
+              {
+                continue;
+              }
               var indexPri = changedAvbInterfaceValue.Key;
               whyIsSameConfig = $"Different Topology on {primary.DeviceDescription.EntityName} in Interface Index {indexPri}: '{valPri}' != '{valSec}'";
               sameConfig = false;
@@ -219,8 +223,9 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
         UpdateStreamColors();
         await CommunicateWithAcquireHub();
 
-        // Ready is subscribed after the streams are read; subscribing again on each call adds
-        // another handler.
+        // Ready is subscribed after the streams are read; removing it first keeps a single
+        // handler.
+        _analyticsService.Ready -= AnalyticsService_Ready;
         _analyticsService.Ready += AnalyticsService_Ready;
 
         if (_isRecording)
