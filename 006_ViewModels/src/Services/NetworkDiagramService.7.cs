@@ -359,7 +359,8 @@ namespace ViewModels.Services
                 if (device == null)
                     continue;
 
-                DiagramDevice diagramDevice = deviceDictionary[device.ClockId];
+                if (!deviceDictionary.TryGetValue(device.ClockId, out DiagramDevice? diagramDevice))
+                    continue;
                 foreach (var port in diagramDevice.Ports)
                 {
                     // Every port on every device takes the same hashed colour from the chosen
