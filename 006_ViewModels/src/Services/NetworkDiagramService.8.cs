@@ -23,7 +23,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             }
 
             IAvbInterface avbInterface = device.AvbInterfaces![avbInterfaceIndex];
-            DiagramEntity? peer = MapDevices[avbInterface.ClockIdentity] as DiagramEntity;
+            DiagramEntity? peer = MapDevices.TryGetValue(avbInterface.ClockIdentity, out DiagramDevice? peerDevice) ? peerDevice as DiagramEntity : null;
 
             if (peer is null)
             {
@@ -67,8 +67,11 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
         _analyticsService.CollectErrorCounter(counters);
     }
 
+    private readonly HashSet<ClockId> _traceVisited = new HashSet<ClockId>();
+
     protected List<ClockId> _getTraceMaster(ClockId fromDevice, ClockId toDevice)
     {
+        _traceVisited.Clear();
         return _trace_master(fromDevice, toDevice, true);
     }
 
@@ -83,6 +86,13 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             };
         }
 
+        if (fromDevice == toDevice)
+        {
+            return new List<ClockId> { toDevice };
+        }
+
+        _traceVisited.Add(fromDevice);
+
         List<ClockId> pathTrace = new List<ClockId>();
         List<ClockId>? subPath;
 
@@ -90,7 +100,12 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
         {
             foreach (DiagramDevice? peer in MapDevices[fromDevice]!.PeersConnected)
             {
-                subPath = _getTraceMaster(peer!.ClockIdentity, toDevice);
+                if (_traceVisited.Contains(peer!.ClockIdentity))
+                {
+                    continue;
+                }
+
+                subPath = _trace_master(peer!.ClockIdentity, toDevice, true);
                 NLogManager.Logger.Error($"GETTING INSIDE ! {fromDevice}");
                 if (subPath is { Count: 0 })
                 {
@@ -110,9 +125,12 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                 NLogManager.Logger.Error($"Got bridge {peer.ClockIdentity} and peers are ->");
                 string temporaryLog = "";
 
-                foreach (DiagramDevice peerInside in peer.PeersConnected)
+                if (peer.PeersConnected != null)
                 {
-                    temporaryLog = temporaryLog + $"\t{peerInside.ClockIdentity};";
+                    foreach (DiagramDevice peerInside in peer.PeersConnected)
+                    {
+                        temporaryLog = temporaryLog + $"\t{peerInside.ClockIdentity};";
+                    }
                 }
 
                 NLogManager.Logger.Error(temporaryLog);
@@ -167,6 +185,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                     NLogManager.Logger.Error($"{subpathcr}");
                 }
 
+                pathTrace.Add(fromDevice);
                 pathTrace.AddRange(subPath);
                 NLogManager.Logger.Error($"\t\t\t ==== AFTER INSERTING OTHER,  path contains is {fromDevice}: \n");
 
