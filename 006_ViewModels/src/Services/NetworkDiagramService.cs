@@ -167,6 +167,8 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
         // Mutex ownership is per thread, so ReleaseMutex further down must run on this same
         // thread. Nothing between the two calls may be moved onto the dispatcher.
         GlobalDataProvider.LastNetworkMessageTimeoutMutex.WaitOne();
+        try
+        {
 
         // This query is lazy. It is evaluated by the foreach below, after the dictionaries have
         // been replaced. Each evaluation reads the DiagramDevices getter twice, and every read
@@ -212,7 +214,11 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                 : secondaryDiagramDevice.Error);
         }
 
-        GlobalDataProvider.LastNetworkMessageTimeoutMutex.ReleaseMutex();
+        }
+        finally
+        {
+            GlobalDataProvider.LastNetworkMessageTimeoutMutex.ReleaseMutex();
+        }
 
         // HasInterconnectedNetworkError is a bound observable property, so it is set on the UI
         // thread after the mutex has been released.
@@ -227,7 +233,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
     {
         _dispatcherService.EnqueueOnUiThread(() =>
         {
-            int avbInterfaceIndex = 0;
+            int avbInterfaceIndex = 1;
 
             // A change to IsPtpGrandLeader selects -1 for the primary pass. In
             // UpdateDiagramDevices, -1 maps to SecondaryDiagramDevices as the source, so the
@@ -240,10 +246,9 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
 
             UpdateDiagramDevices(PrimaryDiagramDevices, avbInterfaceIndex);
 
-            // The index is reset to 0 before the secondary pass. Without a grand leader change it
-            // stays 0, and the switch in UpdateDiagramDevices throws ArgumentOutOfRangeException
-            // for 0 once a matched device has talker streams.
-            avbInterfaceIndex = default;
+            // The index is reset to -1 before the secondary pass. Without a grand leader change it
+            // stays -1, so the secondary side reads from SecondaryDiagramDevices.
+            avbInterfaceIndex = -1;
 
             if (e.EntityUpdatesDictionary.SelectMany(o => o.Value).Any(o =>
                     o.PropertyName == nameof(DiagramDevice.IsPtpGrandLeader)))
@@ -334,8 +339,8 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                                 avbInterfaceIndex, null)
                         };
 
-                        // First() throws InvalidOperationException when a talker stream has no
-                        // connected listeners.
+                        // A talker stream with no connected listeners is skipped.
+                        if (!talker.ConnectedListeners.Any()) continue;
                         if (!source.TryGetValue(talker.ConnectedListeners.First().UniqueId,
                                 out var listenerDeviceNotPropagated))
                         {
@@ -940,8 +945,8 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                         GenerateTopology
                         (
                             device1.Talker.AsPath
-                                .Concat(diagramDevice.Device?.CheckConformance()!
-                                    .Select(o => o.TalkerAcms)!).ToList(), device1,
+                                .Concat((diagramDevice.Device?.CheckConformance() ?? Enumerable.Empty<ConnectedTalkerObject>())
+                                    .Select(o => o.TalkerAcms)).ToList(), device1,
                             avbInterfaceIndex
                         );
                     });
@@ -994,10 +999,10 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                 }
             }
 
-            // The predicate ignores the element and is evaluated as the loop runs. When both
-            // dictionaries start empty, only the first device is seeded, and afterwards nothing
-            // is.
-            foreach (var primaryDevice in deviceList.Where(o => !PrimaryDiagramDevices.Any()))
+            // When the primary dictionary starts empty, every device is seeded once per clock id.
+            // Otherwise nothing is.
+            var seedDiagramDevices = !PrimaryDiagramDevices.Any();
+            foreach (var primaryDevice in deviceList.Where(o => seedDiagramDevices && !PrimaryDiagramDevices.ContainsKey(o.Clock!.Id)))
             {
                 // The primary entry is the device itself when the device system reports it online.
                 // Otherwise it is the first matching device found anywhere in the flattened
@@ -1028,9 +1033,10 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                     !primaryDevice.Owner.HasNoConnectionFromAnyActiveTalker, primaryDevice.Device,
                     default) { Clock = primaryDevice.Clock, NetworkInterfaceIndex = 0 });
 
-                // The seeded device is removed from the list this getter returns.
-                deviceList = deviceList.Where(o => o.Clock != primaryDevice.Clock).ToList();
-                foreach (var device in deviceList.Where(o => o.Clock == primaryDevice.Clock))
+                // Other devices sharing the seeded device's clock are removed from the list this
+                // getter returns.
+                deviceList = deviceList.Where(o => ReferenceEquals(o, primaryDevice) || o.Clock != primaryDevice.Clock).ToList();
+                foreach (var device in deviceList.Where(o => !ReferenceEquals(o, primaryDevice) && o.Clock == primaryDevice.Clock))
                 {
                     deviceList.Remove(device);
                 }
