@@ -150,8 +150,8 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             indices = redundantStreamIndex == 0 ? (exclusiveStreamIndex, 0) : (redundantStreamIndex, exclusiveStreamIndex);
             // Only the slot that carries the incoming stream takes its error state; the other slot
             // stays Unavailable.
-            states = redundantStreamIndex == 0 ? (conn.Error.HasValue ? ConnectionState.Error : ConnectionState.Unavailable, ConnectionState.Unavailable) : (ConnectionState.Unavailable, conn.Error.HasValue ? ConnectionState.Error : ConnectionState.Unavailable);
-            errors = redundantStreamIndex == 0 ? (conn.Error, null) : (conn.Error, conn.Error);
+            states = (conn.Error.HasValue ? ConnectionState.Error : ConnectionState.Unavailable, ConnectionState.Unavailable);
+            errors = (conn.Error, null);
         }
 
         var connectionData = GetConnectionUsingSecondary(conn.ListenerEntityId, indices.PrimaryIndex, conn.TalkerEntityId, indices.SecondaryIndex);
