@@ -128,9 +128,9 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
     /// <param name="sender">The object that raised the event.</param>
     /// <param name="talker">Data about the talker to update our internal data.</param>
     public void TalkerLost(object sender, IDevice talker) {
-        // Only devices that are also listeners are handled; for any other device this method does
-        // nothing.
-        if (talker.IsListener) {
+        // Only devices that are listeners or known talkers are handled; for any other device this
+        // method does nothing.
+        if (talker.IsListener || this._talkers.ContainsKey(talker.EntityId)) {
             // remove this talker from any backup connections
             if (this._talkers.TryRemove(talker.EntityId, out var observableTalker)) {
 
