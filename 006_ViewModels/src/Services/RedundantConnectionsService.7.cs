@@ -134,11 +134,11 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
 
     private void NotifyConnectionStateChange(ConnectionData connectionData)
     {
-        // Only input streams of the talker device whose redundant index equals the listener stream
+        // Only input streams of the listener device whose index equals the listener stream
         // index are notified.
-        foreach (var inStream in connectionData.Talker.InputStreams)
+        foreach (var inStream in connectionData.Listener.InputStreams)
         {
-            if (inStream.RedundantIndex == connectionData.ListenerStream.Index)
+            if (inStream.Index == connectionData.ListenerStream.Index)
             {
                 NotifyListenerStreamRedundancyChange(inStream);
             }
@@ -260,10 +260,10 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
                 foreach (var sharedConnection in _sharedData.StreamConnections)
                 {
                     var talker1 = newConnection.TalkerStream;
-                    // First throws if the listener lacks a stream with the shared connection's
+                    // Null if the listener lacks a stream with the shared connection's
                     // listener index.
-                    var talker2 = newConnection.Listener.ListenerStreams.First(l => l.Index == sharedConnection.ListenerStreamIndex);
-                    if (newConnection.ListenerStream == talker2)
+                    var talker2 = newConnection.Listener.ListenerStreams.FirstOrDefault(l => l.Index == sharedConnection.ListenerStreamIndex);
+                    if (talker2 is not null && newConnection.ListenerStream == talker2)
                     {
                         // Links are added in both directions with the talker stream's redundant
                         // index, so each side's group sees the other.
@@ -273,11 +273,11 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
                     }
 
                     var listener1 = newConnection.ListenerStream;
-                    // First throws if the talker lacks a stream with the shared connection's
+                    // Null if the talker lacks a stream with the shared connection's
                     // talker index.
                     var listener2 =
-                        newConnection.Talker.TalkerStreams.First(l => l.Index == sharedConnection.TalkerStreamIndex);
-                    if (newConnection.TalkerStream == listener2)
+                        newConnection.Talker.TalkerStreams.FirstOrDefault(l => l.Index == sharedConnection.TalkerStreamIndex);
+                    if (listener2 is not null && newConnection.TalkerStream == listener2)
                     {
                         TryAddConnectionToGroup(listener1, listener2, listener1.RedundantIndex);
                         TryAddConnectionToGroup(listener2, listener1, listener1.RedundantIndex);
