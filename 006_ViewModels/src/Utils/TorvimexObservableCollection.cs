@@ -55,6 +55,8 @@ public partial class NavigliObservableCollection<T> : ObservableCollection<T>
         // Position i holds the index in values where Items[i] is found, or -1 when it is absent.
         // The hint i makes the check cost one compare for items that have not moved.
         var newIndexes = Items.Select(v => IndexOfWithHint(values, v, equalityComparer, iterationIndex++)).ToList();
+        if (newIndexes.Contains(-1) || newIndexes.Distinct().Count() != newIndexes.Count)
+            return false;
 
         // Runs of consecutive target indexes, keyed by the first index of each run. Example:
         // [2,3,0,1] gives two runs keyed 2 and 0.
