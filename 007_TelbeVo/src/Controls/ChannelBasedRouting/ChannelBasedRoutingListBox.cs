@@ -57,12 +57,14 @@ public class ChannelBasedRoutingListBox : ListBox
                 newCollection.CollectionChanged += ItemsSourceExCollectionChanged;
             }
 
-            if (change.OldValue is INotifyCollectionChanged)
+            if (change.OldValue is INotifyCollectionChanged oldCollection)
             {
-                // The handler was attached to the old collection and is never detached, so a
-                // second assignment throws after the new handler is already attached.
-                throw new NotImplementedException($"Swaping collections on {GetType().Name} is currently not supported.");
+                // The handler is detached from the replaced collection so only the current one
+                // drives the entries.
+                oldCollection.CollectionChanged -= ItemsSourceExCollectionChanged;
             }
+
+            ItemsSourceExCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         if (change.Property == SelectedContextItemsProperty)
@@ -316,10 +318,12 @@ public class ChannelBasedRoutingListBox : ListBox
         // Publishing the chosen data items here raises SelectedContextItemsProperty, which
         // reapplies the same selection through SetSelectionForDataContexts; entries with no data
         // item are dropped.
+        var anchorBeforePublish = Selection.AnchorIndex;
         SelectedContextItems = SelectedItems?.Cast<object>()
             .Select(item => (item as Control)?.DataContext)
             .Where(dataContext => dataContext != null)
             .ToList();
+        Selection.AnchorIndex = anchorBeforePublish;
     }
 }
 
