@@ -22,6 +22,9 @@ public partial class ChannelBasedRoutingMainTab : UserControl
     /// </summary>
     private static readonly string _routingModePseudoclassName = ":RoutingMode";
 
+    private IDisposable? _listenerSelectionSubscription;
+    private IDisposable? _talkerSelectionSubscription;
+
     static ChannelBasedRoutingMainTab()
     {
         // Registered once per type, so every instance restyles itself whenever RoutingMode
@@ -32,19 +35,25 @@ public partial class ChannelBasedRoutingMainTab : UserControl
     protected override void OnApplyTemplate(TemplateAppliedEventArgs e)
     {
         base.OnApplyTemplate(e);
-        // This runs on every layout pass, and each pass adds one more subscription to
-        // SelectedItem, so a single selection change can run the handler many times.
+        // This runs on every layout pass, and each pass replaces the previous subscription to
+        // SelectedItem, so only one subscription per list is active at a time.
         xe_ListenersListBox.LayoutUpdated += (sender, _) =>
         {
             if (sender is ListBox listBox)
-                listBox.GetObservable(ListBox.SelectedItemProperty)
+            {
+                _listenerSelectionSubscription?.Dispose();
+                _listenerSelectionSubscription = listBox.GetObservable(ListBox.SelectedItemProperty)
                     .Subscribe(item => OnSelectedListenerChange());
+            }
         };
         xe_TalkersListBox.LayoutUpdated += (sender, _) =>
         {
             if (sender is ListBox listBox)
-                listBox.GetObservable(ListBox.SelectedItemProperty)
+            {
+                _talkerSelectionSubscription?.Dispose();
+                _talkerSelectionSubscription = listBox.GetObservable(ListBox.SelectedItemProperty)
                     .Subscribe(item => OnSelectedTalkerChange());
+            }
         };
     }
 
@@ -130,9 +139,13 @@ public partial class ChannelBasedRoutingMainTab : UserControl
         xe_TalkersListBox.ItemsSource =  AppVm.Instance.ServiceProvider.Talkers;
         xe_ListenersListBox.ItemsSource =  AppVm.Instance.ServiceProvider.Listeners;
         
+        (AppVm.Instance.ServiceProvider.Listeners as ObservableCollection_V<ListenerViewModel>).CollectionChanged -=
+            XeListenersListBox_CollectionChanged;
         (AppVm.Instance.ServiceProvider.Listeners as ObservableCollection_V<ListenerViewModel>).CollectionChanged +=
             XeListenersListBox_CollectionChanged;
 
+        (AppVm.Instance.ServiceProvider.Talkers as ObservableCollection_V<TalkerViewModel>).CollectionChanged -=
+            XeTalkersListBox_CollectionChanged;
         (AppVm.Instance.ServiceProvider.Talkers as ObservableCollection_V<TalkerViewModel>).CollectionChanged +=
             XeTalkersListBox_CollectionChanged;
     }
@@ -152,11 +165,13 @@ public partial class ChannelBasedRoutingMainTab : UserControl
     }
 
     /// <summary>
-    /// Any change to the service listener list drops the linked view and goes back to the full
-    /// lists in None mode. The talker handler below does the same.
+    /// While the linked view is shown, any change to the service listener list drops it and goes
+    /// back to the full lists in None mode. The talker handler below does the same.
     /// </summary>
     private void XeListenersListBox_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {
+        if (RoutingMode != ChannelRoutingMode.Tapped)
+            return;
         xe_TalkersListBox.ItemsSource = ViewModels.EaviVm.Talkers;
         xe_ListenersListBox.ItemsSource = ViewModels.EaviVm.Listeners;
         RoutingDistance = null;
@@ -165,6 +180,8 @@ public partial class ChannelBasedRoutingMainTab : UserControl
     
     private void XeTalkersListBox_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {
+        if (RoutingMode != ChannelRoutingMode.Tapped)
+            return;
         xe_TalkersListBox.ItemsSource = ViewModels.EaviVm.Talkers;
         xe_ListenersListBox.ItemsSource = ViewModels.EaviVm.Listeners;
         RoutingDistance = null;
