@@ -37,6 +37,12 @@ namespace TelbeVo.Controls.ChannelBasedRouting
             return new Binding(path) { ElementName = "xe_RootElement" };
         }
 
+        private Binding WithNameScope(Binding binding)
+        {
+            binding.NameScope = new WeakReference<INameScope>(NameScope.GetNameScope(this));
+            return binding;
+        }
+
         private TalkerClusterItem CreateTalkerClusterItem()
         {
             var talkerClusterItem = new TalkerClusterItem();
@@ -44,9 +50,9 @@ namespace TelbeVo.Controls.ChannelBasedRouting
             // This path has no ElementName, so it resolves against the item's own DataContext, the
             // cluster it shows.
             talkerClusterItem.Bind(PortContainer.IsConnectedToHoveredProperty, new Binding("IsConnectedToHovered"));
-            talkerClusterItem.Bind(TalkerClusterItem.NavigateToListenerCommandProperty, RootElementBinding("DataContext.NavigateToListenerCommand"));
-            talkerClusterItem.Bind(TalkerClusterItem.IsTalkerOfflineProperty, RootElementBinding("!DataContext.Device.IsOnline"));
-            talkerClusterItem.Bind(TalkerClusterItem.ChangeClusterNameCommandProperty, RootElementBinding("DataContext.ChangeClusterNameCommand"));
+            talkerClusterItem.Bind(TalkerClusterItem.NavigateToListenerCommandProperty, WithNameScope(RootElementBinding("DataContext.NavigateToListenerCommand")));
+            talkerClusterItem.Bind(TalkerClusterItem.IsTalkerOfflineProperty, WithNameScope(RootElementBinding("!DataContext.Device.IsOnline")));
+            talkerClusterItem.Bind(TalkerClusterItem.ChangeClusterNameCommandProperty, WithNameScope(RootElementBinding("DataContext.ChangeClusterNameCommand")));
             talkerClusterItem.SetValue(TalkerClusterItem.IndicatorTemplateProperty, this.FindResource("DragIndicatorTemplate"));
 
             // The item is enabled only while the device is online and not busy; either false
@@ -55,8 +61,8 @@ namespace TelbeVo.Controls.ChannelBasedRouting
             {
                 Converter = BoolConverters.And
             };
-            isEnabledBinding.Bindings.Add(RootElementBinding("!DataContext.Device.IsBusy"));
-            isEnabledBinding.Bindings.Add(RootElementBinding("DataContext.Device.IsOnline"));
+            isEnabledBinding.Bindings.Add(WithNameScope(RootElementBinding("!DataContext.Device.IsBusy")));
+            isEnabledBinding.Bindings.Add(WithNameScope(RootElementBinding("DataContext.Device.IsOnline")));
             talkerClusterItem.Bind(InputElement.IsEnabledProperty, isEnabledBinding);
 
             // Each pseudo-class change on the item runs the routing command, with the converter
@@ -66,7 +72,7 @@ namespace TelbeVo.Controls.ChannelBasedRouting
                 EventName = "PseudoClassesChanged"
             };
             var routingAction = new InvokeCommandAction();
-            routingAction.Bind(InvokeCommandAction.CommandProperty, RootElementBinding("DataContext.RoutingCommand"));
+            routingAction.Bind(InvokeCommandAction.CommandProperty, WithNameScope(RootElementBinding("DataContext.RoutingCommand")));
             // If the resource is missing or not an IValueConverter, the cast yields null and the
             // command gets the raw event args.
             routingAction.InputConverter = this.FindResource("PseudoClassesToRoutingCommandConverter") as IValueConverter;
