@@ -69,8 +69,9 @@ public class ChocolateBar : Control
         ItemsSourceProperty = AvaloniaProperty.Register<ChocolateBar, IEnumerable?>(nameof(ItemsSource));
         ItemIsSelectedBindingProperty = AvaloniaProperty.Register<ChocolateBar, BindingBase?>(nameof(ItemIsSelectedBinding));
         AffectsMeasure<ChocolateBar>(ColumnsProperty, RowsProperty, MaxRowsProperty, PieceSizeProperty, MaxPieceSizeProperty, PieceDistanceProperty,
-            PieceBorderEnabledProperty);
+            PieceBorderEnabledProperty, MinColumnsProperty, MaxColumnsProperty, PieceDistanceRatioProperty);
         AffectsRender<ChocolateBar>(ColumnsProperty, RowsProperty, MaxRowsProperty, PieceSizeProperty, MaxPieceSizeProperty, PieceDistanceProperty,
+            MinColumnsProperty, MaxColumnsProperty, PieceDistanceRatioProperty,
             PieceBorderEnabledProperty, DeselectedPieceBrushProperty, SelectedPieceBrushProperty, EmptyPieceBrushProperty, DeselectedPieceScaleProperty,
             SelectedPieceScaleProperty, EmptyPieceScaleProperty, BackgroundProperty, IsPartialSelectionSupportedProperty);
     }
@@ -457,11 +458,10 @@ public class ChocolateBar : Control
                 break;
             case (_, double.NaN):
                 double @ratio = PieceSize * PieceDistanceRatio;
-                // With one column and no border horizontalGaps is 0, so the division gives
-                // infinity or NaN. Math.Min with the ratio then either falls back to the ratio or,
-                // for NaN, passes NaN on to the final clamps.
-                double @horizontalDistance = Math.Min((availableSize.Width - columns * PieceSize) / horizontalGaps, @ratio);
-                double @verticalDistance = Math.Min((availableSize.Height - rows * PieceSize) / verticalGaps, @ratio);
+                // With one column and no border horizontalGaps is 0, so there is no gap to fit
+                // in that direction and the ratio is used as is. The same holds for one row.
+                double @horizontalDistance = horizontalGaps == 0 ? @ratio : Math.Min((availableSize.Width - columns * PieceSize) / horizontalGaps, @ratio);
+                double @verticalDistance = verticalGaps == 0 ? @ratio : Math.Min((availableSize.Height - rows * PieceSize) / verticalGaps, @ratio);
                 pieceSize = Math.Min(PieceSize, MaxPieceSize);
                 pieceDistance = Math.Min(@horizontalDistance, @verticalDistance);
                 break;
