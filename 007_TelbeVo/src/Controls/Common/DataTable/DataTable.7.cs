@@ -81,7 +81,7 @@ namespace TelbeVo.Controls.Common.DataTable
                 {
                     return _defaultComparer.Compare(xString, yString);
                 }
-                if (x is IComparable xComparable && y is IComparable yComparable)
+                if (x is IComparable xComparable && y is IComparable yComparable && x.GetType() == y.GetType())
                 {
                     return xComparable.CompareTo(yComparable);
                 }
