@@ -88,6 +88,18 @@ namespace TelbeVo.Controls.Common.DataTable
                 return;
             }
 
+            var oldGrips = Children.OfType<DataTableGrip>().ToList();
+            if (oldGrips.Count > 0)
+            {
+                _ignoreNewChild = true;
+                foreach (var grip in oldGrips)
+                {
+                    grip.DragDelta -= GripDragged;
+                    Children.Remove(grip);
+                }
+                _ignoreNewChild = false;
+            }
+
             int startColumn = 0;
             int count = Children.Count;
             // count is read before the loop, so grips appended during it are never visited as
