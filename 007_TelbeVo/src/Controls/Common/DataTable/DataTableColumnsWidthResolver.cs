@@ -267,13 +267,14 @@ public static class DataTableColumnsWidthResolver
         if (NumericExtensions.IsGreaterThan(debt, _epsilon))
         {
             // Sorted ascending by width, so the widest columns are at the end and are shrunk
-            // first. Index here is the position in this sorted list.
+            // first. Index here is the column's index in the table.
             var sortedColumns = newWidths
-                .Where((_, index) => thisDataTable.Columns[index].Width.IsStar)
-                .Order()
-                .Select((width, index) => new ColData(index, width)
+                .Select((width, index) => (width, index))
+                .Where(c => thisDataTable.Columns[c.index].Width.IsStar)
+                .OrderBy(c => c.width)
+                .Select(c => new ColData(c.index, c.width)
                 {
-                    IsFull = !thisDataTable.Columns[index].IsVisible
+                    IsFull = !thisDataTable.Columns[c.index].IsVisible
                 })
                 .ToList();
 
@@ -293,7 +294,7 @@ public static class DataTableColumnsWidthResolver
                 if (nextColumn != null)
                 {
                     columnsToDecrease = sortedColumns
-                        .Where(cd => !cd.IsFull && cd.Index > nextColumn.Index)
+                        .Where(cd => !cd.IsFull && sortedColumns.IndexOf(cd) > sortedColumns.IndexOf(nextColumn))
                         .ToList();
 
                     if (columnsToDecrease.Count == 0) return;
@@ -325,6 +326,8 @@ public static class DataTableColumnsWidthResolver
                         cd.Width -= partialDecrease;
                         debt -= partialDecrease;
                     }
+
+                    newWidths[cd.Index] = cd.Width;
                 }
             }
         }
@@ -335,9 +338,13 @@ public static class DataTableColumnsWidthResolver
             var excess = Math.Abs(debt);
 
             var sortedColumns = newWidths
-                .Where((_, index) => thisDataTable.Columns[index].Width.IsStar)
-                .OrderDescending()
-                .Select((width, index) => new ColData(index, width))
+                .Select((width, index) => (width, index))
+                .Where(c => thisDataTable.Columns[c.index].Width.IsStar)
+                .OrderByDescending(c => c.width)
+                .Select(c => new ColData(c.index, c.width)
+                {
+                    IsFull = !thisDataTable.Columns[c.index].IsVisible
+                })
                 .ToList();
 
             while (NumericExtensions.IsGreaterThan(excess, 0d))
@@ -346,7 +353,7 @@ public static class DataTableColumnsWidthResolver
 
                 var nextColumn = sortedColumns
                     .Where(cd => !cd.IsFull)
-                    .LastOrDefault(cd => NumericExtensions.IsGreaterThan(cd.Width, sortedColumns[^1].Width));
+                    .LastOrDefault(cd => NumericExtensions.IsGreaterThan(cd.Width, sortedColumns.Last(c => !c.IsFull).Width));
 
                 var columnsToIncrease = sortedColumns.Where(cd => !cd.IsFull).ToList();
                 var partialIncrease = excess / columnsToIncrease.Count;
@@ -354,7 +361,7 @@ public static class DataTableColumnsWidthResolver
                 if (nextColumn != null)
                 {
                     columnsToIncrease = sortedColumns
-                        .Where(cd => !cd.IsFull && cd.Index > nextColumn.Index)
+                        .Where(cd => !cd.IsFull && sortedColumns.IndexOf(cd) > sortedColumns.IndexOf(nextColumn))
                         .ToList();
 
                     if (columnsToIncrease.Count == 0) return;
@@ -381,6 +388,8 @@ public static class DataTableColumnsWidthResolver
                         cd.Width += partialIncrease;
                         excess -= partialIncrease;
                     }
+
+                    newWidths[cd.Index] = cd.Width;
                 }
             }
         }
