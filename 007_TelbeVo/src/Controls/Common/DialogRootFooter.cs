@@ -183,7 +183,7 @@ public class DialogRootFooter : ContentControl
 	static ICommand GetButtonPrimaryCommand(ref int context, ref int status, ref int reserved, DialogRootFooter control)
 	{
 		ICommand result = control.GetValue<ICommand>(ButtonPrimaryCommandProperty);
-		status = 1;
+		status = 0;
 		return result;
 	}
 
