@@ -21,6 +21,7 @@ public partial class DragHandle : UserControl
 	public DragHandle()
 	{
 		InitializeComponent();
+		PointerPressed += (_, e) => OnPointerPressed(e);
 	}
 
 	public async void OnPointerPressed(PointerPressedEventArgs e)
