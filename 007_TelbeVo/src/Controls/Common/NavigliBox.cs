@@ -301,7 +301,7 @@ namespace TelbeVo.Controls.Common
             var borderRect = rect.Deflate(BorderThickness / 2.0);
 
             var streamGeometry = new StreamGeometry();
-            var context = streamGeometry.Open();
+            using var context = streamGeometry.Open();
 
             // The figure starts where the top-left curve begins, or at the sharp corner itself
             // when the radius is zero, so DrawCorner has no TopLeft line to add in the sharp case.
