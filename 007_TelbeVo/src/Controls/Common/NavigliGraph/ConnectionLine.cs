@@ -178,23 +178,22 @@ namespace TelbeVo.Controls.Common.NavigliGraph
         }
 
         /// <summary>
-        /// The start point is stored only inside CreateGeometry, so it is kept only when an end
-        /// point already exists. If SetStartPoint is called first, the point is discarded and
-        /// SetEndPoint then finds no start point, so no geometry is built.
+        /// The start point is stored here, and geometry is built once an end point also exists.
         /// </summary>
         public void SetStartPoint(Point startPoint)
         {
+            _startPoint = startPoint;
             if (_endPoint != null)
                 CreateGeometry(startPoint, (Point)_endPoint);
             UpdateCenterContentPosition();
         }
 
         /// <summary>
-        /// The end point is stored only inside CreateGeometry, so it is kept only when a start
-        /// point already exists.
+        /// The end point is stored here, and geometry is built once a start point also exists.
         /// </summary>
         public void SetEndPoint(Point endPoint)
         {
+            _endPoint = endPoint;
             if (_startPoint != null)
                 CreateGeometry((Point)_startPoint, endPoint);
             UpdateCenterContentPosition();
