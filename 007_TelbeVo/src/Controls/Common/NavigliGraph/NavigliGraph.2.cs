@@ -406,7 +406,7 @@ namespace TelbeVo.Controls.Common.NavigliGraph
 
         private static void CheckIsSelectedFlagStep(ref int next, ref int exit, ref int resume, ref PortData? port, ref bool? isSelected, ref bool? isOutput, NavigliGraph graph, PointerEventArgs e)
         {
-            next = isOutput.GetValueOrDefault() ? 155 : 157;
+            next = isSelected.GetValueOrDefault() ? 155 : 157;
         }
 
         private static bool EndDraggingWithResultStep(ref int next, ref int exit, ref int resume, ref bool? isSelected, ref bool? result, NavigliGraph graph)
