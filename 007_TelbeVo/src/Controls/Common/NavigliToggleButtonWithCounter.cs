@@ -18,19 +18,19 @@ namespace TelbeVo.Controls.Common
         private const string _hasCounterClass = ":hasCounter";
 
         public static readonly StyledProperty<object> CounterProperty =
-            NavigliButtonWithCounter.CounterProperty.AddOwner<NavigliButtonWithCounter>();
+            NavigliButtonWithCounter.CounterProperty.AddOwner<NavigliToggleButtonWithCounter>();
 
         public static readonly StyledProperty<IDataTemplate> CounterTemplateProperty =
-            NavigliButtonWithCounter.CounterTemplateProperty.AddOwner<NavigliButtonWithCounter>();
+            NavigliButtonWithCounter.CounterTemplateProperty.AddOwner<NavigliToggleButtonWithCounter>();
 
         public static readonly StyledProperty<bool> IsCounterVisibleProperty =
-            NavigliButtonWithCounter.IsCounterVisibleProperty.AddOwner<NavigliButtonWithCounter>();
+            NavigliButtonWithCounter.IsCounterVisibleProperty.AddOwner<NavigliToggleButtonWithCounter>();
 
         public static readonly StyledProperty<IBrush> ForegroundAccentBrushProperty =
-            NavigliButtonWithCounter.ForegroundAccentBrushProperty.AddOwner<NavigliButtonWithCounter>();
+            NavigliButtonWithCounter.ForegroundAccentBrushProperty.AddOwner<NavigliToggleButtonWithCounter>();
 
         public static readonly StyledProperty<IBrush> BackgroundAccentBrushProperty =
-            NavigliButtonWithCounter.BackgroundAccentBrushProperty.AddOwner<NavigliButtonWithCounter>();
+            NavigliButtonWithCounter.BackgroundAccentBrushProperty.AddOwner<NavigliToggleButtonWithCounter>();
 
         public object Counter
         {
