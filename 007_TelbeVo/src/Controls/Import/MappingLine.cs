@@ -19,7 +19,7 @@ public partial class MappingLine : Path {
     /// Context of the origin end of the line
     /// </summary>
     public static readonly StyledProperty<object> OriginContextProperty =
-        AvaloniaProperty.Register<NavigliMap, object>(
+        AvaloniaProperty.Register<MappingLine, object>(
             name: nameof(OriginContext),
             defaultValue: null,
             defaultBindingMode: BindingMode.OneWay);
@@ -28,7 +28,7 @@ public partial class MappingLine : Path {
     /// Context of the target end of the line
     /// </summary>
     public static readonly StyledProperty<object> TargetContextProperty =
-        AvaloniaProperty.Register<NavigliMap, object>(
+        AvaloniaProperty.Register<MappingLine, object>(
             name: nameof(TargetContext),
             defaultValue: null,
             defaultBindingMode: BindingMode.OneWay);
