@@ -88,6 +88,7 @@ public partial class NavigliMap : UserControl
                 // Clearing before the count check means an empty filter still empties this port's
                 // message panel before clearList resets its offsets.
                 StackPanelChat[model.Port].Children.Clear();
+                StackPanelChat1[model.Port].Children.Clear();
             if (model.Filtr.Count > 0)
             {
                 Chats[model.Port] = new List<BimArea>();
@@ -310,7 +311,7 @@ public partial class NavigliMap : UserControl
             }
             else
             {
-               LastChatLi[model.Port] = (int)(pos - lastPoint.Value - height - 10);
+               LastChatLi[model.Port] = (int)(pos - 10);
             }
 
             Canvas.SetTop(StackPanelChat1[$"{model.Port}"], LastLiMax.Value + 20);
