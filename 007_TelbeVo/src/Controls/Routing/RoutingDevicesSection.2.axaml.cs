@@ -13,6 +13,8 @@ namespace TelbeVo.Controls.Routing;
 
 public partial class RoutingDevicesSection : UserControl
 {
+    private object? _watchedViewModel;
+    private object? _watchedCollection;
     protected override void OnInitialized()
     {
         base.OnInitialized();
@@ -25,12 +27,21 @@ public partial class RoutingDevicesSection : UserControl
 
     private void OnDataContextChanged(object? sender, EventArgs e)
     {
-        // The flag ensures the view model is subscribed only once, however often the data context
-        // changes.
-        if ( ( !_isWatching ) && ( ViewModel is not null ) )
+        // Each view model is subscribed only once; a replaced view model is detached and the new
+        // one is watched.
+        var viewModel = ViewModel;
+        if ( !ReferenceEquals(_watchedViewModel, viewModel) )
         {
-            _isWatching = true;
-            ViewModel!.PropertyChanged += OnPropertyChangedViewModelEvent;
+            if ( _watchedViewModel is System.ComponentModel.INotifyPropertyChanged oldViewModel )
+            {
+                oldViewModel.PropertyChanged -= OnPropertyChangedViewModelEvent;
+            }
+            _watchedViewModel = viewModel;
+            _isWatching = viewModel is not null;
+            if ( viewModel is not null )
+            {
+                viewModel.PropertyChanged += OnPropertyChangedViewModelEvent;
+            }
         }
 
         this.DataContextChanged -= (sender, args) =>
@@ -54,6 +65,25 @@ public partial class RoutingDevicesSection : UserControl
         else if ( e.PropertyName == ViewModel!.PropertyName(nameof(ViewModel.TalkerModelCollection)) )
         {
             var collection = ViewModel!.TalkerModelCollection;
+            if ( !ReferenceEquals(_watchedCollection, collection) )
+            {
+                if ( _watchedCollection is System.Collections.Specialized.INotifyCollectionChanged oldCollection )
+                {
+                    oldCollection.CollectionChanged -= OnCollectionChangedModelCollection;
+                }
+                _watchedCollection = collection;
+                if ( collection is not null )
+                {
+                    foreach ( object? item in collection )
+                    {
+                        if ( item is MediaClockModel existingModel )
+                        {
+                            existingModel.PropertyChanged -= OnPropertyChangedMediaClockModelEvent;
+                            existingModel.PropertyChanged += OnPropertyChangedMediaClockModelEvent;
+                        }
+                    }
+                }
+            }
             if ( collection is not null )
             {
                 // Removing before adding keeps exactly one subscription when the same collection
