@@ -660,7 +660,7 @@ public partial class StreamOutput : UserControl
     {
         // We can be sure that there's no `IsNodeStreamId_ConnectedToStreamOutputObservable` because since we don't display them 
         //  in this control then the source would not know about any connection. Defaults are fine.
-        if (!TemplateInitialized)
+        if (!TemplateInitialized || DataModel is null)
             return;
 
         // This observable will emit:
