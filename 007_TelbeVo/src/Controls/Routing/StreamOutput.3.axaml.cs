@@ -14,12 +14,6 @@ namespace TelbeVo.Controls.Routing;
 
 public partial class StreamOutput : UserControl
 {
-    public ICommand ShowListenerCommand
-    {
-        get => GetValue(ShowListenerCommandProperty);
-        set => SetValue(ShowListenerCommandProperty, value);
-    }
-
     public StreamOutput() => AvaloniaXamlLoader.Load(this);
 
     private static partial class ListenerTemplates
