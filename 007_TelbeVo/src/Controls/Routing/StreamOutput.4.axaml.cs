@@ -57,8 +57,8 @@ public partial class StreamOutput : UserControl
         channel.Child = grid;
 
         var numberBox = new NavigliBox();
-        // Width is bound to the box's own Bounds.Width through a Self binding.
-        numberBox.Bind(Layoutable.WidthProperty, new Binding("Bounds.Width")
+        // Width is bound to the box's own Bounds.Height through a Self binding.
+        numberBox.Bind(Layoutable.WidthProperty, new Binding("Bounds.Height")
         {
             RelativeSource = new RelativeSource(RelativeSourceMode.Self)
         });
