@@ -25,12 +25,24 @@ public partial class TalkersRoutingMatrix : UserControl, IRoutingMatrix
     {
         base.OnPropertyChanged(change);
 
-        // Subscribes on each new view model; a view model replaced while loaded keeps its handler,
-        // since only the current one is unsubscribed on unload.
+        // Subscribes on each new view model and unsubscribes the previous one; the current one is
+        // also detached on unload and attached again on load.
         if (change.Property == ViewModelProperty)
         {
+            if (change.OldValue is ITalkersRoutingMatrixViewModel oldViewModel)
+                oldViewModel.ScrollRequest -= ScrollToView;
             if (ViewModel is not null)
                 ViewModel.ScrollRequest += ScrollToView;
+        }
+    }
+
+    protected override void OnLoaded(RoutedEventArgs e)
+    {
+        base.OnLoaded(e);
+        if (ViewModel is not null)
+        {
+            ViewModel.ScrollRequest -= ScrollToView;
+            ViewModel.ScrollRequest += ScrollToView;
         }
     }
 
@@ -85,8 +97,9 @@ public partial class TalkersRoutingMatrix : UserControl, IRoutingMatrix
                 var expander = groupContainer?.GetSelfAndLogicalDescendants().OfType<ChannelGroup>().First().Expander;
                 expander?.Expand();
 
-                // Reaching this line requires the group to be realized, since groupContainer is
-                // used without a null check.
+                // The channel can only be reached when its group is realized.
+                if (groupContainer is null)
+                    return;
                 var container = groupContainer.GetSelfAndLogicalDescendants().OfType<ChannelGroup>()
                     .First()
                     .xe_ChannelsList
