@@ -21,6 +21,10 @@ public sealed class DefaultValueConverter : IValueConverter
         // An object built without running a constructor gives the all-zero state, so 0, false or
         // an empty struct are replaced by the parameter, while reference types compare by their
         // own Equals.
+        if (value is string || value is Array)
+        {
+            return value;
+        }
         object defaultValue = RuntimeHelpers.GetUninitializedObject(value.GetType());
         return value.Equals(defaultValue) ? parameter : value;
     }
