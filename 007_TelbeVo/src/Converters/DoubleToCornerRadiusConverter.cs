@@ -16,10 +16,10 @@ public class DoubleToCornerRadiusConverter : IValueConverter
     /// NaN means the corner is not forced and takes half of the bound value; any other value
     /// replaces it outright.
     /// </summary>
-    public double ForceTopLeft { get; set; }
-    public double ForceTopRight { get; set; }
-    public double ForceBottomLeft { get; set; }
-    public double ForceBottomRight { get; set; }
+    public double ForceTopLeft { get; set; } = double.NaN;
+    public double ForceTopRight { get; set; } = double.NaN;
+    public double ForceBottomLeft { get; set; } = double.NaN;
+    public double ForceBottomRight { get; set; } = double.NaN;
 
     /// <summary>
     /// Example: a value of 20 with only ForceTopLeft set to 0 gives corners of 0, 10, 10, 10.
