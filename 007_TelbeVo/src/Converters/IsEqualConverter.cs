@@ -17,8 +17,8 @@ namespace TelbeVo.Converters
         public static IsEqualConverter Instance => _converter;
 
         /// <summary>
-        /// Comparison uses reference equality on the boxed objects, so two boxed equal numbers or
-        /// enums compare unequal unless they are the same instance.
+        /// Comparison uses value equality via object.Equals, so two boxed equal numbers or
+        /// enums compare equal even when they are distinct instances.
         /// </summary>
         public object? Convert(IList<object?> values, Type targetType, object? parameter, CultureInfo culture)
         {
@@ -28,7 +28,7 @@ namespace TelbeVo.Converters
                 throw new ArgumentException("IsEqualConverter must have at least 2 values to compare but it has " + values.Count);
 
             return values.Skip(1)
-                .All(v => v == values[0]);
+                .All(v => Equals(v, values[0]));
         }
 
         static IsEqualConverter()
