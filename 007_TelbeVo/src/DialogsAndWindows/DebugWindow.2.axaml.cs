@@ -199,6 +199,9 @@ namespace TelbeVo.DialogsAndWindows
                             new NavigliDialogOption(name: "返回", (_, _) =>
                             {
                                 dialog.Close();
+                                DialogCoverTopbar.IsVisible = false;
+                                DialogCoverBody.IsVisible = false;
+                                DialogCoverMenu.IsVisible = false;
                             })
                         });
                         DialogCoverTopbar.IsVisible = true;
