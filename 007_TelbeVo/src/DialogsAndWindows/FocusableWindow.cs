@@ -14,18 +14,23 @@ public class FocusableWindow : Window, ICustomKeyboardNavigation
     {
         try
         {
-            // The query is lazy and walks the visual tree in order. Next always picks the first
-            // match and Previous the last, whatever element currently has focus.
+            // The query walks the visual tree in order. Next picks the match after the current
+            // element and Previous the one before it, wrapping around at either end.
             var focusableElements = this.GetVisualDescendants()
-                .OfType<InputElement>().Where(e => e.Focusable && e.IsEffectivelyEnabled && e.IsEffectivelyVisible && e.IsTabStop);
+                .OfType<InputElement>().Where(e => e.Focusable && e.IsEffectivelyEnabled && e.IsEffectivelyVisible && e.IsTabStop).ToList();
+            var currentIndex = focusableElements.FindIndex(e => ReferenceEquals(e, element));
             InputElement? selectedElement;
             if (direction == NavigationDirection.Next)
             {
-                selectedElement = focusableElements.FirstOrDefault();
+                selectedElement = currentIndex + 1 < focusableElements.Count
+                    ? focusableElements[currentIndex + 1]
+                    : focusableElements.FirstOrDefault();
             }
             else if (direction == NavigationDirection.Previous)
             {
-                selectedElement = focusableElements.LastOrDefault();
+                selectedElement = currentIndex > 0
+                    ? focusableElements[currentIndex - 1]
+                    : focusableElements.LastOrDefault();
             }
             else
             {
