@@ -93,7 +93,7 @@ namespace TelbeVo.Services
         public string GetSupportedLanguage(string languageCode)
         {
             // The lookup key is the language code with a leading underscore, for example "_de-DE".
-            return Properties.Resources.SupportedLanguages.GetString($"_{languageCode}").Trim();
+            return Properties.Resources.SupportedLanguages.GetString($"_{languageCode}")?.Trim() ?? languageCode;
         }
 
         public string GetLanguageCode()
@@ -106,7 +106,7 @@ namespace TelbeVo.Services
         public string GetLanguageValue()
         {
             var languageCode = GetLanguageCode();
-            return Properties.Resources.SupportedLanguages.GetString($"_{languageCode}").Trim();
+            return Properties.Resources.SupportedLanguages.GetString($"_{languageCode}")?.Trim() ?? languageCode;
         }
 
         /// <summary>
