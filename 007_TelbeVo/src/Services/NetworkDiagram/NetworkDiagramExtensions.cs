@@ -198,9 +198,9 @@ namespace TelbeVo.Services.NetworkDiagram
         {
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
                 source.Right - pad,
-                source.Bottom,
+                source.Bottom - margin,
                 source.Right,
-                source.Bottom + margin);
+                source.Bottom);
             index = 0;
             return rect;
         }
@@ -349,7 +349,7 @@ namespace TelbeVo.Services.NetworkDiagram
                 source.Left,
                 larger.Bottom + (larger.Height - source.Height) / 2,
                 source.Right,
-                source.Top - (larger.Height - source.Height) / 2);
+                larger.Top - (larger.Height - source.Height) / 2);
             y = 0;
             return rect;
         }
