@@ -102,7 +102,7 @@ public static class NetworkDiagramHelper
         {
             StandaloneUnit node = iterator.Current;
             node.RootNode.BoundingBox = new Rectangle(startOfLayer,
-                node.RootNode.BoundingBox.Top, startOfLayer + node.Width + legitSpacing,
+                node.RootNode.BoundingBox.Top, startOfLayer + node.Width,
                 node.RootNode.BoundingBox.Bottom);
             startOfLayer += node.Width + legitSpacing;
         }
