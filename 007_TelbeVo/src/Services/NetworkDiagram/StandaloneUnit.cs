@@ -364,7 +364,7 @@ namespace TelbeVo.Services.NetworkDiagram
         public override bool Equals(object obj) =>
             obj is StandaloneUnit other && _coreDevice.Equals(other.CoreDevice);
 
-        public override int GetHashCode() => HashCode.Combine(_rootNode);
+        public override int GetHashCode() => HashCode.Combine(_coreDevice);
 
         public StandaloneUnit PeerUnit => _peerUnit;
         public StandaloneUnit UpstreamUnit => _upstreamUnit;
