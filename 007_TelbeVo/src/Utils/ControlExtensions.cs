@@ -34,6 +34,7 @@ public static class ControlExtensions
         while (pending.Count > 0)
         {
             var start = pending.First();
+            pending.Remove(start);
             // Walks upward from the start control, stopping before root, so root itself is never
             // tested.
             var chain = start.GetVisualAncestors().OfType<Control>().Prepend(start).TakeWhile(c => c != root);
