@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Reactive;
@@ -12,11 +13,10 @@ namespace TelbeVo.XamlUtils;
 public class BrokenAvaloniaGridBehaviours
 {
     /// <summary>
-    /// Holds the last seen IsEffectivelyVisible value per opted-in control. An entry exists for
-    /// exactly as long as the LayoutUpdated handler is attached, because the handler reads it by
-    /// index.
+    /// Holds the last seen IsEffectivelyVisible value per opted-in control. Entries are held
+    /// weakly, so a control removed from the UI without resetting the property can be collected.
     /// </summary>
-    private static readonly Dictionary<Control, bool> _lastEffectivlyVisiblePerControl = new Dictionary<Control, bool>();
+    private static readonly ConditionalWeakTable<Control, StrongBox<bool>> _lastEffectivlyVisiblePerControl = new ConditionalWeakTable<Control, StrongBox<bool>>();
 
     public static readonly AttachedProperty<bool> ForceRearangeOnVisibilityChangedProperty =
         AvaloniaProperty
@@ -38,7 +38,7 @@ public class BrokenAvaloniaGridBehaviours
         {
             // The entry is seeded before subscribing, so the first layout pass finds a value and
             // does not count the starting state as a change.
-            _lastEffectivlyVisiblePerControl[typedControl] = typedControl.IsEffectivelyVisible;
+            _lastEffectivlyVisiblePerControl.GetValue(typedControl, _ => new StrongBox<bool>()).Value = typedControl.IsEffectivelyVisible;
             typedControl.LayoutUpdated += ControlLayoutUpdated;
         }
         else
@@ -65,11 +65,12 @@ public class BrokenAvaloniaGridBehaviours
         if (sender is not Control originalControl)
             return;
 
-        bool changed = _lastEffectivlyVisiblePerControl[originalControl] != originalControl.IsEffectivelyVisible;
+        var last = _lastEffectivlyVisiblePerControl.GetValue(originalControl, _ => new StrongBox<bool>(originalControl.IsEffectivelyVisible));
+        bool changed = last.Value != originalControl.IsEffectivelyVisible;
 
         if (changed)
         {
-            _lastEffectivlyVisiblePerControl[originalControl] = originalControl.IsEffectivelyVisible;
+            last.Value = originalControl.IsEffectivelyVisible;
             // Only a hidden-to-visible change triggers a re-arrange. Hiding only records the new
             // state.
             if (!originalControl.IsEffectivelyVisible)
