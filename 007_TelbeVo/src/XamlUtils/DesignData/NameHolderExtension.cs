@@ -8,6 +8,11 @@ public class NameHolderExtension : MarkupExtension
 {
 	private object _name;
 
+	public NameHolderExtension(object name)
+	{
+		_name = name;
+	}
+
 	/// <summary>
 	/// Each use creates a separate holder, so edits in one preview do not affect others.
 	/// </summary>
