@@ -661,7 +661,7 @@ namespace TelbeVo.XamlUtils
             private static void CheckOverrideInputGesture(ref int nextState, ref int status, ref int reserved,
                 ref KeyGesture gesture, ref MenuItem menuItem, AttachedHotKeyDefinition definition)
             {
-                int flag = definition.GetValue(HotKey.OverrideMenuItemInputGestureProperty) ? 0 : 1;
+                int flag = menuItem.GetValue(HotKey.OverrideMenuItemInputGestureProperty) ? 0 : 1;
                 nextState = flag * 1 + 28;
             }
 
