@@ -68,9 +68,8 @@ namespace Model.Controller
 
         public override int GetHashCode()
         {
-            // Combines the sequence object's own hash, so equal domains with distinct source
-            // sequences can give different hash codes.
-            return HashCode.Combine(Index, MasterClockDomain, CanBeAClockSource, ClockSources);
+            // The source sequence is left out, so equal domains always give equal hash codes.
+            return HashCode.Combine(Index, MasterClockDomain, CanBeAClockSource);
         }
     }
 }
