@@ -84,13 +84,12 @@ public class ServicesManager : IServicesManager, IStartableService
         _logger.Debug($"Created cpu info sender service");
     }
 
-    public Task Reconnect()
+    public async Task Reconnect()
     {
         // Every service is stopped before any restarts, so each one starts listening from a
         // stopped state.
-        _reconnectableServices.ForEach(r => r.StopListening());
+        await Task.WhenAll(_reconnectableServices.Select(r => r.StopListening()));
         _reconnectableServices.ForEach(r => r.StartListening());
-        return Task.CompletedTask;
     }
 
     public Task StartListening()
