@@ -18,10 +18,10 @@ namespace Model.Utils
             // We don't await because the UI needs to continue loading while the Arduino connects.
             return adapter.StartListening().ContinueWith(t =>
             {
-                // Only faulted tasks reach here, so the exception is an AggregateException
-                // wrapping the adapter's failure.
+                // A faulted task's exception is an AggregateException wrapping the adapter's
+                // failure; otherwise it is null and ignored.
                 ReportException(adapter, t.Exception);
-            }, TaskContinuationOptions.OnlyOnFaulted);
+            }, TaskContinuationOptions.None);
         }
 
         /// <summary>
