@@ -80,7 +80,7 @@ public class StringUtils
                 emojis.Add(character.ToString());
                 found = true;
             }
-            else if (!IsAsciiOrWhitespace(character) && !(ignoreZeroWidthJoiner && character == ZeroWidthJoiner))
+            else if (!(character <= 127 || char.IsWhiteSpace(character)) && !(ignoreZeroWidthJoiner && character == ZeroWidthJoiner))
             {
                 specialCharacters.Add(character.ToString());
                 found = true;
