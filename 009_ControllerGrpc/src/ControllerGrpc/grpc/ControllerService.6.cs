@@ -291,7 +291,7 @@ namespace ControllerGrpc.grpc
       {
         _Logger.Info($"SubscribeEntityStatus - Entity {request.EntityId}");
 
-        var observer = _entityDiscoverPublisher.Subscribe<EntityOnlineEvent>(FilterByEntityId<EntityOnlineEvent>(request.EntityId),
+        using var observer = _entityDiscoverPublisher.Subscribe<EntityOnlineEvent>(FilterByEntityId<EntityOnlineEvent>(request.EntityId),
           async (item, ct) => await context.WriteToResponseStream(responseStream, new EntityStatusEvent() { EntityOnline = new() { EntityId = request.EntityId } }, _Logger));
 
         observer.FaultHandler =
@@ -326,13 +326,13 @@ namespace ControllerGrpc.grpc
     {
       _Logger.Warn("TopicOnlineEntityDiscover");
 
-      var observer = _entityDiscoverPublisher.Subscribe<EntityOnlineEvent>(null, async (item, ct) =>
+      using var observer = _entityDiscoverPublisher.Subscribe<EntityOnlineEvent>(null, async (item, ct) =>
       {
         _Logger.Warn($"Publishing ONLINE Entity {item.EntityId}");
         await context.WriteToResponseStream(responseStream, new EntityDiscoverEvent { EntityOnline = CreateEntityOnlineEvent(item) }, _Logger);
       });
 
-      _ = _entityDiscoverPublisher.Subscribe<EntityOfflineEvent>(null, async (item, ct) =>
+      using var offlineObserver = _entityDiscoverPublisher.Subscribe<EntityOfflineEvent>(null, async (item, ct) =>
       {
         _Logger.Warn($"Publishing OFFLINE Entity {item.EntityId}");
         await context.WriteToResponseStream(responseStream, new EntityDiscoverEvent { EntityOffline = new () { EntityId = CreateEntityOnlineEvent(item).EntityId } }, _Logger);
@@ -644,7 +644,7 @@ namespace ControllerGrpc.grpc
     public override async Task TopicOnlineEntityDiscoverTelemetryTest(EntityDiscoverEventTelemetryRequest request, IServerStreamWriter<EntityDiscoverEventTelemetry> responseStream, ServerCallContext context)
     {
       bool respond = false;
-      var observer = _entityDiscoverPublisher.Subscribe<EntityDiscoverEvent>(null, async (item, ct) =>
+      using var observer = _entityDiscoverPublisher.Subscribe<EntityDiscoverEvent>(null, async (item, ct) =>
       {
         if (request.Cadence > 0 && respond == false)
         {
