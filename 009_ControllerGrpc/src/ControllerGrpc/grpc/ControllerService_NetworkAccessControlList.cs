@@ -89,7 +89,7 @@ namespace ControllerGrpc.grpc
                         return Task.FromResult(new GetTalkerNetworkAccessControlListResponse());
                     }
                     TalkerNetworkAccessControlKeyState? accessControlKey = EntitiesController.RemoteTalkers
-                        .Where(s => s.PrimaryKey.SequenceEqual(request.PrimaryKey!.ToByteArray()))
+                        .Where(s => s.PrimaryKey.SequenceEqual(request.PrimaryKey!.Value.ToByteArray()))
                         .Select(s => s.GetState())
                         .FirstOrDefault();
                     if (accessControlKey is null)
@@ -156,7 +156,7 @@ namespace ControllerGrpc.grpc
                         return Task.FromResult(new GetListenerNetworkAccessControlListResponse());
                     }
                     AccessControlKeyState listenerAccessControlKeyState = EntitiesController.RemoteListeners
-                        .Where(s => s.PrimaryKey.SequenceEqual(request.PrimaryKey!.ToByteArray()))
+                        .Where(s => s.PrimaryKey.SequenceEqual(request.PrimaryKey!.Value.ToByteArray()))
                         .Select(s => s.GetState())
                         .FirstOrDefault()!;
                     if (listenerAccessControlKeyState is null)
