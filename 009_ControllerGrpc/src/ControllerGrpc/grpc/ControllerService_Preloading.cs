@@ -18,7 +18,7 @@ namespace ControllerGrpc.grpc
                 string? filePath = null;
                 intf_avdecc_imgui.IPreloadedEntityList preloadedEntities = default!;
 
-                if (request.JsonDef is not null)
+                if (!request.JsonDef.IsEmpty)
                 {
                     var utf8 = System.Text.Encoding.UTF8;
                     var json = utf8.GetString(request.JsonDef.ToArray());
