@@ -173,8 +173,8 @@ public class MessageCenterService : MessageCenter.MessageCenterBase, IGrpcServic
             }
             case ControllerServiceModel.MessageCenter.MultipleClockDomainsErrorCleared entity:
             {
-                // The cleared clock-domain notification uses a fixed Id, not the
-                // MultipleClockDomainsError Id used by the set case above.
+                // The cleared clock-domain notification uses the same fixed
+                // MultipleClockDomainsError Id as the set case above.
                 messages = [CreateMultipleMultipleClockDomainsErrorCleared(entity)];
                 break;
             }
@@ -644,7 +644,7 @@ public class MessageCenterService : MessageCenter.MessageCenterBase, IGrpcServic
         return new MessageCenterNotification
         {
             Timestamp = Timestamp.FromDateTimeOffset(entity.DateTimeOffset),
-            Id = MessageCenterNotificationIds.MultipleClockDomainsErrorCleared,
+            Id = MessageCenterNotificationIds.MultipleClockDomainsError,
             Severity = detail.ClearSeverity.FromModelSeverity(),
             Disposition = detail.ClearDisposition,
             Details = details,
