@@ -75,6 +75,26 @@ public class ChannelBasedRoutingMainTabViewModelJobsTests
                                        && connections.Connections.Count(c => c.Listener.EntityId == boxes[1].EntityId) == 1);
     }
 
+    [Fact]
+    public async Task J27_ListenerUnrouted_ItsDeviceStatusNoLongerShowsOnlineOrConnected()
+    {
+        using var queue = new CommandQueue();
+        using var chain = await ProgramChain.StartOffline();
+        var talker = (await chain.AddVirtualDevices("VirtualMicrophone2.json", "Mic", 1)).Single();
+        var listener = (await chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1)).Single();
+        await chain.Controller.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<uint, uint> { [0] = 0 });
+        var connections = new RedundantConnectionsService(chain.Devices, chain.StreamConnections, queue);
+        await ProgramChain.Until(() => connections.Connections.Any(c => c.Listener.EntityId == listener.EntityId && c.State.Primary == ConnectionState.Connected)
+                                       && connections.Listeners.Count == 1);
+        var status = CreateTab(chain, connections).Listeners.Single(l => l.EntityId == listener.EntityId).ConnectionStatusVM;
+        Assert.True(status.IsPrimaryOnline && status.IsPrimaryConnected);
+
+        await chain.Controller.UnbindStream(listener.EntityId, 0);
+
+        // With no connection left the device's status is offline again, as before it was routed.
+        await ProgramChain.Until(() => !IsConnected(chain, talker, listener) && !status.IsPrimaryOnline && !status.IsPrimaryConnected);
+    }
+
     /// <summary>
     /// The tab over the chain's services; without a dispatcher the UI-thread queue runs its actions at once.
     /// </summary>
