@@ -60,9 +60,8 @@ public class MultilistenerCluster : MultideviceCluster, IDisposable
         if (existingClustersTheNewConnection.DistinctBy(c => c.TalkerCluster).Count() != 1)
             return false;
 
-        // Counts connections, not distinct clusters, so two connections to one cluster can stand
-        // in for a missing one.
-        return existingClustersTheNewConnection.Count() == Clusters.Count;
+        // Counts distinct listener clusters, so every member cluster must be reached.
+        return existingClustersTheNewConnection.DistinctBy(c => c.ListenerCluster).Count() == Clusters.Count;
     }
 
     public override void Dispose()
