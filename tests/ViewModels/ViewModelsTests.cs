@@ -155,6 +155,16 @@ public class ViewModelsTests
     }
 
     [Fact]
+    public void RoutingListUpdateWithARepeatedItemStillAddsTheNewItem()
+    {
+        var list = new NavigliObservableCollection<int>([1, 1]);
+
+        list.UpdateWith([1, 2], keepOrder: true);
+
+        Assert.Equal(new[] { 1, 2 }, list);
+    }
+
+    [Fact]
     public void MessageCenterListsEachMessageWithItsLevelAndCountsUntilReset()
     {
         var devicesService = Fake<IDevicesService>.Create().Object;
