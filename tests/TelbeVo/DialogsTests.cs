@@ -1,6 +1,8 @@
 using System.Linq;
 using Avalonia.Controls;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
+using Avalonia.Input;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Input;
@@ -55,6 +57,26 @@ public class DialogsTests
         buttons.Single(button => Equals(button.Content, Resources.EulaDialog_RejectButton)).Command!.Execute(null);
 
         Assert.True(rejected);
+        dialog.Close();
+    }
+
+    /// <summary>
+    /// Tab in the EULA dialog moves the focus on from the focused button to the next one, and
+    /// Shift+Tab back.
+    /// </summary>
+    [AvaloniaFact]
+    public void J1_EulaDialog_TabMovesFromButtonToButton()
+    {
+        var dialog = new NavigliDialog { DataContext = StartupDialogHelper.CreateEulaDialogVM(new RelayCommand(() => { })) };
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+        var buttons = dialog.GetVisualDescendants().OfType<NavigliButton>().Where(button => button.IsEffectivelyVisible).ToList();
+
+        buttons[0].Focus();
+        dialog.KeyPressQwerty(PhysicalKey.Tab, RawInputModifiers.None);
+        Assert.Same(buttons[1], dialog.FocusManager!.GetFocusedElement());
+        dialog.KeyPressQwerty(PhysicalKey.Tab, RawInputModifiers.Shift);
+        Assert.Same(buttons[0], dialog.FocusManager!.GetFocusedElement());
         dialog.Close();
     }
 
