@@ -119,11 +119,11 @@ namespace ElleLio.GRPC {
       next = target;
     }
     /// <summary>
-    /// Step 12 when `message` is null, else 13.
+    /// Step 12 when `other` is null, else 13.
     /// </summary>
     private static bool EqualsCheckNull(ref int next, ref int exit, ref int spare, Configuration message, Configuration other) {
       int branch;
-      if (message == null) branch = 0; else {
+      if (other == null) branch = 0; else {
         branch = 1;
       }
       int target = branch * 1 + 12;
