@@ -368,7 +368,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static bool EqualsCheckNull(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message, global::ElleLio.GRPC.EntityDiscoverEvent other)
   {
     int flag;
-    if (message == null) flag = 0; else {
+    if (other == null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 12;
