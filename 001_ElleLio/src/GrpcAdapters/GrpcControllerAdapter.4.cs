@@ -11,7 +11,7 @@ using EntityDiscoveryEventReceivedEventArgs = Communication.Interfaces.Controlle
 
 namespace GrpcAdapters;
 
-public class GrpcControllerAdapter(Channel channel) : GrpcBaseAdapter<EntityDiscoveryEvent, EntityDiscoveryEventReceivedEventArgs>(channel, (_) => new Controller.ControllerClient(channel)),
+public partial class GrpcControllerAdapter(Channel channel) : GrpcBaseAdapter<EntityDiscoveryEvent, EntityDiscoveryEventReceivedEventArgs>(channel, (_) => new Controller.ControllerClient(channel)),
                                                       IControllerAdapter
 {
   public async Task<SetSamplingRateResponse> SetSamplingRate(uint samplingRate, IEnumerable<ulong> entityIdList)
