@@ -84,6 +84,23 @@ public class EntityConfigurationTests
     }
 
     [Fact]
+    public void DisconnectChannels_OfARedundantStream_ReleasesItsPrimaryOnce()
+    {
+        var entity = new FakeEntity
+        {
+            InputStreams = new List<IAvdeccStream> { new FakeStream(0) { RedundantStreamIndexes = new List<ushort> { 4 } }, new FakeStream(4) },
+        };
+        var configuration = new ListenerConfiguration(
+            new List<IAvdeccConnection> { new AvdeccConnection(entity.EntityId, 0, 0x99, 0), new AvdeccConnection(entity.EntityId, 4, 0x99, 0) },
+            new List<ChannelMapping> { new(4, 0, 10, 10) });
+
+        var result = configuration.DisconnectChannels(new uint[] { 10 }, entity);
+
+        Assert.Equal(new ushort[] { 0, 4 }, result.RemovedConnections.Select(c => c.ListenerStreamIndex).OrderBy(i => i));
+        Assert.All(configuration.Connections, c => Assert.Equal(IAvdeccConnection.AvdeccConnectionStatus.DISCONNECT, c.Status));
+    }
+
+    [Fact]
     public void AddChannelMapping_ReplacesTheMappingOfTheSameCluster()
     {
         var configuration = new ListenerConfiguration(new List<IAvdeccConnection>(), new List<ChannelMapping> { new(0, 0, 10, 10) });
