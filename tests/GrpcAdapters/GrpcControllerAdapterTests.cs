@@ -39,6 +39,27 @@ public class GrpcControllerAdapterTests
         }
     }
 
+    private sealed class OneEventController : ElleLio.GRPC.Controller.ControllerBase
+    {
+        public override Task ObserveEntityDiscovery(ControllerSubscription request, IServerStreamWriter<EntityDiscoverEvent> responseStream, ServerCallContext context) =>
+            responseStream.WriteAsync(new EntityDiscoverEvent { Type = EntityDiscoverEventType.EntityOffline, Event = Any.Pack(new EntityOfflineEvent { EntityId = 0x42 }) });
+    }
+
+    [Fact]
+    public async Task AStreamThatTheServerEnded_IsOpenedAgainByTheNextStart()
+    {
+        await using var server = await TestServer.StartAsync(app => app.MapGrpcService<OneEventController>(), new OneEventController());
+        var adapter = new GrpcControllerAdapter();
+        adapter.SetChannel(GrpcChannel.ForAddress(server.Address));
+        var received = 0;
+        adapter.EventReceived += (_, _) => Interlocked.Increment(ref received);
+
+        await adapter.StartListening().WaitAsync(TimeSpan.FromSeconds(10));
+        await adapter.StartListening().WaitAsync(TimeSpan.FromSeconds(10));
+
+        Assert.Equal(2, received);
+    }
+
     [Fact]
     public async Task DiscoveredEntitiesArriveWithTheirDetailsAndLeave()
     {
