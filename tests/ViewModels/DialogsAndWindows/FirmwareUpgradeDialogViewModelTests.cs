@@ -53,4 +53,21 @@ public class FirmwareUpgradeDialogViewModelTests
         Assert.NotEqual(UpdateState.Complete, item.UpdateState);
         Assert.NotNull(item.ErrorMessage);
     }
+
+    [Fact]
+    public async Task J15_FirmwareUpgradeDialog_ClosedByTheUserBeforeStarting_Closes()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var device = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single();
+        var viewModel = new FirmwareUpgradeDialogViewModel([new ObservableDevice(device)], "firmware.bin", new byte[1000],
+            Fake<IFirmwareUpgradeDialogService>.Create().Object, Fake<ILocalizationService>.Create().Object, new LogAnalyticsService(),
+            chain.PendingOperations, Fake<IDispatcherService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+            Fake<INativeSystemFunctionsService>.Create().Object);
+
+        // The window asks the view model whether a close by the user goes ahead.
+        var closing = new System.ComponentModel.CancelEventArgs();
+        viewModel.OnClosing(null, closing);
+
+        Assert.False(closing.Cancel);
+    }
 }
