@@ -39,4 +39,20 @@ public class EntityModelPickerDialogViewModelTests
         Assert.All(chain.Devices.GetDevices(), device => Assert.True(device.IsVirtual));
         Assert.Equal(1, viewModel.SelectedCount);
     }
+
+    [Fact]
+    public async Task J17_OpeningThePicker_LeavesNoUnsavedChanges()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var localization = Fake<ILocalizationService>.Create();
+        var viewModel = new EntityModelPickerDialogViewModel(chain.Devices, localization.Object,
+            Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object,
+            Fake<IMainAppStateService>.Create().Object, new EntityModelSourceProviderService(localization.Object),
+            Fake<INavigliDialogService>.Create().Object, chain.ChangeTracking, new LogAnalyticsService(),
+            Fake<IFilePickerDialogService>.Create().Object);
+
+        viewModel.OnLoaded();
+
+        Assert.False(chain.ChangeTracking.HasUnsavedChanges);
+    }
 }
