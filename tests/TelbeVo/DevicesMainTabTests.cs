@@ -126,6 +126,28 @@ public class DevicesMainTabTests
     }
 
     /// <summary>
+    /// In a narrow window the configuration column stops at its minimum width; the other star
+    /// columns give up that space, so the columns together fill the table exactly.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task NarrowWindow_TheColumnsTogetherFillTheTable()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var tab = new DevicesMainTab { DataContext = CreateViewModel(chain) };
+            new Window { Content = tab, Width = 700, Height = 800 }.Show();
+            var table = tab.GetVisualDescendants().OfType<global::TelbeVo.Controls.Common.DataTable.DataTable>().Single();
+
+            Assert.Equal(table.Bounds.Width, table.ColumnsWidth.Sum(), 1d);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// Ctrl+F shows the table's filter row and hides it again, and reports the hot key.
     /// </summary>
     [AvaloniaFact]
