@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Headless;
@@ -74,6 +75,37 @@ public class DevicesMainTabClockAndConfigurationTests
                 shown = tab.GetVisualDescendants().OfType<NavigliDropDown>().SingleOrDefault(box => box.Name == "ComboBox_Configuration");
             }
             Assert.Equal(1u, (shown?.SelectedItem as IConfiguration)?.Index);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
+    /// The same choice with the mouse: a click on the other configuration in the open list runs
+    /// the tab's command, which makes that configuration current.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ClickingTheOtherConfigurationInTheRow_MakesItCurrent()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        try
+        {
+            var device = (await Task.Run(() => chain.AddVirtualDevices("VirtualAmplifier4.json", "Amp", 1))).Single();
+            var (tab, _) = ShowTab(chain);
+            var dropDown = tab.GetVisualDescendants().OfType<NavigliDropDown>().Single(box => box.Name == "ComboBox_Configuration");
+
+            dropDown.IsDropDownOpen = true;
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            var other = dropDown.GetRealizedContainers().OfType<ComboBoxItem>().Single(item => ((IConfiguration)item.DataContext!).Index == 1);
+            var topLevel = TopLevel.GetTopLevel(other)!;
+            var point = other.TranslatePoint(new Point(other.Bounds.Width / 2, other.Bounds.Height / 2), topLevel)!.Value;
+            topLevel.MouseDown(point, MouseButton.Left);
+            topLevel.MouseUp(point, MouseButton.Left);
+
+            await Task.Run(() => ProgramChain.Until(() =>
+                chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.SingleOrDefault(configuration => configuration.IsSelected)?.Index == 1));
         }
         finally
         {
