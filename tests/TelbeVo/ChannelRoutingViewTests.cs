@@ -120,6 +120,32 @@ public class ChannelRoutingViewTests
     }
 
     /// <summary>
+    /// The view shown again over a view model that already holds a selection (the tab opened
+    /// again) lists the selected devices' channels at once.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ViewShownAgainOverASelection_ListsTheSelectedDevicesChannels()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var (connections, talker, listener, viewModel, _, _) = await ShowMicrophoneOnStagebox(chain, queue);
+            Select(viewModel, connections, talker, listener);
+
+            var again = new ChannelRouting { DataContext = viewModel, ViewModel = viewModel };
+            new Window { Content = again, Width = 1200, Height = 800 }.Show();
+
+            Assert.Equal(talker.OutputClusters.Count, again.GetVisualDescendants().OfType<TalkerClusterItem>().Count());
+            Assert.NotEmpty(again.GetVisualDescendants().OfType<ListenerClusterItem>());
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// A drag from a talker channel's output port to a listener channel's input port: a line follows
     /// the pointer from the talker's port, and the drop on the listener's port routes the channels.
     /// </summary>
