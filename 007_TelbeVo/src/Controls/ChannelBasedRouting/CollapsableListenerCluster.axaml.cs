@@ -19,7 +19,7 @@ public partial class CollapsableListenerCluster : CollapsablePortContainer
         = AvaloniaProperty.Register<CollapsableListenerCluster, ICommand>(nameof(RemoveConnectionCommand));
 
     public static readonly StyledProperty<ICommand> NavigateToTalkerCommandProperty 
-        = AvaloniaProperty.Register<ListenerClusterItem, ICommand>(nameof(NavigateToTalkerCommand));
+        = AvaloniaProperty.Register<CollapsableListenerCluster, ICommand>(nameof(NavigateToTalkerCommand));
 
     public static readonly StyledProperty<bool> DisplayConnectionStatusProperty =
         AvaloniaProperty.Register<CollapsableListenerCluster, bool>(nameof(DisplayConnectionStatus));
