@@ -61,7 +61,7 @@ public partial class ConnectionsToNotSelectedControl : UserControl
         AvaloniaProperty.Register<ConnectionsToNotSelectedControl, ICommand?>(nameof(Command));
 
     public static readonly StyledProperty<IDataTemplate?> CellContentTemplateProperty =
-        AvaloniaProperty.Register<DataTableColumn, IDataTemplate?>(nameof(CellContentTemplate));
+        AvaloniaProperty.Register<ConnectionsToNotSelectedControl, IDataTemplate?>(nameof(CellContentTemplate));
 
     public string? DialogTitle
     {
