@@ -16,10 +16,10 @@ public partial class TeachingTipFlyoutPresenter : FlyoutPresenter
     private Path _path;
 
     public static readonly StyledProperty<PlacementMode> PlacementModeProperty =
-        AvaloniaProperty.Register<NavigliBox, PlacementMode>(nameof(PlacementMode));
+        AvaloniaProperty.Register<TeachingTipFlyoutPresenter, PlacementMode>(nameof(PlacementMode));
 
     public static readonly StyledProperty<double> ChevronHeightProperty =
-        AvaloniaProperty.Register<NavigliBox, double>(nameof(ChevronHeight), defaultValue: _defaultBorderPadding);
+        AvaloniaProperty.Register<TeachingTipFlyoutPresenter, double>(nameof(ChevronHeight), defaultValue: _defaultBorderPadding);
 
     /// <summary>
     /// Keeps the template's "xe_Path" so later resizes can redraw it. If the template has no such
