@@ -19,11 +19,7 @@ public class CollapsableListenerStream : CollapsablePortContainer
 
     #region Remove Command
 
-    /// <summary>
-    /// Registered with CollapsablePortContainer as owner, not this class, so the property is looked
-    /// up under that owner type.
-    /// </summary>
-    public static readonly StyledProperty<ICommand?> RemoveConnectionCommandProperty = AvaloniaProperty.Register<CollapsablePortContainer, ICommand?>(nameof(RemoveConnectionCommand));
+    public static readonly StyledProperty<ICommand?> RemoveConnectionCommandProperty = AvaloniaProperty.Register<CollapsableListenerStream, ICommand?>(nameof(RemoveConnectionCommand));
 
     public ICommand? RemoveConnectionCommand
     {
@@ -39,7 +35,7 @@ public class CollapsableListenerStream : CollapsablePortContainer
     /// Same owner as RemoveConnectionCommand; unlike it, this field is not readonly, so it can be
     /// reassigned at runtime.
     /// </summary>
-    public static StyledProperty<ICommand?> NavigateToTalkerCommandProperty = AvaloniaProperty.Register<CollapsablePortContainer, ICommand?>(nameof(NavigateToTalkerCommand));
+    public static StyledProperty<ICommand?> NavigateToTalkerCommandProperty = AvaloniaProperty.Register<CollapsableListenerStream, ICommand?>(nameof(NavigateToTalkerCommand));
 
     public ICommand? NavigateToTalkerCommand {
         get => GetValue(NavigateToTalkerCommandProperty);
