@@ -412,7 +412,7 @@ public class ChannelRoutingViewTests
     /// <summary>
     /// A left click at the control's centre, as the pointer gives it to its window.
     /// </summary>
-    private static void Click(Control control)
+    internal static void Click(Control control)
     {
         var root = TopLevel.GetTopLevel(control)!;
         var point = control.TranslatePoint(new Point(control.Bounds.Width / 2, control.Bounds.Height / 2), root)!.Value;

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Headless;
@@ -98,11 +97,7 @@ public class DevicesMainTabClockAndConfigurationTests
 
             dropDown.IsDropDownOpen = true;
             Avalonia.Threading.Dispatcher.UIThread.RunJobs();
-            var other = dropDown.GetRealizedContainers().OfType<ComboBoxItem>().Single(item => ((IConfiguration)item.DataContext!).Index == 1);
-            var topLevel = TopLevel.GetTopLevel(other)!;
-            var point = other.TranslatePoint(new Point(other.Bounds.Width / 2, other.Bounds.Height / 2), topLevel)!.Value;
-            topLevel.MouseDown(point, MouseButton.Left);
-            topLevel.MouseUp(point, MouseButton.Left);
+            ChannelRoutingViewTests.Click(dropDown.GetRealizedContainers().OfType<ComboBoxItem>().Single(item => ((IConfiguration)item.DataContext!).Index == 1));
 
             await Task.Run(() => ProgramChain.Until(() =>
                 chain.Devices.GetDevice(device.EntityId)?.Configurations.Values.SingleOrDefault(configuration => configuration.IsSelected)?.Index == 1));
