@@ -16,9 +16,8 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
     private readonly IMessageCenter                _messageCenter;
 
     /// <summary>
-    /// Maps one log to at most one notification; the result always holds exactly one slot, so a log
-    /// type with no case (for example GPTPGrandleaderIsNotStable) yields a list containing a single
-    /// null entry rather than an empty list.
+    /// Maps one log to at most one notification; a log type with no case (for example
+    /// GPTPGrandleaderIsNotStable) yields an empty list.
     /// </summary>
     public List<MessageCenterNotification> Build(MessageCenterLog msg, MessageCenterService service)
     {
@@ -112,7 +111,7 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
                 break;
         }
 
-        return res.ToList();
+        return res.Where(x => x is not null).ToList();
     }
 
     /// <summary>
@@ -131,8 +130,7 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
                 foreach (var context in Observers)
                 {
                     var notificationList = Build(msg, service);
-                    // Any() is true even when the only element is null, so a null entry can reach
-                    // context.Messages.
+                    // Any() is false when the log produces no notification.
                     if (notificationList.Any())
                         context.Messages.AddRange(notificationList
                             .Where(x => msg.Timestamp > context.LastUsedTimestamp.GetValueOrDefault(_dtOffsetMax)));
@@ -213,52 +211,44 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
             logLevel, Any.Pack(avbIndex));
     }
 
+    private List<MessageCenterNotification> BuildReplay(IEnumerable<MessageCenterLog> messages) =>
+        messages.SelectMany(msg => Build(msg, this)).ToList();
+
     /// <summary>
     /// Registers a new observer preloaded with the current state of every log category, in this
     /// fixed order, so a client replays history before live updates.
     /// </summary>
     public override Task<MessageCenterAddAllResponse> AddAll(MessageCenterAddAllRequest request, ServerCallContext context)
     {
-        // Every Build call below also queues into already registered observers, so existing
-        // clients receive these logs again when they pass the timestamp filter.
+        // Replayed logs are queued only into the new observer.
         var observer = new MessageCenterObserverContext(context, true);
 
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentRedundancySameGptpGrandleaderLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentEntityDiscoveredLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentRedundancySameGptpGrandleaderClearedLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentStreamInputMsrpErrorSetLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentStreamInputMsrpErrorClearedLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentStreamInputNotLockedSetLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentStreamInputNotLockedClearedLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentListenerConnectionLostTalkerSetLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentListenerConnectionLostTalkerClearLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentListenerRedundantConnectionLostTalkerSetLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentListenerRedundantConnectionLostTalkerClearLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentCaptureLibraryVersionLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentNetworkInterfaceLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentEntityDowngradedToNonMilanLogs(), this));
-        // Offline logs go only to already registered observers whose timestamp filter admits them,
-        // not to the new observer, which is added to Observers later.
-        foreach (var x in _messageCenter.GetCurrentEntityOfflineLogs())
-        {
-            lock (ObserversLock)
-            {
-                foreach (var message in Observers.Where(message => x.Timestamp > message.LastUsedTimestamp.GetValueOrDefault(_dtOffsetMax)))
-                {
-                    message.Messages.AddRange(Build(x, this));
-                }
-            }
-        }
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentRedundancySameGptpGrandleaderLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentEntityDiscoveredLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentRedundancySameGptpGrandleaderClearedLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentStreamInputMsrpErrorSetLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentStreamInputMsrpErrorClearedLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentStreamInputNotLockedSetLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentStreamInputNotLockedClearedLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentListenerConnectionLostTalkerSetLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentListenerConnectionLostTalkerClearLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentListenerRedundantConnectionLostTalkerSetLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentListenerRedundantConnectionLostTalkerClearLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentCaptureLibraryVersionLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentNetworkInterfaceLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentEntityDowngradedToNonMilanLogs()));
+        // Offline logs are replayed to the new observer like every other category.
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentEntityOfflineLogs()));
 
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentMessageCenterDebugSystemLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentMultipleClockDomainsErrorLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentMultipleClockDomainsErrorClearedLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentGPTPGrandleaderChangedLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentMultipleGPTPGrandleadersSetLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentMultipleGPTPGrandleadersClearLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentGPTPGrandleaderIsNotStableLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentPacketsStoppedArrivingSetLogs(), this));
-        observer.Messages.AddRange(Build(_messageCenter.GetCurrentControllerOnlineOfflineLogs(), this));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentMessageCenterDebugSystemLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentMultipleClockDomainsErrorLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentMultipleClockDomainsErrorClearedLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentGPTPGrandleaderChangedLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentMultipleGPTPGrandleadersSetLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentMultipleGPTPGrandleadersClearLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentGPTPGrandleaderIsNotStableLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentPacketsStoppedArrivingSetLogs()));
+        observer.Messages.AddRange(BuildReplay(_messageCenter.GetCurrentControllerOnlineOfflineLogs()));
         // Marks where replay ends so later live logs are compared against it; falls back to the
         // current time when the message center has no Since value.
         observer.LastUsedTimestamp = _messageCenter.Since ?? DateTimeOffset.Now;
@@ -287,9 +277,9 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
 
             observerFound = observerOld is not null;
             var observerNew = new MessageCenterObserverContext(context);
-            // An existing observer is added to the list again, so the same context can appear more
-            // than once in Observers.
-            Observers.Add(observerOld ?? observerNew);
+            // Only a new observer is added, so each context appears once in Observers.
+            if (!observerFound)
+                Observers.Add(observerNew);
 
             observer = observerOld ?? observerNew;
             observer.ResponseStream = responseStream;
