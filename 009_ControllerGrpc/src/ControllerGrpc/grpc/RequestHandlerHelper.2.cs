@@ -23,6 +23,10 @@ public static class RequestHandlerHelper
         {
             return await action();
         }
+        catch (RpcException)
+        {
+            throw;
+        }
         catch (Exception exception)
         {
             throw ToRpcException(exception);
