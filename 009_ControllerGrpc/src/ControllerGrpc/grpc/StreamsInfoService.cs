@@ -122,8 +122,9 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
         }
 
         // Publishing happens outside the lock, so observers never run while the cache is held.
-        // Updates from this path always report no MSRP latency error.
-        PublishStreamDynamicInfoChange(e.EntityId, e.StreamIndex, e.DynamicInfo, false);
+        // Updates from this path report the MSRP latency error currently held in the store.
+        PublishStreamDynamicInfoChange(e.EntityId, e.StreamIndex, e.DynamicInfo,
+            _dataStore.GetInputStreamMSRPErrors(e.EntityId).TryGetValue(e.StreamIndex, out var hasError) && hasError);
     }
 
     private void OnEntityOffline(
