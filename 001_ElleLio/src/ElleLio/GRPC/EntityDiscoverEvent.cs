@@ -198,7 +198,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static int CalculateTypeSize(ref int next, ref int exit, ref int mode, ref int size, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    int value = size + (2 + Google.Protobuf.CodedOutputStream.ComputeEnumSize((int)message.Type));
+    int value = size + (1 + Google.Protobuf.CodedOutputStream.ComputeEnumSize((int)message.Type));
     size = value;
     int state = (((object)message.event_ == null ? 1 : 0) != 0 ? 1 : 0) * 1 + 44;
     next = state;
