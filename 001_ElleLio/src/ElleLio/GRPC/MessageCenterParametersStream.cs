@@ -453,7 +453,7 @@ namespace ElleLio.GRPC {
     }
     private static pb::MessageParser<MessageCenterParametersStream> GetParser(ref int state, ref int exit, ref int spare) {
       pb::MessageParser<MessageCenterParametersStream> parser = _parser;
-      exit = 1;
+      exit = 0;
       return parser;
     }
     private static int StartSize(ref int state, ref int exit, ref int spare, ref int size, MessageCenterParametersStream message) {
