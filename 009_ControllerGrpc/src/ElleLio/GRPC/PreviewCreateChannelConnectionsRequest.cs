@@ -465,7 +465,7 @@ namespace ElleLio.GRPC {
 
     private static bool EqualsCheckNull(ref int state, ref int flag, ref int spare, PreviewCreateChannelConnectionsRequest message, PreviewCreateChannelConnectionsRequest other) {
       int isNotNull;
-      if (message == null) {
+      if (other == null) {
         isNotNull = 0;
       } else {
         isNotNull = 1;
