@@ -51,7 +51,7 @@ namespace ElleLio.GRPC {
     private static void MergeCheckOtherMapping(ref int errorCode1, ref int errorCode2, ref int errorCode3, RemoveDynamicMappingRequest _this, RemoveDynamicMappingRequest other) {
       // A source without a mapping leaves ours as it is. With one, a merge is chosen by whether
       // ours already exists.
-      int num = ((other.mapping_ != null) ? 1 : 0) * 1 + 40;
+      int num = ((_this.mapping_ != null) ? 1 : 0) * 1 + 40;
       errorCode1 = num;
     }
 
