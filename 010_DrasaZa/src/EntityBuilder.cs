@@ -302,8 +302,10 @@ public partial class EntityBuilder : DefaultedVirtualEntityBuilder
         var entityMacBytes = entityMac.getBytes();
         // The clock identity is built EUI-64 style by inserting FF FE between the two halves of
         // the MAC address. BitConverter reads these bytes in machine byte order, so on
-        // little-endian hosts the resulting ulong has the bytes reversed.
+        // little-endian hosts the bytes are reversed first to keep the network order.
         var entityMacBytesConverted = new byte[] { entityMacBytes[0], entityMacBytes[1], entityMacBytes[2], 0xff, 0xfe, entityMacBytes[3], entityMacBytes[4], entityMacBytes[5] };
+        if (BitConverter.IsLittleEndian)
+            Array.Reverse(entityMacBytesConverted);
         avbInterfaceNodeDynamicModel.macAddress = entityMac;
         avbInterfaceNodeDynamicModel.clockIdentity = new UniqueIdentifier(BitConverter.ToUInt64(entityMacBytesConverted));
         avbInterfaceNodeDynamicModel.gptpGrandmasterID = new UniqueIdentifier(_entitiesModelBuilderProvider.GetGrandmaster(avbInterfaceIndex));
