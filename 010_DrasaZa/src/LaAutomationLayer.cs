@@ -76,9 +76,10 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 			// Only the primary controller re-applies on discovery; the secondary gets the
 			// configuration through the offline and status paths, so both never push it at the
 			// same time.
-			if (laCtrl.ControllerInterface == ControllerInterface.Primary && _lastConfiguration.TryGetValue(e.EntityId, out var config))
+			if (laCtrl.ControllerInterface == ControllerInterface.Primary && _lastConfiguration.TryGetValue(e.EntityId, out var config) &&
+				this._ctrlToAutomation.TryGetValue(laCtrl, out var ownAutomation))
 			{
-				this._ctrlToAutomation[laCtrl].setEntityConfiguration(new la.avdecc.UniqueIdentifier(e.EntityId), ConfigurationConverter.Convert(config));
+				ownAutomation.setEntityConfiguration(new la.avdecc.UniqueIdentifier(e.EntityId), ConfigurationConverter.Convert(config));
 			}
 		};
 
@@ -88,6 +89,9 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 		{
 			laCtrl.EntityOffline += (s, eventArg) => 
 			{
+				if (!_ctrlToAutomation.ContainsKey(laCtrl))
+					return;
+
 				// The first secondary found is used; with more than one secondary, the rest are
 				// never chosen for failover.
 				LaAvdeccEntitiesController? secondaryController = _ctrlToAutomation.Keys
@@ -108,7 +112,11 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 
 				// Removal runs on a worker task, so it may finish after this handler returns and
 				// after other events for the same entity.
-				Task.Run(() => this._ctrlToAutomation[laCtrl].removeEntityConfiguration(new la.avdecc.UniqueIdentifier(eventArg.EntityId)));
+				Task.Run(() =>
+				{
+					if (this._ctrlToAutomation.TryGetValue(laCtrl, out var ownAutomation))
+						ownAutomation.removeEntityConfiguration(new la.avdecc.UniqueIdentifier(eventArg.EntityId));
+				});
 			};
 		}
 	}
