@@ -83,8 +83,8 @@ namespace DrasaZa
         public override void onEntityOffline(Controller controller, ControlledEntity entity)
         {
             var entityId = GetEntityId(entity);
-            // Only the online marker is removed here. The stored input and output mappings stay,
-            // so the getters still report this entity after it goes offline.
+            // The online marker and the stored input and output mappings are removed here, so the
+            // getters no longer report this entity after it goes offline.
             ForgetEntity(entityId, null);
             // The offline event is raised here and not inside ForgetEntity, because a null entity
             // is passed and ForgetEntity only raises the event when it gets an entity.
@@ -106,6 +106,8 @@ namespace DrasaZa
         public override void ForgetEntity(UInt64 entityId, AvdeccEntity entity)
         {
             _onlineEntities.TryRemove(entityId, out _);
+            _inputMappings.TryRemove(entityId, out _);
+            _outputMappings.TryRemove(entityId, out _);
             if (entity != null)
             {
                 EntityOffline?.Invoke(this, new EntityOfflineEventArgs(entityId, entity.IsVirtual));
