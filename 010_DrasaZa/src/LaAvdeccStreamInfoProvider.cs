@@ -147,6 +147,10 @@ namespace DrasaZa
 
         public override void onDiagnosticsChanged(Controller controller, ControlledEntity entity, ControlledEntity.Diagnostics diagnostics)
         {
+            if (!IsMilanTalkerOrListener(entity))
+            {
+                return;
+            }
             foreach (var streamIndex in entity.getCurrentConfigurationNode().streamInputs.Keys)
             {
                 var localMsrpLatency = InputStreamMSRPErrorChanged;
