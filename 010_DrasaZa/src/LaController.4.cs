@@ -256,6 +256,10 @@ namespace DrasaZa
 						return false;
 					});
 				}
+				else
+				{
+					throw new InvalidOperationException("Unable to start the memory object operation.");
+				}
 			});
 		}
 
