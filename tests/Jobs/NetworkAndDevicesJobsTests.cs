@@ -96,6 +96,21 @@ public class NetworkAndDevicesJobsTests
         await ProgramChain.Until(() => chain.Devices.GetDevices().Select(d => d.ClockDomainState.Name).Order().SequenceEqual(["A", "B", "C"]));
     }
 
+    /// <summary>
+    /// A device's gPTP clock identity is its interface's MAC address in the EUI-64 form (FF FE
+    /// between the halves), which is how the program reads a MAC back from a clock identity.
+    /// </summary>
+    [Fact]
+    public async Task J4_AVirtualDevicesClockIdentity_IsItsMacAddressInEui64Form()
+    {
+        using var chain = await ProgramChain.StartOffline();
+
+        var avbInterface = (await chain.AddVirtualDevices("VirtualStagebox8x8.json", "Box", 1)).Single().AvbInterfaces[0];
+
+        Assert.NotEqual(default, avbInterface.MacAddress);
+        Assert.Equal(avbInterface.MacAddress, MacAddress.FromClockId(avbInterface.ClockIdentity));
+    }
+
     [Fact]
     public async Task J5_ASystemHoldsTheDevicesMovedIntoIt_AndSelectingItFiltersTheDevices()
     {
