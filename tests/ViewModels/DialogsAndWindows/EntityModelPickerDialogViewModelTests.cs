@@ -18,16 +18,22 @@ namespace Tests.ViewModels.DialogsAndWindows;
 [Collection(ControllerServicePortCollection.Name)]
 public class EntityModelPickerDialogViewModelTests
 {
-    [Fact]
-    public async Task J17_Picker_ListsTheShippedModelsAndAddsTheChosenCountOfDevices()
+    /// <summary>The picker over the program chain's devices and change tracking.</summary>
+    private static EntityModelPickerDialogViewModel CreatePicker(ProgramChain chain)
     {
-        using var chain = await ProgramChain.StartOffline();
         var localization = Fake<ILocalizationService>.Create();
-        var viewModel = new EntityModelPickerDialogViewModel(chain.Devices, localization.Object,
+        return new EntityModelPickerDialogViewModel(chain.Devices, localization.Object,
             Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object,
             Fake<IMainAppStateService>.Create().Object, new EntityModelSourceProviderService(localization.Object),
             Fake<INavigliDialogService>.Create().Object, chain.ChangeTracking, new LogAnalyticsService(),
             Fake<IFilePickerDialogService>.Create().Object);
+    }
+
+    [Fact]
+    public async Task J17_Picker_ListsTheShippedModelsAndAddsTheChosenCountOfDevices()
+    {
+        using var chain = await ProgramChain.StartOffline();
+        var viewModel = CreatePicker(chain);
 
         viewModel.Selected = Assert.Single(viewModel.Entries, entry => entry.Type == "Virtual Stagebox 8x8");
         Assert.Equal("Default configuration", viewModel.SelectedConfiguration.Name);
@@ -44,12 +50,7 @@ public class EntityModelPickerDialogViewModelTests
     public async Task J17_OpeningThePicker_LeavesNoUnsavedChanges()
     {
         using var chain = await ProgramChain.StartOffline();
-        var localization = Fake<ILocalizationService>.Create();
-        var viewModel = new EntityModelPickerDialogViewModel(chain.Devices, localization.Object,
-            Fake<IGenericDialogService<IEntityModelPickerDialogViewModel>>.Create().Object,
-            Fake<IMainAppStateService>.Create().Object, new EntityModelSourceProviderService(localization.Object),
-            Fake<INavigliDialogService>.Create().Object, chain.ChangeTracking, new LogAnalyticsService(),
-            Fake<IFilePickerDialogService>.Create().Object);
+        var viewModel = CreatePicker(chain);
 
         viewModel.OnLoaded();
 
