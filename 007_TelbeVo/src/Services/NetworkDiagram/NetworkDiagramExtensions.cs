@@ -8,31 +8,31 @@ namespace TelbeVo.Services.NetworkDiagram
         public static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToTopLeft(this Microsoft.Msagl.Core.Geometry.Rectangle source, double width, double height)
         {
             int state = 0, index = 0, next = 0;
-            return LdlenLineNumberInfo(ref state, ref index, ref next, ref source, height, width);
+            return ResizeToTopLeftStep(ref state, ref index, ref next, ref source, height, width);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToCenter(this Microsoft.Msagl.Core.Geometry.Rectangle source, double width, double height)
         {
             int state = 0, index = 0, next = 0;
-            return SerializedStreamHeaderGetUIntArray(ref state, ref index, ref next, width, height, ref source);
+            return ResizeToCenterStep(ref state, ref index, ref next, width, height, ref source);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle AlignCenterWith(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
         {
             int state = 0, index = 0, next = 0;
-            return ObjectNullMultiplegetLargestWindowHeight(ref state, ref index, ref next, ref source, ref other);
+            return AlignCenterWithStep(ref state, ref index, ref next, ref source, ref other);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveAbove(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
         {
             int state = 0, index = 0, next = 0;
-            return IIDIManifestInformationApplicationName(ref state, ref index, ref next, ref source, ref other);
+            return MoveAboveStep(ref state, ref index, ref next, ref source, ref other);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveBelow(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
         {
             int state = 0, index = 0, next = 0;
-            return CheckAccessOnOverrideRoot(ref state, ref index, ref next, ref source, ref other);
+            return MoveBelowStep(ref state, ref index, ref next, ref source, ref other);
         }
 
         /// <summary>
@@ -41,49 +41,49 @@ namespace TelbeVo.Services.NetworkDiagram
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveBefore(this Microsoft.Msagl.Core.Geometry.Rectangle source, Microsoft.Msagl.Core.Geometry.Rectangle other)
         {
             int state = 0, index = 0, next = 0;
-            return dwHighDateTimeSingleOffset(ref state, ref index, ref next, ref other, ref source);
+            return MoveBeforeStep(ref state, ref index, ref next, ref other, ref source);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveUp(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
         {
             int state = 0, index = 0, next = 0;
-            return SafeCompressedStackHandleOrdinal(ref state, ref index, ref next, ref source, offset);
+            return MoveUpStep(ref state, ref index, ref next, ref source, offset);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveDown(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
         {
             int state = 0, index = 0, next = 0;
-            return SetSafeWaitHandleBeginInvoke(ref state, ref index, ref next, ref source, offset);
+            return MoveDownStep(ref state, ref index, ref next, ref source, offset);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveLeft(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
         {
             int state = 0, index = 0, next = 0;
-            return IEnumSTORECATEGORYgetMonitoringSurvivedMemorySize(ref state, ref index, ref next, ref source, offset);
+            return MoveLeftStep(ref state, ref index, ref next, ref source, offset);
         }
 
         public static Microsoft.Msagl.Core.Geometry.Rectangle MoveRight(this Microsoft.Msagl.Core.Geometry.Rectangle source, double offset)
         {
             int state = 0, index = 0, next = 0;
-            return getDeploymentIdValueTypeFixupInfo(ref state, ref index, ref next, ref source, offset);
+            return MoveRightStep(ref state, ref index, ref next, ref source, offset);
         }
 
         /// <summary>
-        /// Builds a strip in the top-right corner of source: rawSkip wide, reaching skipValue down
+        /// Builds a strip in the top-right corner of source: width wide, reaching height down
         /// from source.Top. The Rectangle arguments are in the order left, bottom, right, top, and
         /// y grows upward. Only index is reset; the two unnamed counters pass through unchanged.
         /// </summary>
-        static Microsoft.Msagl.Core.Geometry.Rectangle KeysNormalizedFullTrust(
+        static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToTopRightStep(
             ref int _,
             ref int index,
             ref int __,
             ref Microsoft.Msagl.Core.Geometry.Rectangle source,
-            double rawSkip,
-            double skipValue)
+            double width,
+            double height)
         {
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
-                source.Right - rawSkip,
-                source.Top - skipValue,
+                source.Right - width,
+                source.Top - height,
                 source.Right,
                 source.Top);
             index = 0;
@@ -91,17 +91,17 @@ namespace TelbeVo.Services.NetworkDiagram
         }
 
         /// <summary>
-        /// Keeps the size of source but moves its centre onto backup's centre. Neither input is
+        /// Keeps the size of source but moves its centre onto other's centre. Neither input is
         /// modified.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle ObjectNullMultiplegetLargestWindowHeight(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle AlignCenterWithStep(
             ref int _,
             ref int iterator,
             ref int ___,
             ref Microsoft.Msagl.Core.Geometry.Rectangle source,
-            ref Microsoft.Msagl.Core.Geometry.Rectangle backup)
+            ref Microsoft.Msagl.Core.Geometry.Rectangle other)
         {
-            var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(source.Size, backup.Center);
+            var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(source.Size, other.Center);
             iterator = 0;
             return rect;
         }
@@ -110,7 +110,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// The new rectangle sits directly on top of source, with the same width and height. Its
         /// bottom edge is source.Top.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle ToStringHelperFuncSelfReplicating(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle CopyAboveStep(
             ref int _,
             ref int counter,
             ref int __,
@@ -129,7 +129,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Right-aligns a box of target's width with source's right edge, using target's vertical
         /// span. For example, source.Right 100 and target.Width 30 give x from 70 to 100.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle millisecondsTimeoutIdManager(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle AlignRightEdgeStep(
             ref int _,
             ref int x,
             ref int __,
@@ -149,7 +149,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Places a box of dimensionsSource's width against the left edge of source. The two share
         /// an edge at source.Left, and the box takes dimensionsSource's vertical span.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle dwHighDateTimeSingleOffset(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveBeforeStep(
             ref int _,
             ref int i,
             ref int __,
@@ -169,7 +169,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Mirrors source across its left edge. The result has the same size and ends where source
         /// begins.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SoapNcNameBrfalse(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle CopyBeforeStep(
             ref int _,
             ref int i,
             ref int __,
@@ -185,20 +185,20 @@ namespace TelbeVo.Services.NetworkDiagram
         }
 
         /// <summary>
-        /// Builds a strip hanging below the bottom-right corner of source: pad wide and margin
+        /// Builds a strip hanging below the bottom-right corner of source: width wide and height
         /// tall. Its top edge is source.Bottom.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle HardwareDeviceEncodedArgument(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle PlaceBelowBottomRightStep(
             ref int _,
             ref int index,
             ref int __,
             ref Microsoft.Msagl.Core.Geometry.Rectangle source,
-            double pad,
-            double margin)
+            double width,
+            double height)
         {
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
-                source.Right - pad,
-                source.Bottom - margin,
+                source.Right - width,
+                source.Bottom - height,
                 source.Right,
                 source.Bottom);
             index = 0;
@@ -209,7 +209,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Mirrors source across its right edge. The result has the same size and starts where
         /// source ends.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SortedListEnumeratorgetKeyStore(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle CopyAfterStep(
             ref int _,
             ref int n,
             ref int __,
@@ -224,7 +224,7 @@ namespace TelbeVo.Services.NetworkDiagram
             return rect;
         }
 
-        private static Microsoft.Msagl.Core.Geometry.Rectangle GetLeapMonthPropertyInArray(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveBelowEdgesSwappedStep(
             ref int _,
             ref int t,
             ref int __,
@@ -243,7 +243,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// <summary>
         /// Moves source up by margin, keeping its size. A negative margin moves it down.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SafeCompressedStackHandleOrdinal(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveUpStep(
             ref int _,
             ref int r,
             ref int __,
@@ -263,7 +263,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Aligns the bottom of a source-sized box with children.Top, so the box sits directly
         /// above children. The horizontal extent of source is kept.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle IIDIManifestInformationApplicationName(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveAboveStep(
             ref int _,
             ref int r,
             ref int __,
@@ -280,21 +280,21 @@ namespace TelbeVo.Services.NetworkDiagram
         }
 
         /// <summary>
-        /// Builds a strip in the top-left corner of source: margin wide, reaching pad down from
+        /// Builds a strip in the top-left corner of source: width wide, reaching height down from
         /// source.Top.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle LdlenLineNumberInfo(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToTopLeftStep(
             ref int _,
             ref int y,
             ref int __,
             ref Microsoft.Msagl.Core.Geometry.Rectangle source,
-            double pad,
-            double margin)
+            double height,
+            double width)
         {
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
                 source.Left,
-                source.Top - pad,
-                source.Left + margin,
+                source.Top - height,
+                source.Left + width,
                 source.Top);
             y = 0;
             return rect;
@@ -303,7 +303,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// <summary>
         /// Moves source down by pad, keeping its size.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SetSafeWaitHandleBeginInvoke(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveDownStep(
             ref int _,
             ref int u,
             ref int __,
@@ -322,7 +322,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// <summary>
         /// Left-aligns a box of with's size at source.Left, using with's vertical span.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle setCharsControllerCommand(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle AlignLeftEdgeStep(
             ref int _,
             ref int i,
             ref int __,
@@ -338,7 +338,7 @@ namespace TelbeVo.Services.NetworkDiagram
             return rect;
         }
 
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SortKeyDomainManager(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle CenterVerticallyStep(
             ref int _,
             ref int y,
             ref int __,
@@ -358,7 +358,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// Places a box of dimensionsTarget's width against the right edge of source. The two share
         /// an edge at source.Right, and the box takes dimensionsTarget's vertical span.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SETDEFAULTVALUESEndNoGCRegionStatus(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveAfterStep(
             ref int _,
             ref int r,
             ref int __,
@@ -377,7 +377,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// <summary>
         /// Places a source-sized box directly below source. Its top edge is source.Bottom.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle CookiePatherr(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle CopyBelowStep(
             ref int _,
             ref int i,
             ref int __,
@@ -395,7 +395,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// <summary>
         /// Moves source left by pad without changing its size.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle IEnumSTORECATEGORYgetMonitoringSurvivedMemorySize(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveLeftStep(
             ref int _,
             ref int index,
             ref int __,
@@ -415,17 +415,17 @@ namespace TelbeVo.Services.NetworkDiagram
         /// The size is given as raw width and height rather than taken from a rectangle. For
         /// example, a size of 20 by 10 centred at (5,5) spans 0..10 in x and 0..10 in y.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle SerializedStreamHeaderGetUIntArray(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToCenterStep(
             ref int _,
             ref int i,
             ref int __,
-            double size,
-            double dimensionsSource,
-            ref Microsoft.Msagl.Core.Geometry.Rectangle d)
+            double width,
+            double height,
+            ref Microsoft.Msagl.Core.Geometry.Rectangle source)
         {
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
-                new Microsoft.Msagl.Core.DataStructures.Size(size, dimensionsSource),
-                d.Center);
+                new Microsoft.Msagl.Core.DataStructures.Size(width, height),
+                source.Center);
             i = 0;
             return rect;
         }
@@ -433,7 +433,7 @@ namespace TelbeVo.Services.NetworkDiagram
         /// <summary>
         /// Moves source right by pad without changing its size.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle getDeploymentIdValueTypeFixupInfo(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveRightStep(
             ref int _,
             ref int i,
             ref int __,
@@ -449,26 +449,26 @@ namespace TelbeVo.Services.NetworkDiagram
             return rect;
         }
 
-        private static Microsoft.Msagl.Core.Geometry.Rectangle XMLSnippetFaulted(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle CenterHorizontallyStep(
             ref int _,
             ref int n,
             ref int __,
             ref Microsoft.Msagl.Core.Geometry.Rectangle source,
-            ref Microsoft.Msagl.Core.Geometry.Rectangle anyWho)
+            ref Microsoft.Msagl.Core.Geometry.Rectangle other)
         {
-            // Centres a box of anyWho's width horizontally within source, taking anyWho's vertical
-            // span. For example, source spanning 0..10 and anyWho.Width 4 give 3..7. If anyWho is
+            // Centres a box of other's width horizontally within source, taking other's vertical
+            // span. For example, source spanning 0..10 and other.Width 4 give 3..7. If other is
             // wider than source, the box extends past both sides equally.
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
-                source.Left + (source.Width - anyWho.Width) / 2,
-                anyWho.Bottom,
-                source.Right - (source.Width - anyWho.Width) / 2,
-                anyWho.Top);
+                source.Left + (source.Width - other.Width) / 2,
+                other.Bottom,
+                source.Right - (source.Width - other.Width) / 2,
+                other.Top);
             n = 0;
             return rect;
         }
 
-        private static Microsoft.Msagl.Core.Geometry.Rectangle IsRunninggetApplicationIdentity(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle AlignTopStep(
             ref int _,
             ref int i,
             ref int __,
@@ -486,7 +486,7 @@ namespace TelbeVo.Services.NetworkDiagram
             return rect;
         }
 
-        private static Microsoft.Msagl.Core.Geometry.Rectangle CheckAccessOnOverrideRoot(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle MoveBelowStep(
             ref int _,
             ref int index,
             ref int __,
@@ -506,22 +506,22 @@ namespace TelbeVo.Services.NetworkDiagram
 
 
         /// <summary>
-        /// Builds a rawPad by beforePad box whose bottom-left corner is at source's bottom-left
+        /// Builds a width by height box whose bottom-left corner is at source's bottom-left
         /// corner. It extends right and up from there.
         /// </summary>
-        private static Microsoft.Msagl.Core.Geometry.Rectangle LongEnumEqualityComparerGetToken(
+        private static Microsoft.Msagl.Core.Geometry.Rectangle ResizeToBottomLeftStep(
             ref int _,
             ref int index,
             ref int __,
             ref Microsoft.Msagl.Core.Geometry.Rectangle source,
-            double rawPad,
-            double beforePad)
+            double width,
+            double height)
         {
             var rect = new Microsoft.Msagl.Core.Geometry.Rectangle(
                 source.Left,
                 source.Bottom,
-                source.Left + rawPad,
-                source.Bottom + beforePad);
+                source.Left + width,
+                source.Bottom + height);
             index = 0;
             return rect;
         }
