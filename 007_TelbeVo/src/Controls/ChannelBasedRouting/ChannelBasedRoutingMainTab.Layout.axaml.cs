@@ -41,7 +41,7 @@ public partial class ChannelBasedRoutingMainTab : UserControl
             // the visual tree more than once.
             viewModel.PropertyChanged -= ViewModelPropertyChanged;
             viewModel.PropertyChanged += ViewModelPropertyChanged;
-            config_SubType_TimeBasedChannelRouting(viewModel.IsRoutingOpen);
+            UpdateColumnDefinitions(viewModel.IsRoutingOpen);
         }
     }
 
@@ -56,10 +56,10 @@ public partial class ChannelBasedRoutingMainTab : UserControl
         if(pArgs.PropertyName != nameof(ChannelBasedRoutingMainTabViewModel.IsRoutingOpen)) return;
         // A sender that is not this view model, or is null, is treated as not routing and gets the
         // normal layout with the wide centre column.
-        config_SubType_TimeBasedChannelRouting((pSender as ChannelBasedRoutingMainTabViewModel)?.IsRoutingOpen == true);
+        UpdateColumnDefinitions((pSender as ChannelBasedRoutingMainTabViewModel)?.IsRoutingOpen == true);
     }
 
-    private void config_SubType_TimeBasedChannelRouting(bool pIsRoutingMode)
+    private void UpdateColumnDefinitions(bool pIsRoutingMode)
     {
         // Clearing first is needed because AddRange appends, so each mode switch would otherwise
         // stack five more columns onto the grid.
