@@ -34,7 +34,7 @@ namespace TelbeVo.Converters
 
             // Hotkeys only work when the palette is focused!
             if (networkDiagramZoomToFitEventArgs.IsFromHotkey)
-                return new HotKeyCommandArgs((object?)null);
+                return new HotKeyCommandArgs(null);
 
             // Non-hotkey zoom events produce null, so the bound command receives no arguments.
             return null;

@@ -16,7 +16,7 @@ public partial class DebugWindow : Window
 		bool wasMarked = xe_Border_hotkeyTest.Tag != null;
 		// Tag acts as the marker flag: non-null means marked, so toggling swaps between null and a
 		// boxed true.
-		xe_Border_hotkeyTest.Tag = wasMarked ? null : (object)true;
+		xe_Border_hotkeyTest.Tag = wasMarked ? null : true;
 	}
 
 	private void ShowEulaDialog()

@@ -64,7 +64,7 @@ public partial class ImportDialog : DragableWindow
         dragEmitter.Bind(NavigliDragDrop.DragEmitter.DragDataProperty, new Binding());
         // The indicator is rebuilt per drag from the same service provider, so the icon resources
         // it uses come from the same source as the row's port icon.
-        dragEmitter.IndicatorTemplate = new FuncDataTemplate<object>((_, _) => (Control)BuildOriginDragIndicator(serviceProvider));
+        dragEmitter.IndicatorTemplate = new FuncDataTemplate<object>((_, _) => BuildOriginDragIndicator(serviceProvider));
 
         var rowContent = new NavigliBox();
         dragEmitter.Children.Add(rowContent);

@@ -107,7 +107,7 @@ public class SizeUnboundGridSplitter : GridSplitter
             // Adds the offset to the splitter's own column, so the resized column can sit beside
             // the splitter.
             _editedDefinition =
-                parentGrid.ColumnDefinitions[(Grid.GetColumn((Control)this) + ResizedColumnIndexOffset)];
+                parentGrid.ColumnDefinitions[(Grid.GetColumn(this) + ResizedColumnIndexOffset)];
         }
 
         base.OnDragStarted(e);

@@ -53,7 +53,7 @@ namespace TelbeVo.Services.Dialogs
             if (parentWindowTag == null || parentWindow is MainWindow)
             {
                 WindowExtensions.UndoMinimizedState(parentWindow);
-                dialogTask = _dialogService.ShowDialog(dialogViewModel, (string?)null);
+                dialogTask = _dialogService.ShowDialog(dialogViewModel, null);
             }
             else
             {
