@@ -15,8 +15,7 @@ public class FirstIPv4AddressOrAnyConverter : IValueConverter
         if (value is IEnumerable<IPAddress> addressesEnumerable)
         {
             // Just give them the first ipv4 address, fall back on the first if there was no IPV4 address
-            IPAddress usableIp = addressesEnumerable.FirstOrDefault(address => address?.AddressFamily == AddressFamily.InterNetwork) ?? addressesEnumerable.FirstOrDefault();
-            return usableIp;
+            return addressesEnumerable.FirstOrDefault(address => address?.AddressFamily == AddressFamily.InterNetwork) ?? addressesEnumerable.FirstOrDefault();
         }
 
         // No interface selected: no address to show.

@@ -199,8 +199,7 @@ public class NavigliFlyoutPresenter : FlyoutPresenter
 
         // Keeps the popup's current placement when it already anchors the same side as the
         // request, so a corner placement is not traded for a plain edge one mid-drag.
-        var popupPlacement = OptimizePlacement(placement, _parentPopup.Placement);
-        placement = popupPlacement;
+        placement = OptimizePlacement(placement, _parentPopup.Placement);
         
         // Calculate placement to screen change delta
         var newMousePoint = this.PointToScreen(new Point(0, 0));

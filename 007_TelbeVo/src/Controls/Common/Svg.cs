@@ -175,8 +175,7 @@ namespace TelbeVo.Controls.Common
         {
             // Gradient and image brushes have no single colour, so they yield null and no tint is
             // applied.
-            var color = (brush as ISolidColorBrush)?.Color;
-            return color;
+            return (brush as ISolidColorBrush)?.Color;
         }
 
         private void UnsubscribeFromObservedBrush()

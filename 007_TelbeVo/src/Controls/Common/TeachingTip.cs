@@ -39,8 +39,7 @@ namespace TelbeVo.Controls.Common
 
             // The popup settings are applied before the base call so they take effect on this
             // opening.
-            bool result = base.ShowAtCore(placementTarget, showAtPosition);
-            return result;
+            return base.ShowAtCore(placementTarget, showAtPosition);
         }
 
         public bool IsVisible

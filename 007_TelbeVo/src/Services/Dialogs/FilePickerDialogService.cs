@@ -125,8 +125,7 @@ namespace TelbeVo.Services.Dialogs
             })); 
             // The picker returns a list even when cancelled; taking the first element or null
             // turns an empty list into a null result, and only one file can be chosen anyway.
-            var x = openPickerAsync.ElementAtOrDefault(0);
-            return x?.Path;
+            return openPickerAsync.ElementAtOrDefault(0)?.Path;
         }
     }
 }

@@ -107,8 +107,7 @@ namespace TelbeVo.Services.NetworkDiagram
             {
                 childItems.TryGetValue(device, out var remoteList);
                 daisyChainItems.TryGetValue(device, out var daisyChainList);
-                var unit = new StandaloneUnit(device, remoteList ?? new List<DiagramDevice>(), daisyChainList ?? new List<DaisyChain>());
-                return unit;
+                return new StandaloneUnit(device, remoteList ?? new List<DiagramDevice>(), daisyChainList ?? new List<DaisyChain>());
             }
         }
 

@@ -365,8 +365,7 @@ namespace TelbeVo.Controls.Common.NavigliGraph
                 return CreateStraightGeometry(startPoint, endPoint, drawArrow, out centerPoint);
 
             centerPoint = ResolveOrtoCenterPoint(startPoint, endPoint, DrawingDirection);
-            var offset = OrtoRadius;
-            ResolveRoundedArcPoints(startPoint, endPoint, DrawingDirection, offset, out var roundedPoint1, out var roundedPoint2);
+            ResolveRoundedArcPoints(startPoint, endPoint, DrawingDirection, OrtoRadius, out var roundedPoint1, out var roundedPoint2);
 
             var geometry = new PathGeometry()
             {

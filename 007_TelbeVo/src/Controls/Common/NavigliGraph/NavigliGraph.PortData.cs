@@ -155,13 +155,11 @@ public partial class NavigliGraph
             }
             else if (e.Property == IsOutputPortEnabledProperty && _isOutputPort)
             {
-                var newValue = e.NewValue;
-                changed = PropertyUtils.AssignIfDifferent(ref _isOutputPortEnabled, newValue is bool isEnabled && isEnabled);
+                changed = PropertyUtils.AssignIfDifferent(ref _isOutputPortEnabled, e.NewValue is bool isEnabled && isEnabled);
             }
             else if (e.Property == IsInputPortEnabledProperty && _isInputPort)
             {
-                var newValue = e.NewValue;
-                changed = PropertyUtils.AssignIfDifferent(ref _isInputPortEnabled, newValue is bool isEnabled && isEnabled);
+                changed = PropertyUtils.AssignIfDifferent(ref _isInputPortEnabled, e.NewValue is bool isEnabled && isEnabled);
             }
             else if (e.Property == StyledElement.DataContextProperty)
             {
