@@ -779,7 +779,7 @@ namespace TelbeVo.Controls.Import
                 var item = FindItemFromPointEvent(e, out var originColumn);
                 // A pending connection is only created when the drag starts over an item the
                 // pointer is actually over.
-                if (item is not null && item.IsPointerOver) origin = (NavigliMapItem)item;
+                if (item is not null && item.IsPointerOver) origin = item;
                 else return;
                 var relativeStart = ComputeRelativeStartPoint();
 
@@ -888,7 +888,7 @@ namespace TelbeVo.Controls.Import
                 var item = FindItemFromPointEvent(e, out var tempTargetBool);
                 if (item is not null && item.IsPointerOver)
                 {
-                    target = (NavigliMapItem)item;
+                    target = item;
                     targetPointerOver = target.IsPointerOver;
                 }
             }
@@ -1045,8 +1045,7 @@ namespace TelbeVo.Controls.Import
 
         private void OnPointerReleased(StyledElement emitter, PointerReleasedEventArgs e)
         {
-            var item = FindItemFromPointEvent(e, out var origin);
-            var itemUnderCursor = item as NavigliMapItem;
+            var itemUnderCursor = FindItemFromPointEvent(e, out var origin);
 
             // Do not accept non-left release events
             if (e.InitialPressMouseButton != MouseButton.Left) return;
@@ -1199,7 +1198,7 @@ namespace TelbeVo.Controls.Import
         private void _removeConnectionLinesForItem(Control container)
         {
             var lines = xe_Canvas.Children.OfType<MappingLine>()
-                .Where(line => (bool)line.ReferencedContainers.Any(o => o.Equals(container)))
+                .Where(line => line.ReferencedContainers.Any(o => o.Equals(container)))
                 .ToList();
 
             foreach (var mappingLine in lines)
@@ -1217,8 +1216,7 @@ namespace TelbeVo.Controls.Import
         {
             // The method reports true only when the origin selection list exists and holds at
             // least one item.
-            var value = xe_OriginItems.SelectedItems is not null && xe_OriginItems.SelectedItems.Count > 0;
-            return value;
+            return xe_OriginItems.SelectedItems is not null && xe_OriginItems.SelectedItems.Count > 0;
         }
 
         private void _updateConnectionLines()
@@ -1237,9 +1235,9 @@ namespace TelbeVo.Controls.Import
                     // Find the rendering controls targeted by the mapping
                     var item = new
                     {
-                        origin = (NavigliMapItem)this.GetOriginItems().Cast<NavigliMapItem>()
+                        origin = this.GetOriginItems().Cast<NavigliMapItem>()
                             .FirstOrDefault(x => ReferenceEquals(x.DataContext, ends.OriginContext)),
-                        target = (NavigliMapItem)this.GetTargetItems().Cast<NavigliMapItem>()
+                        target = this.GetTargetItems().Cast<NavigliMapItem>()
                             .FirstOrDefault(x => ReferenceEquals(x.DataContext, ends.TargetContext))
                     };
                     if (item.origin is null || item.target is null) continue;
@@ -1265,14 +1263,13 @@ namespace TelbeVo.Controls.Import
                             ? GetBrushFromPort(originPort.Item).Color
                             : GetBrushFromPort(targetPort.Item).Color;
 
-                        var newFill = new SolidColorBrush(color);
-                        line.Fill = newFill;
+                        line.Fill = new SolidColorBrush(color);
                     }
 
                     // Add control
                     if (!xe_Canvas.Children.Contains(line))
                     {
-                        ((AvaloniaList<Control>)xe_Canvas.Children).Add(line);
+                        xe_Canvas.Children.Add(line);
                         // These handlers keep the line's endpoints and canvas position in step
                         // with the containers whenever their layout changes. Without them a
                         // scrolled or resized item would leave its line behind.
