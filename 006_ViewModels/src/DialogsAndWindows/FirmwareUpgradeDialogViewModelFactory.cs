@@ -27,7 +27,7 @@ namespace ViewModels.DialogsAndWindows
 		private readonly INavigliDialogService _navigliDialogService;
 		private readonly INativeSystemFunctionsService _nativeSystemService;
 
-		private static nint[] NotSupportedKeyCollectionSetLeftAltPressed;
+		private static nint[] _steps;
 
 		public FirmwareUpgradeDialogViewModelFactory(ILocalizationService localizationService, IAnalyticsService analyticsService,
 			IPendingOperationService pendingOperationService, IDispatcherService dispatcherService,
@@ -43,21 +43,21 @@ namespace ViewModels.DialogsAndWindows
 
 		public IFirmwareUpgradeDialogViewModel Create(IFirmwareUpgradeDialogService firmwareUpgradeDialogService, ICollection<ObservableDevice> devices, string path, byte[] content)
 		{
-			int intKey = 0, keyd = 0, num = 0;
-			return countEncodingTable(ref intKey, ref keyd, ref num, devices, path, content, firmwareUpgradeDialogService, this);
+			int next = 0, done = 0, spare = 0;
+			return CreateViewModelStep(ref next, ref done, ref spare, devices, path, content, firmwareUpgradeDialogService, this);
 		}
 		
 		/// <summary>
-		/// Builds a firmware upgrade view model for the given devices, server address and encrypted
-		/// password, using this factory's shared services. Sets keyd to 0 before returning; int_key
-		/// and num are left unchanged.
+		/// Builds a firmware upgrade view model for the given devices, update file path and file
+		/// content, using this factory's shared services. Sets done to 0 before returning; next
+		/// and spare are left unchanged.
 		/// </summary>
-		private static IFirmwareUpgradeDialogViewModel countEncodingTable(ref int int_key, ref int keyd, ref int num, ICollection<ObservableDevice> devices, string serverAddress, byte[] obtainedEncryptedPassword, IFirmwareUpgradeDialogService firmwareUpgradeDialogService, FirmwareUpgradeDialogViewModelFactory firmwareUpgradeDialogViewModelFactory)
+		private static IFirmwareUpgradeDialogViewModel CreateViewModelStep(ref int next, ref int done, ref int spare, ICollection<ObservableDevice> devices, string updateFilePath, byte[] content, IFirmwareUpgradeDialogService firmwareUpgradeDialogService, FirmwareUpgradeDialogViewModelFactory firmwareUpgradeDialogViewModelFactory)
 		{
-			FirmwareUpgradeDialogViewModel discreteServiceViewModel = new(devices, serverAddress, obtainedEncryptedPassword, firmwareUpgradeDialogService, firmwareUpgradeDialogViewModelFactory._localizationService, firmwareUpgradeDialogViewModelFactory._analyticsService, firmwareUpgradeDialogViewModelFactory._pendingOperationService, firmwareUpgradeDialogViewModelFactory._dispatcherService, firmwareUpgradeDialogViewModelFactory._navigliDialogService, firmwareUpgradeDialogViewModelFactory._nativeSystemService);
+			FirmwareUpgradeDialogViewModel viewModel = new(devices, updateFilePath, content, firmwareUpgradeDialogService, firmwareUpgradeDialogViewModelFactory._localizationService, firmwareUpgradeDialogViewModelFactory._analyticsService, firmwareUpgradeDialogViewModelFactory._pendingOperationService, firmwareUpgradeDialogViewModelFactory._dispatcherService, firmwareUpgradeDialogViewModelFactory._navigliDialogService, firmwareUpgradeDialogViewModelFactory._nativeSystemService);
 
-			keyd = 0;
-			return discreteServiceViewModel;
+			done = 0;
+			return viewModel;
 		}
 
 	}
