@@ -34,7 +34,7 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
     private readonly IAnalyticsService _analyticsService;
     private readonly IPendingOperationService _pendingOperationService;
     private readonly IDispatcherService _dispatcherService;
-    private readonly INavigliDialogService _torvimexDialogService;
+    private readonly INavigliDialogService _navigliDialogService;
     private readonly INativeSystemFunctionsService _nativeSystemService;
     private FirmwareUpdateDialogState _dialogState;
     private INavigliDialogViewModel? _abortConfirmationDialogVM;
@@ -186,13 +186,13 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
 
     public FirmwareUpgradeDialogViewModel(ICollection<ObservableDevice> devices, string updateFilePath, byte[] content,
         IFirmwareUpgradeDialogService firmwareUpgradeDialogService, ILocalizationService localizationService, IAnalyticsService analyticsService,
-        IPendingOperationService pendingOperationService, IDispatcherService dispatcherService, INavigliDialogService torvimexDialogService, INativeSystemFunctionsService nativeSystemService)
+        IPendingOperationService pendingOperationService, IDispatcherService dispatcherService, INavigliDialogService navigliDialogService, INativeSystemFunctionsService nativeSystemService)
     {
         _pendingOperationService = pendingOperationService;
         _analyticsService = analyticsService;
         _filePath = updateFilePath;
         _firmwareUpgradeDialogService = firmwareUpgradeDialogService;
-        _torvimexDialogService = torvimexDialogService;
+        _navigliDialogService = navigliDialogService;
         _localizationService = localizationService;
         _dispatcherService = dispatcherService;
 
@@ -307,7 +307,7 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
         // Any state change closes an open abort confirmation, so the user is never asked about a
         // state that has already passed, for example after all uploads finish.
         if (_abortConfirmationDialogVM != null)
-            _torvimexDialogService.CloseDialog(_abortConfirmationDialogVM);
+            _navigliDialogService.CloseDialog(_abortConfirmationDialogVM);
     }
 
     [RelayCommand]
@@ -328,14 +328,14 @@ public partial class FirmwareUpgradeDialogViewModel : ObservableObject, IFirmwar
     private async Task<object?> ShowAbortConfirmationDialogAsync()
     {
         // Kept while open so a state change can close it (see SetStateAndNotify).
-        _abortConfirmationDialogVM = _torvimexDialogService.GetViewModelBuilder()
+        _abortConfirmationDialogVM = _navigliDialogService.GetViewModelBuilder()
             .SetTitleResourceKey("FirmwareUpgrade_DialogTitle")
             .SetPrimaryButtonResourceKey("FirmwareUpgrade_Abort")
             .SetCancelButtonResourceKey("FirmwareUpgrade_Cancel")
             .Build();
         try
         {
-            return await _torvimexDialogService.ShowDialog(_abortConfirmationDialogVM);
+            return await _navigliDialogService.ShowDialog(_abortConfirmationDialogVM);
         }
         finally
         {

@@ -17,7 +17,7 @@ public partial class OrganiseDevicesDialogViewModel
         _dialogService = dialogService;
         _systemService = systemService;
         _devicesService = devicesService;
-        _torvimexDialogService = navigliDialogService;
+        _navigliDialogService = navigliDialogService;
         _localizationService = localizationService;
 
         // The first entry holds all devices; one entry follows for each system.

@@ -40,7 +40,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
     private readonly IGenericDialogService<IOrganiseDevicesDialogViewModel> _dialogService;
     private readonly IDeviceSystemService _systemService;
     private readonly IDevicesService _devicesService;
-    private readonly INavigliDialogService _torvimexDialogService;
+    private readonly INavigliDialogService _navigliDialogService;
     private readonly ILocalizationService _localizationService;
     
     [ObservableProperty] private OrganisedSystemItem? _selectedItem;
@@ -53,7 +53,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
     private async Task AddSystem()
     {
         
-        INavigliDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
+        INavigliDialogViewModel dialogViewModel = _navigliDialogService.GetViewModelBuilder()
             .SetTitleResourceKey(_createSystemDialogTitleKey)
             .SetContentResourceKey(_createSystemDialogContentKey)
             .SetPrimaryButtonResourceKey(_createSystemDialogConfirmKey)
@@ -63,7 +63,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
             .SetTextBoxHandler((dialog, s) => dialog.IsPrimaryButtonEnabled = !string.IsNullOrWhiteSpace(s))
             .Build();
 
-        object result = await _torvimexDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag);
+        object result = await _navigliDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag);
 
         // ShowDialog returns an object, so only a boxed true counts as confirmation; cancel, close
         // or any other value creates nothing.
@@ -83,14 +83,14 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
         object result = true;
         if (item.CorrespondingDevices.Any())
         {
-            INavigliDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
+            INavigliDialogViewModel dialogViewModel = _navigliDialogService.GetViewModelBuilder()
                 .SetTitleResourceKey(_deleteSystemDialogTitleKey)
                 .SetContentResourceKey(_deleteSystemDialogContentKey)
                 .SetPrimaryButtonResourceKey(_deleteSystemDialogConfirmKey)
                 .SetCancelButtonResourceKey(_deleteSystemDialogCancelKey)
                 .Build();
 
-            result = await _torvimexDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag);
+            result = await _navigliDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag);
         }
 
         if (result is true)
@@ -101,7 +101,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
             }
             catch (CommunicationException ex)
             {
-                await _torvimexDialogService.ShowDialog(
+                await _navigliDialogService.ShowDialog(
                     b => b.UseOperationFailedDialogTemplate(ex, false)
                         .Build(), _correspondingWindowTag);
             }
@@ -117,7 +117,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
         if (item?.System is null || item.System.Id == DeviceSystemId.DefaultId)
             return;
 
-        INavigliDialogViewModel dialogViewModel = _torvimexDialogService.GetViewModelBuilder()
+        INavigliDialogViewModel dialogViewModel = _navigliDialogService.GetViewModelBuilder()
             .SetTitleResourceKey(_renameSystemDialogTitleKey)
             .SetContentResourceKey(_renameSystemDialogContentKey)
             .SetPrimaryButtonResourceKey(_renameSystemDialogConfirmKey)
@@ -127,7 +127,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
             .SetTextBoxHandler((dialog, s) => dialog.IsPrimaryButtonEnabled = !string.IsNullOrWhiteSpace(s))
             .Build();
 
-        if (await _torvimexDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag) is not true)
+        if (await _navigliDialogService.ShowDialog(dialogViewModel, _correspondingWindowTag) is not true)
             return;
         try
         {
@@ -135,7 +135,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
         }
         catch (CommunicationException ex)
         {
-            await _torvimexDialogService.ShowDialog(
+            await _navigliDialogService.ShowDialog(
                 b => b.UseOperationFailedDialogTemplate(ex, false)
                     .Build(), _correspondingWindowTag);
         }
@@ -151,7 +151,7 @@ public partial class OrganiseDevicesDialogViewModel : ObservableObject,
         }
         catch (CommunicationException ex)
         {
-            await _torvimexDialogService.ShowDialog(
+            await _navigliDialogService.ShowDialog(
                 b => b.UseOperationFailedDialogTemplate(ex, false)
                     .Build(), _correspondingWindowTag);
         }
