@@ -58,7 +58,7 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
         _navigliDialogService = navigliDialogService;
         _userGuideService = userGuideService;
         _analyticsService = analyticsService;
-        _onlineModeStateService.OperationModeChanged += (_, e) => OffDeviceMonitoringServiceOnOperationModeChanged(e);
+        _onlineModeStateService.OperationModeChanged += (_, e) => OnOperationModeChanged(e);
         OperationModeInService = _onlineModeStateService.State;
         // The controller's pending operations keep the app busy while they run.
         if (pendingOperationService != null)
@@ -107,12 +107,11 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
     [ObservableProperty]
     private bool _isProcessingInService;
 
-    private void OffDeviceMonitoringServiceOnOperationModeChanged(OperationModeChangedEventArgs e)
+    private void OnOperationModeChanged(OperationModeChangedEventArgs e)
     {
-        IAnalyticsService analyticsService = _analyticsService;
         List<IDevice> devices = [.. _devicesService.GetDevices(DevicesFilter.OnlineMilan)];
 
-        analyticsService.ReportCurrentSamplingRate(devices);
+        _analyticsService.ReportCurrentSamplingRate(devices);
 
         _analyticsService.NotifyOperationModeChanged(e.NewState);
 
@@ -306,28 +305,26 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
         // device exists; otherwise samples are not saved.
         if (showDialogOptions && _devicesService.GetDevices(DevicesFilter.OnlineMilan).Any())
         {
-            var deviceDataArchive = await _navigliDialogService.ShowDialog<IOnlineModeExitDialogViewModel>();
+            var dialogResult = await _navigliDialogService.ShowDialog<IOnlineModeExitDialogViewModel>();
 
             // A dismissed or cancelled dialog aborts the switch before any state is changed.
-            if (deviceDataArchive is null or OnlineModeExitDialogViewModel.DialogResult.CANCEL)
+            if (dialogResult is null or OnlineModeExitDialogViewModel.DialogResult.CANCEL)
             {
                 return;
             }
 
-            if (deviceDataArchive is OnlineModeExitDialogViewModel.DialogResult.SAVE)
+            if (dialogResult is OnlineModeExitDialogViewModel.DialogResult.SAVE)
             {
                 // If the user cancels the file picker, the export yields null and the mode switch
                 // is abandoned.
-                Uri? x = await _importExportService.ExportWithFilePicker(IsOnlineMode);
-
-                if (x is null)
+                if (await _importExportService.ExportWithFilePicker(IsOnlineMode) is null)
                 {
                     return;
                 }
             }
 
             // Only a COPY result keeps the collected samples when going offline.
-            saveSamples = deviceDataArchive is OnlineModeExitDialogViewModel.DialogResult.COPY;
+            saveSamples = dialogResult is OnlineModeExitDialogViewModel.DialogResult.COPY;
         }
 
         _desiredState = OperationMode.Offline;
@@ -349,18 +346,16 @@ public partial class MainAppStateService : ObservableObject, IMainAppStateServic
         // The entry prompt is skipped when requested or when there are no online devices.
         if (_devicesService.GetDevices(DevicesFilter.AllOnlineDevices).Any() && !skipPrompt)
         {
-            var deviceDataArchive = await _navigliDialogService.ShowDialog<IOnlineModeEnterDialogViewModel>();
+            var dialogResult = await _navigliDialogService.ShowDialog<IOnlineModeEnterDialogViewModel>();
 
-            if (deviceDataArchive is null or OnlineModeEnterDialogViewModel.DialogResult.CANCEL)
+            if (dialogResult is null or OnlineModeEnterDialogViewModel.DialogResult.CANCEL)
             {
                 return;
             }
 
-            if (deviceDataArchive is OnlineModeEnterDialogViewModel.DialogResult.SAVE)
+            if (dialogResult is OnlineModeEnterDialogViewModel.DialogResult.SAVE)
             {
-                Uri? x = await _importExportService.ExportWithFilePicker(IsOnlineMode);
-
-                if (x is null)
+                if (await _importExportService.ExportWithFilePicker(IsOnlineMode) is null)
                 {
                     return;
                 }
