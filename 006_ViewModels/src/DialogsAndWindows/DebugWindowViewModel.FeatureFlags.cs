@@ -24,7 +24,7 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
         await _pendingOperationService.SimulatePendingOperation(!SimulatePendingOperation);
     }
 
-    public async Task OpenCommunicationExceptionWithResults()
+    public async Task SendFeatureFlags()
     {
         // Stays set while the flag update is awaited, so bindings can show that it is in progress.
         IsFeatureFlagsProcessing = true;

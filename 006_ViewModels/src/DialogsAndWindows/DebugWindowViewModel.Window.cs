@@ -118,7 +118,7 @@ public partial class DebugWindowViewModel : ObservableObject, IDebugWindowViewMo
     /// Sends the window's switches to the controller as its feature flags.
     /// </summary>
     [RelayCommand]
-    private Task FeatureFlagCheckedChanged() => OpenCommunicationExceptionWithResults();
+    private Task FeatureFlagCheckedChanged() => SendFeatureFlags();
 
     partial void OnDebugLogsEnabledChanged(bool value) => _ = _messageCenterService.SetupDebugLogs(value);
 
