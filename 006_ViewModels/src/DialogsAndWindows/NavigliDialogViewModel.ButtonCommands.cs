@@ -8,7 +8,7 @@ public partial class NavigliDialogViewModel
     /// The buttons' own commands: primary closes with true, secondary with false and cancel with
     /// null. A dialog built with actions of its own replaces them.
     /// </summary>
-    private void SetLocalizedValues()
+    private void SetButtonCommands()
     {
         PrimaryButtonCommand = new RelayCommand(PrimaryButton);
         SecondaryButtonCommand = new RelayCommand(SecondaryButton);

@@ -121,14 +121,14 @@ namespace ViewModels.DialogsAndWindows
         /// <inheritdoc/>
         public NavigliDialogViewModel(INavigliDialogService navigliDialogService, ILocalizationService localizationService) : base()
         {
-            // Assigned before SetLocalizedValues runs, because that call may read strings through
+            // Assigned before SetButtonCommands runs, because that call may read strings through
             // GetLocalizedString, which uses this field.
             _localizationService = localizationService;
             _navigliDialogService = navigliDialogService;
 
             // Plain Developer-defined:
 
-            this.SetLocalizedValues();
+            this.SetButtonCommands();
         }
 
         /// <summary>
