@@ -16,16 +16,16 @@ namespace ViewModels.MessageCenter.Messages
         /// cancels changed, so the selector is always 27 (5 and 30 both give 27).
         /// </summary>
         private static string SelectByNotificationType(
-            ref int cancelIndex,
-            ref int iterator,
-            ref int labelForAttribute,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -38,21 +38,21 @@ namespace ViewModels.MessageCenter.Messages
             var asInt = System.Convert.ToInt32(cmp);
             var diff = changed - 15;
             var selector = changed - diff * asInt + 12;
-            cancelIndex = selector;
+            next = selector;
             return default;
         }
 
         private static string ResolveWithSystemName(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -62,21 +62,21 @@ namespace ViewModels.MessageCenter.Messages
                 logMessage.Type,
                 logMessage.SystemId.Name);
             str = resolveEventLogMessageLocalization;
-            lessThan = 11;
+            next = 11;
             return default;
         }
 
         private static string ResolveWithText(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -86,21 +86,21 @@ namespace ViewModels.MessageCenter.Messages
                 logMessage.Type,
                 logMessage.Text);
             str = resolveEventLogMessageLocalization;
-            lessThan = 11;
+            next = 11;
             return default;
         }
 
         private static string UseRawText(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -108,44 +108,44 @@ namespace ViewModels.MessageCenter.Messages
             // never gets a null message.
             var text = logMessage.Text ?? string.Empty;
             str = text;
-            lessThan = 11;
+            next = 11;
             return default;
         }
 
         /// <summary>
-        /// Final step that returns the string built by the earlier steps. Setting complement to 0
+        /// Final step that returns the string built by the earlier steps. Setting done to 0
         /// ends the step sequence.
         /// </summary>
         private static string ReturnMessage(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
             var result = str;
-            complement = 0;
+            done = 0;
             return result;
         }
 
         private static string SelectByExtendedType(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -155,21 +155,21 @@ namespace ViewModels.MessageCenter.Messages
             var cmp1 = (uint)num3 > 1u;
             var asInt1 = System.Convert.ToInt32(cmp1);
             var selector = (asInt1 + -1) * -1 * 2 + 3;
-            lessThan = selector;
+            next = selector;
             return default;
         }
 
         private static string ResolveWithoutArguments(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -179,7 +179,7 @@ namespace ViewModels.MessageCenter.Messages
                 new object[0]);
 
             var result = str;
-            complement = 0;
+            done = 0;
             return result;
         }
 
@@ -187,16 +187,16 @@ namespace ViewModels.MessageCenter.Messages
         /// Fills the template with controller group, controller name and a controller count.
         /// </summary>
         private static string ResolveWithControllerInfo(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -211,40 +211,40 @@ namespace ViewModels.MessageCenter.Messages
             var index = 2;
 
             var controllersCount = logMessage.ControllersCount;
-            internalEnd = controllersCount;
+            storedCount = controllersCount;
 
             int? plusOne;
             // The count is shown one higher than stored: a ControllersCount of 2 becomes 3. A
             // missing count stays null instead of becoming 1.
-            if (!internalEnd.HasValue)
+            if (!storedCount.HasValue)
             {
-                tabConstant = null;
-                plusOne = tabConstant;
+                missingCount = null;
+                plusOne = missingCount;
             }
             else
             {
-                plusOne = new int?(internalEnd.GetValueOrDefault() + 1);
+                plusOne = new int?(storedCount.GetValueOrDefault() + 1);
             }
 
             args[index] = plusOne;
 
             var resolveEventLogMessageLocalization = localization.ResolveEventLogMessageLocalization(type2, args);
             str = resolveEventLogMessageLocalization;
-            lessThan = 11;
+            next = 11;
             return default;
         }
 
         private static string SelectByControllerType(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
@@ -252,26 +252,26 @@ namespace ViewModels.MessageCenter.Messages
             var asInt10005 = System.Convert.ToInt32(type == (NotificationType)10005);
             var scaled = asInt10005 * 3;
             var selector = scaled + 4;
-            lessThan = selector;
+            next = selector;
             return default;
         }
 
         private static string SelectFallback(
-            ref int lessThan,
-            ref int complement,
-            ref int decimalFormat,
+            ref int next,
+            ref int done,
+            ref int spare,
             ref NotificationType type,
             ref string str,
             ref uint? ushortUshortConverterCopy,
             ref uint uint64Decode,
             ref object newBuilder,
-            ref int? internalEnd,
-            ref int? tabConstant,
+            ref int? storedCount,
+            ref int? missingCount,
             LogMessage logMessage,
             ILocalizationService localizationService)
         {
             // Types matched by no other branch go to step 10.
-            lessThan = 10;
+            next = 10;
             return default;
         }
 

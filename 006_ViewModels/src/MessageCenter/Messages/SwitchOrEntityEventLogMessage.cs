@@ -12,7 +12,7 @@ namespace ViewModels.MessageCenter.Messages
     {
         private static nint[] _stateTable;
 
-        private static void ReadEntityId(ref int lessThan, ref int complement, ref int cancelIndex, ref EntityId? entityId, ref TaskAwaiter<string> taskAwaiter, ref object interceptorLambda, ref string stack, ref string localBuilder, ref MacAddress? macAddress, ref EntityId item, SwitchOrEntityEventLogMessage me)
+        private static void ReadEntityId(ref int next, ref int done, ref int spare, ref EntityId? entityId, ref TaskAwaiter<string> taskAwaiter, ref object interceptorLambda, ref string stack, ref string localBuilder, ref MacAddress? macAddress, ref EntityId item, SwitchOrEntityEventLogMessage me)
         {
             // An entry with an EntityId goes to step 8, one without goes to step 7.
             entityId = me._logMessage.EntityId;
@@ -27,36 +27,36 @@ namespace ViewModels.MessageCenter.Messages
             }
             num3 = num3 * 1;
             var num5 = num3 + 6;
-            lessThan = num5 + 1;
+            next = num5 + 1;
         }
-        private static void RefreshDeviceInfo(ref int lessThan, ref int complement, ref int cancelIndex, SwitchOrEntityEventLogMessage me)
+        private static void RefreshDeviceInfo(ref int next, ref int done, ref int spare, SwitchOrEntityEventLogMessage me)
         {
             // A device gives step 5, no device gives step 4.
             me.UpdateDeviceInfo();
             var num3 = me.Device == null ? 0 : 1;
             var num4 = num3 * 1 + 4;
-            lessThan = num4;
+            next = num4;
         }
-        private static void CompleteConstruction(ref int lessThan, ref int complement, ref int cancelIndex, SwitchOrEntityEventLogMessage me, LogMessage message, ILocalizationService _, IDevicesService __)
+        private static void CompleteConstruction(ref int next, ref int done, ref int spare, SwitchOrEntityEventLogMessage me, LogMessage message, ILocalizationService _, IDevicesService __)
         {
-            complement = 4;
+            done = 4;
         }
-        private static void InitializeAsSwitch(ref int lessThan, ref int complement, ref int cancelIndex, SwitchOrEntityEventLogMessage me, LogMessage message, ILocalizationService _, IDevicesService __)
+        private static void InitializeAsSwitch(ref int next, ref int done, ref int spare, SwitchOrEntityEventLogMessage me, LogMessage message, ILocalizationService _, IDevicesService __)
         {
             // A switch entry is always marked online once its info is set up; no state from the
             // log message is read for it.
             me.UpdateDeviceInfoAsSwitch();
             me.IsOnline = true;
-            complement = 4;
+            done = 4;
         }
-        private static void RefreshSwitchInfo(ref int lessThan, ref int complement, ref int cancelIndex, SwitchOrEntityEventLogMessage me)
+        private static void RefreshSwitchInfo(ref int next, ref int done, ref int spare, SwitchOrEntityEventLogMessage me)
         {
             me.UpdateDeviceInfoAsSwitch();
-            complement = 0;
+            done = 0;
         }
-        private static void CompleteStep(ref int lessThan, ref int complement, ref int cancelIndex, SwitchOrEntityEventLogMessage me)
+        private static void CompleteStep(ref int next, ref int done, ref int spare, SwitchOrEntityEventLogMessage me)
         {
-            complement = 0;
+            done = 0;
         }
 
     }
