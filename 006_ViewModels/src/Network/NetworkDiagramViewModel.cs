@@ -423,11 +423,11 @@ public partial class NetworkDiagramViewModel : ObservableObject, INetworkDiagram
     }
 
     // Each total counts entities with the error in its own context or in the common context.
-    int num1 = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.PrimaryInterface, ErrorContext.Device);
-    int num2 = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.SecondaryInterface, ErrorContext.Device);
+    int primaryErrorsCount = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.PrimaryInterface, ErrorContext.Device);
+    int secondaryErrorsCount = _errorCountersService.GetNumberOfEntitiesWithError(errorType.Value, ErrorContext.SecondaryInterface, ErrorContext.Device);
 
-    TotalPrimaryErrorsCount = num1;
-    TotalSecondaryErrorsCount = num2;
+    TotalPrimaryErrorsCount = primaryErrorsCount;
+    TotalSecondaryErrorsCount = secondaryErrorsCount;
   }
 
   private static NetworkDiagramMeasurementModeAnalytics ToAnalyticsEnum(NetworkDiagramMeasurementMode mode) => mode switch
