@@ -21,7 +21,7 @@ namespace ViewModels.MessageCenter.Messages
         /// display name from the stream and its redundant partner, if there is one. A null name
         /// goes to step 21, otherwise step 20.
         /// </summary>
-        private static void ResolveStreamNameAfterSwap(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void ResolveStreamNameAfterSwap(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             var text2 = StreamInfoService.GetCommonName(me.InputAudioStream.Name, me.InputAudioStream.GetRedundantStream()?.Name);
             text = text2;
@@ -48,7 +48,7 @@ namespace ViewModels.MessageCenter.Messages
         }
         private static void SelectInputAudioStream(ref int next, ref int done, ref int spare, OneStreamEventLogMessage me)
         {
-            // Takes the first input stream that matches me.bny, or null if none does. The message
+            // Takes the first input stream whose index the entry logs, or null if none does. The message
             // is rebuilt right away so it never shows a stale stream.
             me.InputAudioStream = me.Device.InputAudioStreams.FirstOrDefault(stream => me._logMessage.StreamIndexes.Contains(stream.Index));
             me.UpdateMessage();
@@ -80,7 +80,7 @@ namespace ViewModels.MessageCenter.Messages
             var num4 = num3 * 1 + 6;
             next = num4;
         }
-        private static void SubscribeRedundantStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void SubscribeRedundantStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             // The redundant partner is subscribed as well, so a change on either stream of the
             // pair updates the text.
@@ -91,7 +91,7 @@ namespace ViewModels.MessageCenter.Messages
             var num4 = num3 * 1 + 20;
             next = num4;
         }
-        private static void UnsubscribeInputStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void UnsubscribeInputStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             // The handler is removed from the old stream before the field is replaced. Otherwise
             // the old stream would keep this entry alive and keep calling it. Its redundant
@@ -119,11 +119,11 @@ namespace ViewModels.MessageCenter.Messages
             me.UpdateMessage();
             done = 0;
         }
-        private static void CompleteSetterStep(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void CompleteSetterStep(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             done = 0;
         }
-        private static void StoreStreamName(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void StoreStreamName(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             me._inputStreamName = text;
             next = 22;
@@ -149,7 +149,7 @@ namespace ViewModels.MessageCenter.Messages
             var num4 = num3 * 1 + 25;
             next = num4;
         }
-        private static void SubscribeInputStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void SubscribeInputStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             // Subscribes the new stream, then looks up its redundant partner. A partner gives step
             // 18, no partner gives step 19.
@@ -160,7 +160,7 @@ namespace ViewModels.MessageCenter.Messages
             var num4 = num3 * 1 + 18;
             next = num4;
         }
-        private static void AssignInputAudioStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream streamBeingProcessed)
+        private static void AssignInputAudioStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream streamBeingProcessed)
         {
             // The backing field is written directly so the property setter does not run again. A
             // non-null stream goes on to the subscribe step 17; a null stream ends at step 23.
@@ -169,7 +169,7 @@ namespace ViewModels.MessageCenter.Messages
             var num4 = num3 * 6 + 17;
             next = num4;
         }
-        private static void UnsubscribeRedundantStreamAndAssign(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void UnsubscribeRedundantStreamAndAssign(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             // The old redundant partner is unsubscribed before the new stream is assigned, so no
             // handler is left on either stream of the old pair.
@@ -192,12 +192,12 @@ namespace ViewModels.MessageCenter.Messages
             me.InputAudioStream = null;
             done = 0;
         }
-        private static void RefreshMessage(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void RefreshMessage(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             me.UpdateMessage();
             done = 0;
         }
-        private static void CheckInputAudioStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object tryGetValueName, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
+        private static void CheckInputAudioStream(ref int next, ref int done, ref int spare, ref IAvbStream oldRedundantStream, ref IAvbStream newRedundantStream, ref string text, ref DefaultInterpolatedStringHandler defaultInterpolatedStringHandler, ref object boxedValue, OneStreamEventLogMessage me, IAvbInputStream inputAudioStream)
         {
             // A current stream gives step 14, no stream gives step 16.
             var num3 = me.InputAudioStream != null ? 0 : 1;

@@ -12,7 +12,7 @@ namespace ViewModels.MessageCenter.Messages
     {
         private static nint[] _stateTable;
 
-        private static void ReadEntityId(ref int next, ref int done, ref int spare, ref EntityId? entityId, ref TaskAwaiter<string> taskAwaiter, ref object interceptorLambda, ref string stack, ref string localBuilder, ref MacAddress? macAddress, ref EntityId item, SwitchOrEntityEventLogMessage me)
+        private static void ReadEntityId(ref int next, ref int done, ref int spare, ref EntityId? entityId, ref TaskAwaiter<string> taskAwaiter, ref object boxedValue, ref string stack, ref string localBuilder, ref MacAddress? macAddress, ref EntityId item, SwitchOrEntityEventLogMessage me)
         {
             // An entry with an EntityId goes to step 8, one without goes to step 7.
             entityId = me._logMessage.EntityId;
