@@ -10,7 +10,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Leaves state alone and sets only the two exit codes, so the caller, not this step, picks
     /// what runs next.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs FullVersionPointer(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveNewerAddedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 8;
         return null;
@@ -83,7 +83,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 26 while more devices remain and 28 when the sequence is done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs SingleDomainAssertFilters(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextOlderRemovedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 28;
         state = next;
         return null;
@@ -103,13 +103,13 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 69 with inner code 32; these pairs differ only in the inner code.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs SetNativeFunctiongetSelfAffectingProcessMgmt(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveOlderRemovedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 32;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs PrimitiveArrayZoneIdentityPermissionAttribute(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveNewerRemovedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 56;
         return null;
@@ -118,7 +118,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Turns the collected set into the merged added talkers.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs AllocateBufferSysInt(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs TakeAddedTalkersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var collected = devices;
         addedTalkers = collected;
         // Drops any talker the older event had removed, so it does not also show as added.
@@ -138,7 +138,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Adds one device to the set being collected; HashSet.Add ignores a device that is already
     /// present, so a device listed in both events counts once.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ReflectionPermissionShortInlineI(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectNewerRemovedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -160,17 +160,17 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets only exit code 68; state and inner code are not touched.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs IFileAssociationEntryLIBFLAGFRESTRICTED(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep1(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs IDictionaryFromBinary(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep2(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs getPercentDecimalDigitsEnumIntTypeInfo(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep3(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
@@ -179,7 +179,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Gives 54 when an enumerator exists and 55 when it is null, so disposal runs only on a real
     /// enumerator.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs PackageSimpleNameCategoryMembershipDataEntryFieldId(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckNewerRemovedTalkersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 54;
         state = next;
         return null;
@@ -211,7 +211,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Last step of the device merge: the collected set becomes the removed talkers and all four
     /// merged sets go into one new event.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs MemberInfoCacheVTDATE(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CreateMergedDeviceListChangedArgsStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var collected = devices;
         removedTalkers = collected;
         // A new event object is built so neither input event is changed by the merge, though the
@@ -222,7 +222,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return result;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs UIContextLargeObjectHeapCompactionMode(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveOlderAddedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 16;
         return null;
@@ -240,7 +240,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 14 when an enumerator exists and 15 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs RectangularGetCultureInfoByIetfLanguageTag(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckOlderAddedListenersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 14;
         state = next;
         return null;
@@ -249,12 +249,12 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 43.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs TraceStackTracingInfoDispatchWrapperType(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterOlderAddedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 43;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs lprgelemdescParamShortInlineVar(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep4(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
@@ -274,7 +274,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs GetComInterfaceForObjectsetAppDomainManagerAssembly(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep5(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
@@ -299,7 +299,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs ObjectCreationDelegateSinkStack(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep6(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
@@ -307,7 +307,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 69 with inner code 40.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs EncoderFallbackSurrogateKey(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveNewerAddedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 40;
         return null;
@@ -316,7 +316,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 3.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs VTFILETIMEAsymmetricKeyExchangeFormatter(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterNewerAddedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 3;
         return null;
     }
@@ -324,7 +324,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 34 while more devices remain and 36 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs STOREASSEMBLYSTATUSPAYLOADRESIDENTRemoteLogonIdSid(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextNewerAddedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 36;
         state = next;
         return null;
@@ -341,7 +341,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 18 while more devices remain and 20 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs IsStateAvailablegetLinux(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextNewerRemovedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 20;
         state = next;
         return null;
@@ -350,13 +350,13 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Disposes the enumerator and leaves with exit code 68.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs EraTokenReverse(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep1(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs AssemblyBuilderLockVersionAdded(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep2(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
@@ -365,7 +365,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 27.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ParallelForReplicaTaskMarshalCookie(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterOlderRemovedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 27;
         return null;
     }
@@ -373,7 +373,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 69 with inner code 48.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs TrySetExceptionReadBytes(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveOlderAddedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 48;
         return null;
@@ -388,7 +388,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 46 when an enumerator exists and 47 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ISTOREBINDREFERENCETOASSEMBLYFLAGSIsName(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckOlderAddedTalkersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 46;
         state = next;
         return null;
@@ -402,7 +402,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 11.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ThreadTransferSendkey(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterOlderAddedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 11;
         return null;
     }
@@ -410,19 +410,19 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 2 while more devices remain and 4 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs IterationCountHasValue(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextNewerAddedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 4;
         state = next;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs SerObjectInfoCacheVARFLAGFIMMEDIATEBIND(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep3(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs FixedElementFieldConstants(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep7(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
@@ -430,7 +430,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 36.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs CertificateLdindRef(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectNewerAddedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -440,7 +440,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs ClassInterfaceTypeWaitingForActivation(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveNewerRemovedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 24;
         return null;
@@ -449,13 +449,13 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 69 with inner code 64.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs GetPropertiesMediaStop(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs LeaveOlderRemovedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 69;
         innerState = 64;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs getMaxSizeParent(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep4(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
@@ -474,7 +474,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 51.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs NullTypeInfosetInfrastructure(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterNewerRemovedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 51;
         return null;
     }
@@ -482,7 +482,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 30 when an enumerator exists and 31 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs RequireHexPrefixIManifestInformation(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckOlderRemovedListenersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 30;
         state = next;
         return null;
@@ -492,7 +492,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Collects the older event's removed listeners, which are merged with this event's removed
     /// listeners.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs getPrincipalFullTrustZoneUntrusted(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs OpenOlderRemovedListenersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var listenersEnumerator = other.RemovedListeners.GetEnumerator();
         enumerator = listenersEnumerator;
         state = 25;
@@ -507,7 +507,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 59.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs NonGenericToGenericEnumeratorGetObjectParam(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterOlderRemovedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 59;
         return null;
     }
@@ -515,7 +515,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 44.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs actionRuntime(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectOlderAddedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -536,7 +536,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 4.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ReleasePointerComImportAttribute(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectNewerAddedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -548,7 +548,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 20.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs DSAParametersParallelFor(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectNewerRemovedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -565,7 +565,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 50 while more devices remain and 52 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ArchivablegetDeniedPermissions(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextNewerRemovedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 52;
         state = next;
         return null;
@@ -574,7 +574,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 12.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs SoapEntityFUNCFLAGFREQUESTEDIT(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectOlderAddedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -586,7 +586,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 38 when an enumerator exists and 39 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs TimeZoneInfoComparerGetCurFile(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckNewerAddedTalkersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 38;
         state = next;
         return null;
@@ -605,7 +605,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Collects the older event's removed talkers, which are merged with this event's removed
     /// talkers.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ZonegetIsTypeDef(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs OpenOlderRemovedTalkersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var talkersEnumerator = other.RemovedTalkers.GetEnumerator();
         enumerator = talkersEnumerator;
         state = 57;
@@ -623,13 +623,13 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 58 while more devices remain and 60 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs LocalIndexProperties(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextOlderRemovedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 60;
         state = next;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs TraceOperationAsUi(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep5(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
@@ -638,14 +638,14 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// The older event's added listeners go into the same set as this event's, giving their union.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ToShortDateStringRegisterActivatedClientType(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs OpenOlderAddedListenersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var listenersEnumerator = other.AddedListeners.GetEnumerator();
         enumerator = listenersEnumerator;
         state = 9;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs CurrentThreadsetAsUnknown(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterNewerAddedTalkersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 35;
         return null;
     }
@@ -662,7 +662,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Starts the device merge with an empty set and this event's added listeners.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs PKCSMaskGenerationMethodPublicOnly(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs StartDeviceMergeStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var fresh = new HashSet<ObservableDevice>();
         devices = fresh;
         var listenersEnumerator = args.AddedListeners.GetEnumerator();
@@ -674,7 +674,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// The collected union becomes the merged added listeners.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs NewPermissionElementRemotePropertyHolderAttribute(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs TakeAddedListenersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var collected = devices;
         addedListeners = collected;
         // Removes listeners the older event had removed, so one device is not reported as both
@@ -716,7 +716,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 22 when an enumerator exists and 23 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs setFaultActorDumpStack(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckNewerRemovedListenersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 22;
         state = next;
         return null;
@@ -749,7 +749,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 60.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs GetFuncDescGetEraName(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectOlderRemovedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -775,7 +775,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 10 while more devices remain and 12 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs ConvertTimeMaxTraceSetInfoClass(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextOlderAddedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 12;
         state = next;
         return null;
@@ -826,7 +826,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 62 when an enumerator exists and 63 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs FormKCDisallowUnassignedCommonSecurityDescriptor(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckOlderRemovedTalkersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 62;
         state = next;
         return null;
@@ -835,7 +835,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 42 while more devices remain and 44 when done.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs TOKENUSERStoreTransactionData(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs MoveNextOlderAddedTalkerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 44;
         state = next;
         return null;
@@ -844,7 +844,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Adds one device to the collected set, for the loop whose exit state is 28.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs LIBFLAGSDSASignatureDescription(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CollectOlderRemovedListenerStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var current = enumerator.Current;
         device = current;
         devices.Add(device);
@@ -865,7 +865,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 19.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs DetermineApplicationTrustCodeAccessSecurityAttribute(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs EnterNewerRemovedListenersLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         state = 19;
         return null;
     }
@@ -887,30 +887,30 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 6 when an enumerator exists and 7 when it is null.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs TokenizerMinutes(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs CheckNewerAddedListenersEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 6;
         state = next;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs BinaryCrossAppDomainAssemblyStringBuilderUnicode(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep6(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs ERRORMRMMAPNOTFOUNDDebuggerBrowsableAttribute(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs SkipDeviceEnumeratorDisposeStep8(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs NativeOffsetInstall(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep7(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
     }
 
-    private static RedundantConnectionsDeviceListChangedEventArgs IsInitOnlyGetManagedThunkForUnmanagedMethodPtr(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs DisposeDeviceEnumeratorStep8(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 68;
         return null;
@@ -920,7 +920,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// The collected set is the union of both events' removed listeners, kept as the merged removed
     /// listeners.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs BindableVectorToListAdapterParamArrayAttribute(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs TakeRemovedListenersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var collected = devices;
         removedListeners = collected;
         // A fresh set is needed because removedListeners now owns the previous one.
@@ -937,7 +937,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// The older event's added talkers join the same set, giving the union before
     /// other.RemovedTalkers is taken out.
     /// </summary>
-    private static RedundantConnectionsDeviceListChangedEventArgs TotalSizeCommonPrefixWith(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
+    private static RedundantConnectionsDeviceListChangedEventArgs OpenOlderAddedTalkersStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref HashSet<ObservableDevice> devices, ref IEnumerator<ObservableDevice> enumerator, ref ObservableDevice device, ref HashSet<ObservableDevice> addedListeners, ref HashSet<ObservableDevice> removedListeners, ref HashSet<ObservableDevice> addedTalkers, ref HashSet<ObservableDevice> removedTalkers, RedundantConnectionsDeviceListChangedEventArgs args, RedundantConnectionsDeviceListChangedEventArgs other) {
         var talkersEnumerator = other.AddedTalkers.GetEnumerator();
         enumerator = talkersEnumerator;
         state = 41;
