@@ -5,7 +5,7 @@ using ViewModels.Services.Interfaces;
 namespace ViewModels.Services;
 
 public static partial class RedundantConnectionsServiceExtensions {
-    private static nint[] MathSymbolDeploymentFlags;
+    private static nint[] stateTable;
     /// <summary>
     /// Leaves state alone and sets only the two exit codes, so the caller, not this step, picks
     /// what runs next.
@@ -20,7 +20,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Copies one connection into the merge buffer and moves on, for the loop whose exit state is
     /// 87.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs NotAPortableExecutableImagesetMode(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CopyOlderRemovedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var current = enumerator.Current;
         connection = current;
         // The buffer was sized to hold both source collections, so index stays below its length as
@@ -35,7 +35,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs ISOIsConstructedGenericType(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs EnterNewerRemovedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         state = 94;
         return null;
     }
@@ -44,7 +44,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Starts the merge of added connections: the older event's additions are copied first, then
     /// this event's.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs TokenizerStringBlockIThreadPoolWorkItem(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs StartAddedConnectionsMergeStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var otherAdded = other.Added;
         var argsAdded = args.Added;
         // Keeps this event's additions so a later step can enumerate them into the same buffer
@@ -65,7 +65,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Disposes the finished enumerator before handing control back with exit code 3.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs InArgsValueFixupEnum(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs DisposeConnectionEnumeratorStep1(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 3;
         return null;
@@ -74,7 +74,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 4 with inner code 91 and leaves state unchanged.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs getFormatProviderIsEqual(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs LeaveOlderRemovedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 4;
         innerState = 91;
         return null;
@@ -93,7 +93,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Opens the second source, this event's collection, for the copy loop that follows at state
     /// 76.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs BITONLYShortInlineBrTarget(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs OpenNewerAddedConnectionsStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var collectionEnumerator = collection.GetEnumerator();
         enumerator = collectionEnumerator;
         state = 76;
@@ -151,7 +151,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 77 while more connections remain and 79 when done.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs VTUIQUOTALIMITS(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs MoveNextNewerAddedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 79;
         state = next;
         return null;
@@ -188,7 +188,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 78.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs AssumeUniversalModifierLetter(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs EnterNewerAddedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         state = 78;
         return null;
     }
@@ -196,13 +196,13 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Releases the enumerator before leaving with exit code 3.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs MethodReturntypeName(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs DisposeConnectionEnumeratorStep2(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 3;
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs setAsIAdjustPrivileges(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs SkipConnectionEnumeratorDisposeStep1(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 3;
         return null;
     }
@@ -231,7 +231,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 4 with inner code 75.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs CustomFormatClassBadHash(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs LeaveOlderAddedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 4;
         innerState = 75;
         return null;
@@ -262,7 +262,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Copies one connection into the merge buffer for the loop whose exit state is 95.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs keypwcsName(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CopyNewerRemovedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var current = enumerator.Current;
         connection = current;
         buffer[index] = connection;
@@ -282,7 +282,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 85 while more connections remain and 87 when done.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs OpcodefVersioned(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs MoveNextOlderRemovedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 87;
         state = next;
         return null;
@@ -292,7 +292,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// Checks for a clear first: a cleared event wipes all earlier changes, so the merge does not
     /// look at the older event's lists.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs MatchAllKeywordStackGuard(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CheckClearedStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         // Gives 66 when the newer event is a clear and 67 otherwise.
         var next = (args.Cleared ? 0 : 1) * 1 + 66;
         state = next;
@@ -333,7 +333,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 70.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs UCOMIExpandogetIsSecurityCritical(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs EnterOlderAddedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         state = 70;
         return null;
     }
@@ -379,7 +379,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs getCurrencyGroupSizesAssemblyRequestpermissionSetID(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs DisposeConnectionEnumeratorStep3(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 3;
         return null;
@@ -394,7 +394,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs ThrowOnUnmappableCharDisabledCondBranch(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs SkipConnectionEnumeratorDisposeStep2(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 3;
         return null;
     }
@@ -464,7 +464,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Opens this event's collection for the second copy loop, entered at state 92.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs IsEnumDefinedManualReset(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs OpenNewerRemovedConnectionsStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var collectionEnumerator = collection.GetEnumerator();
         enumerator = collectionEnumerator;
         state = 92;
@@ -499,7 +499,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs getIdentifiergetSoapOptions(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs SkipConnectionEnumeratorDisposeStep3(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 3;
         return null;
     }
@@ -527,7 +527,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 97 when an enumerator exists and 98 when it is null.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs LocalBuildergetInvalidHandle(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CheckNewerRemovedConnectionsEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 97;
         state = next;
         return null;
@@ -557,7 +557,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs GetXmlNamespaceForMethodResponseDivideByZeroException(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs SkipConnectionEnumeratorDisposeStep4(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 3;
         return null;
     }
@@ -595,7 +595,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 81 when an enumerator exists and 82 when it is null.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs SETDEFAULTVALUESInterfaceMapping(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CheckNewerAddedConnectionsEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 81;
         state = next;
         return null;
@@ -615,7 +615,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Plain jump to state 86.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs CDSCollectionETWBCLProviderAssemblyReferenceDependentAssemblyResourceFallbackCulture(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs EnterOlderRemovedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         state = 86;
         return null;
     }
@@ -653,7 +653,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 4 with inner code 83.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs MuiResourceIdLookupMapEntryFieldIdBindToMethod(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs LeaveNewerAddedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 4;
         innerState = 83;
         return null;
@@ -692,7 +692,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 73 when an enumerator exists and 74 when it is null.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs CreateDefaultTypeInfoSubtract(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CheckOlderAddedConnectionsEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 73;
         state = next;
         return null;
@@ -701,13 +701,13 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Sets exit code 4 with inner code 99.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs HebrewCalendarTYPELIBATTR(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs LeaveNewerRemovedConnectionsLoopStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         nextState = 4;
         innerState = 99;
         return null;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs SuppressMessageAttributeInitializeArray(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs DisposeConnectionEnumeratorStep4(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         enumerator.Dispose();
         nextState = 3;
         return null;
@@ -725,7 +725,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Final connection step: the buffer holds both events' removals, older first.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs NoCustomMarshalConditionString(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CreateMergedConnectionsListChangedArgsStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         // StatelessComparer sets which connections count as the same, so duplicates from the two
         // events collapse by that rule, not by reference.
         var combined = new HashSet<ConnectionData>(buffer, ConnectionData.StatelessComparer);
@@ -739,7 +739,7 @@ public static partial class RedundantConnectionsServiceExtensions {
         return result;
     }
 
-    private static RedundantConnectionsConnectionsListChangedEventArgs TypeFilterLevelQualifiedAce(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs MoveNextOlderAddedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         // Gives 69 while more connections remain and 71 when done.
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 71;
         state = next;
@@ -761,7 +761,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Copies one connection into the merge buffer, for the loop whose exit state is 71.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs ISoapXsdsetShadowCopyDirectories(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CopyOlderAddedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var current = enumerator.Current;
         connection = current;
         buffer[index] = connection;
@@ -785,7 +785,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// A cleared event makes earlier changes irrelevant, so the shared Clear value is returned as
     /// it is.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs ReceivePrepareDelegate(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs ReturnClearStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var result = RedundantConnectionsConnectionsListChangedEventArgs.Clear();
         nextState = 0;
         return result;
@@ -795,7 +795,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// The buffer now holds both events' additions; the set built from it becomes the merged added
     /// connections.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs AddRangeIsRightToLeft(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs TakeAddedConnectionsStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var combined = new HashSet<ConnectionData>(buffer, ConnectionData.StatelessComparer);
         added = combined;
         // A connection that this event removes cancels its earlier addition; for example, added
@@ -817,7 +817,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 93 while more connections remain and 95 when done.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs EnumerateSubKeysgetAsCy(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs MoveNextNewerRemovedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator.MoveNext() ? 1 : 0) * -2 + 95;
         state = next;
         return null;
@@ -856,7 +856,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Gives 89 when an enumerator exists and 90 when it is null.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs AssemblyNameFlagsAppDomainSortingSetupInfo(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CheckOlderRemovedConnectionsEnumeratorStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var next = (enumerator != null ? 0 : 1) * 1 + 89;
         state = next;
         return null;
@@ -873,7 +873,7 @@ public static partial class RedundantConnectionsServiceExtensions {
     /// <summary>
     /// Copies one connection into the merge buffer, for the loop whose exit state is 79.
     /// </summary>
-    private static RedundantConnectionsConnectionsListChangedEventArgs PolicyStackBehaviourPush(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
+    private static RedundantConnectionsConnectionsListChangedEventArgs CopyNewerAddedConnectionStep(ref int state, ref int nextState, ref int innerState, System.Exception exception, ref IReadOnlyCollection<ConnectionData> collection, ref int index, ref ConnectionData[] buffer, ref IEnumerator<ConnectionData> enumerator, ref ConnectionData connection, ref HashSet<ConnectionData> added, ref HashSet<ConnectionData> removed, RedundantConnectionsConnectionsListChangedEventArgs args, RedundantConnectionsConnectionsListChangedEventArgs other) {
         var current = enumerator.Current;
         connection = current;
         buffer[index] = connection;
