@@ -24,569 +24,569 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
   public const int NameFieldNumber = 2;
   private string name_;
 
-  private static nint[] DisallowApplicationBaseProbinggetParameters;
-  private static int CreateLocalDataStoreSEPPm(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref int valueSystemid, ref ulong VSysId1, SystemID SysId) {
-    int Id3 = valueSystemid;
-    ValueAnonymous1 = 0;
-    return Id3;
-  }
-
-  private static bool getCurrencyNegativePatterngetAccessEntries(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, SystemID sysid_, SystemID other) {
-    // Messages with different identifiers are never equal, and the result of this comparison
-    // selects the next branch.
-    int valueAccessControl = (other.Identifier == sysid_.Identifier ? 1 : 0) * 1 + 16;
-    ValueAnonymous = valueAccessControl;
-    bool valueRegister = default;
-    return valueRegister;
-  }
-
-  private static string getTypeInitializerGetObject(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID SysId) {
-    string VSys = SysId.name_;
-    ValueAnonymous1 = 0;
-    return VSys;
-  }
-
-  private static void DefineLabelGetSourceRange(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint Id, SystemID syse, ref pb::ParseContext ctx) {
-    // A tag whose low three bits equal 4 marks the end of a group, so parsing of this message
-    // stops on that tag and does not read further input.
-    int value = (((Id & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 53;
-    ValueAnonymous = value;
-  }
-
-  private static int ContextInArrayHashCollisionThreshold(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref int syse, ref ulong value, SystemID val) {
-    // Unknown fields are included in the hash only on this path, and their hash is XORed into the
-    // running value.
-    int valueAdd = syse ^ val._unknownFields.GetHashCode();
-    syse = valueAdd;
-    int a1 = syse;
-    ValueAnonymous1 = 0;
-    return a1;
-  }
-
-  private static ulong getEvidenceAssemblyReferenceDependentAssemblyResourceFallbackCulture(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID VSys) {
-    ulong Value4 = VSys.identifier_;
-    ValueAnonymous1 = 0;
-    return Value4;
-  }
-
-  private static void PropertyAttributesGetEnumNames(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint sysId, SystemID sysId1, ref pb::ParseContext SysId) {
-    ValueAnonymous = 59;
-  }
-
-  private static int ReadByteIEnumSTOREDEPLOYMENTMETADATAPROPERTY(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref int signalCode, ref ulong Sys, SystemID valueSys) {
-    int valueSystemid = 1;
-    signalCode = valueSystemid;
-    int value;
-    // An identifier of 0 is the default value, and the branch taken here depends on whether the
-    // identifier is 0.
-    if (valueSys.Identifier != 0UL)
-      value = 0;
-    else {
-      value = 1;
-    }
-    int a1 = value * 1 + 21;
-    ValueAnonymous = a1;
-    int syscall = default;
-    return syscall;
-  }
-
-  private static int SortKeyCompareUrls(ref int ValueAnonymous, ref int ValueAnonymous1, ref int  ValueAnonymous2, ref int Sys, SystemID syscall_) {
-    // Unknown fields add their own encoded size, so the computed size matches what WriteTo emits
-    // for them.
-    int vSys1 = Sys + syscall_._unknownFields.CalculateSize();
-    Sys = vSys1;
-    int result = Sys;
-    ValueAnonymous1 = 0;
+  private static nint[] dispatchTable;
+  private static int ReturnHash(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
+    int result = hash;
+    exit = 0;
     return result;
   }
 
-  private static int RegistryKeyPermissionCheckGetTokenFor(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref int value, ref ulong Value1, SystemID SysId1) {
-    int srcSystemid;
-    if (SysId1._unknownFields != null)
-      srcSystemid = 0;
-    else {
-      srcSystemid = 1;
-    }
-    int value3 = srcSystemid * 1 + 25;
-    ValueAnonymous = value3;
-    int valueSysID = default;
-    return valueSysID;
-  }
-
-  private static void ReplaceNoPropagateInherit(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID sysid_, ref pb::WriteContext ctx) {
-    // Tag 8 is field 1 with wire type 0 (varint), so the identifier follows as a variable-length
-    // unsigned integer.
-    ctx.WriteRawTag(8);
-    ctx.WriteUInt64(sysid_.Identifier);
-    int content;
-    // An empty name is the default value, so the next step depends on whether the name has any
-    // characters.
-    if (sysid_.Name.Length != 0)
-      content = 0;
-    else {
-      content = 1;
-    }
-    int nOTIMPL = content * 1 + 32;
-    ValueAnonymous = nOTIMPL;
-  }
-
-  private static void MarshaledObjectXmlNsForClrType(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID syscall_, SystemID VSys) {
-    ValueAnonymous1 = 0;
-  }
-
-  private static bool CommonMusicFixed(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, SystemID SysId, SystemID SysId1) {
-    int VSys2;
-    // String comparison here is ordinal, by value, so two separately built names with the same
-    // text compare equal.
-    if (SysId1.Name != SysId.Name)
-      VSys2 = 0;
-    else {
-      VSys2 = 1;
-    }
-    int value = VSys2 * 1 + 18;
-    ValueAnonymous = value;
-    bool identifier = default;
-    return identifier;
-  }
-
-  private static pb::MessageParser<SystemID> BooleanArrayReaderWriterLock(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2) {
-    pb::MessageParser<SystemID> vSysId = _parser;
-    ValueAnonymous1 = 1;
-    return vSysId;
-  }
-
-  private static void FileOptionsFDispatchable(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID sysId, SystemID idSys) {
-    // Unknown fields from the source message are merged into this message's set instead of
-    // replacing it.
-    idSys._unknownFields = pb::UnknownFieldSet.MergeFrom(idSys._unknownFields, sysId._unknownFields);
-    ValueAnonymous1 = 0;
-  }
-
-  private static void EBCDICCodePageBaseFormattingOptions(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID sysid, ref pb::WriteContext valueId) {
-    sysid._unknownFields.WriteTo(ref valueId);
-    ValueAnonymous1 = 0;
-  }
-
-  private static bool getCapacityConsole(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID VSys, object Syscall) {
-    // Passing an object of another type turns into a null argument through the as cast, so it
-    // compares unequal.
-    bool _parser = VSys.Equals(Syscall as SystemID);
-    ValueAnonymous1 = 0;
-    return _parser;
-  }
-
-  private static bool GetEnumUnderlyingTypegetServicePack(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, SystemID sysId, SystemID valueSystemid) {
-    int vSys2;
-    // Merging from or comparing with null takes a different branch from a real message.
-    if (sysId == null)
-      vSys2 = 0;
-    else {
-      vSys2 = 1;
-    }
-    int valueId = vSys2 * 1 + 12;
-    ValueAnonymous = valueId;
-    bool value = default;
-    return value;
-  }
-
-  private static void CLRConfigcharLen(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, pb::CodedOutputStream sysID, SystemID sys) {
-    sysID.WriteRawMessage(sys);
-    ValueAnonymous1 = 0;
-  }
-
-  private static bool GuidFileShare(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID value, SystemID VSys) {
-    // object.Equals handles the case where both sets are null, which counts as equal.
-    bool identifier = object.Equals(VSys._unknownFields, value._unknownFields);
-    ValueAnonymous1 = 0;
-    return identifier;
-  }
-
-  private static void InternalGCCollectionModesetJustification(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint tag1, SystemID SysId, ref pb::ParseContext  VSys) {
-    // Tag 18 means the name field arrived in its length-delimited form; any other tag selects a
-    // different branch.
-    int RegVal = (tag1 == 18u ? 1 : 0) * 2 + 56;
-    ValueAnonymous = RegVal;
-  }
-
-  private static bool getDayDomainPolicy(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, SystemID sysId_, SystemID vSys) {
-    // If both references are the same object, the message is equal to itself without comparing any
-    // fields.
-    int valueId = (((object)sysId_ == (object)vSys ? 1 : 0) + -1) * -1 * 1 + 14;
-    ValueAnonymous = valueId;
+  private static bool CompareIdentifier(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    // Messages with different identifiers are never equal, and the result of this comparison
+    // selects the next branch.
+    int state = (other.Identifier == message.Identifier ? 1 : 0) * 1 + 16;
+    next = state;
     bool result = default;
     return result;
   }
 
-  private static bool getFullNameIMPNOFLOW(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID sysId_, SystemID valueSys) {
-    bool value = false;
-    ValueAnonymous1 = 0;
-    return value;
+  private static string GetNameValue(ref int next, ref int exit, ref int spare, SystemID message) {
+    string result = message.name_;
+    exit = 0;
+    return result;
   }
 
-  private static void MuiResourceTypeIdStringIntegerIdsReleaseAssemblyPath(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint VSys, SystemID VSys1, ref pb::ParseContext Name) {
+  private static void CheckEndGroupTag(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
+    // A tag whose low three bits equal 4 marks the end of a group, so parsing of this message
+    // stops on that tag and does not read further input.
+    int state = (((tag & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 53;
+    next = state;
+  }
+
+  private static int HashUnknownFields(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
+    // Unknown fields are included in the hash only on this path, and their hash is XORed into the
+    // running value.
+    int combined = hash ^ message._unknownFields.GetHashCode();
+    hash = combined;
+    int result = hash;
+    exit = 0;
+    return result;
+  }
+
+  private static ulong GetIdentifierValue(ref int next, ref int exit, ref int spare, SystemID message) {
+    ulong result = message.identifier_;
+    exit = 0;
+    return result;
+  }
+
+  private static void ContinueParsing(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
+    next = 59;
+  }
+
+  private static int StartHash(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
+    int seed = 1;
+    hash = seed;
+    int step;
+    // An identifier of 0 is the default value, and the branch taken here depends on whether the
+    // identifier is 0.
+    if (message.Identifier != 0UL)
+      step = 0;
+    else {
+      step = 1;
+    }
+    int state = step * 1 + 21;
+    next = state;
+    int result = default;
+    return result;
+  }
+
+  private static int AddUnknownFieldsSize(ref int next, ref int exit, ref int  spare, ref int size, SystemID message) {
+    // Unknown fields add their own encoded size, so the computed size matches what WriteTo emits
+    // for them.
+    int total = size + message._unknownFields.CalculateSize();
+    size = total;
+    int result = size;
+    exit = 0;
+    return result;
+  }
+
+  private static int CheckUnknownFieldsForHash(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
+    int step;
+    if (message._unknownFields != null)
+      step = 0;
+    else {
+      step = 1;
+    }
+    int state = step * 1 + 25;
+    next = state;
+    int result = default;
+    return result;
+  }
+
+  private static void WriteIdentifierField(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
+    // Tag 8 is field 1 with wire type 0 (varint), so the identifier follows as a variable-length
+    // unsigned integer.
+    output.WriteRawTag(8);
+    output.WriteUInt64(message.Identifier);
+    int step;
+    // An empty name is the default value, so the next step depends on whether the name has any
+    // characters.
+    if (message.Name.Length != 0)
+      step = 0;
+    else {
+      step = 1;
+    }
+    int state = step * 1 + 32;
+    next = state;
+  }
+
+  private static void FinishMerging(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
+    exit = 0;
+  }
+
+  private static bool CompareName(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    int step;
+    // String comparison here is ordinal, by value, so two separately built names with the same
+    // text compare equal.
+    if (other.Name != message.Name)
+      step = 0;
+    else {
+      step = 1;
+    }
+    int state = step * 1 + 18;
+    next = state;
+    bool result = default;
+    return result;
+  }
+
+  private static pb::MessageParser<SystemID> GetParser(ref int next, ref int exit, ref int spare) {
+    pb::MessageParser<SystemID> parser = _parser;
+    exit = 1;
+    return parser;
+  }
+
+  private static void MergeUnknownFields(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
+    // Unknown fields from the source message are merged into this message's set instead of
+    // replacing it.
+    target._unknownFields = pb::UnknownFieldSet.MergeFrom(target._unknownFields, source._unknownFields);
+    exit = 0;
+  }
+
+  private static void WriteUnknownFields(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
+    message._unknownFields.WriteTo(ref output);
+    exit = 0;
+  }
+
+  private static bool EqualsObject(ref int next, ref int exit, ref int spare, SystemID message, object other) {
+    // Passing an object of another type turns into a null argument through the as cast, so it
+    // compares unequal.
+    bool result = message.Equals(other as SystemID);
+    exit = 0;
+    return result;
+  }
+
+  private static bool CheckOtherNull(ref int next, ref int exit, ref int spare, SystemID other, SystemID message) {
+    int step;
+    // Merging from or comparing with null takes a different branch from a real message.
+    if (other == null)
+      step = 0;
+    else {
+      step = 1;
+    }
+    int state = step * 1 + 12;
+    next = state;
+    bool result = default;
+    return result;
+  }
+
+  private static void WriteToCodedStream(ref int next, ref int exit, ref int spare, pb::CodedOutputStream output, SystemID message) {
+    output.WriteRawMessage(message);
+    exit = 0;
+  }
+
+  private static bool CompareUnknownFields(ref int next, ref int exit, ref int spare, SystemID other, SystemID message) {
+    // object.Equals handles the case where both sets are null, which counts as equal.
+    bool result = object.Equals(message._unknownFields, other._unknownFields);
+    exit = 0;
+    return result;
+  }
+
+  private static void DispatchNameTag(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext  input) {
+    // Tag 18 means the name field arrived in its length-delimited form; any other tag selects a
+    // different branch.
+    int state = (tag == 18u ? 1 : 0) * 2 + 56;
+    next = state;
+  }
+
+  private static bool CheckSameInstance(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    // If both references are the same object, the message is equal to itself without comparing any
+    // fields.
+    int state = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 14;
+    next = state;
+    bool result = default;
+    return result;
+  }
+
+  private static bool NotEqualResult(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    bool result = false;
+    exit = 0;
+    return result;
+  }
+
+  private static void DispatchIdentifierTag(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
     // Tag 8 means the identifier field arrived as a varint; any other tag selects a different
     // branch.
-    int value = (VSys == 8u ? 1 : 0) * 2 + 55;
-    ValueAnonymous = value;
+    int state = (tag == 8u ? 1 : 0) * 2 + 55;
+    next = state;
   }
 
-  private static pbr::MessageDescriptor setCurrencyDecimalSeparatorsetHashName(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2) {
+  private static pbr::MessageDescriptor GetReflectionDescriptor(ref int next, ref int exit, ref int spare) {
     // This message's descriptor is taken by position in the file descriptor's message list, so the
     // order of messages in the schema must not change.
-    pbr::MessageDescriptor sysId_1 = SystemIdReflection.Descriptor.MessageTypes[10];
-    ValueAnonymous1 = 0;
-    return sysId_1;
+    pbr::MessageDescriptor descriptor = SystemIdReflection.Descriptor.MessageTypes[10];
+    exit = 0;
+    return descriptor;
   }
 
-  private static int YieldAwaiterGetFuncIndexOfMemId(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref int size, SystemID sysity) {
+  private static int AddNameSize(ref int next, ref int exit, ref int spare, ref int size, SystemID message) {
     // One byte for the tag plus the length prefix and UTF-8 bytes of the name; for example, "abc"
     // adds 1 + 1 + 3 = 5.
-    int vSys = size + (1 + pb::CodedOutputStream.ComputeStringSize(sysity.Name));
-    size = vSys;
-    int srcSys;
-    if (sysity._unknownFields != null)
-      srcSys = 0;
+    int total = size + (1 + pb::CodedOutputStream.ComputeStringSize(message.Name));
+    size = total;
+    int step;
+    if (message._unknownFields != null)
+      step = 0;
     else {
-      srcSys = 1;
+      step = 1;
     }
-    int nOTIMPL = srcSys * 1 + 41;
-    ValueAnonymous = nOTIMPL;
-    int eventSourceAttribute = default;
-    return eventSourceAttribute;
+    int state = step * 1 + 41;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static void addEventWrittenFindTypes(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref uint tag1, SystemID VSys, ref pb::ParseContext input) {
+  private static void ReadIdentifierField(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
     // The identifier is read as a raw unsigned 64-bit varint; any value from 0 to ulong.MaxValue
     // is accepted.
-    VSys.Identifier = input.ReadUInt64();
-    ValueAnonymous = 59;
+    message.Identifier = input.ReadUInt64();
+    next = 59;
   }
 
-  private static int getUseLegacyPathHandlingIList(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref int value, SystemID SysId) {
-    int VSys2;
-    if (SysId._unknownFields != null)
-      VSys2 = 0;
+  private static int CheckUnknownFieldsForSize(ref int next, ref int exit, ref int spare, ref int size, SystemID message) {
+    int step;
+    if (message._unknownFields != null)
+      step = 0;
     else {
-      VSys2 = 1;
+      step = 1;
     }
-    int value1 = VSys2 * 1 + 41;
-    ValueAnonymous = value1;
-    int valueAdd = default;
-    return valueAdd;
+    int state = step * 1 + 41;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static void UCOMIConnectionPointMakeString(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID valueId, ulong val) {
-    valueId.identifier_ = val;
-    ValueAnonymous1 = 0;
+  private static void SetIdentifierValue(ref int next, ref int exit, ref int spare, SystemID message, ulong value) {
+    message.identifier_ = value;
+    exit = 0;
   }
 
-  private static bool FalseGCLargeObjectHeapCompactionMode(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, SystemID valueId, SystemID Id) {
-    bool SysId = true;
-    ValueAnonymous1 = 0;
-    return SysId;
+  private static bool EqualResult(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    bool result = true;
+    exit = 0;
+    return result;
   }
 
-  private static void GetHostEnumeratorgetThreadContextChanged(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID valueSystemid, SystemID Value3) {
+  private static void MergeNameAndUnknownFields(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
     // The name is copied as a reference; strings are immutable, so the copy and the source can
     // share it.
-    Value3.Name = valueSystemid.Name;
+    target.Name = source.Name;
     // Unknown fields from the source are merged in, so fields already present on the target are
     // kept.
-    Value3._unknownFields = pb::UnknownFieldSet.MergeFrom(Value3._unknownFields, valueSystemid._unknownFields);
-    ValueAnonymous1 = 0;
+    target._unknownFields = pb::UnknownFieldSet.MergeFrom(target._unknownFields, source._unknownFields);
+    exit = 0;
   }
 
-  private static void pfnDeferredFillInGetLength(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID identifier, ref pb::WriteContext sysptr) {
-    int identifier1;
+  private static void CheckIdentifierForWrite(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
+    int step;
     // A zero identifier is the default value; the branch taken here depends on it.
-    if (identifier.Identifier != 0UL)
-      identifier1 = 0;
+    if (message.Identifier != 0UL)
+      step = 0;
     else {
-      identifier1 = 1;
+      step = 1;
     }
-    int vSys3 = identifier1 * 1 + 30;
-    ValueAnonymous = vSys3;
+    int state = step * 1 + 30;
+    next = state;
   }
 
-  private static int getConsistencyGuaranteeAnonymous(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref int Identifier, ref ulong regVal, SystemID sysId) {
-    int VSys2 = Identifier;
-    ulong vSys1 = sysId.Identifier;
-    regVal = vSys1;
+  private static int HashIdentifier(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
+    int previous = hash;
+    ulong value = message.Identifier;
+    identifier = value;
     // The hash mixes in the identifier's hash with XOR, so equal messages always produce equal
     // hashes.
-    int valueSys = VSys2 ^ regVal.GetHashCode();
-    Identifier = valueSys;
-    int src;
-    if (sysId.Name.Length != 0)
-      src = 0;
+    int combined = previous ^ identifier.GetHashCode();
+    hash = combined;
+    int step;
+    if (message.Name.Length != 0)
+      step = 0;
     else {
-      src = 1;
+      step = 1;
     }
-    int sysItem = src * 1 + 23;
-    ValueAnonymous = sysItem;
-    int valueSystemid = default;
-    return valueSystemid;
+    int state = step * 1 + 23;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static void getOSVersionEnumAssemblyFilesFlags(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID SysId, SystemID Id) {
-    int srcSystemId;
-    if (SysId == null)
-      srcSystemId = 0;
+  private static void CheckMergeSourceNull(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
+    int step;
+    if (source == null)
+      step = 0;
     else {
-      srcSystemId = 1;
+      step = 1;
     }
-    int vSys = srcSystemId * 1 + 44;
-    ValueAnonymous = vSys;
+    int state = step * 1 + 44;
+    next = state;
   }
 
-  private static void getRemotingIdentityIDGuidModeNOOP(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID syscall_, SystemID regVal) {
-    int name;
-    if (syscall_.Name.Length != 0)
-      name = 0;
+  private static void CheckMergeName(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
+    int step;
+    if (source.Name.Length != 0)
+      step = 0;
     else {
-      name = 1;
+      step = 1;
     }
-    int valueSysID = name * 1 + 48;
-    ValueAnonymous = valueSysID;
+    int state = step * 1 + 48;
+    next = state;
   }
 
-  private static pbr::MessageDescriptor GetDeclaredPropertyBackupOperator(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param) {
-    pbr::MessageDescriptor src = Descriptor;
-    ValueAnonymous1 = 0;
-    return src;
+  private static pbr::MessageDescriptor GetDescriptor(ref int next, ref int exit, ref int spare) {
+    pbr::MessageDescriptor descriptor = Descriptor;
+    exit = 0;
+    return descriptor;
   }
 
-  private static void ArgRegKeyStrLenBugLoaderMaximum(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint syscall_, SystemID regVal, ref pb::ParseContext valueSystemid) {
+  private static void ReadNextTag(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
     // ReadTag returns 0 when the input is exhausted, so a zero tag selects a different branch from
     // a real field.
-    uint id = valueSystemid.ReadTag();
-    uint valueId = id;
-    syscall_ = valueId;
-    int srcSystemId;
-    if (id == 0u)
-      srcSystemId = 0;
+    uint nextTag = input.ReadTag();
+    uint tagValue = nextTag;
+    tag = tagValue;
+    int step;
+    if (nextTag == 0u)
+      step = 0;
     else {
-      srcSystemId = 1;
+      step = 1;
     }
-    int srcSys = srcSystemId * -8 + 60;
-    ValueAnonymous = srcSys;
+    int state = step * -8 + 60;
+    next = state;
   }
 
-  private static void XmlDeclCMSASSEMBLYREFERENCEFLAGVISIBLE(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID valueSystemid, ref pb::WriteContext sysid) {
-    int nameLength;
-    if (valueSystemid.Name.Length != 0)
-      nameLength = 0;
+  private static void CheckNameForWrite(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
+    int step;
+    if (message.Name.Length != 0)
+      step = 0;
     else {
-      nameLength = 1;
+      step = 1;
     }
-    int value = nameLength * 1 + 32;
-    ValueAnonymous = value;
+    int state = step * 1 + 32;
+    next = state;
   }
 
-  private static int EventAttributeCalendarData(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref int size, SystemID sysId_) {
-    int vSys1;
-    if (sysId_.Name.Length != 0)
-      vSys1 = 0;
+  private static int CheckNameForSize(ref int next, ref int exit, ref int spare, ref int size, SystemID message) {
+    int step;
+    if (message.Name.Length != 0)
+      step = 0;
     else {
-      vSys1 = 1;
+      step = 1;
     }
-    int result = vSys1 * 1 + 39;
-    ValueAnonymous = result;
-    int content = default;
-    return content;
+    int state = step * 1 + 39;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static bool getIsNetFxTimeSpanLegacyFormatModesetItem(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, SystemID valueSys, SystemID regVal) {
-    bool value = false;
-    ValueAnonymous1 = 0;
-    return value;
+  private static bool NotEqualResultSecond(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    bool result = false;
+    exit = 0;
+    return result;
   }
 
-  private static int RightToLeftOverridegetCompatibleFrameworksData(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref int Sys, ref ulong Value4, SystemID VSys) {
-    int valueSys;
-    if (VSys.Name.Length != 0)
-      valueSys = 0;
+  private static int CheckNameForHash(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
+    int step;
+    if (message.Name.Length != 0)
+      step = 0;
     else {
-      valueSys = 1;
+      step = 1;
     }
-    int valueSysId = valueSys * 1 + 23;
-    ValueAnonymous = valueSysId;
-    int sysught = default;
-    return sysught;
+    int state = step * 1 + 23;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static int PlayBackgroundColor(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, ref int regId, ref ulong valueSys, SystemID sysId) {
+  private static int HashName(ref int next, ref int exit, ref int spare, ref int hash, ref ulong identifier, SystemID message) {
     // The name's hash is XORed into the running value. The name is read here without a null check.
-    int VSys4 = regId ^ sysId.Name.GetHashCode();
-    regId = VSys4;
-    int identifier;
-    if (sysId._unknownFields != null)
-      identifier = 0;
+    int combined = hash ^ message.Name.GetHashCode();
+    hash = combined;
+    int step;
+    if (message._unknownFields != null)
+      step = 0;
     else {
-      identifier = 1;
+      step = 1;
     }
-    int vSys = identifier * 1 + 25;
-    ValueAnonymous = vSys;
-    int id = default;
-    return id;
+    int state = step * 1 + 25;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static void QAddOnLogSwitchLevel(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID identifier, SystemID value) {
-    int vSys1;
-    if (identifier.Identifier != 0UL)
-      vSys1 = 0;
+  private static void CheckMergeIdentifier(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
+    int step;
+    if (source.Identifier != 0UL)
+      step = 0;
     else {
-      vSys1 = 1;
+      step = 1;
     }
-    int vSys = vSys1 * 1 + 46;
-    ValueAnonymous = vSys;
+    int state = step * 1 + 46;
+    next = state;
   }
 
-  private static void GetIDispatchForObjectInContextWarningLevel(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref uint Id, SystemID vSys, ref pb::ParseContext SysId) {
+  private static void ReadNameField(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
     // A repeated name field replaces the earlier value instead of appending to it.
-    vSys.Name = SysId.ReadString();
+    message.Name = input.ReadString();
     // After the name is stored, the next tag is read at once; a zero tag here means the end of the
     // input.
-    uint syscall = SysId.ReadTag();
-    uint Value5 = syscall;
-    Id = Value5;
-    int identifier;
-    if (syscall == 0u)
-      identifier = 0;
+    uint nextTag = input.ReadTag();
+    uint tagValue = nextTag;
+    tag = tagValue;
+    int step;
+    if (nextTag == 0u)
+      step = 0;
     else {
-      identifier = 1;
+      step = 1;
     }
-    int Id2 = identifier * -8 + 60;
-    ValueAnonymous = Id2;
+    int state = step * -8 + 60;
+    next = state;
   }
 
-  private static bool ArgMapperMemberPrimitiveUnTyped(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, SystemID idSysId, SystemID sysID) {
-    bool vSys2 = false;
-    ValueAnonymous1 = 0;
-    return vSys2;
+  private static bool NotEqualResultThird(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
+    bool result = false;
+    exit = 0;
+    return result;
   }
 
-  private static void PerefgetHandled(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID SysId, ref pb::WriteContext Signal) {
-    int valueSys1;
-    if (SysId._unknownFields != null)
-      valueSys1 = 0;
+  private static void CheckUnknownFieldsForWrite(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
+    int step;
+    if (message._unknownFields != null)
+      step = 0;
     else {
-      valueSys1 = 1;
+      step = 1;
     }
-    int vSys2 = valueSys1 * 1 + 34;
-    ValueAnonymous = vSys2;
+    int state = step * 1 + 34;
+    next = state;
   }
 
-  private static void IgnorePortablePDBsInStackTracesProgramFiles(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, pb::CodedInputStream value, SystemID name) {
-    value.ReadRawMessage((pb::IMessage)name);
-    ValueAnonymous1 = 0;
+  private static void MergeFromCodedStream(ref int next, ref int exit, ref int spare, pb::CodedInputStream input, SystemID message) {
+    input.ReadRawMessage((pb::IMessage)message);
+    exit = 0;
   }
 
-  private static void GetEqualityComparerForSerializationOSArchitecture(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref uint SysId, SystemID vSys4, ref pb::ParseContext valId) {
+  private static void ReadUnknownField(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
     // Fields this type does not know are kept rather than dropped, so they are written out again
     // on serialization and take part in equality and hashing.
-    vSys4._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(vSys4._unknownFields, ref valId);
-    ValueAnonymous = 59;
+    message._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(message._unknownFields, ref input);
+    next = 59;
   }
 
-  private static void removeResourceResolvegetSupportsDaylightSavingTime(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param) {
+  private static void InitializeParser(ref int next, ref int exit, ref int spare) {
     // The parser builds new instances through the factory on the nested singleton, which must be
     // set before this line runs.
     _parser = new pb::MessageParser<SystemID>(() => new SystemID());
-    ValueAnonymous1 = 0;
+    exit = 0;
   }
 
-  private static string getDeviceClaimsdReduce(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, SystemID sys) {
+  private static string FormatMessage(ref int next, ref int exit, ref int spare, SystemID message) {
     // The diagnostic JSON string is meant for debugging output, not for parsing back into a
     // message.
-    string id = pb::JsonFormatter.ToDiagnosticString(sys);
-    ValueAnonymous1 = 0;
-    return id;
+    string text = pb::JsonFormatter.ToDiagnosticString(message);
+    exit = 0;
+    return text;
   }
 
-  private static void TYPEFLAGFHIDDENFirstFourDayWeek(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint tagUnSigned, SystemID VSys, ref pb::ParseContext syscall_) {
-    ValueAnonymous1 = 0;
+  private static void EndParsing(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
+    exit = 0;
   }
 
-  private static SystemID CallElementgetKeyHandle(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID SysId) {
+  private static SystemID CloneMessage(ref int next, ref int exit, ref int spare, SystemID message) {
     // A clone is built with the copy constructor, so later changes to it do not reach the source.
-    SystemID value = new SystemID(SysId);
-    ValueAnonymous1 = 0;
-    return value;
+    SystemID clone = new SystemID(message);
+    exit = 0;
+    return clone;
   }
 
-  private static void InitobjCONSOLECURSORINFO(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, ref uint tag1, SystemID syscall_, ref pb::ParseContext System) {
-    ValueAnonymous1 = 0;
+  private static void FinishParsing(ref int next, ref int exit, ref int spare, ref uint tag, SystemID message, ref pb::ParseContext input) {
+    exit = 0;
   }
 
-  private static void getIsRelativeFileUrlSmuggledMethodReturnMessage(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID Identifier, ref pb::WriteContext name_) {
+  private static void WriteNameField(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
     // Tag 18 is field 2 with wire type 2 (length-delimited), so the name follows as a length
     // prefix and its UTF-8 bytes.
-    name_.WriteRawTag(18);
-    name_.WriteString(Identifier.Name);
-    int vSys;
-    if (Identifier._unknownFields != null)
-      vSys = 0;
+    output.WriteRawTag(18);
+    output.WriteString(message.Name);
+    int step;
+    if (message._unknownFields != null)
+      step = 0;
     else {
-      vSys = 1;
+      step = 1;
     }
-    int VSys1 = vSys * 1 + 34;
-    ValueAnonymous = VSys1;
+    int state = step * 1 + 34;
+    next = state;
   }
 
-  private static void UtcDateTimeThisAssembly(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, SystemID value, ref pb::WriteContext valueSys) {
-    ValueAnonymous1 = 0;
+  private static void FinishWriting(ref int next, ref int exit, ref int spare, SystemID message, ref pb::WriteContext output) {
+    exit = 0;
   }
 
-  private static int FileDialogPermissionAccessHijriEra(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref int size, SystemID Identifier) {
-    int identifier = 0;
-    size = identifier;
-    int id;
-    if (Identifier.Identifier != 0UL)
-      id = 0;
+  private static int StartSize(ref int next, ref int exit, ref int spare, ref int size, SystemID message) {
+    int initial = 0;
+    size = initial;
+    int step;
+    if (message.Identifier != 0UL)
+      step = 0;
     else {
-      id = 1;
+      step = 1;
     }
-    int valueAdd = id * 1 + 37;
-    ValueAnonymous = valueAdd;
-    int content = default;
-    return content;
+    int state = step * 1 + 37;
+    next = state;
+    int result = default;
+    return result;
   }
 
-  private static void getIsPrimitiveLMShare(ref int ValueAnonymous, ref int ValueAnonymous1, ref int ValueAnonymous2, SystemID regId, SystemID valueSys) {
+  private static void MergeIdentifier(ref int next, ref int exit, ref int spare, SystemID source, SystemID target) {
     // Merging copies the identifier from the source.
-    valueSys.Identifier = regId.Identifier;
-    int sysptr;
-    if (regId.Name.Length != 0)
-      sysptr = 0;
+    target.Identifier = source.Identifier;
+    int step;
+    if (source.Name.Length != 0)
+      step = 0;
     else {
-      sysptr = 1;
+      step = 1;
     }
-    int rawval = sysptr * 1 + 48;
-    ValueAnonymous = rawval;
+    int state = step * 1 + 48;
+    next = state;
   }
 
-  private static int ColorMaskgetMacCodePage(ref int ValueAnonymous, ref int ValueAnonymous1, ref int Identifier, ref int param, SystemID VSys1) {
-    int Identifier1 = param;
-    ValueAnonymous1 = 0;
-    return Identifier1;
+  private static int ReturnSize(ref int next, ref int exit, ref int spare, ref int size, SystemID message) {
+    int result = size;
+    exit = 0;
+    return result;
   }
 
-  private static int AreDefinitionsEqualSegment(ref int ValueAnonymous, ref int ValueAnonymous1, ref int param, ref int valueSystemid, SystemID Sys) {
+  private static int AddIdentifierSize(ref int next, ref int exit, ref int spare, ref int size, SystemID message) {
     // One byte for the tag plus the varint length of the identifier; for example, identifier 300
     // takes 2 varint bytes, so the field adds 3.
-    int valueSystemid1 = valueSystemid + (1 + pb::CodedOutputStream.ComputeUInt64Size(Sys.Identifier));
-    valueSystemid = valueSystemid1;
-    int identifier;
-    if (Sys.Name.Length != 0)
-      identifier = 0;
+    int total = size + (1 + pb::CodedOutputStream.ComputeUInt64Size(message.Identifier));
+    size = total;
+    int step;
+    if (message.Name.Length != 0)
+      step = 0;
     else {
-      identifier = 1;
+      step = 1;
     }
-    int eventArgs = identifier * 1 + 39;
-    ValueAnonymous = eventArgs;
-    int vSys1 = default;
-    return vSys1;
+    int state = step * 1 + 39;
+    next = state;
+    int result = default;
+    return result;
   }
 }
 #endregion
