@@ -27,7 +27,7 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Ends the parse loop. Setting state to 0 stops the dispatch, as in the other exit helpers.
       /// </summary>
-      private static void InternalMergeFromExit(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoNameSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromExit(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoNameSubscription message, ref pb::ParseContext context)
       {
           state = 0;
       }
@@ -37,9 +37,9 @@ namespace ElleLio.GRPC {
       /// different instances give (0 - 1) * -1 + 10 = 11. The returned bool is always false, so
       /// only previous carries the result.
       /// </summary>
-      private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
-          int pre = (((object) other == (object) remove ? 1 : 0) + -1) * -1 * 1 + 10;
+          int pre = (((object) other == (object) message ? 1 : 0) + -1) * -1 * 1 + 10;
           previous = pre;
           global::System.Boolean obj = default;
           return obj;
@@ -49,7 +49,7 @@ namespace ElleLio.GRPC {
       /// A null argument routes to 8 and a non-null one to 9. The bool result is a placeholder,
       /// because the caller reads previous.
       /// </summary>
-      private static bool EqualsCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static bool EqualsCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
           int isNotNull;
           if (other == null) isNotNull = 0;
@@ -66,13 +66,13 @@ namespace ElleLio.GRPC {
 
       /// <summary>
       /// A tag of 0 means the input is exhausted. It gives 0 * -4 + 32 = 32, and a real tag gives 1
-      /// * -4 + 32 = 28. The tag is stored in input so later steps can check its wire type.
+      /// * -4 + 32 = 28. The tag is stored in tag so later steps can check its wire type.
       /// </summary>
-      private static void InternalMergeFromReadTag(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoNameSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromReadTag(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoNameSubscription message, ref pb::ParseContext context)
       {
           uint readTag = context.ReadTag();
-          uint tag = readTag;
-          input = tag;
+          uint tagValue = readTag;
+          tag = tagValue;
           int hasTag;
           if (readTag == 0u) hasTag = 0;
           else
@@ -88,9 +88,9 @@ namespace ElleLio.GRPC {
       /// Runs only after InternalWriteToCheckUnknownFields found _unknownFields non-null. Called on
       /// null it would throw.
       /// </summary>
-      private static void InternalWriteToUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription idx, ref pb::WriteContext ctx)
+      private static void InternalWriteToUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription message, ref pb::WriteContext ctx)
       {
-          idx._unknownFields.WriteTo(ref ctx);
+          message._unknownFields.WriteTo(ref ctx);
           state = 0;
       }
 
@@ -109,11 +109,11 @@ namespace ElleLio.GRPC {
       /// XORs the unknown-field hash into the running value. Starting from 1, an instance with no
       /// unknown fields hashes to 1.
       /// </summary>
-      private static int GetHashCodeUnknownFields(ref int previous, ref int state, ref int buffer, ref int binaryPrecedence, StreamInfoNameSubscription message)
+      private static int GetHashCodeUnknownFields(ref int previous, ref int state, ref int buffer, ref int hash, StreamInfoNameSubscription message)
       {
-          int pre = binaryPrecedence ^ message._unknownFields.GetHashCode();
-          binaryPrecedence = pre;
-          int val = binaryPrecedence;
+          int pre = hash ^ message._unknownFields.GetHashCode();
+          hash = pre;
+          int val = hash;
           state = 0;
           return val;
       }
@@ -121,9 +121,9 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Returns the accumulated hash unchanged. Two empty instances therefore always hash equally.
       /// </summary>
-      private static int GetHashCodeResult(ref int previous, ref int state, ref int buffer, ref int binaryPrecedence, StreamInfoNameSubscription message)
+      private static int GetHashCodeResult(ref int previous, ref int state, ref int buffer, ref int hash, StreamInfoNameSubscription message)
       {
-          int pre = binaryPrecedence;
+          int pre = hash;
           state = 0;
           return pre;
       }
@@ -156,16 +156,16 @@ namespace ElleLio.GRPC {
       /// Merges other's unknown fields into the target. UnknownFieldSet.MergeFrom handles a null
       /// set on either side, so an empty source leaves the target as it was.
       /// </summary>
-      private static void MergeFromUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription idx, StreamInfoNameSubscription ctx)
+      private static void MergeFromUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
-          ctx._unknownFields = pb::UnknownFieldSet.MergeFrom(ctx._unknownFields, idx._unknownFields);
+          message._unknownFields = pb::UnknownFieldSet.MergeFrom(message._unknownFields, other._unknownFields);
           state = 0;
       }
 
       /// <summary>
       /// With no declared fields every tag takes the same path, going straight to step 31.
       /// </summary>
-      private static void InternalMergeFromSwitchTag(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoNameSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromSwitchTag(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoNameSubscription message, ref pb::ParseContext context)
       {
           previous = 31;
       }
@@ -193,7 +193,7 @@ namespace ElleLio.GRPC {
       /// A null source routes to 24, so merging from null does nothing instead of throwing.
       /// Non-null routes to 25.
       /// </summary>
-      private static void MergeFromCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static void MergeFromCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
           int isNotNull;
           if (other == null) isNotNull = 0;
@@ -210,9 +210,9 @@ namespace ElleLio.GRPC {
       /// object.Equals treats two null sets as equal, so two instances without unknown fields
       /// compare equal.
       /// </summary>
-      private static bool EqualsUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static bool EqualsUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
-          bool val = object.Equals(remove._unknownFields, other._unknownFields);
+          bool val = object.Equals(message._unknownFields, other._unknownFields);
           state = 0;
           return val;
       }
@@ -221,10 +221,10 @@ namespace ElleLio.GRPC {
       /// No unknown fields routes to 19 and skips writing, which keeps an empty message at zero
       /// bytes. Otherwise it routes to 18.
       /// </summary>
-      private static void InternalWriteToCheckUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription idx, ref pb::WriteContext ctx)
+      private static void InternalWriteToCheckUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription message, ref pb::WriteContext ctx)
       {
           int hasNoUnknownFields;
-          if (idx._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -238,12 +238,12 @@ namespace ElleLio.GRPC {
       /// Keeps the unrecognised field so it survives re-serialisation, then reads the next tag. The
       /// routing is the same as in InternalMergeFromReadTag, 28 or 32.
       /// </summary>
-      private static void InternalMergeFromSkipField(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoNameSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromSkipField(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoNameSubscription message, ref pb::ParseContext context)
       {
-          exp._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(exp._unknownFields, ref context);
+          message._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(message._unknownFields, ref context);
           uint readTag = context.ReadTag();
-          uint tag = readTag;
-          input = tag;
+          uint tagValue = readTag;
+          tag = tagValue;
           int hasTag;
           if (readTag == 0u) hasTag = 0;
           else
@@ -266,36 +266,36 @@ namespace ElleLio.GRPC {
           return parser;
       }
 
-      private static int CalculateSizeResult(ref int previous, ref int state, ref int buffer, ref int originalOffset, StreamInfoNameSubscription ctx)
+      private static int CalculateSizeResult(ref int previous, ref int state, ref int buffer, ref int size, StreamInfoNameSubscription message)
       {
-          int pre = originalOffset;
+          int pre = size;
           state = 0;
           return pre;
       }
 
-      private static void InternalMergeFromCheckEndGroup(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoNameSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromCheckEndGroup(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoNameSubscription message, ref pb::ParseContext context)
       {
           // Wire type 4 ends a group. A matching tag gives (1 - 1) * -1 + 29 = 29 and stops the
           // loop, while any other tag gives 30 and the field is skipped.
-          int pre = (((input & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 29;
+          int pre = (((tag & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 29;
           previous = pre;
       }
 
-      private static void InternalWriteToExit(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription nameSpaces, ref pb::WriteContext context)
+      private static void InternalWriteToExit(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription message, ref pb::WriteContext context)
       {
           state = 0;
       }
 
       /// <summary>
       /// Seeds the hash with 1, then routes to 13 when unknown fields exist or 14 when they do not.
-      /// The returned 0 is not the hash, which lives in nodeCounter.
+      /// The returned 0 is not the hash, which lives in hash.
       /// </summary>
-      private static int GetHashCodeStart(ref int previous, ref int state, ref int buffer, ref int nodeCounter, StreamInfoNameSubscription nameSpaceState)
+      private static int GetHashCodeStart(ref int previous, ref int state, ref int buffer, ref int hash, StreamInfoNameSubscription message)
       {
           int pre = 1;
-          nodeCounter = pre;
+          hash = pre;
           int hasNoUnknownFields;
-          if (nameSpaceState._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -309,14 +309,14 @@ namespace ElleLio.GRPC {
 
       /// <summary>
       /// Seeds the size with 0, then routes to 21 or 22 depending on whether unknown fields exist.
-      /// The size is carried in currentSchemaCount, not in the returned 0.
+      /// The size is carried in size, not in the returned 0.
       /// </summary>
-      private static int CalculateSizeStart(ref int previous, ref int state, ref int buffer, ref int currentSchemaCount, StreamInfoNameSubscription nameSpaceState)
+      private static int CalculateSizeStart(ref int previous, ref int state, ref int buffer, ref int size, StreamInfoNameSubscription message)
       {
           int pre = 0;
-          currentSchemaCount = pre;
+          size = pre;
           int hasNoUnknownFields;
-          if (nameSpaceState._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -332,9 +332,9 @@ namespace ElleLio.GRPC {
       /// A non-matching type becomes null through "as", so Equals returns false instead of
       /// throwing.
       /// </summary>
-      private static bool EqualsObject(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription remove, object hasBeenUpdated)
+      private static bool EqualsObject(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription message, object other)
       {
-          bool val = remove.Equals(hasBeenUpdated as StreamInfoNameSubscription);
+          bool val = message.Equals(other as StreamInfoNameSubscription);
           state = 0;
           return val;
       }
@@ -343,33 +343,33 @@ namespace ElleLio.GRPC {
       /// The copy constructor does the cloning, so any change to the message's shape must be
       /// reflected there.
       /// </summary>
-      private static StreamInfoNameSubscription CloneCore(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription add)
+      private static StreamInfoNameSubscription CloneCore(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription message)
       {
-          StreamInfoNameSubscription clone = new StreamInfoNameSubscription(add);
+          StreamInfoNameSubscription clone = new StreamInfoNameSubscription(message);
           state = 0;
           return clone;
       }
 
-      private static void InternalMergeFromReturn(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoNameSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromReturn(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoNameSubscription message, ref pb::ParseContext context)
       {
           state = 0;
       }
 
-      private static bool EqualsReturnTrue(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static bool EqualsReturnTrue(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
           bool val = true;
           state = 0;
           return val;
       }
 
-      private static bool EqualsReturnFalse(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static bool EqualsReturnFalse(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
           bool val = false;
           state = 0;
           return val;
       }
 
-      private static void MergeFromExit(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription remove)
+      private static void MergeFromExit(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
           state = 0;
       }
@@ -378,9 +378,9 @@ namespace ElleLio.GRPC {
       /// Writes the message without a length prefix. MergeFromStream is the matching read, and the
       /// two must stay paired.
       /// </summary>
-      private static void WriteToStream(ref int previous, ref int state, ref int buffer, pb::CodedOutputStream adjusted, StreamInfoNameSubscription output)
+      private static void WriteToStream(ref int previous, ref int state, ref int buffer, pb::CodedOutputStream output, StreamInfoNameSubscription message)
       {
-          adjusted.WriteRawMessage(output);
+          output.WriteRawMessage(message);
           state = 0;
       }
 
@@ -388,9 +388,9 @@ namespace ElleLio.GRPC {
       /// Reads raw fields into an existing instance, merging them instead of replacing what is
       /// there.
       /// </summary>
-      private static void MergeFromStream(ref int previous, ref int state, ref int buffer, pb::CodedInputStream context, StreamInfoNameSubscription input)
+      private static void MergeFromStream(ref int previous, ref int state, ref int buffer, pb::CodedInputStream input, StreamInfoNameSubscription message)
       {
-          context.ReadRawMessage(input);
+          input.ReadRawMessage(message);
           state = 0;
       }
   }
@@ -410,21 +410,21 @@ namespace ElleLio.GRPC {
           return str;
       }
 
-      private static void InternalMergeFromExit(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoFormatSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromExit(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoFormatSubscription message, ref pb::ParseContext context)
       {
           state = 0;
       }
 
-      private static int GetHashCodeResult(ref int previous, ref int state, ref int buffer, ref int binaryPrecedence, StreamInfoFormatSubscription message)
+      private static int GetHashCodeResult(ref int previous, ref int state, ref int buffer, ref int hash, StreamInfoFormatSubscription message)
       {
-          int pre = binaryPrecedence;
+          int pre = hash;
           state = 0;
           return pre;
       }
 
-      private static bool EqualsUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static bool EqualsUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
-          bool val = object.Equals(remove._unknownFields, other._unknownFields);
+          bool val = object.Equals(message._unknownFields, other._unknownFields);
           state = 0;
           return val;
       }
@@ -432,7 +432,7 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Routes to 24 when the source is null, making merge a no-op, and to 25 otherwise.
       /// </summary>
-      private static void MergeFromCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static void MergeFromCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
           int isNotNull;
           if (other == null) isNotNull = 0;
@@ -445,13 +445,13 @@ namespace ElleLio.GRPC {
           previous = pre;
       }
 
-      private static void MergeFromUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription idx, StreamInfoFormatSubscription ctx)
+      private static void MergeFromUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
-          ctx._unknownFields = pb::UnknownFieldSet.MergeFrom(ctx._unknownFields, idx._unknownFields);
+          message._unknownFields = pb::UnknownFieldSet.MergeFrom(message._unknownFields, other._unknownFields);
           state = 0;
       }
 
-      private static void InternalMergeFromSwitchTag(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoFormatSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromSwitchTag(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoFormatSubscription message, ref pb::ParseContext context)
       {
           previous = 31;
       }
@@ -463,7 +463,7 @@ namespace ElleLio.GRPC {
           return pre;
       }
 
-      private static void InternalWriteToExit(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription nameSpaces, ref pb::WriteContext context)
+      private static void InternalWriteToExit(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription message, ref pb::WriteContext context)
       {
           state = 0;
       }
@@ -474,11 +474,11 @@ namespace ElleLio.GRPC {
           state = 0;
       }
 
-      private static int GetHashCodeUnknownFields(ref int previous, ref int state, ref int buffer, ref int binaryPrecedence, StreamInfoFormatSubscription message)
+      private static int GetHashCodeUnknownFields(ref int previous, ref int state, ref int buffer, ref int hash, StreamInfoFormatSubscription message)
       {
-          int pre = binaryPrecedence ^ message._unknownFields.GetHashCode();
-          binaryPrecedence = pre;
-          int val = binaryPrecedence;
+          int pre = hash ^ message._unknownFields.GetHashCode();
+          hash = pre;
+          int val = hash;
           state = 0;
           return val;
       }
@@ -487,10 +487,10 @@ namespace ElleLio.GRPC {
       /// Writing is skipped when there are no unknown fields (routes to 19), so an empty message
       /// encodes to zero bytes.
       /// </summary>
-      private static void InternalWriteToCheckUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription idx, ref pb::WriteContext ctx)
+      private static void InternalWriteToCheckUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription message, ref pb::WriteContext ctx)
       {
           int hasNoUnknownFields;
-          if (idx._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -500,9 +500,9 @@ namespace ElleLio.GRPC {
           previous = pre;
       }
 
-      private static bool EqualsObject(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription remove, object candidate)
+      private static bool EqualsObject(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription message, object other)
       {
-          bool val = remove.Equals(candidate as StreamInfoFormatSubscription);
+          bool val = message.Equals(other as StreamInfoFormatSubscription);
           state = 0;
           return val;
       }
@@ -511,9 +511,9 @@ namespace ElleLio.GRPC {
       /// Routes to 10 for the same instance and 11 otherwise. The bool result is unused by design
       /// of the dispatch.
       /// </summary>
-      private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
-          int pre = (((object) other == (object) remove ? 1 : 0) + -1) * -1 * 1 + 10;
+          int pre = (((object) other == (object) message ? 1 : 0) + -1) * -1 * 1 + 10;
           previous = pre;
           global::System.Boolean obj = default;
           return obj;
@@ -534,7 +534,7 @@ namespace ElleLio.GRPC {
           return messageDescriptor;
       }
 
-      private static bool EqualsReturnFalse(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static bool EqualsReturnFalse(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
           bool val = false;
           state = 0;
@@ -544,11 +544,11 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Routes to 32 at end of input (tag 0) and to 28 when a tag is present.
       /// </summary>
-      private static void InternalMergeFromReadTag(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoFormatSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromReadTag(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoFormatSubscription message, ref pb::ParseContext context)
       {
           uint readTag = context.ReadTag();
-          uint tag = readTag;
-          input = tag;
+          uint tagValue = readTag;
+          tag = tagValue;
           int hasTag;
           if (readTag == 0u) hasTag = 0;
           else
@@ -569,7 +569,7 @@ namespace ElleLio.GRPC {
           return val;
       }
 
-      private static bool EqualsReturnTrue(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static bool EqualsReturnTrue(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
           bool val = true;
           state = 0;
@@ -580,15 +580,15 @@ namespace ElleLio.GRPC {
       /// Reaching an end-group tag (wire type 4) routes to 29 and ends parsing. Other tags route to
       /// 30.
       /// </summary>
-      private static void InternalMergeFromCheckEndGroup(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoFormatSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromCheckEndGroup(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoFormatSubscription message, ref pb::ParseContext context)
       {
-          int pre = (((input & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 29;
+          int pre = (((tag & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 29;
           previous = pre;
       }
 
-      private static void WriteToStream(ref int previous, ref int state, ref int buffer, pb::CodedOutputStream adjusted, StreamInfoFormatSubscription output)
+      private static void WriteToStream(ref int previous, ref int state, ref int buffer, pb::CodedOutputStream output, StreamInfoFormatSubscription message)
       {
-          adjusted.WriteRawMessage(output);
+          output.WriteRawMessage(message);
           state = 0;
       }
 
@@ -602,9 +602,9 @@ namespace ElleLio.GRPC {
           return parser;
       }
 
-      private static void InternalWriteToUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription idx, ref pb::WriteContext ctx)
+      private static void InternalWriteToUnknownFields(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription message, ref pb::WriteContext ctx)
       {
-          idx._unknownFields.WriteTo(ref ctx);
+          message._unknownFields.WriteTo(ref ctx);
           state = 0;
       }
 
@@ -612,12 +612,12 @@ namespace ElleLio.GRPC {
       /// Seeds the hash with 1 and routes to 13 or 14. An instance without unknown fields hashes to
       /// 1.
       /// </summary>
-      private static int GetHashCodeStart(ref int previous, ref int state, ref int buffer, ref int nodeCounter, StreamInfoFormatSubscription nameSpaceState)
+      private static int GetHashCodeStart(ref int previous, ref int state, ref int buffer, ref int hash, StreamInfoFormatSubscription message)
       {
           int pre = 1;
-          nodeCounter = pre;
+          hash = pre;
           int hasNoUnknownFields;
-          if (nameSpaceState._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -629,19 +629,19 @@ namespace ElleLio.GRPC {
           return pre3;
       }
 
-      private static void InternalMergeFromReturn(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoFormatSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromReturn(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoFormatSubscription message, ref pb::ParseContext context)
       {
           state = 0;
       }
 
-      private static void MergeFromExit(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static void MergeFromExit(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
           state = 0;
       }
 
-      private static StreamInfoFormatSubscription CloneCore(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription add)
+      private static StreamInfoFormatSubscription CloneCore(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription message)
       {
-          StreamInfoFormatSubscription clone = new StreamInfoFormatSubscription(add);
+          StreamInfoFormatSubscription clone = new StreamInfoFormatSubscription(message);
           state = 0;
           return clone;
       }
@@ -649,12 +649,12 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Keeps unrecognised fields for round-tripping, then fetches the next tag for the loop.
       /// </summary>
-      private static void InternalMergeFromSkipField(ref int previous, ref int state, ref int buffer, ref uint input, StreamInfoFormatSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromSkipField(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInfoFormatSubscription message, ref pb::ParseContext context)
       {
-          exp._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(exp._unknownFields, ref context);
+          message._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(message._unknownFields, ref context);
           uint readTag = context.ReadTag();
-          uint tag = readTag;
-          input = tag;
+          uint tagValue = readTag;
+          tag = tagValue;
           int hasTag;
           if (readTag == 0u) hasTag = 0;
           else
@@ -666,16 +666,16 @@ namespace ElleLio.GRPC {
           previous = next;
       }
 
-      private static void MergeFromStream(ref int previous, ref int state, ref int buffer, pb::CodedInputStream context, StreamInfoFormatSubscription input)
+      private static void MergeFromStream(ref int previous, ref int state, ref int buffer, pb::CodedInputStream input, StreamInfoFormatSubscription message)
       {
-          context.ReadRawMessage(input);
+          input.ReadRawMessage(message);
           state = 0;
       }
 
       /// <summary>
       /// Routes to 8 when comparing against null and to 9 otherwise.
       /// </summary>
-      private static bool EqualsCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription remove)
+      private static bool EqualsCheckNull(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
           int isNotNull;
           if (other == null) isNotNull = 0;
@@ -724,13 +724,13 @@ namespace ElleLio.GRPC {
       /// Merges the source's unknown fields into the target. A null set on either side is accepted
       /// by UnknownFieldSet.MergeFrom.
       /// </summary>
-      private static void MergeFromUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static void MergeFromUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
-          remove._unknownFields = pb::UnknownFieldSet.MergeFrom(remove._unknownFields, other._unknownFields);
+          message._unknownFields = pb::UnknownFieldSet.MergeFrom(message._unknownFields, other._unknownFields);
           state = 0;
       }
 
-      private static bool EqualsReturnTrue(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static bool EqualsReturnTrue(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
           bool val = true;
           state = 0;
@@ -740,10 +740,10 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// A null source routes to 24, making the merge a no-op. Non-null routes to 25.
       /// </summary>
-      private static void MergeFromCheckNull(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription bcdText, StreamInputDynamicInfoSubscription buf)
+      private static void MergeFromCheckNull(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
           int isNotNull;
-          if (bcdText == null) isNotNull = 0;
+          if (other == null) isNotNull = 0;
           else
           {
               isNotNull = 1;
@@ -753,9 +753,9 @@ namespace ElleLio.GRPC {
           previous = pre;
       }
 
-      private static bool EqualsObject(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription remove, object hasBeenUpdated)
+      private static bool EqualsObject(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription message, object other)
       {
-          bool val = remove.Equals(hasBeenUpdated as StreamInputDynamicInfoSubscription);
+          bool val = message.Equals(other as StreamInputDynamicInfoSubscription);
           state = 0;
           return val;
       }
@@ -771,13 +771,13 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Wire type 4 routes to 29 and stops parsing. Other tags route to 30 and are skipped.
       /// </summary>
-      private static void InternalMergeFromCheckEndGroup(ref int previous, ref int state, ref int buffer, ref uint input, StreamInputDynamicInfoSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromCheckEndGroup(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInputDynamicInfoSubscription message, ref pb::ParseContext context)
       {
-          int pre = (((input & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 29;
+          int pre = (((tag & 7u) == 4u ? 1 : 0) + -1) * -1 * 1 + 29;
           previous = pre;
       }
 
-      private static void InternalMergeFromExit(ref int previous, ref int state, ref int buffer, ref uint input, StreamInputDynamicInfoSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromExit(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInputDynamicInfoSubscription message, ref pb::ParseContext context)
       {
           state = 0;
       }
@@ -794,14 +794,14 @@ namespace ElleLio.GRPC {
       }
 
       /// <summary>
-      /// Seeds the size with 0 in nodeCounter and routes to 21 or 22.
+      /// Seeds the size with 0 in size and routes to 21 or 22.
       /// </summary>
-      private static int CalculateSizeStart(ref int previous, ref int state, ref int buffer, ref int nodeCounter, StreamInputDynamicInfoSubscription nameSpaceState)
+      private static int CalculateSizeStart(ref int previous, ref int state, ref int buffer, ref int size, StreamInputDynamicInfoSubscription message)
       {
           int pre = 0;
-          nodeCounter = pre;
+          size = pre;
           int hasNoUnknownFields;
-          if (nameSpaceState._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -813,9 +813,9 @@ namespace ElleLio.GRPC {
           return pre3;
       }
 
-      private static bool EqualsUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static bool EqualsUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
-          bool val = object.Equals(remove._unknownFields, other._unknownFields);
+          bool val = object.Equals(message._unknownFields, other._unknownFields);
           state = 0;
           return val;
       }
@@ -830,41 +830,41 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Routes to 10 for the same instance and 11 otherwise. The bool result is always false.
       /// </summary>
-      private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
-          int pre = (((object) other == (object) remove ? 1 : 0) + -1) * -1 * 1 + 10;
+          int pre = (((object) other == (object) message ? 1 : 0) + -1) * -1 * 1 + 10;
           previous = pre;
           global::System.Boolean obj = default;
           return obj;
       }
 
-      private static void WriteToStream(ref int previous, ref int state, ref int buffer, pb::CodedOutputStream adjusted, StreamInputDynamicInfoSubscription output)
+      private static void WriteToStream(ref int previous, ref int state, ref int buffer, pb::CodedOutputStream output, StreamInputDynamicInfoSubscription message)
       {
-          adjusted.WriteRawMessage(output);
+          output.WriteRawMessage(message);
           state = 0;
       }
 
-      private static int GetHashCodeResult(ref int previous, ref int state, ref int buffer, ref int binaryPrecedence, StreamInputDynamicInfoSubscription message)
+      private static int GetHashCodeResult(ref int previous, ref int state, ref int buffer, ref int hash, StreamInputDynamicInfoSubscription message)
       {
-          int pre = binaryPrecedence;
+          int pre = hash;
           state = 0;
           return pre;
       }
 
-      private static void MergeFromStream(ref int previous, ref int state, ref int buffer, pb::CodedInputStream context, StreamInputDynamicInfoSubscription input)
+      private static void MergeFromStream(ref int previous, ref int state, ref int buffer, pb::CodedInputStream input, StreamInputDynamicInfoSubscription message)
       {
-          context.ReadRawMessage(input);
+          input.ReadRawMessage(message);
           state = 0;
       }
 
-      private static StreamInputDynamicInfoSubscription CloneCore(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription add)
+      private static StreamInputDynamicInfoSubscription CloneCore(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription message)
       {
-          StreamInputDynamicInfoSubscription clone = new StreamInputDynamicInfoSubscription(add);
+          StreamInputDynamicInfoSubscription clone = new StreamInputDynamicInfoSubscription(message);
           state = 0;
           return clone;
       }
 
-      private static void InternalMergeFromSwitchTag(ref int previous, ref int state, ref int buffer, ref uint input, StreamInputDynamicInfoSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromSwitchTag(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInputDynamicInfoSubscription message, ref pb::ParseContext context)
       {
           previous = 31;
       }
@@ -872,10 +872,10 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Routes to 19 with no unknown fields, skipping the write, and to 18 otherwise.
       /// </summary>
-      private static void InternalWriteToCheckUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription idx, ref pb::WriteContext ctx)
+      private static void InternalWriteToCheckUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription message, ref pb::WriteContext ctx)
       {
           int hasNoUnknownFields;
-          if (idx._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -889,21 +889,21 @@ namespace ElleLio.GRPC {
       /// Runs only after the non-null check. Called directly on an instance without unknown fields
       /// it would throw.
       /// </summary>
-      private static void InternalWriteToUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription idx, ref pb::WriteContext ctx)
+      private static void InternalWriteToUnknownFields(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription message, ref pb::WriteContext ctx)
       {
-          idx._unknownFields.WriteTo(ref ctx);
+          message._unknownFields.WriteTo(ref ctx);
           state = 0;
       }
 
       /// <summary>
       /// Seeds the hash with 1 and routes to 13 or 14. The returned value is a placeholder.
       /// </summary>
-      private static int GetHashCodeStart(ref int previous, ref int state, ref int buffer, ref int nodeCounter, StreamInputDynamicInfoSubscription nameSpaceState)
+      private static int GetHashCodeStart(ref int previous, ref int state, ref int buffer, ref int hash, StreamInputDynamicInfoSubscription message)
       {
           int pre = 1;
-          nodeCounter = pre;
+          hash = pre;
           int hasNoUnknownFields;
-          if (nameSpaceState._unknownFields != null) hasNoUnknownFields = 0;
+          if (message._unknownFields != null) hasNoUnknownFields = 0;
           else
           {
               hasNoUnknownFields = 1;
@@ -915,7 +915,7 @@ namespace ElleLio.GRPC {
           return pre3;
       }
 
-      private static bool EqualsReturnFalse(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static bool EqualsReturnFalse(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
           bool val = false;
           state = 0;
@@ -931,13 +931,13 @@ namespace ElleLio.GRPC {
 
       /// <summary>
       /// Routes to 32 when the tag is 0 (end of input) and to 28 otherwise. The tag is kept in
-      /// input for the end-group check.
+      /// tag for the end-group check.
       /// </summary>
-      private static void InternalMergeFromReadTag(ref int previous, ref int state, ref int buffer, ref uint input, StreamInputDynamicInfoSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromReadTag(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInputDynamicInfoSubscription message, ref pb::ParseContext context)
       {
           uint readTag = context.ReadTag();
-          uint tag = readTag;
-          input = tag;
+          uint tagValue = readTag;
+          tag = tagValue;
           int hasTag;
           if (readTag == 0u) hasTag = 0;
           else
@@ -949,7 +949,7 @@ namespace ElleLio.GRPC {
           previous = next;
       }
 
-      private static void InternalWriteToExit(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription nameSpaces, ref pb::WriteContext context)
+      private static void InternalWriteToExit(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription message, ref pb::WriteContext context)
       {
           state = 0;
       }
@@ -973,7 +973,7 @@ namespace ElleLio.GRPC {
       /// <summary>
       /// Routes to 8 for a null argument and 9 otherwise.
       /// </summary>
-      private static bool EqualsCheckNull(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static bool EqualsCheckNull(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
           int isNotNull;
           if (other == null) isNotNull = 0;
@@ -988,16 +988,16 @@ namespace ElleLio.GRPC {
           return obj;
       }
 
-      private static int GetHashCodeUnknownFields(ref int previous, ref int state, ref int buffer, ref int binaryPrecedence, StreamInputDynamicInfoSubscription message)
+      private static int GetHashCodeUnknownFields(ref int previous, ref int state, ref int buffer, ref int hash, StreamInputDynamicInfoSubscription message)
       {
-          int pre = binaryPrecedence ^ message._unknownFields.GetHashCode();
-          binaryPrecedence = pre;
-          int val = binaryPrecedence;
+          int pre = hash ^ message._unknownFields.GetHashCode();
+          hash = pre;
+          int val = hash;
           state = 0;
           return val;
       }
 
-      private static void InternalMergeFromReturn(ref int previous, ref int state, ref int buffer, ref uint input, StreamInputDynamicInfoSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromReturn(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInputDynamicInfoSubscription message, ref pb::ParseContext context)
       {
           state = 0;
       }
@@ -1015,12 +1015,12 @@ namespace ElleLio.GRPC {
       /// Stores the skipped field in _unknownFields so re-encoding keeps it, then reads the next
       /// tag.
       /// </summary>
-      private static void InternalMergeFromSkipField(ref int previous, ref int state, ref int buffer, ref uint input, StreamInputDynamicInfoSubscription exp, ref pb::ParseContext context)
+      private static void InternalMergeFromSkipField(ref int previous, ref int state, ref int buffer, ref uint tag, StreamInputDynamicInfoSubscription message, ref pb::ParseContext context)
       {
-          exp._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(exp._unknownFields, ref context);
+          message._unknownFields = pb::UnknownFieldSet.MergeFieldFrom(message._unknownFields, ref context);
           uint readTag = context.ReadTag();
-          uint tag = readTag;
-          input = tag;
+          uint tagValue = readTag;
+          tag = tagValue;
           int hasTag;
           if (readTag == 0u) hasTag = 0;
           else
@@ -1032,7 +1032,7 @@ namespace ElleLio.GRPC {
           previous = next;
       }
 
-      private static void MergeFromExit(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription remove)
+      private static void MergeFromExit(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
           state = 0;
       }
