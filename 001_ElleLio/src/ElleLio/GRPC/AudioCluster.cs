@@ -278,7 +278,7 @@ public sealed partial class AudioCluster : pb::IMessage<AudioCluster>
         // The same trick as in ParseCheckEndGroup applies here. Comparing a message with itself
         // selects step 18 and any other reference selects 19, so equality returns early without
         // comparing fields.
-        int state = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 18;
+        int state = ((message == other ? 1 : 0) + -1) * -1 * 1 + 18;
         nextState = state;
         return default;
     }
@@ -439,7 +439,7 @@ public sealed partial class AudioCluster : pb::IMessage<AudioCluster>
     {
         // Unknown fields feed the hash only when the set is non-null, because the step is reached
         // only after that null check.
-        int combined = hash ^ ((object)message._unknownFields).GetHashCode();
+        int combined = hash ^ message._unknownFields.GetHashCode();
         hash = combined;
         int result = hash;
         status = 0;

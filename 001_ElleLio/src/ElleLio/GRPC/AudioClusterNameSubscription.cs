@@ -62,13 +62,13 @@ namespace ElleLio.GRPC {
     }
 
     private static string ToStringStep(ref int next, ref int exit, ref int mode, AudioClusterNameSubscription self) {
-      string text = pb::JsonFormatter.ToDiagnosticString((pb::IMessage)self);
+      string text = pb::JsonFormatter.ToDiagnosticString(self);
       exit = 0;
       return text;
     }
 
     private static void MergeFromStreamStep(ref int next, ref int exit, ref int mode, pb::CodedInputStream input, AudioClusterNameSubscription message) {
-      input.ReadRawMessage((pb::IMessage)message);
+      input.ReadRawMessage(message);
       exit = 0;
     }
 
@@ -93,7 +93,7 @@ namespace ElleLio.GRPC {
 
     private static bool CompareUnknownFieldsStep(ref int next, ref int exit, ref int mode, AudioClusterNameSubscription other, AudioClusterNameSubscription self) {
       // Equality here depends on unknown fields alone, because the message has no declared fields.
-      bool equal = object.Equals((object)self._unknownFields, (object)other._unknownFields);
+      bool equal = object.Equals(self._unknownFields, other._unknownFields);
       exit = 0;
       return equal;
     }
@@ -105,7 +105,7 @@ namespace ElleLio.GRPC {
     }
 
     private static void WriteToStreamStep(ref int next, ref int exit, ref int mode, pb::CodedOutputStream output, AudioClusterNameSubscription message) {
-      output.WriteRawMessage((pb::IMessage)message);
+      output.WriteRawMessage(message);
       exit = 0;
     }
 
@@ -130,7 +130,7 @@ namespace ElleLio.GRPC {
       int initial = 1;
       hash = initial;
       int noUnknownFields;
-      if ((object)self._unknownFields != null) noUnknownFields = 0; else {
+      if (self._unknownFields != null) noUnknownFields = 0; else {
         noUnknownFields = 1;
       }
       // Selects state 13 when unknown fields are present and state 14 when they are null; the
@@ -170,7 +170,7 @@ namespace ElleLio.GRPC {
 
     private static void CheckUnknownFieldsForWriteStep(ref int next, ref int exit, ref int mode, AudioClusterNameSubscription self, ref pb::WriteContext output) {
       int noUnknownFields;
-      if ((object)self._unknownFields != null) noUnknownFields = 0; else {
+      if (self._unknownFields != null) noUnknownFields = 0; else {
         noUnknownFields = 1;
       }
       // Present unknown fields select state 18, where they are written, and null ones select state
@@ -205,7 +205,7 @@ namespace ElleLio.GRPC {
     private static bool ReferenceEqualsCheckStep(ref int next, ref int exit, ref int mode, AudioClusterNameSubscription other, AudioClusterNameSubscription self) {
       // The same reference selects state 10 and a different one selects state 11, so a message
       // always equals itself without a field comparison.
-      int nextState = (((object)other == (object)self ? 1 : 0) + -1) * -1 * 1 + 10;
+      int nextState = ((other == self ? 1 : 0) + -1) * -1 * 1 + 10;
       next = nextState;
       bool result = default;
       return result;
@@ -227,7 +227,7 @@ namespace ElleLio.GRPC {
 
     private static int MixUnknownFieldsHashStep(ref int next, ref int exit, ref int mode, ref int hash, AudioClusterNameSubscription self) {
       // XOR with the unknown-field hash: a starting hash of 1 and a field hash of 6 give 7.
-      int mixed = hash ^ ((object)self._unknownFields).GetHashCode();
+      int mixed = hash ^ self._unknownFields.GetHashCode();
       hash = mixed;
       int result = hash;
       exit = 0;
@@ -262,7 +262,7 @@ namespace ElleLio.GRPC {
       int initial = 0;
       size = initial;
       int noUnknownFields;
-      if ((object)self._unknownFields != null) noUnknownFields = 0; else {
+      if (self._unknownFields != null) noUnknownFields = 0; else {
         noUnknownFields = 1;
       }
       // Present unknown fields select state 21 to add their size, and null ones select state 22,

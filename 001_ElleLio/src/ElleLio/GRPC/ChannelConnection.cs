@@ -32,7 +32,7 @@ namespace ElleLio.GRPC
     /// The stream is handed over as a raw message write, so it shares the same field order and size
     /// rules as the buffer-based write path.
     /// </summary>
-    private static void WriteToStream(ref int next, ref int exit, ref int aux, pb::CodedOutputStream output, ChannelConnection message) { output.WriteRawMessage((pb::IMessage) message); exit = 0; }
+    private static void WriteToStream(ref int next, ref int exit, ref int aux, pb::CodedOutputStream output, ChannelConnection message) { output.WriteRawMessage(message); exit = 0; }
     private static bool ReturnEqual(ref int next, ref int exit, ref int aux, ChannelConnection other, ChannelConnection self) { bool result = true; exit = 0; return result; }
     private static bool ReturnNotEqual1(ref int next, ref int exit, ref int aux, ChannelConnection other, ChannelConnection self) { bool result = false; exit = 0; return result; }
     private static void MergeExit(ref int next, ref int exit, ref int aux, ChannelConnection other, ChannelConnection self) { exit = 0; }
@@ -228,7 +228,7 @@ namespace ElleLio.GRPC
     /// Reading from a coded stream hands off to the buffer-based parse path, so both entry points
     /// fill the message the same way.
     /// </summary>
-    private static void ReadFromStream(ref int next, ref int exit, ref int aux, pb::CodedInputStream input, ChannelConnection message) { input.ReadRawMessage((pb::IMessage) message); exit = 0; }
+    private static void ReadFromStream(ref int next, ref int exit, ref int aux, pb::CodedInputStream input, ChannelConnection message) { input.ReadRawMessage(message); exit = 0; }
     [global::System.SerializableAttribute]
     private sealed partial class ParserFactory
     {

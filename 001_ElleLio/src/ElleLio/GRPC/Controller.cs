@@ -26,7 +26,7 @@ namespace ElleLio.GRPC {
       // Reference equality is turned into a branch index rather than a bool: the same instance
       // gives (1 - 1) * -1 + 10 = 10, and a different instance gives (0 - 1) * -1 + 10 = 11. The
       // returned bool is only a placeholder; callers must read nextBlock.
-      int block = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 10;
+      int block = ((message == other ? 1 : 0) + -1) * -1 * 1 + 10;
       nextBlock = block;
       bool result = default;
       return result;
@@ -105,7 +105,7 @@ namespace ElleLio.GRPC {
       int flag;
       // A null unknown-field set is a valid state for these messages, meaning nothing unrecognised
       // was ever read or merged. Size, hash and write all test for null before touching the set.
-      if ((object)message._unknownFields != null) flag = 0; else
+      if (message._unknownFields != null) flag = 0; else
       {
         flag = 1;
       }
@@ -192,7 +192,7 @@ namespace ElleLio.GRPC {
     {
       // The hash starts from 1 and is XORed with the set's own hash. Two messages whose unknown
       // fields are equal must therefore hash the same, which matches the equality test below.
-      int combined = hash ^ ((object)message._unknownFields).GetHashCode();
+      int combined = hash ^ message._unknownFields.GetHashCode();
       hash = combined;
       int result = hash;
       exit = 0;
@@ -254,7 +254,7 @@ namespace ElleLio.GRPC {
       int initial = 1;
       hash = initial;
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else
+      if (message._unknownFields != null) flag = 0; else
       {
         flag = 1;
       }
@@ -270,7 +270,7 @@ namespace ElleLio.GRPC {
     {
       // object.Equals treats two null sets as equal, and a null set as unequal to a non-null one.
       // Because of this, a message that read one unknown field never equals a freshly built one.
-      bool result = object.Equals((object)message._unknownFields, (object)other._unknownFields);
+      bool result = object.Equals(message._unknownFields, other._unknownFields);
       exit = 0;
       return result;
     }
@@ -308,7 +308,7 @@ namespace ElleLio.GRPC {
     private static void InternalWriteToCheckUnknownFields(ref int nextBlock, ref int exit, ref int frame, mc.CreateChannelConnectionsResponse message, ref pb::WriteContext output)
     {
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else
+      if (message._unknownFields != null) flag = 0; else
       {
         flag = 1;
       }
@@ -397,7 +397,7 @@ namespace ElleLio.GRPC {
     {
       // The same instance gives block 10, and a different instance gives 11. The bool result is
       // unused by design.
-      int block = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 10;
+      int block = ((message == other ? 1 : 0) + -1) * -1 * 1 + 10;
       nextBlock = block;
       bool result = default;
       return result;
@@ -422,7 +422,7 @@ namespace ElleLio.GRPC {
       int initial = 0;
       size = initial;
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else
+      if (message._unknownFields != null) flag = 0; else
       {
         flag = 1;
       }
@@ -464,7 +464,7 @@ namespace ElleLio.GRPC {
     private static void InternalWriteToCheckUnknownFields(ref int nextBlock, ref int exit, ref int frame, mc.RemoveChannelConnections message, ref pb::WriteContext output)
     {
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else
+      if (message._unknownFields != null) flag = 0; else
       {
         flag = 1;
       }
@@ -502,7 +502,7 @@ namespace ElleLio.GRPC {
 
     private static bool EqualsCompareUnknownFields(ref int nextBlock, ref int exit, ref int frame, mc.RemoveChannelConnections other, mc.RemoveChannelConnections message)
     {
-      bool result = object.Equals((object)message._unknownFields, (object)other._unknownFields);
+      bool result = object.Equals(message._unknownFields, other._unknownFields);
       exit = 0;
       return result;
     }
@@ -517,7 +517,7 @@ namespace ElleLio.GRPC {
 
     private static int GetHashCodeAddUnknownFields(ref int nextBlock, ref int exit, ref int frame, ref int hash, mc.RemoveChannelConnections message)
     {
-      int combined = hash ^ ((object)message._unknownFields).GetHashCode();
+      int combined = hash ^ message._unknownFields.GetHashCode();
       hash = combined;
       int result = hash;
       exit = 0;
@@ -616,7 +616,7 @@ namespace ElleLio.GRPC {
       int initial = 1;
       hash = initial;
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else
+      if (message._unknownFields != null) flag = 0; else
       {
         flag = 1;
       }

@@ -188,7 +188,7 @@ namespace ElleLio.GRPC {
     {
         // The same reference gives (1-1)*-1+14 = 14, and different references give (0-1)*-1+14 =
         // 15. An object therefore equals itself without comparing any fields.
-        int next = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 14;
+        int next = ((message == other ? 1 : 0) + -1) * -1 * 1 + 14;
         state = next;
         bool result = default;
         return result;
@@ -208,7 +208,7 @@ namespace ElleLio.GRPC {
     {
         // Unknown fields are folded into the hash only when present, so that equal messages keep
         // equal hashes.
-        int combined = hash ^ ((object)message._unknownFields).GetHashCode();
+        int combined = hash ^ message._unknownFields.GetHashCode();
         hash = combined;
         int result = hash;
         flow = 0;
@@ -245,7 +245,7 @@ namespace ElleLio.GRPC {
         int branch;
         // The null check decides whether there are unknown fields to write: 32 writes them, 33
         // returns.
-        if ((object)message._unknownFields != null) branch = 0; else {
+        if (message._unknownFields != null) branch = 0; else {
             branch = 1;
         }
         int next = branch * 1 + 32;
@@ -276,12 +276,12 @@ namespace ElleLio.GRPC {
 
     static int HashCollections(ref int state, ref int flow, ref int unused, ref int hash, ref ulong talkerEntityId, CreateChannelConnectionsRequest message)
     {
-        int combined = hash ^ ((object)message.listenersEntityId_).GetHashCode();
+        int combined = hash ^ message.listenersEntityId_.GetHashCode();
         hash = combined;
-        combined = hash ^ ((object)message.ListenerClusterToTalkerClusterConnections).GetHashCode();
+        combined = hash ^ message.ListenerClusterToTalkerClusterConnections.GetHashCode();
         hash = combined;
         int branch;
-        if ((object)message._unknownFields != null) branch = 0; else {
+        if (message._unknownFields != null) branch = 0; else {
             branch = 1;
         }
         int next = branch * 1 + 25;
@@ -323,7 +323,7 @@ namespace ElleLio.GRPC {
         message.listenersEntityId_.WriteTo(ref output, _repeated_listenersEntityId_codec);
         message.listenerClusterToTalkerClusterConnections_.WriteTo(ref output, _map_listenerClusterToTalkerClusterConnections_codec);
         int branch;
-        if ((object)message._unknownFields != null) branch = 0; else {
+        if (message._unknownFields != null) branch = 0; else {
             branch = 1;
         }
         int next = branch * 1 + 32;
@@ -424,7 +424,7 @@ namespace ElleLio.GRPC {
         size = size + message.listenerClusterToTalkerClusterConnections_.CalculateSize(_map_listenerClusterToTalkerClusterConnections_codec);
         int branch;
         // Unknown fields add their own encoded size when present: 37 adds them, 38 returns.
-        if ((object)message._unknownFields != null) branch = 0; else {
+        if (message._unknownFields != null) branch = 0; else {
             branch = 1;
         }
         int next = branch * 1 + 37;
@@ -442,12 +442,12 @@ namespace ElleLio.GRPC {
         // as the default.
         int combined = previous ^ talkerEntityId.GetHashCode();
         hash = combined;
-        combined = hash ^ ((object)message.listenersEntityId_).GetHashCode();
+        combined = hash ^ message.listenersEntityId_.GetHashCode();
         hash = combined;
-        combined = hash ^ ((object)message.ListenerClusterToTalkerClusterConnections).GetHashCode();
+        combined = hash ^ message.ListenerClusterToTalkerClusterConnections.GetHashCode();
         hash = combined;
         int branch;
-        if ((object)message._unknownFields != null) branch = 0; else {
+        if (message._unknownFields != null) branch = 0; else {
             branch = 1;
         }
         int next = branch * 1 + 25;
@@ -571,7 +571,7 @@ namespace ElleLio.GRPC {
         size = size + message.listenersEntityId_.CalculateSize(_repeated_listenersEntityId_codec);
         size = size + message.listenerClusterToTalkerClusterConnections_.CalculateSize(_map_listenerClusterToTalkerClusterConnections_codec);
         int branch;
-        if ((object)message._unknownFields != null) branch = 0; else {
+        if (message._unknownFields != null) branch = 0; else {
             branch = 1;
         }
         int next = branch * 1 + 37;

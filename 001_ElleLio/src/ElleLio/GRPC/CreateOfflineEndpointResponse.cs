@@ -86,7 +86,7 @@ namespace ElleLio.GRPC {
     }
 
     private static bool EqualsCheckSame(ref int next, ref int exit, ref int spare, CreateOfflineEndpointResponse other, CreateOfflineEndpointResponse message) {
-      next = ((object)other == (object)message ? 0 : 1) * 1 + 12;
+      next = (other == message ? 0 : 1) * 1 + 12;
       var result = default(bool);
       return result;
     }
@@ -147,7 +147,7 @@ namespace ElleLio.GRPC {
     }
 
     private static int GetHashCodeUnknownFields(ref int next, ref int exit, ref int spare, ref int hash, ref int value, CreateOfflineEndpointResponse message) {
-      hash = hash ^ ((object)message._unknownFields).GetHashCode();
+      hash = hash ^ message._unknownFields.GetHashCode();
       var result = hash;
       exit = 0;
       return result;

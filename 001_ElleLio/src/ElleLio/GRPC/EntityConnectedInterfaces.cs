@@ -113,12 +113,12 @@ private static int HashRepeatedFields(ref int next, ref int exit, ref int mode, 
         // give the same value, which keeps it consistent with Equals.
         int value = 1;
         hash = value;
-        value = hash ^ ((object)message.primaryController_).GetHashCode();
+        value = hash ^ message.primaryController_.GetHashCode();
         hash = value;
-        value = hash ^ ((object)message.secondaryController_).GetHashCode();
+        value = hash ^ message.secondaryController_.GetHashCode();
         hash = value;
         int isNull;
-        if ((object)message._unknownFields != null) isNull = 0; else {
+        if (message._unknownFields != null) isNull = 0; else {
             isNull = 1;
         }
         // A null unknown-field set gives state 20, which returns the hash as it is; a non-null set
@@ -140,7 +140,7 @@ private static bool CompareUnknownFields(ref int next, ref int exit, ref int mod
     {
         // Unknown fields count toward equality, so two messages with the same lists but different
         // unknown data are not equal.
-        bool result = object.Equals((object)message._unknownFields, (object)other._unknownFields);
+        bool result = object.Equals(message._unknownFields, other._unknownFields);
         exit = 0;
         return result;
     }
@@ -172,7 +172,7 @@ private static void ReadSecondaryControllerEntries(ref int next, ref int exit, r
 
 private static void WriteToStream(ref int next, ref int exit, ref int mode, pb::CodedOutputStream output, EntityConnectedInterfaces message)
     {
-        output.WriteRawMessage((pb::IMessage)message);
+        output.WriteRawMessage(message);
         exit = 0;
     }
 
@@ -244,7 +244,7 @@ private static bool EqualsObject(ref int next, ref int exit, ref int mode, Entit
 
 private static int HashUnknownFields(ref int next, ref int exit, ref int mode, ref int hash, EntityConnectedInterfaces message)
     {
-        int value = hash ^ ((object)message._unknownFields).GetHashCode();
+        int value = hash ^ message._unknownFields.GetHashCode();
         hash = value;
         int result = hash;
         exit = 0;
@@ -260,7 +260,7 @@ private static int SumRepeatedFieldSizes(ref int next, ref int exit, ref int mod
         value = size + message.secondaryController_.CalculateSize(_repeated_secondaryController_codec);
         size = value;
         int isNull;
-        if ((object)message._unknownFields != null) isNull = 0; else {
+        if (message._unknownFields != null) isNull = 0; else {
             isNull = 1;
         }
         // A null unknown-field set gives state 28, which returns the size as it is; a non-null set
@@ -313,7 +313,7 @@ private static bool CheckSameInstance(ref int next, ref int exit, ref int mode, 
     {
         // The same instance gives state 12 and a different one gives state 13, so comparing a
         // message with itself skips the field checks.
-        int notSame = (((object)other == (object)message ? 1 : 0) + -1) * -1;
+        int notSame = ((other == message ? 1 : 0) + -1) * -1;
         int state = notSame * 1 + 12;
         next = state;
         bool result = default;
@@ -322,7 +322,7 @@ private static bool CheckSameInstance(ref int next, ref int exit, ref int mode, 
 
 private static string FormatDiagnostic(ref int next, ref int exit, ref int mode, EntityConnectedInterfaces message)
     {
-        string text = pb::JsonFormatter.ToDiagnosticString((pb::IMessage)message);
+        string text = pb::JsonFormatter.ToDiagnosticString(message);
         exit = 0;
         return text;
     }
@@ -362,7 +362,7 @@ private static void WriteRepeatedFields(ref int next, ref int exit, ref int mode
         message.primaryController_.WriteTo(ref output, _repeated_primaryController_codec);
         message.secondaryController_.WriteTo(ref output, _repeated_secondaryController_codec);
         int isNull;
-        if ((object)message._unknownFields != null) isNull = 0; else {
+        if (message._unknownFields != null) isNull = 0; else {
             isNull = 1;
         }
         // A null unknown-field set gives state 25, which finishes writing; a non-null set gives
@@ -403,7 +403,7 @@ private static bool CheckOtherNotNull(ref int next, ref int exit, ref int mode, 
 
 private static void ReadFromStream(ref int next, ref int exit, ref int mode, pb::CodedInputStream input, EntityConnectedInterfaces message)
     {
-        input.ReadRawMessage((pb::IMessage)message);
+        input.ReadRawMessage(message);
         exit = 0;
     }
 

@@ -40,7 +40,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static int HashCheckUnknownFields(ref int next, ref int exit, ref int mode, ref int hash, ref global::ElleLio.GRPC.EntityDiscoverEventType type, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
     int flag;
-    if ((object)message._unknownFields != (object)null) flag = 0; else                              {
+    if (message._unknownFields != null) flag = 0; else                              {
       flag = 1;
     }
     int value = flag * 1 + 25;
@@ -66,7 +66,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void ParseEventAndReadTag(ref int next, ref int exit, ref int mode, ref uint tag, global::ElleLio.GRPC.EntityDiscoverEvent message, ref global::Google.Protobuf.ParseContext input)
   {
     message.Event = new global::Google.Protobuf.WellKnownTypes.Any();
-    input.ReadMessage((global::Google.Protobuf.IMessage)message.Event);
+    input.ReadMessage(message.Event);
     uint read = input.ReadTag();
     uint value = read;
     tag = value;
@@ -90,7 +90,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
     output.WriteRawTag((byte)8);
     output.WriteEnum((int)message.Type);
     int flag;
-    if ((object)message.event_ == (object)null) flag = 0; else                                {
+    if (message.event_ == null) flag = 0; else                                {
       flag = 1;
     }
     int state = flag * 1 + 32;
@@ -107,7 +107,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void MergeCheckSourceEvent(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent source, global::ElleLio.GRPC.EntityDiscoverEvent target)
   {
     int flag;
-    if ((object)source.event_ != (object)null) flag = 0; else                                {
+    if (source.event_ != null) flag = 0; else                                {
       flag = 1;
     }
     int state = flag * 3 + 48;
@@ -151,7 +151,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void MergeCheckTargetEvent(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent source, global::ElleLio.GRPC.EntityDiscoverEvent target)
   {
     int flag;
-    if ((object)target.event_ == (object)null) flag = 0; else                                {
+    if (target.event_ == null) flag = 0; else                                {
       flag = 1;
     }
     int state = flag * 1 + 49;
@@ -161,8 +161,8 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void WriteEventField(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message, ref pb::WriteContext output)
   {
     output.WriteRawTag((byte)18);
-    output.WriteMessage((global::Google.Protobuf.IMessage)message.Event);
-    int state = (((object)message._unknownFields == null ? 1 : 0) != 1 ? 1 : 0) * 1 + 34;
+    output.WriteMessage(message.Event);
+    int state = ((message._unknownFields == null ? 1 : 0) != 1 ? 1 : 0) * 1 + 34;
     next = state;
   }
 
@@ -183,7 +183,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static int HashUnknownFields(ref int next, ref int exit, ref int mode, ref int hash, ref global::ElleLio.GRPC.EntityDiscoverEventType type, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    int value = hash ^ ((object)message._unknownFields).GetHashCode();
+    int value = hash ^ message._unknownFields.GetHashCode();
     hash = value;
     int result = hash;
     exit = 0;
@@ -192,7 +192,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static void WriteToStream(ref int next, ref int exit, ref int mode, Google.Protobuf.CodedOutputStream output, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    output.WriteRawMessage((global::Google.Protobuf.IMessage)message);
+    output.WriteRawMessage(message);
     exit = 0;
   }
 
@@ -200,7 +200,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   {
     int value = size + (1 + Google.Protobuf.CodedOutputStream.ComputeEnumSize((int)message.Type));
     size = value;
-    int state = (((object)message.event_ == null ? 1 : 0) != 0 ? 1 : 0) * 1 + 44;
+    int state = ((message.event_ == null ? 1 : 0) != 0 ? 1 : 0) * 1 + 44;
     next = state;
     int result = default;
     return result;
@@ -222,7 +222,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static void MergeFromStream(ref int next, ref int exit, ref int mode, Google.Protobuf.CodedInputStream input, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    input.ReadRawMessage((global::Google.Protobuf.IMessage)message);
+    input.ReadRawMessage(message);
     exit = 0;
   }
 
@@ -252,10 +252,10 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static int HashEvent(ref int next, ref int exit, ref int mode, ref int hash, ref global::ElleLio.GRPC.EntityDiscoverEventType type, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    int value = hash ^ ((object)message.Event).GetHashCode();
+    int value = hash ^ message.Event.GetHashCode();
     hash = value;
     int flag;
-    if ((object)message._unknownFields != (object)null) flag = 0; else                                {
+    if (message._unknownFields != null) flag = 0; else                                {
       flag = 1;
     }
     int state = flag * 1 + 25;
@@ -277,7 +277,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void WriteCheckUnknownFields(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message, ref pb::WriteContext output)
   {
     int flag;
-    if ((object)message._unknownFields != (object)null) flag = 0; else                                {
+    if (message._unknownFields != null) flag = 0; else                                {
       flag = 1;
     }
     int state = flag * 1 + 34;
@@ -292,7 +292,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
     int combined = previous ^ type.GetHashCode();
     hash = combined;
     int flag;
-    if ((object)message.event_ != (object)null) flag = 0; else {
+    if (message.event_ != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 23;
@@ -328,7 +328,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static bool EqualsCheckSame(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message, global::ElleLio.GRPC.EntityDiscoverEvent other)
   {
-    int state = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 14;
+    int state = ((message == other ? 1 : 0) + -1) * -1 * 1 + 14;
     next = state;
     bool result = default;
     return result;
@@ -343,7 +343,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static int HashCheckEvent(ref int next, ref int exit, ref int mode, ref int hash, ref global::ElleLio.GRPC.EntityDiscoverEventType type, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
     int flag;
-    if ((object)message.event_ != (object)null) flag = 0; else {
+    if (message.event_ != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 23;
@@ -387,7 +387,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void ParseCheckEvent(ref int next, ref int exit, ref int mode, ref uint tag, global::ElleLio.GRPC.EntityDiscoverEvent message, ref pb::ParseContext input)
   {
     int flag;
-    if ((object)message.event_ == (object)null) flag = 0; else {
+    if (message.event_ == null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 61;
@@ -396,10 +396,10 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static int CalculateEventSize(ref int next, ref int exit, ref int mode, ref int size, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    int value = size + (1 + Google.Protobuf.CodedOutputStream.ComputeMessageSize((global::Google.Protobuf.IMessage)message.Event));
+    int value = size + (1 + Google.Protobuf.CodedOutputStream.ComputeMessageSize(message.Event));
     size = value;
     int flag;
-    if ((object)message._unknownFields != (object)null) flag = 0; else {
+    if (message._unknownFields != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 41;
@@ -416,7 +416,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static bool EqualsUnknownFields(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message, global::ElleLio.GRPC.EntityDiscoverEvent other)
   {
-    bool result = object.Equals((object)other._unknownFields, (object)message._unknownFields);
+    bool result = object.Equals(other._unknownFields, message._unknownFields);
     exit = 0;
     return result;
   }
@@ -459,7 +459,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static void ParseExistingEventAndReadTag(ref int next, ref int exit, ref int mode, ref uint tag, global::ElleLio.GRPC.EntityDiscoverEvent message, ref pb::ParseContext input)
   {
-    input.ReadMessage((global::Google.Protobuf.IMessage)message.Event);
+    input.ReadMessage(message.Event);
     uint read = input.ReadTag();
     uint value = read;
     tag = value;
@@ -517,7 +517,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static void WriteCheckEvent(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message, ref pb::WriteContext output)
   {
     int flag;
-    if ((object)message.event_ != (object)null) flag = 0; else {
+    if (message.event_ != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 32;
@@ -528,7 +528,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   {
     target.Type = source.Type;
     int flag;
-    if ((object)source.event_ != (object)null) flag = 0; else {
+    if (source.event_ != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 3 + 48;
@@ -552,7 +552,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static int CalculateCheckUnknownFields(ref int next, ref int exit, ref int mode, ref int size, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
     int flag;
-    if ((object)message._unknownFields != (object)null) flag = 0; else {
+    if (message._unknownFields != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 41;
@@ -563,7 +563,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
 
   private static string FormatDiagnostic(ref int next, ref int exit, ref int mode, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
-    string text = pb::JsonFormatter.ToDiagnosticString((global::Google.Protobuf.IMessage)message);
+    string text = pb::JsonFormatter.ToDiagnosticString(message);
     exit = 0;
     return text;
   }
@@ -571,7 +571,7 @@ public sealed partial class EntityDiscoverEvent : pb::IMessage<EntityDiscoverEve
   private static int CalculateCheckEvent(ref int next, ref int exit, ref int mode, ref int size, global::ElleLio.GRPC.EntityDiscoverEvent message)
   {
     int flag;
-    if ((object)message.event_ != (object)null) flag = 0; else {
+    if (message.event_ != null) flag = 0; else {
       flag = 1;
     }
     int state = flag * 1 + 39;

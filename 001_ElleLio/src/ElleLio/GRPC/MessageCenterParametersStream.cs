@@ -75,7 +75,7 @@ namespace ElleLio.GRPC {
     }
     private static void CheckWriteUnknownFields(ref int state, ref int exit, ref int spare, MessageCenterParametersStream message, ref pb::WriteContext output) {
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else {
+      if (message._unknownFields != null) flag = 0; else {
         flag = 1;
       }
       int next = flag * 1 + 34;
@@ -150,7 +150,7 @@ namespace ElleLio.GRPC {
     }
     private static int CheckSizeUnknownFields(ref int state, ref int exit, ref int spare, ref int size, MessageCenterParametersStream message) {
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else {
+      if (message._unknownFields != null) flag = 0; else {
         flag = 1;
       }
       int next = flag * 1 + 41;
@@ -207,7 +207,7 @@ namespace ElleLio.GRPC {
       int combined = previous ^ streamIndexValue.GetHashCode();
       hash = combined;
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else {
+      if (message._unknownFields != null) flag = 0; else {
         flag = 1;
       }
       int next = flag * 1 + 25;
@@ -225,7 +225,7 @@ namespace ElleLio.GRPC {
     }
     private static int CheckHashUnknownFields(ref int state, ref int exit, ref int spare, ref int hash, ref ulong entityIdValue, ref uint streamIndexValue, MessageCenterParametersStream message) {
         int flag;
-      if ((object)message._unknownFields != null) flag = 0; else {
+      if (message._unknownFields != null) flag = 0; else {
         flag = 1;
       }
       int next = flag * 1 + 25;
@@ -417,7 +417,7 @@ namespace ElleLio.GRPC {
         output.WriteRawTag(16);
         output.WriteUInt32(message.StreamIndex);
         int flag;
-        if ((object)message._unknownFields != null) flag = 0; else {
+        if (message._unknownFields != null) flag = 0; else {
         flag = 1;
       }
       int next = flag * 1 + 34;
@@ -475,7 +475,7 @@ namespace ElleLio.GRPC {
       int total = size + (1 + pb::CodedOutputStream.ComputeUInt32Size(message.StreamIndex));
       size = total;
       int flag;
-      if ((object)message._unknownFields != null) flag = 0; else {
+      if (message._unknownFields != null) flag = 0; else {
         flag = 1;
       }
       int next = flag * 1 + 41;

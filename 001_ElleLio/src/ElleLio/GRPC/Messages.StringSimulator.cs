@@ -136,7 +136,7 @@ namespace ElleLio.GRPC {
     {
       // The same reference gives state 10, so the comparison can return early; different
       // references give state 11.
-      int ra = ((((object)message == (object)other ? 1 : 0) + -1) * -1) * 1  + 10;state = ra;
+      int ra = (((message == other ? 1 : 0) + -1) * -1) * 1  + 10;state = ra;
       bool b = default(bool);
       return b;
     }

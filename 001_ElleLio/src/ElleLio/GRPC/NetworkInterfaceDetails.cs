@@ -539,7 +539,7 @@ namespace ElleLio.GRPC {
     {
       // Reference equality short-circuits to true before any field is compared. The inverted flag
       // sends the same object to 20 and any other object to 21.
-      int state = ((((object)other == current) ? 1 : 0) + -1) * -1 * 1 + 21;
+      int state = (((other == current) ? 1 : 0) + -1) * -1 * 1 + 21;
       nextState = state;
       bool result = default;
       return result;

@@ -86,7 +86,7 @@ namespace ElleLio.GRPC {
       int branch;
       // A null source Details gives 48 and leaves the target Details untouched. Non-null gives 51,
       // where CopyInterfaceId follows the same rule.
-      if ((object)other.details_ != null) branch = 0; else {
+      if (other.details_ != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 3 + 48;
@@ -123,7 +123,7 @@ namespace ElleLio.GRPC {
     static void WriteToStream(ref int next, ref int exit, ref int spare, pb::CodedOutputStream output, NetworkInterfaceUpdatedEvent message) {
       // WriteRawMessage goes through the buffer-based WriteTo path. Size and write must agree on
       // which fields are present, or the length prefixes of enclosing messages will be wrong.
-      output.WriteRawMessage((pb::IMessage)message);
+      output.WriteRawMessage(message);
       exit = 0;
     }
     static void WriteCheckInterfaceId(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent message, ref pb::WriteContext output) {
@@ -137,7 +137,7 @@ namespace ElleLio.GRPC {
     static string ToDiagnosticText(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent message) {
       // ToDiagnosticString gives the JSON form including unknown fields; it is for debugging
       // output, not for JSON interchange.
-      string text = pb::JsonFormatter.ToDiagnosticString((pb::IMessage)message);
+      string text = pb::JsonFormatter.ToDiagnosticString(message);
       exit = 0;
       return text;
     }
@@ -172,7 +172,7 @@ namespace ElleLio.GRPC {
     }
     static int HashCheckUnknownFields(ref int next, ref int exit, ref int spare, ref int hash, NetworkInterfaceUpdatedEvent message) {
       int branch;
-      if ((object)message._unknownFields != null) branch = 0; else {
+      if (message._unknownFields != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 1 + 25;
@@ -191,7 +191,7 @@ namespace ElleLio.GRPC {
     /// embedded messages.
     /// </summary>
     static void ParseExistingDetails(ref int next, ref int exit, ref int spare, ref uint tag, NetworkInterfaceUpdatedEvent message, ref pb::ParseContext input) {
-      input.ReadMessage((pb::IMessage)message.Details);
+      input.ReadMessage(message.Details);
       uint readTag = input.ReadTag();
       uint current = readTag;
       tag = current;
@@ -241,7 +241,7 @@ namespace ElleLio.GRPC {
       next = state;
     }
     static int HashUnknownFields(ref int next, ref int exit, ref int spare, ref int hash, NetworkInterfaceUpdatedEvent message) {
-      int combined = hash ^ ((object)message._unknownFields).GetHashCode();
+      int combined = hash ^ message._unknownFields.GetHashCode();
       hash = combined;
       int result = hash;
       exit = 0;
@@ -250,7 +250,7 @@ namespace ElleLio.GRPC {
     static void MergeFromStream(ref int next, ref int exit, ref int spare, pb::CodedInputStream input, NetworkInterfaceUpdatedEvent message) {
       // ReadRawMessage merges into the existing message and does not clear it first, so fields
       // already set stay unless the input overrides them.
-      input.ReadRawMessage((pb::IMessage)message);
+      input.ReadRawMessage(message);
       exit = 0;
     }
     static void SetDetailsValue(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent message, NetworkInterfaceDetails value) {
@@ -290,10 +290,10 @@ namespace ElleLio.GRPC {
     static int AddDetailsSize(ref int next, ref int exit, ref int spare, ref int size, NetworkInterfaceUpdatedEvent message) {
       // The added 1 is the single byte of tag 18; ComputeMessageSize includes the length prefix of
       // the nested message.
-      int sum = size + (1 + pb::CodedOutputStream.ComputeMessageSize((pb::IMessage)message.Details));
+      int sum = size + (1 + pb::CodedOutputStream.ComputeMessageSize(message.Details));
       size = sum;
       int branch;
-      if ((object)message._unknownFields != null) branch = 0; else {
+      if (message._unknownFields != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 1 + 41;
@@ -311,7 +311,7 @@ namespace ElleLio.GRPC {
     static bool EqualsUnknownFields(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent other, NetworkInterfaceUpdatedEvent target) {
       // object.Equals also holds when both unknown-field sets are null, so two messages with no
       // unknown fields compare equal here.
-      bool result = object.Equals((object)target._unknownFields, (object)other._unknownFields);
+      bool result = object.Equals(target._unknownFields, other._unknownFields);
       exit = 0;
       return result;
     }
@@ -344,7 +344,7 @@ namespace ElleLio.GRPC {
     }
     static void WriteCheckUnknownFields(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent message, ref pb::WriteContext output) {
       int branch;
-      if ((object)message._unknownFields != null) branch = 0; else {
+      if (message._unknownFields != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 1 + 34;
@@ -369,7 +369,7 @@ namespace ElleLio.GRPC {
       // This runs only when details_ is null. The new instance is assigned before reading so the
       // parsed data lands in the message itself.
       message.Details = new NetworkInterfaceDetails();
-      input.ReadMessage((pb::IMessage)message.Details);
+      input.ReadMessage(message.Details);
       uint readTag = input.ReadTag();
       uint current = readTag;
       tag = current;
@@ -411,7 +411,7 @@ namespace ElleLio.GRPC {
     static bool EqualsCheckSame(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent other, NetworkInterfaceUpdatedEvent target) {
       // Reference equality gives 15, any other pair gives 14. The same instance short-circuits
       // before any field comparison.
-      int state = (((object)other == (object)target ? 1 : 0) + -1) * -1 * 1 + 14;
+      int state = ((other == target ? 1 : 0) + -1) * -1 * 1 + 14;
       next = state;
       bool result = default(bool);
       return result;
@@ -420,7 +420,7 @@ namespace ElleLio.GRPC {
       int combined = hash ^ message.Details.GetHashCode();
       hash = combined;
       int branch;
-      if ((object)message._unknownFields != null) branch = 0; else {
+      if (message._unknownFields != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 1 + 25;
@@ -436,7 +436,7 @@ namespace ElleLio.GRPC {
     }
     static int SizeCheckUnknownFields(ref int next, ref int exit, ref int spare, ref int size, NetworkInterfaceUpdatedEvent message) {
       int branch;
-      if ((object)message._unknownFields != null) branch = 0; else {
+      if (message._unknownFields != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 1 + 41;
@@ -451,9 +451,9 @@ namespace ElleLio.GRPC {
     static void WriteDetails(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent message, ref pb::WriteContext output) {
       // Raw tag 18 must match the tag that ParseCheckDetailsTag accepts.
       output.WriteRawTag((byte)18);
-      output.WriteMessage((pb::IMessage)message.Details);
+      output.WriteMessage(message.Details);
       int branch;
-      if ((object)message._unknownFields != null) branch = 0; else {
+      if (message._unknownFields != null) branch = 0; else {
         branch = 1;
       }
       int state = branch * 1 + 34;
@@ -511,7 +511,7 @@ namespace ElleLio.GRPC {
     static bool EqualsCheckDetails(ref int next, ref int exit, ref int spare, NetworkInterfaceUpdatedEvent other, NetworkInterfaceUpdatedEvent target) {
       // object.Equals treats two null Details as equal and one null as unequal. Equal gives 19 and
       // unequal gives 18.
-      int state = (object.Equals((object)target.Details, (object)other.Details) ? 1 : 0) * 1 + 18;
+      int state = (object.Equals(target.Details, other.Details) ? 1 : 0) * 1 + 18;
       next = state;
       bool result = default(bool);
       return result;

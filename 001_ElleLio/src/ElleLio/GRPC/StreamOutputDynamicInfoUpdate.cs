@@ -455,7 +455,7 @@ namespace ElleLio.GRPC { [global::System.Diagnostics.DebuggerDisplayAttribute("{
     {
         // The sign trick maps "same reference" to 16 and "different reference" to 17. This lets a
         // message compare equal to itself without reading any field.
-        int state = (((object)other == (object)message ? 1 : 0) + -1) * -1 * 1 + 16;
+        int state = ((other == message ? 1 : 0) + -1) * -1 * 1 + 16;
         nextState = state;
         bool result = default;
         return result;
@@ -856,7 +856,7 @@ namespace ElleLio.GRPC { [global::System.Diagnostics.DebuggerDisplayAttribute("{
     {
         // The unknown-field set is non-null on this path, so calling GetHashCode on it cannot
         // throw here.
-        int combined = hash ^ ((object)message._unknownFields).GetHashCode();
+        int combined = hash ^ message._unknownFields.GetHashCode();
         hash = combined;
         int result = hash;
         exitState = 0;

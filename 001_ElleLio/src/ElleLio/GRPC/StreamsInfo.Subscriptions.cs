@@ -39,7 +39,7 @@ namespace ElleLio.GRPC {
       /// </summary>
       private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInfoNameSubscription other, StreamInfoNameSubscription message)
       {
-          int pre = (((object) other == (object) message ? 1 : 0) + -1) * -1 * 1 + 10;
+          int pre = ((other == message ? 1 : 0) + -1) * -1 * 1 + 10;
           previous = pre;
           global::System.Boolean obj = default;
           return obj;
@@ -513,7 +513,7 @@ namespace ElleLio.GRPC {
       /// </summary>
       private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInfoFormatSubscription other, StreamInfoFormatSubscription message)
       {
-          int pre = (((object) other == (object) message ? 1 : 0) + -1) * -1 * 1 + 10;
+          int pre = ((other == message ? 1 : 0) + -1) * -1 * 1 + 10;
           previous = pre;
           global::System.Boolean obj = default;
           return obj;
@@ -832,7 +832,7 @@ namespace ElleLio.GRPC {
       /// </summary>
       private static bool EqualsCheckSame(ref int previous, ref int state, ref int buffer, StreamInputDynamicInfoSubscription other, StreamInputDynamicInfoSubscription message)
       {
-          int pre = (((object) other == (object) message ? 1 : 0) + -1) * -1 * 1 + 10;
+          int pre = ((other == message ? 1 : 0) + -1) * -1 * 1 + 10;
           previous = pre;
           global::System.Boolean obj = default;
           return obj;

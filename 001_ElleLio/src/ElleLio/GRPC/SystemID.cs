@@ -211,7 +211,7 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
   private static bool CheckSameInstance(ref int next, ref int exit, ref int spare, SystemID message, SystemID other) {
     // If both references are the same object, the message is equal to itself without comparing any
     // fields.
-    int state = (((object)message == (object)other ? 1 : 0) + -1) * -1 * 1 + 14;
+    int state = ((message == other ? 1 : 0) + -1) * -1 * 1 + 14;
     next = state;
     bool result = default;
     return result;
@@ -478,7 +478,7 @@ public sealed partial class SystemID : pb::IMessage<SystemID>
   }
 
   private static void MergeFromCodedStream(ref int next, ref int exit, ref int spare, pb::CodedInputStream input, SystemID message) {
-    input.ReadRawMessage((pb::IMessage)message);
+    input.ReadRawMessage(message);
     exit = 0;
   }
 
