@@ -23,8 +23,7 @@ public partial class GrpcControllerAdapter : GrpcBaseAdapter<EntityDiscoverEvent
     {
         return SafeClientCall(async () =>
         {
-            var res = await _client.DumpNetworkEntitiesAsync(new(){Binary = binary}, cancellationToken: cancellationToken);
-            return res.Content.ToArray();
+            return (await _client.DumpNetworkEntitiesAsync(new(){Binary = binary}, cancellationToken: cancellationToken)).Content.ToArray();
         });
     }
     

@@ -45,10 +45,7 @@ public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, Avail
                 Identifier = id,
             };
 
-            var call = this._client!.RemoveSystemIdAsync(request);
-            var response = call.ResponseAsync;
-
-            return response;
+            return this._client!.RemoveSystemIdAsync(request).ResponseAsync;
         });
     }
 
@@ -61,8 +58,7 @@ public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, Avail
                 Name = name
             };
 
-            var call = this._client!.AddNewSystemIdAsync(request);
-            var response = await call;
+            var response = await this._client!.AddNewSystemIdAsync(request);
 
             return new AvailableSystemIdDto(response.CreatedSystemId.Identifier, response.CreatedSystemId.Name);
         });
@@ -87,8 +83,7 @@ public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, Avail
                 NewName = name,
             };
 
-            var call = this._client!.ReplaceSystemIdAsync(request);
-            var response = await call;
+            var response = await this._client!.ReplaceSystemIdAsync(request);
 
             // A rename can return a different identifier, so the identifier comes from the
             // response rather than the id that was passed in.
@@ -114,10 +109,7 @@ public class GrpcSystemsIdAdapter : GrpcBaseAdapter<ObserveSystemIdsEvent, Avail
                 });
             }
 
-            var call = this._client!.SetSystemIdForEntitiesAsync(request);
-            var response = call.ResponseAsync;
-
-            return response;
+            return this._client!.SetSystemIdForEntitiesAsync(request).ResponseAsync;
         });
     }
 }
