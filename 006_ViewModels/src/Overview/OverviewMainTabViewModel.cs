@@ -164,9 +164,9 @@ namespace ViewModels.Overview
         }
 
         [RelayCommand]
-        private void ShowListenerStream(object viewSomethingData)
+        private void ShowListenerStream(object parameter)
         {
-            if (viewSomethingData is ViewInputStream viewInputStream)
+            if (parameter is ViewInputStream viewInputStream)
             {
                 _navigationService.Navigate(NavigationRequest
                     .From(this, null)
