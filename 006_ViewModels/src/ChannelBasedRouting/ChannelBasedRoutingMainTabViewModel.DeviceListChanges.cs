@@ -10,7 +10,7 @@ namespace ViewModels.ChannelBasedRouting
         /// Removes listener wrappers whose devices left the list and clears highlights pointing at
         /// removed devices. Devices reported in both the removed and added lists are kept.
         /// </summary>
-        void RemoveListenerHandler(object? sender, RedundantConnectionsDeviceListChangedEventArgs e)
+        void RemoveDepartedDevices(object? sender, RedundantConnectionsDeviceListChangedEventArgs e)
         {
             foreach (var removedListener in e.RemovedListeners)
             {
@@ -43,7 +43,7 @@ namespace ViewModels.ChannelBasedRouting
             }
         }
 
-        void UpdateHandler(RedundantConnectionsDeviceListChangedEventArgs e)
+        void AddArrivedListeners(RedundantConnectionsDeviceListChangedEventArgs e)
         {
             foreach (var addedListener in e.AddedListeners)
             {

@@ -161,8 +161,8 @@ public partial class ChannelBasedRoutingMainTabViewModel : ObservableObject, ICh
     {
         _dispatcherService.EnqueueOnUiThread(() =>
         {
-            RemoveListenerHandler(sender, e);
-            UpdateHandler(e);
+            RemoveDepartedDevices(sender, e);
+            AddArrivedListeners(e);
             Talkers.Reset(_redundantConnectionsService.Talkers);
             UpdateFilteredTalkers();
             UpdateFilteredListeners();
