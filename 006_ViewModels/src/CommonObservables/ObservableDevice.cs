@@ -131,7 +131,7 @@ public partial class ObservableDevice : ObservableObject
     /// </summary>
     public DeviceMappingsSnapshot GetMappingsDefinition() => new(this, _inputStreams.ToDictionary(
         stream => stream,
-        stream => (IReadOnlyDictionary<uint, IReadOnlySet<ObservableInputCluster>>)stream.BuildMappings(((IAvbInputStream)stream.CoreStream).Mappings ?? ImmutableDictionary<uint, IReadOnlySet<IAudioInputCluster>>.Empty)));
+        stream => (IReadOnlyDictionary<uint, IReadOnlySet<ObservableInputCluster>>)stream.BuildMappings(stream.CoreStream.Mappings ?? ImmutableDictionary<uint, IReadOnlySet<IAudioInputCluster>>.Empty)));
 
     /// <summary>
     /// Reads the model device's state again.

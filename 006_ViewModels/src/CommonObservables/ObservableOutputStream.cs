@@ -142,7 +142,7 @@ namespace ViewModels.CommonObservables
                 return;
 
             SignalingInfo = CoreStream.SignalingInfo
-                ?? ((IDictionary<ushort, bool>)new Dictionary<ushort, bool>()).AsReadOnly();
+                ?? new Dictionary<ushort, bool>().AsReadOnly();
         }
 
         private void UpdateMappings()

@@ -108,7 +108,7 @@ public partial class LogicalClusterGroup : ObservableObject
     {
         // Count comes from the StartIndex and EndIndex properties, not the parameters; 4 to 7
         // gives 4 items.
-        var elementCount = (int)(EndIndex - StartIndex) + 1;
+        var elementCount = EndIndex - StartIndex + 1;
 
         for (var i = 0; i < elementCount; i++)
 
