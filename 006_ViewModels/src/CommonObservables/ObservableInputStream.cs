@@ -31,8 +31,7 @@ public partial class ObservableInputStream : ObservableStream
         var newStream = new ObservableInputStream(parentDevice, (InterfaceType)newInput.AvbInterface, (int)newInput.Index, newInput.RedundantStreamIndexes.Count > 0 ? (int)newInput.RedundantStreamIndexes.First() : null,
             newInput.AvbInterface != 0 && newInput.RedundantStreamIndexes.Count > 0 ? null : effectiveInputs.Where(input => input.IsBindable).Count() + 1
             , newInput.SupportedFormats, newInput.Name, newInput.CurrentFormat, newInput);
-        int? rawId = newStream.RedundantIndex;
-        if (rawId.HasValue)
+        if (newStream.RedundantIndex.HasValue)
         {
             // The twin may not be built yet; if so, the link is made later, when the twin itself
             // is created and finds this stream in the list.

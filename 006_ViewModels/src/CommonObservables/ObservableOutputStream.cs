@@ -66,9 +66,7 @@ namespace ViewModels.CommonObservables
             var observableStream = new ObservableOutputStream(parentDevice, (InterfaceType)avbInterface, (int)streamIndex,
                 redundantIndex, redundantCount, newStream.SupportedFormats, newStream.Name, newStream.CurrentFormat, newStream);
 
-            var nestedRedundantStreamIndex = observableStream.RedundantIndex;
-            
-            if (nestedRedundantStreamIndex is null)
+            if (observableStream.RedundantIndex is null)
                 return observableStream;
 
             // Pairing happens only if the partner was built earlier, so whichever stream of a pair

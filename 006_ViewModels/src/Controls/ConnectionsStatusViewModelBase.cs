@@ -122,9 +122,7 @@ public abstract partial class ConnectionsStatusViewModelBase : ObservableObject,
 	{
 		// If no entry has an error, this yields default(ConnectionStateDetails). That is the zero
 		// enum state with a null error.
-		var firstrr = connectionStateDetails.FirstOrDefault(connectionState => connectionState.ErrorType is not null);
-
-		return [firstrr];
+		return [connectionStateDetails.FirstOrDefault(connectionState => connectionState.ErrorType is not null)];
 	}
 
 	/// <summary>

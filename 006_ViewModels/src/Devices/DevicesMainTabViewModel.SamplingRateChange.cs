@@ -59,8 +59,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         {
             // The exception names no device here, so the failure dialog is shown as for the other
             // communication errors.
-            var dialog = _navigliDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build();
-            await _navigliDialogService.ShowDialog(dialog);
+            await _navigliDialogService.ShowDialog(_navigliDialogService.GetViewModelBuilder().UseOperationFailedDialogTemplate(ex, false).Build());
         }
         catch (CommunicationException ex)
         {

@@ -139,8 +139,7 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
         }
         foreach (var device in added.Where(device => Devices.All(item => !item.CoreDevice.Equals(device))))
         {
-            var item = new DevicesTabObservableDevice(device, _samplingRateService);
-            Devices.Add(item);
+            Devices.Add(new DevicesTabObservableDevice(device, _samplingRateService));
             InsertAvailableSamplingRate(device.AudioUnits.Count > 0
                 ? device.AudioUnits[0].SupportedSamplingRates.Except(AvailableSamplingRates).Order()
                 : []);

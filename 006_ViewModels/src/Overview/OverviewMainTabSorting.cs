@@ -72,9 +72,7 @@ namespace ViewModels.Overview
                 ? 1
                 : -1;
 
-            int comparisonResult = SpecificComparer.Compare(a, b) * multiplicator;
-
-            return comparisonResult;
+            return SpecificComparer.Compare(a, b) * multiplicator;
         }
 
         /// <summary>

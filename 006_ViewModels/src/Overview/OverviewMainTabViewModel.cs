@@ -187,12 +187,10 @@ namespace ViewModels.Overview
         [RelayCommand]
         private void TrimFilters()
         {
-            string textA = ListenerFilterRaw;
             // A null filter is normalised to an empty string, so later filtering never receives
             // null.
-            ListenerFilterRaw = textA?.Trim() ?? "";
-            string textB = TalkerFilterRaw;
-            TalkerFilterRaw = textB?.Trim() ?? "";
+            ListenerFilterRaw = ListenerFilterRaw?.Trim() ?? "";
+            TalkerFilterRaw = TalkerFilterRaw?.Trim() ?? "";
         }
 
         [RelayCommand]

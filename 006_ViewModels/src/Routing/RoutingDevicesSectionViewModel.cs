@@ -234,8 +234,7 @@ namespace ViewModels.Routing {
 
         public void ShowTalkerFromNavigationRequest(NavigationRequestedEventArgs args) {
             ShowTalkers = true;
-            ObservableDevice? selectedTalker = Talkers.FirstOrDefault((ObservableDevice t) => t.CoreDevice.EntityId == args.TargetTalkerStream?.EntityId);
-            SelectedTalker = selectedTalker;
+            SelectedTalker = Talkers.FirstOrDefault((ObservableDevice t) => t.CoreDevice.EntityId == args.TargetTalkerStream?.EntityId);
         }
 
         public void AddDevice(IDevice device) {
@@ -303,8 +302,7 @@ namespace ViewModels.Routing {
             // An empty request clears the selection instead of intersecting, because IntersectBy
             // with no keys would leave nothing selected anyway.
             if (_requestedSelectedListeners.Count > 0) {
-                IEnumerable<ObservableDevice> requestedListeners = Listeners.IntersectBy(_requestedSelectedListeners, l => l.DeviceUniqueKey);
-                SelectedListeners.UpdateWith(requestedListeners, false);
+                SelectedListeners.UpdateWith(Listeners.IntersectBy(_requestedSelectedListeners, l => l.DeviceUniqueKey), false);
             } else {
                 SelectedListeners.Clear();
             }
@@ -377,8 +375,7 @@ namespace ViewModels.Routing {
                 }
                 // The group is made from the requested set, not the current selection. Outside a
                 // group action this set equals the selected keys.
-                IDeviceSelectionGroup deviceSelectionGroup = _selectionGroupsService.CreateGroup(groupName, _requestedSelectedListeners);
-                SelectedSelectionGroup = deviceSelectionGroup;
+                SelectedSelectionGroup = _selectionGroupsService.CreateGroup(groupName, _requestedSelectedListeners);
             });
         }
 
