@@ -35,12 +35,7 @@ namespace ViewModels.Overview
         /// </summary>
         public Comparison<ViewDevice> Compare(bool ascending)
         {
-            return (a, b) =>
-            {
-                int comparisonResult = Compare(a, b, ascending);
-
-                return comparisonResult;
-            };
+            return (a, b) => Compare(a, b, ascending);
         }
 
         /// <summary>
