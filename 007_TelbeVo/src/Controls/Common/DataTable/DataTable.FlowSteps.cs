@@ -32,7 +32,7 @@ public partial class DataTable : TemplatedControl
 	/// Builds the nested row from the core item rather than the wrapper, and records the result in
 	/// container.
 	/// </summary>
-	private static Control AdjustGroupsDNNd(ref int state, ref int flow, ref int resume, ref Control container, DataTable table, NestedItemData item){
+	private static Control CreateNestedContainerBuildStep(ref int state, ref int flow, ref int resume, ref Control container, DataTable table, NestedItemData item){
 		Control control = table.NestedItemTemplate.Build(item.CoreItem);
 		container = control;
 		int value;
@@ -57,13 +57,13 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static List<object> GetRegisteredActivatedServiceTypesRefusedSet(ref int state, ref int flow, ref int resume, DataTable table){
+	private static List<object> GetColumnsDefinitionStep(ref int state, ref int flow, ref int resume, DataTable table){
 		List<object> value = table.GetValue(ColumnsDefinitionProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static void setDeploymentIdBindToName(ref int state, ref int flow, ref int resume, DataTable table){
+	private static void SelectionModeCheckListBoxStep(ref int state, ref int flow, ref int resume, DataTable table){
 		int value;
 		if (table._listBox == null)
 		{
@@ -84,7 +84,7 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static DataTableColumn IPersistFileIsFirstRun(ref int state, ref int flow, ref int resume, ref DataTableColumn column, ref DataTableColumnTemplate template, ref DataTableColumn builtColumn, ref DefaultInterpolatedStringHandler handler, object definition, DataTable table){
+	private static DataTableColumn CreateColumnBuildTemplateStep(ref int state, ref int flow, ref int resume, ref DataTableColumn column, ref DataTableColumnTemplate template, ref DataTableColumn builtColumn, ref DefaultInterpolatedStringHandler handler, object definition, DataTable table){
 		DataTableColumn result = template.Build(table.DataContext);
 		builtColumn = result;
 		// The built column is kept in builtColumn and returned later. This step itself returns
@@ -93,7 +93,7 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void AccessRightTypeIStoreBindingResultBoundVersion(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
+	private static void DetachAdvanceEnumeratorStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
 	{
 		// Picks the next state from whether the item enumerator advanced: MoveNext true gives 85 -
 		// 2 = 83, false gives 85, so running out of items takes the higher state.
@@ -101,13 +101,13 @@ public partial class DataTable : TemplatedControl
 		state = value;
 	}
 	
-	private static IEnumerable IMapViewgetASCII(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IEnumerable GetItemsSourceStep(ref int state, ref int flow, ref int resume, DataTable table){
 		IEnumerable value = table.GetValue(ItemsSourceProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static void BadSignatureAllowTrailingSign(ref int state, ref int flow, ref int resume, ref DispatcherPriority dispatcherPriority, DataTable table, object sender, PropertyChangedEventArgs args){
+	private static void PostItemChangeRefreshStep(ref int state, ref int flow, ref int resume, ref DispatcherPriority dispatcherPriority, DataTable table, object sender, PropertyChangedEventArgs args){
 		Dispatcher uIThread = Dispatcher.UIThread;
 		Action action = () => table.RefreshAfterItemChange(args);
 		// Passes the default DispatcherPriority explicitly. The lambda captures table and args,
@@ -120,7 +120,7 @@ public partial class DataTable : TemplatedControl
 		flow = 0;
 	}
 	
-	private static void TicksPerDayISymbolBinder(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IExpandable expandable, DataTable table){
+	private static void AddChildrenGetDisposableStep(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IExpandable expandable, DataTable table){
 		IDisposable disposable2 = enumerator as IDisposable;
 		disposable = disposable2;
 		int value;
@@ -144,7 +144,7 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void IsDSNoteChangeTime(ref int state, ref int flow, ref int resume, DataTable table){
+	private static void CaptureColumnsWidthStep(ref int state, ref int flow, ref int resume, DataTable table){
 		// With no stored widths, the current header column widths are captured. Otherwise the
 		// stored list is copied, so callers holding the old list do not see later edits.
 		table.ColumnsWidth = table.ColumnsWidth == null
@@ -154,14 +154,14 @@ public partial class DataTable : TemplatedControl
 		flow = 0;
 	}
 	
-	private static ImmutableList<DataTableColumn> IContributeObjectSinkJitOnDemand(ref int state, ref int flow, ref int resume, DataTable table){
+	private static ImmutableList<DataTableColumn> GetColumnsStep(ref int state, ref int flow, ref int resume, DataTable table){
 		// Returns a snapshot, so later changes to _columns do not show up in the returned list.
 		ImmutableList<DataTableColumn> value = ImmutableList.Create(table._columns.ToArray());
 		flow = 0;
 		return value;
 	}
 	
-	private static void OIgetFallback(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
+	private static void ResetItemsCheckNewItemsStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
 	{
 		int value;
 		if (args.NewItems != null)
@@ -183,19 +183,19 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void HasLabelAddBinary(ref int state, ref int flow, ref int resume, DataTable table, IDataTemplate template)
+	private static void SetNestedItemTemplateStep(ref int state, ref int flow, ref int resume, DataTable table, IDataTemplate template)
 	{
 		table.SetValue(NestedItemTemplateProperty, template);
 		flow = 0;
 	}
 	
-	private static IDataTemplate getIsGenericParameterRegisterTypeForComClients(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IDataTemplate GetHeaderTemplateStep(ref int state, ref int flow, ref int resume, DataTable table){
 		IDataTemplate value = table.GetValue(HeaderTemplateProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static void PermissionTokenKeyComparerWinNT(ref int state, ref int flow, ref int resume, DataTable table, AvaloniaPropertyChangedEventArgs args){
+	private static void CheckShowFiltersPropertyStep(ref int state, ref int flow, ref int resume, DataTable table, AvaloniaPropertyChangedEventArgs args){
 		int value;
 		if (args.Property == ShowFiltersProperty)
 		{
@@ -216,7 +216,7 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void DeleteCaptureOptions(ref int state, ref int flow, ref int resume, DataTable table)
+	private static void SelectionModeSetSingleStep(ref int state, ref int flow, ref int resume, DataTable table)
 	{
 		// The mode is switched to Single before the selection is cleared. When SelectedItems is
 		// null, clearing is skipped and the flow goes to state 171.
@@ -234,13 +234,13 @@ public partial class DataTable : TemplatedControl
 		flow = 0;
 	}
 	
-	private static void GetUnicodeUnicodeEncoded(ref int state, ref int flow, ref int resume, DataTable table, IEnumerable items)
+	private static void SetItemsSourceStep(ref int state, ref int flow, ref int resume, DataTable table, IEnumerable items)
 	{
 		table.SetValue(ItemsSourceProperty, items);
 		flow = 0;
 	}
 	
-	private static List<BaseItem> GetClassLayoutLifetimeEntry(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
+	private static List<BaseItem> CollectChildrenObserveItemStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
 		table.ObserveDataItem(item);
 		// Registers the item for change observation before moving on. Then MoveNext true gives 252
 		// - 16 = 236, and false gives 252.
@@ -249,12 +249,12 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void COMServerFlagsMakePointerType(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
+	private static void DetachContinueStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
 	{
 		state = 84;
 	}
 	
-	private static void CachePathValueKerbProxyLogon(ref int state, ref int flow, ref int resume, ref IExpandable child, object sender, ExpandableChildrenChangedEventArgs args, DataTable table){
+	private static void ChildrenChangedCastSenderStep(ref int state, ref int flow, ref int resume, ref IExpandable child, object sender, ExpandableChildrenChangedEventArgs args, DataTable table){
 		IExpandable expandable = sender as IExpandable;
 		child = expandable;
 		int value;
@@ -277,19 +277,19 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void WriteObjectDataTransitionCall(ref int state, ref int flow, ref int resume, DataTable table)
+	private static void AssignSelectedItemsStep(ref int state, ref int flow, ref int resume, DataTable table)
 	{
 		table.AssignSelectedItems();
 		flow = 0;
 	}
 	
-	private static DataTableColumn EnableActivateAsActivatorTryGetBuffer(ref int state, ref int flow, ref int resume, ref DataTableColumn column, ref DataTableColumnTemplate template, ref DataTableColumn builtColumn, ref DefaultInterpolatedStringHandler handler, object definition, DataTable table){
+	private static DataTableColumn CreateColumnReturnBuiltStep(ref int state, ref int flow, ref int resume, ref DataTableColumn column, ref DataTableColumnTemplate template, ref DataTableColumn builtColumn, ref DefaultInterpolatedStringHandler handler, object definition, DataTable table){
 		DataTableColumn result = builtColumn;
 		flow = 0;
 		return result;
 	}
 	
-	private static void getControlDomainPolicyReleaseSharedStringMaker(ref int state, ref int flow, ref int resume, ref IExpandable expandable, object item, DataTable table){
+	private static void CastExpandableItemStep(ref int state, ref int flow, ref int resume, ref IExpandable expandable, object item, DataTable table){
 		IExpandable expandable2 = item as IExpandable;
 		expandable = expandable2;
 		int value;
@@ -313,18 +313,18 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void RequireSecObjectTokenRestrictedUserClaimAttributes(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
+	private static void DetachJumpStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
 	{
 		state = 93;
 	}
 	
-	private static object ExecutionContextNullableComparer(ref int state, ref int flow, ref int resume, DataTable table){
+	private static object GetSelectedItemStep(ref int state, ref int flow, ref int resume, DataTable table){
 		object value = table.GetValue(SelectedItemProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static void GetVarCustDataSuiteName(ref int state, ref int flow, ref int resume, DataTable table, AvaloniaPropertyChangedEventArgs args)
+	private static void ItemsSourceChangedStep(ref int state, ref int flow, ref int resume, DataTable table, AvaloniaPropertyChangedEventArgs args)
 	{
 		table.HandleNewSourceCollection(args.NewValue, args.OldValue);
 		int value;
@@ -349,7 +349,7 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void LastCalledTypegetDateEnd(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IList children, IExpandable expandable, DataTable table, int position){
+	private static void InsertChildrenBeginStep(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IList children, IExpandable expandable, DataTable table, int position){
 		GroupItemData groupItemData2 = new GroupItemData(expandable);
 		groupItemData = groupItemData2;
 		// Finds the group's row position through IndexOf. This depends on how GroupItemData
@@ -361,20 +361,20 @@ public partial class DataTable : TemplatedControl
 		state = 274;
 	}
 	
-	private static void OrdinalgetResult(ref int state, ref int flow, ref int resume, DataTable table, ListSortDirection direction)
+	private static void SetSortingDirectionStep(ref int state, ref int flow, ref int resume, DataTable table, ListSortDirection direction)
 	{
 		table.SetValue(SortingDirectionProperty, direction);
 		flow = 0;
 	}
 	
-	private static void ToSBytesetLevel(ref int state, ref int flow, ref int resume, DataTable table, int columnIndex, double delta){
+	private static void ApplyDraggingDeltaStep(ref int state, ref int flow, ref int resume, DataTable table, int columnIndex, double delta){
 		// The resolver computes the full width list from the drag delta, and the result replaces
 		// ColumnsWidth as a whole.
 		table.ColumnsWidth = DataTableColumnsWidthResolver.OffsetNext(table, columnIndex, delta);
 		flow = 0;
 	}
 	
-	private static void IsFullTypeNameSetExplicitDefineUninitializedData(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
+	private static void DetachBeginStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
 	{
 		// Runs the base detach before walking DataItems.
 		table.CallBaseOnDetachedFromVisualTree(args);
@@ -383,7 +383,7 @@ public partial class DataTable : TemplatedControl
 		state = 91;
 	}
 	
-	private static void ManifestFlagsNativeDigits(ref int state, ref int flow, ref int resume, ref TextBox filterBox, DataTable table){
+	private static void FindFilterTextBoxStep(ref int state, ref int flow, ref int resume, ref TextBox filterBox, DataTable table){
 		TextBox textBox = (from visual in table._headerCellsPresenter.GetVisualDescendants().OfType<TextBox>()
 			where visual.Classes.Contains("ColumnFilter")
 			select visual).FirstOrDefault();
@@ -409,7 +409,7 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static bool getDomainIdentityUrlAttribute(ref int state, ref int flow, ref int resume, object item, DataTable table)
+	private static bool FilterByColumnsStep(ref int state, ref int flow, ref int resume, object item, DataTable table)
 	{
 		// The item passes only when every column that has a filter accepts it. With no filtered
 		// columns, All returns true, so the item is kept.
@@ -420,25 +420,25 @@ public partial class DataTable : TemplatedControl
 		return result;
 	}
 	
-	private static void NoValuePropSEPDateOrOffset(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
+	private static void SelectedItemsLeaveStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
 	{
 		flow = 4;
 		resume = 201;
 	}
 	
-	private static void TrustManagerContextOtherNeutrals(ref int state, ref int flow, ref int resume, ref INotifyCollectionChanged oldObservable, ref IList list, ref INotifyCollectionChanged newObservable, AvaloniaPropertyChangedEventArgs args, DataTable table)
+	private static void SelectedItemsChangedExitStep(ref int state, ref int flow, ref int resume, ref INotifyCollectionChanged oldObservable, ref IList list, ref INotifyCollectionChanged newObservable, AvaloniaPropertyChangedEventArgs args, DataTable table)
 	{
 		flow = 0;
 	}
 	
-	private static void setPositiveInfinitySymbolIsFlowSuppressed(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref ArgumentOutOfRangeException outOfRange, ref IDisposable disposable, IEnumerable items, DataTable table)
+	private static void RemoveItemsMoveNextStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref ArgumentOutOfRangeException outOfRange, ref IDisposable disposable, IEnumerable items, DataTable table)
 	{
 		// MoveNext true gives 266 - 7 = 259, and end of items gives 266.
 		int value = (enumerator.MoveNext() ? 1 : 0) * -7 + 266;
 		state = value;
 	}
 	
-	private static void InitializesetEnvoyInfo(ref int state, ref int flow, ref int resume, DataTable table)
+	private static void CheckSingleSelectionModeStep(ref int state, ref int flow, ref int resume, DataTable table)
 	{
 		// Maps the selection mode onto two adjacent states: Single gives (1 - 1) * -1 + 173 = 173,
 		// any other mode gives (0 - 1) * -1 + 173 = 174.
@@ -446,12 +446,12 @@ public partial class DataTable : TemplatedControl
 		state = value;
 	}
 	
-	private static void ToSerializedStringConfigEvents(ref int state, ref int flow, ref int resume, DataTable table, bool value)
+	private static void UpdateFilteringExitStep(ref int state, ref int flow, ref int resume, DataTable table, bool value)
 	{
 		flow = 0;
 	}
 	
-	private static void itemRaiseContractFailedEvent(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IExpandable expandable, DataTable table)
+	private static void AddChildrenInsertChildStep(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IExpandable expandable, DataTable table)
 	{
 		object current = enumerator.Current;
 		child = current;
@@ -462,23 +462,23 @@ public partial class DataTable : TemplatedControl
 		state = value;
 	}
 	
-	private static IDataTemplate CkfinitegetLocalizationResources(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IDataTemplate CreateDefaultItemTemplateStep(ref int state, ref int flow, ref int resume, DataTable table){
 		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>((_, _) => LoadContextsetPermitOnlySetInstance(table));
 		flow = 0;
 		return funcDataTemplate;
 	}
 	
-	private static void getOperandTypeBeginRead(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
+	private static void SelectionChangedEndFinallyStep(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
 	{
 		flow = 3;
 	}
 	
-	private static void ActivityInfoFieldOnTypeBuilderInstantiation(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref ArgumentOutOfRangeException outOfRange, ref IDisposable disposable, IEnumerable items, DataTable table)
+	private static void RemoveItemsEndFinallyStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref ArgumentOutOfRangeException outOfRange, ref IDisposable disposable, IEnumerable items, DataTable table)
 	{
 		flow = 3;
 	}
 	
-	private static Control GetActivationContextDatagetAlgorithmId(ref int state, ref int flow, ref int resume, DataTable table){
+	private static Control CreateHeaderCellsPresenterStep(ref int state, ref int flow, ref int resume, DataTable table){
 		// Header cells are built with grips shown so that columns can be resized by dragging.
 		table._headerCellsPresenter = new DataTableCellsPresenter
 		{
@@ -490,7 +490,7 @@ public partial class DataTable : TemplatedControl
 		return headerCellsPresenter;
 	}
 	
-	private static List<BaseItem> RegisterWellKnownServiceTypeMethodImplOptions(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
+	private static List<BaseItem> CollectChildrenBeginStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
 		// Starts an empty result list and enumerates the source once.
 		List<BaseItem> list2 = new List<BaseItem>();
 		list = list2;
@@ -500,7 +500,7 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void AssemblyIdentityPropertyAccessor(ref int state, ref int flow, ref int resume, ref int index, ref ListSortDirection direction, ref string memberPath, DataTable table)
+	private static void SortPrepareStep(ref int state, ref int flow, ref int resume, ref int index, ref ListSortDirection direction, ref string memberPath, DataTable table)
 	{
 		int sortingIndex = table.SortingIndex;
 		index = sortingIndex;
@@ -522,33 +522,33 @@ public partial class DataTable : TemplatedControl
 		state = value;
 	}
 	
-	private static void TaskWaitBeginArchivable(ref int state, ref int flow, ref int resume, DataTable table, ObservableCollection<BaseItem> items)
+	private static void SetDataItemsStep(ref int state, ref int flow, ref int resume, DataTable table, ObservableCollection<BaseItem> items)
 	{
 		table.SetAndRaise(DataItemsProperty, ref table._dataItems, items);
 		flow = 0;
 	}
 	
-	private static IDataTemplate MngdRefCustomMarshalersetNumberDecimalDigits(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IDataTemplate GetNestedItemTemplateStep(ref int state, ref int flow, ref int resume, DataTable table){
 		IDataTemplate value = table.GetValue(NestedItemTemplateProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static void getDestinationgetTargetTypeName(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
+	private static void SelectedItemsMoveNextStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
 	{
 		// MoveNext true gives 191, and false gives 193.
 		int value = (enumerator.MoveNext() ? 1 : 0) * -2 + 193;
 		state = value;
 	}
 	
-	private static Control GetFieldTypeAndNameFromXmlAttributeRemovePermission(ref int state, ref int flow, ref int resume, ref Control container, DataTable table, NestedItemData item){
+	private static Control CreateNestedContainerFallbackStep(ref int state, ref int flow, ref int resume, ref Control container, DataTable table, NestedItemData item){
 		// Fallback when the template builds nothing: a plain empty Control is returned.
 		Control control = new Control();
 		flow = 0;
 		return control;
 	}
 	
-	private static void CheckedOneWaysetCalendar(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref ArgumentOutOfRangeException outOfRange, ref IDisposable disposable, IEnumerable items, DataTable table)
+	private static void RemoveItemsGetDisposableStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref ArgumentOutOfRangeException outOfRange, ref IDisposable disposable, IEnumerable items, DataTable table)
 	{
 		IDisposable disposable2 = enumerator as IDisposable;
 		disposable = disposable2;
@@ -572,12 +572,12 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void CSlocalsSafeHandle(ref int state, ref int flow, ref int resume, Exception ex, ref INotifyCollectionChanged oldObservable, ref INotifyCollectionChanged newObservable, ref IEnumerable items, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref IDisposable disposable, ref IEnumerable oldItems, ref object oldItem, object newValue, DataTable table, object oldValue)
+	private static void SourceChangeEndFinallyStep(ref int state, ref int flow, ref int resume, Exception ex, ref INotifyCollectionChanged oldObservable, ref INotifyCollectionChanged newObservable, ref IEnumerable items, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref IDisposable disposable, ref IEnumerable oldItems, ref object oldItem, object newValue, DataTable table, object oldValue)
 	{
 		flow = 4;
 	}
 	
-	private static void FeatureIsAppEarlierThanWindowsPhone(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
+	private static void ResetItemsCreateNewItemsStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
 	{
 		// Converts the incoming items to table rows before they are enumerated. Group items may
 		// therefore expand into more than one row.
@@ -586,7 +586,7 @@ public partial class DataTable : TemplatedControl
 		state = 311;
 	}
 	
-	private static void GetExtensiongetIsExceptional(ref int state, ref int flow, ref int resume, DataTable table){
+	private static void SeedColumnsWidthStep(ref int state, ref int flow, ref int resume, DataTable table){
 		DataTable dataTable = table;
 		List<double> list = new List<double>();
 		// Seeds the widths from the columns' actual widths before the listeners are attached, so
@@ -598,7 +598,7 @@ public partial class DataTable : TemplatedControl
 		flow = 0;
 	}
 	
-	private static List<BaseItem> ExportedTypesFileExists(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
+	private static List<BaseItem> CollectChildrenGetDisposableStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
 		IDisposable disposable2 = childEnumerator as IDisposable;
 		disposable = disposable2;
 		int value;
@@ -623,14 +623,14 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void CMSTIMEUNITTYPEMONTHSIsConsoleEnabled(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
+	private static void SelectedItemsBeginRestoreStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
 	{
 		List<object>.Enumerator enumerator2 = list.GetEnumerator();
 		enumerator = enumerator2;
 		state = 196;
 	}
 	
-	private static Control IEEERemainderbytesAlreadySatisfied(ref int state, ref int flow, ref int resume, ref Control container, DataTable table, NestedItemData item){
+	private static Control CreateNestedContainerReturnStep(ref int state, ref int flow, ref int resume, ref Control container, DataTable table, NestedItemData item){
 		// The container's DataContext is set to the underlying item, not to the NestedItemData
 		// wrapper.
 		container.DataContext = item.CoreItem;
@@ -639,14 +639,14 @@ public partial class DataTable : TemplatedControl
 		return result;
 	}
 	
-	private static void EnumerateQueuedWorkItemsdGetSourceRange(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
+	private static void ResetItemsMoveNextSourceStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
 	{
 		// MoveNext true gives 320, and false gives 322.
 		int value = (itemsEnumerator.MoveNext() ? 1 : 0) * -2 + 322;
 		state = value;
 	}
 	
-	private static void InterfaceForwardingSupportOaepSHA(ref int state, ref int flow, ref int resume, Exception ex, ref INotifyCollectionChanged oldObservable, ref INotifyCollectionChanged newObservable, ref IEnumerable items, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref IDisposable disposable, ref IEnumerable oldItems, ref object oldItem, object newValue, DataTable table, object oldValue)
+	private static void SourceChangeSubscribeNewStep(ref int state, ref int flow, ref int resume, Exception ex, ref INotifyCollectionChanged oldObservable, ref INotifyCollectionChanged newObservable, ref IEnumerable items, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref IDisposable disposable, ref IEnumerable oldItems, ref object oldItem, object newValue, DataTable table, object oldValue)
 	{
 		newObservable.CollectionChanged += table.SourceCollectionChanged;
 		IEnumerable enumerable = newValue as IEnumerable;
@@ -673,14 +673,14 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static List<BaseItem> NameIdentifiergetCulture(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
+	private static List<BaseItem> CollectChildrenBeginNestedStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
 		IEnumerator enumerator3 = expandable.Children.GetEnumerator();
 		childEnumerator = enumerator3;
 		state = 241;
 		return null;
 	}
 	
-	private static string ArgMapperInvalid(ref int state, ref int flow, ref int resume, ref string memberPath, int index, DataTable table){
+	private static string CheckSortingColumnIndexStep(ref int state, ref int flow, ref int resume, ref string memberPath, int index, DataTable table){
 		int value;
 		if (index < table.Columns.Count)
 		{
@@ -703,7 +703,7 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void setPercentDecimalSeparatorPublicKeyToken(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
+	private static void DetachCheckEnumeratorStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
 	{
 		int value;
 		// A null enumerator gives 97, and the normal path gives 96.
@@ -725,12 +725,12 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static void GetMopsParallelJoin(ref int state, ref int flow, ref int resume, ref INotifyPropertyChanged notifier, object item, DataTable table)
+	private static void ObserveItemExitStep(ref int state, ref int flow, ref int resume, ref INotifyPropertyChanged notifier, object item, DataTable table)
 	{
 		flow = 0;
 	}
 	
-	private static List<BaseItem> CultureFallbackListRanToCompletion(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table)
+	private static List<BaseItem> CollectChildrenDisposeNestedStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table)
 	{
 		// Disposes the child enumerator before leaving through flow 2.
 		disposable.Dispose();
@@ -738,36 +738,36 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static IDataTemplate UnpinDeploymentDarkRed(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IDataTemplate GetCommonColumnHeaderTemplateStep(ref int state, ref int flow, ref int resume, DataTable table){
 		IDataTemplate value = table.GetValue(CommonColumnHeaderTemplateProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static IDataTemplate INVOCATIONFLAGSUNKNOWNIsThreadPoolThread(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IDataTemplate CreateDefaultHeaderTemplateStep(ref int state, ref int flow, ref int resume, DataTable table){
 		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>((_, _) => table.CreateHeaderCellsPresenter());
 		flow = 0;
 		return funcDataTemplate;
 	}
 	
-	private static void DMNdSafeHeapHandle(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IExpandable expandable, DataTable table)
+	private static void AddChildrenContinueStep(ref int state, ref int flow, ref int resume, Exception ex, ref GroupItemData groupItemData, ref int index, ref IEnumerator enumerator, ref object child, ref IDisposable disposable, IExpandable expandable, DataTable table)
 	{
 		state = 287;
 	}
 	
-	private static void getEntryCachedData(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
+	private static void SelectionChangedLeaveRemovedStep(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
 	{
 		flow = 4;
 		resume = 384;
 	}
 	
-	private static IList getRawDefaultValuegetScheduledExclusive(ref int state, ref int flow, ref int resume, DataTable table){
+	private static IList GetSelectedItemsStep(ref int state, ref int flow, ref int resume, DataTable table){
 		IList value = table.GetValue(SelectedItemsProperty);
 		flow = 0;
 		return value;
 	}
 	
-	private static void getContextIPersistFile(ref int state, ref int flow, ref int resume, ref int index, DataTable table, IExpandable expandable)
+	private static void CheckChildIndexStep(ref int state, ref int flow, ref int resume, ref int index, DataTable table, IExpandable expandable)
 	{
 		// An index inside DataItems gives state 306; an index at or past Count gives 307. This
 		// keeps a later Insert from running with an index past the end.
@@ -775,27 +775,27 @@ public partial class DataTable : TemplatedControl
 		state = value;
 	}
 	
-	private static void FullIdentityReferenceCollection(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
+	private static void ResetItemsEndFinallyStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem>.Enumerator enumerator, ref BaseItem baseItem, ref int index, ref IEnumerator itemsEnumerator, ref object item, ref IDisposable disposable, ref IEnumerator<BaseItem> notifications, ref BaseItem notification, NotifyCollectionChangedEventArgs args, DataTable table)
 	{
 		flow = 4;
 	}
 	
-	private static void nameInlineSwitch(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
+	private static void SyncSelectionExitStep(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
 	{
 		flow = 0;
 	}
 	
-	private static void EventListenergetOaepHashAlgorithm(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
+	private static void SyncSelectionEndFinallyStep(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref BaseItem baseItem, ref IDisposable disposable, DataTable table)
 	{
 		flow = 1;
 	}
 	
-	private static void CallerMemberNameAttributeGetHostSuppliedAssemblyEvidenceTypes(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
+	private static void DetachEndFinallyStep(ref int state, ref int flow, ref int resume, Exception ex, ref IEnumerator<BaseItem> enumerator, ref BaseItem baseItem, DataTable table, VisualTreeAttachmentEventArgs args)
 	{
 		flow = 1;
 	}
 	
-	private static void SetEnvironmentVariableEndWrite(ref int state, ref int flow, ref int resume, DataTable table, AvaloniaPropertyChangedEventArgs args)
+	private static void CheckSortingIndexPropertyStep(ref int state, ref int flow, ref int resume, DataTable table, AvaloniaPropertyChangedEventArgs args)
 	{
 		int value;
 		if (args.Property == SortingIndexProperty)
@@ -817,7 +817,7 @@ public partial class DataTable : TemplatedControl
 		state = value2;
 	}
 	
-	private static List<BaseItem> StartProfileIsDefined(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
+	private static List<BaseItem> CollectChildrenDisposeNestedOnExitStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<BaseItem> list, ref IEnumerator enumerator, ref object item, ref IExpandable expandable, ref GroupItemData groupItemData, ref IEnumerator childEnumerator, ref object child, ref IDisposable disposable, IEnumerable source, DataTable table){
 		// Same disposal on this exit path, so the enumerator is released whichever way the loop
 		// ends.
 		disposable.Dispose();
@@ -825,7 +825,7 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void LeaseManagerGregorianEra(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
+	private static void SelectionChangedContinueRemovedStep(ref int state, ref int flow, ref int resume, Exception ex, ref DataTableListBox listBox, ref IList selectedItems, ref IEnumerator enumerator, ref IDisposable disposable, ref BaseItem baseItem, DataTable table, NotifyCollectionChangedEventArgs args)
 	{
 		state = 379;
 	}
