@@ -463,7 +463,7 @@ public partial class DataTable : TemplatedControl
 	}
 	
 	private static IDataTemplate CreateDefaultItemTemplateStep(ref int state, ref int flow, ref int resume, DataTable table){
-		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>((_, _) => LoadContextsetPermitOnlySetInstance(table));
+		FuncDataTemplate<object> funcDataTemplate = new FuncDataTemplate<object>((_, _) => CreateItemCellsPresenter(table));
 		flow = 0;
 		return funcDataTemplate;
 	}

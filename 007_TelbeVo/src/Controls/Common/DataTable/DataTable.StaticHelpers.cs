@@ -19,7 +19,7 @@ public partial class DataTable : TemplatedControl
     /// Detach the handlers before removing the rows, so that no expand or children event from this
     /// item reaches the table after its rows are gone.
     /// </summary>
-    private static void EventSourceGetCustomAttributes(IExpandable expandable, DataTable context)
+    private static void RemoveExpandableRows(IExpandable expandable, DataTable context)
     {
         expandable.IsExpandedChanged -= context.IsExpandedChanged;
         expandable.ChildrenChanged -= context.ChildrenCollectionChanged;
@@ -30,27 +30,27 @@ public partial class DataTable : TemplatedControl
         context.DataItems.Remove(new GroupItemData(expandable));
     }
 
-    private static void CODEBASEURLgetAppDomainInitializer(IDisposable selectedItemsEnumeratorDisposable)
+    private static void DisposeSelectedItemsEnumerator(IDisposable selectedItemsEnumeratorDisposable)
     {
         selectedItemsEnumeratorDisposable.Dispose();
     }
 
-    private static void VargetIsSpecialName(IDisposable oldItemsEnumeratorDisposable)
+    private static void DisposeOldItemsEnumerator(IDisposable oldItemsEnumeratorDisposable)
     {
         oldItemsEnumeratorDisposable.Dispose();
     }
 
-    private static bool UnsafeValueTypeAttributeFileBasedResourceGroveler(IExpandable expandable)
+    private static bool IsExpandableExpanded(IExpandable expandable)
     {
         return expandable.IsExpanded;
     }
 
-    private static bool CompatibleFrameworksMetadataEntrysetWindowLeft(AvaloniaPropertyChangedEventArgs e)
+    private static bool IsSelectionModeChange(AvaloniaPropertyChangedEventArgs e)
     {
         return e.Property == SelectionModeProperty;
     }
 
-    private static bool AsyncRenewalInAttribute(DataTable context, AvaloniaPropertyChangedEventArgs e)
+    private static bool UpdateSingleSelectionAndCheckSelectedItems(DataTable context, AvaloniaPropertyChangedEventArgs e)
     {
         // Single-selection sync runs on every property change that reaches this point, before the
         // SelectedItems check, not only when SelectedItems itself changed.
@@ -59,29 +59,29 @@ public partial class DataTable : TemplatedControl
         return e.Property == SelectedItemsProperty;
     }
 
-    private static void EnterprisePolicyLevelgetURI(DataTable context, object value)
+    private static void SetSelectedItemValue(DataTable context, object value)
     {
         context.SetValue(SelectedItemProperty, value);
     }
 
-    private static bool IServiceProviderSourceException(DataTable context, object args)
+    private static bool InvokeFilterDefinitionFor(DataTable context, object item)
     {
-        return context.InvokeFilterDefinition(args);
+        return context.InvokeFilterDefinition(item);
     }
 
-    private static Avalonia.Controls.ListBox EvidenceObjectDarkYellow(DataTable context)
+    private static Avalonia.Controls.ListBox GetListBox(DataTable context)
     {
         return context._listBox;
     }
 
-    private static bool FormattableStringFactoryOSArchitecture(DataTable context)
+    private static bool HasWidthPerColumn(DataTable context)
     {
         // Widths apply only when there is exactly one width per column; any other count means the
         // widths are not used.
         return context.ColumnsWidth.Count == context.Columns.Count;
     }
 
-    private static void RemotingAssertgetFullDateTimePattern(out List<object> selectedItems, out List<object>.Enumerator selectedItemsListEnumerator, DataTable context)
+    private static void ReadListBoxSelection(out List<object> selectedItems, out List<object>.Enumerator selectedItemsListEnumerator, DataTable context)
     {
         // Reads the inner list's current selection; a null selection list yields an empty result
         // rather than an exception.
@@ -113,7 +113,7 @@ public partial class DataTable : TemplatedControl
     /// Refreshing the processed view afterwards lets sorting and filtering see the shorter row set;
     /// nothing happens when there is no view.
     /// </summary>
-    private static void AppDomainInitializerKoreanCalendar(IExpandable expandable, DataTable context)
+    private static void RemoveChildItemsAndRefresh(IExpandable expandable, DataTable context)
     {
         context.RemoveChildItemsOf(expandable);
         context.ProcessedItems?.Refresh();
@@ -123,7 +123,7 @@ public partial class DataTable : TemplatedControl
     /// Unhooks expand and children events before the item stops being observed. Returns whether the
     /// old-items walk has more entries.
     /// </summary>
-    private static bool AssemblyRefBool(IEnumerator oldItemsEnumerator, object oldItem, IExpandable expandable, DataTable context)
+    private static bool ReleaseExpandableAndMoveNext(IEnumerator oldItemsEnumerator, object oldItem, IExpandable expandable, DataTable context)
     {
         expandable.IsExpandedChanged -= context.IsExpandedChanged;
         expandable.ChildrenChanged -= context.ChildrenCollectionChanged;
@@ -133,7 +133,7 @@ public partial class DataTable : TemplatedControl
         return oldItemsEnumerator.MoveNext();
     }
 
-    private static IEnumerator ChangeNotifySyncRoot(DataTable context, NotifyCollectionChangedEventArgs args)
+    private static IEnumerator RemoveOldItemsAndEnumerate(DataTable context, NotifyCollectionChangedEventArgs args)
     {
         // Rows are removed first; the returned enumerator then walks the same OldItems to unhook
         // each item. A null OldItems must be caught by the caller's null check beforehand.
@@ -142,7 +142,7 @@ public partial class DataTable : TemplatedControl
         return args.OldItems.GetEnumerator();
     }
 
-    private static bool SetTypeUIntPtrTypeInfo(DataTable context)
+    private static bool IsListBoxMissing(DataTable context)
     {
         return context._listBox == null;
     }
@@ -152,76 +152,76 @@ public partial class DataTable : TemplatedControl
     /// null-safe read, but the insert above reads AlterData directly, so AlterData must not be null
     /// here.
     /// </summary>
-    private static bool getEncodedTypegetOutputEncoding(IExpandable expandable, DataTable context, ExpandableChildrenChangedEventArgs e)
+    private static bool InsertNewChildrenAndCheckRemove(IExpandable expandable, DataTable context, ExpandableChildrenChangedEventArgs e)
     {
         context.AddChildrenFor(expandable, e.AlterData.NewItems, e.AlterData.NewStartingIndex);
 
         return e.AlterData?.Action == NotifyCollectionChangedAction.Remove;
     }
 
-    private static void AddArraygetOutArgCount(DataTable context, Func<object, object, int, ListSortDirection, int?, int> sortingDelegate)
+    private static void SetSortingDelegateValue(DataTable context, Func<object, object, int, ListSortDirection, int?, int> sortingDelegate)
     {
         context.SetValue(SortingDelegateProperty, sortingDelegate);
     }
 
-    private static bool SetComObjectDatagetEnvoyInfo(NotifyCollectionChangedEventArgs args)
+    private static bool HasOldItems(NotifyCollectionChangedEventArgs args)
     {
         return args.OldItems != null;
     }
 
-    private static bool EncodeHexStringgetIsBackground(IEnumerator nestedItemsEnumerator)
+    private static bool MoveNextNestedItem(IEnumerator nestedItemsEnumerator)
     {
         return nestedItemsEnumerator.MoveNext();
     }
 
-    private static void IConvertibleZoneMembershipCondition(DataTable context)
+    private static void SetListBoxSingleSelectionMode(DataTable context)
     {
         context._listBox.SelectionMode = Avalonia.Controls.SelectionMode.Single;
     }
 
-    private static bool StringToHGlobalAnsiSystemAlarm(IEnumerator oldItemsEnumerator, object oldItem, DataTable context)
+    private static bool UnobserveAndMoveNext(IEnumerator oldItemsEnumerator, object oldItem, DataTable context)
     {
         context.UnobserveDataItem(oldItem);
 
         return oldItemsEnumerator.MoveNext();
     }
 
-    private static bool PublisherMembershipConditionThreadPoolEnqueueWork(IList items)
+    private static bool IsListPresent(IList items)
     {
         return items != null;
     }
 
-    private static bool AddCountBuiltInPermissionSets(DataTable context)
+    private static bool IsSingleSelectionMode(DataTable context)
     {
         return context.SelectionMode == DataTableSelectionMode.Single;
     }
 
-    private static void SystemAuditObjectCurrencySymbol(DataTable context, List<object> value)
+    private static void SetColumnsDefinitionValue(DataTable context, List<object> value)
     {
         context.SetValue(ColumnsDefinitionProperty, value);
     }
 
-    private static bool SingleArrayLIBFLAGS(DataTable context)
+    private static bool IsItemTemplateMissing(DataTable context)
     {
         return context.ItemTemplate == null;
     }
 
-    private static bool IdentificationCompatibilitySwitches(ExpandableChildrenChangedEventArgs e)
+    private static bool IsChildrenAdd(ExpandableChildrenChangedEventArgs e)
     {
         return e.AlterData?.Action == NotifyCollectionChangedAction.Add;
     }
 
-    private static IDisposable LastAccessTimeSHAManaged(IEnumerator oldItemsEnumerator)
+    private static IDisposable GetOldItemsEnumeratorDisposable(IEnumerator oldItemsEnumerator)
     {
         return oldItemsEnumerator as IDisposable;
     }
 
-    private static bool GetDynamicModuleUnhandledExceptionEventArgs(AvaloniaPropertyChangedEventArgs e)
+    private static bool IsSelectedItemsChange(AvaloniaPropertyChangedEventArgs e)
     {
         return e.Property == SelectedItemsProperty;
     }
 
-    private static bool CommonProgramsClassName(DataTable context)
+    private static bool HasProcessedItems(DataTable context)
     {
         return context.ProcessedItems != null;
     }
@@ -229,19 +229,19 @@ public partial class DataTable : TemplatedControl
     /// <summary>
     /// Adds the row wrapper, not the core item, because the inner list holds BaseItem rows.
     /// </summary>
-    private static bool ReplaceAllopModulus(IEnumerator selectedItemsEnumerator, BaseItem item, DataTable context)
+    private static bool AddListBoxSelectedItemAndMoveNext(IEnumerator selectedItemsEnumerator, BaseItem item, DataTable context)
     {
         context._listBox.SelectedItems.Add(item);
 
         return selectedItemsEnumerator.MoveNext();
     }
 
-    private static bool FlushWriteAsyncdPrepareConstrainedRegions(IEnumerator<BaseItem> oldItemsEnumerator)
+    private static bool HasOldItemsEnumerator(IEnumerator<BaseItem> oldItemsEnumerator)
     {
         return oldItemsEnumerator != null;
     }
 
-    private static void MachineKeyStoreRemoveSurrogate(DataTable context, IList<double> value)
+    private static void SetColumnsWidthValue(DataTable context, IList<double> value)
     {
         context.SetValue(ColumnsWidthProperty, value);
     }
@@ -251,7 +251,7 @@ public partial class DataTable : TemplatedControl
     /// SelectedItems therefore does not break the walk; the return value says whether another item
     /// follows.
     /// </summary>
-    private static bool EmitWriteLineMaximumConcurrencyLevel(ref List<object>.Enumerator selectedItemsCopyEnumerator, out object selectedItem, DataTable context)
+    private static bool RemoveSelectedItemAndMoveNext(ref List<object>.Enumerator selectedItemsCopyEnumerator, out object selectedItem, DataTable context)
     {
         // The value is passed out so the caller can still use the item after it has been removed.
         selectedItem = selectedItemsCopyEnumerator.Current;
@@ -260,17 +260,17 @@ public partial class DataTable : TemplatedControl
         return selectedItemsCopyEnumerator.MoveNext();
     }
 
-    private static bool GetUnderlyingObjectgetIsGlobalTypeDefToken(AvaloniaPropertyChangedEventArgs e)
+    private static bool IsSortingDirectionChange(AvaloniaPropertyChangedEventArgs e)
     {
         return e.Property == SortingDirectionProperty;
     }
 
-    private static bool IsErrorRedirectedSafeArrayUserDefinedSubType(DataTable context)
+    private static bool HasSortingDelegate(DataTable context)
     {
         return context.SortingDelegate != null;
     }
 
-    private static void VarpopCommonOemLinks(DataTable context, double value)
+    private static void SetPreferedRowHeightValue(DataTable context, double value)
     {
         context.SetValue(PreferedRowHeightProperty, value);
     }
@@ -279,7 +279,7 @@ public partial class DataTable : TemplatedControl
     /// Registers one template per row kind, so plain, group and nested rows each get their own
     /// container from the matching factory.
     /// </summary>
-    private static void AddOnLogSwitchLevelIDeploymentMetadataEntry(DataTable context)
+    private static void AddRowContainerTemplates(DataTable context)
     {
         context._listBox.DataTemplates.AddRange(new IDataTemplate[]
         {
@@ -289,37 +289,37 @@ public partial class DataTable : TemplatedControl
         });
     }
 
-    private static Control GCCollectionModesetAllInternalsVisible(DataTableColumn column, DataTable context)
+    private static Control CreateColumnHeader(DataTableColumn column, DataTable context)
     {
         return column.CreateHeaderControl(context.CommonColumnHeaderTemplate);
     }
 
-    private static void NameNotFoundIsTypeVisibleFromCom(DataTable context, IDataTemplate value)
+    private static void SetCommonColumnHeaderTemplateValue(DataTable context, IDataTemplate value)
     {
         context.SetValue(CommonColumnHeaderTemplateProperty, value);
     }
 
-    private static void DidNotExistPermissionToken(DataTableColumn value, ref DataTableColumn column)
+    private static void AssignColumn(DataTableColumn value, ref DataTableColumn column)
     {
         column = value;
     }
 
-    private static bool getAssemblygetUserInteractive(DataTable context)
+    private static bool IsSelectedItemsMissing(DataTable context)
     {
         return context.SelectedItems == null;
     }
 
-    private static void GetTotalMemoryMessageDictionary(DataTable context, int e)
+    private static void SetSortingIndexValue(DataTable context, int sortingIndex)
     {
-        context.SetValue(SortingIndexProperty, e);
+        context.SetValue(SortingIndexProperty, sortingIndex);
     }
 
-    private static bool SelfAffectingThreadingAssemblyReferenceDependentAssemblySize(ref List<object>.Enumerator selectedItemsCopyEnumerator)
+    private static bool MoveNextSelectedItemCopy(ref List<object>.Enumerator selectedItemsCopyEnumerator)
     {
         return selectedItemsCopyEnumerator.MoveNext();
     }
 
-    private static Control SignatureIDNotNullableValueTypeConstraint(Control container, DataTable context, ItemData item)
+    private static Control BindContainerToCoreItem(Control container, DataTable context, ItemData item)
     {
         // Cells bind to the wrapped core item, not the row wrapper, so cell bindings address the
         // user's data directly.
@@ -327,12 +327,12 @@ public partial class DataTable : TemplatedControl
         return container;
     }
 
-    private static void getUseAttributeIResourceGroveler(ref List<object>.Enumerator selectedItemsListEnumerator)
+    private static void DisposeSelectedItemsListEnumerator(ref List<object>.Enumerator selectedItemsListEnumerator)
     {
         selectedItemsListEnumerator.Dispose();
     }
 
-    private static bool TimeoutExceptionsetDenySetInstance(DataTable context, AvaloniaPropertyChangedEventArgs e)
+    private static bool UpdateSelectionModeAndCheckSelectedItem(DataTable context, AvaloniaPropertyChangedEventArgs e)
     {
         // Selection-mode handling also runs before the property test, so the inner list's mode is
         // set again even when the change concerns SelectedItem.
@@ -341,7 +341,7 @@ public partial class DataTable : TemplatedControl
         return e.Property == SelectedItemProperty;
     }
 
-    private static IDisposable AccountControllersSidSoapIdrefs(IEnumerator selectedItemsEnumerator)
+    private static IDisposable GetSelectedItemsEnumeratorDisposable(IEnumerator selectedItemsEnumerator)
     {
         return selectedItemsEnumerator as IDisposable;
     }
@@ -350,7 +350,7 @@ public partial class DataTable : TemplatedControl
     /// A transparent rather than null background makes the whole row area hit-testable, so clicks
     /// and the context flyout work between cells.
     /// </summary>
-    private static Control LoadContextsetPermitOnlySetInstance(DataTable context)
+    private static Control CreateItemCellsPresenter(DataTable context)
     {
         var cellsPresenter = new DataTableCellsPresenter
         {
@@ -367,12 +367,12 @@ public partial class DataTable : TemplatedControl
     /// A negative index, such as the -1 a collection change reports when it has no position, means
     /// there is nothing to insert at.
     /// </summary>
-    private static bool TCEAdapterGeneratorISymbolBinder(int index)
+    private static bool HasInsertPosition(int index)
     {
         return index >= 0;
     }
 
-    private static bool CMSSECTIONIDPERMISSIONSETSECTIONsyskind(IEnumerator oldItemsEnumerator)
+    private static bool MoveNextOldItem(IEnumerator oldItemsEnumerator)
     {
         return oldItemsEnumerator.MoveNext();
     }
@@ -381,7 +381,7 @@ public partial class DataTable : TemplatedControl
     /// Builds and stores the default group template. The return value tells the caller whether a
     /// nested template still needs the same treatment.
     /// </summary>
-    private static bool IMetadataSectionEntrysetTypeFormat(DataTable context, out IDataTemplate template)
+    private static bool ApplyDefaultGroupItemTemplate(DataTable context, out IDataTemplate template)
     {
         template = context.CreateGroupItemTemplate();
         context.GroupItemTemplate = template;
@@ -389,12 +389,12 @@ public partial class DataTable : TemplatedControl
         return context.NestedItemTemplate == null;
     }
 
-    private static IDataTemplate BestFitMappingAttributeAppDomainHandle(DataTable context)
+    private static IDataTemplate GetGroupItemTemplateValue(DataTable context)
     {
         return context.GetValue(GroupItemTemplateProperty);
     }
 
-    private static DataTableSelectionMode THAIPulse(DataTable context)
+    private static DataTableSelectionMode GetSelectionModeValue(DataTable context)
     {
         return context.GetValue(SelectionModeProperty);
     }
@@ -402,7 +402,7 @@ public partial class DataTable : TemplatedControl
     /// <summary>
     /// A Reset carries no old or new items, so it cannot be handled item by item.
     /// </summary>
-    private static bool ClaimsIdentityNamespaceName(NotifyCollectionChangedEventArgs args)
+    private static bool IsNotResetAction(NotifyCollectionChangedEventArgs args)
     {
         return args.Action != NotifyCollectionChangedAction.Reset;
     }
@@ -411,7 +411,7 @@ public partial class DataTable : TemplatedControl
     /// The null-conditional passes null to Contains when the row itself is null, so a null row
     /// counts as selected only if SelectedItems holds null.
     /// </summary>
-    private static bool lpvarValuePublisherIdentityPermissionAttribute(DataTable context, BaseItem item)
+    private static bool IsRowCoreItemNotSelected(DataTable context, BaseItem item)
     {
         return !(context.SelectedItems.Contains(item?.CoreItem));
     }
@@ -420,7 +420,7 @@ public partial class DataTable : TemplatedControl
     /// Same pattern for the header: the default is stored, then the caller learns whether an item
     /// template is still missing.
     /// </summary>
-    private static bool GetFileNamesIsReaderLockHeld(DataTable context, out IDataTemplate template)
+    private static bool ApplyDefaultHeaderTemplate(DataTable context, out IDataTemplate template)
     {
         template = context.CreateDefaultHeaderTemplate();
         context.HeaderTemplate = template;
@@ -432,7 +432,7 @@ public partial class DataTable : TemplatedControl
     /// Replacement is handled as remove-all then re-add, which rebuilds every child row of this
     /// item.
     /// </summary>
-    private static bool IsHighSurrogateFileExists(IExpandable expandable, DataTable context, ExpandableChildrenChangedEventArgs e)
+    private static bool RebuildChildrenAndCheckReplace(IExpandable expandable, DataTable context, ExpandableChildrenChangedEventArgs e)
     {
         context.RemoveChildItemsOf(expandable);
         context.AddChildrenOf(expandable);
@@ -440,26 +440,26 @@ public partial class DataTable : TemplatedControl
         return e.ChangeType == ExpandableChildrenChangedEventType.Replaced;
     }
 
-    private static bool getIsSynchronizedTokenUserClaimAttributes(DataTable context, out DataTableListBox listBox)
+    private static bool ReadListBoxLacksSelectedItems(DataTable context, out DataTableListBox listBox)
     {
         listBox = context._listBox;
 
         return listBox.SelectedItems == null;
     }
 
-    private static bool getXmlTypeNameSoapOption(IEnumerator selectedItemsEnumerator, BaseItem item, DataTable context)
+    private static bool RemoveListBoxSelectedItemAndMoveNext(IEnumerator selectedItemsEnumerator, BaseItem item, DataTable context)
     {
         context._listBox.SelectedItems.Remove(item);
 
         return selectedItemsEnumerator.MoveNext();
     }
 
-    private static Control OnFinalReleasegetLengthInTextElements()
+    private static Control CreateEmptyControl()
     {
         return new Control();
     }
 
-    private static bool BothgetDigestMethod(DataTable context)
+    private static bool HasNoListBox(DataTable context)
     {
         return context._listBox == null;
     }

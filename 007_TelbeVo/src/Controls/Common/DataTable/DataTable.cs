@@ -383,7 +383,7 @@ public partial class DataTable : TemplatedControl
     }
 
     private IEnumerable<Control> CreateHeaderContainers() =>
-        _columns.Select(column => GCCollectionModesetAllInternalsVisible(column, this)).ToList();
+        _columns.Select(column => CreateColumnHeader(column, this)).ToList();
 
     private IEnumerable<Control> CreateCellContainers() => ConvertForItemsSource();
 
@@ -408,7 +408,7 @@ public partial class DataTable : TemplatedControl
     #region Templates
     private IDataTemplate CreateDefaultHeaderTemplate() => new FuncDataTemplate<object>((_, _) => CreateHeaderCellsPresenter());
 
-    private IDataTemplate CreateDefaultItemTemplate() => new FuncDataTemplate<object>((_, _) => LoadContextsetPermitOnlySetInstance(this));
+    private IDataTemplate CreateDefaultItemTemplate() => new FuncDataTemplate<object>((_, _) => CreateItemCellsPresenter(this));
 
     private IDataTemplate CreateGroupItemTemplate() => new FuncDataTemplate<object>((_, _) =>
     {
@@ -442,7 +442,7 @@ public partial class DataTable : TemplatedControl
     private void AddDefaultListBoxTemplates()
     {
         _listBox.DataTemplates.Clear();
-        AddOnLogSwitchLevelIDeploymentMetadataEntry(this);
+        AddRowContainerTemplates(this);
     }
 
     private void AddAlternateListBoxTemplates()
@@ -454,7 +454,7 @@ public partial class DataTable : TemplatedControl
     private Control CreateItemContainer(ItemData item, INameScope scope)
     {
         var container = ItemTemplate.Build(item.CoreItem) ?? new Control();
-        return SignatureIDNotNullableValueTypeConstraint(container, this, item);
+        return BindContainerToCoreItem(container, this, item);
     }
 
     private Control CreateGroupItemContainer(GroupItemData item, INameScope scope)
@@ -549,7 +549,7 @@ public partial class DataTable : TemplatedControl
         foreach (object item in items)
         {
             if (item is IExpandable expandable)
-                EventSourceGetCustomAttributes(expandable, this);
+                RemoveExpandableRows(expandable, this);
             else
                 DataItems.Remove(new ItemData(item));
             UnobserveDataItem(item);
@@ -705,7 +705,7 @@ public partial class DataTable : TemplatedControl
         if (SelectedItems == null || SelectionMode == DataTableSelectionMode.Single)
             return;
 
-        RemotingAssertgetFullDateTimePattern(out var selectedItems, out _, this);
+        ReadListBoxSelection(out var selectedItems, out _, this);
         _canModifySelectionCollection = false;
         foreach (object item in SelectedItems.Cast<object>().Where(item => !selectedItems.Contains(item)).ToList())
             SelectedItems.Remove(item);
