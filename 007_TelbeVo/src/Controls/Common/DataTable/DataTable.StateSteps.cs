@@ -153,7 +153,7 @@ public partial class DataTable : TemplatedControl
     private static void ContinueInsertChildren(ref int nextState, ref int exitState, ref int resumeState,
         Exception error, ref GroupItemData groupItem, ref int dataItemIndex, ref IEnumerator childrenEnumerator,
         ref object? item,
-        ref IDisposable? enumerator, IList dataItems, IExpandable hierarchicalParent, DataTable table,
+        ref IDisposable? childrenDisposable, IList dataItems, IExpandable hierarchicalParent, DataTable table,
         int index)
     {
         nextState = 276;
@@ -180,11 +180,11 @@ public partial class DataTable : TemplatedControl
     }
 
     private static void LeaveCollectionChangedHandler(ref int nextState, ref int exitState, ref int resumeState,
-        Exception error, ref List<BaseItem>.Enumerator nonParticipatingDataSourceChildEnumerator,
+        Exception error, ref List<BaseItem>.Enumerator newRowsEnumerator,
         ref BaseItem? dataItem,
-        ref int dataItemIndex, ref IEnumerator nonParticipatingDataSourceItemsEnumerator, ref object? item,
-        ref IDisposable? nonParticipatingDataSourceItemsEnumeratorDisposable,
-        ref IEnumerator<BaseItem>? nonParticipatingDataItemsEnumerator, ref BaseItem? nonParticipatingDataItem,
+        ref int dataItemIndex, ref IEnumerator itemsEnumerator, ref object? item,
+        ref IDisposable? itemsDisposable,
+        ref IEnumerator<BaseItem>? dataItemsEnumerator, ref BaseItem? currentDataItem,
         NotifyCollectionChangedEventArgs e,
         DataTable table)
     {
@@ -218,19 +218,19 @@ public partial class DataTable : TemplatedControl
 
     private static List<BaseItem>? AddRootDataItem(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref List<BaseItem> nonParticipatingDataSourceChildren, ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalItem,
-        ref GroupItemData nonParticipatingDataSourceGroupItem,
-        ref IEnumerator? selectedItemsEnumerator, ref object? selectedItem, ref IDisposable? enumeratorDisposable,
+        ref List<BaseItem> items, ref IEnumerator itemsEnumerator,
+        ref object? item, ref IExpandable? expandable,
+        ref GroupItemData groupItem,
+        ref IEnumerator? nestedEnumerator, ref object? nestedItem, ref IDisposable? enumeratorDisposable,
         IEnumerable rootChildren, DataTable table)
     {
         // Each root item is wrapped and also observed, so later changes to the item reach the
         // table.
-        nonParticipatingDataSourceChildren.Add(new ItemData(item));
+        items.Add(new ItemData(item));
         table.ObserveDataItem(item);
         // MoveNext true gives 1 * -16 + 252 = 236, which adds the next root item. False gives 252,
         // which ends the loop.
-        var state = (nonParticipatingDataSourceItemsEnumerator.MoveNext()
+        var state = (itemsEnumerator.MoveNext()
                          ? 1
                          : 0) * -16 +
                     252;
@@ -317,16 +317,16 @@ public partial class DataTable : TemplatedControl
     private static void ResolveChildrenEnumeratorDisposable(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref GroupItemData dataItem, ref int dataItemIndex,
-        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? enumerator,
+        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? childrenDisposable,
         IList dataItems, IExpandable hierarchicalParent,
         DataTable table, int index)
     {
         // Not every IEnumerator is IDisposable. Only an enumerator that implements it is kept for
         // disposal.
         var disposable = childrenEnumerator as IDisposable;
-        enumerator = disposable;
+        childrenDisposable = disposable;
         int isMissing;
-        if (enumerator != null) isMissing = 0;
+        if (childrenDisposable != null) isMissing = 0;
         else
         {
             isMissing = 1;
@@ -353,12 +353,12 @@ public partial class DataTable : TemplatedControl
     }
 
     private static void CheckResetAction(ref int nextState, ref int exitState, ref int resumeState, Exception error,
-        ref List<BaseItem>.Enumerator nonParticipatingDataSourceChildEnumerator, ref BaseItem? dataItem,
-        ref int dataItemIndex, ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
+        ref List<BaseItem>.Enumerator newRowsEnumerator, ref BaseItem? dataItem,
+        ref int dataItemIndex, ref IEnumerator itemsEnumerator,
         ref object? item,
-        ref IDisposable? nonParticipatingDataSourceItemsEnumeratorDisposable,
-        ref IEnumerator<BaseItem>? nonParticipatingDataItemsEnumerator,
-        ref BaseItem? nonParticipatingDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
+        ref IDisposable? itemsDisposable,
+        ref IEnumerator<BaseItem>? dataItemsEnumerator,
+        ref BaseItem? currentDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
     {
         // Reset gives (1 - 1) * -1 * 9 + 327 = 327. Any other action gives (0 - 1) * -1 * 9 + 327
         // = 336.
@@ -372,10 +372,10 @@ public partial class DataTable : TemplatedControl
 
     private static void LeaveItemsSourceChangedHandler(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref INotifyCollectionChanged parentChildrenSource, ref INotifyCollectionChanged nonParticipatingDataSource,
-        ref IEnumerable nonParticipatingDataChildren, ref IEnumerator nonParticipatingDataItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalParent, ref IDisposable? nonParticipatingDataItemsDisposable,
-        ref IEnumerable? nonParticipatingDataItems, ref object? nonParticipatingDataItem, object? e,
+        ref INotifyCollectionChanged oldNotifier, ref INotifyCollectionChanged newNotifier,
+        ref IEnumerable oldItems, ref IEnumerator newItemsEnumerator,
+        ref object? item, ref IExpandable? expandable, ref IDisposable? newItemsDisposable,
+        ref IEnumerable? newItems, ref object? newItem, object? e,
         DataTable table,
         object? sender)
     {
@@ -457,7 +457,7 @@ public partial class DataTable : TemplatedControl
     private static void LeaveChildrenInsertion(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref GroupItemData dataItem, ref int dataItemIndex,
-        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? enumerator,
+        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? childrenDisposable,
         IExpandable hierarchicalParent, DataTable table)
     {
         exitState = 0;
@@ -558,10 +558,10 @@ public partial class DataTable : TemplatedControl
 
     private static List<BaseItem>? LeaveRootItemsCreation(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref List<BaseItem> nonParticipatingDataSourceChildren, ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalItem,
-        ref GroupItemData nonParticipatingDataSourceGroupItem,
-        ref IEnumerator? nonParticipatingDataChildrenEnumerator, ref object? nonParticipatingDataChildItem,
+        ref List<BaseItem> items, ref IEnumerator itemsEnumerator,
+        ref object? item, ref IExpandable? expandable,
+        ref GroupItemData groupItem,
+        ref IEnumerator? nestedEnumerator, ref object? nestedItem,
         ref IDisposable? enumeratorDisposable, IEnumerable rootChildren,
         DataTable table)
     {
@@ -572,23 +572,23 @@ public partial class DataTable : TemplatedControl
 
     private static void DisposeDataItemsEnumerator(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref List<BaseItem>.Enumerator nonParticipatingDataSourceChildEnumerator, ref BaseItem? dataItem,
-        ref int dataItemIndex, ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
+        ref List<BaseItem>.Enumerator newRowsEnumerator, ref BaseItem? dataItem,
+        ref int dataItemIndex, ref IEnumerator itemsEnumerator,
         ref object? item,
-        ref IDisposable? nonParticipatingDataSourceItemsEnumeratorDisposable,
-        ref IEnumerator<BaseItem>? nonParticipatingDataItemsEnumerator,
-        ref BaseItem? nonParticipatingDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
+        ref IDisposable? itemsDisposable,
+        ref IEnumerator<BaseItem>? dataItemsEnumerator,
+        ref BaseItem? currentDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
     {
         // The enumerator was checked for IDisposable when it was stored, so it is non-null on this
         // path.
-        nonParticipatingDataSourceItemsEnumeratorDisposable!.Dispose();
+        itemsDisposable!.Dispose();
         exitState = 4;
     }
 
     private static void LeaveChildrenInsertionWithFinally(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref GroupItemData dataItem, ref int dataItemIndex,
-        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? enumerator,
+        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? childrenDisposable,
         IExpandable hierarchicalParent, DataTable table)
     {
         exitState = 4;
@@ -695,10 +695,10 @@ public partial class DataTable : TemplatedControl
 
     private static void RebuildDataItems(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref INotifyCollectionChanged parentChildrenSource, ref INotifyCollectionChanged nonParticipatingDataSource,
-        ref IEnumerable nonParticipatingDataChildren, ref IEnumerator nonParticipatingDataItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalParent, ref IDisposable? nonParticipatingDataItemsDisposable,
-        ref IEnumerable? nonParticipatingDataItems, ref object? nonParticipatingDataItem, object? e,
+        ref INotifyCollectionChanged oldNotifier, ref INotifyCollectionChanged newNotifier,
+        ref IEnumerable oldItems, ref IEnumerator newItemsEnumerator,
+        ref object? item, ref IExpandable? expandable, ref IDisposable? newItemsDisposable,
+        ref IEnumerable? newItems, ref object? newItem, object? e,
         DataTable table,
         object? sender)
     {
@@ -706,20 +706,20 @@ public partial class DataTable : TemplatedControl
         // after the rebuild and filtering and sorting are applied after that, so both act on the
         // current rows.
         table.DataItems = [..
-            table.CreateDataItems(nonParticipatingDataItems)
+            table.CreateDataItems(newItems)
         ];
         table.ProcessedItems = new DataGridCollectionView(table.DataItems);
         table.UpdateFiltering(false);
         table.UpdateSorting();
-        var enumerator = nonParticipatingDataItems!.GetEnumerator();
-        nonParticipatingDataItemsEnumerator = enumerator;
+        var enumerator = newItems!.GetEnumerator();
+        newItemsEnumerator = enumerator;
         nextState = 219;
     }
 
     private static void LeaveGroupInsertion(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref GroupItemData dataItem, ref int dataItemIndex,
-        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? enumerator,
+        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? childrenDisposable,
         IList dataItems, IExpandable hierarchicalParent,
         DataTable table, int index)
     {
@@ -743,12 +743,12 @@ public partial class DataTable : TemplatedControl
 
     private static void ClearDataItems(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref List<BaseItem>.Enumerator nonParticipatingDataSourceChildEnumerator, ref BaseItem? dataItem,
-        ref int dataItemIndex, ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
+        ref List<BaseItem>.Enumerator newRowsEnumerator, ref BaseItem? dataItem,
+        ref int dataItemIndex, ref IEnumerator itemsEnumerator,
         ref object? item,
-        ref IDisposable? nonParticipatingDataSourceItemsEnumeratorDisposable,
-        ref IEnumerator<BaseItem>? nonParticipatingDataItemsEnumerator,
-        ref BaseItem? nonParticipatingDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
+        ref IDisposable? itemsDisposable,
+        ref IEnumerator<BaseItem>? dataItemsEnumerator,
+        ref BaseItem? currentDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
     {
         // Clearing DataItems drops all wrapped rows, including group and nested ones.
         table.DataItems.Clear();
@@ -778,12 +778,12 @@ public partial class DataTable : TemplatedControl
 
     private static void LeaveDataItemsChange(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref List<BaseItem>.Enumerator nonParticipatingDataSourceChildEnumerator, ref BaseItem? dataItem,
-        ref int dataItemIndex, ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
+        ref List<BaseItem>.Enumerator newRowsEnumerator, ref BaseItem? dataItem,
+        ref int dataItemIndex, ref IEnumerator itemsEnumerator,
         ref object? item,
-        ref IDisposable? nonParticipatingDataSourceItemsEnumeratorDisposable,
-        ref IEnumerator<BaseItem>? nonParticipatingDataItemsEnumerator,
-        ref BaseItem? nonParticipatingDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
+        ref IDisposable? itemsDisposable,
+        ref IEnumerator<BaseItem>? dataItemsEnumerator,
+        ref BaseItem? currentDataItem, NotifyCollectionChangedEventArgs e, DataTable table)
     {
         exitState = 0;
     }
@@ -870,7 +870,7 @@ public partial class DataTable : TemplatedControl
     private static void BeginGroupChildrenEnumeration(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
         ref GroupItemData dataItem, ref int dataItemIndex,
-        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? enumerator,
+        ref IEnumerator childrenEnumerator, ref object? item, ref IDisposable? childrenDisposable,
         IExpandable hierarchicalParent, DataTable table)
     {
         var groupItem = new GroupItemData(hierarchicalParent);
@@ -896,14 +896,14 @@ public partial class DataTable : TemplatedControl
 
     private static List<BaseItem>? ReturnRootItems(ref int nextState,
         ref int exitState, ref int resumeState,
-        Exception error, ref List<BaseItem> nonParticipatingDataSourceChildren,
-        ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalItem,
-        ref GroupItemData nonParticipatingDataSourceGroupItem,
-        ref IEnumerator? selectedItemsEnumerator, ref object? selectedItem, ref IDisposable? enumeratorDisposable,
+        Exception error, ref List<BaseItem> items,
+        ref IEnumerator itemsEnumerator,
+        ref object? item, ref IExpandable? expandable,
+        ref GroupItemData groupItem,
+        ref IEnumerator? nestedEnumerator, ref object? nestedItem, ref IDisposable? enumeratorDisposable,
         IEnumerable rootChildren, DataTable table)
     {
-        var result = nonParticipatingDataSourceChildren;
+        var result = items;
         exitState = 0;
         return result;
     }
@@ -919,22 +919,22 @@ public partial class DataTable : TemplatedControl
 
     private static List<BaseItem>? AddNestedDataItem(ref int nextState, ref int exitState,
         ref int resumeState,
-        Exception error, ref List<BaseItem> nonParticipatingDataSourceChildren,
-        ref IEnumerator nonParticipatingDataSourceItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalItem,
-        ref GroupItemData nonParticipatingDataSourceGroupItem,
-        ref IEnumerator? nonParticipatingDataChildrenEnumerator, ref object? nonParticipatingDataChildItem,
+        Exception error, ref List<BaseItem> items,
+        ref IEnumerator itemsEnumerator,
+        ref object? item, ref IExpandable? expandable,
+        ref GroupItemData groupItem,
+        ref IEnumerator? nestedEnumerator, ref object? nestedItem,
         ref IDisposable? enumeratorDisposable, IEnumerable rootChildren,
         DataTable table)
     {
-        var child = nonParticipatingDataChildrenEnumerator!.Current;
-        nonParticipatingDataChildItem = child;
+        var child = nestedEnumerator!.Current;
+        nestedItem = child;
         // Each child is tied to its group row, so nested rows can be found and removed with their
         // group.
-        nonParticipatingDataSourceChildren.Add(new NestedItemData(nonParticipatingDataChildItem,
-            nonParticipatingDataSourceGroupItem));
+        items.Add(new NestedItemData(nestedItem,
+            groupItem));
         // MoveNext true gives 1 * -2 + 244 = 242; false gives 244.
-        var state = (nonParticipatingDataChildrenEnumerator.MoveNext()
+        var state = (nestedEnumerator.MoveNext()
                          ? 1
                          : 0) * -2 +
                     244;
@@ -946,7 +946,7 @@ public partial class DataTable : TemplatedControl
     private static void MoveNextDataItem(ref int nextState, ref int exitState, ref int resumeState, Exception error,
         ref List<BaseItem>.Enumerator enumerator, ref BaseItem? dataItem,
         ref int dataItemIndex, ref IEnumerator itemsEnumerator, ref object? item, ref IDisposable? itemsDisposable,
-        ref IEnumerator<BaseItem>? dataItemsEnumerator, ref BaseItem? nonParticipatingDataItem,
+        ref IEnumerator<BaseItem>? dataItemsEnumerator, ref BaseItem? currentDataItem,
         NotifyCollectionChangedEventArgs e,
         DataTable table)
     {
@@ -968,14 +968,14 @@ public partial class DataTable : TemplatedControl
 
     private static void DisposeItemsSourceEnumerator(ref int nextState, ref int exitState, ref int resumeState,
         Exception error,
-        ref INotifyCollectionChanged parentChildrenSource, ref INotifyCollectionChanged nonParticipatingDataSource,
-        ref IEnumerable nonParticipatingDataChildren, ref IEnumerator nonParticipatingDataItemsEnumerator,
-        ref object? item, ref IExpandable? hierarchicalParent, ref IDisposable? nonParticipatingDataItemsDisposable,
-        ref IEnumerable? nonParticipatingDataItems, ref object? nonParticipatingDataItem, object? e,
+        ref INotifyCollectionChanged oldNotifier, ref INotifyCollectionChanged newNotifier,
+        ref IEnumerable oldItems, ref IEnumerator newItemsEnumerator,
+        ref object? item, ref IExpandable? expandable, ref IDisposable? newItemsDisposable,
+        ref IEnumerable? newItems, ref object? newItem, object? e,
         DataTable table,
         object? sender)
     {
-        nonParticipatingDataItemsDisposable!.Dispose();
+        newItemsDisposable!.Dispose();
         exitState = 4;
     }
 
