@@ -420,7 +420,7 @@ public partial class DataTable : TemplatedControl
 		return result;
 	}
 	
-	private static void SelectedItemsLeaveStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
+	private static void SelectedItemsLeaveStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object candidate, ref object item, DataTable table)
 	{
 		flow = 4;
 		resume = 201;
@@ -534,7 +534,7 @@ public partial class DataTable : TemplatedControl
 		return value;
 	}
 	
-	private static void SelectedItemsMoveNextStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
+	private static void SelectedItemsMoveNextStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object candidate, ref object item, DataTable table)
 	{
 		// MoveNext true gives 191, and false gives 193.
 		int value = (enumerator.MoveNext() ? 1 : 0) * -2 + 193;
@@ -623,7 +623,7 @@ public partial class DataTable : TemplatedControl
 		return null;
 	}
 	
-	private static void SelectedItemsBeginRestoreStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object definition, ref object column, DataTable table)
+	private static void SelectedItemsBeginRestoreStep(ref int state, ref int flow, ref int resume, Exception ex, ref List<object> list, ref List<object>.Enumerator enumerator, ref object candidate, ref object item, DataTable table)
 	{
 		List<object>.Enumerator enumerator2 = list.GetEnumerator();
 		enumerator = enumerator2;
