@@ -275,13 +275,13 @@ namespace TelbeVo.Controls.Common.DataTable
 
         public IDataTemplate CellTemplate
         {
-            get => (IDataTemplate)GetValue(CellTemplateProperty);
+            get => GetValue(CellTemplateProperty);
             set => SetValue(CellTemplateProperty, value);
         }
 
         public IDataTemplate HeaderTemplate
         {
-            get => (IDataTemplate)GetValue(HeaderTemplateProperty);
+            get => GetValue(HeaderTemplateProperty);
             set => SetValue(HeaderTemplateProperty, value);
         }
 
