@@ -118,8 +118,7 @@ namespace TelbeVo.Controls.Common.DataTable
         {
             // One container is built per column, in column order, so the result lines up index by
             // index with Columns.
-            var result = Columns.Select(GenerateContainer).ToList();
-            return result;
+            return Columns.Select(GenerateContainer).ToList();
         }
 
         /// <summary>

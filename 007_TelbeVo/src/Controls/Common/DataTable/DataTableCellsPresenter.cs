@@ -137,9 +137,7 @@ namespace TelbeVo.Controls.Common.DataTable
             if ((args.Action == NotifyCollectionChangedAction.Remove || args.Action == NotifyCollectionChangedAction.Replace)
                 && args.OldItems != null)
             {
-                var removedGrips = args.OldItems.OfType<DataTableGrip>();
-
-                foreach (var grip in removedGrips)
+                foreach (var grip in args.OldItems.OfType<DataTableGrip>())
                     grip.DragDelta -= GripDragged;
             }
         }
@@ -226,8 +224,7 @@ namespace TelbeVo.Controls.Common.DataTable
                 return;
             }
 
-            var grips = this.Children.OfType<DataTableGrip>();
-            grips.ToList().ForEach(grip =>
+            this.Children.OfType<DataTableGrip>().ToList().ForEach(grip =>
             {
                 // Indexing Columns by the grip's start column assumes one DataTable column per
                 // grid column.

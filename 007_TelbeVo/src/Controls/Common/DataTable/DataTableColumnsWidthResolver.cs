@@ -128,8 +128,7 @@ public static class DataTableColumnsWidthResolver
         while (!(index >= thisDataTable.Columns.Count))
         {
             var column = thisDataTable.Columns[index];
-            var isFixedWidth = column.Width.IsAbsolute;
-            if (isFixedWidth)
+            if (column.Width.IsAbsolute)
             {
                 // A fixed column keeps its last resolved width, not its declared one, so user
                 // resizing survives later resolves.
@@ -178,9 +177,7 @@ public static class DataTableColumnsWidthResolver
 
         while (!(index >= thisDataTable.Columns.Count))
         {
-            var isAutoWidth = thisDataTable.Columns[index].Width.IsAuto;
-
-            if (isAutoWidth)
+            if (thisDataTable.Columns[index].Width.IsAuto)
             {
                 // An old width of zero means the column was never sized, so it starts from an even
                 // share of the table over visible columns.
