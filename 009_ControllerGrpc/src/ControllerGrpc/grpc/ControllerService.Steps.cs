@@ -32,7 +32,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Sets the step selector to 76 without touching any input-stream state, so the next step runs
     /// with the enumerators left exactly as they were.
     /// </summary>
-    private static void FieldgetActualValue(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityInputStreamInfo>.Enumerator enumerator, ref KeyValuePair<ushort,PreloadEntityInputStreamInfo> current, 
+    private static void SkipInputStreamStep(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityInputStreamInfo>.Enumerator enumerator, ref KeyValuePair<ushort,PreloadEntityInputStreamInfo> current, 
             ref ushort current1, ref PreloadEntityInputStreamInfo streamInfo, ref ushort current2, ref PreloadEntityInputStreamInfo streamInfo1, ref DumpStreamInputInfo dumpStreamInputInfo, ref HashSet<ushort>.Enumerator enumerator1, 
             ref ushort current3, IPreloadEntityPreview preview, DumpNetworkEntity dumpNetworkEntity)
     {
@@ -43,7 +43,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Step of the load-entities flow that does no work of its own and only selects step 39; the
     /// default return value is not the response.
     /// </summary>
-    private static LoadNetworkEntitiesResponse getActivationTypeRemoveChild(ref int e, ref int i, ref int k, Exception exception, ref LoadNetworkEntitiesResponse response, ref IEnumerator<IPreloadEntityPreview> enumerator, ref IPreloadEntityPreview preview, 
+    private static LoadNetworkEntitiesResponse SkipLoadNetworkEntitiesStep(ref int e, ref int i, ref int k, Exception exception, ref LoadNetworkEntitiesResponse response, ref IEnumerator<IPreloadEntityPreview> enumerator, ref IPreloadEntityPreview preview, 
             ref DumpNetworkEntity entity, ref Dictionary<ushort,PreloadTalkerStream>.Enumerator enumerator1, ref KeyValuePair<ushort,PreloadTalkerStream> current, ref ushort current1, ref PreloadTalkerStream preloadTalkerStream, ref ushort current2, 
             ref PreloadTalkerStream preloadTalkerStream1, PreloadEntitiesResult preloadEntitiesResult)
     {
@@ -57,7 +57,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Advances the sample-rate enumerator and picks the next step from the result: 213 when
     /// another rate is present, 215 when the list is exhausted.
     /// </summary>
-    private static AudioUnit NotSupportedKeyCollectionSetISymbolWriter(ref int e, ref int i, ref int k, Exception exception, ref AudioUnit audioUnit, ref List<uint>.Enumerator enumerator, ref uint current, IAudioUnit audioUnit1)
+    private static AudioUnit MoveNextSampleRate(ref int e, ref int i, ref int k, Exception exception, ref AudioUnit audioUnit, ref List<uint>.Enumerator enumerator, ref uint current, IAudioUnit audioUnit1)
     {
         // Example: MoveNext true gives 215 - 2 = 213, and false gives 215 - 0 = 215.
         e = 215 - ((enumerator.MoveNext() ? 1 : 0) * 2);
@@ -68,7 +68,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Tests whether the clock source is a stream audio source, storing the cast so the next step
     /// can use it.
     /// </summary>
-    private static ClockSource setFilterEnsures(ref int e, ref int i, ref int k, ref ClockSource clockSource, ref StreamClockSource streamClockSource, ref StreamAudioSource streamAudioSource, IClockSource clockSource1)
+    private static ClockSource SelectStreamAudioSourceBlock(ref int e, ref int i, ref int k, ref ClockSource clockSource, ref StreamClockSource streamClockSource, ref StreamAudioSource streamAudioSource, IClockSource clockSource1)
     {
         // A successful cast selects step 236 and a failed one selects step 237; streamAudioSource
         // is null on the 237 path.
@@ -80,7 +80,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Stores the built output-stream info under its index, then loops while more output streams
     /// remain.
     /// </summary>
-    private static void getSurrogateSelectorFault(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityOutputStreamInfo>.Enumerator enumerator, ref KeyValuePair<ushort,PreloadEntityOutputStreamInfo> current, ref ushort current1, 
+    private static void StoreOutputStreamInfo(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityOutputStreamInfo>.Enumerator enumerator, ref KeyValuePair<ushort,PreloadEntityOutputStreamInfo> current, ref ushort current1, 
             ref PreloadEntityOutputStreamInfo streamInfo, ref ushort current2, ref PreloadEntityOutputStreamInfo streamInfo1, ref DumpStreamOutputInfo dumpStreamInputInfo, ref HashSet<ushort>.Enumerator enumerator1, ref ushort current3, 
             IPreloadEntityPreview preview, DumpNetworkEntity dumpNetworkEntity)
     {
@@ -95,7 +95,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Loop body that copies each input audio cluster index from the preview into the dump entity.
     /// </summary>
-    private static void cParamsEnumCustomAttributes(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview, 
+    private static void AddInputAudioClusterIndex(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview, 
             DumpNetworkEntity dumpNetworkEntity)
     {
         ushort current2 = enumerator.Current;
@@ -111,7 +111,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Terminal branch of the clock-source mapping for sources that are not stream-based; it
     /// reports them as External.
     /// </summary>
-    private static ClockSource getStoreDefineLabel(ref int e, ref int i, ref int k, ref ClockSource clockSource, ref StreamClockSource streamClockSource, ref StreamAudioSource streamAudioSource, IClockSource clockSource1)
+    private static ClockSource SetExternalClockSourceType(ref int e, ref int i, ref int k, ref ClockSource clockSource, ref StreamClockSource streamClockSource, ref StreamAudioSource streamAudioSource, IClockSource clockSource1)
     {
         clockSource.Type = ClockSourceType.External;
         e = 238;
@@ -119,10 +119,10 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     }
 
     /// <summary>
-    /// Steps the audio-cluster set enumerator: 62 when an index is present, 64 when the set is
+    /// Steps the redundant-stream set enumerator: 62 when an index is present, 64 when the set is
     /// exhausted.
     /// </summary>
-    private static void getZoneEnumUIntTypeInfo(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityOutputStreamInfo>.Enumerator enumerator, ref KeyValuePair<ushort,PreloadEntityOutputStreamInfo> current, ref ushort current1, 
+    private static void MoveNextRedundantOutputStream(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityOutputStreamInfo>.Enumerator enumerator, ref KeyValuePair<ushort,PreloadEntityOutputStreamInfo> current, ref ushort current1, 
         ref PreloadEntityOutputStreamInfo streamInfo, ref ushort current2, ref PreloadEntityOutputStreamInfo streamInfo1, ref DumpStreamOutputInfo dumpStreamInputInfo, ref HashSet<ushort>.Enumerator enumerator1, ref ushort current3, 
         IPreloadEntityPreview preview, DumpNetworkEntity dumpNetworkEntity)
     {
@@ -133,7 +133,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Final step of the entity-details build; it copies both controller lists of the connected
     /// interfaces.
     /// </summary>
-    private static EntityDetails GetManifestResourceStreamSyncTextWriter(ref int e, ref int i, ref int k, Exception exception, ref object o, ref EntityDetails entityDetails, ref Dictionary<ushort, IAvbInterface>.Enumerator enumerator, 
+    private static EntityDetails CopyConnectedInterfaces(ref int e, ref int i, ref int k, Exception exception, ref object o, ref EntityDetails entityDetails, ref Dictionary<ushort, IAvbInterface>.Enumerator enumerator, 
         ref KeyValuePair<ushort,IAvbInterface> current, ref ushort key, ref IAvbInterface value, ref ushort key1, ref IAvbInterface value1, ref Dictionary<ushort,IConfiguration>.Enumerator enumerator1, ref KeyValuePair<ushort,IConfiguration> current1, 
         ref IConfiguration value2, ref ushort key2, ref IConfiguration value3, ref Dictionary<ushort,IAudioUnit>.Enumerator enumerator2, ref KeyValuePair<ushort,IAudioUnit> current2, ref IAudioUnit value4, ref ushort key3, ref IAudioUnit value5, 
         IAvdeccEntity avdeccEntity, ControllerService controllerService)
@@ -149,7 +149,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Maps a file-read error to InvalidValue, then joins the common exit at step 282.
     /// </summary>
-    private static EntityLoadErrorType NonVersionableAttributeDecrement(ref int e, ref int i, ref int k, ref EntityLoadErrorType error, AnsFileReadError exceptionError)
+    private static EntityLoadErrorType SetInvalidValueType(ref int e, ref int i, ref int k, ref EntityLoadErrorType error, AnsFileReadError exceptionError)
     {
         error = EntityLoadErrorType.InvalidValue;
         e = 282;
@@ -159,7 +159,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Publishes an offline event for a remote controller that has gone away.
     /// </summary>
-    private static void ITypeLibConvertergetCurrentEncoding(ref int e, ref int i, ref int k, ControllerService _this, AvdeccControllerEventArgs args)
+    private static void PublishRemoteControllerOffline(ref int e, ref int i, ref int k, ControllerService _this, AvdeccControllerEventArgs args)
     {
         // Only the entity id of the departing controller is carried into the event.
         _this._remoteControllerDiscoverPublisher.NotifyObservers(_this.CreateRemoteControllerDiscoverOfflineEvent(args.Controller.EntityId));
@@ -169,7 +169,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Maps the model state to UnregisteredByEntity and continues at the shared return step 176.
     /// </summary>
-    private static UnsolicitedRegisterState NTAuthoritySidDeclaredNestedTypes(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, 
+    private static UnsolicitedRegisterState SetUnregisteredByEntityState(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, 
         Model.UnsolicitedRegisterState exceptionState)
     {
         state = UnsolicitedRegisterState.UnregisteredByEntity;
@@ -180,7 +180,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Advances the preview enumerator: 32 when another preview exists, 40 when all are done.
     /// </summary>
-    private static LoadNetworkEntitiesResponse DynamicBaseInterfaceIsDual(ref int e, ref int i, ref int k, Exception exception, ref LoadNetworkEntitiesResponse response, ref IEnumerator<IPreloadEntityPreview> enumerator, ref IPreloadEntityPreview preview, 
+    private static LoadNetworkEntitiesResponse MoveNextEntityPreview(ref int e, ref int i, ref int k, Exception exception, ref LoadNetworkEntitiesResponse response, ref IEnumerator<IPreloadEntityPreview> enumerator, ref IPreloadEntityPreview preview, 
             ref DumpNetworkEntity entity, ref Dictionary<ushort,PreloadTalkerStream>.Enumerator enumerator1, ref KeyValuePair<ushort,PreloadTalkerStream> current, ref ushort current1, ref PreloadTalkerStream preloadTalkerStream, ref ushort current2, 
             ref PreloadTalkerStream preloadTalkerStream1, PreloadEntitiesResult preloadEntitiesResult)
     {
@@ -192,7 +192,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Chooses 143 for property names in the ignored set and 142 otherwise, so ignored property
     /// changes can bypass publishing.
     /// </summary>
-    private static void RfcDeriveBytesRuntimeTypeHandle(ref int e, ref int i, ref int k, EntityUpdatedEventArgs updatedEventArgs, ControllerService _this)
+    private static void SelectIgnoredPropertyBlock(ref int e, ref int i, ref int k, EntityUpdatedEventArgs updatedEventArgs, ControllerService _this)
     {
         e = (_ignoredUpdateProperties.Contains(updatedEventArgs.PropertyName) ? 1 : 0) + 142;
     }
@@ -201,7 +201,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Copies the scalar audio-unit fields first and then opens the sample-rate list for the loop
     /// at step 212.
     /// </summary>
-    private static AudioUnit getChannelNameFinish(ref int e, ref int i, ref int k, Exception exception, ref AudioUnit audioUnit, ref List<uint>.Enumerator enumerator, ref uint current, IAudioUnit audioUnit1)
+    private static AudioUnit CreateAudioUnit(ref int e, ref int i, ref int k, Exception exception, ref AudioUnit audioUnit, ref List<uint>.Enumerator enumerator, ref uint current, IAudioUnit audioUnit1)
     {
         audioUnit = new AudioUnit
         {
@@ -221,7 +221,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Default branch of the clock-domain mapping; it sets no leader state and proceeds to step
     /// 188.
     /// </summary>
-    private static ClockDomainState DesignerNamespaceResolveEventArgsExplicitlySet(ref int e, ref int i, ref int k, ref ClockDomainState grpcValue, 
+    private static ClockDomainState SkipLeaderState(ref int e, ref int i, ref int k, ref ClockDomainState grpcValue, 
         ref ClockDomainState clockDomainLeaderState, ref Model.ClockDomainLeaderState clockDomainLeaderState1, ref ClockDomainLeaderState clockDomainLeaderState2, 
         ref Model.ClockDomainState modelValue)
     {
@@ -229,7 +229,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         return default;
     }
 
-    private static UnsolicitedRegisterState IsErrorRedirectedResolver(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, Model.UnsolicitedRegisterState exceptionState)
+    private static UnsolicitedRegisterState SkipRegisterStateStep(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, Model.UnsolicitedRegisterState exceptionState)
     {
         e = 175;
         return default;
@@ -238,7 +238,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Maps the model state to UnregisteredByController and converges on the return step 176.
     /// </summary>
-    private static UnsolicitedRegisterState SetParentGetAmbiguousTimeOffsets(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, 
+    private static UnsolicitedRegisterState SetUnregisteredByControllerState(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, 
         Model.UnsolicitedRegisterState exceptionState)
     {
         state = UnsolicitedRegisterState.UnregisteredByController;
@@ -250,7 +250,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// A clock source that is a stream is reported with its stream index so clients can tell which
     /// input stream drives the clock.
     /// </summary>
-    private static ClockSource SetMarshalInternalsVisibleToAttribute(ref int e, ref int i, ref int k, ref ClockSource clockSource, ref StreamClockSource streamClockSource, 
+    private static ClockSource SetClockInputStreamType(ref int e, ref int i, ref int k, ref ClockSource clockSource, ref StreamClockSource streamClockSource, 
         ref StreamAudioSource streamAudioSource, IClockSource clockSource1)
     {
         clockSource.Type = ClockSourceType.ClockInputStream;
@@ -263,7 +263,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Common exit for the register-state mapping; it returns whatever value the branches above
     /// assigned.
     /// </summary>
-    private static UnsolicitedRegisterState getServicePackMinorgetId(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, Model.UnsolicitedRegisterState exceptionState)
+    private static UnsolicitedRegisterState ReturnUnsolicitedRegisterState(ref int e, ref int i, ref int k, ref UnsolicitedRegisterState state, Model.UnsolicitedRegisterState exceptionState)
     {
         UnsolicitedRegisterState unsolicitedRegisterState = state;
         i = 0;
@@ -274,7 +274,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Returns an already completed task holding an empty response, so the caller can await it like
     /// any asynchronous result.
     /// </summary>
-    private static Task<SimulatePendingOperationsResponse> IntPtrTypeBreak(ref int e, ref int i, ref int k, ref IManualPendigOperationDataStore manualPendigOperationDataStore, ControllerService _this, 
+    private static Task<SimulatePendingOperationsResponse> ReturnSimulatePendingOperationsResponse(ref int e, ref int i, ref int k, ref IManualPendigOperationDataStore manualPendigOperationDataStore, ControllerService _this, 
         SimulatePendingOperationsRequest request)
     {
         Task<SimulatePendingOperationsResponse> response = Task.FromResult(new SimulatePendingOperationsResponse());
@@ -282,7 +282,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         return response;
     }
 
-    private static AudioUnit SetObjectDataContinuationResultTaskFromTask(ref int e, ref int i, ref int k, Exception exception, ref AudioUnit audioUnit, ref List<uint>.Enumerator enumerator, ref uint current, 
+    private static AudioUnit ReturnAudioUnit(ref int e, ref int i, ref int k, Exception exception, ref AudioUnit audioUnit, ref List<uint>.Enumerator enumerator, ref uint current, 
         IAudioUnit audioUnit1)
     {
         AudioUnit audioUnit2 = audioUnit;
@@ -294,7 +294,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Wraps the refreshed entity details in an EntityUpdated discover event, with the payload
     /// packed as Any.
     /// </summary>
-    private static EntityDiscoverEvent EventSourceSafeSerializationManager(ref int e, ref int i, ref int k, ref EntityUpdatedEvent updatedEventEvent, IAvdeccEntity avdeccEntity2, 
+    private static EntityDiscoverEvent BuildEntityUpdatedEvent(ref int e, ref int i, ref int k, ref EntityUpdatedEvent updatedEventEvent, IAvdeccEntity avdeccEntity2, 
         ControllerService _this)
     {
         updatedEventEvent = new EntityUpdatedEvent
@@ -314,7 +314,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Releases the output-cluster enumerator and sets i to 3 to leave the step loop.
     /// </summary>
-    private static void PasswordDeriveBytesGetUtcOffset(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview, 
+    private static void DisposeOutputAudioClusterEnumerator(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview, 
         DumpNetworkEntity dumpNetworkEntity)
     {
         enumerator.Dispose();
@@ -325,7 +325,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Reports whether any client is subscribed to remote-controller discovery, which lets callers
     /// skip building events nobody receives.
     /// </summary>
-    private static bool setPermissionTypeResourceManagerControl(ref int e, ref int i, ref int k, ControllerService _this)
+    private static bool HasRemoteControllerObservers(ref int e, ref int i, ref int k, ControllerService _this)
     {
         bool num = _this._remoteControllerDiscoverPublisher.NumberOfObservers > 0;
         i = 0;
@@ -336,14 +336,14 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Begins replaying the entities discovered so far to a new subscriber, starting the loop at
     /// step 130.
     /// </summary>
-    private static void AddMethodTKINDUNION(ref int e, ref int i, ref int k, Exception exception, ref IEnumerator<IAvdeccEntity> enumerator, 
+    private static void BeginDiscoveredEntityEnumeration(ref int e, ref int i, ref int k, Exception exception, ref IEnumerator<IAvdeccEntity> enumerator, 
         ref IAvdeccEntity avdeccEntity, ControllerService _this, ObserverContext<EntityDiscoverEvent> context)
     {
         enumerator = ((IAvdeccEntitiesDataStore)_this.EntitiesController).GetDiscoveredAvdeccEntities().GetEnumerator();
         e = 130;
     }
 
-    private static EntityLoadErrorType getStreamingContextLayoutKind(ref int e, ref int i, ref int k, ref EntityLoadErrorType error, AnsFileReadError exceptionError)
+    private static EntityLoadErrorType SetIncompatibleEntityModelVersionType(ref int e, ref int i, ref int k, ref EntityLoadErrorType error, AnsFileReadError exceptionError)
     {
         error = EntityLoadErrorType.IncompatibleEntityModelVersion;
         e = 282;
@@ -353,7 +353,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Bridging step that moves the pending-operation build on to step 103.
     /// </summary>
-    private static PendingOperationStateEvent CosgetUserEntryPoint(ref int e, ref int i, ref int k, Exception exception, ref PendingOperationStateEvent stateEvent, ref IEnumerator<ulong> enumerator, ref ulong key, 
+    private static PendingOperationStateEvent SkipPendingOperationStep(ref int e, ref int i, ref int k, Exception exception, ref PendingOperationStateEvent stateEvent, ref IEnumerator<ulong> enumerator, ref ulong key, 
         IEnumerable<ulong> currentState)
     {
         e = 103;
@@ -363,7 +363,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Loop body for the output audio cluster indexes, mirroring the input loop above.
     /// </summary>
-    private static void DelegateSerializationHoldergetSyncRoot(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview, 
+    private static void AddOutputAudioClusterIndex(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview, 
         DumpNetworkEntity dumpNetworkEntity)
     {
         ushort current2 = enumerator.Current;
@@ -376,7 +376,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Advances the audio-unit dictionary enumerator: 162 when another entry exists, 164 when done.
     /// </summary>
-    private static EntityDetails ThreadPoolDequeueWorkTypeLibTypeFlags(ref int e, ref int i, ref int k, Exception exception, ref object o, ref EntityDetails entityDetails, ref Dictionary<ushort, IAvbInterface>.Enumerator enumerator, 
+    private static EntityDetails MoveNextAudioUnit(ref int e, ref int i, ref int k, Exception exception, ref object o, ref EntityDetails entityDetails, ref Dictionary<ushort, IAvbInterface>.Enumerator enumerator, 
         ref KeyValuePair<ushort,IAvbInterface> current, ref ushort key, ref IAvbInterface value, ref ushort key1, ref IAvbInterface value1, ref Dictionary<ushort,IConfiguration>.Enumerator enumerator1, ref KeyValuePair<ushort,IConfiguration> current1, 
         ref IConfiguration value2, ref ushort key2, ref IConfiguration value3, ref Dictionary<ushort,IAudioUnit>.Enumerator enumerator2, ref KeyValuePair<ushort,IAudioUnit> current2, ref IAudioUnit value4, ref ushort key3, ref IAudioUnit value5, 
         IAvdeccEntity avdeccEntity, ControllerService _this)
@@ -388,7 +388,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Maps the model leader state to IsOneOfAleader and continues at step 189.
     /// </summary>
-    private static ClockDomainState setDisallowApplicationBaseProbingsetCurrencyGroupSeparator(ref int e, ref int i, ref int k, ref ClockDomainState grpcValue, 
+    private static ClockDomainState SetOneOfLeadersState(ref int e, ref int i, ref int k, ref ClockDomainState grpcValue, 
         ref ClockDomainState clockDomainLeaderState, ref Model.ClockDomainLeaderState clockDomainLeaderState1, ref ClockDomainLeaderState clockDomainLeaderState2, 
         ref Model.ClockDomainState modelValue)
     {
@@ -398,7 +398,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         return default;
     }
 
-    private static void getEnglishNameGetPropertySigHelper(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityInputStreamInfo>.Enumerator enumerator, 
+    private static void DisposeRedundantInputEnumerator(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityInputStreamInfo>.Enumerator enumerator, 
         ref KeyValuePair<ushort,PreloadEntityInputStreamInfo> current, ref ushort current1, 
         ref PreloadEntityInputStreamInfo streamInfo, ref ushort current2, ref PreloadEntityInputStreamInfo streamInfo1, ref DumpStreamInputInfo dumpStreamInputInfo, ref HashSet<ushort>.Enumerator enumerator1, 
             ref ushort current3, IPreloadEntityPreview preview, DumpNetworkEntity dumpNetworkEntity)
@@ -407,14 +407,14 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         i = 3;
     }
 
-    private static FirmwareUpgradeState SafeThreadHandleGetPrime(ref int e, ref int i, ref int k, ref FirmwareUpgradeState state, FirmwareUpgradeProgressState exceptionState)
+    private static FirmwareUpgradeState SetStartErrorState(ref int e, ref int i, ref int k, ref FirmwareUpgradeState state, FirmwareUpgradeProgressState exceptionState)
     {
         state = FirmwareUpgradeState.StartError;
         e = 119;
         return default;
     }
 
-    private static void GettergetInheritedObjectAceType(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityOutputStreamInfo>.Enumerator enumerator, 
+    private static void SkipOutputStreamStep(ref int e, ref int i, ref int k, Exception exception, ref Dictionary<ushort,PreloadEntityOutputStreamInfo>.Enumerator enumerator, 
         ref KeyValuePair<ushort,PreloadEntityOutputStreamInfo> current, ref ushort current1, ref PreloadEntityOutputStreamInfo streamInfo, ref ushort current2, ref PreloadEntityOutputStreamInfo streamInfo1, 
         ref DumpStreamOutputInfo dumpStreamInputInfo, ref HashSet<ushort>.Enumerator enumerator1, ref ushort current3, IPreloadEntityPreview preview, DumpNetworkEntity dumpNetworkEntity)
     {
@@ -425,7 +425,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// Disposes the talker-stream enumerator and sets i to 1 so the step loop returns the response
     /// built so far.
     /// </summary>
-    private static LoadNetworkEntitiesResponse getOpCodeTypeImpersonation(ref int e, ref int i, ref int k, Exception exception, ref LoadNetworkEntitiesResponse response, ref IEnumerator<IPreloadEntityPreview> enumerator, 
+    private static LoadNetworkEntitiesResponse DisposeTalkerStreamEnumerator(ref int e, ref int i, ref int k, Exception exception, ref LoadNetworkEntitiesResponse response, ref IEnumerator<IPreloadEntityPreview> enumerator, 
         ref IPreloadEntityPreview preview, ref DumpNetworkEntity entity, ref Dictionary<ushort,PreloadTalkerStream>.Enumerator enumerator1, ref KeyValuePair<ushort,PreloadTalkerStream> current, 
         ref ushort current1, ref PreloadTalkerStream preloadTalkerStream, ref ushort current2, ref PreloadTalkerStream preloadTalkerStream1, PreloadEntitiesResult preloadEntitiesResult)
     {
@@ -434,7 +434,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         return response;
     }
 
-    private static ClockDomainState lprgscodeStartOffset(ref int e, ref int i, ref int k, ref ClockDomainState grpcValue, 
+    private static ClockDomainState SetGlobalLeaderState(ref int e, ref int i, ref int k, ref ClockDomainState grpcValue, 
         ref ClockDomainState clockDomainLeaderState, ref Model.ClockDomainLeaderState clockDomainLeaderState1, ref ClockDomainLeaderState clockDomainLeaderState2, 
         ref Model.ClockDomainState modelValue)
     {
@@ -447,21 +447,21 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Disposes the discovered-entities enumerator and sets i to 4 to end the replay.
     /// </summary>
-    private static void SecurityControlPrincipalMvidValue(ref int e, ref int i, ref int k, Exception exception, ref IEnumerator<IAvdeccEntity> enumerator, ref IAvdeccEntity avdeccEntity, 
+    private static void DisposeDiscoveredEntityEnumerator(ref int e, ref int i, ref int k, Exception exception, ref IEnumerator<IAvdeccEntity> enumerator, ref IAvdeccEntity avdeccEntity, 
         ControllerService _this, ObserverContext<EntityDiscoverEvent> context)
     {
         enumerator.Dispose();
         i = 4;
     }
 
-    private static FirmwareUpgradeState COMServerRuntimeVersionInputRecord(ref int e, ref int i, ref int k, ref FirmwareUpgradeState firmwareUpgradeState, FirmwareUpgradeProgressState progressState)
+    private static FirmwareUpgradeState SetUploadingState(ref int e, ref int i, ref int k, ref FirmwareUpgradeState firmwareUpgradeState, FirmwareUpgradeProgressState progressState)
     {
         firmwareUpgradeState = FirmwareUpgradeState.Uploading;
         e = 119;
         return default;
     }
 
-    private static EntityLoadErrorType ThrowOnUnmappableCharEnabledsetGenerated(ref int e, ref int i, ref int k, ref EntityLoadErrorType error, AnsFileReadError exceptionError)
+    private static EntityLoadErrorType SetIncompleteType(ref int e, ref int i, ref int k, ref EntityLoadErrorType error, AnsFileReadError exceptionError)
     {
         error = EntityLoadErrorType.Incomplete;
         e = 282;
@@ -472,7 +472,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// A null enumerator selects step 107 and any other selects step 106, so an empty or missing
     /// key source is handled separately.
     /// </summary>
-    private static PendingOperationStateEvent IGetProxyTargetProperties(ref int e, ref int i, ref int k, Exception exception, ref PendingOperationStateEvent stateEvent, ref IEnumerator<ulong> enumerator, ref ulong key,
+    private static PendingOperationStateEvent SelectPendingOperationKeysBlock(ref int e, ref int i, ref int k, Exception exception, ref PendingOperationStateEvent stateEvent, ref IEnumerator<ulong> enumerator, ref ulong key,
         IEnumerable<ulong> currentState)
     {
         e = enumerator is not null ? 0 : 1;
@@ -480,7 +480,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         return default;
     }
 
-    private static EntityDetails HashHelpersEmbedded(ref int e, ref int i, ref int k, Exception exception, ref object o, ref EntityDetails entityDetails, ref Dictionary<ushort, IAvbInterface>.Enumerator enumerator,
+    private static EntityDetails DisposeConfigurationEnumerator(ref int e, ref int i, ref int k, Exception exception, ref object o, ref EntityDetails entityDetails, ref Dictionary<ushort, IAvbInterface>.Enumerator enumerator,
         ref KeyValuePair<ushort,IAvbInterface> current, ref ushort key, ref IAvbInterface value, ref ushort key1, ref IAvbInterface value1, ref Dictionary<ushort,IConfiguration>.Enumerator enumerator1, 
         ref KeyValuePair<ushort,IConfiguration> current1, ref IConfiguration value2, ref ushort key2, 
         ref IConfiguration value3, ref Dictionary<ushort,IAudioUnit>.Enumerator enumerator2, ref KeyValuePair<ushort,IAudioUnit> current2, ref IAudioUnit value4, ref ushort key3, ref IAudioUnit value5, IAvdeccEntity avdeccEntity, 
@@ -491,7 +491,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
         return entityDetails;
     }
 
-    private static void LeftToRightDisableReplacementCustomCulture(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview,
+    private static void MoveNextInputAudioClusterIndex(ref int e, ref int i, ref int k, Exception exception, ref HashSet<ushort>.Enumerator enumerator, ref ushort current, ref ushort current1, IPreloadEntityPreview preview,
         DumpNetworkEntity dumpNetworkEntity)
     {
         e = ((enumerator.MoveNext() ? 1 : 0) * -2) + 49;
@@ -500,7 +500,7 @@ partial class ControllerService : ElleLio.GRPC.Controller.ControllerBase, IGrpcS
     /// <summary>
     /// Publishes a pending-operation state event built from the keys of the current state.
     /// </summary>
-    private static void FixupDataGetMethodInfoForComSlot(ref int e, ref int i, ref int k, ControllerService _this,
+    private static void PublishPendingOperationStateChange(ref int e, ref int i, ref int k, ControllerService _this,
         PendingOperationStateChangeEvent updatedEventArgs)
     {
         _this._pendingOperationStatePublisher.NotifyObservers(_this.GetPendingOperationStateEvent(updatedEventArgs.CurrentState.Keys));
