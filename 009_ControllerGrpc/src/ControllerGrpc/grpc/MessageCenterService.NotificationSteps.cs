@@ -25,7 +25,7 @@ namespace ControllerGrpc.grpc
         /// it builds no notification itself. All event slots are passed by ref so that every step
         /// method shares one signature and one set of working variables.
         /// </summary>
-        private static List<MessageCenterNotification> RemoveOnLogSwitchLevelsetFile(
+        private static List<MessageCenterNotification> CheckPacketsStoppedLogStep(
              ref int                                                             state
            , ref int                                                             exitState
            , ref int                                                             resumeState
@@ -106,7 +106,7 @@ namespace ControllerGrpc.grpc
         /// id, group, name and the total controller count are packed into it. The caller chooses
         /// type and level.
         /// </summary>
-        private static MessageCenterNotification setCalendarWeekRuleBaseUtcOffset(ref int state, ref int exitState, ref int resumeState, ref MessageCenterParametersController parameters, MessageCenterLogWithController log, MessageCenterService service, MessageCenterNotificationType type, MessageCenterNotificationLogLevel level)
+        private static MessageCenterNotification BuildControllerNotification(ref int state, ref int exitState, ref int resumeState, ref MessageCenterParametersController parameters, MessageCenterLogWithController log, MessageCenterService service, MessageCenterNotificationType type, MessageCenterNotificationLogLevel level)
         {
           // Group and Name fall back to an empty string because protobuf string fields reject null
           // on assignment. Without the fallback, a controller with no group or name would throw
@@ -134,7 +134,7 @@ namespace ControllerGrpc.grpc
         /// Handles a clear of multiple gPTP grandleaders. It produces a list with exactly one
         /// notification in the notifications slot and moves on to step 74.
         /// </summary>
-        private static List<MessageCenterNotification> getDigestAlgorithmCOMServerThreadingModel(
+        private static List<MessageCenterNotification> ConvertGrandleadersClearLogStep(
              ref int                                                             state
            , ref int                                                             exitState
            , ref int                                                             resumeState
@@ -234,7 +234,7 @@ namespace ControllerGrpc.grpc
         /// Handles a cleared multiple-clock-domains error. It produces a list with exactly one
         /// notification and moves on to step 74.
         /// </summary>
-        private static List<MessageCenterNotification> ShortEnumEqualityComparerRemoveRange(
+        private static List<MessageCenterNotification> ConvertClockDomainsErrorClearedLogStep(
              ref int                                                             state
            , ref int                                                             exitState
            , ref int                                                             resumeState
@@ -324,7 +324,7 @@ namespace ControllerGrpc.grpc
         /// This step only records where to resume. It is used while the offline notifications are
         /// being enumerated; it builds nothing and changes neither notifications nor enumerator.
         /// </summary>
-        private static List<MessageCenterNotification> EncodeTagsgetIsCompleted(ref int state, ref int exitState, ref int resumeState, Exception exception, ref List<MessageCenterNotification> notifications, ref List<MessageCenterNotification>.Enumerator enumerator, EntityOfflineLog entityOfflineLog, MessageCenterService service)
+        private static List<MessageCenterNotification> SetOfflineEnumerationResumeStep(ref int state, ref int exitState, ref int resumeState, Exception exception, ref List<MessageCenterNotification> notifications, ref List<MessageCenterNotification>.Enumerator enumerator, EntityOfflineLog entityOfflineLog, MessageCenterService service)
         {
           // An exitState of 2 marks that leaving the current step must pass through the
           // enumeration cleanup first.
@@ -341,7 +341,7 @@ namespace ControllerGrpc.grpc
         /// identifier. Callers that have no identifier pass 0, as in the grandleader clear step
         /// above.
         /// </summary>
-        private static MessageCenterNotification FromTicksWdiDiagnostic(ref int state, ref int exitState, ref int resumeState, ref MessageCenterPerametersAvbIndex parameters, ushort avbInterfaceIndex, ulong uniqueIdentifier, MessageCenterService service, MessageCenterLog log, MessageCenterNotificationType type, MessageCenterNotificationLogLevel level)
+        private static MessageCenterNotification BuildAvbIndexNotification(ref int state, ref int exitState, ref int resumeState, ref MessageCenterPerametersAvbIndex parameters, ushort avbInterfaceIndex, ulong uniqueIdentifier, MessageCenterService service, MessageCenterLog log, MessageCenterNotificationType type, MessageCenterNotificationLogLevel level)
         {                   MessageCenterPerametersAvbIndex avbParameters = new MessageCenterPerametersAvbIndex()                         {
               AvbInterfaceIndex = avbInterfaceIndex,
               UniqueIdentifier = uniqueIdentifier,
@@ -361,7 +361,7 @@ namespace ControllerGrpc.grpc
         /// Handles an entity going offline. Unlike the single-notification steps, the service
         /// returns a whole list here, and that list is taken as it is.
         /// </summary>
-        private static List<MessageCenterNotification> IConvertibleGetSecond(
+        private static List<MessageCenterNotification> ConvertEntityOfflineLogStep(
              ref int                                                             state
            , ref int                                                             exitState
            , ref int                                                             resumeState
@@ -439,7 +439,7 @@ namespace ControllerGrpc.grpc
         /// Handles a cleared MSRP error on a stream input. It produces a list with one notification
         /// built from the log's connection data, at Info level, and moves on to step 74.
         /// </summary>
-        private static List<MessageCenterNotification> getTransformMetadataContractException(
+        private static List<MessageCenterNotification> ConvertMsrpErrorClearedLogStep(
              ref int                                                             state
            , ref int                                                             exitState
            , ref int                                                             resumeState
