@@ -20,7 +20,7 @@ namespace ControllerGrpc.grpc
             {
                 // The duration arrives as a protobuf field and is widened to long for the
                 // controller; the entity id list is copied into a plain List first.
-                EntitiesController.Identify(request.EntityIdList.ToList(), (long)request.DurationMS);
+                EntitiesController.Identify(request.EntityIdList.ToList(), request.DurationMS);
                 return Task.FromResult(new IdentifyResponse());
             });
         }
@@ -120,7 +120,7 @@ namespace ControllerGrpc.grpc
                 // The reference is always selected on clock domain index 0; the request carries no
                 // domain index here.
                 EntitiesController.SelectClockDomainReference(request.ReferenceEntityId,
-                    (ushort)0,
+                    0,
                     request.FollowersEntityIdList.ToList(),
                     clockSourceFreq);
 

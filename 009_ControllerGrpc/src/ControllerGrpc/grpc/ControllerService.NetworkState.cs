@@ -47,7 +47,7 @@ namespace ControllerGrpc.grpc
             var tmpFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             // A false return means another full network state export is already running, and the
             // call fails with Aborted rather than waiting for it.
-            if (!_controllerManager.RedundantAvdeccEntitiesController.ExportFullNetworkState((ushort)0, tmpFile, request.Binary))
+            if (!_controllerManager.RedundantAvdeccEntitiesController.ExportFullNetworkState(0, tmpFile, request.Binary))
             {
                 throw new RpcException(new Grpc.Core.Status(StatusCode.Aborted, "A full network state operation is already in progress"));
             }
@@ -67,7 +67,7 @@ namespace ControllerGrpc.grpc
                 // The controller reads the snapshot from a path, so the request bytes are first
                 // written to a temp file that the finally block removes.
                 await File.WriteAllBytesAsync(tmpFile, request.Content.ToByteArray());
-                return CreateResponseFromPreloadResult(_controllerManager.RedundantAvdeccEntitiesController.PreloadNetworkState((ushort)0, tmpFile));
+                return CreateResponseFromPreloadResult(_controllerManager.RedundantAvdeccEntitiesController.PreloadNetworkState(0, tmpFile));
             }
             finally
             {

@@ -34,7 +34,7 @@ namespace ControllerGrpc.grpc
         /// <summary>
         /// The redundant controller is also the data store that raises the entity events.
         /// </summary>
-        private IAvdeccEntitiesDataStore EntitiesDataStore => (IAvdeccEntitiesDataStore)EntitiesController;
+        private IAvdeccEntitiesDataStore EntitiesDataStore => EntitiesController;
 
         private IPendingOperationDataStore PendingOperationDataStore => _controllerManager.PendingOperationsDataStore;
 

@@ -22,14 +22,14 @@ namespace ControllerGrpc.grpc
             await File.WriteAllBytesAsync(tempFilePath, request.Content.ToByteArray());
 
             // Attempt to load the ANS file
-            var loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities((ushort)0, tempFilePath, true);
+            var loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities(0, tempFilePath, true);
 
             // Only the Failed result triggers a second attempt, with the flag cleared; any other
             // error from the first attempt is returned as it is.
             if (loadResult.AnsFileReadError == ControllerServiceModel.AnsFileReadError.Failed)
             {
                 // If the first attempt fails, try again with the flag cleared
-                loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities((ushort)0, tempFilePath, false);
+                loadResult = _controllerManager.RedundantAvdeccEntitiesController.LoadVirtualEntities(0, tempFilePath, false);
             }
 
             // Clean up the temporary file
@@ -73,7 +73,7 @@ namespace ControllerGrpc.grpc
         {
             // The entity list is copied into a new List before it is passed on.
             _controllerManager.RedundantAvdeccEntitiesController.UnloadVirtualEntities(
-                (ushort)0,
+                0,
                 request.EntityIdList.ToList(),
                 request.UnbindAllStreams);
 

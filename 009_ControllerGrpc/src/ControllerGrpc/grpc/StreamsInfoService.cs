@@ -504,13 +504,13 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
     /// </summary>
     private void RegisterStreamsUpdatesService()
     {
-        ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamNameChanged += OnOutputStreamNameChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).InputStreamNameChanged += OnInputStreamNameChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).InputStreamFormatChanged += OnInputStreamFormatChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamFormatChanged += OnOutputStreamFormatChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).InputStreamDynamicInfoChanged += OnInputStreamDynamicInfoChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamDynamicInfoChanged += OnOutputStreamDynamicInfoChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).StreamOutputSignalingInfoChanged += OnStreamOutputSignalingInfoChanged;
+        _dataStore.OutputStreamNameChanged += OnOutputStreamNameChanged;
+        _dataStore.InputStreamNameChanged += OnInputStreamNameChanged;
+        _dataStore.InputStreamFormatChanged += OnInputStreamFormatChanged;
+        _dataStore.OutputStreamFormatChanged += OnOutputStreamFormatChanged;
+        _dataStore.InputStreamDynamicInfoChanged += OnInputStreamDynamicInfoChanged;
+        _dataStore.OutputStreamDynamicInfoChanged += OnOutputStreamDynamicInfoChanged;
+        _dataStore.StreamOutputSignalingInfoChanged += OnStreamOutputSignalingInfoChanged;
     }
 
     /// <summary>
@@ -519,13 +519,13 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
     /// </summary>
     public void Stop()
     {
-        ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamNameChanged -= OnOutputStreamNameChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).InputStreamNameChanged -= OnInputStreamNameChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).InputStreamFormatChanged -= OnInputStreamFormatChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamFormatChanged -= OnOutputStreamFormatChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).InputStreamDynamicInfoChanged -= OnInputStreamDynamicInfoChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).OutputStreamDynamicInfoChanged -= OnOutputStreamDynamicInfoChanged;
-        ((IAvdeccStreamInfoProvider)_dataStore).StreamOutputSignalingInfoChanged -= OnStreamOutputSignalingInfoChanged;
+        _dataStore.OutputStreamNameChanged -= OnOutputStreamNameChanged;
+        _dataStore.InputStreamNameChanged -= OnInputStreamNameChanged;
+        _dataStore.InputStreamFormatChanged -= OnInputStreamFormatChanged;
+        _dataStore.OutputStreamFormatChanged -= OnOutputStreamFormatChanged;
+        _dataStore.InputStreamDynamicInfoChanged -= OnInputStreamDynamicInfoChanged;
+        _dataStore.OutputStreamDynamicInfoChanged -= OnOutputStreamDynamicInfoChanged;
+        _dataStore.StreamOutputSignalingInfoChanged -= OnStreamOutputSignalingInfoChanged;
 
         // Every publisher is stopped, including those for update kinds whose clients are still
         // connected.
@@ -554,7 +554,7 @@ internal class StreamsInfoService : StreamsInfo.StreamsInfoBase, IGrpcService
                 {
                     // Store indicator keys are converted to uint so that snapshot messages use the
                     // same map key type as live updates.
-                    message.SignalingIndicators.Add((uint)indicator.Key, indicator.Value);
+                    message.SignalingIndicators.Add(indicator.Key, indicator.Value);
                 }
 
                 _outputStreamSignalingInfoPublisher.Publish(
