@@ -25,7 +25,6 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
 		{
 			// Parameters are packed into an Any so the notification can carry any parameter
 			// message type.
-			MessageCenterNotification item = Build(debugSystemLog, MessageCenterNotificationType.DebugSystemLog, MessageCenterNotificationLogLevel.Trace, Any.Pack(parameters));
-			return item;
+			return Build(debugSystemLog, MessageCenterNotificationType.DebugSystemLog, MessageCenterNotificationLogLevel.Trace, Any.Pack(parameters));
 		}
 }

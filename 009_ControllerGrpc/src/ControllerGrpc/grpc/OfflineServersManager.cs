@@ -48,9 +48,8 @@ public class OfflineServersManager
         }
         catch (IOException ex)
         {
-            Span<ushort> serversIds = [controller.GetProgId(0)];
             // A failed start removes and disposes the entry, so no dead endpoint stays in the map.
-            RemoveOfflineServers([.. serversIds]);
+            RemoveOfflineServers([controller.GetProgId(0)]);
             throw new UnableStartOfflineEndpointException(_host, port, ex);
         }
 
