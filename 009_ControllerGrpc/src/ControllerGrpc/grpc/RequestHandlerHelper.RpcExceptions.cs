@@ -43,7 +43,7 @@ public static class RequestHandlerHelper
 			// tell a missing, locked or streaming entity apart.
 			return new Google.Rpc.Status
 			{
-				Code = 10, 
+				Code = (int)StatusCode.Aborted, 
 				Message = exception.Message,
 				Details = { Any.Pack(new AbortedDetails
 				{
@@ -56,7 +56,7 @@ public static class RequestHandlerHelper
 		{
 			return new Google.Rpc.Status
 			{
-				Code = 10, 
+				Code = (int)StatusCode.Aborted, 
 				Message = exception.Message,
 				Details = { Any.Pack(new AbortedDetails
 				{
@@ -69,7 +69,7 @@ public static class RequestHandlerHelper
 		{
 			return new Google.Rpc.Status
 			{
-				Code = 10, 
+				Code = (int)StatusCode.Aborted, 
 				Message = exception.Message,
 				Details = { Any.Pack(new AbortedDetails
 				{
@@ -85,7 +85,7 @@ public static class RequestHandlerHelper
 			// can tell which offline endpoint could not start.
 			return new Google.Rpc.Status
 			{
-				Code = 9, 
+				Code = (int)StatusCode.FailedPrecondition, 
 				Message = exception.Message,
 				Details =
 				{
