@@ -150,7 +150,7 @@ internal partial class ControllerService : ControllerServiceGrpc.ControllerBase,
         exitCode = 3;
     }
 
-    private static void ContinueRedundantStreams(ref int nextBlock, ref int exitCode, ref int handlerBlock, Exception exception, ref HashSet<ushort>.Enumerator redundantEnumerator, ref ushort currentIndex, ref ushort redundantStreamIndex, IPreloadEntityPreview preview, DumpNetworkEntity dump)
+    private static void ContinueInputAudioClusterIndexes(ref int nextBlock, ref int exitCode, ref int handlerBlock, Exception exception, ref HashSet<ushort>.Enumerator clusterIndexEnumerator, ref ushort inputClusterIndex, ref ushort outputClusterIndex, IPreloadEntityPreview preview, DumpNetworkEntity dump)
     {
         nextBlock = 48;
     }
@@ -305,12 +305,12 @@ internal partial class ControllerService : ControllerServiceGrpc.ControllerBase,
     }
 
     /// <summary>
-    /// Finally step for the cluster loop: disposes the struct List enumerator and sets exitCode 6
+    /// Finally step for the sample-rate loop: disposes the struct List enumerator and sets exitCode 6
     /// to leave the protected region.
     /// </summary>
-    private static ElleLio.GRPC.AudioUnit DisposeClusterEnumerator(ref int nextBlock, ref int exitCode, ref int handlerBlock, Exception exception, ref ElleLio.GRPC.AudioUnit unit, ref List<uint>.Enumerator clusterEnumerator, ref uint key, IAudioUnit audioUnit)
+    private static ElleLio.GRPC.AudioUnit DisposeSampleRateEnumerator(ref int nextBlock, ref int exitCode, ref int handlerBlock, Exception exception, ref ElleLio.GRPC.AudioUnit unit, ref List<uint>.Enumerator sampleRateEnumerator, ref uint sampleRate, IAudioUnit audioUnit)
     {
-        clusterEnumerator.Dispose();
+        sampleRateEnumerator.Dispose();
         exitCode = 6;
         return default;
     }
