@@ -1,6 +1,0 @@
-namespace ControllerService
-{
-	public partial class ConnectChannelBasedOperation
-	{
-	}
-}
