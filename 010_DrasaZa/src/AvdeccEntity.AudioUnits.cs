@@ -8,6 +8,6 @@ namespace DrasaZa
 		/// <summary>
 		/// Returns the backing dictionary itself, so edits through it change it.
 		/// </summary>
-		public Dictionary<ushort, IAudioUnit> AudioUnits => kw;
+		public Dictionary<ushort, IAudioUnit> AudioUnits => _audioUnits;
 	}
 }

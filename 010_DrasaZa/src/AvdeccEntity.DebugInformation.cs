@@ -18,16 +18,16 @@ namespace DrasaZa
 		/// Setters are private, so only this class updates these values; the interfaces expose them
 		/// as read-only.
 		/// </summary>
-		public string? CommonInformation_EntityName { get => kb; private set => kb = value; }
-		public string? DebugInformation_ControllerId { get => kg; private set => kg = value; }
+		public string? CommonInformation_EntityName { get => _commonEntityName; private set => _commonEntityName = value; }
+		public string? DebugInformation_ControllerId { get => _debugControllerId; private set => _debugControllerId = value; }
 		/// <summary>
 		/// Returns the backing list itself rather than a copy, so callers that add or remove
 		/// clusters change this entity's state directly.
 		/// </summary>
-		public List<AudioClusterStatic> DebugInformation_AudioClusters => kk;
-		public ulong DebugInformation_OsiTime { get => kx; private set => kx = value; }
-		public UnsolicitedRegisterState UnsolicitedRegisterState { get => lc; private set => lc = value; }
-		public ClockDomainState DebugInformation_ActiveClockDomain { get => lf; private set => lf = value; }
-		public string? DebugInformation_CurrentSourceSignalName { get => lj; private set => lj = value; }
+		public List<AudioClusterStatic> DebugInformation_AudioClusters => _allAudioClusters;
+		public ulong DebugInformation_OsiTime { get => _debugOsiTime; private set => _debugOsiTime = value; }
+		public UnsolicitedRegisterState UnsolicitedRegisterState { get => _unsolicitedRegisterState; private set => _unsolicitedRegisterState = value; }
+		public ClockDomainState DebugInformation_ActiveClockDomain { get => _activeClockDomain; private set => _activeClockDomain = value; }
+		public string? DebugInformation_CurrentSourceSignalName { get => _currentSourceSignalName; private set => _currentSourceSignalName = value; }
 	}
 }

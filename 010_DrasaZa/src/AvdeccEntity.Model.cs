@@ -17,47 +17,47 @@ namespace DrasaZa
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
-        private readonly ulong jz;
-        private string kd;
-        private readonly bool ki;
-        private readonly ICollection<IAvdeccStream> ko;
-        private readonly ICollection<IAvdeccStream> kp;
-        private readonly ICollection<ushort> kt;
-        private readonly Dictionary<ushort, IAvbInterface> ku;
-        private readonly Dictionary<ushort, IConfiguration> kv;
-        private readonly Dictionary<ushort, IAudioUnit> kw;
-        private readonly DateTime lb;
-        private UnsolicitedRegisterState lc;
-        private IDeviceSystemId le;
-        private bool li;
-        private string ke;
-        private string? kb;
-        private string? kg;
-        private readonly List<AudioClusterStatic> kk;
-        private ulong kx;
-        private ClockDomainState lf;
-        private string? lj;
-        private readonly ulong ka;
-        private bool kq;
-        private MilanConformance kr;
-        private readonly List<CapabilityChangedEvent> lg;
-        private ConnectedInterfaces lh = new();
+        private readonly ulong _id;
+        private string _name;
+        private readonly bool _isVirtualEntity;
+        private readonly ICollection<IAvdeccStream> _inputStreams;
+        private readonly ICollection<IAvdeccStream> _outputStreams;
+        private readonly ICollection<ushort> _streamConfigurations;
+        private readonly Dictionary<ushort, IAvbInterface> _avbInterfaces;
+        private readonly Dictionary<ushort, IConfiguration> _configurations;
+        private readonly Dictionary<ushort, IAudioUnit> _audioUnits;
+        private readonly DateTime _discoveryTime;
+        private UnsolicitedRegisterState _unsolicitedRegisterState;
+        private IDeviceSystemId _deviceSystemId;
+        private bool _isMilanCandidate;
+        private string _firmwareVersion;
+        private string? _commonEntityName;
+        private string? _debugControllerId;
+        private readonly List<AudioClusterStatic> _allAudioClusters;
+        private ulong _debugOsiTime;
+        private ClockDomainState _activeClockDomain;
+        private string? _currentSourceSignalName;
+        private readonly ulong _avdeccId;
+        private bool _running;
+        private MilanConformance _milanConformance;
+        private readonly List<CapabilityChangedEvent> _capabilityChanged;
+        private ConnectedInterfaces _connectedInterface = new();
 
         private AvdeccEntity(ulong entityId, ControlledEntity entity)
         {
             var entityNode = entity.getEntityNode();
             var configurationNode = entity.getCurrentConfigurationNode();
 
-            jz = ka = _entityId = entityId;
-            kq = true;
-            ki = _isVirtual = entity.isVirtual();
-            kd = _entityName = entityNode.dynamicModel.entityName.toString();
-            kb = kd;
-            kg = string.Empty;
-            ke = entityNode.dynamicModel.firmwareVersion.toString();
-            lb = DateTime.Now;
-            lc = UnsolicitedRegisterState.Registered;
-            lf = new ClockDomainState(string.Empty, ClockDomainLeaderState.Unknown, false);
+            _id = _avdeccId = _entityId = entityId;
+            _running = true;
+            _isVirtualEntity = _isVirtual = entity.isVirtual();
+            _name = _entityName = entityNode.dynamicModel.entityName.toString();
+            _commonEntityName = _name;
+            _debugControllerId = string.Empty;
+            _firmwareVersion = entityNode.dynamicModel.firmwareVersion.toString();
+            _discoveryTime = DateTime.Now;
+            _unsolicitedRegisterState = UnsolicitedRegisterState.Registered;
+            _activeClockDomain = new ClockDomainState(string.Empty, ClockDomainLeaderState.Unknown, false);
 
             EntityModelId = entity.getEntity().getEntityModelID().getValue();
             Vendor = entity.getLocalizedString(entityNode.staticModel.vendorNameString).toString();
@@ -66,17 +66,17 @@ namespace DrasaZa
             IsAecpSupported = entity.getEntity().getEntityCapabilities().test(la.avdecc.EntityCapability.AemSupported);
             IsListener = entity.isListener();
 
-            ko = configurationNode.streamInputs
+            _inputStreams = configurationNode.streamInputs
                 .Select(pair => (IAvdeccStream)CreateStream(entity, pair.Key, pair.Value))
                 .ToList();
-            kp = configurationNode.streamOutputs
+            _outputStreams = configurationNode.streamOutputs
                 .Select(pair => (IAvdeccStream)CreateStream(entity, pair.Key, pair.Value))
                 .ToList();
-            kt = entityNode.configurations.Keys.ToList();
+            _streamConfigurations = entityNode.configurations.Keys.ToList();
 
-            ku = configurationNode.avbInterfaces.ToDictionary(pair => pair.Key, pair => (IAvbInterface)CreateAvbInterface(pair.Value));
-            kv = entityNode.configurations.ToDictionary(pair => pair.Key, pair => (IConfiguration)new Configuration(ConfigurationName(entity, pair.Value), pair.Key == entity.getCurrentConfigurationIndex()));
-            kw = configurationNode.audioUnits.ToDictionary(pair => pair.Key, pair => (IAudioUnit)new AudioUnit(pair.Key,
+            _avbInterfaces = configurationNode.avbInterfaces.ToDictionary(pair => pair.Key, pair => (IAvbInterface)CreateAvbInterface(pair.Value));
+            _configurations = entityNode.configurations.ToDictionary(pair => pair.Key, pair => (IConfiguration)new Configuration(ConfigurationName(entity, pair.Value), pair.Key == entity.getCurrentConfigurationIndex()));
+            _audioUnits = configurationNode.audioUnits.ToDictionary(pair => pair.Key, pair => (IAudioUnit)new AudioUnit(pair.Key,
                 pair.Value.dynamicModel.currentSamplingRate.getValue(),
                 pair.Value.staticModel.samplingRates.Select(rate => rate.getValue()).ToList(),
                 false, false));
@@ -85,8 +85,8 @@ namespace DrasaZa
             var streamPortOutputs = configurationNode.audioUnits.Values.SelectMany(unit => unit.streamPortOutputs).ToList();
             InputAudioClusters = CreateClusters(entity, streamPortInputs);
             OutputAudioClusters = CreateClusters(entity, streamPortOutputs);
-            kk = InputAudioClusters.Concat(OutputAudioClusters).ToList();
-            _availableAudioClusters = kk;
+            _allAudioClusters = InputAudioClusters.Concat(OutputAudioClusters).ToList();
+            _availableAudioClusters = _allAudioClusters;
             DynamicInputMappingSupported = streamPortInputs.Any(pair => pair.Value.staticModel.hasDynamicAudioMap);
             DynamicOutputMappingSupported = streamPortOutputs.Any(pair => pair.Value.staticModel.hasDynamicAudioMap);
 
@@ -96,17 +96,17 @@ namespace DrasaZa
             // Virtual entities hold no memory object of their own; their upgrade is simulated.
             _metadataFirmwareUpgradeMemoryObject = new FirmwareUpgradeMemoryObject(0, 0, 0);
             var milanDynamicState = entity.getMilanDynamicState();
-            le = new ControllerService.Datastore.Model.DeviceSystemId(true,
+            _deviceSystemId = new ControllerService.Datastore.Model.DeviceSystemId(true,
                 milanDynamicState.systemUniqueID != la.avdecc.UniqueIdentifier.getUninitializedUniqueIdentifier() ? milanDynamicState.systemUniqueID.getValue() : null,
                 milanDynamicState.systemName.toString());
             LockingControllerEntityId = entity.getLockState() == la.avdecc.controller.model.LockState.NotLocked ? 0 : entity.getLockingControllerID().getValue();
             IsIdentifying = entity.isIdentifying();
             IsRedundant = entity.isMilanRedundant();
-            lg = entity.getCompatibilityChangedEvents().Select(e => new CapabilityChangedEvent(e.message)).ToList();
+            _capabilityChanged = entity.getCompatibilityChangedEvents().Select(e => new CapabilityChangedEvent(e.message)).ToList();
             UpdateMilanVersionIfNeeded(entity);
 
             // Entities of one model, in one configuration, share one checksum.
-            EntityModelChecksum = $"{EntityModelId:X16}:{entity.getCurrentConfigurationIndex()}:{configurationNode.streamInputs.Count}:{configurationNode.streamOutputs.Count}:{kk.Count}";
+            EntityModelChecksum = $"{EntityModelId:X16}:{entity.getCurrentConfigurationIndex()}:{configurationNode.streamInputs.Count}:{configurationNode.streamOutputs.Count}:{_allAudioClusters.Count}";
         }
 
         /// <summary>Reads the entity from the controlled entity that came online.</summary>
@@ -115,7 +115,7 @@ namespace DrasaZa
             return new AvdeccEntity(entityId, entity);
         }
 
-        public ulong EntityId => jz;
+        public ulong EntityId => _id;
 
         public ulong EntityModelId { get; }
 
@@ -161,17 +161,17 @@ namespace DrasaZa
 
         public FirmwareUpgradeMemoryObject FirmwareUpgrade => _metadataFirmwareUpgradeMemoryObject;
 
-        public IDeviceSystemId SystemId => le;
+        public IDeviceSystemId SystemId => _deviceSystemId;
 
         public ClockDomainState ClockDomainState
         {
-            get => lf;
-            set => lf = value;
+            get => _activeClockDomain;
+            set => _activeClockDomain = value;
         }
 
         public List<CapabilityChangedEvent> CapabilityChangedEvents => CapabilityChanged;
 
-        public DateTime TimeOfDiscovery => lb;
+        public DateTime TimeOfDiscovery => _discoveryTime;
 
         public ConnectedInterfaces ConnectedInterfaces
         {
@@ -255,7 +255,7 @@ namespace DrasaZa
         /// <summary>Takes a stream's new default name; tells whether it changed.</summary>
         public bool UpdateStreamName(StreamType streamType, ushort streamIndex, string name)
         {
-            var streams = streamType == StreamType.Input ? ko : kp;
+            var streams = streamType == StreamType.Input ? _inputStreams : _outputStreams;
             var stream = streams.OfType<AvdeccStream>().FirstOrDefault(s => s.Index == streamIndex);
             if (stream == null || stream.DefaultName == name)
                 return false;

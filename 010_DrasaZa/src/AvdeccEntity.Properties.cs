@@ -10,55 +10,55 @@ namespace DrasaZa
         /// Id, IsVirtual and DiscoveryTime have no setter, so only code inside this class can
         /// change them.
         /// </summary>
-        public ulong Id => jz;
+        public ulong Id => _id;
 
         public string Name
         {
-            get => kd;
-            set => kd = value;
+            get => _name;
+            set => _name = value;
         }
 
-        public bool IsVirtual => ki;
+        public bool IsVirtual => _isVirtualEntity;
 
         /// <summary>
         /// These collection properties return the backing fields themselves, so anything a caller
         /// adds or removes changes this entity's own state.
         /// </summary>
-        public ICollection<IAvdeccStream> InputStreams => ko;
+        public ICollection<IAvdeccStream> InputStreams => _inputStreams;
 
-        public ICollection<IAvdeccStream> OutputStreams => kp;
+        public ICollection<IAvdeccStream> OutputStreams => _outputStreams;
 
-        public ICollection<ushort> StreamConfigurations => kt;
+        public ICollection<ushort> StreamConfigurations => _streamConfigurations;
 
-        public Dictionary<ushort, IAvbInterface> AvbInterfaces => this.ku;
+        public Dictionary<ushort, IAvbInterface> AvbInterfaces => this._avbInterfaces;
 
-        public Dictionary<ushort, IConfiguration> Configurations => this.kv;
+        public Dictionary<ushort, IConfiguration> Configurations => this._configurations;
 
-        public DateTime DiscoveryTime => lb;
+        public DateTime DiscoveryTime => _discoveryTime;
 
         /// <summary>
         /// Settable from outside, so the registration state can change after discovery.
         /// </summary>
         public UnsolicitedRegisterState IsMilanRegistered
         {
-            get => lc;
-            set => lc = value;
+            get => _unsolicitedRegisterState;
+            set => _unsolicitedRegisterState = value;
         }
 
         public IDeviceSystemId DeviceSystemId
         {
-            get => le;
-            set => le = value;
+            get => _deviceSystemId;
+            set => _deviceSystemId = value;
         }
         public bool IsMilanCandidate
         {
-            get => li;
-            set => li = value;
+            get => _isMilanCandidate;
+            set => _isMilanCandidate = value;
         }
         public string FirmwareVersion
         {
-            get => ke;
-            set => ke = value;
+            get => _firmwareVersion;
+            set => _firmwareVersion = value;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace DrasaZa
     {
       get
       {
-        return ka;
+        return _avdeccId;
       }
     }
 
@@ -21,12 +21,12 @@ namespace DrasaZa
     {
       get
       {
-        return kq;
+        return _running;
       }
       // Private setter: only this class changes Running.
       private set
       {
-        kq = value;
+        _running = value;
       }
     }
 
@@ -35,11 +35,11 @@ namespace DrasaZa
     {
       get
       {
-        return kr;
+        return _milanConformance;
       }
       private set
       {
-        kr = value;
+        _milanConformance = value;
       }
     }
 
@@ -50,7 +50,7 @@ namespace DrasaZa
       {
         // Returns the stored list itself, not a copy, so callers that add or remove items change
         // this entity's state.
-        return lg;
+        return _capabilityChanged;
       }
     }
 
@@ -59,13 +59,13 @@ namespace DrasaZa
     {
       get
       {
-        // The null-forgiving operator only silences the compiler warning; if lh was never
+        // The null-forgiving operator only silences the compiler warning; if _connectedInterface was never
         // assigned, this getter still returns null to callers.
-        return lh!;
+        return _connectedInterface!;
       }
       private set
       {
-        lh = value;
+        _connectedInterface = value;
       }
     }
   }
