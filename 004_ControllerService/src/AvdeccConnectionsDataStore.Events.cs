@@ -25,14 +25,14 @@ namespace ControllerService
 				EventHandler<IAvdeccConnection>? comparand;
 				do
 				{
-					initialValue = gd;
+					initialValue = _avdeccConnectionUpdated;
 					var combinedValue = Delegate.Combine(initialValue, value);
 
 					comparand = initialValue;
 					// CompareExchange returns the value it found in the field. If that differs
 					// from the snapshot, another thread won the race and the loop rebuilds from
 					// the newer delegate.
-					initialValue = Interlocked.CompareExchange(ref gd, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
+					initialValue = Interlocked.CompareExchange(ref _avdeccConnectionUpdated, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
 				} while (initialValue != comparand);
 			}
 			remove
@@ -41,13 +41,13 @@ namespace ControllerService
 				EventHandler<IAvdeccConnection>? comparand;
 				do
 				{
-					initialValue = gd;
+					initialValue = _avdeccConnectionUpdated;
 					// Delegate.Remove returns null once the last handler is gone, so the field can
 					// go back to null and raising code must allow for that.
 					var combinedValue = Delegate.Remove(initialValue, value);
 
 					comparand = initialValue;
-					initialValue = Interlocked.CompareExchange(ref gd, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
+					initialValue = Interlocked.CompareExchange(ref _avdeccConnectionUpdated, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
 				} while (initialValue != comparand);
 			}
 		}
@@ -64,11 +64,11 @@ namespace ControllerService
 				EventHandler<IAvdeccConnection>? comparand;
 				do
 				{
-					initialValue = ge;
+					initialValue = _avdeccConnected;
 					var combinedValue = Delegate.Combine(initialValue, value);
 
 					comparand = initialValue;
-					initialValue = Interlocked.CompareExchange(ref ge, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
+					initialValue = Interlocked.CompareExchange(ref _avdeccConnected, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
 				} while (initialValue != comparand);
 			}
 			remove
@@ -77,11 +77,11 @@ namespace ControllerService
 				EventHandler<IAvdeccConnection>? comparand;
 				do
 				{
-					initialValue = ge;
+					initialValue = _avdeccConnected;
 					var combinedValue = Delegate.Remove(initialValue, value);
 
 					comparand = initialValue;
-					initialValue = Interlocked.CompareExchange(ref ge, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
+					initialValue = Interlocked.CompareExchange(ref _avdeccConnected, (EventHandler<IAvdeccConnection>?)combinedValue, comparand);
 				} while (initialValue != comparand);
 			}
 		}
@@ -97,11 +97,11 @@ namespace ControllerService
 				EventHandler<ConnectionDataStoreEntityOfflineEventArgs>? comparand;
 				do
 				{
-					initialValue = gf;
+					initialValue = _entityOffline;
 					var combinedValue = Delegate.Combine(initialValue, value);
 
 					comparand = initialValue;
-					initialValue = Interlocked.CompareExchange(ref gf, (EventHandler<ConnectionDataStoreEntityOfflineEventArgs>?)combinedValue, comparand);
+					initialValue = Interlocked.CompareExchange(ref _entityOffline, (EventHandler<ConnectionDataStoreEntityOfflineEventArgs>?)combinedValue, comparand);
 				} while (initialValue != comparand);
 			}
 			remove
@@ -110,11 +110,11 @@ namespace ControllerService
 				EventHandler<ConnectionDataStoreEntityOfflineEventArgs>? comparand;
 				do
 				{
-					initialValue = gf;
+					initialValue = _entityOffline;
 					var combinedValue = Delegate.Remove(initialValue, value);
 
 					comparand = initialValue;
-					initialValue = Interlocked.CompareExchange(ref gf, (EventHandler<ConnectionDataStoreEntityOfflineEventArgs>?)combinedValue, comparand);
+					initialValue = Interlocked.CompareExchange(ref _entityOffline, (EventHandler<ConnectionDataStoreEntityOfflineEventArgs>?)combinedValue, comparand);
 				} while (initialValue != comparand);
 			}
 		}
@@ -171,7 +171,7 @@ namespace ControllerService
 			{
 				listenerConnections.Add(connection);
 			}
-			ge?.Invoke(this, connection);
+			_avdeccConnected?.Invoke(this, connection);
 		}
 
 		private void OnInputStreamDisconnected(object? sender, DisconnectedEvent e)
@@ -401,7 +401,7 @@ namespace ControllerService
 		/// </summary>
 		private void UpdateConnection(AvdeccConnection connectionStatus)
 		{
-			gd?.Invoke(this, connectionStatus);
+			_avdeccConnectionUpdated?.Invoke(this, connectionStatus);
 		}
 	}
 }

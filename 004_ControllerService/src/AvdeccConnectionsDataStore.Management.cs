@@ -63,7 +63,7 @@ public partial class AvdeccConnectionsDataStore : IInternalSingleAvdeccConnectio
 		// Removing first means the event carries the listener's connections as they were at
 		// removal, and an empty list when the entity was not a listener.
 		_listenerConnections.TryRemove(e.EntityId, out var removedConnections);
-		gf?.Invoke(this, new ConnectionDataStoreEntityOfflineEventArgs(e.EntityId, e.WillReboot, removedConnections ?? new List<AvdeccConnection>()));
+		_entityOffline?.Invoke(this, new ConnectionDataStoreEntityOfflineEventArgs(e.EntityId, e.WillReboot, removedConnections ?? new List<AvdeccConnection>()));
 		UpdateConnectionStatusForListeners(e.EntityId);
 	}
 

@@ -20,9 +20,9 @@ namespace ControllerService
 		/// <summary>
 		/// Handlers of AvdeccConnectionUpdated, AvdeccConnected and EntityOffline.
 		/// </summary>
-		private EventHandler<IAvdeccConnection>? gd;
-		private EventHandler<IAvdeccConnection>? ge;
-		private EventHandler<ConnectionDataStoreEntityOfflineEventArgs>? gf;
+		private EventHandler<IAvdeccConnection>? _avdeccConnectionUpdated;
+		private EventHandler<IAvdeccConnection>? _avdeccConnected;
+		private EventHandler<ConnectionDataStoreEntityOfflineEventArgs>? _entityOffline;
 
 		/// <summary>
 		/// A connection is established while its talker is known, and waits for its talker while
@@ -42,7 +42,7 @@ namespace ControllerService
 					continue;
 
 				connection.Status = status;
-				gd?.Invoke(this, connection);
+				_avdeccConnectionUpdated?.Invoke(this, connection);
 			}
 
 			return Task.CompletedTask;
@@ -57,7 +57,7 @@ namespace ControllerService
 			foreach (var connection in _listenerConnections.Values.SelectMany(connections => connections.ToList()).Where(connection => connection.TalkerEntityId == talkerEntityId))
 			{
 				connection.Status = IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE;
-				gd?.Invoke(this, connection);
+				_avdeccConnectionUpdated?.Invoke(this, connection);
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace ControllerService
 			foreach (var connection in _listenerConnections.Values.SelectMany(connections => connections.ToList()).Where(connection => connection.TalkerEntityId == talker.EntityId && connection.Status == IAvdeccConnection.AvdeccConnectionStatus.TALKER_OFFLINE))
 			{
 				connection.Status = IAvdeccConnection.AvdeccConnectionStatus.CONNECTED;
-				gd?.Invoke(this, connection);
+				_avdeccConnectionUpdated?.Invoke(this, connection);
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace ControllerService
 
 			_logger.Info($"Connection of 0x{entityId:X16} stream {streamIndex} has no MSRP failure any more");
 			connection.Status = IAvdeccConnection.AvdeccConnectionStatus.CONNECTED;
-			gd?.Invoke(this, connection);
+			_avdeccConnectionUpdated?.Invoke(this, connection);
 		}
 
 		/// <summary>
@@ -157,7 +157,7 @@ namespace ControllerService
 
 			_logger.Warn($"Connection of 0x{entityId:X16} stream {streamIndex} has MSRP failure {info.MsrpFailureCode}");
 			connection.Status = status;
-			gd?.Invoke(this, connection);
+			_avdeccConnectionUpdated?.Invoke(this, connection);
 		}
 
 		/// <summary>
