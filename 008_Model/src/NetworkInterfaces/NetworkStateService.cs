@@ -95,27 +95,27 @@ public class NetworkStateService : INetworkStateService, IStartableService
     InterfaceStatusChanged?.Invoke(this, new InterfaceStatusChangedEventArgs(statusChangedEvent.Index, statusChangedEvent.IsOnline));
   }
 
-  private void IndoorCollectionChanged(IReadOnlyCollection<INetworkInterface> interfaceCollection)
+  private void UpdateSelectedInterfaces(IReadOnlyCollection<INetworkInterface> interfaceCollection)
   {
     // The stored ids are kept so that an interface reported before it was known can be picked up
     // once the collection contains it.
-    INetworkInterface networkInterface = interfaceCollection.FirstOrDefault(a => a.Id == _primaryInterfaceId);
+    INetworkInterface primaryNetworkInterface = interfaceCollection.FirstOrDefault(a => a.Id == _primaryInterfaceId);
 
     // Reference comparison: only a new object for the same id replaces the current one and raises
     // a change.
-    if (networkInterface != null && _primaryInterface != networkInterface) {
-      _primaryInterface = networkInterface;
-      InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(networkInterface, 0U));
+    if (primaryNetworkInterface != null && _primaryInterface != primaryNetworkInterface) {
+      _primaryInterface = primaryNetworkInterface;
+      InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(primaryNetworkInterface, 0U));
       _messageCenterService.AddSelectedNetworkInterfaceMessage(_primaryInterface);
     }
 
-    INetworkInterface networkInterface1 = interfaceCollection.FirstOrDefault(a => a.Id == _secondaryInterfaceId);
+    INetworkInterface secondaryNetworkInterface = interfaceCollection.FirstOrDefault(a => a.Id == _secondaryInterfaceId);
 
-    if (networkInterface1 == null || _secondaryInterface == networkInterface1)
+    if (secondaryNetworkInterface == null || _secondaryInterface == secondaryNetworkInterface)
       return;
-    _secondaryInterface = networkInterface1;
+    _secondaryInterface = secondaryNetworkInterface;
 
-    InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(networkInterface1, 1U));
+    InterfaceChanged?.Invoke(this, new InterfaceChangedEventArgs(secondaryNetworkInterface, 1U));
   }
 
   public void SetNetworkInterfaces(INetworkInterface primaryInterface, INetworkInterface secondaryInterface)
@@ -148,5 +148,5 @@ public class NetworkStateService : INetworkStateService, IStartableService
   }
 
   private void NetworkInterfacesChanged_ReceivedData(NetworkInterfaceCollectionChangedEventArgs args) =>
-      IndoorCollectionChanged(args.NewList);
+      UpdateSelectedInterfaces(args.NewList);
 }
