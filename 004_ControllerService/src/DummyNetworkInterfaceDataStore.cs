@@ -58,19 +58,19 @@ namespace ControllerService
             this.NetworkAdapterAdded += handler;
             // The lambda captures this handler, so the token removes exactly this delegate. If the
             // same handler is registered twice, each registration is removed separately.
-            return new EventHandlerToken((Action)(() => this.UnregisterAdapterAddedEvent(handler)));
+            return new EventHandlerToken(() => this.UnregisterAdapterAddedEvent(handler));
         }
 
         public virtual EventHandlerToken RegisterAdapterRemovedEvent(EventHandler<NetworkInterface> handler)
         {
             this.NetworkAdapterRemoved += handler;
-            return new EventHandlerToken((Action)(() => this.UnregisterAdapterRemovedEvent(handler)));
+            return new EventHandlerToken(() => this.UnregisterAdapterRemovedEvent(handler));
         }
 
         public virtual EventHandlerToken RegisterNetworkAdapterUpdateEvent(EventHandler<NetworkInterface> handler)
         {
             this.NetworkAdapterUpdate += handler;
-            return new EventHandlerToken((Action)(() => this.UnregisterNetworkAdapterUpdateEvent(handler)));
+            return new EventHandlerToken(() => this.UnregisterNetworkAdapterUpdateEvent(handler));
         }
 
         /// <summary>

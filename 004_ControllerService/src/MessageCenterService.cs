@@ -73,12 +73,12 @@ namespace ControllerService
 
         public void Subscribe(IAvdeccStreamInfoDataStore streamInfoDatastore)
         {
-            ((IAvdeccStreamInfoProvider)streamInfoDatastore).InputStreamMSRPErrorChanged += OnInputStreamMSRPERrorChanged;
+            streamInfoDatastore.InputStreamMSRPErrorChanged += OnInputStreamMSRPERrorChanged;
         }
 
         public void Subscribe(INetworkInterfacesDataStore networkInterfacesDatastore)
         {
-            ((INetworkInterfacesProvider)networkInterfacesDatastore).InterfaceAdded += OnNetworkInterfaceAdded;
+            networkInterfacesDatastore.InterfaceAdded += OnNetworkInterfaceAdded;
         }
 
         public void Subscribe(MasterClockService masterClockService)

@@ -237,8 +237,8 @@ public class RedundantAvdeccConnectionsDataStore : IInternalAvdeccConnectionsDat
         {
             if (disposing)
             {
-                ((IDisposable)this.PrimaryConnectionsDataStore).Dispose();
-                ((IDisposable)this.SecondaryConnectionsDataStore).Dispose();
+                this.PrimaryConnectionsDataStore.Dispose();
+                this.SecondaryConnectionsDataStore.Dispose();
             }
             this._disposedValue = true;
         }

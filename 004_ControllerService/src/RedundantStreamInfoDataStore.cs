@@ -98,7 +98,7 @@ namespace ControllerService
 			IAvdeccStreamInfoDataStore other;
 			// The sender decides which path is the other one, so anything other than the primary
 			// is treated as the secondary.
-			if (sender == (object)_primary)
+			if (sender == _primary)
 			{
 				other = _secondary;
 			}

@@ -128,7 +128,7 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 
 		var automationController = this._ctrlToAutomation[laCtrl];
 		automationController.setOffline();
-		((IOnlineStatus)controller).OnlineStatusChanged -= OnControllerOnlineStatusState;
+		controller.OnlineStatusChanged -= OnControllerOnlineStatusState;
 
 		this._ctrlToAutomation.Remove(laCtrl);
 

@@ -200,16 +200,16 @@ namespace DrasaZa
         /// <summary>The caller names the cluster by its global index; the controller addresses it by its AVB index.</summary>
         public void SetInputAudioClusterName(ulong entityId, ushort clusterIndex, string newName)
         {
-            var cluster = _audioClusterDataStore.GetInputAudioClusterNames(entityId).Find(c => ((AudioCluster)c).GlobalIndex == clusterIndex);
+            var cluster = _audioClusterDataStore.GetInputAudioClusterNames(entityId).Find(c => c.GlobalIndex == clusterIndex);
             if (cluster != null)
-                _controller.SetAudioClusterName(entityId, ((AudioCluster)cluster).AvbIndex, newName);
+                _controller.SetAudioClusterName(entityId, cluster.AvbIndex, newName);
         }
 
         public void SetOutputAudioClusterName(ulong entityId, ushort clusterIndex, string newName)
         {
-            var cluster = _audioClusterDataStore.GetOutputAudioClusterNames(entityId).Find(c => ((AudioCluster)c).GlobalIndex == clusterIndex);
+            var cluster = _audioClusterDataStore.GetOutputAudioClusterNames(entityId).Find(c => c.GlobalIndex == clusterIndex);
             if (cluster != null)
-                _controller.SetAudioClusterName(entityId, ((AudioCluster)cluster).AvbIndex, newName);
+                _controller.SetAudioClusterName(entityId, cluster.AvbIndex, newName);
         }
 
         public VirtualEntityLoadResult LoadVirtualEntities(string path, bool binary) => _controller.LoadVirtualEntities(path, binary);

@@ -36,9 +36,9 @@ namespace ControllerService.ChannelBased
                 // stream's current format channel count is skipped. Example: format with 8
                 // channels accepts stream channels 0 to 7 only.
                 if (talkerState.DynamicOutputMappingSupported
-                    || StreamFormatHelper.GetChannels(talkerState.GetStreamFormat((talkerMapping as RelativeChannelMapping).StreamIndex)) > (talkerMapping as RelativeChannelMapping).StreamChannel)
+                    || StreamFormatHelper.GetChannels(talkerState.GetStreamFormat(talkerMapping.StreamIndex)) > talkerMapping.StreamChannel)
                 {
-                    existingConn = listenerConfig.Connections.FirstOrDefault(conn => (talkerMapping as RelativeChannelMapping).StreamIndex == conn.TalkerStreamIndex && conn.TalkerEntityId == target.talker.EntityId);
+                    existingConn = listenerConfig.Connections.FirstOrDefault(conn => talkerMapping.StreamIndex == conn.TalkerStreamIndex && conn.TalkerEntityId == target.talker.EntityId);
 
                     if (existingConn != null)
                     {
@@ -65,7 +65,7 @@ namespace ControllerService.ChannelBased
 
             // The stream channel is copied from the talker side, so the listener reads the same
             // slot of the connected stream.
-            listenerConfig.AddChannelMapping(new ChannelMapping(new RelativeChannelMapping(existingConn.ListenerStreamIndex, (existingMapping as RelativeChannelMapping).StreamChannel, (ushort)target.ListenerClusterIndex), dynamicListenerMapping.AvbIndex), out ChannelMapping? addedMapping);
+            listenerConfig.AddChannelMapping(new ChannelMapping(new RelativeChannelMapping(existingConn.ListenerStreamIndex, existingMapping.StreamChannel, (ushort)target.ListenerClusterIndex), dynamicListenerMapping.AvbIndex), out ChannelMapping? addedMapping);
 
             return true;
         }

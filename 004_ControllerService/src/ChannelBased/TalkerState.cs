@@ -73,7 +73,7 @@ namespace ControllerService.ChannelBased
             /// Gets the configured channel mappings of the stream.
             /// </summary>
             public IList<ChannelMapping> ChannelMappings =>
-                [.. _talkerConfiguration.ChannelMappings.Where(_ => ((RelativeChannelMapping)_).StreamIndex == _TalkerStreamIndex)];
+                [.. _talkerConfiguration.ChannelMappings.Where(_ => _.StreamIndex == _TalkerStreamIndex)];
 
             /// <summary>
             /// Adds the mapping.
@@ -108,8 +108,8 @@ namespace ControllerService.ChannelBased
                 // Every mapping in the configuration is cast to RelativeChannelMapping, so an
                 // entry of any other type throws here.
                 var channelMapping = _talkerConfiguration.ChannelMappings.FirstOrDefault(_ =>
-                    ((RelativeChannelMapping)_).StreamIndex == _TalkerStreamIndex &&
-                    ((RelativeChannelMapping)_).StreamChannel == streamChannel);
+                    _.StreamIndex == _TalkerStreamIndex &&
+                    _.StreamChannel == streamChannel);
                 if (channelMapping is null)
                     return false;
                 _talkerConfiguration.ChannelMappings.Remove(channelMapping);
@@ -279,7 +279,7 @@ namespace ControllerService.ChannelBased
         public List<ChannelMapping> GetMappingsOfCluster(uint clusterIndex)
         {
             return GetMappings()
-                .Where(_ => ((RelativeChannelMapping)_).ClusterIndex == clusterIndex)
+                .Where(_ => _.ClusterIndex == clusterIndex)
                 .ToList();
         }
 
@@ -290,7 +290,7 @@ namespace ControllerService.ChannelBased
         public List<ChannelMapping> GetMappingsOfStreams(List<ushort> streamIndexes)
         {
             return GetMappings()
-                .Where(_ => streamIndexes.Contains(((RelativeChannelMapping)_).StreamIndex))
+                .Where(_ => streamIndexes.Contains(_.StreamIndex))
                 .ToList();
         }
 
@@ -302,8 +302,8 @@ namespace ControllerService.ChannelBased
         public ChannelMapping GetMapping(ushort streamIndex, uint streamChannel)
         {
             return GetMappings().FirstOrDefault(_ =>
-                ((RelativeChannelMapping)_).StreamIndex == streamIndex &&
-                ((RelativeChannelMapping)_).StreamChannel == streamChannel);
+                _.StreamIndex == streamIndex &&
+                _.StreamChannel == streamChannel);
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace ControllerService.ChannelBased
                 foreach (ushort channelIndex in preferredChannels ?? new List<ushort>())
                 {
                     if (streamState.ChannelMappings.Any(_ =>
-                        ((RelativeChannelMapping)_).StreamChannel == channelIndex))
+                        _.StreamChannel == channelIndex))
                         continue;
 
                     var channelMapping = streamState.AddMapping(clusterIndex, streamIndex, channelIndex, _audioClusterDataStore);
@@ -388,7 +388,7 @@ namespace ControllerService.ChannelBased
                 for (ushort streamChannel = 0; streamChannel < channels; streamChannel++)
                 {
                     if (streamState.ChannelMappings.Any(_ =>
-                        ((RelativeChannelMapping)_).StreamChannel == streamChannel))
+                        _.StreamChannel == streamChannel))
                         continue;
 
                     var channelMapping = streamState.AddMapping(clusterIndex, streamIndex, streamChannel, _audioClusterDataStore);

@@ -95,7 +95,7 @@ namespace Model.Controller
             return _controllerAdapter.SetListenersState(listeners.Select(x => x.Value),
                                                            listenerStreamIds.Select(x => x.ToDto()),
                                                            channelMappings.Select(x => x.ToDto()),
-                                                           streamingFormats.ToDictionary(x => (uint)x.Key, x => (ulong)x.Value.Format));
+                                                           streamingFormats.ToDictionary(x => (uint)x.Key, x => x.Value.Format));
         }
 
         public Task RemoveChannelConnections(IEnumerable<EntityId> listenerIds, IEnumerable<uint> channels)

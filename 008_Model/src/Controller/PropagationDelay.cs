@@ -8,9 +8,9 @@ public readonly record struct PropagationDelay(uint Value) : IComparable<Propaga
     private static readonly double _metersConvertionFactor = 0.1887;
     private static readonly double _feetConvertionFactor = 0.619;
 
-    public double Meters => (double)Value * _metersConvertionFactor;
+    public double Meters => Value * _metersConvertionFactor;
 
-    public double Feet => (double)Value * _feetConvertionFactor;
+    public double Feet => Value * _feetConvertionFactor;
 
     /// <summary>
     /// Orders by the raw count, which matches ordering by either distance since both factors are

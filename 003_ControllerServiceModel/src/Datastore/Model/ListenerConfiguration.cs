@@ -25,7 +25,7 @@ namespace ControllerServiceModel.Datastore.Model
             // Materialized before removal so the collection is not modified while being
             // enumerated.
             var mappings = ChannelMappings
-                .Where(m => listenerChannels.Contains((uint)m.ClusterIndex))
+                .Where(m => listenerChannels.Contains(m.ClusterIndex))
                 .ToList();
 
             var streams = mappings.Select(m => m.StreamIndex).ToHashSet();
@@ -50,7 +50,7 @@ namespace ControllerServiceModel.Datastore.Model
                 var streamIndexes = new List<ushort>(2 + redundantStreamIndexes.Count);
                 streamIndexes.Add(streamIndex);
                 if (inputStream != null)
-                    streamIndexes.Add((ushort)inputStream.Index);
+                    streamIndexes.Add(inputStream.Index);
                 streamIndexes.AddRange(redundantStreamIndexes);
 
                 foreach (var index in streamIndexes)
