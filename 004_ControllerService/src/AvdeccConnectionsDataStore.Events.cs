@@ -131,8 +131,7 @@ namespace ControllerService
 			if (!_streamInfoDataStore.GetInputStreamDynamicInfo(e.EntityId)!.TryGetValue(e.StreamIndex, out StreamInputDynamicInfo? info))
 				return;
 
-			var isVirtual = _entitiesDataStore.GetEntity(e.EntityId)?.IsVirtual ?? null;
-			if (isVirtual == true)
+			if (_entitiesDataStore.GetEntity(e.EntityId)?.IsVirtual == true)
 				return;
 
 

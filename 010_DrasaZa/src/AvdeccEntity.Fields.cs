@@ -64,8 +64,7 @@ namespace DrasaZa
             // The default stream name is the descriptor's localized description resolved through
             // the controlled entity's string tables, so it follows whatever strings that entity
             // currently reports.
-            var localizedDescription = descriptorNode.staticModel.localizedDescription;
-            return ce.getLocalizedString(localizedDescription).toString();
+            return ce.getLocalizedString(descriptorNode.staticModel.localizedDescription).toString();
         }
 
         #region Control Changed Event

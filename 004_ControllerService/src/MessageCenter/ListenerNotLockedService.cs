@@ -219,8 +219,7 @@ namespace ControllerService.MessageCenter
             // The reported stream index comes first, followed by its redundant stream indexes.
             List<ushort> streamIndexes = [streamIndex, .. stream.RedundantStreamIndexes];
 
-            var notificationString = $"Input Stream Index {string.Join(", ", streamIndexes)} on EID: 0x{entityId:x016} has been reported as not locked.";
-            return notificationString;
+            return $"Input Stream Index {string.Join(", ", streamIndexes)} on EID: 0x{entityId:x016} has been reported as not locked.";
         }
     }
 }
