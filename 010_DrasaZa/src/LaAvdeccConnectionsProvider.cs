@@ -50,8 +50,8 @@ namespace DrasaZa
             {
                 // Not connected and fast-connecting (bound to a talker that is not there) both
                 // leave the listener stream without a connection.
-                var inputStreamConnected = new DisconnectedEvent(GetEntityId(entity), streamIndex);
-                InputStreamDisconnected?.Invoke(this, inputStreamConnected);
+                var inputStreamDisconnected = new DisconnectedEvent(GetEntityId(entity), streamIndex);
+                InputStreamDisconnected?.Invoke(this, inputStreamDisconnected);
             }
         }
 
