@@ -27,19 +27,19 @@ namespace ControllerService
 
         public ushort AvbInterfaceIndex => portNumber;
 
-        private static ushort GetPortNumber(ref int a, ref int b, ref int c, GPTPGrandleaderChangedEventArgs d)
+        private static ushort GetPortNumber(ref int nextState, ref int exitState, ref int finallyState, GPTPGrandleaderChangedEventArgs args)
         {
-            ushort res = d.portNumber;
-            // Every getter sets b to zero after reading the field; a and c are never read or
+            ushort res = args.portNumber;
+            // Every getter sets exitState to zero after reading the field; nextState and finallyState are never read or
             // written.
-            b = 0;
+            exitState = 0;
             return res;
         }
 
-        private static ulong GetClockIdentity(ref int a, ref int b, ref int c, GPTPGrandleaderChangedEventArgs d)
+        private static ulong GetClockIdentity(ref int nextState, ref int exitState, ref int finallyState, GPTPGrandleaderChangedEventArgs args)
         {
-            ulong res = d.clockIdentity;
-            b = 0;
+            ulong res = args.clockIdentity;
+            exitState = 0;
             return res;
         }
     }

@@ -27,18 +27,18 @@ namespace ControllerService
 
         public ushort AvbInterfaceIndex => portNumber;
 
-        private static ulong GetClockIdentity(ref int a, ref int b, ref int c, GPTPGrandleaderQuickChangeEventArgs d)
+        private static ulong GetClockIdentity(ref int nextState, ref int exitState, ref int finallyState, GPTPGrandleaderQuickChangeEventArgs args)
         {
-            ulong res = d.clockIdentity;
-            // b is always reset to zero after the read, while a and c are left unchanged.
-            b = 0;
+            ulong res = args.clockIdentity;
+            // exitState is always reset to zero after the read, while nextState and finallyState are left unchanged.
+            exitState = 0;
             return res;
         }
 
-        private static ushort GetPortNumber(ref int a, ref int b, ref int c, GPTPGrandleaderQuickChangeEventArgs d)
+        private static ushort GetPortNumber(ref int nextState, ref int exitState, ref int finallyState, GPTPGrandleaderQuickChangeEventArgs args)
         {
-            ushort res = d.portNumber;
-            b = 0;
+            ushort res = args.portNumber;
+            exitState = 0;
             return res;
         }
     }

@@ -23,18 +23,18 @@ namespace ControllerService
 
         public bool HasMultipleGrandleaders => isActive;
 
-        private static bool GetIsActive(ref int a, ref int b, ref int c, MultipleGPTPGrandleadersStateChangedEventArgs d)
+        private static bool GetIsActive(ref int nextState, ref int exitState, ref int finallyState, MultipleGPTPGrandleadersStateChangedEventArgs args)
         {
-            bool res = d.isActive;
-            // Callers passing b by reference always get zero back; a and c stay untouched.
-            b = 0;
+            bool res = args.isActive;
+            // Callers passing exitState by reference always get zero back; nextState and finallyState stay untouched.
+            exitState = 0;
             return res;
         }
 
-        private static ushort GetGrandleaderCount(ref int a, ref int b, ref int c, MultipleGPTPGrandleadersStateChangedEventArgs d)
+        private static ushort GetGrandleaderCount(ref int nextState, ref int exitState, ref int finallyState, MultipleGPTPGrandleadersStateChangedEventArgs args)
         {
-            ushort res = d.grandleaderCount;
-            b = 0;
+            ushort res = args.grandleaderCount;
+            exitState = 0;
             return res;
         }
     }

@@ -35,48 +35,48 @@ public partial class EntityCountersStateChangedEventArgs : EventArgs
     public bool IsErrorChanged => secondFlag;
 
     /// <summary>
-    /// Each static getter returns one field of args and always sets state to 0. The first and third
-    /// parameters are never read or written, so state is the only argument a call changes.
+    /// Each static getter returns one field of args and always sets exitState to 0. The first and third
+    /// parameters are never read or written, so exitState is the only argument a call changes.
     /// </summary>
-    private static ErrorType GetErrorType(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    private static ErrorType GetErrorType(ref int nextState, ref int exitState, ref int finallyState, EntityCountersStateChangedEventArgs args)
     {
         var value = args.errorType;
-        state = 0;
+        exitState = 0;
         return value;
     }
 
-    private static bool GetSecondFlag(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    private static bool GetSecondFlag(ref int nextState, ref int exitState, ref int finallyState, EntityCountersStateChangedEventArgs args)
     {
         var value = args.secondFlag;
-        state = 0;
+        exitState = 0;
         return value;
     }
 
-    private static EntityId GetEntityId(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    private static EntityId GetEntityId(ref int nextState, ref int exitState, ref int finallyState, EntityCountersStateChangedEventArgs args)
     {
         var value = args.entityId;
-        state = 0;
+        exitState = 0;
         return value;
     }
 
-    private static ulong GetCounterValue(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    private static ulong GetCounterValue(ref int nextState, ref int exitState, ref int finallyState, EntityCountersStateChangedEventArgs args)
     {
         var value = args.counterValue;
-        state = 0;
+        exitState = 0;
         return value;
     }
 
-    private static ErrorContext GetErrorContext(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    private static ErrorContext GetErrorContext(ref int nextState, ref int exitState, ref int finallyState, EntityCountersStateChangedEventArgs args)
     {
         var value = args.errorContext;
-        state = 0;
+        exitState = 0;
         return value;
     }
 
-    private static bool GetFirstFlag(ref int first, ref int state, ref int third, EntityCountersStateChangedEventArgs args)
+    private static bool GetFirstFlag(ref int nextState, ref int exitState, ref int finallyState, EntityCountersStateChangedEventArgs args)
     {
         var value = args.firstFlag;
-        state = 0;
+        exitState = 0;
         return value;
     }
 

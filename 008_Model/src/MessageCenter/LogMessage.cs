@@ -75,13 +75,13 @@ public partial class LogMessage
     public int? ControllersCount { get => count; init => count = value; }
     
     /// <summary>
-    /// Every accessor below follows the same shape: it ignores arg1 and arg3, always writes 0 to
-    /// result, and reads or writes one field of the given instance.
+    /// Every accessor below follows the same shape: it ignores nextState and finallyState, always writes 0 to
+    /// exitState, and reads or writes one field of the given instance.
     /// </summary>
-    private static DateTimeOffset GetTimestamp(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static DateTimeOffset GetTimestamp(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		DateTimeOffset dateTimeOffset = logMessage.timestamp;
-		result = 0;
+		exitState = 0;
 		return dateTimeOffset;
 	}
     
@@ -89,20 +89,20 @@ public partial class LogMessage
     /// Returns the stored set itself, not a copy, so a caller that adds or removes GUIDs changes
     /// this entry.
     /// </summary>
-    private static HashSet<Guid> GetGuids(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static HashSet<Guid> GetGuids(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		HashSet<Guid> hashSet = logMessage.guids;
-		result = 0;
+		exitState = 0;
 		return hashSet;
 	}
     
     /// <summary>
     /// Hands out the stored list reference; changes made through it show up in this entry.
     /// </summary>
-    private static List<uint> GetNumbers(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static List<uint> GetNumbers(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		List<uint> list = logMessage.numbers;
-		result = 0;
+		exitState = 0;
 		return list;
 	}
     
@@ -110,172 +110,172 @@ public partial class LogMessage
     /// Replaces the whole list reference; a list the caller keeps afterwards stays shared with this
     /// entry.
     /// </summary>
-    private static void SetNumbers(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, List<uint> value)
+    private static void SetNumbers(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, List<uint> value)
 	{
 		logMessage.numbers = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static EntityId? GetEntityId(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static EntityId? GetEntityId(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		EntityId? entityId = logMessage.entityId;
-		result = 0;
+		exitState = 0;
 		return entityId;
 	}
     
     /// <summary>
     /// Passing null clears the entity link.
     /// </summary>
-    private static void SetEntityId(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, EntityId? value)
+    private static void SetEntityId(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, EntityId? value)
 	{
 		logMessage.entityId = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static StreamConnection? GetStreamConnection(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static StreamConnection? GetStreamConnection(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		StreamConnection? streamConnection = logMessage.streamConnection;
-		result = 0;
+		exitState = 0;
 		return streamConnection;
 	}
     
     /// <summary>
     /// Passing null clears the stream connection.
     /// </summary>
-    private static void SetStreamConnection(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, StreamConnection? value)
+    private static void SetStreamConnection(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, StreamConnection? value)
 	{
 		logMessage.streamConnection = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static uint? GetNumber(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static uint? GetNumber(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		uint? num = logMessage.number;
-		result = 0;
+		exitState = 0;
 		return num;
 	}
     
     /// <summary>
     /// A null value is stored as is and means no number.
     /// </summary>
-    private static void SetNumber(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, uint? value)
+    private static void SetNumber(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, uint? value)
 	{
 		logMessage.number = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static string GetText(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static string GetText(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		string text = logMessage.text;
-		result = 0;
+		exitState = 0;
 		return text;
 	}
     
-    private static void SetText(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, string value)
+    private static void SetText(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, string value)
 	{
 		logMessage.text = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static bool GetFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static bool GetFlag(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		bool flag = logMessage.flag;
-		result = 0;
+		exitState = 0;
 		return flag;
 	}
     
-    private static void SetFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, bool value)
+    private static void SetFlag(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, bool value)
 	{
 		logMessage.flag = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static DeviceSystem GetDeviceSystem(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static DeviceSystem GetDeviceSystem(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		DeviceSystem deviceSystem = logMessage.deviceSystem;
-		result = 0;
+		exitState = 0;
 		return deviceSystem;
 	}
     
-    private static void SetDeviceSystem(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, DeviceSystem value)
+    private static void SetDeviceSystem(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, DeviceSystem value)
 	{
 		logMessage.deviceSystem = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static string GetFirstDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static string GetFirstDetail(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		string text = logMessage.firstDetail;
-		result = 0;
+		exitState = 0;
 		return text;
 	}
     
-    private static void SetFirstDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, string value)
+    private static void SetFirstDetail(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, string value)
 	{
 		logMessage.firstDetail = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static string GetSecondDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static string GetSecondDetail(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		string text = logMessage.secondDetail;
-		result = 0;
+		exitState = 0;
 		return text;
 	}
     
-    private static void SetSecondDetail(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, string value)
+    private static void SetSecondDetail(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, string value)
 	{
 		logMessage.secondDetail = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static int? GetCount(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static int? GetCount(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		int? num = logMessage.count;
-		result = 0;
+		exitState = 0;
 		return num;
 	}
     
     /// <summary>
     /// A null value is stored as is and means no count, which differs from a count of zero.
     /// </summary>
-    private static void SetCount(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, int? value)
+    private static void SetCount(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, int? value)
 	{
 		logMessage.count = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static NotificationType GetNotificationType(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static NotificationType GetNotificationType(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		NotificationType notificationType = logMessage.notificationType;
-		result = 0;
+		exitState = 0;
 		return notificationType;
 	}
     
-    private static bool GetSecondFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static bool GetSecondFlag(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		bool flag = logMessage.secondFlag;
-		result = 0;
+		exitState = 0;
 		return flag;
 	}
     
-    private static void SetSecondFlag(ref int arg1, ref int result, ref int arg3, LogMessage logMessage, bool value)
+    private static void SetSecondFlag(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage, bool value)
 	{
 		logMessage.secondFlag = value;
-		result = 0;
+		exitState = 0;
 	}
     
-    private static Guid GetId(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static Guid GetId(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		Guid guid = logMessage.id;
-		result = 0;
+		exitState = 0;
 		return guid;
 	}
     
-    private static NotificationLogLevel GetLogLevel(ref int arg1, ref int result, ref int arg3, LogMessage logMessage)
+    private static NotificationLogLevel GetLogLevel(ref int nextState, ref int exitState, ref int finallyState, LogMessage logMessage)
 	{
 		NotificationLogLevel notificationLogLevel = logMessage.logLevel;
-		result = 0;
+		exitState = 0;
 		return notificationLogLevel;
 	}
 }

@@ -18,10 +18,10 @@ public partial class MessageCenterMessageReceivedEventArgs : EventArgs
     /// Returns the same LogMessage instance the argument holds, so every listener receives one
     /// shared entry.
     /// </summary>
-    private static LogMessage GetMessage(ref int arg1, ref int result, ref int arg3, MessageCenterMessageReceivedEventArgs eventArgs)
+    private static LogMessage GetMessage(ref int nextState, ref int exitState, ref int finallyState, MessageCenterMessageReceivedEventArgs eventArgs)
 	{
 		LogMessage logMessage = eventArgs.message;
-		result = 0;
+		exitState = 0;
 		return logMessage;
 	}
 }
