@@ -30,9 +30,9 @@ public class ControllerServiceHostTests
     private static byte[] ShippedEntityModel(string name)
     {
         var directory = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(directory!.FullName, "007_TelbeVo", "EntityModels")))
+        while (!Directory.Exists(Path.Combine(directory!.FullName, "TelbeVo", "EntityModels")))
             directory = directory.Parent;
-        return File.ReadAllBytes(Path.Combine(directory.FullName, "007_TelbeVo", "EntityModels", name));
+        return File.ReadAllBytes(Path.Combine(directory.FullName, "TelbeVo", "EntityModels", name));
     }
 
     [Fact]

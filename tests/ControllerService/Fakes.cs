@@ -8,7 +8,7 @@ using ControllerServiceModel.MessageCenter;
 namespace Tests.ControllerService;
 
 /// <summary>
-/// Test double for the controller of one network interface that 010 provides in the program: it
+/// Test double for the controller of one network interface that DrasaZa provides in the program: it
 /// sees the entities it is given, records the commands it receives and raises the connection
 /// events of its provider on demand.
 /// </summary>
@@ -94,7 +94,7 @@ internal sealed class FakeEntitiesController(ushort progId) : IAvdeccEntitiesCon
 }
 
 /// <summary>
-/// Test double for the automation layer of 010: it keeps the configurations it is asked to apply.
+/// Test double for the automation layer of DrasaZa: it keeps the configurations it is asked to apply.
 /// </summary>
 internal sealed class RecordingAutomationLayer : IAutomationLayer
 {

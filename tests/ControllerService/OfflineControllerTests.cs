@@ -40,7 +40,7 @@ public sealed class OfflineControllerTests : IDisposable
         var directory = new DirectoryInfo(AppContext.BaseDirectory);
         while (directory != null && !File.Exists(Path.Combine(directory.FullName, "Avb.slnx")))
             directory = directory.Parent;
-        return Path.Combine(directory!.FullName, "007_TelbeVo", "EntityModels", fileName);
+        return Path.Combine(directory!.FullName, "TelbeVo", "EntityModels", fileName);
     }
 
     private static IAvdeccStream AudioStream(ICollection<IAvdeccStream> streams) => streams.First(stream => !StreamFormatHelper.IsCRFStream(stream));

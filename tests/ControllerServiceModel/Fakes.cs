@@ -5,7 +5,7 @@ using ControllerServiceModel.Datastore.Model;
 namespace Tests.ControllerServiceModel;
 
 /// <summary>
-/// Test doubles for the entity and cluster store that 010 provides in the program.
+/// Test doubles for the entity and cluster store that DrasaZa provides in the program.
 /// </summary>
 internal static class Formats
 {

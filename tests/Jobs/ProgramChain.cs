@@ -130,7 +130,7 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     /// <summary>
     /// One of the entity-model files that ship beside the program.
     /// </summary>
-    public static string EntityModel(string name) => Path.Combine(RepositoryFolder("007_TelbeVo", "EntityModels"), name);
+    public static string EntityModel(string name) => Path.Combine(RepositoryFolder("TelbeVo", "EntityModels"), name);
 
     private static string RepositoryFolder(params string[] parts)
     {
