@@ -58,7 +58,11 @@ public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTab
                 .SetContent(_loc["main.tabs.devices.remove-dialog.content.batch", devicesToRemove.Count]);
         }
 
-        await _navigliDialogService.ShowDialog(builder.Build());
+        // Only the primary button (Ok) confirms; Cancel or closing the dialog removes nothing.
+        if (await _navigliDialogService.ShowDialog(builder.Build()) is not true)
+        {
+            return;
+        }
 
         try
         {
