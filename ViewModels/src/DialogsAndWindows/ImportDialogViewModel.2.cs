@@ -87,6 +87,14 @@ namespace ViewModels.DialogsAndWindows
         [RelayCommand(CanExecute = nameof(CanApplyCommand))]
         private void Apply(object? _)
         {
+            // The warning is shown once, when the user applies while any mapping has issues.
+            var hadIssues = Matchings.Any(device => device.IssuesCount > 0);
+            var issuesCount = Matchings.Sum(device => device.IssuesCount);
+            if (hadIssues && issuesCount > 0)
+            {
+                _dialogService.ShowWarning(Strings.Import.WarningTitle, Strings.Import.WarningText);
+            }
+
             foreach (var mapping in Matchings)
             {
                 var device = mapping.TargetItem;
@@ -124,19 +132,11 @@ namespace ViewModels.DialogsAndWindows
         }
 
         /// <summary>
-        /// This CanExecute check also shows a warning whenever any mapping has issues, so a command
-        /// state refresh can pop up a dialog. The result depends only on HasSameMatchesMultiple,
-        /// not on the issue count.
+        /// The result depends only on HasSameMatchesMultiple, not on the issue count; the issues
+        /// warning is shown by Apply, so a command state refresh shows no dialog.
         /// </summary>
         private bool CanApplyCommand(object? _)
         {
-            var hadIssues = Matchings.Any(device => device.IssuesCount > 0);
-            var issuesCount = Matchings.Sum(device => device.IssuesCount);
-            if (hadIssues && issuesCount > 0)
-            {
-                _dialogService.ShowWarning(Strings.Import.WarningTitle, Strings.Import.WarningText);
-            }
-
             return !HasSameMatchesMultiple;
         }
 
