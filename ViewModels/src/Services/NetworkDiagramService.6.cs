@@ -272,7 +272,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
         #endregion
 
         #region MapAndStreamRegistrationFailures
-        foreach (var avbInterface in entity.Devices.Values.SelectMany(x => x.AvbInterfaces))
+        foreach (var avbInterface in peer.AvbInterfaces)
         {
             avbInterface.Value.Counters.TryGetValue((Groups.Vlan, CounterIdentifierType.AvbMrpMapFailed), out uint? mrpMapFailures);
             if (mrpMapFailures.HasValue)
