@@ -65,4 +65,14 @@ public class MessageCenterLogTests
         Assert.Equal(new MessageCenterLog[] { online }, new ControllerOfflineLog(new AvdeccController(0xC1), 1).FindLogsToClear(remembered));
         Assert.True(online.IsRemembered && notLocked.IsRemembered);
     }
+
+    [Fact]
+    public void SameGrandleaderClear_ClearsOnlyItsOwnEntity()
+    {
+        var own = new RedundancySameGptpGrandleaderLog(Listener);
+        var other = new RedundancySameGptpGrandleaderLog(Talker);
+        var remembered = new List<MessageCenterLog> { own, other };
+
+        Assert.Equal(new MessageCenterLog[] { own }, new RedundancySameGptpGrandleaderClearedLog(Listener).FindLogsToClear(remembered));
+    }
 }

@@ -11,11 +11,11 @@ namespace ControllerServiceModel.MessageCenter
         }
 
         /// <summary>
-        /// Clears every grandleader fault entry in the list, whatever entity raised it.
+        /// Clears the grandleader fault entries of the same entity.
         /// </summary>
         public override IEnumerable<MessageCenterLog> FindLogsToClear(List<MessageCenterLog> list)
         {
-            return list.Where(item => ((item as RedundancySameGptpGrandleaderLog) != null));
+            return list.Where(item => item is RedundancySameGptpGrandleaderLog log && log.EntityId == EntityId);
         }
         public override bool IsRemembered => false;
     }
