@@ -78,7 +78,8 @@ public partial class ConnectChannelBasedOperation
             }
         }
 
-        // Returns the input list unchanged; connectionsForPackaging is built but not returned.
+        // The created connections are bound; the input list is returned unchanged.
+        _redundantAvdeccEntitiesController.Bind(connectionsForPackaging);
         return manualConnections;
     }
 
