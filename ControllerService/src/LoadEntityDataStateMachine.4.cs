@@ -823,11 +823,12 @@ public class LoadEntityDataStateMachine : IPendingOperationDataStore
                             this.Log().Debug("Waiting for SubscribeControlPackets to respond.");
                         }
 
-                        break;
+                        goto case LoadEntityState.ApplyingConfiguration;
 
                     case LoadEntityState.ApplyingConfiguration:
-                        // Switches on the same snapshot s as the outer switch, so only its
-                        // ApplyingConfiguration branch matches here.
+                        // Switches on the snapshot s: an entity that has just subscribed comes on
+                        // from the case above to check listeners and merge streams; on a later
+                        // pass, in ApplyingConfiguration, it takes the sample rate and names.
                         switch (s)
                         {
                             case LoadEntityState.EntityOffline:
