@@ -9,7 +9,7 @@ namespace Communication.Interfaces.AudioCluster;
 public class AudioClusterNameUpdatedReceivedEventArgs : EventArgs
 {
     private readonly ulong providedLastUpdateTimeStamp;
-    private readonly ushort providedIpAddress;
+    private readonly uint providedIpAddress;
     private readonly string providedClusterName;
 
     public AudioClusterNameUpdatedReceivedEventArgs(ulong entityId, ushort audioClusterIndex, string name)
@@ -42,7 +42,7 @@ public class AudioClusterNameUpdatedReceivedEventArgs : EventArgs
     /// <summary>
     /// IP address
     /// </summary>
-    public ushort ProvidedIpAddress => providedIpAddress;
+    public uint ProvidedIpAddress => providedIpAddress;
 
     /// <summary>
     /// Last Updated cluster name
