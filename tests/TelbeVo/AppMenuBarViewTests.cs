@@ -50,17 +50,7 @@ public class AppMenuBarViewTests
             var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
                 Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
                 Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
-            var systems = Fake<IDeviceSystemService>.Create();
-            systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
-            var viewModel = new AppMenuBarViewModel(Fake<IAppSettingsService>.Create().Object, appState,
-                Fake<IAnalyticsService>.Create().Object, Fake<IImportExportService>.Create().Object, Fake<IAppLifecycleService>.Create().Object,
-                Fake<ITeachingTipsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<IGenericDialogService<IUserFeedbackDialogViewModel>>.Create().Object, Fake<IGenericDialogService<IAboutDialogViewModel>>.Create().Object,
-                Fake<IDebugWindowService>.Create().Object, Fake<IMessageCenterDisplayService>.Create().Object,
-                Fake<IEventLogMessagesService>.Create().Object, Fake<IAppThemeService>.Create().Object, Fake<IAppViewModeService>.Create().Object,
-                chain.StreamConnections, Fake<IUserGuideService>.Create().Object, new DispatcherService(),
-                chain.Devices.CreateFilteredDevicesService(DevicesFilter.OnlineMilan), systems.Object,
-                Fake<IGenericDialogService<IOrganiseDevicesDialogViewModel>>.Create().Object, Fake<IUpdateSectionViewModel>.Create().Object);
+            var viewModel = CreateViewModel(chain, appState);
             var menuBar = new AppMenuBar { DataContext = viewModel };
             var window = new Window { Content = menuBar, Width = 1200, Height = 100 };
             window.Show();
@@ -88,6 +78,51 @@ public class AppMenuBarViewTests
         {
             await Task.Run(chain.Dispose);
         }
+    }
+
+    /// <summary>
+    /// Tab in the menu bar moves the focus on to the next tab stop, and Shift+Tab back.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task J1_MenuBar_TabMovesForward_ShiftTabBack()
+    {
+        var chain = await Task.Run(ProgramChain.StartOnline);
+        try
+        {
+            var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
+                Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
+            var menuBar = new AppMenuBar { DataContext = CreateViewModel(chain, appState) };
+            var window = new Window { Content = menuBar, Width = 1200, Height = 100 };
+            window.Show();
+            var stops = menuBar.GetVisualDescendants().OfType<InputElement>().Where(e => e.Focusable && e.IsEffectivelyEnabled && e.IsEffectivelyVisible).ToList();
+
+            stops[1].Focus();
+            window.KeyPressQwerty(PhysicalKey.Tab, RawInputModifiers.None);
+            Assert.Same(stops[2], window.FocusManager!.GetFocusedElement());
+            window.KeyPressQwerty(PhysicalKey.Tab, RawInputModifiers.Shift);
+            Assert.Same(stops[1], window.FocusManager!.GetFocusedElement());
+            window.Close();
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    private static AppMenuBarViewModel CreateViewModel(ProgramChain chain, MainAppStateService appState)
+    {
+        var systems = Fake<IDeviceSystemService>.Create();
+        systems.Returns = (method, _) => method.Name == "get_AvailableSystems" ? new List<DeviceSystem>() : null;
+        return new AppMenuBarViewModel(Fake<IAppSettingsService>.Create().Object, appState,
+            Fake<IAnalyticsService>.Create().Object, Fake<IImportExportService>.Create().Object, Fake<IAppLifecycleService>.Create().Object,
+            Fake<ITeachingTipsService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+            Fake<IGenericDialogService<IUserFeedbackDialogViewModel>>.Create().Object, Fake<IGenericDialogService<IAboutDialogViewModel>>.Create().Object,
+            Fake<IDebugWindowService>.Create().Object, Fake<IMessageCenterDisplayService>.Create().Object,
+            Fake<IEventLogMessagesService>.Create().Object, Fake<IAppThemeService>.Create().Object, Fake<IAppViewModeService>.Create().Object,
+            chain.StreamConnections, Fake<IUserGuideService>.Create().Object, new DispatcherService(),
+            chain.Devices.CreateFilteredDevicesService(DevicesFilter.OnlineMilan), systems.Object,
+            Fake<IGenericDialogService<IOrganiseDevicesDialogViewModel>>.Create().Object, Fake<IUpdateSectionViewModel>.Create().Object);
     }
 
     /// <summary>

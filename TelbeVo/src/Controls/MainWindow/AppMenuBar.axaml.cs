@@ -25,9 +25,9 @@ public partial class AppMenuBar : UserControl, ICustomKeyboardNavigation
 
         {
             // Tab candidates are this control's descendants in visual-tree order, limited to
-            // enabled, visible tab stops.
-            var tabElements = this.GetVisualDescendants().OfType<InputElement>().Where(e => e.IsTabStop && e.IsEffectivelyEnabled && e.IsEffectivelyVisible);
-            return (true, tabElements.TakeWhile(e => e != element).LastOrDefault());
+            // focusable, enabled, visible tab stops.
+            var tabElements = this.GetVisualDescendants().OfType<InputElement>().Where(e => e.IsTabStop && e.Focusable && e.IsEffectivelyEnabled && e.IsEffectivelyVisible);
+            return (true, (direction == NavigationDirection.Next ? tabElements.Reverse() : tabElements).TakeWhile(e => e != element).LastOrDefault());
         }
     }
 
