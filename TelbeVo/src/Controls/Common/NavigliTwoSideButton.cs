@@ -17,11 +17,7 @@ public partial class NavigliTwoSideButton : ToggleButton
     /// </summary>
     private static void SelectStateForCommand(ref int nextState, ref int state, ref int reserved, NavigliTwoSideButton button) { int value = (button.Command != null ? 0 : 1) * 2 + 16; nextState = value; }
     private static void SetLeftContent(ref int nextState, ref int state, ref int reserved, NavigliTwoSideButton button, object value) { button.SetValue(LeftContentProperty, value); state = 0; }
-    /// <summary>
-    /// Unlike every other accessor here, this one leaves state at 2 instead of 0, so a caller that
-    /// checks state will see a different result after reading LeftContent.
-    /// </summary>
-    private static object GetLeftContent(ref int nextState, ref int state, ref int reserved, NavigliTwoSideButton button) { object value = button.GetValue(LeftContentProperty); state = 2; return value; }
+    private static object GetLeftContent(ref int nextState, ref int state, ref int reserved, NavigliTwoSideButton button) { object value = button.GetValue(LeftContentProperty); state = 0; return value; }
     private static bool GetSupressChecked(ref int nextState, ref int state, ref int reserved, NavigliTwoSideButton button) { bool value = button.GetValue(SupressCheckedProperty); state = 0; return value; }
     /// <summary>
     /// Dereferences Command without a check. Callers must first pass SelectStateForCommand and
