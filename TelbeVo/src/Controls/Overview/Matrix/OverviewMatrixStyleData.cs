@@ -28,33 +28,33 @@ public partial class OverviewMatrixStyleData
     /// Fourteen brushes but only thirteen pens: there is no M14Pen, so code that expects a pen per
     /// brush has to leave the fourteenth brush out.
     /// </summary>
-    private readonly IBrush _m1Brush;
-    private readonly IBrush _m2Brush;
-    private readonly IBrush _m3Brush;
-    private readonly IBrush _m4Brush;
-    private readonly IBrush _m5Brush;
-    private readonly IBrush _m6Brush;
-    private readonly IBrush _m7Brush;
-    private readonly IBrush _m8Brush;
-    private readonly IBrush _m9Brush;
-    private readonly IBrush _m10Brush;
-    private readonly IBrush _m11Brush;
-    private readonly IBrush _m12Brush;
-    private readonly IBrush _m13Brush;
-    private readonly IBrush _m14Brush;
-    private readonly IPen _m1Pen;
-    private readonly IPen _m2Pen;
-    private readonly IPen _m3Pen;
-    private readonly IPen _m4Pen;
-    private readonly IPen _m5Pen;
-    private readonly IPen _m6Pen;
-    private readonly IPen _m7Pen;
-    private readonly IPen _m8Pen;
-    private readonly IPen _m9Pen;
-    private readonly IPen _m10Pen;
-    private readonly IPen _m11Pen;
-    private readonly IPen _m12Pen;
-    private readonly IPen _m13Pen;
+    private readonly IBrush _m1Brush = _defaultBrush;
+    private readonly IBrush _m2Brush = _defaultBrush;
+    private readonly IBrush _m3Brush = _defaultBrush;
+    private readonly IBrush _m4Brush = _defaultBrush;
+    private readonly IBrush _m5Brush = _defaultBrush;
+    private readonly IBrush _m6Brush = _defaultBrush;
+    private readonly IBrush _m7Brush = _defaultBrush;
+    private readonly IBrush _m8Brush = _defaultBrush;
+    private readonly IBrush _m9Brush = _defaultBrush;
+    private readonly IBrush _m10Brush = _defaultBrush;
+    private readonly IBrush _m11Brush = _defaultBrush;
+    private readonly IBrush _m12Brush = _defaultBrush;
+    private readonly IBrush _m13Brush = _defaultBrush;
+    private readonly IBrush _m14Brush = _defaultBrush;
+    private readonly IPen _m1Pen = _defaultPen;
+    private readonly IPen _m2Pen = _defaultPen;
+    private readonly IPen _m3Pen = _defaultPen;
+    private readonly IPen _m4Pen = _defaultPen;
+    private readonly IPen _m5Pen = _defaultPen;
+    private readonly IPen _m6Pen = _defaultPen;
+    private readonly IPen _m7Pen = _defaultPen;
+    private readonly IPen _m8Pen = _defaultPen;
+    private readonly IPen _m9Pen = _defaultPen;
+    private readonly IPen _m10Pen = _defaultPen;
+    private readonly IPen _m11Pen = _defaultPen;
+    private readonly IPen _m12Pen = _defaultPen;
+    private readonly IPen _m13Pen = _defaultPen;
 
     /// <summary>
     /// Runs once before first use; the pen depends on the brush, so the brush has to be assigned
