@@ -182,7 +182,7 @@ namespace ControllerService
 					// For each connection of the listener, check the online status of the avb
 					// interface of the listener. If the avb interface of the listener is offline,
 					// terminate the connection
-                    foreach (var connection in listener.Value)
+                    foreach (var connection in listener.Value.ToList())
                     {
 	                    var connectionId = connection.GetConnectionId(token);
 	                    _logger.Debug(
@@ -584,7 +584,7 @@ namespace ControllerService
 				if (this._listenerConnections.TryGetValue(entityId,
 					out var connections))
 				{
-					connections.ForEach(connection =>
+					connections.ToList().ForEach(connection =>
 					{
 						uint listenerStreamIndex = connection.ListenerStreamIndex;
 						try
