@@ -96,7 +96,10 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
                     break;
 
                 if (operations.Count == 0)
+                {
+                    _pendingOperations.TryRemove(pendingOperation.EntityId, out _);
                     OnStateChanged(pendingOperation);
+                }
 
                 break;
         }

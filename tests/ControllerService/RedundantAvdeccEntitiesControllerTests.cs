@@ -188,4 +188,16 @@ public class RedundantAvdeccEntitiesControllerTests
         Assert.Equal(PendingOperationState.Finished, _controller.GetPendingOperationState(Listener));
         Assert.Equal(new[] { PendingOperationState.Processing, PendingOperationState.Finished }, changes);
     }
+
+    [Fact]
+    public void PendingOperationsDataStore_AnEntityWhoseLastOperationFinished_IsNoLongerProcessing()
+    {
+        var store = new PendingOperationsDataStore("load");
+
+        store.SetPendingOperationNotCompleted(new PendingOperationEvent(Listener, "load", PendingOperationState.Processing));
+        store.SetPendingOperationNotCompleted(new PendingOperationEvent(Listener, "load", PendingOperationState.Finished));
+
+        Assert.Equal(PendingOperationState.Finished, store.GetPendingOperationState(Listener));
+        Assert.Empty(store.GetPendingOperationStates());
+    }
 }
