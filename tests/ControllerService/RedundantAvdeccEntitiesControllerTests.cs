@@ -1,8 +1,10 @@
 using ControllerService;
+using ControllerService.MessageCenter;
 using ControllerServiceModel;
 using ControllerServiceModel.Datastore;
 using ControllerServiceModel.Datastore.Model;
 using ControllerServiceModel.Exceptions;
+using ControllerServiceModel.MessageCenter;
 using Tests.ControllerServiceModel;
 using Xunit;
 using static Tests.ControllerServiceModel.Formats;
@@ -199,5 +201,23 @@ public class RedundantAvdeccEntitiesControllerTests
 
         Assert.Equal(PendingOperationState.Finished, store.GetPendingOperationState(Listener));
         Assert.Empty(store.GetPendingOperationStates());
+    }
+
+    [Fact]
+    public void ListenerNotLocked_AConnectedFastStreamWithEqualLockedAndUnlockedCounts_IsReportedNotLocked()
+    {
+        var connections = Tests.Model.Fake<IAvdeccConnectionsDataStore>.Create();
+        connections.Returns = (method, _) => method.Name == nameof(IAvdeccConnectionsDataStore.GetConnection)
+            ? new AvdeccConnection(Listener, 0, Talker, 0, AvdeccConnectionType.Fast) : null;
+        var counters = Tests.Model.Fake<IAvdeccCountersDataStore>.Create();
+        var service = new ListenerNotLockedService(Tests.Model.Fake<IAvdeccEntitiesDataStore>.Create().Object, connections.Object, counters.Object);
+        var logs = new List<MessageCenterLogWithStreamIndex>();
+        service.MessageCenterLogChanged += (_, log) => logs.Add(log);
+
+        counters.Raise("InputStreamCountersChanged", new InputStreamCountersChangedEventArgs(Listener, 0,
+            new() { [StreamInputCountersType.FramesRx] = 100_000, [StreamInputCountersType.MediaLocked] = 3, [StreamInputCountersType.MediaUnlocked] = 3 },
+            new HashSet<StreamInputCountersType> { StreamInputCountersType.FramesRx }));
+
+        Assert.IsType<StreamInputNotLockedSetLog>(Assert.Single(logs));
     }
 }

@@ -122,7 +122,7 @@ namespace ControllerService.MessageCenter
                     if (connection is not null && connection.ConnectionType == AvdeccConnectionType.Fast)
                     {
                         var currentConnection = _connectionsDatastore.GetConnection(e.EntityId, e.StreamIndex);
-                        if (currentConnection is null || currentConnection.Status != IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
+                        if (currentConnection is not null && currentConnection.Status == IAvdeccConnection.AvdeccConnectionStatus.CONNECTED)
                         {
                             SetListenerStreamNotLocked(e.EntityId, e.StreamIndex);
                         }
