@@ -75,9 +75,6 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
 
         // Goes online on the new interface when it is enabled.
         GetOnlineStatus();
-
-        // OnlineStatusChanged can fire twice here, once from SetOffline and again with the same value.
-        HandleChange();
     }
 
     public void GetOnlineStatus()
@@ -127,7 +124,7 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
         // leave it offline.
         if (wasOnline != IsOnline)
         {
-            NotifyOnlineStatusChanged();
+            HandleChange();
         }
     }
 
@@ -155,7 +152,7 @@ public class ControllerOnlineStateManager : IControllerOnlineStateManager
     {
         NotifyOnlineStatusChanged();
 
-        // InterfaceIdChanged fires only from HandleChange, not from SetOnline.
+        // InterfaceIdChanged tells on which interface the controller came online.
         if (IsOnline)
         {
             NotifyOnline();

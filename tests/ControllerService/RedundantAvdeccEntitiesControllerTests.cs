@@ -220,4 +220,20 @@ public class RedundantAvdeccEntitiesControllerTests
 
         Assert.IsType<StreamInputNotLockedSetLog>(Assert.Single(logs));
     }
+
+    [Fact]
+    public void OnlineStateManager_AChosenInterfaceThatComesUpLater_IsReportedOnceTheControllerIsOnlineOnIt()
+    {
+        var interfaces = new NetworkInterfacesDataStore(new DummyNetworkInterfaceDataStore());
+        interfaces.add(new NetworkInterface("eth0", false, "00:11:22:33:44:55", NetworkInterface.InterfaceType.Ethernet, "eth0"));
+        var manager = new ControllerOnlineStateManager(_primary, string.Empty, interfaces);
+        var reported = new List<string>();
+        manager.InterfaceIdChanged += (_, interfaceId) => reported.Add(interfaceId);
+
+        manager.InterfaceId = "eth0";
+        interfaces.update(new NetworkInterface("eth0", false, "00:11:22:33:44:55", NetworkInterface.InterfaceType.Ethernet, "eth0") { Enabled = true });
+
+        Assert.True(manager.IsOnline);
+        Assert.Equal(new[] { "eth0" }, reported);
+    }
 }
