@@ -188,8 +188,8 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             new { talker, clockDomainProvider = _devicesService.ClockDomainProvider }
         );
 
-        // The PropertyChanged handler is attached again on every call, including updates of an
-        // existing entry, so repeated adds of one device leave several subscriptions.
+        // The PropertyChanged handler is detached before it is attached, so an update of an
+        // existing entry keeps one subscription and removal detaches it for good.
         if (talker.IsListener) // We want both a listener and a talker for this device
         {
             var observableListener = _listeners.AddOrUpdate(
@@ -207,12 +207,15 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             );
 
             // Listen for device updates
+            observableListener.PropertyChanged -= OnDevicePropertyChanged;
             observableListener.PropertyChanged += OnDevicePropertyChanged;
+            observableTalker.PropertyChanged -= OnDevicePropertyChanged;
             observableTalker.PropertyChanged += OnDevicePropertyChanged;
         }
         else
         {
             // Listen for device updates
+            observableTalker.PropertyChanged -= OnDevicePropertyChanged;
             observableTalker.PropertyChanged += OnDevicePropertyChanged;
         }
 
@@ -255,12 +258,15 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
             );
 
             // Listen for device updates
+            observableListener.PropertyChanged -= OnDevicePropertyChanged;
             observableListener.PropertyChanged += OnDevicePropertyChanged;
+            observableTalker.PropertyChanged -= OnDevicePropertyChanged;
             observableTalker.PropertyChanged += OnDevicePropertyChanged;
         }
         else
         {
             // Listen for device updates
+            observableListener.PropertyChanged -= OnDevicePropertyChanged;
             observableListener.PropertyChanged += OnDevicePropertyChanged;
         }
 
