@@ -681,8 +681,9 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
     }
 
     /// <summary>
-    /// Primary not connected while the secondary is Connected or UnknownConnection is treated as an
-    /// invalid combination and throws, so callers must not reach it with such a state.
+    /// A primary that is known but not connected while the secondary is Connected or
+    /// UnknownConnection is treated as an invalid combination and throws, so callers must not
+    /// reach it with such a state. An unknown primary, as in a freshly found connection, is Degraded.
     /// </summary>
     private static (ConnectionState State, StreamConnectionErrorType? Error) GetPrimaryStateAndErrorFrom(ConnectionData connection)
     {
@@ -692,6 +693,7 @@ public partial class RedundantConnectionsService : IRedundantConnectionsService,
         }
         
         if (connection.Primary != ConnectionState.Connected
+                    && connection.Primary != ConnectionState.UnknownConnection
                     && (connection.Secondary == ConnectionState.Connected
                         || connection.Secondary == ConnectionState.UnknownConnection))
         {
