@@ -201,16 +201,16 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             foreach (var ((groupIndex, _), value) in overs)
             {
                 uint unders2;
-                // When unders exist, the group is only reported if overs are under 0.1% of unders.
-                // Without unders, it is only reported if there are fewer than 10 overs.
+                // When unders exist, the group is only reported if overs reach 0.1% of unders.
+                // Without unders, it is only reported if there are 10 overs or more.
                 if ((unders2 = unders.FirstOrDefault(x => x.Key.GroupIndex == groupIndex).Value ?? 0) > 0)
                 {
-                    if (MathHelpers.CalculatePercentage(value ?? 0, unders2, 4) >= 0.1)
+                    if (MathHelpers.CalculatePercentage(value ?? 0, unders2, 4) < 0.1)
                     {
                         continue;
                     }
                 }
-                else if ((value ?? 0) >= 10)
+                else if ((value ?? 0) < 10)
                 {
                     continue;
                 }
