@@ -238,7 +238,11 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             }
         }
 
-        foreach (var deviceNeighbours in entity.Devices.Values.Select(x => x.Neighbors).Concat(entity.Neighbours.Select(x => x.Value.Neighbors)))
+        // Only this peer's neighbours and the entity's links on this peer are walked, so each
+        // neighbour is counted once, not once per peer.
+        foreach (var deviceNeighbours in new[] { peer.Neighbors }.Concat(entity.Neighbours
+                     .Where(x => x.Value.FirstClockId == peer.ClockIdentity || x.Value.SecondClockId == peer.ClockIdentity)
+                     .Select(x => x.Value.Neighbors)))
         {
             foreach (var deviceNeighbour in deviceNeighbours)
             {
