@@ -65,7 +65,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 
 		networkDiagramService.PropertyChanged += UpdateInterconnectedNetworkErrorCounters;
 
-		// Free removes the handler again.
+		// Free removes both handlers again.
 		_countersService.ErrorForEntityChanged += OnCounterUpdated;
 	}
 
@@ -234,6 +234,7 @@ public partial class NetworkErrorsViewModel : ObservableObject, INetworkErrorsVi
 	public void Free()
 	{
 		_countersService.ErrorForEntityChanged -= OnCounterUpdated;
+		_networkDiagramService.PropertyChanged -= UpdateInterconnectedNetworkErrorCounters;
 		OnFree?.Invoke(this, EventArgs.Empty);
 	}
 }

@@ -20,6 +20,7 @@ public class NetworkErrorsViewModelTests
 {
     private readonly Fake<IInputStreamCountersAdapter> _adapter = Fake<IInputStreamCountersAdapter>.Create();
     private readonly Fake<IFilteredDevicesService> _onlineDevices = Fake<IFilteredDevicesService>.Create();
+    private readonly Fake<INetworkDiagramService> _diagram = Fake<INetworkDiagramService>.Create();
     private readonly Dictionary<EntityId, IDevice> _devices = new();
     private readonly NetworkErrorsViewModel _viewModel;
 
@@ -33,7 +34,7 @@ public class NetworkErrorsViewModelTests
         var localization = Fake<ILocalizationService>.Create();
         localization.Returns = (method, args) => method.ReturnType == typeof(string) ? $"{args[0]}" : null;
         _viewModel = new NetworkErrorsViewModel(counters, localization.Object, Fake<IAppSettingsService>.Create().Object,
-            Fake<IAnalyticsService>.Create().Object, Fake<INetworkDiagramService>.Create().Object);
+            Fake<IAnalyticsService>.Create().Object, _diagram.Object);
     }
 
     private void AddDevice(ulong id, uint avbInterface)
@@ -93,5 +94,16 @@ public class NetworkErrorsViewModelTests
 
         _viewModel.SelectedError = null;
         Assert.Null(_viewModel.CurrentErrorDescription);
+    }
+
+    [Fact]
+    public void FreedViewModelNoLongerFollowsTheDiagram()
+    {
+        _diagram.Returns = (method, _) => method.Name == "get_HasInterconnectedNetworkError" ? true : null;
+        _viewModel.Free();
+
+        _diagram.Raise("PropertyChanged", new System.ComponentModel.PropertyChangedEventArgs("HasInterconnectedNetworkError"));
+
+        Assert.Equal(0, _viewModel.TotalErrorsCount);
     }
 }
