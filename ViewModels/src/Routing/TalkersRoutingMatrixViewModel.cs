@@ -262,9 +262,8 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
             foreach (var mapping in args.SelectedMappings)
             {
                 OutputChannelMappings.ReleaseMapping(mapping);
-                // AssignMirroring does not check that the mapping still exists, so after a removal
-                // it can set the stream channel's ChannelItem again until the mappings are
-                // refreshed.
+                // The mapping is gone now, so AssignMirroring clears the stream channel's
+                // ChannelItem.
                 AssignMirroring(mapping);
             }
         }
@@ -301,7 +300,8 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
     private void AssignMirroring(ChannelMapping mapping)
     {
         // A cluster index is looked up in the group whose StartIndex..EndIndex range contains it;
-        // if no group or channel item matches, nothing is mirrored.
+        // if no group or channel item matches, nothing is mirrored. A mapping that is no longer
+        // held clears the stream channel's link instead.
         var channelItem = ChannelGroups
             .FirstOrDefault(g => g.StartIndex <= mapping.ClusterIndex && g.EndIndex >= mapping.ClusterIndex)
             ?.ChannelItems.FirstOrDefault(c => c.Index == mapping.ClusterIndex);
@@ -315,7 +315,7 @@ public partial class TalkersRoutingMatrixViewModel : ObservableObject, ITalkersR
 
         if (channelItem is not null && streamChannel is not null)
         {
-            streamChannel.ChannelItem = channelItem;
+            streamChannel.ChannelItem = OutputChannelMappings.HasMapping(mapping, out _) ? channelItem : null!;
         }
     }
 

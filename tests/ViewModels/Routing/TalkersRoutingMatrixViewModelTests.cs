@@ -1,3 +1,5 @@
+using System.Collections.Immutable;
+using Communication.Dto.Controller;
 using Communication.Interfaces.Controller;
 using Model.Analytics;
 using Model.AudioClusters;
@@ -6,6 +8,7 @@ using Model.DynamicMappings;
 using Model.StreamConnections;
 using Model.SystemId;
 using Tests.Model;
+using ViewModels.CommandArgs;
 using ViewModels.CommonObservables;
 using ViewModels.Controls.Factories;
 using ViewModels.Navigation;
@@ -78,5 +81,24 @@ public class TalkersRoutingMatrixViewModelTests
         await _viewModel.ApplyEditCommand.ExecuteAsync(null);
         Assert.False(_viewModel.IsEditChecked);
         Assert.Equal(new ulong[] { 0x30, 0x30, 0x30 }, Calls(nameof(IControllerAdapter.ReleaseExclusiveAccess)));
+    }
+
+    [Fact]
+    public void ClickingAMappedCellRemovesTheMappingAndItsLinkOnTheStreamChannel()
+    {
+        var online = Entities.Online(0x30) with
+        {
+            OutputClusters = ImmutableDictionary<uint, AudioClusterDto>.Empty.Add(0, new AudioClusterDto("Output 1", 1, 0, 0)),
+        };
+        _viewModel.SelectedDevice = new ObservableDevice(Entities.Device(online, _controller));
+        var channel = _viewModel.StreamOutputs[0].StreamChannels[0];
+        var mapping = new ChannelMapping(0, 0, 0);
+
+        _viewModel.MatrixClickedCommand.Execute(RoutingMatrixElementClickedCommandArgs.CreateRemap([mapping]));
+        Assert.Same(_viewModel.ChannelGroups[0].ChannelItems[0], channel.ChannelItem);
+
+        _viewModel.MatrixClickedCommand.Execute(RoutingMatrixElementClickedCommandArgs.CreateRemap([mapping]));
+        Assert.False(_viewModel.OutputChannelMappings.HasMapping(mapping, out _));
+        Assert.Null(channel.ChannelItem);
     }
 }
