@@ -393,11 +393,11 @@ public partial class ChannelConnectionsManager : IChannelConnectionsManager
 
         sourceDevices = targets[0].Devices;
 
-        // ToDictionary throws ArgumentException if two sources share the same required bandwidth,
-        // because that value is the key.
+        // Each listener cluster index is a key, mapped to the talker cluster index it is paired
+        // with, as the routing service expects.
         bandwidthImplicationsThatArentGettingSortedProperlyForWhatItsWorth = sources.Zip(targets)
-            .Select(it => (it.First.RequiredBandwidthKibibytesPerSecond,
-                it.Second.RequiredBandwidthKibibytesPerSecond))
+            .Select(it => (it.Second.Index,
+                it.First.Index))
             .ToDictionary(
                 it => it.Item1,
                 it => it.Item2);
