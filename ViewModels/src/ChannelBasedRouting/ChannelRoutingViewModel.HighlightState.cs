@@ -313,7 +313,7 @@ public partial class ChannelRoutingViewModel : ObservableObject, IChannelRouting
                                 break;
                             this.FindForwardsElementsToHighlightFromListenerStreamChannelWithSelectedCollapsableChannel(selectedDiversitfier.Index, 
                                 (int)selectedDiversitfierStreamChannel!.Container.OutputChannelIndex,
-                                [selectedTalkerCollapsable, ..this._routingVM.VerticalItems.Where(vi => selectedListenerClusters[i].OutputAssignments.Keys.Contains(mapChannel)).OrderBy(vi => vi.Index)],
+                                [selectedTalkerCollapsable, ..this._routingVM.VerticalItems.Where(vi => vi.Index == mapChannel && selectedListenerClusters[i].OutputAssignments.Keys.Contains(mapChannel)).OrderBy(vi => vi.Index)],
                                 out List<IRoutingItem> items, out List<MapChannelConnection> connections);
                             forwardItems.AddRange(items);
                             forwardConnections.AddRange(connections);
