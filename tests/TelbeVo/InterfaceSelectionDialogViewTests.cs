@@ -67,4 +67,31 @@ public class InterfaceSelectionDialogViewTests
         Assert.Empty(bindingErrors.Messages);
         dialog.Close();
     }
+
+    [Fact]
+    public void AChosenInterfaceThatLeavesClearsTheSelection_AndTheNextChangeKeepsItCleared()
+    {
+        var eth0 = new NetworkInterface("eth0", "Wired", default, "eth0", true, true, new List<IPAddress>());
+        var eth1 = new NetworkInterface("eth1", "Wired", default, "eth1", true, true, new List<IPAddress>());
+        var available = new List<INetworkInterface> { NetworkInterface.NotSelected, eth0, eth1 };
+        var interfaces = Fake<INetworkInterfaceService>.Create();
+        interfaces.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? available : null;
+        var networkState = Fake<INetworkStateService>.Create();
+        networkState.Returns = (method, _) => method.Name switch
+        {
+            "get_PrimaryInterface" => eth0,
+            "get_SecondaryInterface" => NetworkInterface.NotSelected,
+            _ => null,
+        };
+        var viewModel = new InterfaceSelectionDialogViewModel(networkState.Object,
+            Fake<IGenericDialogService<InterfaceSelectionDialogViewModel>>.Create().Object, interfaces.Object);
+
+        available = [NetworkInterface.NotSelected, eth1];
+        interfaces.Raise("InterfaceCollectionChanged", new NetworkInterfaceCollectionChangedEventArgs(available));
+        Assert.Null(viewModel.SelectedPrimaryInterface);
+
+        interfaces.Raise("InterfaceCollectionChanged", new NetworkInterfaceCollectionChangedEventArgs(available));
+        Assert.Null(viewModel.SelectedPrimaryInterface);
+        Assert.Contains(viewModel.AvailablePrimaryInterfaces, i => i.Id == "eth1");
+    }
 }

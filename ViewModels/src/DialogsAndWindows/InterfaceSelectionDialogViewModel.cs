@@ -222,10 +222,10 @@ namespace ViewModels.DialogsAndWindows
         private void UpdateSelectedInterfaces()
         {
             // This runs after Interfaces has been replaced, so the selections point at objects in
-            // the new collection. If an Id is no longer present the selection becomes null. The
-            // null-forgiving operator assumes a selection was already set before this ran.
-            SelectedPrimaryInterface = Interfaces.FirstOrDefault(i => i.Id == SelectedPrimaryInterface!.Id);
-            SelectedSecondaryInterface = Interfaces.FirstOrDefault(i => i.Id == SelectedSecondaryInterface!.Id);
+            // the new collection. If an Id is no longer present the selection becomes null, and a
+            // null selection stays null.
+            SelectedPrimaryInterface = Interfaces.FirstOrDefault(i => i.Id == SelectedPrimaryInterface?.Id);
+            SelectedSecondaryInterface = Interfaces.FirstOrDefault(i => i.Id == SelectedSecondaryInterface?.Id);
         }
 
         private void UpdateInterfacesStatus()
