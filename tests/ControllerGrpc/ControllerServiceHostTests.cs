@@ -9,6 +9,9 @@ using Communication.Interfaces.MessageCenter;
 using Communication.Dto.StreamConnection;
 using Communication.Interfaces.StreamConnections;
 using MilanManager;
+using ControllerServiceModel.Datastore;
+using ControllerServiceModel.Datastore.Model;
+using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace Tests.ControllerGrpc;
@@ -204,6 +207,26 @@ public class ControllerServiceHostTests
         connections.StopListening();
         Assert.Equal(listener.Id, connection.listenerEntityId);
         Assert.Equal(talker.Id, connection.talkerEntityId);
+    }
+
+    [Theory]
+    [InlineData(IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_EGRESS_PORT_NOT_AVB_CAPABLE, ConnectionStatus.MsrpErrorEgressPortNotAvbCapable)]
+    [InlineData(IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_MAX_FRAME_SIZE_TOO_LARGE, ConnectionStatus.MsrpErrorMaxFrameSizeTooLarge)]
+    public async Task ObserveAudioStreamConnections_SendsTheMsrpFailureOfAConnection(IAvdeccConnection.AvdeccConnectionStatus status, ConnectionStatus expected)
+    {
+        var store = Tests.Model.Fake<IAvdeccConnectionsDataStore>.Create();
+        store.Returns = (method, _) => method.Name == nameof(IAvdeccConnectionsDataStore.GetConnections)
+            ? new List<IAvdeccConnection> { new AvdeccConnection(0x2, 0, 0x1, 0) { Status = status } }
+            : null;
+        // The service is internal to the controller service, so it is mapped by its type.
+        var type = typeof(global::ControllerGrpc.grpc.SystemIdService).Assembly.GetType("ControllerGrpc.grpc.StreamConnectionsService")!;
+        var map = typeof(GrpcEndpointRouteBuilderExtensions).GetMethod(nameof(GrpcEndpointRouteBuilderExtensions.MapGrpcService))!.MakeGenericMethod(type);
+        await using var server = await Tests.GrpcAdapters.TestServer.StartAsync(app => map.Invoke(null, [app]), Activator.CreateInstance(type, store.Object)!);
+        using var channel = GrpcChannel.ForAddress(server.Address);
+        using var call = new StreamConnections.StreamConnectionsClient(channel).ObserveAudioStreamConnections(new StreamConnectionsSubscription());
+
+        Assert.True(await call.ResponseStream.MoveNext(CancellationToken.None));
+        Assert.Equal(expected, call.ResponseStream.Current.Status);
     }
 
     [Fact]

@@ -189,6 +189,8 @@ internal class StreamConnectionsService : StreamConnections.StreamConnectionsBas
                 .MsrpErrorCannotStoreDestinationAddress,
             IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_PRIORITY_IS_NOT_AN_SR_CLASS => ConnectionStatus
                 .MsrpErrorPriorityIsNotAnSrClass,
+            IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_MAX_FRAME_SIZE_TOO_LARGE => ConnectionStatus
+                .MsrpErrorMaxFrameSizeTooLarge,
             IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_SR_CLASS_PRIORITY_MISMATCH => ConnectionStatus
                 .MsrpErrorSrClassPriorityMismatch,
             IAvdeccConnection.AvdeccConnectionStatus.MSRP_ERROR_VLAN_BLOCKED_ON_EGRESS => ConnectionStatus
