@@ -39,7 +39,7 @@ namespace ControllerGrpc.grpc
                 var response = new PreloadEntitiesResponse()
                 {
                     FilePath = result.FilePath,
-                    VirtualEntityLoaded = result.EntityDetails.Select(d => d.PreloadedVirtualEntity).Count(),
+                    VirtualEntityLoaded = result.EntityDetails.Count(d => d.PreloadedVirtualEntity.PreloadErrorType == PreloadErrorType.Success),
                     Entity =
                     {
                         result.EntityDetails.Select(d => new PreloadedEntity()
