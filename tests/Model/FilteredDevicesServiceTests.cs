@@ -1,3 +1,4 @@
+using Communication.Interfaces.SystemId;
 using Model;
 using Model.Controller;
 using Model.SystemId;
@@ -39,5 +40,27 @@ public class FilteredDevicesServiceTests
         systems.Raise("SelectedSystemChanged", new SelectedDeviceSystemChangedEventArgs(DeviceSystem.DefaultSystem, new DeviceSystem(new DeviceSystemId(7), "Stage")));
         Assert.Same(other, Assert.Single(changes[^1].RemovedDevices));
         Assert.Empty(view.GetDevices());
+    }
+
+    [Fact]
+    public void SystemsCollectionChangedCarriesTheSystemsBeforeAndAfterTheAdaptersChange()
+    {
+        var adapter = Fake<ISystemsIdAdapter>.Create();
+        var service = new DeviceSystemService(adapter.Object);
+        var changes = new List<DeviceSystemsCollectionChanged>();
+        service.CollectionChanged += (_, e) => changes.Add(e);
+        service.Start();
+        var main = new AvailableSystemIdDto(1, "Main");
+        var stage = new AvailableSystemIdDto(2, "Stage");
+        adapter.Raise("EventReceived", new AvailableSystemsIdChangedEventArgs([], [main]));
+
+        // The adapter tells only what was added or removed; the handlers are given the whole lists.
+        adapter.Raise("EventReceived", new AvailableSystemsIdChangedEventArgs([], [stage]));
+        adapter.Raise("EventReceived", new AvailableSystemsIdChangedEventArgs([main], []));
+
+        Assert.Equal([DeviceSystem.FromDto(main)], changes[1].OldDeviceSystems);
+        Assert.Equal([DeviceSystem.FromDto(main), DeviceSystem.FromDto(stage)], changes[1].NewDeviceSystems);
+        Assert.Equal([DeviceSystem.FromDto(main), DeviceSystem.FromDto(stage)], changes[2].OldDeviceSystems);
+        Assert.Equal([DeviceSystem.FromDto(stage)], changes[2].NewDeviceSystems);
     }
 }

@@ -96,12 +96,11 @@ public class DeviceSystemService : IDeviceSystemService, IStartableService
 
     private void SystemIdAdapterEventReceived(object? sender, AvailableSystemsIdChangedEventArgs e)
     {
+        // Handlers compare the whole lists before and after the change, not the adapter's delta.
+        List<DeviceSystem> oldSystems = _availableSystems.ToList();
         HandleDeltaChange(e);
 
-        CollectionChanged?.Invoke(this, new DeviceSystemsCollectionChanged(e.Available.Select(DeviceSystem.FromDto)
-                                                                             .ToList(),
-                                                                           e.Removed.Select(DeviceSystem.FromDto)
-                                                                            .ToList()));
+        CollectionChanged?.Invoke(this, new DeviceSystemsCollectionChanged(_availableSystems.ToList(), oldSystems));
     }
 
     private void HandleDeltaChange(AvailableSystemsIdChangedEventArgs e)
