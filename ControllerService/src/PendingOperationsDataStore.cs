@@ -123,7 +123,7 @@ public class PendingOperationsDataStore : IPendingOperationDataStore
             _pendingOperationStateChanged?.Invoke(this,
                 new PendingOperationStateChangeEvent(GetPendingOperationStates(),
                     new PendingOperationEvent(pendingOperation.EntityId, _pendingOperationName,
-                        PendingOperationState.Processing)));
+                        PendingOperationState.Finished)));
             return;
         }
     }

@@ -204,6 +204,19 @@ public class RedundantAvdeccEntitiesControllerTests
     }
 
     [Fact]
+    public void PendingOperationsDataStore_TheEventForAnEntitysLastFinishedOperation_SaysFinished()
+    {
+        var store = new PendingOperationsDataStore("load");
+        var changes = new List<PendingOperationState>();
+        store.PendingOperationStateChanged += (_, e) => changes.Add(e.Change.State);
+
+        store.SetPendingOperationNotCompleted(new PendingOperationEvent(Listener, "load", PendingOperationState.Processing));
+        store.SetPendingOperationNotCompleted(new PendingOperationEvent(Listener, "load", PendingOperationState.Finished));
+
+        Assert.Equal(new[] { PendingOperationState.Processing, PendingOperationState.Finished }, changes);
+    }
+
+    [Fact]
     public void ListenerNotLocked_AConnectedFastStreamWithEqualLockedAndUnlockedCounts_IsReportedNotLocked()
     {
         var connections = Tests.Model.Fake<IAvdeccConnectionsDataStore>.Create();
