@@ -235,6 +235,29 @@ public class RedundantAvdeccEntitiesControllerTests
     }
 
     [Fact]
+    public void ListenerNotLocked_AStreamThatIsClearedAndLosesLockAgain_IsReportedAgain()
+    {
+        var fast = new AvdeccConnection(Listener, 0, Talker, 0, AvdeccConnectionType.Fast);
+        var connections = Tests.Model.Fake<IAvdeccConnectionsDataStore>.Create();
+        connections.Returns = (method, _) => method.Name == nameof(IAvdeccConnectionsDataStore.GetConnection) ? fast : null;
+        var counters = Tests.Model.Fake<IAvdeccCountersDataStore>.Create();
+        var service = new ListenerNotLockedService(Tests.Model.Fake<IAvdeccEntitiesDataStore>.Create().Object, connections.Object, counters.Object);
+        var logs = new System.Collections.Concurrent.ConcurrentQueue<MessageCenterLogWithStreamIndex>();
+        service.MessageCenterLogChanged += (_, log) => logs.Enqueue(log);
+        void LoseLock() => counters.Raise("InputStreamCountersChanged", new InputStreamCountersChangedEventArgs(Listener, 0,
+            new() { [StreamInputCountersType.FramesRx] = 100_000, [StreamInputCountersType.MediaLocked] = 3, [StreamInputCountersType.MediaUnlocked] = 3 },
+            new HashSet<StreamInputCountersType> { StreamInputCountersType.FramesRx }));
+
+        LoseLock();
+        connections.Raise<IAvdeccConnection>("AvdeccDisconnected", fast);
+        SpinWait.SpinUntil(() => logs.Count == 2, TimeSpan.FromSeconds(5));
+        LoseLock();
+
+        Assert.Equal(new[] { typeof(StreamInputNotLockedSetLog), typeof(StreamInputNotLockedClearedLog), typeof(StreamInputNotLockedSetLog) },
+            logs.Select(log => log.GetType()));
+    }
+
+    [Fact]
     public void OnlineStateManager_AChosenInterfaceThatComesUpLater_IsReportedOnceTheControllerIsOnlineOnIt()
     {
         var interfaces = new NetworkInterfacesDataStore(new DummyNetworkInterfaceDataStore());

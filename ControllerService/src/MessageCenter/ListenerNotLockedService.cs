@@ -62,6 +62,15 @@ namespace ControllerService.MessageCenter
                 return;
             }
 
+            // The wait has ended, run out or cut short by a later clear request. Unless the stream
+            // was marked not locked again meanwhile, the key leaves the map, so the next lock loss
+            // is reported again, and the clear is announced.
+            if (_listenerStreamsNotLocked.TryGetValue(streamKey, out var notLockedStreams) && notLockedStreams.IsEmpty
+                && _listenerStreamsNotLocked.TryRemove(streamKey, out _))
+            {
+                MessageCenterLogChanged?.Invoke(this, new StreamInputNotLockedClearedLog(entityId, streamIndex, streamKey));
+            }
+
             // Removes the entry so the next clear request starts a new delayed task rather than
             // cancelling a finished one.
             _notLockedClearedDelayedTaskCtx.Remove(streamKey, out _);
@@ -190,13 +199,14 @@ namespace ControllerService.MessageCenter
                 added = true;
             }
 
-            // A not-locked report cancels any pending delayed clear for the same key.
+            notLockedStreams.TryAdd(streamIndex, true);
+
+            // A not-locked report cancels any pending delayed clear for the same key. The stream is
+            // marked first, so the cancelled wait finds it marked and does not clear it.
             if (_notLockedClearedDelayedTaskCtx.TryGetValue(streamKey, out var cts))
             {
                 cts.Cancel();
             }
-
-            notLockedStreams.TryAdd(streamIndex, true);
 
             // The log event is raised only when the key is first added, so repeated counter
             // updates for a stream already marked raise nothing.
