@@ -359,7 +359,7 @@ namespace ControllerService
                     var prevConnectionStatus = connection.Status;
                     connection.Status = this.CalculateConnectionStatus(connection, arg.DynamicInfo);
                     if (prevConnectionStatus != connection.Status)
-                        this.OnAvdeccConnectionModified(connection);
+                        this.OnAvdeccConnectionModified(connection, prevConnectionStatus);
                 }
             }
             catch (Exception exception)
@@ -404,7 +404,7 @@ namespace ControllerService
                         connection.Status = this.CalculateConnectionStatus(connection, avbInterfaceDynamicInfo);
 
                         if (prevConnectionStatus != connection.Status)
-                            this.OnAvdeccConnectionModified(connection);
+                            this.OnAvdeccConnectionModified(connection, prevConnectionStatus);
                     }
                 }
             }
@@ -433,7 +433,7 @@ namespace ControllerService
                     var prevConnectionStatus = connection.Status;
                     connection.Status = this.CalculateConnectionStatus(connection, arg.FailureCode);
                     if (prevConnectionStatus != connection.Status)
-                        this.OnAvdeccConnectionModified(connection);
+                        this.OnAvdeccConnectionModified(connection, prevConnectionStatus);
 
                     // After a failure, None alone does not clear ListenerMisconfigured. The status
                     // set above is forced back to ListenerMisconfigured, and the stored failure
@@ -482,7 +482,7 @@ namespace ControllerService
                         connection.Status = this.CalculateConnectionStatus(connection, avbInterfaceDynamicInfo);
 
                         if (prevConnectionStatus != connection.Status)
-                            this.OnAvdeccConnectionModified(connection);
+                            this.OnAvdeccConnectionModified(connection, prevConnectionStatus);
                     }
                 }
             }
@@ -524,7 +524,7 @@ namespace ControllerService
 		                    connection.CounterConnectionFlags = cnxInfo;
 		                    if (prevConnectionStatus != connection.Status)
 		                    {
-			                    OnAvdeccConnectionModified(connection);
+			                    OnAvdeccConnectionModified(connection, prevConnectionStatus);
 			                   
 		                    }
 		                    // The Fastconnecting state is not logged at Info level, to keep the
@@ -858,7 +858,7 @@ namespace ControllerService
 			            // find it and update PreviousStatus.
 			            arg.Status = this.CalculateConnectionStatus(arg, arg.ConnectionFlags);
 			            if (prevConnectionStatus != arg.Status)
-				            this.OnAvdeccConnectionModified(arg);
+				            this.OnAvdeccConnectionModified(arg, prevConnectionStatus);
 
 			            this.AvdeccConnectionAvailable?.Invoke(this, avdeccConnectionAsInterface);
 			            _logger.Info(
@@ -1169,7 +1169,9 @@ namespace ControllerService
 		/// Invoke the <see cref="AvdeccConnectionModified"/> event handlers.
 		/// </summary>
 		/// <param name="arg">The settings.</param>
-		private void OnAvdeccConnectionModified(IAvdeccConnection? arg)
+		/// <param name="previousStatus">The status before the change, passed by a handler that has
+		/// already set it on the stored connection itself.</param>
+		private void OnAvdeccConnectionModified(IAvdeccConnection? arg, AvdeccConnectionStatus? previousStatus = null)
 		{
 			
 			// Null comes from GetConnection when no stored connection matches, and is ignored.
@@ -1184,10 +1186,11 @@ namespace ControllerService
 						.Find(conn => conn.ListenerStreamIndex == arg.ListenerStreamIndex &&
 						              conn.TalkerStreamIndex == arg.TalkerStreamIndex) is { } connection)
 					{
-                        // The previous status is recorded before it is overwritten. The MSRP
-                        // failure and counter handlers rely on it to keep the
+                        // The previous status is recorded before it is overwritten; a handler
+                        // that has already set the stored connection's status passes the one it
+                        // replaced. The MSRP failure and counter handlers rely on it to keep the
                         // ListenerMisconfigured and Fastconnecting states in place.
-                        connection.PreviousStatus = connection.Status;
+                        connection.PreviousStatus = previousStatus ?? connection.Status;
                         connection.Status = arg.Status;
                         _logger.Info($"{GetOwnedLogConnectionName(connection)} Updated, Status: {arg.Status}");
                         this.AvdeccConnectionModified?.Invoke(this, connection);
