@@ -1152,10 +1152,10 @@ namespace ControllerService
             // 3. Inform the controller of reported errors, also the ip interface failures are implicitly included.
             // Z-Link is set to inactive only in case of ip interface / network hardware failures. This is to not keep
             // false-state and to make sure our share of failures is handled.
-            if (condition && CurrentConnectionController is ZLinkAvdeccEntitiesController clinkConnController)
+            if (!condition && CurrentConnectionController is ZLinkAvdeccEntitiesController clinkConnController)
             {
-                // Only the normal-reason path deactivates and disposes the current Z-Link
-                // connection controller.
+                // Only a real failure (not a lock-related or end-of-sleep reason) deactivates and
+                // disposes the current Z-Link connection controller.
                 clinkConnController.IsActive = false;
                 clinkConnController.BeginDispose();
             }
