@@ -206,6 +206,8 @@ public partial class LoadEntityDataStateMachine : IPendingOperationDataStore
 			{
 				_controller.ResetEntityConfiguration(entityId);
 				SetState(entityId, LoadEntityState.ConfigurationCleared);
+				// Wait a bit to give time to the controller before trying again
+				await Task.Delay(50);
 				ProcessNextStep(entityId);
 			}
 			break;
