@@ -47,9 +47,7 @@ public class AppMenuBarViewTests
         var chain = await Task.Run(ProgramChain.StartOnline);
         try
         {
-            var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
-                Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
+            var appState = CreateAppState(chain);
             var viewModel = CreateViewModel(chain, appState);
             var menuBar = new AppMenuBar { DataContext = viewModel };
             var window = new Window { Content = menuBar, Width = 1200, Height = 100 };
@@ -89,10 +87,7 @@ public class AppMenuBarViewTests
         var chain = await Task.Run(ProgramChain.StartOnline);
         try
         {
-            var appState = new MainAppStateService(chain.Devices, chain.OnlineMode, new DispatcherService(),
-                Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
-                Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
-            var menuBar = new AppMenuBar { DataContext = CreateViewModel(chain, appState) };
+            var menuBar = new AppMenuBar { DataContext = CreateViewModel(chain, CreateAppState(chain)) };
             var window = new Window { Content = menuBar, Width = 1200, Height = 100 };
             window.Show();
             var stops = menuBar.GetVisualDescendants().OfType<InputElement>().Where(e => e.Focusable && e.IsEffectivelyEnabled && e.IsEffectivelyVisible).ToList();
@@ -109,6 +104,11 @@ public class AppMenuBarViewTests
             await Task.Run(chain.Dispose);
         }
     }
+
+    private static MainAppStateService CreateAppState(ProgramChain chain) =>
+        new(chain.Devices, chain.OnlineMode, new DispatcherService(),
+            Fake<IImportExportService>.Create().Object, Fake<INavigliDialogService>.Create().Object,
+            Fake<IUserGuideService>.Create().Object, new LogAnalyticsService(), chain.PendingOperations);
 
     private static AppMenuBarViewModel CreateViewModel(ProgramChain chain, MainAppStateService appState)
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -28,17 +29,7 @@ public class InterfaceSelectionDialogViewTests
     {
         var eth0 = new NetworkInterface("eth0", "Wired", default, "eth0", true, true, new List<IPAddress> { IPAddress.Parse("192.0.2.2") });
         var eth1 = new NetworkInterface("eth1", "Wired", default, "eth1", true, true, new List<IPAddress>());
-        var interfaces = Fake<INetworkInterfaceService>.Create();
-        interfaces.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? new List<INetworkInterface> { NetworkInterface.NotSelected, eth0, eth1 } : null;
-        var networkState = Fake<INetworkStateService>.Create();
-        networkState.Returns = (method, _) => method.Name switch
-        {
-            "get_PrimaryInterface" => eth0,
-            "get_SecondaryInterface" => NetworkInterface.NotSelected,
-            _ => null,
-        };
-        var viewModel = new InterfaceSelectionDialogViewModel(networkState.Object,
-            Fake<IGenericDialogService<InterfaceSelectionDialogViewModel>>.Create().Object, interfaces.Object);
+        var viewModel = CreateViewModel(eth0, () => [NetworkInterface.NotSelected, eth0, eth1], out _);
         var dialog = new InterfaceSelectionDialog { DataContext = viewModel };
         dialog.Show();
         Dispatcher.UIThread.RunJobs();
@@ -74,17 +65,7 @@ public class InterfaceSelectionDialogViewTests
         var eth0 = new NetworkInterface("eth0", "Wired", default, "eth0", true, true, new List<IPAddress>());
         var eth1 = new NetworkInterface("eth1", "Wired", default, "eth1", true, true, new List<IPAddress>());
         var available = new List<INetworkInterface> { NetworkInterface.NotSelected, eth0, eth1 };
-        var interfaces = Fake<INetworkInterfaceService>.Create();
-        interfaces.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? available : null;
-        var networkState = Fake<INetworkStateService>.Create();
-        networkState.Returns = (method, _) => method.Name switch
-        {
-            "get_PrimaryInterface" => eth0,
-            "get_SecondaryInterface" => NetworkInterface.NotSelected,
-            _ => null,
-        };
-        var viewModel = new InterfaceSelectionDialogViewModel(networkState.Object,
-            Fake<IGenericDialogService<InterfaceSelectionDialogViewModel>>.Create().Object, interfaces.Object);
+        var viewModel = CreateViewModel(eth0, () => available, out var interfaces);
 
         available = [NetworkInterface.NotSelected, eth1];
         interfaces.Raise("InterfaceCollectionChanged", new NetworkInterfaceCollectionChangedEventArgs(available));
@@ -93,5 +74,26 @@ public class InterfaceSelectionDialogViewTests
         interfaces.Raise("InterfaceCollectionChanged", new NetworkInterfaceCollectionChangedEventArgs(available));
         Assert.Null(viewModel.SelectedPrimaryInterface);
         Assert.Contains(viewModel.AvailablePrimaryInterfaces, i => i.Id == "eth1");
+    }
+
+    /// <summary>
+    /// The dialog's view model over services that list what <paramref name="available"/> gives and
+    /// have <paramref name="primary"/> chosen as primary, with no secondary.
+    /// </summary>
+    private static InterfaceSelectionDialogViewModel CreateViewModel(INetworkInterface primary, Func<List<INetworkInterface>> available,
+        out Fake<INetworkInterfaceService> interfaces)
+    {
+        var interfaceService = Fake<INetworkInterfaceService>.Create();
+        interfaceService.Returns = (method, _) => method.Name == "get_AvailableInterfaces" ? available() : null;
+        var networkState = Fake<INetworkStateService>.Create();
+        networkState.Returns = (method, _) => method.Name switch
+        {
+            "get_PrimaryInterface" => primary,
+            "get_SecondaryInterface" => NetworkInterface.NotSelected,
+            _ => null,
+        };
+        interfaces = interfaceService;
+        return new InterfaceSelectionDialogViewModel(networkState.Object,
+            Fake<IGenericDialogService<InterfaceSelectionDialogViewModel>>.Create().Object, interfaceService.Object);
     }
 }
