@@ -47,9 +47,9 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
 
         var classC = _networkClassService.GetAdpClassSize();
 
-        // Picks the first device key whose upper three bytes differ from the masked constant. If
-        // none qualifies, the result is the default key.
-        entity.OriginalBridgeId = entity.Devices.Keys.FirstOrDefault(x => (x.I & 0xFFFFFF0000000000) != 0xDCA632000000);
+        // Picks the first device key whose upper three bytes are not DC-A6-32. If none qualifies,
+        // the result is the default key.
+        entity.OriginalBridgeId = entity.Devices.Keys.FirstOrDefault(x => (x.I & 0xFFFFFF0000000000) != 0xDCA6320000000000);
 
         // The cast to ushort wraps if the non-DA total exceeds the connectable total.
         entity.MaxSingleTalkers = (ushort)(entity.AvbConnectableTalkers - entity.AvbNonDaConnectableTalkers);
