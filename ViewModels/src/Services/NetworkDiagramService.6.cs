@@ -226,9 +226,9 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                 unders = unders.Where(x => x.Key.GroupIndex != groupIndex);
 
                 AddPath(entity.ErrorContext, [$"There are {value} times that a frame received on a grandmaster-capable port did not pass the requirement that it should be received within two syntonisation timer tics (1.44s) after a frame was received during the previous clock evaluation interval (12s) (SyncRxIncorrect)", ..DiagramEntity.GetSources(sources)]);
-                // The fallback is PreferredMaster, so an interface with no master-role port also
-                // sets MasterPresent.
-                switch (counterItem.Value.PortStates.Values.FirstOrDefault(x => x is PortRoleType.PortRoleMaster_PreferredMaster or PortRoleType.PortRoleMaster_NotPreferredMaster, PortRoleType.PortRoleMaster_PreferredMaster))
+                // The fallback is Disabled, so only an interface with a master-role port sets
+                // MasterPresent.
+                switch (counterItem.Value.PortStates.Values.FirstOrDefault(x => x is PortRoleType.PortRoleMaster_PreferredMaster or PortRoleType.PortRoleMaster_NotPreferredMaster, PortRoleType.PortRoleDisabled))
                 {
                     case PortRoleType.PortRoleMaster_PreferredMaster:
                     case PortRoleType.PortRoleMaster_NotPreferredMaster:
