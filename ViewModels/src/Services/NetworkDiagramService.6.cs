@@ -314,8 +314,9 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
         #endregion
 
         // The first peer sums the interval frames over all TSpec items. Later peers only keep the
-        // maximum of the largest item's frames. Max() throws if TSpecItems is empty.
+        // maximum of the largest item's frames; a later peer with no TSpec items leaves it as it is.
         entity.TSpecMaxIntervalsPerFrame = entity.TSpecMaxIntervalsPerFrame is null ? peer.TSpecItems.Sum(MathHelpers.CalculateIntervalFrames) :
+            !peer.TSpecItems.Any() ? entity.TSpecMaxIntervalsPerFrame :
             uint.Max(entity.TSpecMaxIntervalsPerFrame ?? 0, (uint)MathHelpers.CalculateIntervalFrames(peer.TSpecItems.Max()));
 
         entity.TSpecSum = entity.TSpecSum is null ? peer.TSpecItems.Sum() : entity.TSpecSum + peer.TSpecItems.Sum();
