@@ -355,11 +355,12 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
             entity.PriorityValues[160] = MaxStreamIds;
         }
 
-        // This value is overwritten at line 312.
+        // The same text is written again below, from VlanIds.
         entity.DeclaredAppVlanIds = string.Join(", ", peer.AvbInterfaces.Values.SelectMany(x => x.VlanIds ?? []).Distinct());
-        // Resizing keeps the existing entries up to VlanCount. Any new slots get default values.
+        // VlanCount is this peer's id count, so the resized array takes exactly the peer's ids.
         Array.Resize(ref entity.VlanIds, VlanCount);
-        entity.DeclaredAppVlanIds = string.Join(", ", entity.VlanIds);
+        peer.AvbInterfaces.Values.SelectMany(x => x.VlanIds ?? []).ToArray().CopyTo(entity.VlanIds, 0);
+        entity.DeclaredAppVlanIds = string.Join(", ", entity.VlanIds.Distinct());
 
         // Adds only this peer's largest frame size found above. A peer with no larger resource
         // adds 0.
