@@ -30,7 +30,7 @@ namespace ViewModels.Devices
 {
     public partial class DevicesMainTabViewModel : ObservableObject, IDevicesMainTabViewModel, IAppTab
     {
-        private static readonly string _tabNameKey;
+        private static readonly string _tabNameKey = "MainTabItem_Devices";
         private readonly IControllerService _controllerService;
         private readonly IFilteredDevicesService _filteredDevicesService;
         private readonly ILocalizationService _localizationService;
@@ -587,6 +587,7 @@ namespace ViewModels.Devices
             _teachingTipsService = teachingTipsService;
             _mainAppStateService = mainAppStateService;
             _dispatcherService = dispatcherService;
+            _tabName = _tabNameKey;
 
             _isTabSelected = false;
             // The backing field and the property are both set to false. Because the value does not
@@ -776,8 +777,7 @@ namespace ViewModels.Devices
         #region +++++++++++++++++++ Properties +++++++++++++++++++
 
         /// <summary>
-        /// Returns the value of _tabName. The constructor never assigns it, so it keeps whatever
-        /// the field initializer gives it, which is null unless one is declared.
+        /// Returns the value of _tabName, the tab's resource key that the constructor assigns.
         /// </summary>
         public string TabName => _tabName;
 
