@@ -54,6 +54,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
         var changed = new List<ChannelConnection>();
         var added = new List<ChannelConnection>();
         var failedChannels = new HashSet<ChannelConnection>();
+        var creations = new List<Task>();
 
         // Only added mappings are resolved here; the changed list is never filled in this handler
         // and is always reported empty.
@@ -81,7 +82,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                         Console.WriteLine(
                             $"Create connection for mapping {matchingCluster} between {input.MainConnectionData.Controller.Name} Output {input.PrimaryOutput!.Value.ChannelIndex.Index + 1} to {output.MainConnectionData.Controller.Name} Input {input.PrimaryOutput!.Value.ChannelIndex.Index + 1}");
                     added.Add(channelConnection);
-                    CreateChannelConnections(channelConnection.ListenerCluster.MainConnectionData.Id,
+                    creations.Add(CreateChannelConnections(channelConnection.ListenerCluster.MainConnectionData.Id,
                             channelConnection.GetConnectionDataForChannelConnection().Select(x => x.Id),
                             channelConnection.GetRoutingMappings(inputMode!.Value))
                         .ContinueWith(task =>
@@ -92,12 +93,13 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                             }
                             else
                             {
+                                Console.WriteLine($"Applying failed: {task.Exception?.GetBaseException().Message}");
                                 // Continuations may run concurrently on pool threads, so access to
                                 // the shared set is locked.
                                 lock (failedChannels)
                                     failedChannels.Add(channelConnection);
                             }
-                        });
+                        }));
                 }
             }
 
@@ -119,7 +121,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                     // When both primary and backup are present the same ChannelConnection is added
                     // to the added list twice.
                     added.Add(channelConnection);
-                    CreateChannelConnections(channelConnection.ListenerCluster.MainConnectionData.Id,
+                    creations.Add(CreateChannelConnections(channelConnection.ListenerCluster.MainConnectionData.Id,
                             channelConnection.GetConnectionDataForChannelConnection().Select(x => x.Id),
                             channelConnection.GetRoutingMappings(inputMode!.Value))
                         .ContinueWith(task =>
@@ -130,15 +132,18 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
                             }
                             else
                             {
+                                Console.WriteLine($"Applying failed: {task.Exception?.GetBaseException().Message}");
                                 lock (failedChannels)
                                     failedChannels.Add(channelConnection);
                             }
-                        });
+                        }));
                 }
             }
         }
 
-        OnChannelConnectionsChanged(added, changed);
+        // Reported once every create call has ended; a channel connection whose creation failed
+        // is not reported as added.
+        Task.WhenAll(creations).ContinueWith(_ => OnChannelConnectionsChanged(added.Except(failedChannels).ToList(), changed));
         return;
 
         IReadOnlyList<ChannelConnection> GetConnectionsForMapping(Model.Controller.EntityId clusterId)
