@@ -222,11 +222,11 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
     /// <param name="connections"></param>
     private void RerouteAffectedConnections(List<ChannelConnection> affectedConnections, HashSet<ConnectionData> connections)
     {
-        // Does nothing on an empty list. Only the first affected connection is rerouted per call:
-        // for example, with three affected connections where the first has a non-sole output
-        // cluster and two share its Output, those two are passed to AddThese together and the
-        // third is left out.
-        if (affectedConnections.Count != 0)
+        // Does nothing on an empty list. Affected connections are rerouted one group at a time
+        // until none is left: for example, with three affected connections where the first has a
+        // non-sole output cluster and the second shares its Output, those two are passed to
+        // AddThese together and the third is rerouted in the next round.
+        while (affectedConnections.Count != 0)
         { 
             var next = affectedConnections[0];
             List<ChannelConnection> routings = new();
@@ -242,6 +242,7 @@ public partial class ChannelBasedRoutingService : IChannelBasedRoutingService
             }
             else routings.Add(next);//handle routing of all clusters at once
             AddThese(connections.First(x => x.EntityId == next.Output.ConnectionData.EntityId), next.Input.Clusters, routings.Select(x => x.Output));
+            affectedConnections.RemoveAll(routings.Contains);
         }
     }
 
