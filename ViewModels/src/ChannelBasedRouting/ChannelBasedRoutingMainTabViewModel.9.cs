@@ -111,7 +111,7 @@ namespace ViewModels.ChannelBasedRouting
 
         private IDispatcherService _dispatcherService = services.GetRequiredService<IDispatcherService>();
         private readonly ApplicationDataService _applicationDataService = services.GetRequiredService<ApplicationDataService>();
-        public IList<ObservableCBRTalker>? SelectedListenersByGroup { get; set; } = [];
+        public IList<ObservableCBRListener>? SelectedListenersByGroup { get; set; } = [];
         private IList<ConnectionData>? DoubleClickedConnections { get; set; } = [];
 
         public LoopingTaskService LoopingTaskService { get; set; } = _loopingTaskService;
@@ -317,10 +317,13 @@ namespace ViewModels.ChannelBasedRouting
 
             // A listener is selected when its unique key matches a device in the selected group.
             List<ObservableCBRListener> listenersToSelect = Listeners.Where(x => SelectedGroup.SelectedDevices.Any(sl => sl == (DeviceUniqueKey)x)).ToList();
+            // The selection is replaced by the group's listeners, not added to.
+            SelectedListeners.Clear();
 
             if (listenersToSelect.Count > 0)
             {
                 var selectedListeners = listenersToSelect;
+                SelectedListenersByGroup = selectedListeners;
                 SelectedListeners.AddRange(selectedListeners);
             }
             else
