@@ -210,6 +210,7 @@ namespace ControllerService
         {
 
             IAvdeccEntity? entity;
+            IAvdeccEntitiesController? lockingController;
             List<IAvdeccEntitiesController> controllerList;
 
             lock (m_mutex)
@@ -260,6 +261,7 @@ namespace ControllerService
                         Thread.Sleep(1000);
                     }
                     entity = host.GetEntity(entityId);
+                    _lockingControllersForEntity.TryGetValue(entityId, out lockingController);
                 }
                 if (entity is null)
                 {
@@ -267,7 +269,7 @@ namespace ControllerService
                 }
 
                 // 3. Check if entity is already locked by another controller
-                if (_lockingControllersForEntity.TryGetValue(entityId, out var lockingController) && lockingController is not null)
+                if (lockingController is not null)
                 {
                     // if duration=0 (UNLOCK), then if unlocking entity is a partner redundant entity, just make current controller handle the lock
                     if (duration == 0)
@@ -304,7 +306,10 @@ namespace ControllerService
                        if (status is ControllerServiceModel.AECPResponseStatus.Success)
                        {
                           // Lock the entity in the current controller (even if it was already locked by another controller)
-                          _lockingControllersForEntity[entityId] = duration > 0 ? this : null!; // NOTE: It is recommended to prevent this instantly in the controller with the LockInfo of the AddressAccess class
+                          lock (m_mutex)
+                          {
+                              _lockingControllersForEntity[entityId] = duration > 0 ? this : null!; // NOTE: It is recommended to prevent this instantly in the controller with the LockInfo of the AddressAccess class
+                          }
                        }
                    });
 
@@ -320,7 +325,10 @@ namespace ControllerService
                 // On unlock the entry is set to null rather than removed. Readers must therefore
                 // treat a present key with a null value as unlocked; the ContainsKey checks in
                 // PerformOnLocked still count it as locked.
-                _lockingControllersForEntity[entityId] = duration > 0 ? lockingController : null!; // NOTE: It is recommended to prevent this instantly in the controller with the LockInfo of the AddressAccess class
+                lock (m_mutex)
+                {
+                    _lockingControllersForEntity[entityId] = duration > 0 ? lockingController : null!; // NOTE: It is recommended to prevent this instantly in the controller with the LockInfo of the AddressAccess class
+                }
             }
         }
 
