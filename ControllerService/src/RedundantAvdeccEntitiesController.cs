@@ -313,9 +313,9 @@ namespace ControllerService
                        }
                    });
 
-                // If the lock call fails, ownership falls back to the host. The entry below is
-                // written anyway, so the map shows the requested state even when the device never
-                // confirmed it.
+                // If the lock call fails, the failure is logged and a lock is not written below, so
+                // the map never shows a lock that the device did not confirm. An unlock is written
+                // either way.
                 if (err != ControllerStatus.Success)
                 {
                     _logger.Error($"Failed to call LockExecuteAndRegisterCallback on controller {Identifier}. LockingController : {lockingController.Identifier} on the entity {entityId:X16}");
@@ -325,9 +325,12 @@ namespace ControllerService
                 // On unlock the entry is set to null rather than removed. Readers must therefore
                 // treat a present key with a null value as unlocked; the ContainsKey checks in
                 // PerformOnLocked still count it as locked.
-                lock (m_mutex)
+                if (err == ControllerStatus.Success || duration == 0)
                 {
-                    _lockingControllersForEntity[entityId] = duration > 0 ? lockingController : null!; // NOTE: It is recommended to prevent this instantly in the controller with the LockInfo of the AddressAccess class
+                    lock (m_mutex)
+                    {
+                        _lockingControllersForEntity[entityId] = duration > 0 ? lockingController : null!; // NOTE: It is recommended to prevent this instantly in the controller with the LockInfo of the AddressAccess class
+                    }
                 }
             }
         }
