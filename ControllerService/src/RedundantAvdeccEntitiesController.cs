@@ -535,7 +535,7 @@ namespace ControllerService
                 pendingOp.CancelRequest();
 
                 // Prevent the global operation PerformOnLocked to update the Progress information of the current operation
-                GetPendingOperation(pendingOp.TaskId)!.ResetProgressInformation();
+                GetPendingOperation(pendingOp.TaskId)?.ResetProgressInformation();
             }
         }
 
