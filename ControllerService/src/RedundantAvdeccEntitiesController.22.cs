@@ -754,8 +754,8 @@ namespace ControllerService
 
         /// <summary>
         /// Parses each member ID as hex without a prefix and links it to the reference index after
-        /// linking the reference to itself. The result of that self-link in flag is not part of the
-        /// return value.
+        /// linking the reference to itself. A failed self-link in flag makes the result false even
+        /// when every member is linked.
         /// </summary>
         public bool UpdateEntityPairs(string[] memberIDs)
         {
@@ -795,7 +795,7 @@ namespace ControllerService
                 }
                 else
                 {
-                    result = true;
+                    result = flag;
                 }
 
                 break;
