@@ -519,10 +519,9 @@ namespace ControllerService
                                         var connectee = Array.Find(rEntity.ConnectedTo.ToArray(), entity => entity.EntityId == conn.TalkerEntityId);
                                         if (conn.State == AvdeccConnectionState.Established && connectee is not null)
                                         {
-                                            // The indexer throws when ListenerIndex is outside the
-                                            // saved connections list; that is caught by the
-                                            // general catch and marks the device Failed.
-                                            if (true == actualListenerConfiguration.Connections.Where(oc => oc.Name == entityData.EntityConfiguration.ListenerConfiguration.Connections[conn.ListenerIndex].Name).Any())
+                                            // The saved connection is the one with the same listener index
+                                            // (the list's position is not the listener index).
+                                            if (true == actualListenerConfiguration.Connections.Where(oc => oc.Name == entityData.EntityConfiguration.ListenerConfiguration.Connections.FirstOrDefault(c => c.ListenerIndex == conn.ListenerIndex)?.Name).Any())
                                             {
                                                 //This primary connection is going to be used, no
                                             }
