@@ -303,12 +303,14 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
             {
                 if (observer.CancelToken.IsCancellationRequested)
                 {
-                    // The semaphore guards Messages against concurrent writers in the send loop.
+                    // The semaphore keeps out the send loop; Messages itself is changed under
+                    // ObserversLock, the lock under which broadcasts append to it.
                     await observer.MessagesAvailableSemaphore.WaitAndLogAsync();
                     try
                     {
                         _logger.Trace("Remove last message from queue (NOT SENDING)");
-                        if (observer.Messages.Count > 0) observer.Messages.RemoveAt(0);
+                        lock (ObserversLock)
+                            if (observer.Messages.Count > 0) observer.Messages.RemoveAt(0);
 
                         // Unregister only once the queue has been drained by these discards.
                         stop = observer.Messages.Count == 0;
@@ -344,11 +346,15 @@ public partial class MessageCenterService : MessageCenter.MessageCenterBase, IGr
                         {
                             // Peek first and remove only after WriteAsync returns, so a failed
                             // write leaves the message queued for the next attempt.
-                            var msg = observer.Messages.First();
+                            // Broadcasts append to Messages under ObserversLock, so it is read and changed under it too.
+                            MessageCenterNotification msg;
+                            lock (ObserversLock)
+                                msg = observer.Messages.First();
 
                             _logger.Trace("Sending message to observer");
                             await responseStream.WriteAsync(msg);
-                            observer.Messages.RemoveAt(0);
+                            lock (ObserversLock)
+                                observer.Messages.RemoveAt(0);
                         }
                     }
                     finally
