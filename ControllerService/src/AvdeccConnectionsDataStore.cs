@@ -959,8 +959,12 @@ namespace ControllerService
 		{
 			try
 			{
+                // As for the stream input status info: without StreamingWait or Connected the
+                // stream is only fast connecting or not connected, whatever its stream ids say.
                 return dynamicInfo?.Flags switch
                 {
+                    { } flags when (flags & (StreamInputConnectionInfoFlags.StreamingWait | StreamInputConnectionInfoFlags.Connected)) == 0
+                        => (flags & StreamInputConnectionInfoFlags.FastConnecting) == 0 ? AvdeccConnectionStatus.NotConnected : AvdeccConnectionStatus.Fastconnecting,
                     _  => connection switch
                     {
                         { TalkerStreamId: null } or { ListenerStreamId: null } => AvdeccConnectionStatus.NotConnected,
