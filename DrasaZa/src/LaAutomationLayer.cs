@@ -176,8 +176,9 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 		AutomationController? automationLayer = laObserver != null ? this._configurationObservers[laObserver] : null;
 
 		// Waiting for entities: the configuration is retried on one controller that sees the
-		// entity and every pending entity. If none does, connections to the missing talkers are
-		// dropped and the rest is applied on the controller that reported the block.
+		// entity and every pending entity. If none does, the configuration is applied without the
+		// connections to the missing talkers on the controller that reported the block; the stored
+		// configuration keeps them.
 		if (e.Reason == EntityConfigurationBlockedReason.WaitingForEntities && _lastConfiguration.TryGetValue(e.EntityId, out var config))
 		{
 			List<ulong> entitiesInvolved = new List<ulong>() { e.EntityId };
@@ -194,16 +195,17 @@ public class LaAutomationLayer : IAutomationLayer, IPendingOperationProvider, ID
 					return e.PendingReasonEntities.Contains(connection.TalkerEntityId);
 				}));
 
+				var configuration = ConfigurationConverter.Convert(config);
 				foreach (var connection in connections) 
 				{
-					// This removes connections from the stored configuration itself, so the
-					// dropped connections are also gone from the last known configuration.
-					config.ListenerConfiguration.Connections.Remove(connection);
+					// Left out of the converted copy only, so the last known configuration keeps
+					// the connections for when those talkers return.
+					configuration.listenerConfiguration?.talkerIdentifications.Remove(connection.ListenerStreamIndex);
 				}
 
 				// automationLayer is null when the sender is not an observer, and then nothing is
 				// applied.
-				Task.Run(() => automationLayer?.setEntityConfiguration(new la.avdecc.UniqueIdentifier(e.EntityId), ConfigurationConverter.Convert(config)));
+				Task.Run(() => automationLayer?.setEntityConfiguration(new la.avdecc.UniqueIdentifier(e.EntityId), configuration));
 			}
 		}
 
