@@ -1028,8 +1028,8 @@ namespace TelbeVo.Controls.Import
                 else if (_isOriginContainerSelected() && origin)
                 {
                     // Completes the mapping creation
-                    _selectedTargetItem = !origin ? emitter as NavigliMapItem : itemUnderCursor;
-                    if (_selectedOriginItem != null)
+                    _selectedOriginItem = origin ? emitter as NavigliMapItem : itemUnderCursor;
+                    if (_selectedTargetItem != null)
                         _createLine();
                 }
             }
