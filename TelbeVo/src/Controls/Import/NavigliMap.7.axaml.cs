@@ -83,7 +83,7 @@ public partial class NavigliMap : UserControl
 
             int n = 0;
             
-            double height = 0;
+            double height = model.Filtr.Count is 0 or 1 ? 40 : model.Filtr.Count * 35 + 20;
 
                 // Clearing before the count check means an empty filter still empties this port's
                 // message panel before clearList resets its offsets.
