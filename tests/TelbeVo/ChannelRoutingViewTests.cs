@@ -248,6 +248,38 @@ public class ChannelRoutingViewTests
     }
 
     /// <summary>
+    /// A line pulled from a talker channel's port that already feeds the first listener channel
+    /// marks that listener channel an invalid target, though the graph's first output port (the
+    /// hidden talker stream's) feeds nothing: the pulled port's own lines count.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task ALinePulledFromATalkerPort_MarksTheListenerItFeedsInvalid()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var (connections, talker, listener, viewModel, view, window) = await ShowMicrophoneOnStagebox(chain, queue);
+            await Task.Run(() => chain.Controller.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<uint, uint> { [0] = 0 }));
+            Select(viewModel, connections, talker, listener);
+            await Until(() => IsRouted(chain, talker, listener, viewModel));
+            var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
+            graph.ValidConnectionPredicate = (_, _) => true;
+            var listenerItem = view.GetVisualDescendants().OfType<ListenerClusterItem>().First(i => i.DataContext == viewModel.ListenerChannels[0]);
+
+            var from = PortCenter(view.GetVisualDescendants().OfType<TalkerClusterItem>().First(i => i.DataContext == viewModel.TalkerChannels[0]), NavigliGraph.GetIsOutputPort, window);
+            window.MouseDown(from, MouseButton.Left);
+            window.MouseMove(from + new Point(40, 0), RawInputModifiers.LeftMouseButton);
+            Dispatcher.UIThread.RunJobs();
+            Assert.Contains(":isInvalidTarget", listenerItem.Classes);
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// A listener channel fed by a talker that is not selected, in the tab: its button opens the
     /// list of the talker channels feeding it, and the arrow of one selects that talker.
     /// </summary>

@@ -645,12 +645,11 @@ public partial class NavigliGraph : ContentControl
         _portDataSet.GetAllInputPorts().ForEach(port =>
         {
             // A port is a valid target only when it has a container, the predicate accepts the
-            // dragged source and the container's data context, and the first output port has no
-            // connected input on a port with the same data context. Only the first output port is
-            // checked.
+            // dragged source and the container's data context, and the pending line's output port
+            // has no connected input on a port with the same data context.
             port.SetIsValidTarget(port.ControlContainer is { } container
                                 && predicate(draggedSourceContext, container.DataContext)
-                                && _portDataSet.GetAllOutputPorts().FirstOrDefault()?.ParentConnectedPorts.FirstOrDefault(pdc => ReferenceEquals(pdc.ControlContainer?.DataContext, container.DataContext))?.InputPort is null);
+                                && sourceOutputPort.ParentConnectedPorts.FirstOrDefault(pdc => ReferenceEquals(pdc.ControlContainer?.DataContext, container.DataContext))?.InputPort is null);
         });
     }
 
