@@ -248,6 +248,32 @@ public class ChannelRoutingViewTests
     }
 
     /// <summary>
+    /// The graph given another collection of connections once shown draws that collection: an empty
+    /// one takes the drawn line away.
+    /// </summary>
+    [AvaloniaFact]
+    public async Task AnotherConnectionsCollection_RedrawsTheLines()
+    {
+        var chain = await Task.Run(ProgramChain.StartOffline);
+        using var queue = new CommandQueue();
+        try
+        {
+            var (connections, talker, listener, viewModel, view, _) = await ShowMicrophoneOnStagebox(chain, queue);
+            await Task.Run(() => chain.Controller.CreateChannelConnections(talker.EntityId, [listener.EntityId], new Dictionary<uint, uint> { [0] = 0 }));
+            Select(viewModel, connections, talker, listener);
+            var graph = view.GetVisualDescendants().OfType<NavigliGraph>().Single();
+            await Until(() => graph.GetVisualDescendants().OfType<ConnectionLine>().Any(line => line.Data != null));
+
+            graph.Connections = new List<object>();
+            Assert.Empty(graph.GetVisualDescendants().OfType<ConnectionLine>());
+        }
+        finally
+        {
+            await Task.Run(chain.Dispose);
+        }
+    }
+
+    /// <summary>
     /// A line pulled from a talker channel's port that already feeds the first listener channel
     /// marks that listener channel an invalid target, though the graph's first output port (the
     /// hidden talker stream's) feeds nothing: the pulled port's own lines count.

@@ -224,6 +224,8 @@ public partial class NavigliGraph : ContentControl
 
             if (e.NewValue is INotifyCollectionChanged newConnections)
                 newConnections.CollectionChanged += ConnectionCollectionChanged;
+
+            UpdateConnectionLines();
         }
         else if (e.Property == HideConnectionsProperty)
         {
