@@ -319,7 +319,6 @@ namespace ControllerService
                 if (err != ControllerStatus.Success)
                 {
                     _logger.Error($"Failed to call LockExecuteAndRegisterCallback on controller {Identifier}. LockingController : {lockingController.Identifier} on the entity {entityId:X16}");
-                    lockingController = host;
                 }
 
                 // On unlock the entry is set to null rather than removed. Readers must therefore
