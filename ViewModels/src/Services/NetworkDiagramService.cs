@@ -360,7 +360,7 @@ public partial class NetworkDiagramService : ObservableObject, INetworkDiagramSe
                         var baseEvery = 0;
                         foreach (var u in asPath.Select(o => o.AsPath).Aggregate(new List<ClockId>(),
                                      (current, path) =>
-                                         current.Concat(path.Skip(baseEvery)
+                                         current.Concat(path.Skip(baseEvery + 1)
                                              .TakeWhile(o => !o.Equals(path[baseEvery]))).ToList()))
                         {
                             if (!source.TryGetValue(u,
