@@ -955,12 +955,16 @@ namespace TelbeVo.Controls.Import
                 if (item is not null && item.InputBackground.IsPointerOver)
                 {
                     var inputBackground = GetInputBackground(origin, releasedPoint);
-                    // The predicate is invoked with two nulls here. A null predicate allows the
-                    // action.
-                    if (inputBackground is not null && (AvailabilityPredicate?.Invoke(null, null) ?? true))
+                    var isOrigin = inputBackground is not NavigliTargetMapItem;
+                    // The predicate is asked about the pair the click makes: the clicked item and
+                    // the item selected in the other column (null when none is). A null predicate
+                    // allows the action.
+                    if (inputBackground is not null && (AvailabilityPredicate?.Invoke(
+                            isOrigin ? inputBackground.DataContext : _selectedOriginItem?.DataContext,
+                            isOrigin ? _selectedTargetItem?.DataContext : inputBackground.DataContext) ?? true))
                     {
                         OnPointerReleasedFromOut(inputBackground, sender as StyledElement, performingClickArgs,
-                            inputBackground is not NavigliTargetMapItem);
+                            isOrigin);
                     }
                 }
             }
