@@ -182,6 +182,8 @@ namespace ControllerGrpc.grpc
           entity,
           [..request.Firmware.ToByteArray()],
           context.CancellationToken);
+        if (operationResult.state is OperationState.Cancelled or OperationState.Aborted)
+          return null;
 
         uint percent = operationResult.state switch
         {
@@ -214,6 +216,8 @@ namespace ControllerGrpc.grpc
         var operationResult = await MainController.GetFirmwareUploadStatusAsync(
           entity,
           context.CancellationToken);
+        if (operationResult.state is OperationState.Cancelled or OperationState.Aborted)
+          return null;
 
         uint percent = operationResult.state switch
         {
