@@ -453,10 +453,7 @@ namespace ControllerService
                 var controllers = new List<IAvdeccEntitiesController>(_controllers);
                 foreach (var controller in controllers)
                 {
-                    // This condition is true for every controller: either it is a
-                    // RedundantAvdeccEntitiesController or it is not. So the loop always
-                    // continues, and no nested operations are collected.
-                    if (controller is RedundantAvdeccEntitiesController || controller is not RedundantAvdeccEntitiesController redundantController)
+                    if (controller is not RedundantAvdeccEntitiesController redundantController)
                     {
                         continue;
                     }
@@ -498,9 +495,7 @@ namespace ControllerService
                 var controllers = new List<IAvdeccEntitiesController>(_controllers);
                 foreach (var controller in controllers)
                 {
-                    // This is the same always-true condition as in GetPendingOperations, so the
-                    // lookup only ever searches this instance's own _pendingOperations.
-                    if (controller is RedundantAvdeccEntitiesController || controller is not RedundantAvdeccEntitiesController redundantController)
+                    if (controller is not RedundantAvdeccEntitiesController redundantController)
                     {
                         continue;
                     }
