@@ -604,9 +604,7 @@ namespace ControllerService
                 {
                     // Locking done successfully, let's backup
                     var backupXmlText = backupSource(operationName, status, entity);
-                    // A null backup text becomes a failure that carries the Completed status, so
-                    // the caller's status switch must not rely on Status alone to detect errors.
-                    return backupXmlText is not null ? EntityPendingOperationResult<string>.Success(backupXmlText) : EntityPendingOperationResult<string>.Failure(status, backupXmlText);
+                    return backupXmlText is not null ? EntityPendingOperationResult<string>.Success(backupXmlText) : EntityPendingOperationResult<string>.Failure(EntityPendingOperationStatus.CompletedWithErrors, backupXmlText);
 
                     // NOTE: Lock/Unlock will be done by RestoreCoreAsync/BackupCoreAsync
                 }
@@ -641,7 +639,7 @@ namespace ControllerService
                 {
                     // Locking done successfully, let's backup
                     var typedResult = restoreSource(operationName, status, entity);
-                    return typedResult is not null ? EntityPendingOperationResult<T>.Success(typedResult) : EntityPendingOperationResult<T>.Failure(status);
+                    return typedResult is not null ? EntityPendingOperationResult<T>.Success(typedResult) : EntityPendingOperationResult<T>.Failure(EntityPendingOperationStatus.CompletedWithErrors);
 
                     // NOTE: Lock/Unlock will be done by RestoreCoreAsync/BackupCoreAsync
                 }
@@ -670,7 +668,7 @@ namespace ControllerService
                 if (status == EntityPendingOperationStatus.Completed)
                 {
                     // Locking done successfully, let's execute
-                    return operation(operationName, status, entity) ? EntityPendingOperationResult<DBNull>.Success(DBNull.Value) : EntityPendingOperationResult<DBNull>.Failure(status);
+                    return operation(operationName, status, entity) ? EntityPendingOperationResult<DBNull>.Success(DBNull.Value) : EntityPendingOperationResult<DBNull>.Failure(EntityPendingOperationStatus.CompletedWithErrors);
                 }
 
                 return EntityPendingOperationResult<DBNull>.Failure(status);
