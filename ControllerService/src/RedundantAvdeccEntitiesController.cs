@@ -1084,6 +1084,11 @@ namespace ControllerService
                     pendingOperations.ReportProgress((int)(((index + 1) / (float)numVdevs) * 100));
                 }
 
+                if (numVdevs != 0)
+                {
+                    pendingOperations.SetStatus(EntityPendingOperationStatus.Completed, String.Empty);
+                }
+
 
             }
             GetPendingOperation(pendingOperations.Id);
