@@ -83,6 +83,12 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
     public StartableServicesManager ServicesManager { get; }
     public OnlineModeStateService OnlineMode { get; }
 
+    /// <summary>
+    /// The windows that the view tests showed since the last chain started (the test application
+    /// adds each one that opens): a view test shows its windows over the chain that it started.
+    /// </summary>
+    internal static readonly List<Avalonia.Controls.Window> ShownWindows = [];
+
     IDevicesService IDevicesServiceProvider.GetService() => Devices;
 
     /// <summary>
@@ -94,6 +100,8 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         int port = FreePort();
         string address = $"http://localhost:{port}";
         var chain = new ProgramChain(address);
+        lock (ShownWindows)
+            ShownWindows.Clear();
         try
         {
             await chain._container.StartServices("localhost", port);
@@ -234,6 +242,22 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         {
             return false;
         }
+    }
+
+    /// <summary>
+    /// Ends a view test: closes the windows shown over this chain, then stops it. The changes that the
+    /// stop sends back then lay out no window after the test, when the headless session has already
+    /// taken the test's application away: a text measured then finds no fonts, and the session is
+    /// left unable to run the tests after it.
+    /// </summary>
+    public async Task CloseWindowsAndDispose()
+    {
+        List<Avalonia.Controls.Window> windows;
+        lock (ShownWindows)
+            windows = [.. ShownWindows];
+        foreach (var window in windows.Where(window => window.IsVisible))
+            window.Close();
+        await Task.Run(Dispose);
     }
 
     public void Dispose()

@@ -74,7 +74,7 @@ public class AppMenuBarViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -101,7 +101,7 @@ public class AppMenuBarViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 

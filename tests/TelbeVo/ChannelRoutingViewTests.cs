@@ -115,7 +115,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -141,7 +141,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -179,7 +179,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -209,7 +209,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -243,7 +243,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -269,7 +269,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -301,7 +301,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -342,7 +342,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -382,7 +382,7 @@ public class ChannelRoutingViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 

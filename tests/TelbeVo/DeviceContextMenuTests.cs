@@ -48,7 +48,7 @@ public class DeviceContextMenuTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 }

@@ -77,7 +77,7 @@ public class DevicesMainTabClockAndConfigurationTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -104,7 +104,7 @@ public class DevicesMainTabClockAndConfigurationTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -140,7 +140,7 @@ public class DevicesMainTabClockAndConfigurationTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -177,7 +177,7 @@ public class DevicesMainTabClockAndConfigurationTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 }

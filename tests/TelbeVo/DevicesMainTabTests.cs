@@ -84,7 +84,7 @@ public class DevicesMainTabTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -121,7 +121,7 @@ public class DevicesMainTabTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -143,7 +143,7 @@ public class DevicesMainTabTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -171,7 +171,7 @@ public class DevicesMainTabTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -202,7 +202,7 @@ public class DevicesMainTabTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
             new AppSettingsFileService().RemoveSettingsFile();
         }
     }

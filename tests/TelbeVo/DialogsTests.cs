@@ -179,7 +179,7 @@ public class DialogsTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 }

@@ -73,7 +73,7 @@ public class ImportDialogViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -145,7 +145,7 @@ public class ImportDialogViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 

@@ -177,7 +177,7 @@ public class MessageCenterViewTests
         finally
         {
             File.Delete(state);
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 

@@ -92,7 +92,7 @@ public class RoutingMainTabViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -120,7 +120,7 @@ public class RoutingMainTabViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -160,7 +160,7 @@ public class RoutingMainTabViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 
@@ -199,7 +199,7 @@ public class RoutingMainTabViewTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 

@@ -11,6 +11,12 @@ namespace Tests.TelbeVoViews;
 /// </summary>
 public static class TestAppBuilder
 {
+    static TestAppBuilder() => Avalonia.Controls.Window.WindowOpenedEvent.AddClassHandler<Avalonia.Controls.Window>((window, _) =>
+    {
+        lock (Jobs.ProgramChain.ShownWindows)
+            Jobs.ProgramChain.ShownWindows.Add(window);
+    });
+
     public static AppBuilder BuildAvaloniaApp() =>
         AppBuilder.Configure<global::TelbeVo.App>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
 }

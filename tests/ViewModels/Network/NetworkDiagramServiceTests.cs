@@ -103,7 +103,7 @@ public class NetworkDiagramServiceTests
         }
         finally
         {
-            await Task.Run(chain.Dispose);
+            await chain.CloseWindowsAndDispose();
         }
     }
 }
