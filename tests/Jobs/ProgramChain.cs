@@ -258,6 +258,9 @@ internal sealed class ProgramChain : IDevicesServiceProvider, IDisposable
         foreach (var window in windows.Where(window => window.IsVisible))
             window.Close();
         await Task.Run(Dispose);
+        // A layout that waits for the next frame is done now, while the application is there.
+        Avalonia.Headless.AvaloniaHeadlessPlatform.ForceRenderTimerTick();
+        Avalonia.Threading.Dispatcher.UIThread.RunJobs();
     }
 
     public void Dispose()
